@@ -1,0 +1,57 @@
+using System;
+
+namespace AMDDeviceLibraryExtra
+{
+    public sealed partial class ADLXGPU : IDisposable
+    {
+        private unsafe adlx.IADLXGPU* _gpu;
+
+        private object _locker;
+
+        private Library _lib;
+
+        internal unsafe ADLXGPU(adlx.IADLXGPU* gpu, Library lib, object locker)
+        {
+            _gpu = gpu;
+            _locker = locker;
+            _lib = lib;
+            // Takes a reference on the shared Library. The locker is shared with the caller, not
+            // created here.
+            _lib.AddRef();
+            GC.KeepAlive(this);
+        }
+
+        private void OnDispose()
+        {
+            je();
+        }
+
+        /// <summary>
+        /// Returns the stored pointer as is; no reference is added.
+        /// </summary>
+        internal unsafe adlx.IADLXGPU* Get()
+        {
+            return _gpu;
+        }
+
+        protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        {
+            // Both branches call je, whether disposing or finalizing.
+            if (A_0)
+            {
+                je();
+            }
+            else
+            {
+                je();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(A_0: true);
+            GC.SuppressFinalize(this);
+            GC.KeepAlive(this);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+#pragma warning disable 0169
+
+/// <summary>
+/// Opaque layout of 16 bytes, aligned to eight.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Size = 16), NativeCppClass]
+internal struct _CUSTOM_SYSTEM_EVENT_TRIGGER_CONFIG
+{
+    private long _alignment;
+}

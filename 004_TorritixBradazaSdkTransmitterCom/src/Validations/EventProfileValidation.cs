@@ -1,0 +1,25 @@
+using Torritix.Bradaza.Sdk.Transmitter.Common.Metadata;
+using FluentValidation;
+
+namespace Torritix.Bradaza.Sdk.Transmitter.Common.Validations
+{
+    /// <summary>
+    /// Checks event fields; each rule adds its own message when it fails.
+    /// </summary>
+    public class EventProfileValidation : AbstractValidator<EventProfile>
+    {
+        /// <summary>
+        /// This method defines all the validations which needs to be performed on the EventProfile object.
+        /// </summary>
+        public EventProfileValidation()
+        {
+            RuleFor(appPro => appPro.CollectingAgent).NotEmpty().WithMessage("Required CA property is either missing, null or empty.");
+            RuleFor(appPro => appPro.CollectingVersion).NotEmpty().WithMessage("Required CV property is either missing, null or empty.");
+            RuleFor(appPro => appPro.TransmitterAgent).NotEmpty().WithMessage("Required TA property is either missing, null or empty.");
+            RuleFor(appPro => appPro.TransmitterVersion).NotEmpty().WithMessage("Required TV property is either missing, null or empty.");
+            RuleFor(appPro => appPro.TelemetryID).NotEmpty().WithMessage("Required TelemetryID property is either missing, null or empty.");
+            // NotEmpty also rejects a value type's default, such as a default DateTime.
+            RuleFor(appPro => appPro.EventDateTime).NotEmpty().WithMessage("Required EDT property is either missing, null or empty.");
+        }
+    }
+}

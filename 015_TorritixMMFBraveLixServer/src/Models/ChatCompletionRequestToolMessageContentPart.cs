@@ -1,0 +1,112 @@
+using System;
+using System.Runtime.Serialization;
+using System.ComponentModel;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using System.ComponentModel.DataAnnotations;
+using System.IO.MemoryMappedFiles;
+using SkiaSharp;
+using NAudio.Wave;
+using Torritix.MMF.BraveLix.Server.Converters;
+
+namespace Torritix.MMF.BraveLix.Server.Models
+{
+    /// <summary>
+    /// Text part of a tool message. Type has only Text = 1, so it is 0 until it is set. Text starts
+    /// as "", and only a null Text is dropped from the JSON.
+    /// </summary>
+    [DataContract]
+    public class ChatCompletionRequestToolMessageContentPart :  IEquatable<ChatCompletionRequestToolMessageContentPart>
+    {
+        /// <summary>
+        /// Defines Type
+        /// </summary>
+        [TypeConverter(typeof(CustomEnumConverter<TypeEnum>))]
+        [JsonConverter(typeof(StringEnumConverter))]
+        public enum TypeEnum
+        {
+            /// <summary>
+            /// Enum Text for "text"
+            /// </summary>
+            [EnumMember(Value = "text")]
+            Text = 1
+        }
+
+        /// <summary>
+        /// Defines Type
+        /// </summary>
+        [Required]
+        [DataMember(Name="type", EmitDefaultValue=true)]
+        public TypeEnum Type { get; set; }
+
+        /// <summary>
+        /// Defines Text
+        /// </summary>
+        [Required]
+        [DataMember(Name="text", EmitDefaultValue=false)]
+        public string Text { get; set; } = string.Empty;
+
+        /// <summary>
+        /// Returns true if objects are equal
+        /// </summary>
+        /// <param name="other">Object to be compared</param>
+        /// <returns>Boolean</returns>
+        public bool Equals(ChatCompletionRequestToolMessageContentPart other)
+        {
+            if (other is null)
+                return false;
+
+            if (ReferenceEquals(this, other))
+                return true;
+
+            // Type must match. Text is then compared ordinally and case-sensitively, with null
+            // equal only to null. The tuple hash covers the same pair.
+            return 
+                Type == other.Type && 
+                (
+                    Text == other.Text ||
+                    Text != null &&
+                    string.Equals(Text, other.Text, StringComparison.Ordinal)
+                );
+        }
+
+        /// <summary>
+        /// Returns true if objects are equal
+        /// </summary>
+        /// <param name="obj">Object to be compared</param>
+        /// <returns>Boolean</returns>
+        public override bool Equals(object obj)
+        {
+            // Objects of another type, and null, fail the cast and give false.
+            return Equals(obj as ChatCompletionRequestToolMessageContentPart);
+        }
+
+        /// <summary>
+        /// Gets the hash code
+        /// </summary>
+        /// <returns>Hash code</returns>
+        public override int GetHashCode() => (Type, Text).GetHashCode();
+
+        /// <summary>
+        /// Equals
+        /// </summary>
+        /// <param name="left"></param>
+        /// <param name="right"></param>
+        /// <returns></returns>
+        public static bool operator ==(ChatCompletionRequestToolMessageContentPart left, ChatCompletionRequestToolMessageContentPart right)
+        {
+            return object.Equals(left, right);
+        }
+
+        /// <summary>
+        /// Not equals
+        /// </summary>
+        /// <param name="left"></param>
+        /// <param name="right"></param>
+        /// <returns></returns>
+        public static bool operator !=(ChatCompletionRequestToolMessageContentPart left, ChatCompletionRequestToolMessageContentPart right)
+        {
+            return !object.Equals(left, right);
+        }
+    }
+}

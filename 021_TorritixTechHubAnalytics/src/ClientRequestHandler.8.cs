@@ -1,0 +1,88 @@
+using Torritix.Client.Framework.Common;
+using Torritix.Client.Framework.Common.Annotations;
+using Torritix.Client.Framework.Interfaces;
+using Torritix.TechHub.Analytics.ClientRequestHandler.Interfaces;
+using Torritix.TechHub.Analytics.Common;
+using Torritix.TechHub.Analytics.Interfaces;
+using Torritix.TechHub.Common;
+using Torritix.TechHub.Common.Attributes;
+using Torritix.TechHub.Common.Interfaces;
+using Torritix.TechHub.Common.PluginInterfaces.Analytics;
+using Torritix.TechHub.Common.PluginInterfaces.ClientRequestHandler;
+using Torritix.TechHub.Common.SystemTraits;
+using Torritix.TechHub.DataManager.Interfaces;
+using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.Impls;
+using Torritix.TechHub.Sdk.Common.Impls.ClientRequestHandler;
+using Torritix.TechHub.Sdk.Common.Impls.DataManager;
+using Torritix.TechHub.Sdk.Common.Interfaces.ClientRequestHandler;
+using Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler;
+using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
+using Torritix.TechHub.Sdk.Common.Serializable;
+using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
+using Torritix.TechHub.Sdk.Common.Utilities.Delegates;
+using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
+using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
+using Torritix.TechHub.Sdk.Common.Utilities.Logger;
+using Torritix.TechHub.Sdk.Common.Utilities.PluginTraits;
+using Torritix.TechHub.Sdk.Common.Utilities.Serializable;
+using Torritix.TechHub.Sdk.Exceptions.ClientRequestHandler;
+using DCF.Common.Interfaces;
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using CommonMethods = Torritix.TechHub.Common.PluginInterfaces.ClientRequestHandler;
+using ExceptionFamily_ClientRequestHandler = Torritix.TechHub.Sdk.Exceptions.ClientRequestHandler.ExceptionFamily_ClientRequestHandler;
+using IAppRegistration = Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler.IAppRegistration;
+
+
+namespace Torritix.TechHub.Analytics
+{
+    public partial class ClientRequestHandler : BaseClientRequestHandler<Torritix.TechHub.DataManager.Interfaces.IDataManager>,
+        IAppRegistration
+    {
+        public async IAsyncEnumerable<(long, IAnalysisDatatypeItem)> RetrieveDailySavedAnalysisDataWithIdsAsync(
+            ClientAppId clientAppId, DatatypeId datatypeId, ItemId itemId, TimeRange range,
+            [System.Runtime.CompilerServices.EnumeratorCancellation] CancellationToken cancellationToken = default)
+        {
+            // Registration is checked before any data-manager work starts, so an unregistered
+            // client gets its failure on the first MoveNextAsync and no query is issued. Because
+            // this is an async iterator, nothing here runs until enumeration begins.
+            await ValidateClientRegisteredAsync(clientAppId, cancellationToken).ConfigureAwait(false);
+            // The source is disposed when enumeration ends or the enumerator is disposed, so its
+            // token stays valid for the whole stream, not just this call.
+            using var takeTokenSource = await PublicMethodCommonInitialCode(cancellationToken).ConfigureAwait(false);
+
+            // The inner query is driven by the token from PublicMethodCommonInitialCode rather
+            // than the caller's token directly, and await using disposes the inner enumerator even
+            // if the caller stops early.
+            await using var e = DataManager.RetrieveDailySavedAnalysisDataWithIdsAsync(datatypeId, itemId,
+                range, takeTokenSource.Token).ConfigureAwait(false).GetAsyncEnumerator();
+            while (await e.MoveNextAsync())
+            {
+                var rec = e.Current;
+                // Records pass through unchanged and one at a time, so the stream is never
+                // buffered here.
+                yield return rec;
+            }
+        }
+
+        public async IAsyncEnumerable<(DatatypeId, IAlertDatatypeItem)> RetrieveSavedAlertDataAsync(
+            ClientAppId clientAppId, IEnumerable<long> rowIds, [System.Runtime.CompilerServices.EnumeratorCancellation] CancellationToken cancellationToken = default)
+        {
+            await ValidateClientRegisteredAsync(clientAppId, cancellationToken).ConfigureAwait(false);
+            // This overload also receives the client id, unlike the daily-analysis path.
+            using var takeTokenSource = await PublicMethodCommonInitialCode(clientAppId, cancellationToken).ConfigureAwait(false);
+
+            // rowIds goes straight to the data manager, so empty, duplicate or unknown ids get
+            // whatever handling it gives them.
+            await using var e = DataManager.RetrieveSavedAlertDataAsync(rowIds, takeTokenSource.Token).ConfigureAwait(false).GetAsyncEnumerator();
+            while (await e.MoveNextAsync())
+            {
+                var rec = e.Current;
+                yield return rec;
+            }
+        }
+    }
+}

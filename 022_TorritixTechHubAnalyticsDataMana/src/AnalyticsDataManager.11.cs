@@ -1,0 +1,156 @@
+using System.Collections.Concurrent;
+using System.Data;
+using System.Runtime.CompilerServices;
+using System.Xml;
+using System.Xml.Serialization;
+using Torritix.Client.Framework.Common;
+using Torritix.Client.Framework.Common.Annotations;
+using Torritix.Client.Framework.Common.Exceptions;
+using Torritix.Client.Framework.Interfaces;
+using Torritix.Shared.Workflow.Serialization;
+using Torritix.TechHub.Analytics.Common;
+using Torritix.TechHub.Common.Attributes;
+using Torritix.TechHub.Common.PluginInterfaces.Analytics;
+using Torritix.TechHub.Metadata;
+using Torritix.TechHub.Platform.Common.Processes.Datatypes;
+using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.PluginInterfaces;
+using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
+using Torritix.TechHub.Sdk.Common.Utilities;
+using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
+using Torritix.TechHub.Sdk.Metadata;
+using Torritix.TechHub.Sdk.Metadata.Fields;
+
+namespace Torritix.TechHub.Analytics.DataManager
+{
+	#region Plug-in Attributes 
+	[DtpPlugin("{7655467a-8988-4e0b-879a-db79ca2d6c4a}", "Analytics Data Manager Plugin", "Provides access to analytics data and entity methods")]
+		[DtpPublisher]
+		[PublishedInterface(typeof(IDataManager))]
+		[PluginRequires(Id = "{024189cd-e1fe-49a9-b07e-e0d9ac262945}", Version = "3.5.13.8973", AllowDynamicResolving = true)]
+
+	#endregion Plug-in Attributes
+	public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
+	{
+		#region Conversion.
+		/// <summary>
+		/// Streams one AlertSubscription per stored row, optionally filtered to one client app.
+		/// </summary>
+		public async IAsyncEnumerable<AlertSubscription> RetrieveAlertSubscriptionRequestsForClientAsync(ClientAppId? clientAppId, [EnumeratorCancellation] CancellationToken cancellationToken = default)
+		{
+			using var linkedTokenSource = LinkToken(cancellationToken);
+			var linkedToken = linkedTokenSource.Token;
+
+			// Nothing is read until start-up has finished; the wait is cancelled with the caller's
+			// token or the manager's own.
+			await _notificationSupport.WaitForStartAsync(linkedToken).ConfigureAwait(continueOnCapturedContext: false);
+
+			// A null filter list means no WHERE conditions, so a null clientAppId reads the
+			// subscriptions of every client.
+			IEnumerable<(IDbDataParameter Value, string Operator)>? clientAppId_Params = null;
+			if(clientAppId is null)
+			{
+				_log.Trace(nameof(RetrieveAlertSubscriptionRequestsForClientAsync) + ": Retrieving alert subscriptions requests for all clients...");
+			}
+			else
+			{
+				_log.Trace(nameof(RetrieveAlertSubscriptionRequestsForClientAsync) + $": Retrieving alert subscriptions requests by client {clientAppId}...");
+				clientAppId_Params =
+				[
+					(await CreateParameterAsync("ClientAppId", clientAppId, linkedToken).ConfigureAwait(false), "=")
+				];
+			}
+
+			using var sub_data = await _dataStore.ReadRecordByReferenceAsync(AlertSubscriptions(), clientAppId_Params, "AND", linkedToken).ConfigureAwait(false);
+
+			// A missing data set or table ends the stream quietly with no items instead of
+			// throwing.
+			DataTable? sub_table = sub_data?.Tables?[0];
+			if (sub_table is null || !sub_table.AsEnumerable().Any())
+			{
+				// No subscriptions found.
+				yield break;
+			}
+
+			foreach (DataRow data_row in sub_table.AsEnumerable())
+			{
+				// Cancellation is checked between rows, so a consumer that stops mid-stream sees
+				// OperationCanceledException on the next item.
+				linkedToken.ThrowIfCancellationRequested();
+
+				ClientAppId clientAppId_str = new(data_row.Field<string>("ClientAppId")!);
+				DatatypeId datatypeId_str = new(data_row.Field<string>("DatatypeId")!);
+				ItemId? itemId_str = ItemIdFromString(data_row.Field<string>("ItemId")!);
+				string? parameters = data_row.Field<string>("Parameters")!;
+				DateTimeOffset received = await _dataStore.ParseDateTimeDbFormatAsync(data_row.Field<string>("Received")!, linkedToken).ConfigureAwait(continueOnCapturedContext: false);
+
+				// Duration is stored as text and must parse as a TimeSpan; one bad row throws and
+				// ends the whole stream, after the earlier rows have already been yielded.
+				if (!TimeSpan.TryParse(data_row.Field<string>("Duration")!, out TimeSpan duration))
+				{
+					throw new ArgumentException("Failed to parse column \"Duration\" while loading alert subscription request");
+				}
+				
+				// Every column except ItemId is read with a null-forgiving cast, so a NULL
+				// ClientAppId, DatatypeId or Received fails on this row rather than being skipped.
+				var details = new AlertSubscription(
+					ClientAppId: clientAppId_str,
+					DatatypeId: datatypeId_str,
+					ItemId: itemId_str,
+					Parameters: parameters,
+					Received: received,
+					Duration: duration
+				);
+
+				_log.Trace("Reconstructed request details: " + Newtonsoft.Json.JsonConvert.SerializeObject(details, Newtonsoft.Json.Formatting.Indented));
+
+				yield return details;
+			}
+		}
+		#endregion Conversion.
+	}
+	public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
+	{
+		#region Conversion.
+		/// <summary>
+		/// Runs one query per item, so n items cost n round trips; ids come out in item order, and
+		/// one item may yield zero or many ids.
+		/// </summary>
+		public async IAsyncEnumerable<long> RetrieveAnalysisDataIdsAsync(DatatypeId datatypeId, IEnumerable<IAnalysisDatatypeItem> items, [EnumeratorCancellation] CancellationToken cancellationToken = default)
+		{
+			using var linkedTokenSource = LinkToken(cancellationToken);
+			var linkedToken = linkedTokenSource.Token;
+
+			await _notificationSupport.WaitForStartAsync(linkedToken);
+
+			foreach (var item in items)
+			{
+				linkedToken.ThrowIfCancellationRequested();
+
+				_log.Trace($"Finding the row id for {datatypeId}, {item.ItemId}, {item.Timestamp}");
+
+				var _params = new List<(IDbDataParameter Value, string Operator)>
+				{
+					( await CreateParameterAsync("DatatypeId", datatypeId, linkedToken), "=" ),
+					( await CreateParameterAsync("ItemId", item.ItemId, linkedToken), "=" ),
+					( await CreateParameterAsync("Timestamp", item.Timestamp, linkedToken), "=" ),
+				}
+				.Where(p => !(p is { Value: null, Operator: null }));
+
+				using var data = await _dataStore.ReadRecordByReferenceAsync(AnalysisResults(), _params, "AND", linkedToken);
+
+				// Unlike the subscription reader, a missing table here is treated as a store
+				// failure and throws.
+				DataTable table = data.Tables?[0] ?? throw new Torritix.TechHub.Sdk.Exceptions.DataManager.DataStoreException($"Failed to retrieve any tables for {datatypeId}, {item.ItemId}, {item.Timestamp}");
+				foreach (var datarow in table.AsEnumerable())
+				{
+					linkedToken.ThrowIfCancellationRequested();
+
+					long analysisDataId = datarow.Field<long>("Id");
+					yield return analysisDataId;
+				}
+			}
+		}
+		#endregion Conversion.
+	}
+}

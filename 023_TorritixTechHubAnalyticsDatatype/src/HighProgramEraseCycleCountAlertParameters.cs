@@ -1,0 +1,6 @@
+namespace Torritix.TechHub.AnalyticsDatatypes;
+
+/// <summary>
+/// The threshold is unsigned, so it cannot go negative; its default is zero.
+/// </summary>
+public record struct HighProgramEraseCycleCountAlertParameters(ulong HighProgramEraseCycleCountThresholdInNormalizedValue) : Metadata.Interfaces.IAlertParameters;

@@ -1,0 +1,29 @@
+using Torritix.TechHub.Metadata.Interfaces;
+using System.Text;
+
+namespace Torritix.TechHub.AnalyticsDatatypes;
+
+public partial record struct ThermalHealthStatusAlertParameters
+{
+    /// <inheritdoc />
+    public override string ToString()
+    {
+        var builder = new StringBuilder();
+        builder.Append(nameof(ThermalHealthStatusAlertParameters));
+        builder.Append(" { ");
+        // PrintMembers returns false here, so no extra space is added and the result is
+        // "ThermalHealthStatusAlertParameters { }".
+        if (PrintMembers(builder))
+        {
+            builder.Append(' ');
+        }
+
+        builder.Append('}');
+        return builder.ToString();
+    }
+
+    private bool PrintMembers(StringBuilder builder)
+    {
+        return false;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces
+{
+    public interface INpu
+    {
+        INpuPower Power { get; }
+        INpuPerformance Performance { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces
+{
+    public interface IRefreshable
+    {
+        void Refresh();
+    }
+}

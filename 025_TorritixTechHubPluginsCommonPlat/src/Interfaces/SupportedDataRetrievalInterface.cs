@@ -1,0 +1,20 @@
+namespace Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces
+{
+    /// <summary>
+    /// Numeric values are fixed and may be stored or sent elsewhere, so never renumber them. 0
+    /// means "pick by priority" and is not a real channel.
+    /// </summary>
+    public enum SupportedDataRetrievalInterface : int
+    {
+        ByPriority = 0,
+        A3SwSmi = 1,
+        A3Wmi = 2,
+        EcIo = 3,
+        EcMmIo = 4,
+        OsApi = 5,
+        Msr = 6,
+        CpuMmio = 7,
+        BiosIntf = 8,
+        Ipf = 9
+    }
+}

@@ -1,0 +1,19 @@
+namespace Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces
+{
+    /// <summary>
+    /// Values are fixed at construction. No check relates the minimum, current and maximum.
+    /// </summary>
+    public struct TemperatureInfo
+    {
+        public int CurrentTemp { get; }
+        public int MinimumTemp { get; }
+        public int MaximumTemp { get; }
+
+        public TemperatureInfo(int currentTemp, int minTemp, int maxTemp)
+        {
+            CurrentTemp = currentTemp;
+            MinimumTemp = minTemp;
+            MaximumTemp = maxTemp;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+namespace Torritix.TechHub.Common;
+
+/// <summary>
+/// Priority of a datatype.
+/// </summary>
+public enum Priority
+{
+    /// <summary>
+    /// Normal priority.
+    /// </summary>
+    Normal = 10,
+
+    /// <summary>
+    /// High priority.
+    /// </summary>
+    High = 20,
+
+    /// <summary>
+    /// Realtime priority.
+    /// </summary>
+    Realtime = 30,
+}

@@ -1,0 +1,9 @@
+namespace Torritix.GalveVex.Plugins;
+
+/// <summary>
+/// Source of installed update entries for the software inventory.
+/// </summary>
+public interface IUpdateInfoRetriever
+{
+    List<UpdateInfoEx> GetAllUpdateInfo();
+}

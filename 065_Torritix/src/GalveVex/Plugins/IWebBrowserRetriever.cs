@@ -1,0 +1,9 @@
+namespace Torritix.GalveVex.Plugins;
+
+/// <summary>
+/// Source of web browser entries for the software inventory.
+/// </summary>
+public interface IWebBrowserRetriever
+{
+    IEnumerable<WebBrowserInfoEx> GetAllWebBrowserInfo();
+}

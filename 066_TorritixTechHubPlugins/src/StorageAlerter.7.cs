@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Torritix.TechHub.AnalyticsDatatypes;
+using Torritix.TechHub.Common;
+using Torritix.TechHub.Common.Utilities.BaseClasses;
+using Torritix.TechHub.Datatypes;
+using Torritix.TechHub.Exceptions;
+using Torritix.TechHub.Sdk.Common.Identifiers;
+
+namespace Torritix.TechHub.Plugins;
+
+public partial class StorageAlerter : BaseAlerterPlugin
+{
+	[AlertMethod]
+	private List<AlertDatatypeItem<StorageReallocatedSectorCountIncreasedAlert>> EvaluateReallocatedSectorCountIncreasedAlert(
+		ItemId itemId,
+		ReallocatedSectorCountIncreasedAlertParameters parameters,
+		ReallocatedSectorCountIncreasedDependencies dependencies,
+		CancellationToken ct)
+	{
+		// Empty input throws instead of returning no alerts, so callers can tell missing data
+		// apart from a healthy drive.
+		if (!dependencies.SmartDynamicInfo.Any())
+		{
+			throw new InsufficientAnalyticsDependenciesException(nameof(SmartDynamicInfo));
+		}
+
+		// Identify each drive's latest telemetry data
+		Dictionary<ItemId, IOrderedEnumerable<CollectionSample<SmartDynamicInfo>>> latestDriveTelemetry = dependencies.SmartDynamicInfo
+			.GroupBy(sample => sample.ItemId)
+			.ToDictionary(ds => ds.Key, ds => ds.ToList().OrderByDescending(sample => sample.Timestamp));
+
+		// A missing ReallocatedSectorCount counts as 0, so a drive that reports none still alerts
+		// when 0 falls within the range.
+		return latestDriveTelemetry
+			.Where(drive => (drive.Value.First().Data.ReallocatedSectorCount ?? 0) < parameters.MinimumThresholdToAlert &&
+				          (drive.Value.First().Data.ReallocatedSectorCount ?? 0) >=
+				          parameters.MinimumThresholdAboveThatWarrantsAlert)
+			.Select(drive => new AlertDatatypeItem<StorageReallocatedSectorCountIncreasedAlert>(new StorageReallocatedSectorCountIncreasedAlert()))
+			.ToList();
+	}
+
+	[AlertMethod]
+	private List<AlertDatatypeItem<StorageReallocatedSectorCountTooHighAlert>> EvaluateReallocatedSectorCountTooHighAlert(
+		ItemId itemId,
+		ReallocatedSectorCountTooHighAlertParameters parameters,
+		ReallocatedSectorCountTooHighDependencies dependencies,
+		CancellationToken ct)
+	{
+		if (!dependencies.SmartDynamicInfo.Any())
+		{
+			throw new InsufficientAnalyticsDependenciesException(nameof(SmartDynamicInfo));
+		}
+
+		// Identify each drive's latest telemetry data
+		Dictionary<ItemId, IOrderedEnumerable<CollectionSample<SmartDynamicInfo>>> latestDriveTelemetry = dependencies.SmartDynamicInfo
+			.GroupBy(sample => sample.ItemId)
+			.ToDictionary(ds => ds.Key, ds => ds.ToList().OrderByDescending(sample => sample.Timestamp));
+
+		// Only each drive's newest sample is checked. The lower bound is inclusive and the upper
+		// bound is exclusive.
+		return latestDriveTelemetry
+			.Where(drive => (drive.Value.First().Data.ReallocatedSectorCount ?? 0) >=
+				           parameters.MaximumThresholdToAlert &&
+				           (drive.Value.First().Data.ReallocatedSectorCount ?? 0) <
+				           parameters.MinimumThresholdToAlert)
+			.Select(drive => new AlertDatatypeItem<StorageReallocatedSectorCountTooHighAlert>(new StorageReallocatedSectorCountTooHighAlert()))
+			.ToList();
+	}
+
+	/// <summary>
+	/// Compares the enum's numeric values, so this relies on Critical being declared after
+	/// NonCritical. Both levels raise the alert.
+	/// </summary>
+	private static bool CrossAlertThreshold(NvmeHealthInfo info) => (int)EvaluateReliabilityStatusLevel(info) >= (int)HealthStatusLevel.NonCritical;
+
+	/// <summary>
+	/// Spare of 50 or more is Healthy whatever the wear, so 60% spare at 120% used reports Healthy.
+	/// From 31 to 49, wear under 100 is NonCritical and 100 or more is Critical. A null
+	/// PercentageUsed matches neither wear arm and reaches the default Healthy.
+	/// </summary>
+	private static HealthStatusLevel EvaluateReliabilityStatusLevel(NvmeHealthInfo info) => info.AvailableSpare switch
+	{
+		>= 50 => HealthStatusLevel.Healthy,
+		> 30 when info.PercentageUsed is < 100 => HealthStatusLevel.NonCritical,
+		> 30 when info.PercentageUsed is >= 100 => HealthStatusLevel.Critical,
+		<= 30 => HealthStatusLevel.Critical,
+		_ => HealthStatusLevel.Healthy,
+	};
+
+	[AlertMethod]
+	private List<AlertDatatypeItem<StorageReliabilityAlert>> EvaluateReliabilityAlert(
+		ItemId itemId,
+		ReliabilityAlertParameters parameters,
+		ReliabilityAlertDependencies dependencies,
+		CancellationToken ct)
+	{
+		if (!dependencies.SmartNvmeInfo.Any())
+		{
+			throw new InsufficientAnalyticsDependenciesException(nameof(SmartNvmeInfo));
+		}
+
+		// Keeps exactly one sample per drive, the one with the latest Timestamp.
+		var latestDriveData = dependencies.SmartNvmeInfo
+			.GroupBy(s => s.ItemId)
+			.Select(group => group
+				.OrderByDescending(smart => smart.Timestamp)
+				.First());
+
+		// With a specific item, only that drive's newest sample is kept. Otherwise every drive in
+		// the dependencies is checked.
+		if (itemId.IsSpecific)
+		{
+			latestDriveData = latestDriveData.Where(sn => sn.ItemId.Key == itemId.Key);
+		}
+
+		return latestDriveData
+			.Where(sn => CrossAlertThreshold(sn.Data.HealthInfo))
+			.Select(sn => new AlertDatatypeItem<StorageReliabilityAlert>(new StorageReliabilityAlert()))
+			.ToList();
+	}
+}

@@ -1,0 +1,6 @@
+using Torritix.GalveVex.Sdk.Exceptions;
+
+
+namespace Torritix.GalveVex.Plugins.SystemNotification
+{
+}

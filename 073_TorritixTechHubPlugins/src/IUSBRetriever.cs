@@ -1,0 +1,354 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Management;
+using Torritix.TechHub.Datatypes;
+using Torritix.TechHub.Sdk.Common;
+using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
+using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
+using Torritix.TechHub.Sdk.Common.Utilities.Helpers.DeviceEnumeration;
+using Torritix.TechHub.Sdk.Common.Utilities.Logging;
+using Google.Protobuf.WellKnownTypes;
+
+namespace Torritix.TechHub.Plugins;
+
+/// <summary>
+/// One entry per host controller. Data holds the root hub with its nested hubs and devices.
+/// </summary>
+public class UsbDataEx
+{
+    public ItemId ItemId { get; init; }
+    public DateTimeOffset CollectionTime { get; init; }
+    public UsbData Data { get; init; }
+}
+
+public interface IUsbRetriever
+{
+    List<UsbDataEx> GetAllUSBData();
+}
+
+public class UsbRetriever(IDtpLog log) : DebugExProperty(log), IUsbRetriever
+{
+    private readonly IDtpLog  _log = log;
+
+    public List<UsbDataEx> GetAllUSBData()
+    {
+        var usbDevices = new Dictionary<string, DeviceInformation>();
+        var systemDriverList = new Dictionary<string, string>();
+        // The retriever takes entries out of this map as it fills them in, so each device instance
+        // is described at most once per collection.
+        DeviceEnumeration.GetAllDevInfoForEnumerator("USB", usbDevices);
+        // Keys are WMI driver names and values are their path names. The device's service name is
+        // used to look up DriverName.
+        GetAllSystemDrivers(systemDriverList);
+
+        var data = new List<UsbDataEx>();
+        foreach (var controller in USBEnumerationHelper.GetHostControllers())
+        {
+            var rootHub = controller.GetRootHub();
+            // Keeps the text before the last backslash, upper-cased, so "ab\cd\ef" becomes
+            // "AB\CD". This form is the lookup key and also the suffix of the item id.
+            var rootHubInstId = rootHub.InstanceID.Substring(0, rootHub.InstanceID.LastIndexOf("\\")).ToUpper();
+            var controllerUsbData = CreateUSBData(usbDevices, systemDriverList, rootHubInstId);
+            // Hubs and controllers take their VID, PID and revision from the first hardware id.
+            // Devices take theirs from descriptors in SetAdditionalUsbDeviceData.
+            SetUsbIdentificationData(controllerUsbData);
+
+            controllerUsbData.PortCount = rootHub.PortCount;
+            controllerUsbData.DeviceType = UsbData.Types.UsbDeviceType.DeviceHub;
+            controllerUsbData.Capability.Add("UsbHub");
+
+            AddUsbDevices(usbDevices, systemDriverList, rootHub, controllerUsbData);
+
+            // We need to unique item id
+            data.Add(new UsbDataEx
+            {
+                CollectionTime = DateTime.UtcNow,
+                ItemId = new ItemId($"UsbPort_{rootHubInstId}"),
+                Data = controllerUsbData
+            });
+        }
+
+        return data;
+    }
+
+    /// <summary>
+    /// Any port status not listed here is recorded as Unknown.
+    /// </summary>
+    private readonly IReadOnlyDictionary<string, UsbData.Types.UsbConnectionStatus> _connectionStatus = new Dictionary<string, UsbData.Types.UsbConnectionStatus>
+    {
+        { "NoDeviceConnected", UsbData.Types.UsbConnectionStatus.Disconnected },
+        { "DeviceConnected", UsbData.Types.UsbConnectionStatus.Connected },
+        { "DeviceFailedEnumeration", UsbData.Types.UsbConnectionStatus.Enumfail },
+        { "DeviceGeneralFailure", UsbData.Types.UsbConnectionStatus.Genfail },
+        { "DeviceCausedOvercurrent", UsbData.Types.UsbConnectionStatus.Overcurrent },
+        { "DeviceNotEnoughPower", UsbData.Types.UsbConnectionStatus.Notenoughpower },
+        { "DeviceNotEnoughBandwidth", UsbData.Types.UsbConnectionStatus.Notenoughbandwidth },
+        { "DeviceHubNestedTooDeeply", UsbData.Types.UsbConnectionStatus.Hubnested },
+        { "DeviceInLegacyHub", UsbData.Types.UsbConnectionStatus.LegacyHub }
+    };
+
+    private readonly IReadOnlyDictionary<string, UsbData.Types.DeviceSpeed> _usbSpeed = new Dictionary<string, UsbData.Types.DeviceSpeed>
+    {
+        { "UsbLowSpeed", UsbData.Types.DeviceSpeed.Low },
+        { "UsbFullSpeed", UsbData.Types.DeviceSpeed.Full },
+        { "UsbHighSpeed", UsbData.Types.DeviceSpeed.High },
+        { "UsbSuperSpeed", UsbData.Types.DeviceSpeed.Super }
+    };
+
+    /// <summary>
+    /// Walks the hub depth-first. A nested hub's subtree is filled in before the hub is added to
+    /// its parent. A hub port whose hub cannot be resolved is logged and left out together with
+    /// everything below it.
+    /// </summary>
+    private void AddUsbDevices(
+        Dictionary<string, DeviceInformation> usbDevices,
+        Dictionary<string, string> systemDriverList,
+        USBEnumerationHelper.USBHub hub, UsbData usbHubData)
+    {
+        foreach (var usbPort in hub.GetPorts())
+        {
+            if (usbPort.IsHub)
+            {
+                var usbHub = usbPort.GetUsbHub();
+                if (usbHub == null)
+                {
+                    _log.Error(UsbCollector.ErrorMessage).Debug($"{nameof(AddUsbDevices)}: No USB hub found for {usbPort.PortNumber}.");
+                    continue;
+                }
+
+                var usbHubInstId = usbHub.InstanceID.Substring(0, usbHub.InstanceID.LastIndexOf("\\")).ToUpper();
+                var usbHubData2 = CreateUSBData(usbDevices, systemDriverList, usbHubInstId);
+                SetUsbIdentificationData(usbHubData2);
+
+                usbHubData2.PortCount = usbHub.PortCount;
+                usbHubData2.DeviceType = UsbData.Types.UsbDeviceType.DeviceHub;
+                usbHubData2.Capability.Add("UsbHub");
+
+                AddUsbDevices(usbDevices, systemDriverList, usbHub, usbHubData2);
+                usbHubData.UsbPorts.Add(usbHubData2);
+            }
+            else
+            {
+                AddDevice(usbPort, usbDevices, systemDriverList, usbHubData);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A port with no device attached adds no entry.
+    /// </summary>
+    private void AddDevice(USBEnumerationHelper.USBPort port, Dictionary<string, DeviceInformation> usbDevices,
+        Dictionary<string, string> systemDriverList,
+        UsbData usbHubData)
+    {
+        var usbDevice = port.GetDevice();
+        if (usbDevice == null)
+        {
+            return;
+        }
+
+        var portData = CreateUSBData(usbDevices, systemDriverList, usbDevice.DevInstanceID);
+
+        portData.Status = _connectionStatus.TryGetValue(port.Status, out var status) ? status : UsbData.Types.UsbConnectionStatus.Unknown;
+
+        // Speed must be set before SetAdditionalUsbDeviceData, which derives the power budget from
+        // it.
+        portData.UsbDeviceSpeed = _usbSpeed.TryGetValue(port.Speed, out var speed) ? speed : UsbData.Types.DeviceSpeed.Unknown;
+
+        SetAdditionalUsbDeviceData(portData, usbDevice);
+        usbHubData.UsbPorts.Add(portData);
+    }
+
+    /// <summary>
+    /// Create an instance of <seealso cref="UsbData"/>
+    /// </summary>
+    /// <param name="usbDevices">USB device list</param>
+    /// <param name="systemDriver">System driver list</param>
+    /// <param name="deviceInstanceId">Instance Id of device  to be collected</param>
+    /// <returns> return instance of USB data</returns>
+    private UsbData? CreateUSBData(Dictionary<string, DeviceInformation> usbDevices, Dictionary<string, string> systemDriver, string deviceInstanceId)
+    {
+        try
+        {
+            var usbData = new UsbData();
+            if (!usbDevices.TryGetValue(deviceInstanceId.ToString(), out var usbDevice))
+            {
+                _log.Error(UsbCollector.ErrorMessage).Debug($"{nameof(CreateUSBData)}: No USB data found for " + deviceInstanceId + ".");
+                usbData.DeviceInstanceId = deviceInstanceId;
+                return usbData;
+            }
+
+            usbData.DeviceInstanceId = deviceInstanceId;
+            usbData.Name = usbDevice.Name;
+            usbData.DeviceName = usbDevice.FriendlyName;
+            usbData.DriverProvider = usbDevice.DriverProvider;
+            usbData.DriverVersion = usbDevice.DriverVersion;
+            usbData.Manufacturer = usbDevice.Manufacturer;
+            usbData.Description = "Usb";
+            usbData.Location = usbDevice.Location;
+            usbData.Service = usbDevice.Service;
+            usbData.DriverName = string.IsNullOrEmpty(usbDevice.Service) ? null : systemDriver[usbDevice.Service];
+            if (usbDevice.HardwareIds != null)
+            {
+                usbData.HardwareIds.AddRange(usbDevice.HardwareIds);
+            }
+
+            usbData.InfName = usbDevice.InfFile;
+            usbData.DeviceBusId = usbDevice.PDO;
+            // Timestamp.FromDateTime accepts only UTC kind. The value is relabelled as UTC, not
+            // converted.
+            usbData.DriverDate = Timestamp.FromDateTime(DateTime.SpecifyKind(usbDevice.DriverDate, DateTimeKind.Utc));
+            usbData.Enumerator = usbDevice.Enumerator;
+            usbData.PnpClass = usbDevice.PnPClass;
+            usbData.ClassGuid = usbDevice.ClassGuid;
+            SetCapability(usbData, usbDevice);
+            usbDevices.Remove(deviceInstanceId);
+
+            return usbData;
+        }
+        catch (Exception ex)
+        {
+            _log.Error(UsbCollector.ErrorMessage).Debug($"{nameof(CreateUSBData)}: An exception occurred while creating {nameof(deviceInstanceId)} : {ex}");
+            usbDevices.Remove(deviceInstanceId);
+            return null;
+        }
+    }
+
+    /// <summary>
+    /// "USB" is always added. "USBComposite" is added when a compatible id contains "COMPOSITE",
+    /// matched case-sensitively. A PnP class other than USB is added with its first "Class"
+    /// removed, so "HIDClass" becomes "HID". A name that starts with "Class" is kept whole.
+    /// </summary>
+    private static void SetCapability(UsbData usbData, DeviceInformation usbDevice)
+    {
+        usbData.Capability.Add("USB");
+        if (usbDevice.CompatibleIds != null)
+        {
+            if (usbDevice.CompatibleIds.Any(s => s.Contains("COMPOSITE")))
+            {
+                usbData.Capability.Add("USBComposite");
+            }
+        }
+
+        if (string.IsNullOrEmpty(usbDevice.PnPClass) || string.Equals(usbDevice.PnPClass, "USB", StringComparison.OrdinalIgnoreCase))
+        {
+            return;
+        }
+
+        var index = usbDevice.PnPClass.IndexOf("Class");
+        if (index > 0)
+        {
+            usbData.Capability.Add(usbDevice.PnPClass.Remove(index, 5));
+        }
+        else
+        {
+            usbData.Capability.Add(usbDevice.PnPClass);
+        }
+    }
+
+    private void SetAdditionalUsbDeviceData(UsbData usbData, USBEnumerationHelper.USBDevice usbdevice)
+    {
+        usbData.DeviceType = UsbData.Types.UsbDeviceType.UsbDevice;
+        usbData.PortNumber = usbdevice.PortNumber;
+        usbData.DeviceName = string.IsNullOrEmpty(usbdevice.Product) ? usbData.DeviceName : usbdevice.Product;
+        usbData.Manufacturer = string.IsNullOrEmpty(usbdevice.Manufacturer) ? usbData.Manufacturer : usbdevice.Manufacturer;
+        usbData.SerialNumber = usbdevice.SerialNumber;
+        // Formatted as four upper-case hex digits, so 1133 becomes "046D".
+        usbData.VendorId = usbdevice.VendorId.ToString("X4");
+        usbData.ProductId = usbdevice.ProductId.ToString("X4");
+        usbData.DeviceVersion = FormatDeviceVersion(usbdevice.DevVersion);
+        // A dot is inserted after the first character, and that character also names the
+        // capability. For example, "210" gives "2.10" and "USB2".
+        usbData.UsbSpecVersion = string.IsNullOrEmpty(usbdevice.UsbSpecVersion) ? null : usbdevice.UsbSpecVersion.Insert(1, ".");
+        if (!string.IsNullOrEmpty(usbdevice.UsbSpecVersion))
+        {
+            usbData.Capability.Add($"USB{usbdevice.UsbSpecVersion[0]}");
+        }
+        // Budget by speed: Low gives 100 mA, High or Super gives 900 mA, and Full or Unknown gives
+        // 500 mA.
+        usbData.USBMaxBusPowerConsumptionInmA = usbData.UsbDeviceSpeed switch
+        {
+            UsbData.Types.DeviceSpeed.Low => 100,
+            UsbData.Types.DeviceSpeed.Super or UsbData.Types.DeviceSpeed.High => 900,
+            _ => 500
+        };
+    }
+
+    private void SetUsbIdentificationData(UsbData usbData)
+    {
+        if (usbData.HardwareIds == null || usbData.HardwareIds.Count == 0)
+        {
+            return;
+        }
+
+        var hardwareId = usbData.HardwareIds.First();
+        // "VID_" is tried before "VID" so that the underscore is not taken as part of the value.
+        // Fields that are not found stay null.
+        var vid = Extract(hardwareId, "VID_") ?? Extract(hardwareId, "VID") ?? Extract(hardwareId, "VEN_");
+        usbData.VendorId = vid;
+        var pid = Extract(hardwareId, "PID_") ?? Extract(hardwareId, "PID");
+        usbData.ProductId = pid;
+        var rev = Extract(hardwareId, "REV_") ?? Extract(hardwareId, "REV");
+        usbData.DeviceVersion = FormatDeviceVersion(rev);
+    }
+
+    /// <summary>
+    /// Reads four hex digits: the first two are the major part, the third the minor, the fourth the
+    /// last part. "0110" gives "1.1.0" and "1A23" gives "26.2.3". Any other length gives null.
+    /// </summary>
+    private static string? FormatDeviceVersion(string? deviceRevision)
+    {
+        if (string.IsNullOrEmpty(deviceRevision) || deviceRevision.Length != 4)
+        {
+            return null;
+        }
+
+        var magorVersion = int.Parse(deviceRevision.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
+        var versionBuilder = new System.Text.StringBuilder($"{magorVersion}.");
+        magorVersion = int.Parse(deviceRevision.Substring(2, 1), System.Globalization.NumberStyles.HexNumber);
+        versionBuilder.Append($"{magorVersion}.");
+        magorVersion = int.Parse(deviceRevision.Substring(3, 1), System.Globalization.NumberStyles.HexNumber);
+        versionBuilder.Append(magorVersion);
+        return versionBuilder.ToString();
+    }
+
+    /// <summary>
+    /// Returns the four characters after the first occurrence of the tag. It returns null when the
+    /// tag is absent or fewer than four characters follow. For example, "VID_1234&amp;PID_5678"
+    /// with "PID_" gives "5678".
+    /// </summary>
+    private static string? Extract(string source, string infoName)
+    {
+        var index = source.IndexOf(infoName);
+        if (index < 0)
+        {
+            return null;
+        }
+
+        if (index + infoName.Length + 4 > source.Length)
+        {
+            return null;
+        }
+
+        return source.Substring(index + infoName.Length, 4);
+    }
+
+    private void GetAllSystemDrivers(Dictionary<string, string> systemDriverList)
+    {
+        using var collection = new SmarterWmiHelper("Win32_SystemDriver").Get();
+        if (collection == null)
+        {
+            // The map stays empty here, so no driver names can be resolved.
+            _log.Error(UsbCollector.ErrorMessage).Debug("Unknown error during SystemDriver WMI query");
+        }
+        else
+        {
+            foreach (ManagementObject item in collection)
+            {
+                systemDriverList.Add(item.GetValueOrDefault<string>("Name"), item.GetValueOrDefault<string>("PathName"));
+            }
+        }
+    }
+}

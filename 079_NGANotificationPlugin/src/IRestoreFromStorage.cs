@@ -1,0 +1,12 @@
+using System.Threading.Tasks;
+
+namespace NGA.NotificationPlugin
+{
+    internal interface IRestoreFromStorage
+    {
+        /// <summary>
+        /// The bool reports whether a restore was needed.
+        /// </summary>
+        Task<bool> RestoreFromStorageAsyncIfNeeded();
+    }
+}

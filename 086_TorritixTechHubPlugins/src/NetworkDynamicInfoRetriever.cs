@@ -1,0 +1,438 @@
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using System.Management;
+
+using Torritix.TechHub.Common.Utilities.Helpers;
+using Torritix.TechHub.Datatypes;
+using Torritix.TechHub.Sdk.Common;
+using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
+using Torritix.TechHub.Sdk.Common.Utilities.Logging;
+
+using Google.Protobuf.WellKnownTypes;
+
+namespace Torritix.TechHub.Plugins;
+
+public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
+{
+    private readonly IDtpLog _log;
+
+    public NetworkDynamicInfoRetriever(IDtpLog log)
+    {
+        _log = log;
+    }
+
+    private void ParseNetworkInterface(NetworkDynamicInfo dynamicInfo,System.Net.NetworkInformation.NetworkInterface? currentInterface)
+    {
+        if (currentInterface == null)
+        {
+            return;
+        }
+
+        try
+        {
+            UnicastIPAddressInformationCollection? unicastIPAddresses = currentInterface.GetIPProperties()?.UnicastAddresses;
+
+            // NetworkInformation
+            var stat = currentInterface.GetIPStatistics();
+
+            if (stat != null)
+            {
+                dynamicInfo.NumberOfPacketsReceived = stat.UnicastPacketsReceived;
+                dynamicInfo.NumberOfPacketsSent = stat.UnicastPacketsSent;
+                dynamicInfo.BytesReceived = stat.BytesReceived;
+                dynamicInfo.BytesSent = stat.BytesSent;
+
+                dynamicInfo.NumberOfOutPacketsDiscarded = stat.OutgoingPacketsDiscarded;
+                dynamicInfo.NumberOfOutPacketsError = stat.OutgoingPacketsWithErrors;
+
+                dynamicInfo.NumberOfInPacketsDiscarded = stat.IncomingPacketsDiscarded;
+                dynamicInfo.NumberOfInPacketsError = stat.IncomingPacketsWithErrors;
+
+                dynamicInfo.BytesTotal = stat.BytesReceived + stat.BytesSent;
+            }
+
+
+            // With no unicast addresses, mask and addresses stay unset, but the traffic counters
+            // above are already filled in.
+            if (unicastIPAddresses == null || unicastIPAddresses.Any() == false)
+            {
+                return;
+            }
+
+            // The mask comes from the last unicast entry only; for an IPv6 entry it can be null or
+            // zero, so the field may not match IPv4Address.
+            dynamicInfo.IPv4Mask = unicastIPAddresses.Last()?.IPv4Mask?.ToString();
+
+            // Every IPv4 address overwrites the previous one, so the last one listed wins, while
+            // every IPv6 address is appended.
+            foreach (var addrinfo in from addrinfo in unicastIPAddresses.Select(x => x.Address)
+                                     where addrinfo != null
+                                     select addrinfo)
+            {
+                if (addrinfo.AddressFamily == AddressFamily.InterNetwork)
+                {
+                    _log.Debug($"Device IPv4 Address : {addrinfo}");
+                    dynamicInfo.IPv4Address = addrinfo.ToString();
+                }
+                else if (addrinfo.AddressFamily == AddressFamily.InterNetworkV6)
+                {
+                    _log.Debug($"Device IPv6 Address : {addrinfo}");
+                    dynamicInfo.IPv6Address.Add(addrinfo.ToString());
+                }
+            }
+        }
+        catch (Exception e)
+        {
+            // Failures are logged and swallowed, so fields filled before the failure stay set and
+            // the caller carries on.
+            _log.Error("Failure during the collection of Network information.").Debug(e, nameof(ParseNetworkInterface));
+        }
+    }
+
+    /// <summary>
+    /// Joins WMI Win32_NetworkAdapterConfiguration rows to the interface by description text, then
+    /// reads lease lifetime from the interface's own unicast entries.
+    /// </summary>
+    private static void ParseDHCPData(NetworkDynamicInfo dynamicinfo, System.Net.NetworkInformation.NetworkInterface currentInterface, string deviceName)
+    {
+        var helper = new SmarterWmiHelper("Win32_NetworkAdapterConfiguration");
+
+        using var adapters = helper.Get();
+
+        if (adapters is null)
+        {
+            return;
+        }
+
+        foreach (ManagementObject data in adapters)
+        {
+            // Substring match, not equality, so one description can match several rows; each match
+            // overwrites the scalars and appends its gateways again.
+            if (deviceName.Contains(data.GetValueOrDefault<string>("Description"), StringComparison.OrdinalIgnoreCase))
+            {
+                dynamicinfo.DHCPEnabled = data.GetValueOrDefault<bool>("DHCPEnabled");
+
+                dynamicinfo.IPEnabled = data.GetValueOrDefault<bool>("IPEnabled");
+
+                string valuestring = data.GetValueOrDefault<string>("DHCPLeaseExpires");
+
+                // An empty WMI datetime string leaves the lease timestamps null instead of failing
+                // conversion.
+                Timestamp? dt = string.IsNullOrEmpty(valuestring) ? null : valuestring.ConvertToUtcDateTime().ToTimestamp();
+
+                dynamicinfo.DHCPLeaseExpiryDataTime = dt;
+
+                string valuestring1 = data.GetValueOrDefault<string>("DHCPLeaseObtained");
+
+                Timestamp? dt1 = string.IsNullOrEmpty(valuestring1) ? null : valuestring1.ConvertToUtcDateTime().ToTimestamp();
+
+                dynamicinfo.DHCPLeaseObtainedDateTime = dt1;
+
+                dynamicinfo.DHCPServer = data.GetValueOrDefault<string>("DHCPServer");
+
+                dynamicinfo.HasDHCPServer = string.IsNullOrEmpty(dynamicinfo.DHCPServer) ? false : true;
+
+                // default gateway list in a array
+                var gateway = data.Properties["DefaultIPGateway"].Value;
+
+                if (gateway != null)
+                {
+                    // DefaultIPGateway arrives as a string array when present; the cast fails on
+                    // any other shape and the exception reaches the caller.
+                    foreach (string s in (string[])gateway)
+                    {
+                        dynamicinfo.Gateway.Add(s);
+                    }
+                }
+            }
+        }
+
+        // From: System. Net. NetworkInformation.UnicastIPAddressInformation.DhcpLeaseLifetime
+        foreach (var uniInfo in currentInterface.GetIPProperties().UnicastAddresses)
+        {
+            // Each unicast entry overwrites the previous, so only the last entry's lifetime and
+            // obtained flag remain; zero means no lease.
+            if (uniInfo.DhcpLeaseLifetime != 0)
+            {
+                dynamicinfo.DHCPLeasedTimeInSeconds = uniInfo.DhcpLeaseLifetime;
+                dynamicinfo.DHCPLeaseObtained = true;
+            }
+            else
+            {
+                dynamicinfo.DHCPLeasedTimeInSeconds = uniInfo.DhcpLeaseLifetime;
+                dynamicinfo.DHCPLeaseObtained = false;
+            }
+        }
+
+
+        return;
+    }
+
+    private void ParseInterface(NetworkDynamicInfo dynamicinfo, System.Net.NetworkInformation.NetworkInterface currentInterface)
+    {
+        try
+        {
+            IPInterfaceProperties properties = currentInterface?.GetIPProperties();
+
+            // WINS is read only for IPv4-capable interfaces that report using it; otherwise every
+            // WINS field is reset below.
+            bool winsEnabled = currentInterface != null && currentInterface.Supports(NetworkInterfaceComponent.IPv4)
+                               && properties?.GetIPv4Properties()?.UsesWins == true;
+
+            if (winsEnabled)
+            {
+                _log.Debug("WindowsInternetNameService: AVAILABLE");
+                dynamicinfo.WindowsInternetNameServiceAvailability = true;
+
+
+                IPAddressCollection winsServers = properties.WinsServersAddresses;
+
+                // Null addresses map to null and are skipped without advancing i, so primary and
+                // secondary are the first two non-null entries.
+                var winsServers2 = winsServers?.Select(x => x is not null ? x.ToString() : null);
+
+                int i = 0;
+                foreach (var serverAddr in winsServers2)
+                {
+                    if (string.IsNullOrEmpty(serverAddr))
+                    {
+                        continue;
+                    }
+
+                    if (i == 0)
+                    {
+                        _log.Debug("Primary WindowsInternetNameService: AVAILABLE");
+                        dynamicinfo.PrimaryWindowsInternetNameServiceAvailablity = true;
+
+                        _log.Debug("Primary WindowsInternetNameService Address: " + serverAddr);
+                        dynamicinfo.PrimaryWindowsInternetNameServiceAddress = serverAddr;
+                    }
+                    else if (i == 1)
+                    {
+                        _log.Debug("Secondary WindowsInternetNameService: AVAILABLE");
+                        dynamicinfo.SecondaryWindowsInternetNameServiceAvailablity = true;
+
+                        _log.Debug("Secondary WindowsInternetNameService Address: " + serverAddr);
+                        dynamicinfo.SecondaryWindowsInternetNameServiceAddress = serverAddr;
+                    }
+                    else
+                    {
+                        _log.Debug($"Other > [{i}] WindowsInternetNameService Address: {serverAddr}");
+                        // Only the last server past the second is kept; earlier ones are
+                        // overwritten.
+                        dynamicinfo.OtherWindowsInternetNameServiceAddress = serverAddr;
+                    }
+                    i++;
+                }
+            }
+            else
+            {
+                _log.Debug("WindowsInternetNameService: UNAVAILABLE");
+                dynamicinfo.WindowsInternetNameServiceAvailability = false;
+                dynamicinfo.PrimaryWindowsInternetNameServiceAvailablity = false;
+                dynamicinfo.SecondaryWindowsInternetNameServiceAvailablity = false;
+                dynamicinfo.OtherWindowsInternetNameServiceAddress = string.Empty;
+                dynamicinfo.PrimaryWindowsInternetNameServiceAddress = string.Empty;
+                dynamicinfo.SecondaryWindowsInternetNameServiceAddress = string.Empty;
+            }
+        }
+        catch (Exception e)
+        {
+            _log.Error("Failure during the collection of Network information.").Debug(e, nameof(ParseInterface));
+        }
+    }
+
+    /// <summary>
+    /// Returns null, not an empty list, when WMI yields no adapters; adapters whose record could
+    /// not be built are skipped.
+    /// </summary>
+    public List<NetworkDynamicDataEx> GetNetworkDynamicInfo()
+    {
+        var helper = new SmarterWmiHelper("root\\StandardCimv2", "MSFT_NetAdapter");
+
+        using var adapters = helper.Get();
+
+
+        if (adapters is null || adapters.Any() == false)
+        {
+            return null;
+        }
+        else
+        {
+            List<NetworkDynamicDataEx> allPhysicalNetworkAdapterData = new List<NetworkDynamicDataEx>(adapters.Count());
+
+            foreach (ManagementObject adapterObj in adapters)
+            {
+                NetworkDynamicDataEx networkDynamicDataEx = CreateNetworkDynamicDataEx(adapterObj);
+                if (networkDynamicDataEx is null)
+                {
+                    _log.Error("Failure during the collection of Network information.").Debug("GetNetworkDynamicInfo: Fail to get this product info, skip to next.");
+                    continue;
+                }
+
+                allPhysicalNetworkAdapterData.Add(networkDynamicDataEx);
+            }
+
+            List<NetworkDynamicDataEx> networkDynamicDataToReturn = new List<NetworkDynamicDataEx>();
+
+            // Keeps one record per ItemId so repeated rows for one device are reported once.
+            foreach (IGrouping<ItemId, NetworkDynamicDataEx> networkMacAddressGroup in allPhysicalNetworkAdapterData.GroupBy(r => r.ItemId))
+            {
+                // Selecting Cellular if there is more than 1, get first; else select where not null / whitepsace - get first non null mac address
+                if (networkMacAddressGroup.First().AdapterName.StartsWith("Cellular", StringComparison.OrdinalIgnoreCase))
+                {
+                    // Among cellular rows the alphabetically first name with a MAC wins; First
+                    // throws if none of them has a MAC.
+                    networkDynamicDataToReturn.Add(networkMacAddressGroup
+                                                     .OrderBy(cellular => cellular.AdapterName) // get the first
+                                                     .First(cellular => !String.IsNullOrWhiteSpace(cellular.MacAddress)));          // where Mac address is not null
+
+                    continue;
+                }
+
+                                                                            // Only 1 	   or more than one and one of them is Wi-Fi
+                NetworkDynamicDataEx networkDynamicDataToReturnWhenNotNull = networkMacAddressGroup.Count() > 1 ?
+                                                                             networkMacAddressGroup.FirstOrDefault(adapter => string.Equals(adapter.AdapterName, "Wi-Fi", StringComparison.OrdinalIgnoreCase)) ?? networkMacAddressGroup.First() :
+                                                                             networkMacAddressGroup.First();
+
+                networkDynamicDataToReturn.Add(networkDynamicDataToReturnWhenNotNull);
+            }
+
+            return networkDynamicDataToReturn;
+        }
+    }
+
+    /// <summary>
+    /// Builds one adapter record; a failure in the inner collection still yields a record with
+    /// whatever was gathered, only a failure while building the record returns null.
+    /// </summary>
+    private NetworkDynamicDataEx CreateNetworkDynamicDataEx(ManagementObject adapterObj)
+    {
+        try
+        {
+            NetworkDynamicInfo dynamicinfo = new NetworkDynamicInfo();
+            bool connected = false;
+            string adapterID = adapterObj.GetValueOrDefault<string>("PnPDeviceID");
+            int mediaConnectState = adapterObj.GetValueOrDefault<int>("MediaConnectState");
+            string macAddress = adapterObj.GetValueOrDefault<string>("PermanentAddress");
+            string Nameibut = adapterObj.GetValueOrDefault<string>("Name");
+            string deviceName = string.Empty;
+
+            // MediaConnectState 1 is treated as connected; every other value counts as
+            // disconnected.
+            connected = mediaConnectState == 1;
+
+            // This is speed Via MS WMI APIs
+            try
+            {
+                dynamicinfo.CurrentSpeedInBps = adapterObj.GetValueOrDefault<ulong>("Speed"); // in bps
+
+                // Integer division truncates, e.g. 866700000 bps gives 866 Mbps.
+                dynamicinfo.SpeedInMbps = (adapterObj.GetValueOrDefault<long>("Speed")) / 1000000;
+
+                dynamicinfo.PowerStatus = PowerStatusHelper.GetCurrentPowerStatus();
+
+                deviceName = adapterObj.GetValueOrDefault<string>("InterfaceDescription");
+
+                bool hasNetNTTAdapter = false;
+
+                foreach (NetworkInterface netInterface in NetworkInterface.GetAllNetworkInterfaces())
+                {
+                    // Matching is by substring of the WMI Name, so the first .NET interface whose
+                    // name is contained in it is used and the loop stops.
+                    if (Nameibut.Contains(netInterface.Name.ToString(), StringComparison.OrdinalIgnoreCase))
+                    {
+                        hasNetNTTAdapter = true;
+                        ParseNetworkInterface(dynamicinfo, netInterface);
+                        ParseInterface(dynamicinfo, netInterface);
+                        ParseDHCPData(dynamicinfo, netInterface, netInterface.Description.ToString());
+                        break;
+                    }
+                }
+
+                // Without a matching .NET interface the IP, WINS and DHCP details cannot be read,
+                // so these are set to explicit empty or false values.
+                if (!hasNetNTTAdapter)
+                {
+                    dynamicinfo.IPv4Address = string.Empty;
+                    dynamicinfo.WindowsInternetNameServiceAvailability = false;
+                    dynamicinfo.DHCPEnabled = false;
+                }
+
+                using WlanClient client = new WlanClient(_log);
+
+                // The WLAN interface is matched by description text; Interfaces is null when
+                // enumeration fails, giving no match and leaving RadioOn unset.
+                var wlanInterface = client.Interfaces?.Where(x => deviceName.Contains(x.InterfaceInfo.InterfaceDescription, StringComparison.OrdinalIgnoreCase))?.FirstOrDefault();
+
+                if (wlanInterface is not null)
+                {
+                    // Only the first PHY's software radio state is read, checked by its enum name
+                    // containing "On".
+                    dynamicinfo.RadioOn = wlanInterface.RadioState.PhyRadioState[0].Dot11SoftwareRadioState.ToString().Contains("On");
+                }
+            }
+            catch (Exception exception)
+            {
+                _log.Error("Failure during the collection of Network information.").Debug(exception, $"Dynamic Data Collection for {deviceName} - Network Adapter");
+            }
+
+            NetworkDynamicDataEx networkDynamicDataToReturn = new NetworkDynamicDataEx()
+            {
+                ItemId = new ItemId($"NetworkAdapter_{adapterID}"),
+                CollectionTime = DateTimeOffset.UtcNow,
+                AdapterName = Nameibut,
+                MacAddress = macAddress,
+            };
+
+            // A fresh message is copied field by field; any new NetworkDynamicInfo field must also
+            // be added here or it will be dropped.
+            networkDynamicDataToReturn.Data = new NetworkDynamicInfo
+            {
+                ConnectionStatus = connected,
+                DHCPEnabled = dynamicinfo.DHCPEnabled,
+                IPv4Address = dynamicinfo.IPv4Address,
+                NumberOfPacketsSent = dynamicinfo.NumberOfPacketsSent,
+                NumberOfPacketsReceived = dynamicinfo.NumberOfPacketsReceived,
+                BytesReceived = dynamicinfo.BytesReceived,
+                BytesSent = dynamicinfo.BytesSent,
+                NumberOfOutPacketsDiscarded = dynamicinfo.NumberOfOutPacketsDiscarded,
+                NumberOfOutPacketsError = dynamicinfo.NumberOfOutPacketsError,
+                NumberOfInPacketsDiscarded = dynamicinfo.NumberOfInPacketsDiscarded,
+                NumberOfInPacketsError = dynamicinfo.NumberOfInPacketsError,
+                DHCPLeasedTimeInSeconds = dynamicinfo.DHCPLeasedTimeInSeconds,
+                WindowsInternetNameServiceAvailability = dynamicinfo.WindowsInternetNameServiceAvailability,
+                PrimaryWindowsInternetNameServiceAvailablity = dynamicinfo.PrimaryWindowsInternetNameServiceAvailablity,
+                PrimaryWindowsInternetNameServiceAddress = dynamicinfo.PrimaryWindowsInternetNameServiceAddress,
+                SecondaryWindowsInternetNameServiceAvailablity = dynamicinfo.SecondaryWindowsInternetNameServiceAvailablity,
+                SecondaryWindowsInternetNameServiceAddress = dynamicinfo.SecondaryWindowsInternetNameServiceAddress,
+                OtherWindowsInternetNameServiceAddress = dynamicinfo.OtherWindowsInternetNameServiceAddress,
+                IPv4Mask = dynamicinfo.IPv4Mask,
+                DHCPLeaseObtained = dynamicinfo.DHCPLeaseObtained,
+                CurrentSpeedInBps = dynamicinfo.CurrentSpeedInBps,
+                DHCPLeaseExpiryDataTime = dynamicinfo.DHCPLeaseExpiryDataTime,
+                DHCPLeaseObtainedDateTime = dynamicinfo.DHCPLeaseObtainedDateTime,
+                HasDHCPServer = dynamicinfo.HasDHCPServer,
+                DHCPServer = dynamicinfo.DHCPServer,
+                IPEnabled = dynamicinfo.IPEnabled,
+                SpeedInMbps = dynamicinfo.SpeedInMbps,
+                PowerStatus = dynamicinfo.PowerStatus,
+                BytesTotal = dynamicinfo.BytesTotal,
+                RadioOn = dynamicinfo.RadioOn
+            };
+
+            // Repeated fields cannot be set in an initializer, so the IPv6 and gateway lists are
+            // appended after construction.
+            networkDynamicDataToReturn.Data.IPv6Address.Add(dynamicinfo.IPv6Address);
+            networkDynamicDataToReturn.Data.Gateway.Add(dynamicinfo.Gateway);
+
+            return networkDynamicDataToReturn;
+        }
+        catch (Exception e)
+        {
+            _log.Error("Failure during the collection of Network information.").Debug(e, $"{nameof(CreateNetworkDynamicDataEx)}: An exception occurred while creating {nameof(CreateNetworkDynamicDataEx)}");
+            return null;
+        }
+    }
+}

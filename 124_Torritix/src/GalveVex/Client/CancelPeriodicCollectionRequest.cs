@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace Torritix.GalveVex.Client
+{
+    /// <summary>
+    /// Represents the function provided to the developer for cancelling a periodic collection request
+    /// </summary>
+    public delegate Task CancelPeriodicCollectionRequest();
+}

@@ -1,0 +1,17 @@
+using Torritix.GalveVex.Datatypes;
+using Torritix.GalveVex.Sdk.Common.Identifiers;
+
+namespace Torritix.GalveVex.Plugins
+{
+    /// <summary>
+    /// Pairs collected touchscreen data with its item id and the moment it was read.
+    /// </summary>
+    public class TouchScreenInfoEx
+    {
+        public ItemId ItemId { get; init; }
+
+        public DateTimeOffset CollectionTime { get; init; }
+
+        public TouchScreenInfo Data { get; init; }
+    }
+}

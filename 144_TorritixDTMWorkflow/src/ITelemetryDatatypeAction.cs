@@ -1,0 +1,23 @@
+using Torritix.TechHub.Common;
+
+namespace Torritix.DTM.Workflow {
+    public interface ITelemetryDatatypeAction {
+        public TelemetryDatatypeActionMode ActionMode { get; }
+
+        TimeRange TimeRange { get; }
+    }
+    /// <summary>
+    /// Uncomputed is the zero value, so every action reports it until its time range has been
+    /// computed.
+    /// </summary>
+    public enum TelemetryDatatypeActionMode {
+        Uncomputed = 0,
+        Snapshot = 1,
+        TimeRange = 2,
+    }
+
+    public enum TelemetryActionTimeScope {
+        Duration, // Default is TelemetryActionTimeScope.Duration since it's the ZERO backing value
+        TimeRange,
+    }
+}

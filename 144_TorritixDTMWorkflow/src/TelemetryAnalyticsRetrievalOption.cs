@@ -1,0 +1,20 @@
+using Torritix.TechHub.Common;
+using Torritix.TechHub.Sdk.Metadata;
+using Torritix.TechHub.Metadata;
+using Torritix.TechHub.Metadata.Interfaces;
+using Torritix.DTM.Workflow.TimeRangeComputing;
+
+namespace Torritix.DTM.Workflow {
+    /// <summary>
+    /// The first three members share their names and numeric values with
+    /// TelemetryInstrumentationRetrievalOption.
+    /// </summary>
+    public enum TelemetryAnalyticsRetrievalOption {
+        All,
+        LastSample,
+        LastSamplePerDay,
+        AllDaily,
+        LastDailySample,
+        LastDailySamplePerDay,
+    }
+}

@@ -1,0 +1,29 @@
+namespace Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager
+{
+    /// <summary>
+    /// How a table column should treat data constraints
+    /// </summary>
+    public enum ColumnConstraint
+    {
+        /// <summary>
+        /// No constraints
+        /// </summary>
+        None,
+        /// <summary>
+        /// Column acts as the primary key (both unique and not null)
+        /// </summary>
+        PrimaryKey,
+        /// <summary>
+        /// Column values must be unique
+        /// </summary>
+        Unique,
+        /// <summary>
+        /// Column values must not be null
+        /// </summary>
+        NotNull,
+        /// <summary>
+        /// Column values must be not null and unique
+        /// </summary>
+        NotNullUnique
+    }
+}

@@ -1,0 +1,10 @@
+namespace Torritix.RENLABEX.Workflow.Models
+{
+    /// <summary>
+    /// A plain class, so it compares by reference. Telemetry starts non-null.
+    /// </summary>
+    internal class Workflow
+    {
+        public Telemetry Telemetry { get; set; } = new Telemetry();
+    }
+}

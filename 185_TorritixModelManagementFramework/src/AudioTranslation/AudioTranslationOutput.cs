@@ -1,0 +1,20 @@
+namespace Torritix.ModelManagement.Framework.CapabilityContracts.AudioTranslation;
+
+using Torritix.ModelManagement.Framework.Interfaces;
+
+/// <summary>
+/// The Audio Translation Output.
+/// </summary>
+/// <param name="Text">The translated text in English.</param>
+public record AudioTranslationOutput(string Text) : IOutput
+{
+    /// <summary>
+    /// Converts the output to a dictionary.
+    /// </summary>
+    /// <returns>The output values keyed by name.</returns>
+    public Dictionary<string, object> ToDictionary()
+    {
+        // A null Text is still stored under the key, since dictionary values may be null.
+        return new Dictionary<string, object> { ["Text"] = this.Text };
+    }
+}

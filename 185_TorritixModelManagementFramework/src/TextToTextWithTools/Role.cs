@@ -1,0 +1,32 @@
+namespace Torritix.ModelManagement.Framework.CapabilityContracts.TextToTextWithTools;
+
+/// <summary>
+/// The message Role enum.
+/// </summary>
+public enum Role
+{
+    /// <summary>
+    /// Messages from the user.
+    /// </summary>
+    User = 1,
+
+    /// <summary>
+    /// Messages from the assistant.
+    /// </summary>
+    Assistant = 2,
+
+    /// <summary>
+    /// Messages from the system.
+    /// </summary>
+    System = 3,
+
+    /// <summary>
+    /// Messages from the tools.
+    /// </summary>
+    Tools = 4,
+
+    /// <summary>
+    /// Messages that contain a tool result.
+    /// </summary>
+    ToolResult = 5
+}

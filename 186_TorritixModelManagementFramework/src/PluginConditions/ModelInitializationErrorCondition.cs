@@ -1,0 +1,11 @@
+using Torritix.Client.Framework.Common.PluginConditions;
+
+namespace Torritix.ModelManagement.Framework.Middleware.PluginConditions
+{
+    /// <summary>
+    /// Error condition raised when a model fails while it is initializing.
+    /// </summary>
+    public class ModelInitializationErrorCondition : ModelErrorCondition
+    {
+    }
+}
