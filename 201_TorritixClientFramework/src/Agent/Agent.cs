@@ -1,0 +1,117 @@
+using System.Collections.Concurrent;
+using Torritix.Client.Framework.Common;
+using Torritix.Client.Framework.Interfaces;
+
+namespace Torritix.Client.Framework.Agent
+{
+    /// <summary>
+    /// The agent: it logs where its config says, loads and starts the plugins beside its program, runs
+    /// until it is stopped, then stops its plugins.
+    /// </summary>
+    public class Agent : IAgent, IDisposable
+    {
+        private readonly LogFile _logFile;
+        private readonly ILog _log;
+        private readonly PluginManager _pluginManager;
+        private readonly ManualResetEventSlim _stop = new ManualResetEventSlim(false);
+        private readonly ConcurrentDictionary<string, EventHandler<EventManagerArgs>> _events =
+            new ConcurrentDictionary<string, EventHandler<EventManagerArgs>>(StringComparer.OrdinalIgnoreCase);
+        private Thread _thread;
+
+        public Agent(IAgentConfig config)
+        {
+            AgentConfig = config ?? throw new ArgumentNullException(nameof(config));
+            _logFile = new LogFile(LogDirectoryOf(config), config.LogPrefixName ?? config.ProductName ?? "Agent", config.LogFileScheme);
+            _log = CreateLogger("Agent", typeof(Agent));
+            _pluginManager = new PluginManager(this, config, _log);
+        }
+
+        /// <summary>
+        /// Raised when the agent has stopped its plugins.
+        /// </summary>
+        public event EventHandler Stopped;
+
+        public IAgentConfig AgentConfig { get; }
+
+        public IPluginManager PluginManager => _pluginManager;
+
+        /// <summary>
+        /// The config's log directory, else Logs under the company's and product's folder in the
+        /// machine's common application data.
+        /// </summary>
+        public static string LogDirectoryOf(IAgentConfig config)
+        {
+            return config.LogDirectory ?? Path.Combine(
+                Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
+                config.CompanyName ?? "Torritix",
+                config.ProductName ?? "Agent",
+                "Logs");
+        }
+
+        public ILog CreateLogger(string logId, Type type) => new AgentLog(_logFile, logId);
+
+        public void RegisterForEvent(string eventId, EventHandler<EventManagerArgs> handler)
+        {
+            _events.AddOrUpdate(eventId, handler, (_, existing) => existing + handler);
+        }
+
+        internal void RaiseEvent(EventManagerArgs args)
+        {
+            if (_events.TryGetValue(args.EventId, out var handler))
+            {
+                handler?.Invoke(this, args);
+            }
+        }
+
+        /// <summary>
+        /// Loads and starts the plugins, blocks until the agent is stopped, then stops them.
+        /// </summary>
+        public void RunAndBlock()
+        {
+            var config = AgentConfig;
+            _log.Info($"Agent {config.ProductName} {config.ProductVersion} starting, log {_logFile.CurrentPath}");
+            if (!config.AllowUnelevatedExecution && !Environment.IsPrivilegedProcess)
+            {
+                _log.Fatal("Agent must run elevated and is not; it stops");
+                Stopped?.Invoke(this, EventArgs.Empty);
+                return;
+            }
+
+            _pluginManager.LoadAndStartPlugins(AppContext.BaseDirectory);
+            _log.Info("Agent started");
+            _stop.Wait();
+            _pluginManager.StopPlugins();
+            _log.Info("Agent stopped");
+            Stopped?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void StopAgent()
+        {
+            _stop.Set();
+        }
+
+        /// <summary>
+        /// Runs the agent on a thread of its own.
+        /// </summary>
+        public void StartThread()
+        {
+            _thread = new Thread(RunAndBlock) { Name = "Agent", IsBackground = false };
+            _thread.Start();
+        }
+
+        /// <summary>
+        /// Stops the agent and waits for its thread to end.
+        /// </summary>
+        public void StopThread()
+        {
+            StopAgent();
+            _thread?.Join();
+        }
+
+        public void Dispose()
+        {
+            _stop.Dispose();
+            GC.SuppressFinalize(this);
+        }
+    }
+}

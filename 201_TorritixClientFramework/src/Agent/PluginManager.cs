@@ -1,0 +1,329 @@
+using System.Collections;
+using System.IO.Enumeration;
+using System.Reflection;
+using Torritix.Client.Framework.Common;
+using Torritix.Client.Framework.Common.Annotations;
+using Torritix.Client.Framework.Interfaces;
+
+namespace Torritix.Client.Framework.Agent
+{
+    /// <summary>
+    /// Finds the plugin assemblies of an agent, creates each plugin class with the agent and the
+    /// published interfaces of the plugins it requires, starts and stops them, and finds them by type.
+    /// </summary>
+    internal sealed class PluginManager : IPluginManager
+    {
+        private readonly Agent _agent;
+        private readonly IAgentConfig _config;
+        private readonly ILog _log;
+        private readonly List<(Guid Id, object Plugin)> _created = new List<(Guid, object)>();
+        private readonly List<IFrameworkPlugin> _started = new List<IFrameworkPlugin>();
+        private readonly object _sync = new object();
+
+        public PluginManager(Agent agent, IAgentConfig config, ILog log)
+        {
+            _agent = agent;
+            _config = config;
+            _log = log;
+        }
+
+        public event EventHandler<PluginsStartedEventArgs> PluginsStarted;
+
+        public event EventHandler<PluginsStoppedEventArgs> PluginsStopped;
+
+        public object FindPluginByType(Type type)
+        {
+            lock (_sync)
+            {
+                return _created.Select(c => c.Plugin).FirstOrDefault(type.IsInstanceOfType);
+            }
+        }
+
+        public IEnumerable FindPluginsByType(Type type)
+        {
+            lock (_sync)
+            {
+                return _created.Select(c => c.Plugin).Where(type.IsInstanceOfType).ToList();
+            }
+        }
+
+        public T FindPluginByType<T>() => (T)FindPluginByType(typeof(T));
+
+        /// <summary>
+        /// The plugin assembly files beside the program: those that the wildcards match, or all of them
+        /// where AutoLoadPlugins is set or no wildcard is given.
+        /// </summary>
+        internal IEnumerable<string> PluginFiles(string directory)
+        {
+            var wildcards = _config.PluginWildcards?.ToList() ?? new List<string>();
+            var all = Directory.EnumerateFiles(directory, "*.dll").OrderBy(f => f, StringComparer.OrdinalIgnoreCase);
+            if (_config.AutoLoadPlugins || wildcards.Count == 0)
+            {
+                return all;
+            }
+
+            return all.Where(f => wildcards.Any(w => FileSystemName.MatchesSimpleExpression(w, Path.GetFileName(f), ignoreCase: true)));
+        }
+
+        /// <summary>
+        /// Loads, creates and starts every plugin found beside the program.
+        /// </summary>
+        public void LoadAndStartPlugins(string directory)
+        {
+            var validator = new PluginValidator(_config);
+            var candidates = new List<Type>();
+            foreach (var file in PluginFiles(directory))
+            {
+                var refusal = validator.Refusal(file);
+                if (refusal != null)
+                {
+                    _log.Warning($"Plugin assembly {Path.GetFileName(file)} refused: {refusal}");
+                    continue;
+                }
+
+                candidates.AddRange(PluginTypes(file));
+            }
+
+            var started = new List<IFrameworkPlugin>();
+            foreach (var type in Order(candidates))
+            {
+                var plugin = Create(type);
+                if (plugin != null && Start(plugin))
+                {
+                    started.Add(plugin);
+                }
+            }
+
+            Publish();
+            if (started.Count > 0)
+            {
+                PluginsStarted?.Invoke(_agent, new PluginsStartedEventArgs(started));
+            }
+        }
+
+        public void StopPlugins()
+        {
+            List<IFrameworkPlugin> stopping;
+            lock (_sync)
+            {
+                stopping = Enumerable.Reverse(_started).ToList();
+                _started.Clear();
+            }
+
+            foreach (var plugin in stopping)
+            {
+                try
+                {
+                    plugin.OnStopPlugin();
+                    _log.Info($"Plugin {plugin.GetType().FullName} stopped");
+                }
+                catch (Exception e)
+                {
+                    _log.Error(e, $"Plugin {plugin.GetType().FullName} failed to stop");
+                }
+            }
+
+            if (stopping.Count > 0)
+            {
+                PluginsStopped?.Invoke(_agent, new PluginsStoppedEventArgs(stopping));
+            }
+
+            lock (_sync)
+            {
+                foreach (var disposable in _created.Select(c => c.Plugin).OfType<IDisposable>().Reverse())
+                {
+                    disposable.Dispose();
+                }
+
+                _created.Clear();
+            }
+        }
+
+        private IEnumerable<Type> PluginTypes(string file)
+        {
+            Type[] types;
+            try
+            {
+                var assembly = Assembly.LoadFrom(file);
+                types = assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                types = e.Types.Where(t => t != null).ToArray();
+            }
+            catch (Exception e) when (e is BadImageFormatException || e is FileLoadException || e is FileNotFoundException)
+            {
+                return Array.Empty<Type>();
+            }
+
+            var pluginType = _config.ExternalAgentPluginType ?? typeof(IFrameworkPlugin);
+            return types.Where(t => t.IsClass && !t.IsAbstract && PluginAttributeOf(t) != null && pluginType.IsAssignableFrom(t));
+        }
+
+        internal static PluginAttribute PluginAttributeOf(Type type)
+        {
+            try
+            {
+                return type.GetCustomAttributes(false).OfType<PluginAttribute>().FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        private static Guid IdOf(Type type) => Guid.TryParse(PluginAttributeOf(type)?.Id, out var id) ? id : Guid.Empty;
+
+        private static IEnumerable<Guid> RequiredIds(Type type) =>
+            type.GetCustomAttributes<PluginRequiresAttribute>(false)
+                .Select(r => Guid.TryParse(r.Id, out var id) ? id : Guid.Empty)
+                .Where(id => id != Guid.Empty);
+
+        /// <summary>
+        /// Internal plugins first, then Any, then None; and, unless the config ignores plugin order, each
+        /// plugin after the plugins that it requires.
+        /// </summary>
+        internal IEnumerable<Type> Order(IEnumerable<Type> types)
+        {
+            var grouped = types.OrderBy(t => PluginAttributeOf(t).OrderGroup).ToList();
+            if (_config.IgnorePluginOrder)
+            {
+                return grouped;
+            }
+
+            var byId = grouped.GroupBy(IdOf).ToDictionary(g => g.Key, g => g.First());
+            var ordered = new List<Type>();
+            var visiting = new HashSet<Type>();
+            void Visit(Type type)
+            {
+                if (ordered.Contains(type) || !visiting.Add(type))
+                {
+                    return;
+                }
+
+                foreach (var required in RequiredIds(type))
+                {
+                    if (byId.TryGetValue(required, out var requiredType))
+                    {
+                        Visit(requiredType);
+                    }
+                }
+
+                ordered.Add(type);
+            }
+
+            grouped.ForEach(Visit);
+            return ordered;
+        }
+
+        /// <summary>
+        /// Creates the plugin with the constructor of most parameters that can all be handed on: the
+        /// agent, a logger, or an interface of a plugin already created. A plugin whose required plugin
+        /// is missing is not created unless it allows dynamic resolving.
+        /// </summary>
+        internal IFrameworkPlugin Create(Type type)
+        {
+            var name = PluginAttributeOf(type).Name ?? type.Name;
+            foreach (var requires in type.GetCustomAttributes<PluginRequiresAttribute>(false))
+            {
+                bool present;
+                lock (_sync)
+                {
+                    present = Guid.TryParse(requires.Id, out var id) && _created.Any(c => c.Id == id);
+                }
+
+                if (!present && !requires.AllowDynamicResolving)
+                {
+                    _log.Error($"Plugin {name} not created: the plugin {requires.Id} that it requires is not loaded");
+                    return null;
+                }
+            }
+
+            foreach (var ctor in type.GetConstructors().OrderByDescending(c => c.GetParameters().Length))
+            {
+                var args = ctor.GetParameters().Select(p => Argument(p.ParameterType, type)).ToArray();
+                if (args.Any(a => a == null))
+                {
+                    continue;
+                }
+
+                try
+                {
+                    var plugin = (IFrameworkPlugin)ctor.Invoke(args);
+                    lock (_sync)
+                    {
+                        _created.Add((IdOf(type), plugin));
+                    }
+
+                    _log.Info($"Plugin {name} ({type.FullName}) constructed");
+                    return plugin;
+                }
+                catch (TargetInvocationException e)
+                {
+                    _log.Error(e.InnerException ?? e, $"Plugin {name} ({type.FullName}) failed to construct");
+                    return null;
+                }
+            }
+
+            _log.Error($"Plugin {name} ({type.FullName}) not created: no constructor whose parameters the agent can hand on");
+            return null;
+        }
+
+        private object Argument(Type parameterType, Type pluginType)
+        {
+            if (parameterType.IsAssignableFrom(typeof(Agent)))
+            {
+                return _agent;
+            }
+
+            if (parameterType == typeof(ILog))
+            {
+                return _agent.CreateLogger(pluginType.Name, pluginType);
+            }
+
+            return parameterType.IsInterface ? FindPluginByType(parameterType) : null;
+        }
+
+        private bool Start(IFrameworkPlugin plugin)
+        {
+            var type = plugin.GetType().FullName;
+            try
+            {
+                var info = plugin.GetAgentPluginInfo();
+                _log.Info($"Plugin {info?.PluginName} {info?.PluginGuid} version {info?.PluginVersion} enabled {info?.PluginEnabled}");
+                if (info != null && !info.PluginEnabled)
+                {
+                    return false;
+                }
+
+                plugin.OnStartPlugin();
+                lock (_sync)
+                {
+                    _started.Add(plugin);
+                }
+
+                _log.Info($"Plugin {type} started");
+                return true;
+            }
+            catch (Exception e)
+            {
+                _log.Error(e, $"Plugin {type} failed to start");
+                return false;
+            }
+        }
+
+        private void Publish()
+        {
+            foreach (var id in _config.PluginsToPublish ?? new List<Guid>())
+            {
+                bool found;
+                lock (_sync)
+                {
+                    found = _created.Any(c => c.Id == id);
+                }
+
+                _log.Info(found ? $"Plugin {id} published" : $"Plugin {id} to publish is not loaded");
+            }
+        }
+    }
+}

@@ -1,0 +1,22 @@
+namespace Torritix.Client.Framework.Common
+{
+    /// <summary>
+    /// What a plugin says of itself; the agent logs it and skips starting a plugin that is not enabled.
+    /// </summary>
+    public class AgentPluginInfo
+    {
+        public string PluginName { get; set; }
+
+        public Guid PluginGuid { get; set; }
+
+        public string PluginVersion { get; set; }
+
+        public string PluginApiVersion { get; set; }
+
+        public string PluginDescription { get; set; }
+
+        public bool PluginEnabled { get; set; }
+
+        public bool PoliciesEnforced { get; set; }
+    }
+}

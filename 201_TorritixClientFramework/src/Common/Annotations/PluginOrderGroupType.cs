@@ -1,0 +1,12 @@
+namespace Torritix.Client.Framework.Common.Annotations
+{
+    /// <summary>
+    /// Where a plugin starts among the others: Internal plugins first, then Any, then None.
+    /// </summary>
+    public enum PluginOrderGroupType
+    {
+        Internal,
+        Any,
+        None,
+    }
+}

@@ -1,0 +1,17 @@
+namespace Torritix.Client.Framework.Common.Annotations
+{
+    /// <summary>
+    /// Names a plugin, by its GUID, that must be created before this one; its published interfaces are
+    /// handed to this plugin's constructor. With AllowDynamicResolving the plugin is created even when
+    /// the required one is not there.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
+    public class PluginRequiresAttribute : Attribute
+    {
+        public string Id { get; set; }
+
+        public string Version { get; set; }
+
+        public bool AllowDynamicResolving { get; set; }
+    }
+}

@@ -1,0 +1,21 @@
+namespace Torritix.Client.Framework.Common
+{
+    public interface ILog
+    {
+        void Trace(string message);
+
+        void Debug(string message);
+
+        void Verbose(string message);
+
+        void Info(string message);
+
+        void Warning(string message);
+
+        void Error(string message);
+
+        void Error(Exception exception, string message);
+
+        void Fatal(string message);
+    }
+}

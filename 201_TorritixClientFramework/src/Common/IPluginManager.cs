@@ -1,0 +1,21 @@
+using System.Collections;
+
+namespace Torritix.Client.Framework.Common
+{
+    /// <summary>
+    /// Finds the running plugins of an agent by the types they implement, and tells when plugins start
+    /// and stop.
+    /// </summary>
+    public interface IPluginManager
+    {
+        event EventHandler<PluginsStartedEventArgs> PluginsStarted;
+
+        event EventHandler<PluginsStoppedEventArgs> PluginsStopped;
+
+        object FindPluginByType(Type type);
+
+        IEnumerable FindPluginsByType(Type type);
+
+        T FindPluginByType<T>();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Torritix.Client.Framework.Common
+{
+    public interface IPluginManagerExposer
+    {
+        IPluginManager PluginManager { get; }
+    }
+}

@@ -1,0 +1,19 @@
+using System.ServiceProcess;
+
+namespace Torritix.Client.Framework.Common
+{
+    /// <summary>
+    /// Raised on the agent's session change event when the service is told of a session change.
+    /// </summary>
+    public class SessionChangeEventArgs : EventManagerArgs
+    {
+        public const string SessionChangeEventId = "{B1F1608F-D309-4190-BDC0-80EBF85FD4BD}";
+
+        public SessionChangeEventArgs(SessionChangeDescription description) : base(SessionChangeEventId)
+        {
+            Description = description;
+        }
+
+        public SessionChangeDescription Description { get; }
+    }
+}

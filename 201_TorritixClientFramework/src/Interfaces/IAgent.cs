@@ -1,0 +1,21 @@
+using Torritix.Client.Framework.Common;
+
+namespace Torritix.Client.Framework.Interfaces
+{
+    /// <summary>
+    /// The agent as its plugins see it: the logger factory, the config, the plugin manager and the
+    /// agent's event bus.
+    /// </summary>
+    public interface IAgent : IPluginManagerExposer
+    {
+        IAgentConfig AgentConfig { get; }
+
+        ILog CreateLogger(string logId, Type type);
+
+        void RegisterForEvent(string eventId, EventHandler<EventManagerArgs> handler);
+
+        void RunAndBlock();
+
+        void StopAgent();
+    }
+}
