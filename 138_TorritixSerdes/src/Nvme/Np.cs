@@ -300,7 +300,7 @@ namespace Torritix.Serdes.Nvme {
 
     /// <summary>Field number for the "Prelude" field.</summary>
     public const int PreludeFieldNumber = 1;
-    private global::Torritix.Serdes.Nvme.Prelude prelude_;
+    private global::Torritix.Serdes.Prelude prelude_;
 
     /// <summary>Field number for the "IdentifyControllerData" field.</summary>
     public const int IdentifyControllerDataFieldNumber = 2;
@@ -356,7 +356,7 @@ namespace Torritix.Serdes.Nvme {
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-    public global::Torritix.Serdes.Nvme.Prelude Prelude {
+    public global::Torritix.Serdes.Prelude Prelude {
       get { return prelude_; }
       set {
         prelude_ = value;
@@ -514,7 +514,7 @@ namespace Torritix.Serdes.Nvme {
       }
       if (other.prelude_ != null) {
         if (prelude_ == null) {
-          Prelude = new global::Torritix.Serdes.Nvme.Prelude();
+          Prelude = new global::Torritix.Serdes.Prelude();
         }
         Prelude.MergeFrom(other.Prelude);
       }
@@ -565,7 +565,7 @@ namespace Torritix.Serdes.Nvme {
             break;
           case 10: {
             if (prelude_ == null) {
-              Prelude = new global::Torritix.Serdes.Nvme.Prelude();
+              Prelude = new global::Torritix.Serdes.Prelude();
             }
             input.ReadMessage(Prelude);
             break;

@@ -16,6 +16,7 @@ namespace Torritix.Client.Framework.Agent
         private readonly ManualResetEventSlim _stop = new ManualResetEventSlim(false);
         private readonly ConcurrentDictionary<string, EventHandler<EventManagerArgs>> _events =
             new ConcurrentDictionary<string, EventHandler<EventManagerArgs>>(StringComparer.OrdinalIgnoreCase);
+        private readonly ConcurrentDictionary<string, object> _dynamicValues = new ConcurrentDictionary<string, object>();
         private Thread _thread;
 
         public Agent(IAgentConfig config)
@@ -49,6 +50,16 @@ namespace Torritix.Client.Framework.Agent
         }
 
         public ILog CreateLogger(string logId, Type type) => new AgentLog(_logFile, logId);
+
+        public object DynamicValueGet(string name, Type type = null)
+        {
+            return _dynamicValues.TryGetValue(name, out var value) && (type == null || type.IsInstanceOfType(value)) ? value : null;
+        }
+
+        public void DynamicValueSet(string name, object value)
+        {
+            _dynamicValues[name] = value;
+        }
 
         public void RegisterForEvent(string eventId, EventHandler<EventManagerArgs> handler)
         {

@@ -12,6 +12,14 @@ namespace Torritix.Client.Framework.Interfaces
 
         ILog CreateLogger(string logId, Type type);
 
+        /// <summary>
+        /// A value that the program or a plugin set for the others, or null; with a type, null unless
+        /// the value is of that type.
+        /// </summary>
+        object DynamicValueGet(string name, Type type = null);
+
+        void DynamicValueSet(string name, object value);
+
         void RegisterForEvent(string eventId, EventHandler<EventManagerArgs> handler);
 
         void RunAndBlock();
