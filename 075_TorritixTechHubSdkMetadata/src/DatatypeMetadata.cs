@@ -65,13 +65,13 @@ namespace Torritix.TechHub.Sdk.Metadata
             this.DatatypeId = datatypeId;
             this.Name = name;
             this.Version = version;
-            this.CommodityType = commodityType.Validate();
-            this.DefaultState = defaultState.Validate();
+            this.CommodityType = EnumValidator.Validate(commodityType);
+            this.DefaultState = EnumValidator.Validate(defaultState);
 
             // Walks up to three frames above this constructor for a type implementing
             // IMetadataProvider<T>, so the metadata must be built directly inside that type (e.g.
             // its Metadata getter) or a subclass constructor in between counts against the limit.
-            var callingType = new StackTrace(1).GetCallerImplementingInterface<IMetadataProvider<T>>(3, StackWalkDirection.Ancestors);
+            var callingType = new StackTrace(1).GetCallerImplementingInterface<IMetadataProvider<T>>(3, StackWalkDirection.NewFrameFirst);
             if (callingType == null)
             {
                 throw new InvalidOperationException($"No Datatype involved in construction of metadata ({nameof(IMetadataProvider<T>)}<{typeof(T)}>)");

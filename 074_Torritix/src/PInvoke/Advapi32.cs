@@ -137,7 +137,7 @@ namespace PInvoke
         /// If lpThreadAttributes is NULL or lpSecurityDescriptor is NULL, the thread gets a default security descriptor 
         /// and the handle cannot be inherited. The default security descriptor is that of the calling process token. 
         /// Specifically, the user gets query, set, and suspend access to the thread, and the group gets read access.</param>
-        /// <param name="inheritHandle">If this parameter is TRUE, each inheritable handle in the calling process is inherited by 
+        /// <param name="inheritHandles">If this parameter is TRUE, each inheritable handle in the calling process is inherited by 
         /// the new process. If the parameter is FALSE, the handles are not inherited. Note that inherited handles have the same 
         /// value and access privileges as the original handles.</param>
         /// <param name="creationFlags">The flags that control the priority class and the creation of the process. 
@@ -195,7 +195,7 @@ namespace PInvoke
            string commandLine,
            ref SECURITY_ATTRIBUTES processAttributes,
            ref SECURITY_ATTRIBUTES threadAttributes,
-           bool inheritHandle, int creationFlags,
+           bool inheritHandles, int creationFlags,
            IntPtr environment,
            string currentDirectory,
            ref STARTUPINFO startupInfo,

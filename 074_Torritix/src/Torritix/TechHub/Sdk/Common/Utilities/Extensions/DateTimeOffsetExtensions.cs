@@ -26,7 +26,7 @@ public static class DateTimeOffsetExtensions
     /// </summary>
     /// <param name="s">The string from which to parse the time.</param>
     /// <exception cref="NotSupportedException">If it is not a UTC time.</exception>
-    public static DateTimeOffset ParseToUtcTime(string s)
+    public static DateTimeOffset ParseToUtcTime(this string s)
     {
         // Throws for null, for text that cannot be parsed and for a non-zero offset alike. The
         // message cannot tell these cases apart.
