@@ -94,7 +94,7 @@ namespace Torritix.Client.Framework.Plugin.Communication
         /// Return the communication protocol used by this communication manager
         /// </summary>
         [SupportedOSPlatform("windows")]
-        public ServiceProtocol Protocol => ServiceProtocol.Rest;
+        public ServiceProtocol Protocol => ServiceProtocol.REST;
 
         /// <summary>
         /// Return the server info used by this communication manager
@@ -202,7 +202,7 @@ namespace Torritix.Client.Framework.Plugin.Communication
                 {
                     // Only REST managers are considered; managers for other protocols are skipped
                     // even if they hold the provider type.
-                    if (communicationManager.Protocol == ServiceProtocol.Rest)
+                    if (communicationManager.Protocol == ServiceProtocol.REST)
                     {
                         // Probing creates and then discards a provider instance, so provider
                         // constructors run once per check.

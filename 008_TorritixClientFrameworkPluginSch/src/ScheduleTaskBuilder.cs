@@ -18,7 +18,7 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
         /// <summary>
         /// Maintains the frequency unit.
         /// </summary>
-        private RepeatUnit frequency = RepeatUnit.Now;
+        private RepeatUnit frequency = RepeatUnit.Once;
 
         /// <summary>
         /// Maintains the repeat time interval.
@@ -68,7 +68,7 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
         /// <returns>The <see cref="ScheduleTaskBuilder"/>.</returns>
         public ScheduleTaskBuilder At(TimeSpan time)
         {
-            // Call At before RepeatEvery with RepeatUnit.Now, since that case reads the time of
+            // Call At before RepeatEvery with RepeatUnit.Once, since that case reads the time of
             // day when it runs.
             this.timeOfDay = time;
             return this;
@@ -85,25 +85,25 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
             this.frequency = unitOfTime;
             switch (this.frequency)
             {
-                case RepeatUnit.Now:
-                    // For Now the interval is the delay until the time of day, with a 100 ms
+                case RepeatUnit.Once:
+                    // For Once the interval is the delay until the time of day, with a 100 ms
                     // floor; the every argument is ignored. Example: at 10:00:00 with At(10:00:05)
                     // the delay is 5000 ms; with At(09:00) the gap is negative, so 100 ms is used.
                     this.repeatInterval =
                         TimeSpan.FromMilliseconds(Math.Max((this.timeOfDay - DateTime.Now.TimeOfDay).TotalMilliseconds, 100));
                     break;
-                case RepeatUnit.Seconds:
+                case RepeatUnit.Second:
                     // Here every is not checked; zero or a negative value is caught only later, by
                     // Build.
                     this.repeatInterval = TimeSpan.FromSeconds(every);
                     break;
-                case RepeatUnit.Minutes:
+                case RepeatUnit.Minute:
                     this.repeatInterval = TimeSpan.FromMinutes(every);
                     break;
-                case RepeatUnit.Hours:
+                case RepeatUnit.Hour:
                     this.repeatInterval = TimeSpan.FromHours(every);
                     break;
-                case RepeatUnit.Days:
+                case RepeatUnit.Day:
                     this.repeatInterval = TimeSpan.FromDays(every);
                     break;
                 default:
@@ -148,7 +148,7 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
         /// <returns>The <see cref="ScheduleTaskBuilder"/>.</returns>
         public ScheduleTaskBuilder RunNow()
         {
-            // Uses local time to match LocalTimeOfDay; calling this after RepeatEvery with Now
+            // Uses local time to match LocalTimeOfDay; calling this after RepeatEvery with Once
             // leaves the interval already computed.
             this.timeOfDay = DateTime.Now.TimeOfDay;
             return this;
@@ -191,7 +191,7 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
         {
             switch (frequency)
             {
-                case RepeatUnit.Seconds:
+                case RepeatUnit.Second:
                     // Each unit needs at least one whole unit, so RepeatEvery(0, ...) or a
                     // negative count is rejected here.
                     if (interval < TimeSpan.FromSeconds(1))
@@ -199,28 +199,28 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
                         throw new ArgumentException("Repeat interval not supported for selected frequency.");
                     }
                     break;
-                case RepeatUnit.Minutes:
+                case RepeatUnit.Minute:
                     if (interval < TimeSpan.FromMinutes(1))
                     {
                         throw new ArgumentException("Repeat interval not supported for selected frequency.");
                     }
                     break;
-                case RepeatUnit.Hours:
+                case RepeatUnit.Hour:
                     if (interval < TimeSpan.FromHours(1))
                     {
                         throw new ArgumentException("Repeat interval not supported for selected frequency.");
                     }
                     break;
-                case RepeatUnit.Days:
+                case RepeatUnit.Day:
                     if (interval < TimeSpan.FromDays(1))
                     {
                         throw new ArgumentException("Repeat interval not supported for selected frequency.");
                     }
                     break;
                 default:
-                    // Now is exempt because its interval is always at least 100 ms by
+                    // Once is exempt because its interval is always at least 100 ms by
                     // construction.
-                    if (frequency != RepeatUnit.Now)
+                    if (frequency != RepeatUnit.Once)
                     {
                         throw new ArgumentOutOfRangeException(nameof(frequency));
                     }

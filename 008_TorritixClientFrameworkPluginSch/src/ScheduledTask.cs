@@ -175,7 +175,7 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
                 if (RepeatUnitOfTime != RepeatUnit.Once && _nextExecutionTimeUtc.HasValue && DateTime.UtcNow >= _nextExecutionTimeUtc.Value)
                 {
                     _log?.Trace($"RaiseMissedExecutionEvent: Task  \"{_taskName}\" Missed execution so executing immediately");
-                    ExecuteTask(new SchedulerInvocationDetails { ExecutionType = ExecutionType.MissedExecution, IntendedExecutionTimeUTC = _nextExecutionTimeUtc.Value });
+                    ExecuteTask(new SchedulerInvocationDetails { ExecutionType = ExecutionType.Missed, IntendedExecutionTimeUTC = _nextExecutionTimeUtc.Value });
 
                     // Each extra run is one slot after the stored time, stepping by RepeatInterval
                     // from the local date at LocalTimeOfDay. Slots must fall strictly before now.
@@ -184,7 +184,7 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
                     // all.
                     foreach (var (fromTime, toTime) in GetTimePeriods(_nextExecutionTimeUtc.Value, DateTime.UtcNow))
                     {
-                        ExecuteTask(new SchedulerInvocationDetails { ExecutionType = ExecutionType.MissedExecution, IntendedExecutionTimeUTC = toTime.ToUniversalTime() });
+                        ExecuteTask(new SchedulerInvocationDetails { ExecutionType = ExecutionType.Missed, IntendedExecutionTimeUTC = toTime.ToUniversalTime() });
                     }
                 }
             }
@@ -287,7 +287,7 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
                 }
             }
             ExecuteTask(new SchedulerInvocationDetails
-                {ExecutionType = ExecutionType.UsualExecution, IntendedExecutionTimeUTC = DateTime.UtcNow});
+                {ExecutionType = ExecutionType.Normal, IntendedExecutionTimeUTC = DateTime.UtcNow});
             // Once tasks are not rescheduled, so the timer stays stopped after their single run.
             if (RepeatUnitOfTime == RepeatUnit.Once)
             {

@@ -23,7 +23,7 @@ public class AlertDatatypeMetadata : DatatypeMetadata<AlertDatatypeMetadata>,
     /// Only the assembly-qualified type name is serialised, so the parameters type can be resolved
     /// again after a JSON round trip.
     /// </summary>
-    [JsonProperty(nameof(AlertParametersTypeName))]
+    [JsonProperty(nameof(AlertParametersType))]
     private string _alertParametersTypeName;
 
     /// <summary>

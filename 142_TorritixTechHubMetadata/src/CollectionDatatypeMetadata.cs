@@ -1,7 +1,7 @@
 using System;
 using Torritix.TechHub.Configuration;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.Common.Extensions;
+using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Metadata;
 using Newtonsoft.Json;

@@ -12,7 +12,6 @@ using System.Runtime.Serialization.Json;
 using System.Runtime.Versioning;
 using System.Security.Principal;
 using System.Text;
-using Torritix.Client.Framework.Attributes;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Helper;
 using Torritix.Client.Framework.Interfaces;
@@ -153,6 +152,14 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
             get
             {
                 return _remoteCertificateVerifier;
+            }
+            set
+            {
+                lock (_remoteCertificateValidationCallbackSync)
+                {
+                    _remoteCertificateVerifier = value;
+                    RestClient.RemoteCertificateValidationCallback = value == null ? null : value.ValidateRemoteCertificate;
+                }
             }
         }
 

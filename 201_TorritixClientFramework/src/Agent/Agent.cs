@@ -1,4 +1,7 @@
+using System.Collections;
 using System.Collections.Concurrent;
+using System.Security.Cryptography;
+using System.Text;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Interfaces;
 
@@ -49,7 +52,41 @@ namespace Torritix.Client.Framework.Agent
                 "Logs");
         }
 
-        public ILog CreateLogger(string logId, Type type) => new AgentLog(_logFile, logId);
+        public string AgentDataDirectory => AgentConfig.AgentDataDirectory ?? Path.Combine(
+            Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
+            AgentConfig.CompanyName ?? "Torritix",
+            AgentConfig.ProductName ?? "Agent");
+
+        public string RegPathAgentParam => $@"SOFTWARE\{AgentConfig.CompanyName ?? "Torritix"}\{AgentConfig.ProductName}\Parameters";
+
+        public object FindPluginByType(Type type) => _pluginManager.FindPluginByType(type);
+
+        public T FindPluginByType<T>() => _pluginManager.FindPluginByType<T>();
+
+        public IEnumerable FindPluginsByType(Type type) => _pluginManager.FindPluginsByType(type);
+
+        public void SecureDataSave(string value, string name)
+        {
+            var protectedValue = ProtectedData.Protect(Encoding.UTF8.GetBytes(value), null, DataProtectionScope.LocalMachine);
+            Directory.CreateDirectory(SecureDataDirectory);
+            File.WriteAllBytes(Path.Combine(SecureDataDirectory, name), protectedValue);
+        }
+
+        public object SecureDataLoad(Type type, string name)
+        {
+            var path = Path.Combine(SecureDataDirectory, name);
+            if (!File.Exists(path))
+            {
+                return null;
+            }
+
+            var value = Encoding.UTF8.GetString(ProtectedData.Unprotect(File.ReadAllBytes(path), null, DataProtectionScope.LocalMachine));
+            return Convert.ChangeType(value, type);
+        }
+
+        private string SecureDataDirectory => Path.Combine(AgentDataDirectory, "SecureData");
+
+        public ILog CreateLogger(string logId, Type type) => new Log(_logFile, logId);
 
         public object DynamicValueGet(string name, Type type = null)
         {

@@ -1,5 +1,6 @@
 using System.ServiceProcess;
 using Torritix.Client.Framework.Common;
+using Torritix.Client.Framework.Interfaces.AgentEvents;
 
 namespace Torritix.Client.Framework.Agent
 {

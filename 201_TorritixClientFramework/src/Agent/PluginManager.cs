@@ -132,7 +132,14 @@ namespace Torritix.Client.Framework.Agent
             {
                 foreach (var disposable in _created.Select(c => c.Plugin).OfType<IDisposable>().Reverse())
                 {
-                    disposable.Dispose();
+                    try
+                    {
+                        disposable.Dispose();
+                    }
+                    catch (Exception e)
+                    {
+                        _log.Error(e, $"Plugin {disposable.GetType().FullName} failed to dispose");
+                    }
                 }
 
                 _created.Clear();

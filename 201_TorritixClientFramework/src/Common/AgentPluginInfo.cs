@@ -18,5 +18,9 @@ namespace Torritix.Client.Framework.Common
         public bool PluginEnabled { get; set; }
 
         public bool PoliciesEnforced { get; set; }
+
+        public string PluginState { get; set; }
+
+        public object ExtendedInfo { get; set; }
     }
 }

@@ -24,6 +24,8 @@ namespace Torritix.Client.Framework.Common
 
         LogFile.RolloverScheme LogFileScheme { get; }
 
+        string AgentDataDirectory { get; }
+
         IEnumerable<string> PluginWildcards { get; }
 
         bool AutoLoadPlugins { get; }

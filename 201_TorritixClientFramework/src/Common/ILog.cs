@@ -4,6 +4,8 @@ namespace Torritix.Client.Framework.Common
     {
         void Trace(string message);
 
+        void Trace(string format, params object[] args);
+
         void Debug(string message);
 
         void Verbose(string message);
@@ -12,7 +14,11 @@ namespace Torritix.Client.Framework.Common
 
         void Warning(string message);
 
+        void Warning(Exception exception, string message);
+
         void Error(string message);
+
+        void Error(string format, params object[] args);
 
         void Error(Exception exception, string message);
 

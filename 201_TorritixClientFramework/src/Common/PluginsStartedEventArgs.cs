@@ -1,12 +1,9 @@
 namespace Torritix.Client.Framework.Common
 {
-    public class PluginsStartedEventArgs : EventArgs
+    public class PluginsStartedEventArgs : PluginStateChangedEventArgs
     {
-        public PluginsStartedEventArgs(IReadOnlyCollection<IFrameworkPlugin> changedPlugins)
+        public PluginsStartedEventArgs(IReadOnlyCollection<IFrameworkPlugin> changedPlugins) : base(changedPlugins)
         {
-            ChangedPlugins = changedPlugins;
         }
-
-        public IReadOnlyCollection<IFrameworkPlugin> ChangedPlugins { get; }
     }
 }

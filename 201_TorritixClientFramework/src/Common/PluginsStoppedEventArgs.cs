@@ -1,12 +1,9 @@
 namespace Torritix.Client.Framework.Common
 {
-    public class PluginsStoppedEventArgs : EventArgs
+    public class PluginsStoppedEventArgs : PluginStateChangedEventArgs
     {
-        public PluginsStoppedEventArgs(IReadOnlyCollection<IFrameworkPlugin> changedPlugins)
+        public PluginsStoppedEventArgs(IReadOnlyCollection<IFrameworkPlugin> changedPlugins) : base(changedPlugins)
         {
-            ChangedPlugins = changedPlugins;
         }
-
-        public IReadOnlyCollection<IFrameworkPlugin> ChangedPlugins { get; }
     }
 }

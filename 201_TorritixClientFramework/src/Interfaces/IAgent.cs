@@ -3,12 +3,22 @@ using Torritix.Client.Framework.Common;
 namespace Torritix.Client.Framework.Interfaces
 {
     /// <summary>
-    /// The agent as its plugins see it: the logger factory, the config, the plugin manager and the
-    /// agent's event bus.
+    /// The agent as its plugins see it: the logger factory, the config, the plugin manager, the
+    /// agent's event bus and its stores of values.
     /// </summary>
     public interface IAgent : IPluginManagerExposer
     {
         IAgentConfig AgentConfig { get; }
+
+        /// <summary>
+        /// Where the agent and its plugins keep their data.
+        /// </summary>
+        string AgentDataDirectory { get; }
+
+        /// <summary>
+        /// The agent's parameters key under HKEY_LOCAL_MACHINE.
+        /// </summary>
+        string RegPathAgentParam { get; }
 
         ILog CreateLogger(string logId, Type type);
 
@@ -19,6 +29,22 @@ namespace Torritix.Client.Framework.Interfaces
         object DynamicValueGet(string name, Type type = null);
 
         void DynamicValueSet(string name, object value);
+
+        /// <summary>
+        /// Keeps a value across runs, protected for this machine.
+        /// </summary>
+        void SecureDataSave(string value, string name);
+
+        /// <summary>
+        /// A value kept by <see cref="SecureDataSave"/>, as the type asked for, or null.
+        /// </summary>
+        object SecureDataLoad(Type type, string name);
+
+        object FindPluginByType(Type type);
+
+        T FindPluginByType<T>();
+
+        System.Collections.IEnumerable FindPluginsByType(Type type);
 
         void RegisterForEvent(string eventId, EventHandler<EventManagerArgs> handler);
 

@@ -1,3 +1,5 @@
+using Torritix.Client.Framework.Common.Platform;
+
 namespace Torritix.Client.Framework.Common.Annotations
 {
     /// <summary>
@@ -23,5 +25,14 @@ namespace Torritix.Client.Framework.Common.Annotations
         public string Description { get; set; }
 
         public PluginOrderGroupType OrderGroup { get; set; }
+
+        public Category Category { get; set; }
+
+        /// <summary>
+        /// The platform family and OS that the plugin is written for.
+        /// </summary>
+        public Family CheckPlatformFamily { get; set; }
+
+        public OS CheckPlatformOS { get; set; }
     }
 }

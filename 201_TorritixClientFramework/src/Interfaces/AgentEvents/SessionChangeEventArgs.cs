@@ -1,6 +1,7 @@
 using System.ServiceProcess;
+using Torritix.Client.Framework.Common;
 
-namespace Torritix.Client.Framework.Common
+namespace Torritix.Client.Framework.Interfaces.AgentEvents
 {
     /// <summary>
     /// Raised on the agent's session change event when the service is told of a session change.

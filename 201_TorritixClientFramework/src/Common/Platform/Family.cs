@@ -1,0 +1,8 @@
+namespace Torritix.Client.Framework.Common.Platform
+{
+    public enum Family
+    {
+        Any,
+        Windows,
+    }
+}

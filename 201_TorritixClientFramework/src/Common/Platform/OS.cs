@@ -1,0 +1,7 @@
+namespace Torritix.Client.Framework.Common.Platform
+{
+    public enum OS
+    {
+        AllSupported,
+    }
+}

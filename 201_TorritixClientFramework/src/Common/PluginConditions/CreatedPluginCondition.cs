@@ -1,0 +1,9 @@
+namespace Torritix.Client.Framework.Common.PluginConditions
+{
+    public class CreatedPluginCondition : PluginCondition
+    {
+        public CreatedPluginCondition() : base("Created")
+        {
+        }
+    }
+}

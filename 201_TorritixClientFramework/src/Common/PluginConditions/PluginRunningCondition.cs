@@ -1,0 +1,9 @@
+namespace Torritix.Client.Framework.Common.PluginConditions
+{
+    public class PluginRunningCondition : PluginCondition
+    {
+        public PluginRunningCondition() : base("Running")
+        {
+        }
+    }
+}

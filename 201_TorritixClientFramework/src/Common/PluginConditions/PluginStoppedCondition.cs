@@ -1,0 +1,9 @@
+namespace Torritix.Client.Framework.Common.PluginConditions
+{
+    public class PluginStoppedCondition : PluginCondition
+    {
+        public PluginStoppedCondition() : base("Stopped")
+        {
+        }
+    }
+}
