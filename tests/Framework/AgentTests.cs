@@ -1,36 +1,14 @@
 using Torritix.Client.Framework.Agent;
 using Torritix.Client.Framework.Common;
-using Torritix.UnifiedAgent.Common;
 
 namespace Torritix.Tests.Framework;
 
 public class AgentTests
 {
-    private static (Agent Agent, string Log) RunAgent(PluginValidationSchema schema = PluginValidationSchema.None, bool adhoc = false)
-    {
-        var logs = Path.Combine(Path.GetTempPath(), "agent-tests-" + Guid.NewGuid());
-        var config = new UnifiedAgentConfigWindows(Guid.NewGuid(), Guid.NewGuid(),
-            adhoc ? UnifiedAgentPluginLoadBehavior.AdhocLoadingIgnorePluginOrder : UnifiedAgentPluginLoadBehavior.Ordered)
-        {
-            ProductName = "Tests",
-            LogDirectory = logs,
-            PluginWildcards = ["Torritix.Tests.dll"],
-            AllowUnelevatedExecution = true,
-            PluginValidationSchema = schema,
-        };
-        var agent = new Agent(config);
-        var started = new ManualResetEventSlim();
-        agent.PluginManager.PluginsStarted += (s, e) => started.Set();
-        agent.StartThread();
-        started.Wait(TimeSpan.FromSeconds(20));
-        var log = File.ReadAllText(Directory.GetFiles(logs).Single());
-        return (agent, log);
-    }
-
     [Fact]
     public void RequiredPluginStartsFirstAndIsHandedToTheConstructor()
     {
-        var (agent, _) = RunAgent();
+        var (agent, _) = AgentRunner.Run(["Torritix.Tests.dll"]);
         var consumer = agent.PluginManager.FindPluginByType<AConsumerPlugin>();
         var provider = agent.PluginManager.FindPluginByType<IProvider>();
         agent.StopThread();
@@ -45,7 +23,7 @@ public class AgentTests
     [Fact]
     public void PluginWithoutItsRequiredPluginIsNotCreatedUnlessItResolvesDynamically()
     {
-        var (agent, log) = RunAgent();
+        var (agent, log) = AgentRunner.Run(["Torritix.Tests.dll"]);
         var orphan = agent.PluginManager.FindPluginByType<OrphanPlugin>();
         var dynamic = agent.PluginManager.FindPluginByType<DynamicOrphanPlugin>();
         agent.StopThread();
@@ -58,7 +36,7 @@ public class AgentTests
     [Fact]
     public void DisabledPluginIsCreatedButNotStarted()
     {
-        var (agent, _) = RunAgent();
+        var (agent, _) = AgentRunner.Run(["Torritix.Tests.dll"]);
         var disabled = agent.PluginManager.FindPluginByType<DisabledPlugin>();
         var provider = agent.PluginManager.FindPluginByType<ZProviderPlugin>();
         Assert.False(disabled.Started);
@@ -71,7 +49,7 @@ public class AgentTests
     [Fact]
     public void AdhocLoadingIgnoresPluginOrder()
     {
-        var (agent, _) = RunAgent(adhoc: true);
+        var (agent, _) = AgentRunner.Run(["Torritix.Tests.dll"], adhoc: true);
         var consumer = agent.PluginManager.FindPluginByType<AConsumerPlugin>();
         agent.StopThread();
 
@@ -81,20 +59,11 @@ public class AgentTests
     [Fact]
     public void ValidationSchemaRefusesAnUnsignedPluginAssembly()
     {
-        var agent = new Agent(new UnifiedAgentConfig(Guid.NewGuid(), Guid.NewGuid())
-        {
-            ProductName = "Tests",
-            LogDirectory = Path.Combine(Path.GetTempPath(), "agent-tests-" + Guid.NewGuid()),
-            PluginWildcards = ["Torritix.Tests.dll"],
-            AllowUnelevatedExecution = true,
-            PluginValidationSchema = PluginValidationSchema.Windows,
-            CertificateStores = ["Torritix Trust"],
-        });
-        agent.StartThread();
+        var (agent, _) = AgentRunner.Run(["Torritix.Tests.dll"], PluginValidationSchema.Windows);
         agent.StopThread();
 
         Assert.Null(agent.PluginManager.FindPluginByType<ZProviderPlugin>());
-        var log = File.ReadAllText(Directory.GetFiles(Agent.LogDirectoryOf(agent.AgentConfig)).Single());
+        var log = AgentRunner.ReadLog(agent);
         Assert.Contains("Plugin assembly Torritix.Tests.dll refused", log);
     }
 }
