@@ -155,12 +155,12 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
 
         private int PadLength()
         {
-            if (_CryptVersion == CryptVersion.V1) return _PadLength_V1;
+            if (_CryptVersion == CryptVersion.Version1) return _PadLength_V1;
             else return _PadLength_V2;
         }
         private int NonceLength()
         {
-            if (_CryptVersion == CryptVersion.V1) return _NonceLength_V1;
+            if (_CryptVersion == CryptVersion.Version1) return _NonceLength_V1;
             else return _NonceLength_V2;
         }
 

@@ -27,7 +27,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
         private ISqLiteContext _globalContext;          // Global DB context
         private readonly object _DataDbLock = new object();    // All store and individual data locks
 
-        private BackupType _backupType = Interfaces.BackupType.none;
+        private BackupType _backupType = Interfaces.BackupType.None;
         private DatabaseBackup _databaseBackup = null;
         public readonly string ConnectionString;
         public readonly string FileName;
@@ -452,7 +452,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
 
             try
             {
-                if (_backupType != BackupType.none)
+                if (_backupType != BackupType.None)
                 {
                     // The backup works on the shared connection, so that connection must already
                     // exist. The constructor guarantees this through UpdateDatabase.

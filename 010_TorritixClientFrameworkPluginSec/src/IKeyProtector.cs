@@ -1,4 +1,5 @@
 using System;
+using Torritix.Client.Framework.Helper;
 
 namespace Torritix.Client.Framework.Plugin.SecureStorage
 {

@@ -160,7 +160,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
                     {
                         // Built from the stored bytes with null as the second part;
                         // TpmSealedBlobData splits protectedKey back into its parts.
-                        var sealedBlobData = new TpmSealedBlobData(protectedKey, null);
+                        var sealedBlobData = new TpmSealedBlobData(protectedKey, log: null);
                         if (_TpmDevice.UnsealData(
                             authorizationValueBytes.Data,
                             optionalEntropyBytes?.Data,

@@ -6,8 +6,6 @@ using Torritix.Client.Framework.Plugin.SecureStorage.Helpers;
 using Torritix.Client.Framework.Plugin.SecureStorage.Interfaces;
 using Torritix.Client.Framework.Plugin.SecureStorage.MicrosoftWrapperClasses;
 using Torritix.Client.Framework.Security;
-using Torritix.Client.Framework.Security.DataContainer;
-using Torritix.Client.Framework.Security.KeyContainer;
 using Microsoft;
 using System;
 using System.Collections.Concurrent;

@@ -237,7 +237,7 @@ namespace Torritix.TechHub.Common
         /// </summary>
         /// <param name="predicate">A predicate to attempt to match against entries in the queue</param>
         /// <param name="item">The data that was returned and removed from the queue</param>
-        public bool TryPopWhere(Func<T, bool> predicate, out (DateTimeOffset ActionTime, T Item) item)
+        public bool TryPopWhere(Func<T, bool> predicate, out (DateTimeOffset, T) item)
         {
             item = default;
             lock (_queueSync)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Versioning;
+using Torritix.Client.Framework.Helper;
 using Torritix.Client.Framework.Plugin.SecureStorage.Exceptions;
 using Torritix.Client.Framework.Plugin.SecureStorage.Helpers;
 using Torritix.Client.Framework.Plugin.SecureStorage.Interfaces;

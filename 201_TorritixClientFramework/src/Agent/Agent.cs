@@ -39,6 +39,8 @@ namespace Torritix.Client.Framework.Agent
 
         public IPluginManager PluginManager => _pluginManager;
 
+        public string ProductName => AgentConfig.ProductName;
+
         /// <summary>
         /// The config's log directory, else Logs under the company's and product's folder in the
         /// machine's common application data.

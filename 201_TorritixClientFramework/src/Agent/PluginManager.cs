@@ -50,6 +50,23 @@ namespace Torritix.Client.Framework.Agent
         public T FindPluginByType<T>() => (T)FindPluginByType(typeof(T));
 
         /// <summary>
+        /// With <see cref="PluginResolution.ActiveLoadOnly"/> only a started plugin is found; else any
+        /// plugin that the agent created.
+        /// </summary>
+        public T FindPluginByType<T>(PluginResolution resolution)
+        {
+            if (resolution != PluginResolution.ActiveLoadOnly)
+            {
+                return FindPluginByType<T>();
+            }
+
+            lock (_sync)
+            {
+                return _started.OfType<T>().FirstOrDefault();
+            }
+        }
+
+        /// <summary>
         /// The plugin assembly files beside the program: those that the wildcards match, or all of them
         /// where AutoLoadPlugins is set or no wildcard is given.
         /// </summary>

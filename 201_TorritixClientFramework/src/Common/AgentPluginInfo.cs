@@ -1,7 +1,8 @@
 namespace Torritix.Client.Framework.Common
 {
     /// <summary>
-    /// What a plugin says of itself; the agent logs it and skips starting a plugin that is not enabled.
+    /// What a plugin says of itself; the agent logs it and leaves a plugin idle, not started, when it
+    /// says it is not enabled.
     /// </summary>
     public class AgentPluginInfo
     {
@@ -15,7 +16,7 @@ namespace Torritix.Client.Framework.Common
 
         public string PluginDescription { get; set; }
 
-        public bool PluginEnabled { get; set; }
+        public bool PluginEnabled { get; set; } = true;
 
         public bool PoliciesEnforced { get; set; }
 

@@ -2,11 +2,22 @@ namespace Torritix.Client.Framework.Common
 {
     public interface ILog
     {
+        /// <summary>
+        /// The least severe kind of message that is written.
+        /// </summary>
+        LogMsgType Verbosity { get; set; }
+
+        void Write(LogMsgType type, string message);
+
         void Trace(string message);
 
         void Trace(string format, params object[] args);
 
         void Debug(string message);
+
+        void Debug(string format, params object[] args);
+
+        void Dump(string message);
 
         void Verbose(string message);
 

@@ -17,5 +17,7 @@ namespace Torritix.Client.Framework.Common
         IEnumerable FindPluginsByType(Type type);
 
         T FindPluginByType<T>();
+
+        T FindPluginByType<T>(PluginResolution resolution);
     }
 }

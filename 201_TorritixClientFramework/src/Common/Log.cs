@@ -14,26 +14,40 @@ namespace Torritix.Client.Framework.Common
             _logId = logId;
         }
 
-        public void Trace(string message) => _logFile.Write("TRACE", _logId, message);
+        public LogMsgType Verbosity { get; set; } = LogMsgType.Debug;
+
+        public void Write(LogMsgType type, string message)
+        {
+            if (type <= Verbosity)
+            {
+                _logFile.Write(type.ToString().ToUpperInvariant(), _logId, message);
+            }
+        }
+
+        public void Trace(string message) => Write(LogMsgType.Trace, message);
 
         public void Trace(string format, params object[] args) => Trace(string.Format(format, args));
 
-        public void Debug(string message) => _logFile.Write("DEBUG", _logId, message);
+        public void Debug(string message) => Write(LogMsgType.Debug, message);
 
-        public void Verbose(string message) => _logFile.Write("VERBOSE", _logId, message);
+        public void Debug(string format, params object[] args) => Debug(string.Format(format, args));
 
-        public void Info(string message) => _logFile.Write("INFO", _logId, message);
+        public void Dump(string message) => Write(LogMsgType.Dump, message);
 
-        public void Warning(string message) => _logFile.Write("WARNING", _logId, message);
+        public void Verbose(string message) => Write(LogMsgType.Verbose, message);
 
-        public void Warning(Exception exception, string message) => _logFile.Write("WARNING", _logId, $"{message}: {exception}");
+        public void Info(string message) => Write(LogMsgType.Info, message);
 
-        public void Error(string message) => _logFile.Write("ERROR", _logId, message);
+        public void Warning(string message) => Write(LogMsgType.Warning, message);
+
+        public void Warning(Exception exception, string message) => Write(LogMsgType.Warning, $"{message}: {exception}");
+
+        public void Error(string message) => Write(LogMsgType.Error, message);
 
         public void Error(string format, params object[] args) => Error(string.Format(format, args));
 
-        public void Error(Exception exception, string message) => _logFile.Write("ERROR", _logId, $"{message}: {exception}");
+        public void Error(Exception exception, string message) => Write(LogMsgType.Error, $"{message}: {exception}");
 
-        public void Fatal(string message) => _logFile.Write("FATAL", _logId, message);
+        public void Fatal(string message) => Write(LogMsgType.Fatal, message);
     }
 }

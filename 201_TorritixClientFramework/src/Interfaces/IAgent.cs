@@ -10,6 +10,8 @@ namespace Torritix.Client.Framework.Interfaces
     {
         IAgentConfig AgentConfig { get; }
 
+        string ProductName { get; }
+
         /// <summary>
         /// Where the agent and its plugins keep their data.
         /// </summary>

@@ -2,7 +2,7 @@ namespace Torritix.Client.Framework.Common.Platform
 {
     public enum Family
     {
-        Any,
         Windows,
+        Unix,
     }
 }

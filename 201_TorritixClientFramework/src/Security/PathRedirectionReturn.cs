@@ -1,0 +1,10 @@
+namespace Torritix.Client.Framework.Security
+{
+    public enum PathRedirectionReturn
+    {
+        PathRedirectionSuccess,
+        PathRedirectionAccessDenied,
+        PathRedirectionDetected,
+        PathRedirectionInvalidPath,
+    }
+}
