@@ -1,6 +1,7 @@
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Utilities;
+using DaciFunctions = Torritix.TechHub.Plugins.CommonPlatformServices.Utilities.DaciFunctions;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using System;
 using System.Collections.Generic;

@@ -8,6 +8,11 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
     public enum DaCbArgAttributeEnum : UInt32
     {
         /// <summary>
+        /// No argument is an address: the result comes back in the cbRes values
+        /// </summary>
+        GetResult = 0x00000000,
+
+        /// <summary>
         /// Defines arg attribute cbArg1 address byte
         /// </summary>
         ArgAttribCbarg1AddressByte = 0x00000001,

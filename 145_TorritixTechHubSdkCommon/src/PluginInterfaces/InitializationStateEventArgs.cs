@@ -17,5 +17,5 @@ public class InitializationStateEventArgs : EventArgs
 	/// </summary>
 	/// <param name="currentState">Value to use for <see cref="CurrentState"/> property.
 	/// Must pass validation as else exception will be thrown.</param>
-	public InitializationStateEventArgs(InitializationState currentState) => CurrentState = currentState.Validate();
+	public InitializationStateEventArgs(InitializationState currentState) => CurrentState = EnumValidator.Validate(currentState);
 }

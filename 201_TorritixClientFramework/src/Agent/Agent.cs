@@ -59,7 +59,11 @@ namespace Torritix.Client.Framework.Agent
             AgentConfig.CompanyName ?? "Torritix",
             AgentConfig.ProductName ?? "Agent");
 
-        public string RegPathAgentParam => $@"SOFTWARE\{AgentConfig.CompanyName ?? "Torritix"}\{AgentConfig.ProductName}\Parameters";
+        public string RegPathAgentParam => $@"{RegPathAppProduct}\Parameters";
+
+        public string RegPathAppProduct => $@"SOFTWARE\{AgentConfig.CompanyName ?? "Torritix"}\{AgentConfig.ProductName}";
+
+        public Microsoft.Win32.RegistryKey RegKeyAppProduct => Microsoft.Win32.Registry.LocalMachine.CreateSubKey(RegPathAppProduct);
 
         public object FindPluginByType(Type type) => _pluginManager.FindPluginByType(type);
 

@@ -50,19 +50,24 @@ namespace Torritix.Client.Framework.Agent
         public T FindPluginByType<T>() => (T)FindPluginByType(typeof(T));
 
         /// <summary>
-        /// With <see cref="PluginResolution.ActiveLoadOnly"/> only a started plugin is found; else any
-        /// plugin that the agent created.
+        /// With <see cref="PluginResolution.ActiveLoadOnly"/> or <see cref="PluginResolution.ActiveOnly"/>
+        /// only a started plugin is found; else any plugin that the agent created.
         /// </summary>
-        public T FindPluginByType<T>(PluginResolution resolution)
+        public T FindPluginByType<T>(PluginResolution resolution) => (T)FindPluginByType(typeof(T), resolution);
+
+        public Task<IFrameworkPlugin> FindPluginByTypeAsync(Type type, PluginResolution resolution) =>
+            Task.FromResult(FindPluginByType(type, resolution) as IFrameworkPlugin);
+
+        private object FindPluginByType(Type type, PluginResolution resolution)
         {
-            if (resolution != PluginResolution.ActiveLoadOnly)
+            if (resolution != PluginResolution.ActiveLoadOnly && resolution != PluginResolution.ActiveOnly)
             {
-                return FindPluginByType<T>();
+                return FindPluginByType(type);
             }
 
             lock (_sync)
             {
-                return _started.OfType<T>().FirstOrDefault();
+                return _started.FirstOrDefault(type.IsInstanceOfType);
             }
         }
 

@@ -7,9 +7,16 @@ namespace Torritix.Client.Framework.Common
         /// </summary>
         LogMsgType Verbosity { get; set; }
 
+        /// <summary>
+        /// The name that the log's lines carry, cut to the width of the log's name column.
+        /// </summary>
+        string SubSystemTruncated { get; }
+
         void Write(LogMsgType type, string message);
 
         void Trace(string message);
+
+        void Trace(Exception exception, string message);
 
         void Trace(string format, params object[] args);
 
@@ -21,7 +28,11 @@ namespace Torritix.Client.Framework.Common
 
         void Verbose(string message);
 
+        void Verbose(Exception exception, string message);
+
         void Info(string message);
+
+        void Info(Exception exception, string message);
 
         void Warning(string message);
 
@@ -34,5 +45,7 @@ namespace Torritix.Client.Framework.Common
         void Error(Exception exception, string message);
 
         void Fatal(string message);
+
+        void Fatal(Exception exception, string message);
     }
 }

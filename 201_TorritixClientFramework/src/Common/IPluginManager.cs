@@ -19,5 +19,10 @@ namespace Torritix.Client.Framework.Common
         T FindPluginByType<T>();
 
         T FindPluginByType<T>(PluginResolution resolution);
+
+        /// <summary>
+        /// The plugin of the type as <see cref="FindPluginByType{T}(PluginResolution)"/> finds it, or null.
+        /// </summary>
+        Task<IFrameworkPlugin> FindPluginByTypeAsync(Type type, PluginResolution resolution);
     }
 }

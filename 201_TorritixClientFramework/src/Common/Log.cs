@@ -14,7 +14,14 @@ namespace Torritix.Client.Framework.Common
             _logId = logId;
         }
 
+        /// <summary>
+        /// The width of the name column in the log's lines.
+        /// </summary>
+        private const int SubSystemWidth = 16;
+
         public LogMsgType Verbosity { get; set; } = LogMsgType.Debug;
+
+        public string SubSystemTruncated => _logId.Length <= SubSystemWidth ? _logId : _logId.Substring(0, SubSystemWidth);
 
         public void Write(LogMsgType type, string message)
         {
@@ -26,6 +33,8 @@ namespace Torritix.Client.Framework.Common
 
         public void Trace(string message) => Write(LogMsgType.Trace, message);
 
+        public void Trace(Exception exception, string message) => Write(LogMsgType.Trace, $"{message}: {exception}");
+
         public void Trace(string format, params object[] args) => Trace(string.Format(format, args));
 
         public void Debug(string message) => Write(LogMsgType.Debug, message);
@@ -36,7 +45,11 @@ namespace Torritix.Client.Framework.Common
 
         public void Verbose(string message) => Write(LogMsgType.Verbose, message);
 
+        public void Verbose(Exception exception, string message) => Write(LogMsgType.Verbose, $"{message}: {exception}");
+
         public void Info(string message) => Write(LogMsgType.Info, message);
+
+        public void Info(Exception exception, string message) => Write(LogMsgType.Info, $"{message}: {exception}");
 
         public void Warning(string message) => Write(LogMsgType.Warning, message);
 
@@ -49,5 +62,7 @@ namespace Torritix.Client.Framework.Common
         public void Error(Exception exception, string message) => Write(LogMsgType.Error, $"{message}: {exception}");
 
         public void Fatal(string message) => Write(LogMsgType.Fatal, message);
+
+        public void Fatal(Exception exception, string message) => Write(LogMsgType.Fatal, $"{message}: {exception}");
     }
 }

@@ -8,5 +8,6 @@ namespace Torritix.Client.Framework.Common
     {
         Any,
         ActiveLoadOnly,
+        ActiveOnly,
     }
 }

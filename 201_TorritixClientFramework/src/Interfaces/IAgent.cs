@@ -22,6 +22,11 @@ namespace Torritix.Client.Framework.Interfaces
         /// </summary>
         string RegPathAgentParam { get; }
 
+        /// <summary>
+        /// The product's key under HKEY_LOCAL_MACHINE, created when missing.
+        /// </summary>
+        Microsoft.Win32.RegistryKey RegKeyAppProduct { get; }
+
         ILog CreateLogger(string logId, Type type);
 
         /// <summary>

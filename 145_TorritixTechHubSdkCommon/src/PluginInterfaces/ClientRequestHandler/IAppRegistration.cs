@@ -22,6 +22,10 @@ namespace Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler
         ///     Request to store ClientApp registration has been successfully submitted.
         /// </summary>
         Registered,
+        /// <summary>
+        ///     The ClientApp is known but not registered, or its registration has been removed.
+        /// </summary>
+        UnRegister,
     }
 
     /// <summary>

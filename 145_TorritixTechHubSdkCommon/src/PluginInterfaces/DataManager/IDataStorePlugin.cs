@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Threading;
 using System.Threading.Tasks;
+using Torritix.TechHub.Sdk.Common.Utilities.Datastore;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 
 namespace Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager

@@ -39,7 +39,7 @@ namespace Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager
         /// </summary>
         /// <param name="cancellationToken">Cancellation token</param>
         /// <returns>Task containing all the apps which have ever registered with this core.</returns>
-        ValueTask<IEnumerable<(ClientAppId clientAppId, string assignedAppName)>> GetKnownApplicationsAsync(CancellationToken cancellationToken);
+        ValueTask<IEnumerable<(ClientAppId ClientAppId, string ClientAppName)>> GetKnownApplicationsAsync(CancellationToken cancellationToken);
 
         /// <summary>
         ///     Retrieve an existing client application's assigned name by it's registration ID.

@@ -1,7 +1,5 @@
 using Torritix.Client.Framework.Agent;
-using Torritix.Client.Framework.Annotations;
 using Torritix.Client.Framework.Common.Annotations;
-using Torritix.Client.Framework.Exceptions;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
@@ -83,9 +81,9 @@ public abstract class BaseClientRequestHandler<TDataManager> :
             var x = new InitializationNotificationSupport(this,
                                                           _log,
                                                           [
-                                                              new("DataManager",
+                                                              new InitializationNotificationCondition("DataManager",
                                                                   () => DataManager != null),
-                                                              new("SecureFileStorePlugin",
+                                                              new InitializationNotificationCondition("SecureFileStorePlugin",
                                                                   () => SecureFileStorePlugin != null)
                                                           ]);
 

@@ -5,7 +5,6 @@ using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
 using Torritix.TechHub.Sdk.Common.Utilities.Concurrency;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
-using static Torritix.TechHub.Sdk.Common.Utilities.Logging.Define.Log;
 using Torritix.Client.Framework.Agent;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.Client.Framework.Common.PluginConditions;
@@ -1250,8 +1249,8 @@ public abstract class BaseDataManager : IStreamingSupport, IRegistrationSupport,
         private async Task ProcessDataStorePluginConditionAsync()
         {
             var cancellationToken = _pluginConditionCancellation.Token;
-            var dataManagerPluginCondition = await (_dataStorePlugin as IFrameworkPluginConditionNotification)?
-                .CurrentConditionAsync().ConfigureAwait(false);
+            var dataManagerPluginCondition = await ((_dataStorePlugin as IFrameworkPluginConditionNotification)?
+                .CurrentConditionAsync() ?? Task.FromResult<PluginCondition>(null)).ConfigureAwait(false);
             
             // The spin lock makes condition changes run one at a time, so the flag is read and
             // reset consistently.

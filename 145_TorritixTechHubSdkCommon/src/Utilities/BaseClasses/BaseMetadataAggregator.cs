@@ -166,7 +166,7 @@ public class BaseMetadataAggregator<TPlugin, TMetadata> : IMetadataAggregator<TM
 
 		// Checked after the empty check, so with no plugins an invalid commodity yields
 		// DtpException, not ArgumentException.
-		if (!commodityType.IsValid())
+		if (!EnumValidator.IsValid(commodityType))
 		{
 			throw new ArgumentException($"The {nameof(CommodityType)} {commodityType} is not valid");
 		}

@@ -26,6 +26,8 @@ public static class SemaphoreSlimExtensions
         return new Disposable(() => sem.Release());
     }
 
+    public static Disposable DisposableWait(this SemaphoreSlim sem) => sem.DisposableWait(CancellationToken.None);
+
     public static Disposable DisposableWait(this SemaphoreSlim sem, CancellationToken ct)
     {
         return sem.DisposableWait(Timeout.InfiniteTimeSpan, ct);

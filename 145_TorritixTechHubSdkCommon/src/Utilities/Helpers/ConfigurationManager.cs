@@ -2,7 +2,6 @@ using System.Collections.Immutable;
 using System.Management;
 using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
-using Torritix.TechHub.Sdk.Common.Utilities.Exceptions;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Microsoft.Win32;
 

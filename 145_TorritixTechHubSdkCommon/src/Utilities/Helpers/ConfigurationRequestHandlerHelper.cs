@@ -1,7 +1,5 @@
 using System.Text;
 using Torritix.TechHub.Sdk.Common.Identifiers;
-using Torritix.TechHub.Sdk.Common.RuntimeConfiguration;
-using Torritix.TechHub.Sdk.Common.Utilities.Exceptions;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Microsoft.Extensions.Configuration;
 

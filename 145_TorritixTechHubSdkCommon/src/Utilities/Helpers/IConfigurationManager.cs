@@ -57,7 +57,7 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.Helpers
         /// <param name="valueName"></param>
         /// <param name="defaultValue"></param>
         /// <returns></returns>
-        object GetValue(string keyName, string valueName, object defaultValue);
+        object GetValue(string keyName, string valueName, object defaultValue = null);
 
         /// <summary>
         /// Sets a value under a section; watchers registered through Watch for this key and value

@@ -99,6 +99,8 @@ public class RegisteredObjectTable
     }
 
 
+    public void Revoke(RegisteredObject ro) => Revoke(ro, CancellationToken.None);
+
     public void Revoke(RegisteredObject ro, CancellationToken ct)
     {
         bool success = TryRevoke(ro, ct);
@@ -139,6 +141,8 @@ public class RegisteredObjectTable
     }
 
 
+    public T GetObject<T>(RegisteredObject registeredObject) where T : class => GetObject<T>(registeredObject, CancellationToken.None);
+
     public T GetObject<T>(RegisteredObject registeredObject, CancellationToken ct) where T : class
     {
         var obj = GetObject(registeredObject, ct);
@@ -157,6 +161,8 @@ public class RegisteredObjectTable
             return (false, obj: null);
     }
 
+
+    public (bool success, T? value) TryGetObject<T>(RegisteredObject registeredObject) where T : class => TryGetObject<T>(registeredObject, CancellationToken.None);
 
     public (bool success, T? value) TryGetObject<T>(RegisteredObject registeredObject, CancellationToken ct) where T : class
     {

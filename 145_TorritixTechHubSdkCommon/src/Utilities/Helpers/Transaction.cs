@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using Torritix.TechHub.Sdk.Exceptions.Internal;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -38,7 +38,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities.DaciFunction
         public override IBaseDaciResult GetResult(DaCallStandardInterface standardInterface)
         {
             // The command is read back from cbArg1; only ChargingMode can be decoded.
-            if ((BatteryInfoExCommand)standardInterface.cbArg1 == BatteryInfoExCommand.ChargingMode)
+            if ((BatteryInfoExCommand)standardInterface.cbArg1 == BatteryInfoExCommand.BatteryProperty)
             {
                 return new BatteryPropertyResult
                 {

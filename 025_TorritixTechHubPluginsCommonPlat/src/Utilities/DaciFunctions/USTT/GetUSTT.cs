@@ -95,7 +95,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities.DaciFunction
             // No failure bits set is reported as a single NoFailure entry, not as an empty list.
             return new List<FanFailureMode>
             {
-                Interfaces.FanFailureMode.NoFailure
+                FanFailureMode.NoFailure
             };
         }
 

@@ -37,7 +37,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities.DaciFunction
             if (!modeBitMask.HasValue)
             {
                 throw new DtpException(
-                    $"Undefined {nameof(((Parameters)parameters).DesiredThermalMode)} while SetUSTT : raw value is {((Parameters)parameters).DesiredThermalMode}");
+                    $"Undefined {nameof(Parameters.DesiredThermalMode)} while SetUSTT : raw value is {((Parameters)parameters).DesiredThermalMode}");
             }
             // The first argument 1 marks this as a set request; the second argument carries the
             // mode bit.

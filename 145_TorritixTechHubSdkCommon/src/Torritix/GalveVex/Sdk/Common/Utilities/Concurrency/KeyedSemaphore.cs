@@ -1,7 +1,7 @@
 using System.Collections.Concurrent;
-using Torritix.GalveVex.Sdk.Exceptions;
+using Torritix.TechHub.Sdk.Exceptions;
 
-namespace Torritix.GalveVex.Sdk.Common.Utilities.Concurrency;
+namespace Torritix.TechHub.Sdk.Common.Utilities.Concurrency;
 
 /// <summary>
 /// One SemaphoreSlim(1,1) per key, so at most one holder per key at a time; different keys never

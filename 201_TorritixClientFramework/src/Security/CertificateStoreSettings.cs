@@ -1,0 +1,29 @@
+using System.Security.Cryptography.X509Certificates;
+using Torritix.Client.Framework.Security.Interfaces;
+
+namespace Torritix.Client.Framework.Security
+{
+    /// <summary>
+    /// Which certificate store to open, and how.
+    /// </summary>
+    public class CertificateStoreSettings
+    {
+        public CertificateStoreSettings(string name, StoreType storeType, OpenFlags openFlags)
+        {
+            if (string.IsNullOrWhiteSpace(name))
+            {
+                throw new ArgumentNullException(nameof(name));
+            }
+
+            Name = name;
+            StoreType = storeType;
+            OpenFlags = openFlags;
+        }
+
+        public string Name { get; }
+
+        public StoreType StoreType { get; }
+
+        public OpenFlags OpenFlags { get; }
+    }
+}

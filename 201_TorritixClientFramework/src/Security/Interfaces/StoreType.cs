@@ -1,0 +1,10 @@
+namespace Torritix.Client.Framework.Security.Interfaces
+{
+    public enum StoreType
+    {
+        /// <summary>
+        /// A store kept in a file of its own.
+        /// </summary>
+        File,
+    }
+}
