@@ -470,12 +470,13 @@ namespace Torritix.TechHub.Datatypes {
           CommonValues.Version1,
           CommodityType.Graphics,
           "AmdGraphicStaticInfo.proto",
-          DatatypeState.Active,
+          DatatypeState.Enabled,
           CollectionTrigger.Periodic,
-          Volatility.Static,
+          Volatility.Nonvolatile,
           st::TimeSpan.FromMinutes(15),
-          st::TimeSpan.FromSeconds(30));
-      metadata.Description = "AMD Graphic Static information";
+          st::TimeSpan.FromSeconds(30)) {
+        Description = "AMD Graphic Static information",
+      };
       _metadata = metadata;
     }
 

@@ -53,7 +53,7 @@ namespace Torritix.TechHub.Datatypes
 				AudioJackConnectivityData.Parser,
 				new string[] { "Type", "IsConnected", "Timestamp" },
 				null,
-				new Type[] { typeof(AudioJackConnectivityData.Types.ConnectionType) },
+				new System.Type[] { typeof(AudioJackConnectivityData.Types.ConnectionType) },
 				null,
 				null);
 

@@ -116,7 +116,7 @@ namespace Torritix.TechHub.Datatypes {
     /// This is one static instance shared by every BatteryDynamicData, and each message's Metadata
     /// returns this same object. It is never serialized with the message.
     /// </summary>
-    private static readonly global::Torritix.TechHub.Metadata.CollectionDatatypeMetadata _metadata = new global::Torritix.TechHub.Metadata.CollectionDatatypeMetadata(new global::Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId(@"{9f45e5f6-4599-4494-a0f4-8a710d29ac59}"), @"BatteryDynamicData", new System.Version(@"1.1.0.0"), (global::Torritix.TechHub.Sdk.Metadata.CommodityType) ManufacturerAccessCodeFieldNumber, @"BatteryDynamicData.proto", global::Torritix.TechHub.Sdk.Metadata.DatatypeState.Added, global::Torritix.TechHub.Metadata.CollectionTrigger.Event, global::Torritix.TechHub.Metadata.Volatility.NonPersistent, System.TimeSpan.FromMinutes(15), System.TimeSpan.FromSeconds(1))
+    private static readonly global::Torritix.TechHub.Metadata.CollectionDatatypeMetadata _metadata = new global::Torritix.TechHub.Metadata.CollectionDatatypeMetadata(new global::Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId(@"{9f45e5f6-4599-4494-a0f4-8a710d29ac59}"), @"BatteryDynamicData", new System.Version(@"1.1.0.0"), (global::Torritix.TechHub.Sdk.Metadata.CommodityType) ManufacturerAccessCodeFieldNumber, @"BatteryDynamicData.proto", global::Torritix.TechHub.Sdk.Metadata.DatatypeState.Enabled, global::Torritix.TechHub.Metadata.CollectionTrigger.EventBased, global::Torritix.TechHub.Metadata.Volatility.Volatile, System.TimeSpan.FromMinutes(15), System.TimeSpan.FromSeconds(1))
     {
       Description = @"Battery Dynamic Data",
     };

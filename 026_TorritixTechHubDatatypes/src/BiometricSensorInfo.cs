@@ -52,14 +52,15 @@ namespace Torritix.TechHub.Datatypes {
           new global::Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{0cc7963a-c068-4aa2-9fb7-80182a6ee94f}"),
           "BiometricSensorInfo",
           global::Torritix.TechHub.Sdk.Common.CommonValues.Version1,
-          skdm::CommodityType.BiometricSensor,
+          skdm::CommodityType.BiometricDevice,
           "BiometricSensorInfo.proto",
-          skdm::DatatypeState.Active,
-          thm::CollectionTrigger.Triggered,
+          skdm::DatatypeState.Enabled,
+          thm::CollectionTrigger.EventBased,
           thm::Volatility.Volatile,
           global::System.TimeSpan.FromDays(1),
-          global::System.TimeSpan.FromSeconds(15));
-      metadata.Description = "Biometric Sensor";
+          global::System.TimeSpan.FromSeconds(15)) {
+        Description = "Biometric Sensor",
+      };
       _metadata = metadata;
     }
 

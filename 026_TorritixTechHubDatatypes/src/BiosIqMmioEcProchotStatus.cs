@@ -45,7 +45,7 @@ namespace Torritix.TechHub.Datatypes {
       id: new("{D9A97584-0836-44F7-BE4F-3F996C82C66D}"),
       name: nameof(BiosIqMmioEcProchotStatus),
       description: "Prochot Status from EC MMIO",
-      trigger: global::Torritix.TechHub.Metadata.CollectionTrigger.Boot
+      trigger: global::Torritix.TechHub.Metadata.CollectionTrigger.EventBased
     );
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]

@@ -83,11 +83,11 @@ namespace Torritix.TechHub.Datatypes
             new DatatypeId("{30800114-bf1c-4a43-9011-62ab96f86ec4}"),
             "BsodEvent",
             CommonValues.Version1,
-            CommodityType.EventLog,
+            CommodityType.Event,
             "EventLog.proto",
-            DatatypeState.Released,
-            CollectionTrigger.Scheduled,
-            Volatility.Low,
+            DatatypeState.Enabled,
+            CollectionTrigger.Periodic,
+            Volatility.Nonvolatile,
             TimeSpan.FromDays(1d),
             TimeSpan.FromSeconds(15d))
         {

@@ -30,12 +30,13 @@ public sealed partial class CpuDynamicPowerData
           global::Torritix.TechHub.Sdk.Common.CommonValues.Version1,
           global::Torritix.TechHub.Sdk.Metadata.CommodityType.Cpu,
           "CpuPowerData.proto",
-          global::Torritix.TechHub.Sdk.Metadata.DatatypeState.Active,
-          global::Torritix.TechHub.Metadata.CollectionTrigger.Scheduled,
-          global::Torritix.TechHub.Metadata.Volatility.High,
+          global::Torritix.TechHub.Sdk.Metadata.DatatypeState.Enabled,
+          global::Torritix.TechHub.Metadata.CollectionTrigger.Periodic,
+          global::Torritix.TechHub.Metadata.Volatility.Volatile,
           global::System.TimeSpan.FromDays(1d),
-          global::System.TimeSpan.FromSeconds(1d));
-      metadata.Description = "CPU Dynamic Power Data";
+          global::System.TimeSpan.FromSeconds(1d)) {
+        Description = "CPU Dynamic Power Data",
+      };
       _metadata = metadata;
     }
 

@@ -636,11 +636,11 @@ namespace Torritix.TechHub.Datatypes {
       DatatypeId,
       nameof(CustomSoftwareTelemetryEvent),
       global::Torritix.TechHub.Sdk.Common.CommonValues.Version1,
-      global::Torritix.TechHub.Sdk.Metadata.CommodityType.ApplicationSoftware,
+      global::Torritix.TechHub.Sdk.Metadata.CommodityType.SoftwareTelemetry,
       "CustomSoftwareTelemetryEvent.proto",
-      global::Torritix.TechHub.Sdk.Metadata.DatatypeState.Active,
-      global::Torritix.TechHub.Metadata.CollectionTrigger.Device_Change,
-      global::Torritix.TechHub.Metadata.Volatility.Low,
+      global::Torritix.TechHub.Sdk.Metadata.DatatypeState.Enabled,
+      global::Torritix.TechHub.Metadata.CollectionTrigger.EventBased,
+      global::Torritix.TechHub.Metadata.Volatility.Nonvolatile,
       global::System.TimeSpan.FromDays(1),
       global::System.TimeSpan.FromSeconds(15))
     {

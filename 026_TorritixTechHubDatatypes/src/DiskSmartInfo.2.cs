@@ -40,6 +40,10 @@ namespace Torritix.TechHub.Datatypes {
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public SmartNvmeInfo() {
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public SmartNvmeInfo(SmartNvmeInfo other) : this() {
       // Nested messages are cloned, not shared, so editing the copy's health readings never
       // changes the source.
@@ -222,9 +226,9 @@ namespace Torritix.TechHub.Datatypes {
       global::Torritix.TechHub.Sdk.Common.CommonValues.Version1, 
       global::Torritix.TechHub.Sdk.Metadata.CommodityType.Power, 
       "DiskSmartInfo.proto", 
-      global::Torritix.TechHub.Sdk.Metadata.DatatypeState.Released,
-      global::Torritix.TechHub.Metadata.CollectionTrigger.LIVE,
-      global::Torritix.TechHub.Metadata.Volatility.Unknown,
+      global::Torritix.TechHub.Sdk.Metadata.DatatypeState.Enabled,
+      global::Torritix.TechHub.Metadata.CollectionTrigger.OnDemandOnly,
+      global::Torritix.TechHub.Metadata.Volatility.Changeable,
       global::System.TimeSpan.FromMinutes(15),
       global::System.TimeSpan.FromMinutes(5)) { Description = "S.M.A.R.T. Health for NVMe" };
   }

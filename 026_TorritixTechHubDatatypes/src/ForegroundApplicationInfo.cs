@@ -115,11 +115,11 @@ namespace Torritix.TechHub.Datatypes {
       new (new Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{4e3cb25e-97be-4b9e-bc3b-9142f74c9ed9}"),
            "ForegroundApplicationInfo",
            new System.Version(1, 1, 0, 0),
-           Torritix.TechHub.Sdk.Metadata.CommodityType.ApplicationUsage,
+           Torritix.TechHub.Sdk.Metadata.CommodityType.SoftwareTelemetry,
            "ForegroundApplicationInfo.proto",
-           Torritix.TechHub.Sdk.Metadata.DatatypeState.Ready,
-           Torritix.TechHub.Metadata.CollectionTrigger.PeriodicInterval,
-           Torritix.TechHub.Metadata.Volatility.Variable,
+           Torritix.TechHub.Sdk.Metadata.DatatypeState.Enabled,
+           Torritix.TechHub.Metadata.CollectionTrigger.Periodic,
+           Torritix.TechHub.Metadata.Volatility.Changeable,
            System.TimeSpan.FromMinutes(15),
            System.TimeSpan.FromMinutes(3))
       {

@@ -74,10 +74,10 @@ namespace Torritix.TechHub.Datatypes
         /// <summary>Field number for the "State" field.</summary>
         public const int StateFieldNumber = 1;
         /// <summary>
-        /// InvalidFreefallState is the default. It is never written, and MergeFrom never copies it,
+        /// NoFreefallSensorState is the default. It is never written, and MergeFrom never copies it,
         /// so a merge cannot reset State back to it.
         /// </summary>
-        private FreefallSensorState state_ = FreefallSensorState.InvalidFreefallState;
+        private FreefallSensorState state_ = FreefallSensorState.NoFreefallSensorState;
 
         [DebuggerNonUserCode]
         [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -198,7 +198,7 @@ namespace Torritix.TechHub.Datatypes
             // Fields that are null or at their default add nothing to the hash, which keeps it
             // consistent with Equals. XOR of identical parts cancels, so collisions are possible.
             int hash = 1;
-            if (State != FreefallSensorState.InvalidFreefallState) hash ^= State.GetHashCode();
+            if (State != FreefallSensorState.NoFreefallSensorState) hash ^= State.GetHashCode();
             if (manufacturer_ != null) hash ^= Manufacturer.GetHashCode();
             if (model_ != null) hash ^= Model.GetHashCode();
             if (accelerometerOutputDataRateInHertz_ != null) hash ^= AccelerometerOutputDataRateInHertz.GetHashCode();
@@ -230,7 +230,7 @@ namespace Torritix.TechHub.Datatypes
             // Tag 8 is field 1 with the varint wire type: (1 << 3) | 0. The conditions and tags
             // here must stay in step with CalculateSize, or the declared length will not match the
             // bytes written.
-            if (State != FreefallSensorState.InvalidFreefallState) {
+            if (State != FreefallSensorState.NoFreefallSensorState) {
                 output.WriteRawTag(8);
                 output.WriteEnum((int)State);
             }
@@ -260,7 +260,7 @@ namespace Torritix.TechHub.Datatypes
             // Each branch must mirror a branch in InternalWriteTo. This is the size used for
             // length prefixes.
             int size = 0;
-            if (State != FreefallSensorState.InvalidFreefallState) {
+            if (State != FreefallSensorState.NoFreefallSensorState) {
                 // The 1 is the single byte of tag 8.
                 size += 1 + pb::CodedOutputStream.ComputeEnumSize((int)State);
             }
@@ -292,7 +292,7 @@ namespace Torritix.TechHub.Datatypes
             if (other == null) {
                 return;
             }
-            if (other.State != FreefallSensorState.InvalidFreefallState) {
+            if (other.State != FreefallSensorState.NoFreefallSensorState) {
                 State = other.State;
             }
             if (other.manufacturer_ != null) {
@@ -404,11 +404,11 @@ namespace Torritix.TechHub.Datatypes
             new DatatypeId("{5eb6710c-431a-4c6c-acaf-9ed6442c3498}"),
             nameof(FreefallSensorInfo),
             CommonValues.Version1,
-            CommodityType.DeviceDevice,
+            CommodityType.FreefallSensor,
             "FreefallSensorInfo.proto",
-            Sdk.Metadata.DatatypeState.Visible,
-            CollectionTrigger.Agent,
-            Volatility.Low,
+            Sdk.Metadata.DatatypeState.Enabled,
+            CollectionTrigger.Periodic,
+            Volatility.Nonvolatile,
             TimeSpan.FromDays(1),
             TimeSpan.FromSeconds(15)
         )

@@ -25,9 +25,9 @@ namespace Torritix.TechHub.Datatypes
           CommonValues.Version1,
           CommodityType.Mouse,
           "MouseData.proto", 
-          DatatypeState.Released,
-          CollectionTrigger.Refresh,
-          Volatility.Low,
+          DatatypeState.Enabled,
+          CollectionTrigger.Periodic,
+          Volatility.Nonvolatile,
           TimeSpan.FromDays(1),
           TimeSpan.FromMinutes(15)) 
           {

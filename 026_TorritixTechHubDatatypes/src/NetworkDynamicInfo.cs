@@ -39,14 +39,15 @@ namespace Torritix.TechHub.Datatypes {
           Torritix.TechHub.Sdk.Common.CommonValues.Version1,
           sdms::CommodityType.Network,
           "NetworkDynamicInfo.proto",
-          sdms::DatatypeState.Active,
+          sdms::DatatypeState.Enabled,
           Torritix.TechHub.Metadata.CollectionTrigger.Periodic,
-          Torritix.TechHub.Metadata.Volatility.Dynamic,
+          Torritix.TechHub.Metadata.Volatility.Changeable,
           global::System.TimeSpan.FromHours(1d),
-          global::System.TimeSpan.FromMinutes(5d));
+          global::System.TimeSpan.FromMinutes(5d)) {
+        Description = "Network Dynamic",
+      };
       // Description is set before the object is published to _metadata, so no instance ever sees
       // it unset.
-      metadata.Description = "Network Dynamic";
       _metadata = metadata;
     }
 
@@ -776,10 +777,11 @@ namespace Torritix.TechHub.Datatypes {
     /// </summary>
     public const int PowerStatusFieldNumber = 30;
     /// <summary>
-    /// The field is not nullable and starts at Unknown, so Unknown doubles as "not set". It is
-    /// never written, so after a round trip an explicit Unknown and an absent field are the same.
+    /// The field is not nullable and starts at UnknownPowerStatus, so UnknownPowerStatus doubles as
+    /// "not set". It is never written, so after a round trip an explicit UnknownPowerStatus and an
+    /// absent field are the same.
     /// </summary>
-    private PowerStatus powerStatus_ = global::Torritix.TechHub.Datatypes.PowerStatus.Unknown;
+    private PowerStatus powerStatus_ = global::Torritix.TechHub.Datatypes.PowerStatus.UnknownPowerStatus;
     /// <summary>
     /// PowerStatus wrapper field
     /// </summary>
@@ -932,8 +934,8 @@ namespace Torritix.TechHub.Datatypes {
       if (speedInMbps_ != null) hash ^= SpeedInMbps.GetHashCode();
       if (radioOn_ != null) hash ^= RadioOn.GetHashCode();
       if (bytesTotal_ != null) hash ^= BytesTotal.GetHashCode();
-      // Unknown contributes nothing, matching how it is omitted when writing.
-      if (PowerStatus != global::Torritix.TechHub.Datatypes.PowerStatus.Unknown) hash ^= PowerStatus.GetHashCode();
+      // UnknownPowerStatus contributes nothing, matching how it is omitted when writing.
+      if (PowerStatus != global::Torritix.TechHub.Datatypes.PowerStatus.UnknownPowerStatus) hash ^= PowerStatus.GetHashCode();
       if (bytesReceived_ != null) hash ^= BytesReceived.GetHashCode();
       if (bytesSent_ != null) hash ^= BytesSent.GetHashCode();
       if (_unknownFields != null) {
@@ -1054,7 +1056,7 @@ namespace Torritix.TechHub.Datatypes {
       if (bytesTotal_ != null) {
         _single_bytesTotal_codec.WriteTagAndValue(ref output, BytesTotal);
       }
-      if (PowerStatus != global::Torritix.TechHub.Datatypes.PowerStatus.Unknown) {
+      if (PowerStatus != global::Torritix.TechHub.Datatypes.PowerStatus.UnknownPowerStatus) {
         // Tag 240 = (30 << 3) | 0 is wire type 0, because the enum is written as a bare varint and
         // not inside a wrapper. It is emitted as bytes 240, 1.
         output.WriteRawTag(240, 1);
@@ -1075,8 +1077,8 @@ namespace Torritix.TechHub.Datatypes {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
-      // This must count exactly the bytes InternalWriteTo emits, under the same null and Unknown
-      // conditions. The result becomes the length prefix when this message is nested, so any
+      // This must count exactly the bytes InternalWriteTo emits, under the same null and
+      // UnknownPowerStatus conditions. The result becomes the length prefix when this message is nested, so any
       // mismatch corrupts the surrounding stream.
       int size = 0;
       if (connectionStatus_ != null) {
@@ -1166,7 +1168,7 @@ namespace Torritix.TechHub.Datatypes {
       if (bytesTotal_ != null) {
         size += _single_bytesTotal_codec.CalculateSizeWithTag(BytesTotal);
       }
-      if (PowerStatus != global::Torritix.TechHub.Datatypes.PowerStatus.Unknown) {
+      if (PowerStatus != global::Torritix.TechHub.Datatypes.PowerStatus.UnknownPowerStatus) {
         // The 2 covers the tag bytes, plus the varint of the enum. A value of 3 adds 3 bytes in
         // total. A negative value is sign-extended to 10 bytes, which adds 12.
         size += 2 + pb::CodedOutputStream.ComputeEnumSize((int) PowerStatus);
@@ -1343,9 +1345,9 @@ namespace Torritix.TechHub.Datatypes {
           BytesTotal = other.BytesTotal;
         }
       }
-      // Unknown in other counts as not set, so a merge never resets PowerStatus to Unknown. Any
+      // UnknownPowerStatus in other counts as not set, so a merge never resets PowerStatus to it. Any
       // other value overwrites this one.
-      if (other.PowerStatus != global::Torritix.TechHub.Datatypes.PowerStatus.Unknown) {
+      if (other.PowerStatus != global::Torritix.TechHub.Datatypes.PowerStatus.UnknownPowerStatus) {
         PowerStatus = other.PowerStatus;
       }
       if (other.bytesReceived_ != null) {

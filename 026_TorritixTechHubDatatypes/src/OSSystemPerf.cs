@@ -62,16 +62,16 @@ namespace Torritix.TechHub.Datatypes {
     /// </summary>
     private static readonly CollectionDatatypeMetadata _metadata = new CollectionDatatypeMetadata(
         
-        id:  new DatatypeId("{652c6965-f001-4cf4-b980-90f42a502158}"),
-        name: "OSSystemPerf",
-        version: CommonValues.Version1,
-        commodityType: CommodityType.Physical,
-        sourceFile: "OSSystemPerf.proto",
-        state: DatatypeState.Connected,
-        collectionTrigger: CollectionTrigger.Cycle,
-        volatility: Volatility.Dynamic,
-        cycleTime: TimeSpan.FromMinutes(15.0),
-        forcedCollectionTime: TimeSpan.FromSeconds(30.0)
+        new DatatypeId("{652c6965-f001-4cf4-b980-90f42a502158}"),
+        "OSSystemPerf",
+        CommonValues.Version1,
+        CommodityType.WindowsPerformance,
+        "OSSystemPerf.proto",
+        DatatypeState.Enabled,
+        CollectionTrigger.Periodic,
+        Volatility.Changeable,
+        TimeSpan.FromMinutes(15.0),
+        TimeSpan.FromSeconds(30.0)
         )
         {
             Description =   "OS System Performance"

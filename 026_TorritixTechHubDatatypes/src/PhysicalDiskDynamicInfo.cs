@@ -7,7 +7,7 @@ using System.Diagnostics.CodeAnalysis;
 using Torritix.Serdes;
 using Torritix.TechHub.Metadata;
 using Torritix.TechHub.Sdk.Metadata;
-using Torritix.TechHub.Sdk.Common_NET;
+using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 
 namespace Torritix.TechHub.Datatypes {
@@ -32,15 +32,20 @@ namespace Torritix.TechHub.Datatypes {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      // Index 2 is this message's position in the DiskInfo.proto descriptor. It would point at
+      // Index 0 is this message's position in the DiskInfo.proto descriptor. It would point at
       // another message if messages were reordered in that file.
-      get { return DiskInfoReflection.Descriptor.MessageTypes[2]; }
+      get { return DiskInfoReflection.Descriptor.MessageTypes[0]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     pbr::MessageDescriptor pb::IMessage.Descriptor {
       get { return Descriptor; }
+    }
+
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+    [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+    public PhysicalDiskDynamicInfo() {
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -667,10 +672,10 @@ namespace Torritix.TechHub.Datatypes {
                         new DatatypeId("{c6e5c086-feb4-4ac4-ac33-b6e089bf4ce0}"),
                         "PhysicalDiskDynamicInfo",
                         new Version("1.0.0.1"),
-                        CommodityType.Storage,
+                        CommodityType.Disk,
                         "DiskInfo.proto",
-                        DatatypeState.Active,
-                        CollectionTrigger.Recurring,
+                        DatatypeState.Enabled,
+                        CollectionTrigger.Periodic,
                         Volatility.Volatile,
                         TimeSpan.FromMinutes(15.0),
                         TimeSpan.FromSeconds(5.0)

@@ -183,11 +183,11 @@ namespace Torritix.TechHub.Datatypes
       new Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{282fa438-1a23-453e-b3f0-de31be422a50}"),
       nameof(ProcessInformationSet), //Name of the datatype
       new System.Version(1, 2, 0, 0), //DatatypeVersion
-      Torritix.TechHub.Sdk.Metadata.CommodityType.HardwareInformation, //Commodity type
+      Torritix.TechHub.Sdk.Metadata.CommodityType.WindowsPerformance, //Commodity type
       "ProcessInformationSet.proto", //Filename.proto, name of the proto file
-      Torritix.TechHub.Sdk.Metadata.DatatypeState.Active, //State of the datatype
-      Torritix.TechHub.Metadata.CollectionTrigger.Asynchronous, //Collection trigger
-      Torritix.TechHub.Metadata.Volatility.High, //Volatility of the collected values
+      Torritix.TechHub.Sdk.Metadata.DatatypeState.Enabled, //State of the datatype
+      Torritix.TechHub.Metadata.CollectionTrigger.EventBased, //Collection trigger
+      Torritix.TechHub.Metadata.Volatility.Volatile, //Volatility of the collected values
       System.TimeSpan.FromMinutes(15), //Retention timespan of the datatype
       System.TimeSpan.FromSeconds(10)) //Collection timeout for a collector that implements this datatype.
     {

@@ -164,9 +164,9 @@ namespace Torritix.TechHub.Datatypes {
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     public static pbr::MessageDescriptor Descriptor {
-      // Returns entry 1 of the file's message list, so this depends on the order of messages in
+      // Returns entry 0 of the file's message list, so this depends on the order of messages in
       // the schema. Moving this message within that list changes which descriptor is returned.
-      get { return global::Torritix.TechHub.Datatypes.CpuDynamicDataReflection.Descriptor.MessageTypes[1]; }
+      get { return global::Torritix.TechHub.Datatypes.CpuDynamicDataReflection.Descriptor.MessageTypes[0]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]

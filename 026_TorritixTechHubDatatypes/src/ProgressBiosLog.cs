@@ -65,8 +65,9 @@ namespace Torritix.TechHub.Datatypes {
         (CollectionTrigger) 3,
         (Volatility) 2,
         TimeSpan.FromDays(1d),
-        TimeSpan.FromSeconds(15d));
-      metadata.Description = "BIOS Log for Type Progress";
+        TimeSpan.FromSeconds(15d)) {
+        Description = "BIOS Log for Type Progress",
+      };
       _metadata = metadata;
     }
 
@@ -128,7 +129,7 @@ namespace Torritix.TechHub.Datatypes {
       if (attributes_ != null) hash ^= Attributes.GetHashCode();
       // Fields that are unset are skipped so that the hash agrees with Equals, which treats unset
       // as the default.
-      if (EventCode != global::Torritix.TechHub.Datatypes.ProgressEventCode.Unknown) hash ^= EventCode.GetHashCode();
+      if (EventCode != global::Torritix.TechHub.Datatypes.ProgressEventCode.Reserved) hash ^= EventCode.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -153,9 +154,9 @@ namespace Torritix.TechHub.Datatypes {
         output.WriteRawTag(10);
         output.WriteMessage(Attributes);
       }
-      // An Unknown event code counts as unset and is never written, so it does not survive a round
+      // A Reserved event code counts as unset and is never written, so it does not survive a round
       // trip as an explicit value and cannot be told apart from a missing one.
-      if (EventCode != global::Torritix.TechHub.Datatypes.ProgressEventCode.Unknown) {
+      if (EventCode != global::Torritix.TechHub.Datatypes.ProgressEventCode.Reserved) {
         // Tag 16 is field 2 with wire type 0 (varint), so it is (2 << 3) | 0; renumbering a field
         // means changing this byte and the matching case in InternalMergeFrom.
         output.WriteRawTag(16);
@@ -174,7 +175,7 @@ namespace Torritix.TechHub.Datatypes {
         // below 16; this must match the bytes WriteRawTag emits.
         size += 1 + pb::CodedOutputStream.ComputeMessageSize(Attributes);
       }
-      if (EventCode != global::Torritix.TechHub.Datatypes.ProgressEventCode.Unknown) {
+      if (EventCode != global::Torritix.TechHub.Datatypes.ProgressEventCode.Reserved) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) EventCode);
       }
       if (_unknownFields != null) {
@@ -194,9 +195,9 @@ namespace Torritix.TechHub.Datatypes {
         }
         Attributes.MergeFrom(other.Attributes);
       }
-      // Unknown in the source never overwrites a code already set here, so merging cannot clear
+      // Reserved in the source never overwrites a code already set here, so merging cannot clear
       // the event code.
-      if (other.EventCode != global::Torritix.TechHub.Datatypes.ProgressEventCode.Unknown) {
+      if (other.EventCode != global::Torritix.TechHub.Datatypes.ProgressEventCode.Reserved) {
         EventCode = other.EventCode;
       }
       _unknownFields = UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);

@@ -79,13 +79,13 @@ namespace Torritix.TechHub.Datatypes
 					// Name
 					name: nameof(Rj45Connectivity),
 					// API Version
-					apiVersion: CommonValues.Version1,
+					version: CommonValues.Version1,
 					// Commodity
-					CommodityType.Events,
+					CommodityType.Event,
 					// Proto File Name
 					"Rj45ConnectivityChangeEvent.proto",
-					DatatypeState.Alpha,
-					CollectionTrigger.Realtime,
+					DatatypeState.Dormant,
+					CollectionTrigger.EventBased,
 					Volatility.Volatile,
 					TimeSpan.FromHours(1),
 					TimeSpan.FromSeconds(15))

@@ -46,6 +46,11 @@ namespace Torritix.TechHub.Datatypes
 
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
         [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
+        public SmartDynamicInfo() {
+        }
+
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
+        [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
         public SmartDynamicInfo(SmartDynamicInfo other) : this() {
             name_ = other.name_;
             rawReadErrorRate_ = other.rawReadErrorRate_ != null ? other.rawReadErrorRate_.Clone() : null;
@@ -1495,8 +1500,8 @@ namespace Torritix.TechHub.Datatypes
 
         /// <summary>
         /// Metadata shared by every instance. The identifier, name, version, commodity type and
-        /// schema file name are passed in that order. The state is Supported, the trigger
-        /// ManualOnly and the volatility Dynamic. The two durations, 15 and then 5 minutes, keep
+        /// schema file name are passed in that order. The state is Enabled, the trigger
+        /// OnDemandOnly and the volatility Changeable. The two durations, 15 and then 5 minutes, keep
         /// the positions the CollectionDatatypeMetadata constructor gives them, so swapping them
         /// changes their meaning.
         /// </summary>
@@ -1504,11 +1509,11 @@ namespace Torritix.TechHub.Datatypes
             new DatatypeId("{5dbd9ac3-f997-48a4-96a5-712868b40d5c}"),
             nameof(SmartDynamicInfo),
             CommonValues.Version1,
-            CommodityType.DiskSmartInfo,
+            CommodityType.Disk,
             "DiskSmartInfo.proto",
-            DatatypeState.Supported,
-            CollectionTrigger.ManualOnly,
-            Volatility.Dynamic,
+            DatatypeState.Enabled,
+            CollectionTrigger.OnDemandOnly,
+            Volatility.Changeable,
             TimeSpan.FromMinutes(15),
             TimeSpan.FromMinutes(5))
         {

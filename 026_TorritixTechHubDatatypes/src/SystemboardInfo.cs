@@ -779,6 +779,6 @@ namespace Torritix.TechHub.Datatypes
 		/// the .proto file name in this constructor must stay in line with the class and its
 		/// generated reflection file.
 		/// </summary>
-		private static readonly CollectionDatatypeMetadata _metadata = new CollectionDatatypeMetadata(new DatatypeId("{70350172-f987-4e0b-9b9b-3192d8fdf17d}"), "SystemboardInfo", CommonValues.Version1, CommodityType.SystemboardInfo, "SystemboardInfo.proto", DatatypeState.Enabled, CollectionTrigger.System, Volatility.Hourly, TimeSpan.FromDays(1), TimeSpan.FromSeconds(15)) { Description = "System Board" };
+		private static readonly CollectionDatatypeMetadata _metadata = new CollectionDatatypeMetadata(new DatatypeId("{70350172-f987-4e0b-9b9b-3192d8fdf17d}"), "SystemboardInfo", CommonValues.Version1, CommodityType.SystemDevice, "SystemboardInfo.proto", DatatypeState.Enabled, CollectionTrigger.Periodic, Volatility.Changeable, TimeSpan.FromDays(1), TimeSpan.FromSeconds(15)) { Description = "System Board" };
 	}
 }

@@ -122,11 +122,11 @@ namespace Torritix.TechHub.Datatypes
             )
         , "TouchScreenInfo"
         , TechSdkCommon.CommonValues.Version1
-        , TechSdk.Metadata.CommodityType.TouchScreen
+        , TechSdk.Metadata.CommodityType.Touchscreen
         , "TouchScreenInfo.proto"
-        , TechSdk.Metadata.DatatypeState.Supported
-        , TechMetadata.CollectionTrigger.PreAndPost
-        , TechMetadata.Volatility.MediumTerm
+        , TechSdk.Metadata.DatatypeState.Enabled
+        , TechMetadata.CollectionTrigger.Periodic
+        , TechMetadata.Volatility.Changeable
         , TimeSpan.FromDays(1)
         , TimeSpan.FromMinutes(15)
         ) { Description = "TouchScreen" };

@@ -31,16 +31,15 @@ public sealed class UsbData : pb::IMessage<UsbData>
         new global::Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{4d897a05-a7c6-4068-82a0-49b7dcd054a7}"),
         "UsbData",
         global::Torritix.TechHub.Sdk.Common.CommonValues.Version1,
-        global::Torritix.TechHub.Sdk.Metadata.CommodityType.Usb,
+        global::Torritix.TechHub.Sdk.Metadata.CommodityType.UsbPort,
         "USBData.proto",
-        global::Torritix.TechHub.Sdk.Metadata.DatatypeState.Active,
-        global::Torritix.TechHub.Metadata.CollectionTrigger.Scheduled,
-        global::Torritix.TechHub.Metadata.Volatility.Medium,
+        global::Torritix.TechHub.Sdk.Metadata.DatatypeState.Enabled,
+        global::Torritix.TechHub.Metadata.CollectionTrigger.Periodic,
+        global::Torritix.TechHub.Metadata.Volatility.Changeable,
         global::System.TimeSpan.FromDays(1),
-        global::System.TimeSpan.FromSeconds(15));
-    ((global::Torritix.TechHub.Sdk.Metadata.DatatypeMetadata<global::Torritix.TechHub.Metadata.CollectionDatatypeMetadata>) metadata).Description = "USB";
-    // Description has already been assigned through the DatatypeMetadata base view before the
-    // object is returned.
+        global::System.TimeSpan.FromSeconds(15)) {
+      Description = "USB",
+    };
     return metadata;
   }
 

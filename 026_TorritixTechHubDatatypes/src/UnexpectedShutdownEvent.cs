@@ -30,7 +30,7 @@ public sealed class UnexpectedShutdownEvent : pb::IMessage<UnexpectedShutdownEve
   /// instance exists, because static initialisation always precedes instance construction.
   /// </summary>
   private static readonly Torritix.TechHub.Metadata.CollectionDatatypeMetadata _metadata =
-    new Torritix.TechHub.Metadata.CollectionDatatypeMetadata(new Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{9a6d76ff-d7e4-4b21-a217-bfa4d819b7d5}"), "UnexpectedShutdownEvent", Torritix.TechHub.Sdk.Common.CommonValues.Version1, Torritix.TechHub.Sdk.Metadata.CommodityType.SingleDimension, "EventLog.proto", Torritix.TechHub.Sdk.Metadata.DatatypeState.Allocated, Torritix.TechHub.Metadata.CollectionTrigger.Collector, Torritix.TechHub.Metadata.Volatility.High, global::System.TimeSpan.FromDays(1), global::System.TimeSpan.FromSeconds(15))
+    new Torritix.TechHub.Metadata.CollectionDatatypeMetadata(new Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{9a6d76ff-d7e4-4b21-a217-bfa4d819b7d5}"), "UnexpectedShutdownEvent", Torritix.TechHub.Sdk.Common.CommonValues.Version1, Torritix.TechHub.Sdk.Metadata.CommodityType.Event, "EventLog.proto", Torritix.TechHub.Sdk.Metadata.DatatypeState.Enabled, Torritix.TechHub.Metadata.CollectionTrigger.Periodic, Torritix.TechHub.Metadata.Volatility.Volatile, global::System.TimeSpan.FromDays(1), global::System.TimeSpan.FromSeconds(15))
     {
       Description = "Unexpected Shutdown Event",
     };
@@ -114,10 +114,10 @@ public sealed class UnexpectedShutdownEvent : pb::IMessage<UnexpectedShutdownEve
   /// <summary>Field number for the "severity" field.</summary>
   public const int SeverityFieldNumber = 2;
   /// <summary>
-  /// The field starts at Undefined, which is the value treated as "not set" by WriteTo,
+  /// The field starts at LogAlways, which is the value treated as "not set" by WriteTo,
   /// CalculateSize, GetHashCode and MergeFrom.
   /// </summary>
-  private global::Torritix.TechHub.Datatypes.EventSeverityLevel severity_ = global::Torritix.TechHub.Datatypes.EventSeverityLevel.Undefined;
+  private global::Torritix.TechHub.Datatypes.EventSeverityLevel severity_ = global::Torritix.TechHub.Datatypes.EventSeverityLevel.LogAlways;
   [global::System.Diagnostics.DebuggerNonUserCode]
   [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
   public global::Torritix.TechHub.Datatypes.EventSeverityLevel Severity {
@@ -480,7 +480,7 @@ public sealed class UnexpectedShutdownEvent : pb::IMessage<UnexpectedShutdownEve
     int hash = 1;
     if (eventTime_ != null) hash ^= EventTime.GetHashCode();
     // The default enum value is skipped to match WriteTo and Equals.
-    if (Severity != global::Torritix.TechHub.Datatypes.EventSeverityLevel.Undefined) hash ^= Severity.GetHashCode();
+    if (Severity != global::Torritix.TechHub.Datatypes.EventSeverityLevel.LogAlways) hash ^= Severity.GetHashCode();
     if (originalRecordId_ != null) hash ^= OriginalRecordId.GetHashCode();
     if (bugcheckCode_ != null) hash ^= BugcheckCode.GetHashCode();
     if (bugcheckCodeString_ != null) hash ^= BugcheckCodeString.GetHashCode();
@@ -531,9 +531,9 @@ public sealed class UnexpectedShutdownEvent : pb::IMessage<UnexpectedShutdownEve
       output.WriteRawTag(10);
       output.WriteMessage(EventTime);
     }
-    // Undefined is never written. A reader therefore sees an absent field and keeps its default,
-    // so an explicit Undefined does not survive a round trip as anything different.
-    if (Severity != global::Torritix.TechHub.Datatypes.EventSeverityLevel.Undefined) {
+    // LogAlways is never written. A reader therefore sees an absent field and keeps its default,
+    // so an explicit LogAlways does not survive a round trip as anything different.
+    if (Severity != global::Torritix.TechHub.Datatypes.EventSeverityLevel.LogAlways) {
       output.WriteRawTag(16);
       output.WriteEnum((int) Severity);
     }
@@ -623,7 +623,7 @@ public sealed class UnexpectedShutdownEvent : pb::IMessage<UnexpectedShutdownEve
       // length prefix.
       size += 1 + pb::CodedOutputStream.ComputeMessageSize(EventTime);
     }
-    if (Severity != global::Torritix.TechHub.Datatypes.EventSeverityLevel.Undefined) {
+    if (Severity != global::Torritix.TechHub.Datatypes.EventSeverityLevel.LogAlways) {
       // The 1 is the one-byte tag 16, that is (2 << 3) | 0, the varint wire type.
       size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Severity);
     }
@@ -716,7 +716,7 @@ public sealed class UnexpectedShutdownEvent : pb::IMessage<UnexpectedShutdownEve
     }
     // Enum fields have no wrapper. Undefined is both "absent" and the default, so merging can
     // never reset a set severity back to Undefined.
-    if (other.Severity != global::Torritix.TechHub.Datatypes.EventSeverityLevel.Undefined) {
+    if (other.Severity != global::Torritix.TechHub.Datatypes.EventSeverityLevel.LogAlways) {
       Severity = other.Severity;
     }
     if (other.originalRecordId_ != null) {

@@ -60,11 +60,11 @@ namespace Torritix.TechHub.Datatypes {
         new DatatypeId("{b20047c0-42b1-46d5-8d0b-ab3d7badf467}"),
         "VideoAdapterInfo",
         CommonValues.Version1,
-        global::Torritix.TechHub.Sdk.Metadata.CommodityType.Video,
+        global::Torritix.TechHub.Sdk.Metadata.CommodityType.Graphics,
         "VideoAdapterInfo.proto",
-        global::Torritix.TechHub.Sdk.Metadata.DatatypeState.Active,
+        global::Torritix.TechHub.Sdk.Metadata.DatatypeState.Enabled,
         global::Torritix.TechHub.Metadata.CollectionTrigger.Periodic,
-        global::Torritix.TechHub.Metadata.Volatility.Low,
+        global::Torritix.TechHub.Metadata.Volatility.Nonvolatile,
         global::System.TimeSpan.FromDays(1),
         global::System.TimeSpan.FromSeconds(15)) {
       // Set through an object initializer after the constructor runs, so it is not one of the

@@ -32,9 +32,9 @@ namespace Torritix.TechHub.Datatypes {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
-      // Index 1 is this message's position within the file descriptor. It depends on the
+      // Index 0 is this message's position within the file descriptor. It depends on the
       // declaration order in WWANData.proto.
-      get { return global::Torritix.TechHub.Datatypes.WWANDataReflection.Descriptor.MessageTypes[1]; }
+      get { return global::Torritix.TechHub.Datatypes.WWANDataReflection.Descriptor.MessageTypes[0]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -277,22 +277,22 @@ namespace Torritix.TechHub.Datatypes {
     }
 
     /// <summary>
-    /// Registration for the collectable datatype. Each collection may run for up to one hour, and
+    /// Registration for the collectable datatype. It is collected every hour by default, and
     /// collections are at least five minutes apart. The identifier string keys this datatype, so
     /// changing it would make the type a different one.
     /// </summary>
     private static readonly Torritix.TechHub.Metadata.CollectionDatatypeMetadata _metadata =
       new Torritix.TechHub.Metadata.CollectionDatatypeMetadata (
-        datatypeId: new Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{f40c7c68-f128-497d-b92a-77ab1ad47530}"),
-        fullName: "WWANDynamicData",
-        version: global::Torritix.TechHub.Sdk.Common.CommonValues.Version1,
-        commodityType: global::Torritix.TechHub.Sdk.Metadata.CommodityType.PhysicalDevices,
-        protoName: "WWANData.proto",
-        state: global::Torritix.TechHub.Sdk.Metadata.DatatypeState.Released,
-        triggerCondition: global::Torritix.TechHub.Metadata.CollectionTrigger.Any,
-        volatility: global::Torritix.TechHub.Metadata.Volatility.Normal,
-        timeout: TimeSpan.FromHours (1),
-        min_interval: TimeSpan.FromMinutes (5)){
+        new Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{f40c7c68-f128-497d-b92a-77ab1ad47530}"),
+        "WWANDynamicData",
+        global::Torritix.TechHub.Sdk.Common.CommonValues.Version1,
+        global::Torritix.TechHub.Sdk.Metadata.CommodityType.WirelessNetwork,
+        "WWANData.proto",
+        global::Torritix.TechHub.Sdk.Metadata.DatatypeState.Enabled,
+        global::Torritix.TechHub.Metadata.CollectionTrigger.Periodic,
+        global::Torritix.TechHub.Metadata.Volatility.Changeable,
+        TimeSpan.FromHours (1),
+        TimeSpan.FromMinutes (5)){
            Description = "WWAN dynamic data"
         };
 

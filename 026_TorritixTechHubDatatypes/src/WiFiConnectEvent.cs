@@ -13,17 +13,17 @@ public partial class WiFiConnectEvent
 {
     /// <summary>
     /// Unlike the inventory types, this passes trigger, volatility and two time spans to the
-    /// constructor by position: Event, Volatile, one day (86,400 s) and 15 seconds. Their order
+    /// constructor by position: EventBased, Volatile, one day (86,400 s) and 15 seconds. Their order
     /// must match the constructor's parameter order.
     /// </summary>
     private static readonly CollectionDatatypeMetadata _metadata = new(
         new DatatypeId("{64997c4d-b4a6-419d-8238-04f4bac392d9}"),
         "WiFiConnectEvent",
         CommonValues.Version1,
-        CommodityType.EventLog,
+        CommodityType.Event,
         "EventLog.proto",
-        DatatypeState.Production,
-        CollectionTrigger.Event,
+        DatatypeState.Enabled,
+        CollectionTrigger.EventBased,
         Volatility.Volatile,
         TimeSpan.FromDays(1),
         TimeSpan.FromSeconds(15))

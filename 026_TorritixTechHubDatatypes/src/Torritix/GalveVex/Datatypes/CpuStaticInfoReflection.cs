@@ -3,7 +3,7 @@
 
 using pb = global::Google.Protobuf;
 using pbr = global::Google.Protobuf.Reflection;
-namespace Torritix.GalveVex.Datatypes {
+namespace Torritix.TechHub.Datatypes {
 
   /// <summary>Holder for reflection information generated from CpuStaticInfo.proto</summary>
   public static class CpuStaticInfoReflection {
@@ -65,7 +65,7 @@ namespace Torritix.GalveVex.Datatypes {
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
-            new pbr::GeneratedClrTypeInfo(typeof(global::Torritix.GalveVex.Datatypes.CpuStaticInfo), global::Torritix.GalveVex.Datatypes.CpuStaticInfo.Parser, new[]{ "Manufacturer", "Name", "SocketDesignation", "ProcessorId", "MaxClockSpeedMHz", "NumberOfCores", "NumberOfEnabledCores", "NumberOfLogicalProcessors", "Generation", "Level1CacheSizeInKb", "Level2CacheSizeInKb", "Level3CacheSizeInKb", "NumberOfExtendedCores", "NumberOfEnabledExtendedCores", "NumberOfExtendedLogicalProcessors", "Capability", "BiosMicrocodeRevision", "CurrentMicrocodeRevision", "Description", "CPUVProSupport", "BaseFrequency" }, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Torritix.TechHub.Datatypes.CpuStaticInfo), global::Torritix.TechHub.Datatypes.CpuStaticInfo.Parser, new[]{ "Manufacturer", "Name", "SocketDesignation", "ProcessorId", "MaxClockSpeedMHz", "NumberOfCores", "NumberOfEnabledCores", "NumberOfLogicalProcessors", "Generation", "Level1CacheSizeInKb", "Level2CacheSizeInKb", "Level3CacheSizeInKb", "NumberOfExtendedCores", "NumberOfEnabledExtendedCores", "NumberOfExtendedLogicalProcessors", "Capability", "BiosMicrocodeRevision", "CurrentMicrocodeRevision", "Description", "CPUVProSupport", "BaseFrequency" }, null, null, null, null)
           }));
     }
     #endregion

@@ -1,7 +1,7 @@
 using pb = global::Google.Protobuf;
 using pbr = global::Google.Protobuf.Reflection;
 
-namespace Torritix.GalveVex.Datatypes {
+namespace Torritix.TechHub.Datatypes {
   #region NvmePowerStateDesc
   /// <summary>
   /// Active power state descriptors supported by a disk
@@ -22,7 +22,7 @@ namespace Torritix.GalveVex.Datatypes {
       // Index 32 is the position of this message among the message types of the file descriptor.
       // It has to follow any reordering of the messages in that file, or reflection will return
       // another message's descriptor.
-      get { return global::Torritix.GalveVex.Datatypes.DiskSmartInfoReflection.Descriptor.MessageTypes[32]; }
+      get { return global::Torritix.TechHub.Datatypes.DiskSmartInfoReflection.Descriptor.MessageTypes[32]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]

@@ -5,7 +5,7 @@ using pb = global::Google.Protobuf;
 using pbc = global::Google.Protobuf.Collections;
 using pbr = global::Google.Protobuf.Reflection;
 using scg = global::System.Collections.Generic;
-namespace Torritix.GalveVex.Datatypes {
+namespace Torritix.TechHub.Datatypes {
 
   /// <summary>Holder for reflection information generated from WebBrowserInfo.proto</summary>
   public static class WebBrowserInfoReflection {
@@ -105,7 +105,7 @@ namespace Torritix.GalveVex.Datatypes {
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
-            new pbr::GeneratedClrTypeInfo(typeof(global::Torritix.GalveVex.Datatypes.WebBrowserInfo), global::Torritix.GalveVex.Datatypes.WebBrowserInfo.Parser, new[]{ "Name", "Path", "Version", "IsDefaultBrowser", "Settings", "JavaScripts", "IsPopupBlockerTurnedOn", "Cookies", "ViewMixedContent", "ClientCertificates", "JavaPermissions", "DownloadSignedActiveXControls", "DownloadUnsignedActiveXControls", "RunActiveXControlsAndPlugins", "AutomaticPromptingForActiveXControls", "MetaRefresh", "ScriptActiveXControlsMarkedAsSafeForScripting", "BrowserSecurityLevel", "ItemOrFileDownloads", "PathArguments", "Capability" }, null, new[]{ typeof(global::Torritix.GalveVex.Datatypes.WebBrowserInfo.Types.BrowserSettingOption), typeof(global::Torritix.GalveVex.Datatypes.WebBrowserInfo.Types.CookiesSettingOption), typeof(global::Torritix.GalveVex.Datatypes.WebBrowserInfo.Types.ItemOrFileDownloadOption), typeof(global::Torritix.GalveVex.Datatypes.WebBrowserInfo.Types.BrowserSecurityLevelOption) }, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Torritix.TechHub.Datatypes.WebBrowserInfo), global::Torritix.TechHub.Datatypes.WebBrowserInfo.Parser, new[]{ "Name", "Path", "Version", "IsDefaultBrowser", "Settings", "JavaScripts", "IsPopupBlockerTurnedOn", "Cookies", "ViewMixedContent", "ClientCertificates", "JavaPermissions", "DownloadSignedActiveXControls", "DownloadUnsignedActiveXControls", "RunActiveXControlsAndPlugins", "AutomaticPromptingForActiveXControls", "MetaRefresh", "ScriptActiveXControlsMarkedAsSafeForScripting", "BrowserSecurityLevel", "ItemOrFileDownloads", "PathArguments", "Capability" }, null, new[]{ typeof(global::Torritix.TechHub.Datatypes.WebBrowserInfo.Types.BrowserSettingOption), typeof(global::Torritix.TechHub.Datatypes.WebBrowserInfo.Types.CookiesSettingOption), typeof(global::Torritix.TechHub.Datatypes.WebBrowserInfo.Types.ItemOrFileDownloadOption), typeof(global::Torritix.TechHub.Datatypes.WebBrowserInfo.Types.BrowserSecurityLevelOption) }, null, null)
           }));
     }
 
