@@ -29,7 +29,11 @@ namespace Torritix.TechHub.Sdk.BaseClientSdk
         /// <summary>
         /// Torritix TechHub is now initialized after a being unavailable.
         /// </summary>
-        Initialized
+        Initialized,
+        /// <summary>
+        /// The request handler is running but not initialized, so the client cannot register yet.
+        /// </summary>
+        UnableToRegister
     }
     /// <summary>
     /// Receives a batch per call; the subscription argument lets a callback cancel itself.
