@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Helper;
+using Platform = Torritix.Client.Framework.Common.Platform;
 using Torritix.Client.Framework.Plugin.DeviceManager.Common.Discovery;
 using Torritix.Client.Framework.Plugin.DeviceManager.Interfaces;
 

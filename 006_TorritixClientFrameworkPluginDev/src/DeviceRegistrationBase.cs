@@ -17,7 +17,6 @@ using System.IO;
 using System.Net;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using DCF.Common.Net.Http.Strategies.Connectivity;
 
 namespace Torritix.Client.Framework.Plugin.DeviceManager.Common
 {

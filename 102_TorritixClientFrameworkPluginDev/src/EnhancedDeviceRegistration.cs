@@ -675,7 +675,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
 
                 string authorizationHeader = CreateAuthHeader(tenantInfo);
                 var request = new ChallengeRequest(ServiceTag, ekPublicKey, rkTpmPublicKey);
-                RestRequest restRequest = new(GetUpdatedServiceUri(ResourcePaths.Challenge)) { Method = RestSharp.Method.Post };
+                RestRequest restRequest = new(GetUpdatedServiceUri(ResourcePaths.Challenge)) { Method = RestSharp.Method.POST };
 
                 Log.Trace("Requesting challenge from " + GetUpdatedServiceUri(ResourcePaths.Challenge));
 
@@ -814,7 +814,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
 
             string authorizationHeader = CreateAuthHeader(TenantInfo);
             Log.Trace("Created the authentication header");
-            RestRequest request = new(GetUpdatedServiceUri(ResourcePaths.Register)) { Method = RestSharp.Method.Post };
+            RestRequest request = new(GetUpdatedServiceUri(ResourcePaths.Register)) { Method = RestSharp.Method.POST };
 
             Log.Trace("Requesting registration from " + GetUpdatedServiceUri(ResourcePaths.Register));
 
