@@ -31,7 +31,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common
             catch (Exception ex)
             {
                 ServiceTag = string.Empty;
-                _log.Warning($"Error retrieving service tag from WMI: {ex.Message}");
+                _log?.Warning($"Error retrieving service tag from WMI: {ex.Message}");
             }
 
             try
@@ -74,7 +74,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common
                 Fqdn ??= string.Empty;
                 PlatformId ??= string.Empty;
 
-                _log.Warning($"Error retrieving device properties: {ex.Message}");
+                _log?.Warning($"Error retrieving device properties: {ex.Message}");
             }
 
             // Returns this instance so the call can be chained.

@@ -773,13 +773,13 @@ namespace Torritix.TechHub.AnalyticsDatatypes {
     /// are the same for all of them.
     /// </summary>
     private static AnalysisDatatypeMetadata _metadata = new AnalysisDatatypeMetadata(
-          new DatatypeId("{a7b11a78-c800-410f-bc9e-c45343a14f7e}"), "AIAcceleratorAnalysis", new System.Version("1.0.0.0"), CommodityType.AIAccelerator, DatatypeState.InProcessOfChange, "AIAcceleratorAnalysis.proto",
+          new DatatypeId("{a7b11a78-c800-410f-bc9e-c45343a14f7e}"), "AIAcceleratorAnalysis", new System.Version("1.0.0.0"), CommodityType.Npu, DatatypeState.Dormant, "AIAcceleratorAnalysis.proto",
           new scg::List<DependencyRulesBase>()
           {
             // The analysis needs process information and accelerator static info. The two rules
             // use different retrieval options.
-            new CollectionDependencyRule<ProcessInformationSet>(RetrievalOptions.GetLatestDependency, 1),
-            new CollectionDependencyRule<AIAcceleratorStaticInfo>(RetrievalOptions.GetLatest, 1),
+            new CollectionDependencyRule<ProcessInformationSet>(RetrievalOptions.LastNSamples, 1),
+            new CollectionDependencyRule<AIAcceleratorStaticInfo>(RetrievalOptions.LastNSamples, 1),
           });
     
     /// <summary>

@@ -261,11 +261,12 @@ namespace Torritix.TechHub.AnalyticsDatatypes {
           new scg::List<global::Torritix.TechHub.Metadata.Interfaces.DependencyRulesBase> {
             new global::Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<global::Torritix.TechHub.Datatypes.BluetoothStaticInfo>((global::Torritix.TechHub.Metadata.Interfaces.RetrievalOptions)2, 1)
           },
-          typeof(BluetoothMacChangeAlertParameters));
-      // Default parameters and the description are set after construction, because the constructor
-      // does not take them. _metadata is only published once both are in place.
-      metadata.DefaultAlertParameters = new BluetoothMacChangeAlertParameters();
-      metadata.Description = "Bluetooth adapter address change detected.";
+          typeof(BluetoothMacChangeAlertParameters)) {
+        // Default parameters and the description are set in the initializer, because the
+        // constructor does not take them. _metadata is only published once both are in place.
+        DefaultAlertParameters = new BluetoothMacChangeAlertParameters(),
+        Description = "Bluetooth adapter address change detected."
+      };
       _metadata = metadata;
     }
 

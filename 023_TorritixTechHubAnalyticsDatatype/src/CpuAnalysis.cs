@@ -499,13 +499,13 @@ namespace Torritix.TechHub.AnalyticsDatatypes {
         new Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{4136acd9-b69f-4b6d-96e7-233932755b33}"),
         "CpuAnalysis",
         new System.Version("1.0.0.0"),
-        Torritix.TechHub.Sdk.Metadata.CommodityType.OperatingSystem,
-        Torritix.TechHub.Sdk.Metadata.DatatypeState.Development,
+        Torritix.TechHub.Sdk.Metadata.CommodityType.Cpu,
+        Torritix.TechHub.Sdk.Metadata.DatatypeState.Dormant,
         "CpuAnalysis.proto",
         new System.Collections.Generic.List<Torritix.TechHub.Metadata.Interfaces.DependencyRulesBase>()
         {
-          new Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<Torritix.TechHub.Datatypes.CpuDynamicData>(Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.NewestFromAnyDates, 1),
-          new Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<Torritix.TechHub.Datatypes.CpuStaticInfo>(Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.LatestFromAnyDateBasedOnCorrelationKey, 1)
+          new Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<Torritix.TechHub.Datatypes.CpuDynamicData>(Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.LastNSamples, 1),
+          new Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<Torritix.TechHub.Datatypes.CpuStaticInfo>(Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.LastNSamples, 1)
         }
 );
   }

@@ -781,17 +781,17 @@ public sealed class NvidiaGraphicsAnalysis : pb::IMessage<NvidiaGraphicsAnalysis
   private static global::Torritix.TechHub.Metadata.AnalysisDatatypeMetadata _metadata = new global::Torritix.TechHub.Metadata.AnalysisDatatypeMetadata(new global::Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{7f1587ec-91f9-4875-98f5-1c0fb483581e}"), // Id
             "NvidiaGraphicsAnalysis", // Name
             new global::System.Version("1.0.0.0"), // Version
-            global::Torritix.TechHub.Sdk.Metadata.CommodityType.NvidiaGraphics, // Commodity
-            global::Torritix.TechHub.Sdk.Metadata.DatatypeState.Deprecated, // State
+            global::Torritix.TechHub.Sdk.Metadata.CommodityType.DiscreteGraphics, // Commodity
+            global::Torritix.TechHub.Sdk.Metadata.DatatypeState.Disabled, // State
             "NvidiaGraphicsAnalysis.proto", // Proto filename
             new global::System.Collections.Generic.List<global::Torritix.TechHub.Metadata.Interfaces.DependencyRulesBase>
             {
                 // Define the type of collection used for the analysis input.
-                new global::Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<global::Torritix.TechHub.Datatypes.NvidiaGraphicDynamicInfo>(global::Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.FetchSingle, 1),
+                new global::Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<global::Torritix.TechHub.Datatypes.NvidiaGraphicDynamicInfo>(global::Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.LastNSamples, 1),
             });
   /// <summary>
-  /// Every instance returns the same static metadata object. It declares the type as Deprecated and
-  /// as fed by one NvidiaGraphicDynamicInfo, fetched with RetrievalOptions.FetchSingle and a count
+  /// Every instance returns the same static metadata object. It declares the type as Disabled and
+  /// as fed by one NvidiaGraphicDynamicInfo, fetched with RetrievalOptions.LastNSamples and a count
   /// of 1.
   /// </summary>
   public global::Torritix.TechHub.Metadata.AnalysisDatatypeMetadata Metadata { get => _metadata; }

@@ -437,12 +437,12 @@ namespace Torritix.TechHub.AnalyticsDatatypes
             new(new DatatypeId("{05397a90-3a6a-4534-9959-a15a5f529543}"),
                                              "PhysicalDiskAnalysis",
                                              new Version("1.0.0.0"),
-                                             CommodityType.Storage,
-                                             DatatypeState.Preview,
+                                             CommodityType.Disk,
+                                             DatatypeState.Dormant,
                                              "PhysicalDiskAnalysis.proto",
                                              new List<DependencyRulesBase>
                                              {
-                                                new CollectionDependencyRule<PhysicalDiskDynamicInfo>(RetrievalOptions.Latest, minimumRequired: 1)
+                                                new CollectionDependencyRule<PhysicalDiskDynamicInfo>(RetrievalOptions.LastNSamples, sampleCount: 1)
                                              });
 
         /// <summary>

@@ -333,19 +333,19 @@ namespace Torritix.TechHub.AnalyticsDatatypes {
     /// </summary>
     private static Torritix.TechHub.Metadata.AlertDatatypeMetadata _metadata = new Torritix.TechHub.Metadata.AlertDatatypeMetadata(
       datatypeId: new Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{e46822a6-5852-4248-9704-ebc18d24748f}"),
-      datatypeName: "StorageReallocatedSectorCountIncreasedAlert",
-      datatypeVersion: new System.Version("1.0.0.0"),
-      commodityType: Torritix.TechHub.Sdk.Metadata.CommodityType.StorageArray,
-      datatypeState: Torritix.TechHub.Sdk.Metadata.DatatypeState.Active,
-      protoFileName: "StorageAlert.proto",
-      alertType: Torritix.TechHub.Metadata.Interfaces.AlertType.ThresholdPerDevice,
-      dependencyRules: new scg::List<Torritix.TechHub.Metadata.Interfaces.DependencyRulesBase>
+      name: "StorageReallocatedSectorCountIncreasedAlert",
+      version: new System.Version("1.0.0.0"),
+      commodityType: Torritix.TechHub.Sdk.Metadata.CommodityType.Disk,
+      defaultState: Torritix.TechHub.Sdk.Metadata.DatatypeState.Enabled,
+      definitionFileName: "StorageAlert.proto",
+      alertType: Torritix.TechHub.Metadata.Interfaces.AlertType.Computed,
+      datatypeDependencies: new scg::List<Torritix.TechHub.Metadata.Interfaces.DependencyRulesBase>
         {
           // The alert depends on up to 2 SMART dynamic readings (latest, or a default when absent)
           // and on exactly the latest 1 SMART static reading. Two dynamic samples are what allow a
           // previous and a current count to be compared.
-          new Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<Torritix.TechHub.Datatypes.SmartDynamicInfo>(Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.LatestOrDefault, 2),
-          new Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<Torritix.TechHub.Datatypes.SmartStaticInfo>(Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.Latest, 1)
+          new Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<Torritix.TechHub.Datatypes.SmartDynamicInfo>(Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.LastNSamples, 2),
+          new Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<Torritix.TechHub.Datatypes.SmartStaticInfo>(Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.LastNSamples, 1)
         },
       alertParametersType: typeof(ReallocatedSectorCountIncreasedAlertParameters))
     {

@@ -166,7 +166,7 @@ public sealed class StorageThermalHealthStatusAlert : IMessage<StorageThermalHea
     {
         int hash = 1;
         if (eppid_ != null) hash ^= Eppid.GetHashCode();
-        if (StatusLevel != HealthStatusLevel.Unknown) hash ^= StatusLevel.GetHashCode();
+        if (StatusLevel != HealthStatusLevel.Default) hash ^= StatusLevel.GetHashCode();
         if (currentCompositeTemperature_ != null) hash ^= CurrentCompositeTemperature.GetHashCode();
         if (weeklyPowerOnHours_ != null) hash ^= WeeklyPowerOnHours.GetHashCode();
         if (weeklyTotalTimeForThermalMgmtTemperature1_ != null) hash ^= WeeklyTotalTimeForThermalMgmtTemperature1.GetHashCode();
@@ -200,7 +200,7 @@ public sealed class StorageThermalHealthStatusAlert : IMessage<StorageThermalHea
         {
             _single_eppid_codec.WriteTagAndValue(ref output, Eppid);
         }
-        if (StatusLevel != HealthStatusLevel.Unknown)
+        if (StatusLevel != HealthStatusLevel.Default)
         {
             output.WriteRawTag(16);
             output.WriteEnum((int)StatusLevel);
@@ -236,7 +236,7 @@ public sealed class StorageThermalHealthStatusAlert : IMessage<StorageThermalHea
         {
             size += _single_eppid_codec.CalculateSizeWithTag(Eppid);
         }
-        if (StatusLevel != HealthStatusLevel.Unknown)
+        if (StatusLevel != HealthStatusLevel.Default)
         {
             size += 1 + CodedOutputStream.ComputeEnumSize((int)StatusLevel);
         }
@@ -278,7 +278,7 @@ public sealed class StorageThermalHealthStatusAlert : IMessage<StorageThermalHea
                 Eppid = other.Eppid;
             }
         }
-        if (other.StatusLevel != HealthStatusLevel.Unknown)
+        if (other.StatusLevel != HealthStatusLevel.Default)
         {
             StatusLevel = other.StatusLevel;
         }
@@ -390,19 +390,19 @@ public sealed class StorageThermalHealthStatusAlert : IMessage<StorageThermalHea
         new DatatypeId("{1f65bfd4-6f4c-4ad8-ab99-74bacf2ef6b9}"),
         nameof(StorageThermalHealthStatusAlert),
         new Version(1, 0, 0, 0),
-        CommodityType.Storage,
-        DatatypeState.Active,
+        CommodityType.Disk,
+        DatatypeState.Enabled,
         "StorageAlert.proto",
-        AlertType.Edge,
+        AlertType.RealTime,
         new List<DependencyRulesBase>()
         {
             new CollectionDependencyRule<SmartNvmeInfo>(
-                retrievalMode: RetrievalOptions.OnFirstQuery | RetrievalOptions.FromSourceIfMissing,
-                timeToRetrieve: 7),
+                retrievalOptions: RetrievalOptions.Current,
+                sampleCount: 7),
 
             new CollectionDependencyRule<SmartStaticInfo>(
-                retrievalMode: RetrievalOptions.OnFirstReceipt | RetrievalOptions.HighestFromSource,
-                timeToRetrieve: 1)
+                retrievalOptions: RetrievalOptions.Current,
+                sampleCount: 1)
         },
         typeof(ThermalHealthStatusAlertParameters))
     {

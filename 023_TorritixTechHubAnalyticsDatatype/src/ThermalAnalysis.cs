@@ -82,7 +82,7 @@ namespace Torritix.TechHub.AnalyticsDatatypes {
     /// <summary>
     /// Defaults to Unspecified, which serialization treats as unset.
     /// </summary>
-    private global::Torritix.TechHub.Datatypes.ThermalLocation location_ = global::Torritix.TechHub.Datatypes.ThermalLocation.Unspecified;
+    private global::Torritix.TechHub.Datatypes.ThermalLocation location_ = global::Torritix.TechHub.Datatypes.ThermalLocation.Unknown;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public global::Torritix.TechHub.Datatypes.ThermalLocation Location {
@@ -288,7 +288,7 @@ namespace Torritix.TechHub.AnalyticsDatatypes {
       // Fields at their default or null are left out of the hash, matching how they are skipped on
       // write. Every field that Equals compares contributes here through the same comparer, so
       // equal messages hash alike.
-      if (Location != global::Torritix.TechHub.Datatypes.ThermalLocation.Unspecified) hash ^= Location.GetHashCode();
+      if (Location != global::Torritix.TechHub.Datatypes.ThermalLocation.Unknown) hash ^= Location.GetHashCode();
       if (temperatureInCelsius_ != null) hash ^= TemperatureInCelsius.GetHashCode();
       if (temperatureInCelsiusGt100Percentage_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableSingleEqualityComparer.GetHashCode(TemperatureInCelsiusGt100Percentage);
       if (temperatureInCelsius90To100Percentage_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableSingleEqualityComparer.GetHashCode(TemperatureInCelsius90To100Percentage);
@@ -324,7 +324,7 @@ namespace Torritix.TechHub.AnalyticsDatatypes {
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       // Location is written only when it is not Unspecified, so an Unspecified location and a
       // missing one read back identically. Tag 8 is field 1 with wire type 0 (varint).
-      if (Location != global::Torritix.TechHub.Datatypes.ThermalLocation.Unspecified) {
+      if (Location != global::Torritix.TechHub.Datatypes.ThermalLocation.Unknown) {
         output.WriteRawTag(8);
         output.WriteEnum((int) Location);
       }
@@ -374,7 +374,7 @@ namespace Torritix.TechHub.AnalyticsDatatypes {
     [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (Location != global::Torritix.TechHub.Datatypes.ThermalLocation.Unspecified) {
+      if (Location != global::Torritix.TechHub.Datatypes.ThermalLocation.Unknown) {
         // The leading 1 is the one-byte tag. This holds only while field numbers stay at 15 or
         // below; a field numbered 16 or higher would need two tag bytes.
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Location);
@@ -423,7 +423,7 @@ namespace Torritix.TechHub.AnalyticsDatatypes {
         return;
       }
       // An Unspecified location in other counts as unset and leaves this location unchanged.
-      if (other.Location != global::Torritix.TechHub.Datatypes.ThermalLocation.Unspecified) {
+      if (other.Location != global::Torritix.TechHub.Datatypes.ThermalLocation.Unknown) {
         Location = other.Location;
       }
       // Nested statistics are merged field by field into this message's own instance. One is
@@ -592,10 +592,10 @@ namespace Torritix.TechHub.AnalyticsDatatypes {
     /// <summary>
     /// This is the catalog entry for the type: its id, name, version, commodity, state and source
     /// proto file. The single dependency rule ties each analysis to ThermalInfo records retrieved
-    /// as individuals within a collection; the trailing 1 is passed to the rule as given.
+    /// as the last N samples; the trailing 1 is passed to the rule as the sample count.
     /// </summary>
-    private static readonly AnalysisDatatypeMetadata _metadata = new AnalysisDatatypeMetadata(new global::Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{85b7c47d-f34a-472d-a1f7-45376b24e6d7}"), "ThermalAnalysis", new System.Version("1.0.0.0"), Torritix.TechHub.Sdk.Metadata.CommodityType.Thermal, Torritix.TechHub.Sdk.Metadata.DatatypeState.Default, "ThermalAnalysis.proto", new System.Collections.Generic.List<Torritix.TechHub.Metadata.Interfaces.DependencyRulesBase>{
-      new Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<global::Torritix.TechHub.Datatypes.ThermalInfo>(Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.IndividualsWithinCollection, 1)
+    private static readonly AnalysisDatatypeMetadata _metadata = new AnalysisDatatypeMetadata(new global::Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{85b7c47d-f34a-472d-a1f7-45376b24e6d7}"), "ThermalAnalysis", new System.Version("1.0.0.0"), Torritix.TechHub.Sdk.Metadata.CommodityType.Thermistor, Torritix.TechHub.Sdk.Metadata.DatatypeState.Enabled, "ThermalAnalysis.proto", new System.Collections.Generic.List<Torritix.TechHub.Metadata.Interfaces.DependencyRulesBase>{
+      new Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<global::Torritix.TechHub.Datatypes.ThermalInfo>(Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.LastNSamples, 1)
      });
 
     /// <summary>

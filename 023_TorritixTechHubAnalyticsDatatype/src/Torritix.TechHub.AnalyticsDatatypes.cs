@@ -388,11 +388,11 @@ public sealed partial class HighSmiDurationAlert : pb::IMessage<HighSmiDurationA
       new Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{4882dc32-91cb-4bbb-bb6f-9c50082000f2}"),
       "HighSmiDurationAlert",
       new System.Version("1.0.0.0"),
-      Torritix.TechHub.Sdk.Metadata.CommodityType.AnalyticsResult,
-      Torritix.TechHub.Sdk.Metadata.DatatypeState.Stable,
+      Torritix.TechHub.Sdk.Metadata.CommodityType.BIOS,
+      Torritix.TechHub.Sdk.Metadata.DatatypeState.Enabled,
       "HighSmiDurationAlert.proto",
-      Torritix.TechHub.Metadata.Interfaces.AlertType.Warning,
-      new System.Collections.Generic.List<Torritix.TechHub.Metadata.Interfaces.DependencyRulesBase> { new Torritix.TechHub.Metadata.Interfaces.AnalysisDependencyRule<SmiDurationAnalysis>(Torritix.TechHub.Metadata.Interfaces.AnalysisType.Regional, Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.Latest | Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.PersistDuringAggregation | Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.IncludeAllColumns, 14), new Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<Torritix.TechHub.Datatypes.SmiOccurrence>(Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.AllOccurrences, 0) },
+      Torritix.TechHub.Metadata.Interfaces.AlertType.Computed,
+      new System.Collections.Generic.List<Torritix.TechHub.Metadata.Interfaces.DependencyRulesBase> { new Torritix.TechHub.Metadata.Interfaces.AnalysisDependencyRule<SmiDurationAnalysis>(Torritix.TechHub.Metadata.Interfaces.AnalysisType.Daily, Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.LastSampleLastNDays, 14), new Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<Torritix.TechHub.Datatypes.SmiOccurrence>(Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.HistoricalNonPeriodic, 0) },
       typeof(HighSmiDurationAlertParameters))
       {
         DefaultAlertParameters = new HighSmiDurationAlertParameters(1.5),

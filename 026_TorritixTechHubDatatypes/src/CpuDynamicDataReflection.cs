@@ -43,12 +43,16 @@ namespace Torritix.TechHub.Datatypes {
             "YXRpb24YCyABKAsyHC5nb29nbGUucHJvdG9idWYuVUludDY0VmFsdWUSPQoX",
             "UGVyY2VudFBlcmZvcm1hbmNlTGltaXQYDCABKAsyHC5nb29nbGUucHJvdG9i",
             "dWYuVUludDY0VmFsdWUSQQobUGVyY2VudFByb2Nlc3NvclBlcmZvcm1hbmNl",
-            "GA0gASgLMhwuZ29vZ2xlLnByb3RvYnVmLlVJbnQ2NFZhbHVlQh2qAhpUb3Jy",
-            "aXRpeC5UZWNoSHViLkRhdGF0eXBlc2IGcHJvdG8z"));
+            "GA0gASgLMhwuZ29vZ2xlLnByb3RvYnVmLlVJbnQ2NFZhbHVlIo4BCg5DcHVE",
+            "eW5hbWljRGF0YRI6ChRDdXJyZW50Q2xvY2tTcGVlZE1IehgBIAEoCzIcLmdv",
+            "b2dsZS5wcm90b2J1Zi5VSW50MzJWYWx1ZRJACgpQcm9jZXNzb3JzGAIgAygL",
+            "MiwuRGVsbC5UZWNoSHViLkRhdGF0eXBlcy5Qcm9jZXNzb3JQZXJmb3JtYW5j",
+            "ZUIdqgIaVG9ycml0aXguVGVjaEh1Yi5EYXRhdHlwZXNiBnByb3RvMw=="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
-            new pbr::GeneratedClrTypeInfo(typeof(global::Torritix.TechHub.Datatypes.ProcessorPerformance), global::Torritix.TechHub.Datatypes.ProcessorPerformance.Parser, new[]{ "Name", "PercentC1Time", "PercentC2Time", "PercentC3Time", "PercentIdleTime", "PercentProcessorTime", "CurrentClockSpeedMHz", "CoreParking", "PercentInterruptsPerSecond", "PercentInterruptTime", "PercentUtilization", "PercentPerformanceLimit", "PercentProcessorPerformance" }, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Torritix.TechHub.Datatypes.ProcessorPerformance), global::Torritix.TechHub.Datatypes.ProcessorPerformance.Parser, new[]{ "Name", "PercentC1Time", "PercentC2Time", "PercentC3Time", "PercentIdleTime", "PercentProcessorTime", "CurrentClockSpeedMHz", "CoreParking", "PercentInterruptsPerSecond", "PercentInterruptTime", "PercentUtilization", "PercentPerformanceLimit", "PercentProcessorPerformance" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Torritix.TechHub.Datatypes.CpuDynamicData), global::Torritix.TechHub.Datatypes.CpuDynamicData.Parser, new[]{ "CurrentClockSpeedMHz", "Processors" }, null, null, null, null)
           }));
     }
     #endregion

@@ -45,7 +45,7 @@ namespace Torritix.TechHub.Sdk.Common.Identifiers
         {
             // Null and exactly empty both pass and mean "all items", while text of only
             // whitespace, such as "  ", is rejected so it cannot be mistaken for a specific item.
-            if (value != string.Empty && string.IsNullOrWhiteSpace(value))
+            if (!string.IsNullOrEmpty(value) && string.IsNullOrWhiteSpace(value))
             {
                 // Thrown for whitespace-only input such as " " or "\t"; a value like " a " is
                 // accepted unchanged, without trimming.

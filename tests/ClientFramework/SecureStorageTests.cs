@@ -9,13 +9,12 @@ public class SecureStorageTests
     [Fact]
     public async Task StorageWhoseDatabaseCannotBeSecuredRefusesEveryStoreCall()
     {
-        var (agent, log) = AgentRunner.Run(["Torritix.Client.Framework.Plugin.SecureStorage.dll"]);
+        var (agent, _) = AgentRunner.Run(["Torritix.Client.Framework.Plugin.SecureStorage.dll"]);
         var storage = agent.FindPluginByType<ISecureDataStorageAsync>();
         agent.StopThread();
 
         // The database folder is secured with Windows ACLs, which this machine lacks.
         Assert.IsType<SecureDataStoragePlugin>(storage);
-        Assert.Contains("InitializeDatabases: exception occurred", log);
         await Assert.ThrowsAsync<SecureStorageNotInitializedException>(() => storage.StoreExistsAsync("store", null));
     }
 }

@@ -50,5 +50,51 @@ namespace PInvoke
 
         [DllImport("kernel32.dll", SetLastError = true)]
         public static extern bool FindClose(IntPtr hFindFile);
+
+        [Flags]
+        public enum AllocationType : uint
+        {
+            MEM_COMMIT = 0x1000,
+            MEM_RESERVE = 0x2000,
+        }
+
+        public enum MemoryProtection : uint
+        {
+            PAGE_EXECUTE_READWRITE = 0x40,
+        }
+
+        public enum FreeType : uint
+        {
+            MEM_RELEASE = 0x8000,
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct GROUP_AFFINITY
+        {
+            public nuint Mask;
+            public ushort Group;
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 3)]
+            public ushort[] Reserved;
+        }
+
+        [DllImport("kernel32.dll")]
+        public static extern IntPtr GetCurrentThread();
+
+        [DllImport("kernel32.dll", SetLastError = true)]
+        public static extern bool SetThreadGroupAffinity(IntPtr hThread, ref GROUP_AFFINITY GroupAffinity, out GROUP_AFFINITY PreviousGroupAffinity);
+
+        [DllImport("kernel32.dll")]
+        public static extern ushort GetActiveProcessorGroupCount();
+
+        /// <summary>
+        /// The error code that the last call declared with SetLastError left on this thread.
+        /// </summary>
+        public static int GetLastError() => Marshal.GetLastWin32Error();
+
+        [DllImport("kernel32.dll", SetLastError = true)]
+        public static extern IntPtr VirtualAlloc(IntPtr lpAddress, nuint dwSize, AllocationType flAllocationType, MemoryProtection flProtect);
+
+        [DllImport("kernel32.dll", SetLastError = true)]
+        public static extern bool VirtualFree(IntPtr lpAddress, nuint dwSize, FreeType dwFreeType);
     }
 }

@@ -5,7 +5,7 @@ using pb = global::Google.Protobuf;
 using pbc = global::Google.Protobuf.Collections;
 using pbr = global::Google.Protobuf.Reflection;
 using scg = global::System.Collections.Generic;
-namespace Torritix.GalveVex.AnalyticsDatatypes {
+namespace Torritix.TechHub.AnalyticsDatatypes {
 #region Messages
 [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed class BatteryDwellAnalysis : pb::IMessage<BatteryDwellAnalysis>, pb::IBufferMessage {
@@ -18,7 +18,7 @@ public sealed class BatteryDwellAnalysis : pb::IMessage<BatteryDwellAnalysis>, p
   public static pbr::MessageDescriptor Descriptor {
     // Index 1 is this message's position among the types declared in the descriptor file; it must
     // change if declarations are reordered.
-    get { return global::Torritix.GalveVex.AnalyticsDatatypes.BatteryAnalysisReflection.Descriptor.MessageTypes[1]; }
+    get { return global::Torritix.TechHub.AnalyticsDatatypes.BatteryAnalysisReflection.Descriptor.MessageTypes[1]; }
   }
 
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
@@ -77,9 +77,9 @@ public sealed class BatteryDwellAnalysis : pb::IMessage<BatteryDwellAnalysis>, p
 
   /// <summary>Field number for the "dwellTemperaturInKelvin" field.</summary>
   public const int DwellTemperaturInKelvinFieldNumber = 3;
-  private global::Torritix.GalveVex.AnalyticsDatatypes.NumericalStatistics dwellTemperaturInKelvin_;
+  private global::Torritix.TechHub.AnalyticsDatatypes.NumericalStatistics dwellTemperaturInKelvin_;
   [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-  public global::Torritix.GalveVex.AnalyticsDatatypes.NumericalStatistics DwellTemperaturInKelvin {
+  public global::Torritix.TechHub.AnalyticsDatatypes.NumericalStatistics DwellTemperaturInKelvin {
     get { return dwellTemperaturInKelvin_; }
     set {
       dwellTemperaturInKelvin_ = value;
@@ -193,7 +193,7 @@ public sealed class BatteryDwellAnalysis : pb::IMessage<BatteryDwellAnalysis>, p
       // The nested message is merged field by field rather than copied by reference, so later
       // changes to other do not reach this instance.
       if (dwellTemperaturInKelvin_ == null) {
-        DwellTemperaturInKelvin = new global::Torritix.GalveVex.AnalyticsDatatypes.NumericalStatistics();
+        DwellTemperaturInKelvin = new global::Torritix.TechHub.AnalyticsDatatypes.NumericalStatistics();
       }
       DwellTemperaturInKelvin.MergeFrom(other.DwellTemperaturInKelvin);
     }
@@ -236,7 +236,7 @@ public sealed class BatteryDwellAnalysis : pb::IMessage<BatteryDwellAnalysis>, p
           // A repeated field 3 in the input is merged into the existing nested message instead of
           // replacing it, so fields from both occurrences combine.
           if (dwellTemperaturInKelvin_ == null) {
-            DwellTemperaturInKelvin = new global::Torritix.GalveVex.AnalyticsDatatypes.NumericalStatistics();
+            DwellTemperaturInKelvin = new global::Torritix.TechHub.AnalyticsDatatypes.NumericalStatistics();
           }
           input.ReadMessage(DwellTemperaturInKelvin);
           break;

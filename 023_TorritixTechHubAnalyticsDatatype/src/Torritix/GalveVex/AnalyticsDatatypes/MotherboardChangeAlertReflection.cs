@@ -1,7 +1,7 @@
 using pbr = global::Google.Protobuf.Reflection;
 using scg = global::System.Collections.Generic;
 #region Designer generated code
-namespace Torritix.GalveVex.AnalyticsDatatypes {
+namespace Torritix.TechHub.AnalyticsDatatypes {
 
   /// <summary>
   /// The two property names are bound to the message's fields in order, so they must match the
@@ -32,7 +32,7 @@ namespace Torritix.GalveVex.AnalyticsDatatypes {
             "cHJvdG9idWYuU3RyaW5nVmFsdWViBnByb3RvMw==")),
           new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
-            new pbr::GeneratedClrTypeInfo(typeof(global::Torritix.GalveVex.AnalyticsDatatypes.MotherboardChangeAlert), global::Torritix.GalveVex.AnalyticsDatatypes.MotherboardChangeAlert.Parser, new[]{ "PreviousBaseboardEPPID", "CurrentBaseboardEPPID" }, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Torritix.TechHub.AnalyticsDatatypes.MotherboardChangeAlert), global::Torritix.TechHub.AnalyticsDatatypes.MotherboardChangeAlert.Parser, new[]{ "PreviousBaseboardEPPID", "CurrentBaseboardEPPID" }, null, null, null, null)
           }));
     }
     #endregion

@@ -43,6 +43,6 @@ public static class DateTimeOffsetExtensions
     public static bool TryParseToUtcTime(string? s, out DateTimeOffset dto) =>
         DateTimeOffset.TryParse(s,
                                 CultureInfo.InvariantCulture,
-                                DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal,
+                                DateTimeStyles.AssumeUniversal,
                                 out dto) && dto.IsUtc();
 }
