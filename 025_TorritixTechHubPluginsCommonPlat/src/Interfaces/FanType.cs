@@ -30,5 +30,13 @@ public enum FanType
     /// <summary>
     /// Optional follows the dock range at 0x20.
     /// </summary>
-    Optional           = 0x20
+    Optional           = 0x20,
+
+    /// <summary>
+    /// The tree gives no codes for these: the secondary fans follow Optional, and Unknown, for a
+    /// code no table knows, lies outside the code range.
+    /// </summary>
+    DtpFasSecondarySystemFan = 0x21,
+    DtpFasSecondaryCpuFan = 0x22,
+    Unknown            = -1
 }

@@ -15,5 +15,13 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces
             MinimumTemp = minTemp;
             MaximumTemp = maxTemp;
         }
+
+        /// <summary>
+        /// For a reading that gives the current temperature alone; minimum and maximum stay 0.
+        /// </summary>
+        public TemperatureInfo(int currentTemp)
+        {
+            CurrentTemp = currentTemp;
+        }
     }
 }

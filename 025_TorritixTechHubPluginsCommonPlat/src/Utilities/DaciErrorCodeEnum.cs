@@ -23,6 +23,12 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
         InterfaceBufferFormatError = 0xfffffffb,
 
         /// <summary>
+        /// SMI parameter error (cbRes2 tells the rejected field); the tree gives no code for it, so
+        /// it takes the free one in this range.
+        /// </summary>
+        SmiParamError = 0xfffffffc,
+
+        /// <summary>
         /// Interface not executed.
         /// </summary>
         InterfaceNotExecuted = 0xfffffffd,
