@@ -49,6 +49,8 @@ namespace Torritix.Client.Framework.Agent
 
         public T FindPluginByType<T>() => (T)FindPluginByType(typeof(T));
 
+        public IEnumerable<T> FindPluginsByType<T>() => FindPluginsByType(typeof(T)).Cast<T>();
+
         /// <summary>
         /// With <see cref="PluginResolution.ActiveLoadOnly"/> or <see cref="PluginResolution.ActiveOnly"/>
         /// only a started plugin is found; else any plugin that the agent created.

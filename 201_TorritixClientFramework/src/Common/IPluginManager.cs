@@ -16,6 +16,8 @@ namespace Torritix.Client.Framework.Common
 
         IEnumerable FindPluginsByType(Type type);
 
+        IEnumerable<T> FindPluginsByType<T>();
+
         T FindPluginByType<T>();
 
         T FindPluginByType<T>(PluginResolution resolution);

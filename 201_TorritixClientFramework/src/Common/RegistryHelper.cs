@@ -24,5 +24,20 @@ namespace Torritix.Client.Framework.Common
 
             return separator < 0 ? hive : hive.OpenSubKey(fullName.Substring(separator + 1));
         }
+
+        /// <summary>
+        /// A DWORD value of the key, or the default when the key or the value is missing or of another kind.
+        /// </summary>
+        public static int GetRegKeyInt(RegistryKey key, string name, int defaultValue) =>
+            key?.GetValue(name) is int value ? value : defaultValue;
+
+        /// <summary>
+        /// A DWORD value of a key under HKEY_LOCAL_MACHINE, or the default.
+        /// </summary>
+        public static int GetRegKeyInt(string subKey, string name, int defaultValue)
+        {
+            using var key = Registry.LocalMachine.OpenSubKey(subKey);
+            return GetRegKeyInt(key, name, defaultValue);
+        }
     }
 }
