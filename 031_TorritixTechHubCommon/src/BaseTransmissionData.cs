@@ -1,8 +1,5 @@
-using Torritix.DTM.Common;
-using Torritix.TechHub.Datatypes.Impl;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
-using Torritix.TechHub.Sdk.Common.Identifiers.Impl;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Google.Protobuf;
 using Newtonsoft.Json;

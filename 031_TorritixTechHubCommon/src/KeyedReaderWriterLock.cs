@@ -1,4 +1,5 @@
 using DotNext.Threading;
+using Timeout = System.Threading.Timeout;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using System.Collections.Concurrent;
 using Torritix.TechHub.Sdk.Exceptions;

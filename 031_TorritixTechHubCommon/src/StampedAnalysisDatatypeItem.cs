@@ -6,7 +6,6 @@ using Sdk.Common;
 using Sdk.Common.Identifiers;
 using Sdk.Common.PluginInterfaces;
 using Sdk.Metadata;
-using Metadata.Datatypes.Analysis;
 using Metadata.Interfaces;
 
 using Google.Protobuf;

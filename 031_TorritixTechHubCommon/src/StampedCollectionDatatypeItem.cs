@@ -2,7 +2,6 @@ using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
-using Torritix.TechHub.Sdk.Common.Identifiers.Impl;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Google.Protobuf;
 using System;

@@ -1,5 +1,4 @@
 using Torritix.DTM.Common;
-using Torritix.DTM.TransmissionData;
 using Newtonsoft.Json;
 using System;
 

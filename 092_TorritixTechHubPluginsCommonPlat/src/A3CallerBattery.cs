@@ -87,7 +87,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
 
             // Voltage is in mV, so 0.001 turns it into volts. Example: 55500 mWh / (11100 * 0.001)
             // = 5000 mAh.
-            if (unitsOut == CapacityUnits.MiliAmpHour)
+            if (unitsOut == CapacityUnits.mAh)
             {
                 return (int)(capacity / (voltage * 0.001));
             }
@@ -294,7 +294,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
 
             // Each capacity read costs three firmware calls: the mode, the capacity and the design
             // voltage. All three must succeed.
-            CapacityUnits currentMode = GetCapacityMode() ? CapacityUnits.MiliWattHour : CapacityUnits.MiliAmpHour;
+            CapacityUnits currentMode = GetCapacityMode() ? CapacityUnits.mWh : CapacityUnits.mAh;
 
             int capacity = (int)GetBatteryInfo(BatteryLocation, desiredCapacity);
             // In mWh mode the raw value is in 10 mWh steps, so it is multiplied by 10. Example:
@@ -302,7 +302,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
             return CapacityUnitConverter(
                 currentMode,
                 unit,
-                currentMode == CapacityUnits.MiliWattHour ? capacity * 10 : capacity,
+                currentMode == CapacityUnits.mWh ? capacity * 10 : capacity,
                 GetDesignVoltage());
         }
 
@@ -834,5 +834,12 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
 
             return GetBatteryString(BatteryLocation, StringRequestDataCode.BatteryPpidString, buffSize: 256);
         }
+
+        public string GetStatus() => throw new NotImplementedException();
+        public uint GetMaximumErrorPercentageInBatteryData() => throw new NotImplementedException();
+        public uint GetDesignCapacityMultiplier() => throw new NotImplementedException();
+        public bool IsPortableBatteryActive() => throw new NotImplementedException();
+        public int GetChargeRateInmW() => throw new NotImplementedException();
+        public int GetDischargeRateInmW() => throw new NotImplementedException();
     }
 }

@@ -54,7 +54,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
 
                     // Each entry is a 16-byte buffer. The status in AX is passed to the instance,
                     // which decides whether the entry ends the log.
-                    byte[] rawBuffer = _caller.SendA3WithRetBuff(ref buffer, 16, usePtr64: true);
+                    byte[] rawBuffer = _caller.SendA3WithRetBuff(ref buffer, 16, diagBuffer: true);
 
                     var wmiBiosLogInstance = new WmiBiosLogInstance(buffer.W.Ax, index, type, rawBuffer);
                     _log?.Trace($"Ax: {buffer.W.Ax}, status: {wmiBiosLogInstance.Status}, {nameof(wmiBiosLogInstance.EndOfLog)}: {wmiBiosLogInstance.EndOfLog()}, buffer: {string.Join("", wmiBiosLogInstance.RawBuffer.Select(b => string.Format("{0:x2}", b)))}");

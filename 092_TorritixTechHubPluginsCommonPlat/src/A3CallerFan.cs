@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Versioning;
-using Torritix.TechHub.Common.Constants;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Utilities;
 using Torritix.TechHub.Sdk.Common.Identifiers;
@@ -77,7 +76,7 @@ public class A3CallerFan : IFan
     public FanState GetCurrentState()
     {
         // Unlike the getters below, a 0xFFFF reply here throws instead of returning null.
-        ushort result = _caller.SendA3CmdRetVal((byte)FanRequest.CurrentState, (byte)Index, (byte)FanState.Auto);
+        ushort result = _caller.SendA3CmdRetVal((byte)FanRequest.CurrentState, (byte)Index, (byte)FanState.FanAutoSpeed);
 
         if (result == 0xFFFF)
         {
@@ -104,7 +103,7 @@ public class A3CallerFan : IFan
     {
         // Current speed changes over time, so it is read from firmware on every call and not
         // cached.
-        return GetFanDataByA3Command((byte)FanRequest.CurrentSpeed, (byte)FanState.Auto);
+        return GetFanDataByA3Command((byte)FanRequest.CurrentSpeed, (byte)FanState.FanAutoSpeed);
     }
 
     public int? GetNominalSpeed(FanState fanState)
@@ -122,11 +121,11 @@ public class A3CallerFan : IFan
     public int? GetNumberValidSamples()
     {
         // These values do not depend on fan state, so the state slot of the key is null.
-        return CpsCache.CacheGetOrAdd<int?>(this, (nameof(GetNumberValidSamples), Index, null), _ => GetFanDataByA3Command((byte)FanRequest.NumberValidSamples, (byte)FanState.Auto));
+        return CpsCache.CacheGetOrAdd<int?>(this, (nameof(GetNumberValidSamples), Index, null), _ => GetFanDataByA3Command((byte)FanRequest.NumberValidSamples, (byte)FanState.FanAutoSpeed));
     }
 
     public int? GetNumberSamplingIntervals()
     {
-        return CpsCache.CacheGetOrAdd<int?>(this, (nameof(GetNumberSamplingIntervals), Index, null), _ => GetFanDataByA3Command((byte)FanRequest.NumberSamplingIntervals, (byte)FanState.Auto));
+        return CpsCache.CacheGetOrAdd<int?>(this, (nameof(GetNumberSamplingIntervals), Index, null), _ => GetFanDataByA3Command((byte)FanRequest.NumberSamplingIntervals, (byte)FanState.FanAutoSpeed));
     }
 }

@@ -44,31 +44,31 @@ public class A3CallerPaid : IPaid
 
     public BitArray GetTestsResults()
     {
-        return ProcessPaidCommand(PaidRequest.DiagTestsResults);
+        return ProcessPaidCommand(PaidRequest.TestResults);
     }
 
     public BitArray GetTestsBlocked()
     {
-        return ProcessPaidCommand(PaidRequest.DiagTestsBlocked);
+        return ProcessPaidCommand(PaidRequest.TestsBlocked);
     }
 
     public BitArray GetTestsSupported()
     {
-        return ProcessPaidCommand(PaidRequest.DiagTestsSupported);
+        return ProcessPaidCommand(PaidRequest.TestsSupported);
     }
 
     public BitArray GetTestsResultsHistory()
     {
-        return ProcessPaidCommand(PaidRequest.DiagTestsResultsHistory);
+        return ProcessPaidCommand(PaidRequest.TestsResultsHistory);
     }
 
     public BitArray GetFeaturesSupported()
     {
-        return ProcessPaidCommand(PaidRequest.DiagFeaturesSupported);
+        return ProcessPaidCommand(PaidRequest.FeaturesSupported);
     }
 
     public BitArray GetFeaturesStatus()
     {
-        return ProcessPaidCommand(PaidRequest.DiagFeaturesStatus);
+        return ProcessPaidCommand(PaidRequest.FeaturesStatus);
     }
 }

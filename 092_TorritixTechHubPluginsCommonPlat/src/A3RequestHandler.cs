@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
+using Torritix.TechHub.Plugins.CommonPlatformServices.Utilities;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 
 namespace Torritix.TechHub.Plugins.CommonPlatformServices
@@ -16,6 +17,11 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
     /// </summary>
     public class A3RequestHandler : BaseDataRetrieveRequestHandler
     { 
+        /// <summary>
+        /// Ends the name strings that the A3 calls return in their buffers.
+        /// </summary>
+        protected const char ZeroByte = '\0';
+
         #region Constructors
         /// <summary>
         /// Initializes an instance
@@ -67,9 +73,9 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
             // null.
             object executor = _intf switch
             {
-                SupportedDataRetrievalInterface.WMI => retrieverInstances?.WmiInstance,
-                SupportedDataRetrievalInterface.PINVOKE => retrieverInstances?.SwSmiInstance,
-                SupportedDataRetrievalInterface.BIOS_INFO => retrieverInstances?.BiosIntfInstance,
+                SupportedDataRetrievalInterface.A3Wmi => retrieverInstances?.WmiInstance,
+                SupportedDataRetrievalInterface.A3SwSmi => retrieverInstances?.SwSmiInstance,
+                SupportedDataRetrievalInterface.BiosIntf => retrieverInstances?.BiosIntfInstance,
                 _ => null
             };
 

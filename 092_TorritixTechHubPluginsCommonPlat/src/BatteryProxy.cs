@@ -11,25 +11,38 @@ using Torritix.TechHub.Plugins.CommonPlatformServices.Utilities;
 namespace Torritix.TechHub.Plugins.CommonPlatformServices
 {
     /// <summary>
-    /// BatteryLocation and BatteryInstanceId have no setter and are never assigned here, so they
-    /// always keep their default values.
+    /// BatteryLocation and BatteryInstanceId are set once by the constructor.
     /// </summary>
     [SupportedOSPlatform("windows")]
     public class BatteryProxy : BaseProxy, IBattery
     {
         /// <summary>
-        /// This is the only proxy here that sets all four access methods: WMI, SW SMI, EC MMIO RAM
-        /// and OS API.
+        /// Sets an instance for every access method the battery handlers use: WMI, SW SMI, BIOS
+        /// interface, EC MMIO and OS API, and EC RAM access when the index is one it serves.
         /// </summary>
-        public BatteryProxy(IDataRetrieverMethodsSet methodSet, LinkedListNode<BaseDataRetrieveRequestHandler> handlers) :
+        public BatteryProxy(uint index, BatteryLocation location, string instanceId, IDataRetrieverMethodsSet methodSet, LinkedListNode<BaseDataRetrieveRequestHandler> handlers, IDtpLog log) :
             base(new DataRetrieverInstanceSet()
             {
-                WmiInstance = new A3CallerBattery(methodSet.WmiCaller),
-                SwSmiInstance = new A3CallerBattery(methodSet.SwSmiCaller),
-                EcRamAccessInstance = new MMIORamAccessEcBattery(methodSet.EcMmioCaller),
-                OsApiInstance = new OsApiAccessBattery()
+                WmiInstance = new A3CallerBattery(location, methodSet.WmiCaller, log),
+                SwSmiInstance = new A3CallerBattery(location, methodSet.SwSmiCaller, log),
+                BiosIntfInstance = new A3CallerBattery(location, methodSet.BiosIntfCaller, log),
+                ECMmioInstance = new EcMmioBattery(location, methodSet.EcMmioCaller, log),
+                OsApiInstance = new OsApiBattery(instanceId, methodSet.OsApiCaller, log)
             }, handlers)
         {
+            BatteryLocation = location;
+            BatteryInstanceId = instanceId;
+
+            // EC RAM access refuses an index outside 1..255, as for a battery found by the OS API
+            // alone; the proxy then works through the other instances.
+            try
+            {
+                SetEcRamAccessInstance(new EcRamAccessBattery(methodSet.EcRamAccessor, index, location));
+            }
+            catch (Exception ex)
+            {
+                log?.Info("Could not assign ECIO instance").Debug(ex);
+            }
         }
 
         /// <inheritdoc/>

@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using System.Runtime.Versioning;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Exceptions;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
+using Torritix.TechHub.Plugins.CommonPlatformServices.Utilities;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
@@ -62,7 +63,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                 foreach (BatteryLocation location in locations)
                 {
                     // NONE is a placeholder location, never a battery to probe.
-                    if (location == BatteryLocation.NONE) continue;
+                    if (location == BatteryLocation.InvalidLocation) continue;
 
                     Regs tmpReg = new Regs();
                     //set parameters for A3 calling
@@ -122,7 +123,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
             var wmi_locations = Enum.GetValues(typeof(BatteryLocation));
             foreach (BatteryLocation location in wmi_locations)
             {
-                if (location == BatteryLocation.NONE) continue;
+                if (location == BatteryLocation.InvalidLocation) continue;
 
                 Regs tmpReg = new Regs();
                 //set parameters for A3 calling
@@ -188,13 +189,13 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
             uint index = 0;
             // Setting this in the collection initializer caused an error about initializing too early, so putting this here.
             
-            battToReturn.AddRange(Enum.GetValues<BatteryLocation>().Where(location => location != BatteryLocation.NONE && EcRamAccessBattery.BatteryIndexLUT.TryGetValue(location, out index)).Select(location =>
+            battToReturn.AddRange(Enum.GetValues<BatteryLocation>().Where(location => location != BatteryLocation.InvalidLocation && EcRamAccessBattery.BatteryIndexLUT.TryGetValue(location, out index)).Select(location =>
             {
                 try
                 {
                     // Built only to probe support; the constructor throwing NotSupportedException
                     // is how an unusable index is detected, and the object is thrown away.
-                    _ = new EcRamAccessBattery(this._methodsSet.EcRamAccessor, index, BatteryLocation.NONE);
+                    _ = new EcRamAccessBattery(this._methodsSet.EcRamAccessor, index, BatteryLocation.InvalidLocation);
                     // The probe passes location NONE, but the proxy gets the real location.
                     return new BatteryProxy(index, location, null, _methodsSet, handler, _log);
                 }
@@ -229,7 +230,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         /// <param name="methods">IDataRetrieverMethodsSet object to use while creating handlers</param>
         /// <param name="log">IDtpLog object to use during logging</param>
         public OsApiBatteryRequestHandler(IDataRetrieverMethodsSet methods,IDtpLog log)
-            : base(methods, methods.OsApiCaller, log, SupportedDataRetrievalInterface.OS_API) { }
+            : base(methods, methods.OsApiCaller, log, SupportedDataRetrievalInterface.OsApi) { }
         #endregion
 
         #region Public methods
@@ -269,7 +270,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                         {
                             // WMI batteries are identified by instance name, so the index is 0 and
                             // the location NONE.
-                            batteries.Add(new BatteryProxy(0u, BatteryLocation.NONE, instanceName, _methodsSet, handler, _log));
+                            batteries.Add(new BatteryProxy(0u, BatteryLocation.InvalidLocation, instanceName, _methodsSet, handler, _log));
                         }
                     }
                 }
@@ -292,7 +293,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         /// <param name="methods">IDataRetrieverMethodsSet object to use while creating handlers</param>
         /// <param name="log">IDtpLog object to use during logging</param>
         public ECMmioBatteryRequestHandler(IDataRetrieverMethodsSet methods, IDtpLog log)
-             : base(methods, methods.EcMmioCaller, log, SupportedDataRetrievalInterface.EC_MMIO) { }
+             : base(methods, methods.EcMmioCaller, log, SupportedDataRetrievalInterface.EcMmIo) { }
         #endregion
 
         #region Public methods
@@ -328,12 +329,12 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                 // UPPER).
                 if (EcMmioBatteryHelper.GetPrimaryInstallCheck(res.Data.Data))
                 {
-                    batteries.Add(new BatteryProxy(0x1, BatteryLocation.LOWER, null, this._methodsSet, handler, _log));
+                    batteries.Add(new BatteryProxy(0x1, BatteryLocation.LeftBayBattery, null, this._methodsSet, handler, _log));
                 }
 
                 if (EcMmioBatteryHelper.GetSecondaryInstallCheck(res.Data.Data))
                 {
-                    batteries.Add(new BatteryProxy(0x2, BatteryLocation.UPPER, null, this._methodsSet, handler, _log));
+                    batteries.Add(new BatteryProxy(0x2, BatteryLocation.RightBayBattery, null, this._methodsSet, handler, _log));
                 }
 
                 this._log?.Debug($"Got total {batteries.Count} batteries from EC MMIO.");
@@ -359,7 +360,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                 // Success of the data request is the only sign the battery exists; the returned
                 // data is not used.
                 EcMmioBatteryRequest.SendBatteryNumericDataRequest(tmpCaller, [0x1]);
-                batteries.Add(new BatteryProxy(0x1, BatteryLocation.LOWER, null, this._methodsSet, handler, _log));
+                batteries.Add(new BatteryProxy(0x1, BatteryLocation.LeftBayBattery, null, this._methodsSet, handler, _log));
             }
             catch (RetrievalMethodNullResultException e)
             {
@@ -379,7 +380,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                 // Probed on its own, so a missing primary battery does not stop detection of the
                 // secondary.
                 EcMmioBatteryRequest.SendBatteryNumericDataRequest(tmpCaller, [0x2]);
-                batteries.Add(new BatteryProxy(0x2, BatteryLocation.UPPER, null, this._methodsSet, handler, _log));
+                batteries.Add(new BatteryProxy(0x2, BatteryLocation.RightBayBattery, null, this._methodsSet, handler, _log));
             }
             catch (RetrievalMethodNullResultException e)
             {

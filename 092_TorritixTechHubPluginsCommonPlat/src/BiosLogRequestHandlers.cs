@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
+using Torritix.TechHub.Plugins.CommonPlatformServices.Utilities;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 
 namespace Torritix.TechHub.Plugins.CommonPlatformServices

@@ -10,10 +10,11 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
     using Handlers;
     using Interfaces;
     using Utilities;
+    using DaciFunctions = Utilities.DaciFunctions;
     using Sdk.Common.Utilities.Logging;
     using Sdk.Common;
+    using Sdk.Common.Identifiers;
     using Sdk.Common.PluginInterfaces;
-    using Sdk.Common_NET;
     using Sdk.Exceptions;
     using System;
     using System.Collections.Generic;
@@ -139,7 +140,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                     // The IPF client is created only when the software SMI caller reports Intel
                     // support; otherwise the lazy value is null, and every handler or instance
                     // built from it receives null.
-                    if (!supportedInterfaceHelper.IsSupported(SupportedDataRetrievalInterface.Intel))
+                    if (!supportedInterfaceHelper.IsSupported(SupportedDataRetrievalInterface.Ipf))
                     {
                         return null;
                     }
@@ -244,8 +245,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             return new List<BaseDataRetrieveRequestHandler>(2)
             {
-                new A3MiscRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.WMI),
-                new A3MiscRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.SmiPassingViaBuffer)
+                new A3MiscRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.A3Wmi),
+                new A3MiscRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.A3SwSmi)
             };
         }
 
@@ -253,9 +254,9 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             return new List<BaseDataRetrieveRequestHandler>(3)
             {
-                new EcMmioBiosLogRequestHandler(_methodSets, _methodSets.EcMmioCaller, _log, SupportedDataRetrievalInterface.EcMmio),
-                new A3BiosLogRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.WMI),
-                new A3BiosLogRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.SmiPassingViaBuffer)
+                new EcMmioBiosLogRequestHandler(_methodSets, _methodSets.EcMmioCaller, _log, SupportedDataRetrievalInterface.EcMmIo),
+                new A3BiosLogRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.A3Wmi),
+                new A3BiosLogRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.A3SwSmi)
             };
         }
 
@@ -263,8 +264,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             return new List<BaseDataRetrieveRequestHandler>(2)
             {
-                new A3LcdRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.WMI),
-                new A3LcdRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.SmiPassingViaBuffer)
+                new A3LcdRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.A3Wmi),
+                new A3LcdRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.A3SwSmi)
             };
         }
 
@@ -272,8 +273,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             return new List<BaseDataRetrieveRequestHandler>(2)
             {
-                new A3SEepromRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.WMI),
-                new A3SEepromRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.SmiPassingViaBuffer)
+                new A3SEepromRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.A3Wmi),
+                new A3SEepromRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.A3SwSmi)
             };
         }
 
@@ -285,8 +286,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             return new List<BaseDataRetrieveRequestHandler>(2)
             {
-                new A3PaidRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.WMI),
-                new A3PaidRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.SmiPassingViaBuffer)
+                new A3PaidRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.A3Wmi),
+                new A3PaidRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.A3SwSmi)
             };
         }
 
@@ -294,8 +295,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             return new List<BaseDataRetrieveRequestHandler>(2)
             {
-                new A3PaidRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.WMI),
-                new A3PaidRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.SmiPassingViaBuffer)
+                new A3PaidRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.A3Wmi),
+                new A3PaidRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.A3SwSmi)
             };
         }
 
@@ -309,8 +310,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
             {
                 new ECMmioThermalRequestHandler(_methodSets, _log),
                 new ECRamAccessThermalRequestHandler(_methodSets, _log),
-                new A3ThermalRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.WMI),
-                new A3ThermalRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.SmiPassingViaBuffer),
+                new A3ThermalRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.A3Wmi),
+                new A3ThermalRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.A3SwSmi),
                 new A3ThermalRequestHandler(_methodSets, _methodSets.BiosIntfCaller, _log, SupportedDataRetrievalInterface.BiosIntf)
             };
         }
@@ -321,8 +322,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
             {
                 new ECMmioFanRequestHandler(_methodSets, _log),
                 new ECRamAccessFanRequestHandler(_methodSets, _log),
-                new A3FanRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.WMI),
-                new A3FanRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.SmiPassingViaBuffer),
+                new A3FanRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.A3Wmi),
+                new A3FanRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.A3SwSmi),
                 new A3FanRequestHandler(_methodSets, _methodSets.BiosIntfCaller, _log, SupportedDataRetrievalInterface.BiosIntf)
             };
         }
@@ -341,8 +342,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                 {
                     new ECMmioBatteryRequestHandler(_methodSets, _log),
                     new ECRamAccessBatteryRequestHandler(_methodSets, _log),
-                    new A3BatteryRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.WMI),
-                    new A3BatteryRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.SmiPassingViaBuffer),
+                    new A3BatteryRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.A3Wmi),
+                    new A3BatteryRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.A3SwSmi),
                     new OsApiBatteryRequestHandler(_methodSets, _log),
                     new A3BatteryRequestHandler(_methodSets, _methodSets.BiosIntfCaller, _log, SupportedDataRetrievalInterface.BiosIntf),
                 };
@@ -368,8 +369,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
             {
                 return new List<BaseDataRetrieveRequestHandler>
                 {
-                    new A3ChargerRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.WMI),
-                    new A3ChargerRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.SmiPassingViaBuffer),
+                    new A3ChargerRequestHandler(_methodSets, _methodSets.WmiCaller, _log, SupportedDataRetrievalInterface.A3Wmi),
+                    new A3ChargerRequestHandler(_methodSets, _methodSets.SwSmiCaller, _log, SupportedDataRetrievalInterface.A3SwSmi),
                 };
             }
             else
@@ -389,7 +390,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             return new List<BaseDataRetrieveRequestHandler>(3)
             {
-                new IpfSocPowerRequestHandler(_methodSets, _methodSets.IpfCaller, _log, SupportedDataRetrievalInterface.Intel),
+                new IpfSocPowerRequestHandler(_methodSets, _methodSets.IpfCaller, _log, SupportedDataRetrievalInterface.Ipf),
                 new CpuMmioSocPowerRequestHandler(_methodSets, _methodSets.CpuMmioTappCaller, _log, SupportedDataRetrievalInterface.CpuMmio),
                 new MsrSocPowerRequestHandler(_methodSets, _methodSets.MsrTappCaller, _log, SupportedDataRetrievalInterface.Msr),
             };
@@ -399,7 +400,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             return new List<BaseDataRetrieveRequestHandler>(3)
             {
-                new IpfSocThermalRequestHandler(_methodSets, _methodSets.IpfCaller, _log, SupportedDataRetrievalInterface.Intel),
+                new IpfSocThermalRequestHandler(_methodSets, _methodSets.IpfCaller, _log, SupportedDataRetrievalInterface.Ipf),
                 new CpuMmioSocThermalRequestHandler(_methodSets, _methodSets.CpuMmioTappCaller, _log, SupportedDataRetrievalInterface.CpuMmio),
                 new MsrSocThermalRequestHandler(_methodSets, _methodSets.MsrTappCaller, _log, SupportedDataRetrievalInterface.Msr),
             };
@@ -447,7 +448,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         /// </summary>
         public IPaid PaidInstance =>
             _paidInstanceProvider
-                .GetInstances(SupportedDataRetrievalInterface.None)
+                .GetInstances(SupportedDataRetrievalInterface.ByPriority)
                 .Cast<IPaid>()
                 .ToList().FirstOrDefault();
 
@@ -505,7 +506,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                 .ToList().FirstOrDefault();
         }
 
-        private List<T> EnumerateGeneric<T>(SupportedDataRetrievalInterface retrievalInterface = SupportedDataRetrievalInterface.None)
+        private List<T> EnumerateGeneric<T>(SupportedDataRetrievalInterface retrievalInterface = SupportedDataRetrievalInterface.ByPriority)
         {
             return GetInstanceProvider<T>().GetInstances(retrievalInterface).Cast<T>().ToList();
         }
@@ -519,12 +520,12 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
             return instanceProvider;
         }
 
-        public List<IBattery> EnumerateBatteries(SupportedDataRetrievalInterface retrievalInterface = SupportedDataRetrievalInterface.None)
+        public List<IBattery> EnumerateBatteries(SupportedDataRetrievalInterface retrievalInterface = SupportedDataRetrievalInterface.ByPriority)
         {
             return EnumerateGeneric<IBattery>(retrievalInterface);
         }
 
-        public List<IFan> EnumerateFans(SupportedDataRetrievalInterface retrievalInterface = SupportedDataRetrievalInterface.None)
+        public List<IFan> EnumerateFans(SupportedDataRetrievalInterface retrievalInterface = SupportedDataRetrievalInterface.ByPriority)
         {
             return EnumerateGeneric<IFan>(retrievalInterface);
         }
@@ -533,24 +534,35 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         /// Enumerates every fan on each call and matches on ItemId; the result is null when no fan
         /// has that id.
         /// </summary>
-        public IFan? GetFan(ItemId itemId, SupportedDataRetrievalInterface retrievalInterface = SupportedDataRetrievalInterface.None)
+        public IFan? GetFan(ItemId itemId, SupportedDataRetrievalInterface retrievalInterface = SupportedDataRetrievalInterface.ByPriority)
         {
             return EnumerateFans(retrievalInterface).Where(f => f.ItemId == itemId).FirstOrDefault();
         }
 
-        public List<IThermal> EnumerateThermals(SupportedDataRetrievalInterface retrievalInterface = SupportedDataRetrievalInterface.None)
+        public List<IThermal> EnumerateThermals(SupportedDataRetrievalInterface retrievalInterface = SupportedDataRetrievalInterface.ByPriority)
         {
             return EnumerateGeneric<IThermal>(retrievalInterface);
         }
 
-        public List<ISocPower> EnumerateSocPowers(SupportedDataRetrievalInterface retrievalInterface = SupportedDataRetrievalInterface.None)
+        public List<ISocPower> EnumerateSocPowers(SupportedDataRetrievalInterface retrievalInterface = SupportedDataRetrievalInterface.ByPriority)
         {
             return EnumerateGeneric<ISocPower>(retrievalInterface);
         }
 
-        public List<ISocThermal> EnumerateSocThermals(SupportedDataRetrievalInterface retrievalInterface = SupportedDataRetrievalInterface.None)
+        public List<ISocThermal> EnumerateSocThermals(SupportedDataRetrievalInterface retrievalInterface = SupportedDataRetrievalInterface.ByPriority)
         {
             return EnumerateGeneric<ISocThermal>(retrievalInterface);
+        }
+
+        /// <summary>
+        /// One SPD reader for each SMBIOS Type 17 memory device, addressed by the structure's
+        /// handle through the WMI A3 caller; empty when the SMBIOS instance could not be created.
+        /// </summary>
+        public List<ISpd> EnumerateDimms()
+        {
+            return SmBiosInstance?.GetStructsByType(SupportedStructureTypes.MemoryDeviceStructure)
+                .Select(structure => (ISpd)new WmiSpd(structure.Handle, _wmiCaller))
+                .ToList() ?? new List<ISpd>();
         }
 
         /// <summary>
@@ -1085,7 +1097,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         ValueTask<Sdk.Common.PluginInterfaces.InitializationState> IInitializationNotificationSupport.GetCurrentInitializationStateAsync()
         {
             // all initialization completed.
-            return ValueTask.FromResult(Sdk.Common.PluginInterfaces.InitializationState.Completed);
+            return ValueTask.FromResult(Sdk.Common.PluginInterfaces.InitializationState.Initialized);
 
         }
 
@@ -1135,7 +1147,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
             {
                 // eDiags version 2 identifies the caller as Edp; every other version, including
                 // zero, uses EDPClassic.
-                var requestCaller = eDiagsVersion == 2 ? DaciFunctions.DipDown.CallerIdentity.Edp : DaciFunctions.DipDown.CallerIdentity.EDPClassic;
+                var requestCaller = eDiagsVersion == 2 ? DaciFunctions.DipDown.CallerIdentity.iDiagsMvp1_1 : DaciFunctions.DipDown.CallerIdentity.iDiagsMvp1_0;
                 DaciFunctions.DipDown.GetPendingDipDownTest.Parameters parameters = new()
                 {
                     DesiredSupportedDevice = (uint)deviceType,
@@ -1145,7 +1157,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                 _log.Debug($"Result of Pending Dip down tests for type {deviceType} : {pendingStatus} ");
                 // Only TestIsPending gives true; every other status counts as not pending, and any
                 // exception gives null.
-                if (pendingStatus == DaciFunctions.DipDown.GetPendingDipDownTest.PendingTestStaus.TestIsPending)
+                if (pendingStatus == DaciFunctions.DipDown.GetPendingDipDownTest.PendingTestStaus.PendingTest)
                 {
                     _log.Info($"Test for type {deviceType} is still pending !!!");
                     return true;
@@ -1175,7 +1187,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             try
             {
-                var requestCaller = eDiagsVersion == 2 ? DaciFunctions.DipDown.CallerIdentity.Edp : DaciFunctions.DipDown.CallerIdentity.EDPClassic;
+                var requestCaller = eDiagsVersion == 2 ? DaciFunctions.DipDown.CallerIdentity.iDiagsMvp1_1 : DaciFunctions.DipDown.CallerIdentity.iDiagsMvp1_0;
                 DaciFunctions.DipDown.RequestDipDownTest.Parameters parameters = new()
                 {
                     DesiredSupportedDevice = (uint)deviceType,

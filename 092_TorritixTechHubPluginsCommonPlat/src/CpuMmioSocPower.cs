@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using DCF.Common;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Utilities;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;

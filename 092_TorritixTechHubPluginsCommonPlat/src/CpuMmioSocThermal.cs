@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DCF.Common;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Utilities;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
@@ -83,12 +82,12 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         public float? GetPCHTemperature() => throw new System.NotImplementedException();
         public float? GetSATemperature() => throw new System.NotImplementedException();
         public float? GetGTTemperature() => throw new System.NotImplementedException();
-        public List<(string core, float? temperature)> GetCoreTemperatures() => throw new System.NotImplementedException();
+        public List<(string, float?)> GetCoreTemperatures() => throw new System.NotImplementedException();
 
         public uint? GetPackageTemperatureBelowOffset() => throw new System.NotImplementedException();
 
 
-        public List<(string core, float? temperature)> GetCoreTemperaturesByOffset(int? tjMax) => throw new System.NotImplementedException();
+        public List<(string, float?)> GetCoreTemperaturesByOffset(int? tjMax) => throw new System.NotImplementedException();
 
         /// <summary>
         /// Catches any exception, logs only its message, and returns null so the caller reports the

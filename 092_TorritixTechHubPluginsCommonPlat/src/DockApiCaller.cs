@@ -7,13 +7,13 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
 {
     public class DockApiCaller : IDockApiCaller
     {
-        private readonly IAllevexLog _log;
+        private readonly IDtpLog _log;
         private readonly DockApiInvoker _dockApiInvoker = null;
 
         // Default Dock info buffer size
         private readonly uint _dockBufferSizeBytes = 8192;
 
-        public DockApiCaller(IAllevexLog log)
+        public DockApiCaller(IDtpLog log)
         {
             _log = log;
             // Create DockAPI invoker instance without internal Logger

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Versioning;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
+using Torritix.TechHub.Plugins.CommonPlatformServices.Utilities;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Torritix.TechHub.Sdk.Exceptions;
 using static Torritix.TechHub.Plugins.CommonPlatformServices.BatteryProxy;
@@ -25,7 +26,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         /// <param name="methods">IDataRetrieverMethodsSet to use for handlers creation</param>
         /// <param name="log">IDtpLog object to use during logging</param>
         public ECRamAccessRequestHandler(IDataRetrieverMethodsSet methods, IDtpLog log)
-            : base(methods, methods.EcRamAccessor, log, SupportedDataRetrievalInterface.EC_RAM_ACCESS)
+            : base(methods, methods.EcRamAccessor, log, SupportedDataRetrievalInterface.EcIo)
         { }
         #endregion
 

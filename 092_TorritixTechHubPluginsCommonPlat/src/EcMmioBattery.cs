@@ -19,8 +19,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         /// </summary>
         public readonly IReadOnlyDictionary<BatteryLocation, uint> BatteryIndexLUT = new Dictionary<BatteryLocation, uint>
         {
-            { BatteryLocation.BattA, 1 },
-            { BatteryLocation.BattB, 2 }
+            { BatteryLocation.LeftBayBattery, 1 },
+            { BatteryLocation.RightBayBattery, 2 }
         };
 
         public EcMmioBattery(BatteryLocation location, IMmioCaller ecMmioCaller, IDtpLog log)
@@ -314,5 +314,15 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
             CpsCache.CacheUpdate(this, (nameof(GetEppid), this._batteryIndex), EcMmioBatteryHelper.GetPpidString(buffer));
             CpsCache.CacheUpdate(this, (nameof(GetManufacturerName), this._batteryIndex), EcMmioBatteryHelper.GetManufacturerString(buffer));
         }
+
+        /// <summary>
+        /// A miss on any numeric reading sends one numeric data request and refreshes every
+        /// numeric entry from it; a string miss does the same with the string data request.
+        /// </summary>
+        private T GetAndUpdateCacheNumeric<T>(Func<byte[], T> bufferParser) =>
+            this.GetAndUpdateCache(parameters => this._caller.SendBatteryNumericDataRequest(parameters), bufferParser, this.UpdateBatteryNumericDataCache);
+
+        private T GetAndUpdateCacheString<T>(Func<byte[], T> bufferParser) =>
+            this.GetAndUpdateCache(parameters => this._caller.SendBatteryStringDataRequest(parameters), bufferParser, this.UpdateBatteryStringDataCache);
     }
 }

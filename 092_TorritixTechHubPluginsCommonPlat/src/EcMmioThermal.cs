@@ -26,7 +26,7 @@ internal class EcMmioThermal(int index, ThermalType type, string name, IMmioCall
     {
         // Sends the sensor's Index as a single byte, so only the low 8 bits of Index reach the
         // controller.
-        MmioCallResult ret = EcMmioThermalRequest.SendThermalTemperatureAndClassRequest(_caller, [(byte)Index]);
+        MmioBuffer ret = EcMmioThermalRequest.SendThermalTemperatureAndClassRequest(_caller, [(byte)Index]);
         // The class half of the reply is discarded; only the temperature goes into the result.
         var (temperature, _) = EcMmioThermalHelper.GetThermalTemperatureAndClass(ret.Data.Data);
 

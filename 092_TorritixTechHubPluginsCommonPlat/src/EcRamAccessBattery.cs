@@ -11,9 +11,9 @@ public sealed class EcRamAccessBattery : IBattery
 {
     public static readonly IReadOnlyDictionary<BatteryLocation, uint> BatteryIndexLUT = new Dictionary<BatteryLocation, uint>()
     {
-        { BatteryLocation.Primary, 1 },
-        { BatteryLocation.Secondary, 2 },
-        { BatteryLocation.Tertiary, 3 }
+        { BatteryLocation.LeftBayBattery, 1 },
+        { BatteryLocation.RightBayBattery, 2 },
+        { BatteryLocation.PrimaryBattery, 3 }
     };
 
     private const uint MaxBattBlocks = 0x00000100;

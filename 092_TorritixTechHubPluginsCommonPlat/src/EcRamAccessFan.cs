@@ -17,22 +17,22 @@ public class EcRamAccessFan : DebugExProperty, IFan
     /// </summary>
     public static readonly IReadOnlyDictionary<byte, FanTypeConfig> FanDataConfigDict = new Dictionary<byte, FanTypeConfig>
     {
-        { 0x00, new FanTypeConfig { TypeValue = FanType.Processor, TypeName = "Processor Fan" } },
+        { 0x00, new FanTypeConfig { TypeValue = FanType.Cpu, TypeName = "Processor Fan" } },
         { 0x01, new FanTypeConfig { TypeValue = FanType.ChassisMotherboard, TypeName = "Chassis Motherboard Fan" } },
         { 0x02, new FanTypeConfig { TypeValue = FanType.Video, TypeName = "Video Fan" } },
         { 0x03, new FanTypeConfig { TypeValue = FanType.PowerSupply, TypeName = "Power supply Fan" } },
         { 0x04, new FanTypeConfig { TypeValue = FanType.Chipset, TypeName = "Chipset Fan" } },
         { 0x05, new FanTypeConfig { TypeValue = FanType.Memory, TypeName = "Memory Fan" } },
         { 0x06, new FanTypeConfig { TypeValue = FanType.Pci, TypeName = "PCI Fan" } },
-        { 0x07, new FanTypeConfig { TypeValue = FanType.Hdd, TypeName = "Hard-Drive Fan" } },
-        { 0x08, new FanTypeConfig { TypeValue = FanType.Processor2, TypeName = "2nd Processor Fan" } },
+        { 0x07, new FanTypeConfig { TypeValue = FanType.Harddrive, TypeName = "Hard-Drive Fan" } },
+        { 0x08, new FanTypeConfig { TypeValue = FanType.Cpu2, TypeName = "2nd Processor Fan" } },
         { 0x09, new FanTypeConfig { TypeValue = FanType.Video2, TypeName = "2nd Video Fan" } },
-        { 0x0F, new FanTypeConfig { TypeValue = FanType.Other, TypeName = "Other platform Fan" } },
-        { 0x11, new FanTypeConfig { TypeValue = FanType.DockingChassisMotherboard, TypeName = "Docking Chassis/Motherboard Fan" } },
-        { 0x12, new FanTypeConfig { TypeValue = FanType.DockingVideo, TypeName = "Docking Video Fan" } },
-        { 0x13, new FanTypeConfig { TypeValue = FanType.DockingPowerSupply, TypeName = "Docking Power supply Fan" } },
-        { 0x14, new FanTypeConfig { TypeValue = FanType.DockingChipset, TypeName = "Docking Chipset Fan" } },
-        { 0x1F, new FanTypeConfig { TypeValue = FanType.OtherDocking, TypeName = "Other docking Fan" } }
+        { 0x0F, new FanTypeConfig { TypeValue = FanType.Platform, TypeName = "Other platform Fan" } },
+        { 0x11, new FanTypeConfig { TypeValue = FanType.DockChassisMotherboard, TypeName = "Docking Chassis/Motherboard Fan" } },
+        { 0x12, new FanTypeConfig { TypeValue = FanType.DockVideo, TypeName = "Docking Video Fan" } },
+        { 0x13, new FanTypeConfig { TypeValue = FanType.DockPowerSupply, TypeName = "Docking Power supply Fan" } },
+        { 0x14, new FanTypeConfig { TypeValue = FanType.DockChipset, TypeName = "Docking Chipset Fan" } },
+        { 0x1F, new FanTypeConfig { TypeValue = FanType.Dock, TypeName = "Other docking Fan" } }
     };
 
     private const string ErrorMessage = "Failure during EcRamAccessFan.";

@@ -17,24 +17,24 @@ public sealed class EcRamAccessThermal : DebugExProperty, IThermal
     }
 
     /// <summary>
-    /// Keys are the raw class byte; several classes map to ThermalType.Unknown but keep a distinct
+    /// Keys are the raw class byte; several classes map to ThermalType.Undefined but keep a distinct
     /// name.
     /// </summary>
     internal static readonly IReadOnlyDictionary<byte, SensorClassConfig> SensorClassConfigDict = new Dictionary<byte, SensorClassConfig>
     {
-        { 0x00, new SensorClassConfig { ClassType = ThermalType.Cpu, ClassName = "CPU" } },
-        { 0x11, new SensorClassConfig { ClassType = ThermalType.Video, ClassName = "VIDEO" } },
-        { 0x22, new SensorClassConfig { ClassType = ThermalType.Unknown, ClassName = "MEMORY" } },
-        { 0x33, new SensorClassConfig { ClassType = ThermalType.Other, ClassName = "OTHER" } },
-        { 0x44, new SensorClassConfig { ClassType = ThermalType.Skin, ClassName = "SKIN" } },
-        { 0x55, new SensorClassConfig { ClassType = ThermalType.Hdd, ClassName = "HDD" } },
-        { 0x52, new SensorClassConfig { ClassType = ThermalType.DimmA, ClassName = "DIMM A" } },
-        { 0x62, new SensorClassConfig { ClassType = ThermalType.DimmB, ClassName = "DIMM B" } },
-        { 0x73, new SensorClassConfig { ClassType = ThermalType.Nb, ClassName = "NB" } },
-        { 0x83, new SensorClassConfig { ClassType = ThermalType.Internal, ClassName = "INTERNAL" } },
-        { 0x91, new SensorClassConfig { ClassType = ThermalType.Unknown, ClassName = "VIDEO MEM" } },
-        { 0xBB, new SensorClassConfig { ClassType = ThermalType.MemDdr, ClassName = "MEM DDR" } },
-        { 0x7E, new SensorClassConfig { ClassType = ThermalType.Unknown, ClassName = "CPU TEMP UNKNOWN" } },
+        { 0x00, new SensorClassConfig { ClassType = ThermalType.CpuExternalThermal, ClassName = "CPU" } },
+        { 0x11, new SensorClassConfig { ClassType = ThermalType.VideoThermal, ClassName = "VIDEO" } },
+        { 0x22, new SensorClassConfig { ClassType = ThermalType.Undefined, ClassName = "MEMORY" } },
+        { 0x33, new SensorClassConfig { ClassType = ThermalType.PlatformThermal, ClassName = "OTHER" } },
+        { 0x44, new SensorClassConfig { ClassType = ThermalType.AmbientThermal, ClassName = "SKIN" } },
+        { 0x55, new SensorClassConfig { ClassType = ThermalType.HarddriveThermal, ClassName = "HDD" } },
+        { 0x52, new SensorClassConfig { ClassType = ThermalType.MemoryThermal1, ClassName = "DIMM A" } },
+        { 0x62, new SensorClassConfig { ClassType = ThermalType.MemoryThermal2, ClassName = "DIMM B" } },
+        { 0x73, new SensorClassConfig { ClassType = ThermalType.ChipsetThermal, ClassName = "NB" } },
+        { 0x83, new SensorClassConfig { ClassType = ThermalType.CpuInternalThermal, ClassName = "INTERNAL" } },
+        { 0x91, new SensorClassConfig { ClassType = ThermalType.Undefined, ClassName = "VIDEO MEM" } },
+        { 0xBB, new SensorClassConfig { ClassType = ThermalType.MemoryThermal3, ClassName = "MEM DDR" } },
+        { 0x7E, new SensorClassConfig { ClassType = ThermalType.Undefined, ClassName = "CPU TEMP UNKNOWN" } },
     };
 
     private const string ErrorMessage = "Failure during EcRamAccessThermal.";
@@ -62,7 +62,7 @@ public sealed class EcRamAccessThermal : DebugExProperty, IThermal
         {
             _log?.Error(ErrorMessage).Debug($"{nameof(GetSensorTypeAndName)}: Invalid sensor class: {classType}, Raw => " +
                     $"\"{string.Join(", ", GetThermistorData())}\"");
-            return (ThermalType.Unknown, string.Empty);
+            return (ThermalType.Undefined, string.Empty);
         }
         return (type.ClassType, type.ClassName);
     }

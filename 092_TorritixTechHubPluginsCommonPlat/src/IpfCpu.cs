@@ -12,9 +12,9 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
     public class IpfCpu : ICpu
     {
         IIntelIpfClient _ipfClient;
-        IAllevexLog _log;
+        IDtpLog _log;
 
-        public IpfCpu(IIntelIpfClient ipfClient, IAllevexLog log)
+        public IpfCpu(IIntelIpfClient ipfClient, IDtpLog log)
         {
             _log = log;
             _ipfClient = ipfClient;

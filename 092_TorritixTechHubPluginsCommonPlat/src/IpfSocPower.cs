@@ -419,4 +419,29 @@ public class IpfSocPower : IpfBase, ISocPower
     {
         return unit.HasValue ? 1f / (1 << (int)unit) : null;
     }
+
+    public uint? GetPL1LimitScaleByUnit(float powerUnit) => throw new NotImplementedException();
+    public uint? GetPL2LimitScaleByUnit(float powerUnit) => throw new NotImplementedException();
+    public uint? GetPL1LimitByInterface(RAPLInterface interfaceType) => throw new NotImplementedException();
+    public uint? GetPL2LimitByInterface(RAPLInterface interfaceType) => throw new NotImplementedException();
+    public bool? GetPL1EnableByInterface(RAPLInterface interfaceType) => throw new NotImplementedException();
+    public bool? GetPL2EnableByInterface(RAPLInterface interfaceType) => throw new NotImplementedException();
+    public float? GetEnergyUnit() => throw new NotImplementedException();
+    public uint? GetPlatform() => throw new NotImplementedException();
+    public uint? GetPlatformEnergy() => throw new NotImplementedException();
+    public float? GetMinimumPackagePowerLevel1() => throw new NotImplementedException();
+    public float? GetMinimumPackagePowerLevel1ScaleByUnit(float powerUnit) => throw new NotImplementedException();
+    public float? GetMaximumPackagePowerLevel1() => throw new NotImplementedException();
+    public float? GetMaximumPackagePowerLevel1ScaleByUnit(float powerUnit) => throw new NotImplementedException();
+    public float? GetConfigurableTdpLevel1() => throw new NotImplementedException();
+    public float? GetConfigurableTdpLevel1ScaleByUnit(float powerUnit) => throw new NotImplementedException();
+    public float? GetTdpRatioLevel1() => throw new NotImplementedException();
+    public float? GetMinimumPackagePowerLevel2() => throw new NotImplementedException();
+    public float? GetMinimumPackagePowerLevel2ScaleByUnit(float powerUnit) => throw new NotImplementedException();
+    public float? GetMaximumPackagePowerLevel2() => throw new NotImplementedException();
+    public float? GetMaximumPackagePowerLevel2ScaleByUnit(float powerUnit) => throw new NotImplementedException();
+    public float? GetConfigurableTdpLevel2() => throw new NotImplementedException();
+    public float? GetConfigurableTdpLevel2ScaleByUnit(float powerUnit) => throw new NotImplementedException();
+    public float? GetTdpRatioLevel2() => throw new NotImplementedException();
+    public CorePerfLimitReasons? GetCorePerfLimitReasons() => throw new NotImplementedException();
 }

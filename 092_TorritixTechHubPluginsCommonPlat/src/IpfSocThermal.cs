@@ -186,4 +186,10 @@ public class IpfSocThermal : IpfBase, ISocThermal
     }
 
     #endregion
+
+    public float? GetGTTemperature() => throw new NotImplementedException();
+    public List<(string, float?)> GetCoreTemperatures() => throw new NotImplementedException();
+    public List<(string, float?)> GetCoreTemperaturesByOffset(int? tjMax) => throw new NotImplementedException();
+    public uint? GetPackageTemperatureBelowOffset() => throw new NotImplementedException();
+    public uint? GetGTTemperatureBelowOffset() => throw new NotImplementedException();
 }

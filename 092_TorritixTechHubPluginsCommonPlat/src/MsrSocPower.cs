@@ -398,4 +398,34 @@ public partial class MsrSocPower : ISocPower
             });
         });
     }
+
+    public uint? GetPL1Limit() => throw new NotImplementedException();
+    public uint? GetPL1TimeWindow() => throw new NotImplementedException();
+    public uint? GetPL2Limit() => throw new NotImplementedException();
+    public uint? GetPackageTimeLimitMax() => throw new NotImplementedException();
+    public bool? PowerLimitEnable() => throw new NotImplementedException();
+    public uint? GetPowerLimitLock() => throw new NotImplementedException();
+    public uint? GetPowerMax() => throw new NotImplementedException();
+    public uint? GetPowerMin() => throw new NotImplementedException();
+    public uint? GetThermalDesignPower() => throw new NotImplementedException();
+    public float? GetTimeUnit() => throw new NotImplementedException();
+    public uint? GetPL1LimitByInterface(RAPLInterface interfaceType) => throw new NotImplementedException();
+    public uint? GetPL2LimitByInterface(RAPLInterface interfaceType) => throw new NotImplementedException();
+    public float? GetMinimumPackagePowerLevel1() => throw new NotImplementedException();
+    public float? GetMinimumPackagePowerLevel1ScaleByUnit(float powerUnit) => throw new NotImplementedException();
+    public float? GetMaximumPackagePowerLevel1() => throw new NotImplementedException();
+    public float? GetMaximumPackagePowerLevel1ScaleByUnit(float powerUnit) => throw new NotImplementedException();
+    public float? GetConfigurableTdpLevel1() => throw new NotImplementedException();
+    public float? GetConfigurableTdpLevel1ScaleByUnit(float powerUnit) => throw new NotImplementedException();
+    public float? GetTdpRatioLevel1() => throw new NotImplementedException();
+    public float? GetMinimumPackagePowerLevel2() => throw new NotImplementedException();
+    public float? GetMinimumPackagePowerLevel2ScaleByUnit(float powerUnit) => throw new NotImplementedException();
+    public float? GetMaximumPackagePowerLevel2() => throw new NotImplementedException();
+    public float? GetMaximumPackagePowerLevel2ScaleByUnit(float powerUnit) => throw new NotImplementedException();
+    public float? GetConfigurableTdpLevel2() => throw new NotImplementedException();
+    public float? GetConfigurableTdpLevel2ScaleByUnit(float powerUnit) => throw new NotImplementedException();
+    public float? GetTdpRatioLevel2() => throw new NotImplementedException();
+    public bool? GetPL1EnableByInterface(RAPLInterface interfaceType) => throw new NotImplementedException();
+    public bool? GetPL2EnableByInterface(RAPLInterface interfaceType) => throw new NotImplementedException();
+    public ISocStates GetSocStates() => throw new NotImplementedException();
 }

@@ -58,6 +58,14 @@ public class MsrSocThermal : ISocThermal
         return result == null ? null : (uint?)result.Value;
     }
 
+    public int? GetTjMax()
+    {
+        // TjMax is the MaxTemperature field of the temperature target register, read on the
+        // package core like the package reading above.
+        byte? value = _proc.Run(() => GetValue(() => _msrTappCaller.TemperatureTarget.MaxTemperature));
+        return value == null ? null : (int)value;
+    }
+
     /// <summary>
     /// Overload for readers that already return a nullable value, such as the tjMax subtraction.
     /// Any exception is logged and becomes null, so one failed core never aborts the whole list.
@@ -87,4 +95,25 @@ public class MsrSocThermal : ISocThermal
             return null;
         }
     }
+
+    public uint? GetTCCOffset() => throw new NotImplementedException();
+    public int? GetPackageTemp() => throw new NotImplementedException();
+    public uint? GetGraphicsTCCOffset() => throw new NotImplementedException();
+    public bool? GetGraphicsTCCOffsetValid() => throw new NotImplementedException();
+    public bool? IsTCCOffsetProgrammable() => throw new NotImplementedException();
+    public float? GetDRAMTemperature() => throw new NotImplementedException();
+    public float? GetDisplayTemperature() => throw new NotImplementedException();
+    public float? GetGTMaxTemperature() => throw new NotImplementedException();
+    public float? GetGTMinTemperature() => throw new NotImplementedException();
+    public float? GetIATemperature() => throw new NotImplementedException();
+    public float? GetIPUTemperature() => throw new NotImplementedException();
+    public float? GetLLCMaxTemperature() => throw new NotImplementedException();
+    public float? GetLLCMinTemperature() => throw new NotImplementedException();
+    public float? GetMediaTemperature() => throw new NotImplementedException();
+    public float? GetNPUTemperature() => throw new NotImplementedException();
+    public float? GetPCHTemperature() => throw new NotImplementedException();
+    public float? GetSATemperature() => throw new NotImplementedException();
+    public float? GetGTTemperature() => throw new NotImplementedException();
+    public List<(string, float?)> GetCoreTemperatures() => throw new NotImplementedException();
+    public uint? GetGTTemperatureBelowOffset() => throw new NotImplementedException();
 }

@@ -2,6 +2,7 @@ using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Torritix.TechHub.Sdk.Exceptions;
+using System.Collections;
 using System.Globalization;
 using System.Management;
 using System.Runtime.Versioning;
@@ -908,4 +909,31 @@ public partial class OsApiBattery : IBattery
       return false;
     }
   }
+
+  public BatteryLocation BatteryLocation => throw new NotImplementedException();
+  public uint GetManufacturerAccess() => throw new NotImplementedException();
+  public int GetTemperature() => throw new NotImplementedException();
+  public int GetCurrent() => throw new NotImplementedException();
+  public BitArray GetBatteryStatus() => throw new NotImplementedException();
+  public int GetBattman3Capability() => throw new NotImplementedException();
+  public DateTime GetManufactureDate() => throw new NotImplementedException();
+  public BitArray GetMode() => throw new NotImplementedException();
+  public bool GetInternalChargeController() => throw new NotImplementedException();
+  public bool GetPrimaryBatterySupport() => throw new NotImplementedException();
+  public bool GetConditionFlag() => throw new NotImplementedException();
+  public bool GetChargeControllerEnabled() => throw new NotImplementedException();
+  public bool GetPrimaryBattery() => throw new NotImplementedException();
+  public bool GetAlarmMode() => throw new NotImplementedException();
+  public bool GetChargeMode() => throw new NotImplementedException();
+  public bool GetCapacityMode() => throw new NotImplementedException();
+  public uint GetSpecificationInfo() => throw new NotImplementedException();
+  public int GetRevision() => throw new NotImplementedException();
+  public int GetVersion() => throw new NotImplementedException();
+  public int GetVScale() => throw new NotImplementedException();
+  public int GetIPScale() => throw new NotImplementedException();
+  public string GetDeviceChemistry() => throw new NotImplementedException();
+  public byte[] GetManufacturerData() => throw new NotImplementedException();
+  public void ControlBatteryAnalytics(AnalyticsCommand cmdCode) => throw new NotImplementedException();
+  public byte[] GetBatteryRawAnalytics() => throw new NotImplementedException();
+  public string GetEppid() => throw new NotImplementedException();
 }

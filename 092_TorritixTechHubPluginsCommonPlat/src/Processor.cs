@@ -82,17 +82,17 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                     if (hybridInformation == 0x20)
                     {
                         _log?.Debug($"ProcessorId = {processorId} core type is ECore");
-                        _coreTypes.Add(CoreType.ECORE_INTEL);
+                        _coreTypes.Add(CoreType.ECore);
                     }
                     else if (hybridInformation == 0x40)
                     {
                         _log?.Debug($"ProcessorId = {processorId} core type is PCore");
-                        _coreTypes.Add(CoreType.PCORE_INTEL);
+                        _coreTypes.Add(CoreType.PCore);
                     }
                     else
                     {
                         _log?.Debug($"ProcessorId = {processorId} core type is Unknown");
-                        _coreTypes.Add(CoreType.UNKNOWN);
+                        _coreTypes.Add(CoreType.Unknown);
                     }
                 }
                 catch (Exception e)

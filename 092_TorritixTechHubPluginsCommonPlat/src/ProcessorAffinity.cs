@@ -1,4 +1,5 @@
 using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
+using Torritix.TechHub.Plugins.CommonPlatformServices.Utilities;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using System;
 using System.Collections.Generic;

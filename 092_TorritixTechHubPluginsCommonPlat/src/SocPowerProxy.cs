@@ -2,6 +2,7 @@ using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Utilities;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace Torritix.TechHub.Plugins.CommonPlatformServices
@@ -21,6 +22,30 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         private static float? _powerUnit;
 
         public uint Id { get; }
+
+        /// <summary>
+        /// One proxy per socket, with an IPF, a CPU MMIO and an MSR reader for that socket. The
+        /// MSR reader reads its units on construction; when that fails the chain goes on without it.
+        /// </summary>
+        public SocPowerProxy(uint socketId, IDataRetrieverMethodsSet methodSet, LinkedListNode<BaseDataRetrieveRequestHandler> handlers, IDtpLog log, IGrouping<uint, IProcessorAffinity> processorAffinities) :
+            base(new DataRetrieverInstanceSet()
+            {
+                IpfInstance = new IpfSocPower(socketId, methodSet.IpfCaller, log),
+                CpuMmioTappInstance = new CpuMmioSocPower(socketId, methodSet.CpuMmioTappCaller, log, processorAffinities),
+            }, handlers)
+        {
+            Id = socketId;
+            _log = log;
+
+            try
+            {
+                Instances.MsrTappInstance = new MsrSocPower(socketId, methodSet.MsrTappCaller, log, processorAffinities);
+            }
+            catch (Exception ex)
+            {
+                log?.Info("Could not assign MSR instance").Debug(ex);
+            }
+        }
 
         /// <summary>
         /// The cast is a plain unboxing cast, so a result of a different boxed type throws
@@ -45,8 +70,6 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
             catch (NotImplementedException)
             {
                 data = GetPl1FromCpuMmio();
-                // _log is declared nullable and is not assigned in this class, so this call throws
-                // if it is still null when the fallback runs.
                 _log.Info("ExecuteMethod: GetPL1Limit from CPU MMIO.");
             }
 
@@ -124,13 +147,12 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             switch(interfaceType)
             {
-                case RAPLInterface.TACC:
+                case RAPLInterface.Ipf:
                     return (uint?)Handlers.Value.Execute(Handlers, Instances, nameof(GetPL1Limit)).First();
-                case RAPLInterface.CPU_MMIO:
+                case RAPLInterface.CpuMmio:
                     return GetPl1FromCpuMmio();
-                case RAPLInterface.MSR:
+                case RAPLInterface.Msr:
                     return GetPl1FromMsr();
-                case RAPLInterface.NONE:
                 default:
                     return null;
             }
@@ -140,13 +162,12 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             switch (interfaceType)
             {
-                case RAPLInterface.TACC:
+                case RAPLInterface.Ipf:
                     return (uint?)Handlers.Value.Execute(Handlers, Instances, nameof(GetPL2Limit)).First();
-                case RAPLInterface.CPU_MMIO:
+                case RAPLInterface.CpuMmio:
                     return GetPl2FromCpuMmio();
-                case RAPLInterface.MSR:
+                case RAPLInterface.Msr:
                     return GetPl2FromMsr();
-                case RAPLInterface.NONE:
                 default:
                     return null;
             }
@@ -349,13 +370,12 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             switch (interfaceType)
             {
-                case RAPLInterface.TACC:
+                case RAPLInterface.Ipf:
                     return GetPl1EnableFromIpf();
-                case RAPLInterface.CPU_MMIO:
+                case RAPLInterface.CpuMmio:
                     return GetPl1EnableFromCpuMmio();
-                case RAPLInterface.MSR:
+                case RAPLInterface.Msr:
                     return GetPl1EnableFromMsr();
-                case RAPLInterface.NONE:
                 default:
                     return null;
             }
@@ -387,13 +407,12 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             switch(interfaceType)
             {
-                case RAPLInterface.TACC:
+                case RAPLInterface.Ipf:
                     return GetPl2EnableFromIpf();
-                case RAPLInterface.CPU_MMIO:
+                case RAPLInterface.CpuMmio:
                     return GetPl2EnableFromCpuMmio();
-                case RAPLInterface.MSR:
+                case RAPLInterface.Msr:
                     return GetPl2EnableFromMsr();
-                case RAPLInterface.NONE:
                 default:
                     return null;
             }

@@ -3,7 +3,6 @@ using Torritix.TechHub.Plugins.CommonPlatformServices.Utilities;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Torritix.TechHub.Sdk.Exceptions;
-using Torritix.TechHub.Sdk.Exceptions.HardwareDetection;
 using System.Globalization;
 using System.Management;
 using System.Runtime.Versioning;
@@ -301,7 +300,7 @@ public class WmiSmBios : ISmBios
 
     public int GetBiosRomSize()
     {
-        var structure = GetStructsByType(SupportedStructureTypes.BiosInformation).FirstOrDefault();
+        var structure = GetStructsByType(SupportedStructureTypes.BiosInformationStructure).FirstOrDefault();
         // Offset 9 is the ROM size byte; 0xFF means the size is given by the extended field at
         // offset 24.
         var eds = GetValueByOffset<byte[]>(structure, 9, 1);
@@ -326,7 +325,7 @@ public class WmiSmBios : ISmBios
 
     public string GetBiosAddressSegment()
     {
-        var structure = GetStructsByType(SupportedStructureTypes.BiosInformation).FirstOrDefault();
+        var structure = GetStructsByType(SupportedStructureTypes.BiosInformationStructure).FirstOrDefault();
         // The two bytes at offset 6 are read in machine byte order, little-endian on Windows, and
         // shown as four hex digits, e.g. 00 E8 gives "E800".
         var host = BitConverter.ToUInt16(GetValueByOffset<byte[]>(structure, 6, 2),0);
@@ -337,25 +336,25 @@ public class WmiSmBios : ISmBios
 
     public int GetDimmCount()
     {
-        return GetStructsByType(SupportedStructureTypes.MemoryDevice)?.Count ?? 0;
+        return GetStructsByType(SupportedStructureTypes.MemoryDeviceStructure)?.Count ?? 0;
     }
 
     public DateTime? GetFirstPowerOnDate()
     {
-        var structure = GetStructsByType(SupportedStructureTypes.OemAssetTag).FirstOrDefault();
+        var structure = GetStructsByType(SupportedStructureTypes.RevisionsAndIdsStructure).FirstOrDefault();
         // Expects the string at offset 11 to be in yyyyMMdd form; any other text yields null.
         return parseDataTimeUTC(GetValueByOffset<string>(structure, 11, 1));
     }
 
     public DateTime? GetManufactureDate()
     {
-        var structure = GetStructsByType(SupportedStructureTypes.OemAssetTag).FirstOrDefault();
+        var structure = GetStructsByType(SupportedStructureTypes.RevisionsAndIdsStructure).FirstOrDefault();
         return parseDataTimeUTC(GetValueByOffset<string>(structure, 10, 1));
     }
 
     private List<string> GetSerialNumberParts()
     {
-        var structure = GetStructsByType(SupportedStructureTypes.BaseboardInformation).FirstOrDefault();
+        var structure = GetStructsByType(SupportedStructureTypes.BaseBoardInformationStructure).FirstOrDefault();
         var sn = GetValueByOffset<string>(structure, 7, 1);
 
         // A value of two characters or fewer cannot hold a delimiter at both ends plus content, so
@@ -392,49 +391,49 @@ public class WmiSmBios : ISmBios
 
     public string GetSystemProductName()
     {
-        var structure = GetStructsByType(SupportedStructureTypes.SystemInformation).FirstOrDefault();
+        var structure = GetStructsByType(SupportedStructureTypes.SystemInformationStructure).FirstOrDefault();
         return GetValueByOffset<string>(structure, 5, 1);
     }
 
     public string GetSkuNumber()
     {
-        var structure = GetStructsByType(SupportedStructureTypes.SystemInformation).FirstOrDefault();
+        var structure = GetStructsByType(SupportedStructureTypes.SystemInformationStructure).FirstOrDefault();
         return GetValueByOffset<string>(structure, 25, 1);
     }
 
     public string GetBiosVersion()
     {
-        var structure = GetStructsByType(SupportedStructureTypes.BiosInformation).FirstOrDefault();
+        var structure = GetStructsByType(SupportedStructureTypes.BiosInformationStructure).FirstOrDefault();
         return GetValueByOffset<string>(structure, 5, 1);
     }
 
     public string GetBaseboardSerialNumber()
     {
-        var structure = GetStructsByType(SupportedStructureTypes.BaseboardInformation).FirstOrDefault();
+        var structure = GetStructsByType(SupportedStructureTypes.BaseBoardInformationStructure).FirstOrDefault();
         return GetValueByOffset<string>(structure, 7, 1);
     }
 
     public string GetBaseboardProductName()
     {
-        var baseboardInformation = GetStructsByType(SupportedStructureTypes.BaseboardInformation).FirstOrDefault();
+        var baseboardInformation = GetStructsByType(SupportedStructureTypes.BaseBoardInformationStructure).FirstOrDefault();
         return GetValueByOffset<string>(baseboardInformation, 5, 1);
     }
 
     public string GetBaseboardVersion()
     {
-        var baseboardInformation = GetStructsByType(SupportedStructureTypes.BaseboardInformation).FirstOrDefault();
+        var baseboardInformation = GetStructsByType(SupportedStructureTypes.BaseBoardInformationStructure).FirstOrDefault();
         return GetValueByOffset<string>(baseboardInformation, 6, 1);
     }
 
     public string GetAssetTag()
     {
-        var systemEnclosureStructure = GetStructsByType(SupportedStructureTypes.SystemEnclosure).FirstOrDefault();
+        var systemEnclosureStructure = GetStructsByType(SupportedStructureTypes.ChassisTypeStructure).FirstOrDefault();
         var assetTag = GetValueByOffset<string>(systemEnclosureStructure, 8, 1);
 
         // Falls back to the baseboard asset tag at offset 8 when the enclosure has none.
         if (string.IsNullOrEmpty(assetTag))
         {
-            var baseboardInformation = GetStructsByType(SupportedStructureTypes.BaseboardInformation).FirstOrDefault();
+            var baseboardInformation = GetStructsByType(SupportedStructureTypes.BaseBoardInformationStructure).FirstOrDefault();
             assetTag = GetValueByOffset<string>(baseboardInformation, 8, 1);
         }
 
@@ -443,7 +442,7 @@ public class WmiSmBios : ISmBios
 
     public sbyte? GetChassisType()
     {
-        var systemEnclosureStructure = GetStructsByType(SupportedStructureTypes.SystemEnclosure).FirstOrDefault();
+        var systemEnclosureStructure = GetStructsByType(SupportedStructureTypes.ChassisTypeStructure).FirstOrDefault();
         var chassisType = GetValueByOffset<byte[]>(systemEnclosureStructure, 5, 1);
 
 
@@ -458,7 +457,7 @@ public class WmiSmBios : ISmBios
     {
         try
         {
-            var structsByType = GetStructsByType(SupportedStructureTypes.ProcessorInformation);
+            var structsByType = GetStructsByType(SupportedStructureTypes.ProcessorInformationStructure);
             // Any failure, such as an index past the socket count, is logged and null is returned.
             return GetValueByOffset<byte[]>(structsByType.ElementAt(cpuIndex), 42, 1)
                 .First();
@@ -475,7 +474,7 @@ public class WmiSmBios : ISmBios
     {
         try
         {
-            var structsByType = GetStructsByType(SupportedStructureTypes.ProcessorInformation);
+            var structsByType = GetStructsByType(SupportedStructureTypes.ProcessorInformationStructure);
             // Same pattern as above, reading the byte at offset 44.
             return GetValueByOffset<byte[]>(structsByType.ElementAt(cpuIndex), 44, 1)
                 .First();
@@ -492,7 +491,7 @@ public class WmiSmBios : ISmBios
     {
         try
         {
-            var structsByType = GetStructsByType(SupportedStructureTypes.ProcessorInformation);
+            var structsByType = GetStructsByType(SupportedStructureTypes.ProcessorInformationStructure);
             // Same pattern as above, reading the byte at offset 37.
             return GetValueByOffset<byte[]>(structsByType.ElementAt(cpuIndex), 37, 1)
                 .First();
@@ -507,18 +506,18 @@ public class WmiSmBios : ISmBios
 
     public int GetSocketCount()
     {
-        return GetStructsByType(SupportedStructureTypes.ProcessorInformation)?.Count ?? 0;
+        return GetStructsByType(SupportedStructureTypes.ProcessorInformationStructure)?.Count ?? 0;
     }
 
     public List<string> GetOemStrings()
     {
-        var oemStructure = GetStructsByType(SupportedStructureTypes.OemStrings).FirstOrDefault();
+        var oemStructure = GetStructsByType(SupportedStructureTypes.OemStringStructure).FirstOrDefault();
         return oemStructure?.Strings;
     }
 
     public string GetSystemSerialNumber()
     {
-        var systemInformation = GetStructsByType(SupportedStructureTypes.SystemInformation).First();
+        var systemInformation = GetStructsByType(SupportedStructureTypes.SystemInformationStructure).First();
         return GetValueByOffset<string>(systemInformation, 7, 1);
     }
 
@@ -564,12 +563,12 @@ public class WmiSmBios : ISmBios
         {
             _log.Debug($"{nameof(GetBatterSerialNumber)}: no string being fetched by SerialNumber request, try SBDSSerialNumber request");
             var batterSerialNumberArray =
-                GetValueByOffset<byte[]>(table, (byte)PortableBatteryTableOffset.BatterSerialNumber, 2);
+                GetValueByOffset<byte[]>(table, (byte)PortableBatteryTableOffset.SBDSSerialNumber, 2);
 
             if (batterSerialNumberArray is not {Length: 2})
             {
                 _log.Debug(
-                    $"{nameof(GetBatterSerialNumber)}: byte[] for {PortableBatteryTableOffset.BatterSerialNumber} is not as expected : Length is {batterSerialNumberArray?.Length}");
+                    $"{nameof(GetBatterSerialNumber)}: byte[] for {PortableBatteryTableOffset.SBDSSerialNumber} is not as expected : Length is {batterSerialNumberArray?.Length}");
                 return 0;
             }
 
@@ -618,10 +617,10 @@ public class WmiSmBios : ISmBios
         {
             // Fallback packed date: bits 0-4 hold the day, bits 5-8 the month and bits 9-15 the
             // year minus 1980.
-            manufactureDateBytes = GetBatteryValue<byte[]>(serialNumber, PortableBatteryTableOffset.ManufactureDateInInteger, 2);
+            manufactureDateBytes = GetBatteryValue<byte[]>(serialNumber, PortableBatteryTableOffset.SBDSManufactureDate, 2);
             if (manufactureDateBytes.Length != 2)
             {
-                _log.Debug($"{nameof(GetBatteryManufactureDate)}: byte[] for {PortableBatteryTableOffset.ManufactureDateInInteger} is not as expected : {manufactureDateBytes.Length}");
+                _log.Debug($"{nameof(GetBatteryManufactureDate)}: byte[] for {PortableBatteryTableOffset.SBDSManufactureDate} is not as expected : {manufactureDateBytes.Length}");
                 return default;
             }
 
@@ -652,14 +651,14 @@ public class WmiSmBios : ISmBios
     {
         string chemistry;
         // Byte codes map to chemistry names; any code outside 1 to 8 gives "Unknown".
-        switch (GetBatteryValue<byte[]>(serialNumber, PortableBatteryTableOffset.Chemistry).FirstOrDefault())
+        switch (GetBatteryValue<byte[]>(serialNumber, PortableBatteryTableOffset.DeviceChemistry).FirstOrDefault())
         {
             case 1:
                 chemistry = @"Other";
                 break;
             case 2:
                 // Code 2 defers to the manufacturer's own chemistry description string.
-                chemistry = GetBatteryValue<string>(serialNumber, PortableBatteryTableOffset.ManufactureDescription);
+                chemistry = GetBatteryValue<string>(serialNumber, PortableBatteryTableOffset.SBDSDeviceChmistry);
                 break;
             case 3:
                 chemistry = @"Lead";
@@ -689,12 +688,12 @@ public class WmiSmBios : ISmBios
 
     public string GetBatteryEppid(int serialNumber)
     {
-        return GetBatteryValue<string>(serialNumber, PortableBatteryTableOffset.BatteryImportantNumber);
+        return GetBatteryValue<string>(serialNumber, PortableBatteryTableOffset.BatteryEppid);
     }
 
     public uint? GetBatteryMaximumErrorPercentInBatteryData(int serialNumber)
     {
-        return GetBatteryValue<byte[]>(serialNumber, PortableBatteryTableOffset.MaxErrorInPercentInBatteryData).FirstOrDefault();
+        return GetBatteryValue<byte[]>(serialNumber, PortableBatteryTableOffset.MaximumError).FirstOrDefault();
     }
 
     public uint? GetBatteryDesignCapacityMultiplier(int serialNumber)
@@ -705,7 +704,7 @@ public class WmiSmBios : ISmBios
     public bool? IsPortableBatteryActive(int serialNumber)
     {
         // The two handle bytes are read in machine byte order, little-endian on Windows.
-        var result = BitConverter.ToUInt16(GetBatteryValue<byte[]>(serialNumber, PortableBatteryTableOffset.TypeHandle, 2), 0);
+        var result = BitConverter.ToUInt16(GetBatteryValue<byte[]>(serialNumber, PortableBatteryTableOffset.Handle, 2), 0);
 
         // The battery counts as active if its own handle matches the mask, or if any type 126
         // structure set the flag during parsing.

@@ -3,7 +3,6 @@ namespace Torritix.TechHub.Common.AdHocCollection;
 using System.Threading;
 using System.Threading.Tasks;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
-using Torritix.TechHub.Datatypes.AdHocCollection;
 using Torritix.TechHub.Metadata;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;

@@ -148,7 +148,7 @@ public class SystemGlobalsSubscriber : ISystemGlobalsSubscriber
             {
                 try
                 {
-                    var (propertyValue, valueType) = await _systemGlobals!.GetInitialValueAsync(property);
+                    var (propertyValue, valueType) = await _systemGlobals!.GetInitialValueAsync(property, CancellationToken.None);
 
                     setter.Invoke(_owner, new[] { JsonConvert.DeserializeObject(propertyValue, valueType) });
                 }

@@ -89,7 +89,36 @@ namespace PInvoke
         /// <summary>
         /// The error code that the last call declared with SetLastError left on this thread.
         /// </summary>
-        public static int GetLastError() => Marshal.GetLastWin32Error();
+        public static uint GetLastError() => (uint)Marshal.GetLastWin32Error();
+
+        /// <summary>
+        /// The AC power status that <see cref="SystemPowerStatus.ACLineStatus"/> reports.
+        /// </summary>
+        public enum ACLineStatus : byte
+        {
+            Offline = 0,
+            Online = 1,
+            Unknown = 255,
+        }
+
+        /// <summary>
+        /// SYSTEM_POWER_STATUS. A class, so that <see cref="GetSystemPowerStatus"/> fills the instance it is given.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
+        public class SystemPowerStatus
+        {
+            public ACLineStatus ACLineStatus;
+            public byte BatteryFlag;
+            public byte BatteryLifePercent;
+            public byte SystemStatusFlag;
+            /// <summary>Seconds of battery life left; -1 when unknown or on AC power.</summary>
+            public int BatteryLifeTime;
+            /// <summary>Seconds of battery life when fully charged; -1 when unknown.</summary>
+            public int BatteryFullLifeTime;
+        }
+
+        [DllImport("kernel32.dll", SetLastError = true)]
+        public static extern bool GetSystemPowerStatus([Out] SystemPowerStatus lpSystemPowerStatus);
 
         [DllImport("kernel32.dll", SetLastError = true)]
         public static extern IntPtr VirtualAlloc(IntPtr lpAddress, nuint dwSize, AllocationType flAllocationType, MemoryProtection flProtect);

@@ -27,6 +27,22 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Proxies
         public uint Id { get; }
 
         /// <summary>
+        /// One proxy per socket, with an IPF, a CPU MMIO and an MSR reader for that socket's
+        /// processors.
+        /// </summary>
+        public SocThermalProxy(uint socketId, IDataRetrieverMethodsSet methodSet, LinkedListNode<BaseDataRetrieveRequestHandler> handlers, IDtpLog log, IGrouping<uint, IProcessorAffinity> processorAffinities) :
+            base(new DataRetrieverInstanceSet()
+            {
+                IpfInstance = new IpfSocThermal(socketId, methodSet.IpfCaller, log),
+                CpuMmioTappInstance = new CpuMmioSocThermal(socketId, methodSet.CpuMmioTappCaller, log, processorAffinities),
+                MsrTappInstance = new MsrSocThermal(socketId, methodSet.MsrTappCaller, log, processorAffinities),
+            }, handlers)
+        {
+            Id = socketId;
+            _processorGroup = processorAffinities;
+        }
+
+        /// <summary>
         /// Get each core package temperature
         /// </summary>
         /// <returns>List of package temperature per core</returns>

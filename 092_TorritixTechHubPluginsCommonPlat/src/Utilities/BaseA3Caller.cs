@@ -39,7 +39,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
             ExecSmi(ref regs);
         }
 
-        public (ushort ax, ushort bx) SendA3CmdRetAxBxVal(byte subCmd, byte bl, byte bh)
+        public (ushort Ax, ushort Bx) SendA3CmdRetAxBxVal(byte subCmd, byte bl, byte bh)
         {
             var regs = new Regs();
             regs.H.Al = (byte)CommonPlatformBios.GeneralDataInterface; // Data

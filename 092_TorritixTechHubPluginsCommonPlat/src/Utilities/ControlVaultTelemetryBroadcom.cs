@@ -1,5 +1,4 @@
 using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
-using Torritix.TechHub.Sdk.Common.Interfaces;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Torritix.TechHub.Sdk.Exceptions;
@@ -7,6 +6,8 @@ using System.Runtime.InteropServices;
 
 namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
 {
+    using Version = System.Version;
+
     /// <summary>
     /// Wraps the vendor telemetry library. Support is decided once in the constructor, and every
     /// public call except IsSupported and the vendor name throws NotSupportedException when it is

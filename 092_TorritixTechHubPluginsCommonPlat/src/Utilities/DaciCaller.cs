@@ -64,7 +64,7 @@ internal class DaciCaller : IDaciCaller
         // invoked on the objects this searcher yields.
         return new ManagementObjectSearcher(new ManagementScope(WmiNamespace), new SelectQuery(className))
         {
-           Options = new EnumerationOptions {EnsureLocatable = true}
+           Options = new System.Management.EnumerationOptions {EnsureLocatable = true}
         };
     }
 

@@ -11,7 +11,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities;
 /// </summary>
 public class ECMmioFanRequestHandler : BaseDataRetrieveRequestHandler
 {
-    public ECMmioFanRequestHandler(IDataRetrieverMethodsSet methods, IDtpLog log) : base(methods, methods.EcMmioCaller, log, SupportedDataRetrievalInterface.EcMmio)
+    public ECMmioFanRequestHandler(IDataRetrieverMethodsSet methods, IDtpLog log) : base(methods, methods.EcMmioCaller, log, SupportedDataRetrievalInterface.EcMmIo)
     {
     }
 

@@ -9,7 +9,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities;
 /// </summary>
 public class ECMmioThermalRequestHandler : BaseDataRetrieveRequestHandler
 {
-    public ECMmioThermalRequestHandler(IDataRetrieverMethodsSet methods, IDtpLog log) : base(methods, methods.EcMmioCaller, log, SupportedDataRetrievalInterface.EcMmio)
+    public ECMmioThermalRequestHandler(IDataRetrieverMethodsSet methods, IDtpLog log) : base(methods, methods.EcMmioCaller, log, SupportedDataRetrievalInterface.EcMmIo)
     {
     }
 
@@ -47,7 +47,7 @@ public class ECMmioThermalRequestHandler : BaseDataRetrieveRequestHandler
                 //3. Get config table from ini file
                 EcRamAccessThermal.SensorClassConfig classConfig = EcRamAccessThermal.SensorClassConfigDict.GetValueOrDefault(thermalClass,
                     new EcRamAccessThermal.SensorClassConfig {
-                        ClassType = ThermalType.Unknown,
+                        ClassType = ThermalType.Undefined,
                         ClassName = String.Empty
                     });
 

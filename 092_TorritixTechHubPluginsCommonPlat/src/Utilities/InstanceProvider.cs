@@ -42,7 +42,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
         /// The friendly mechanism to invoke handlers
         /// </summary>
         /// <remarks>Does everything needed to prepare, instantiate, walk and (optionally) shut down the handlers</remarks>
-        public List<object> GetInstances(SupportedDataRetrievalInterface designatedInterface = SupportedDataRetrievalInterface.Null)
+        public List<object> GetInstances(SupportedDataRetrievalInterface designatedInterface = SupportedDataRetrievalInterface.ByPriority)
         {
             List<object> implementations = [];
 
@@ -51,7 +51,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
                 // With no designated interface the whole chain runs; otherwise a one-node list
                 // holds the first handler for that interface, and a missing match throws
                 // NotImplementedException.
-                var lst = designatedInterface == SupportedDataRetrievalInterface.Null
+                var lst = designatedInterface == SupportedDataRetrievalInterface.ByPriority
                             ? Handlers
                             : new LinkedList<BaseDataRetrieveRequestHandler>([Handlers.Where(h => h._intf == designatedInterface).FirstOrDefault() ?? throw new NotImplementedException($"{designatedInterface} is not in the handler's retrieval method lists")]); // Singleton collection
 
@@ -59,12 +59,12 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
                 // Execution starts at the first node and is passed that node so the handler can
                 // walk on down the chain; an empty list leaves node null and the resulting
                 // exception is caught below.
-                implementations = node.Value.Execute(node, null, methodName: nameof(GetInstances));
+                implementations = node.Value.Execute(node, null, functionName: nameof(GetInstances));
             }
             catch (Exception ex) when (!_throwDtpExWhileGetInstance || ex is not DtpException)
             {
                 _log?.Error($"Unable to enumerate instances");
-                if (designatedInterface != SupportedDataRetrievalInterface.Null)
+                if (designatedInterface != SupportedDataRetrievalInterface.ByPriority)
                 {
                     _log?.Error($"By interface {designatedInterface}");
                 }

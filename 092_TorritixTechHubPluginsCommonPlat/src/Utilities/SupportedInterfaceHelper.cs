@@ -2,14 +2,14 @@ using System.Collections;
 using System.Management;
 using System.Runtime.InteropServices;
 using Torritix.Client.Framework.Common;
-using Torritix.Common;
-using Torritix.TechHub.CommonPlatformServices.Interfaces;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Microsoft.Win32;
 
 namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities;
+
+using Version = System.Version;
 
 internal class SupportedInterfaceHelper
 {
@@ -75,20 +75,20 @@ internal class SupportedInterfaceHelper
         _log = log;
 
         // The table is static and built only by the first instance, so later instances reuse the
-        // first instance's check delegates and any cached results. UnknownSource is pre-cached as
+        // first instance's check delegates and any cached results. ByPriority is pre-cached as
         // true and never runs a check.
         _isInterfaceSupported ??= new Dictionary<SupportedDataRetrievalInterface, (Func<bool>, bool?)>
         {
-            {SupportedDataRetrievalInterface.SwSmi, (IsA3SwSmiSupported, null)},
-            {SupportedDataRetrievalInterface.Wmi, (IsA3WmiSupported, null)},
+            {SupportedDataRetrievalInterface.A3SwSmi, (IsA3SwSmiSupported, null)},
+            {SupportedDataRetrievalInterface.A3Wmi, (IsA3WmiSupported, null)},
             {SupportedDataRetrievalInterface.EcIo, (IsEcIoSupported, null)},
-            {SupportedDataRetrievalInterface.EcMemoryMappedIo, (IsEcMmIoSupported, null)},
+            {SupportedDataRetrievalInterface.EcMmIo, (IsEcMmIoSupported, null)},
             {SupportedDataRetrievalInterface.OsApi, (IsOsApiSupported, null)},
             {SupportedDataRetrievalInterface.Msr, (IsMsrSupported, null)},
-            {SupportedDataRetrievalInterface.CpuMemoryMappedIo, ( IsCpuMmioSupported, null)},
-            {SupportedDataRetrievalInterface.BiosInterface, (IsBiosIntfSupported, null)},
+            {SupportedDataRetrievalInterface.CpuMmio, ( IsCpuMmioSupported, null)},
+            {SupportedDataRetrievalInterface.BiosIntf, (IsBiosIntfSupported, null)},
             {SupportedDataRetrievalInterface.Ipf, (IsIpfSupported, null)},
-            { SupportedDataRetrievalInterface.UnknownSource, (() => true, true) }
+            { SupportedDataRetrievalInterface.ByPriority, (() => true, true) }
         };
     }
 

@@ -25,17 +25,17 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
                 EnrollStatus = data.EnrollStatus
             };
 
-            return new(ControlVaultTelemetryRecordType.FpEnroll, extensionData);
+            return new(ControlVaultTelemetryRecordType.FingerprintEnroll, extensionData);
 
         }
 
         /// <summary>
-        /// Auth result records are tagged FpEnrollAuth, not a separate auth-only type; consumers
+        /// Auth result records are tagged AuthenticationResult; consumers
         /// must match on that value.
         /// </summary>
         public static ControlVaultTelemetryData ToRecord(this cv_telemetry_data_fp_auth data, DateTimeOffset timestamp)
         {
-            var recordType = ControlVaultTelemetryRecordType.FpEnrollAuth;
+            var recordType = ControlVaultTelemetryRecordType.AuthenticationResult;
 
             var extensionData = new FingerprintAuthenticationResult()
             {
@@ -53,7 +53,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
         /// </summary>
         public static ControlVaultTelemetryData ToRecord(this cv_telemetry_data_fp_performance data, DateTimeOffset timestamp)
         {
-            var recordType = ControlVaultTelemetryRecordType.FpPerformance;
+            var recordType = ControlVaultTelemetryRecordType.AuthenticationPerformance;
 
             var extensionData = new FingerprintAuthenticationPerformance()
             {

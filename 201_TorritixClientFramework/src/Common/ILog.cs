@@ -24,6 +24,8 @@ namespace Torritix.Client.Framework.Common
 
         void Debug(string format, params object[] args);
 
+        void Debug(Exception exception, string message);
+
         void Dump(string message);
 
         void Verbose(string message);

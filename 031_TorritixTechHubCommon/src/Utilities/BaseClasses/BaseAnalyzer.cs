@@ -8,8 +8,6 @@ using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Common.Utilities.Extensions;
 using Torritix.TechHub.Configuration;
 using Torritix.TechHub.Exceptions;
-using Torritix.TechHub.Interoperability;
-using Torritix.TechHub.Logging;
 using Torritix.TechHub.Metadata;
 using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;

@@ -1,5 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using Torritix.Client.Framework.Common;
+using Torritix.Client.Framework.Annotations;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;

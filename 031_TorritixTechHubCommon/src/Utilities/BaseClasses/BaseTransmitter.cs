@@ -2,8 +2,6 @@ using Torritix.Client.Framework.Agent;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.Delta.ClientAgent.DataTransmitterFramework;
-using Torritix.DTM.TransmissionData;
 using Torritix.TechHub.Common.PluginInterfaces.Transmission;
 using Torritix.TechHub.Common.Utilities.Extensions;
 using Torritix.TechHub.Common.Utilities.Logging;
@@ -12,7 +10,6 @@ using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Google.Protobuf;
 using System.Security.Principal;
 using System.Threading.Tasks;
-using IDataTransmitterCaching = Torritix.Delta.ClientAgent.DataTransmitterFramework.IDataTransmitterCaching;
 
 namespace Torritix.TechHub.Common.Utilities.BaseClasses;
 

@@ -29,20 +29,20 @@ namespace Torritix.TechHub.Common.Utilities.Helpers
             {
                 PInvoke.Kernel32.SystemPowerStatus systemPowerStatus = new PInvoke.Kernel32.SystemPowerStatus();
                 // A failed call and an Unknown line status are both reported as
-                // PowerStatus.Unknown.
+                // PowerStatus.UnknownPowerStatus.
                 if (PInvoke.Kernel32.GetSystemPowerStatus(systemPowerStatus) == false ||
                     systemPowerStatus.ACLineStatus == PInvoke.Kernel32.ACLineStatus.Unknown)
                 {
-                    return PowerStatus.Unknown;
+                    return PowerStatus.UnknownPowerStatus;
                 }
                 // Any status other than Online, including values not named here, counts as running
                 // on battery.
-                return (systemPowerStatus.ACLineStatus == PInvoke.Kernel32.ACLineStatus.Online) ? PowerStatus.ACConnected : PowerStatus.Battery;
+                return (systemPowerStatus.ACLineStatus == PInvoke.Kernel32.ACLineStatus.Online) ? PowerStatus.AdapterConnected : PowerStatus.OnBattery;
             }
             catch (Exception)
             {
             }
-            return PowerStatus.Unknown;
+            return PowerStatus.UnknownPowerStatus;
         }
     }
     public class PowerStatusHelper

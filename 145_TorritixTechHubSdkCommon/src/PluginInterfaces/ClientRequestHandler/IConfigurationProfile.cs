@@ -15,7 +15,11 @@ namespace Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler
         /// <summary>
         /// Indicates the profile is enabled and is permitted to assist with plugin initialization
         /// </summary>
-        Enabled
+        Enabled,
+        /// <summary>
+        /// Indicates no state is known for the profile, e.g. none was ever stored for it
+        /// </summary>
+        Undefined
     }
 
     /// <summary>

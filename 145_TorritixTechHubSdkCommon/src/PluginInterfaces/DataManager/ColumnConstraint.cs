@@ -24,6 +24,10 @@ namespace Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager
         /// <summary>
         /// Column values must be not null and unique
         /// </summary>
-        NotNullUnique
+        NotNullUnique,
+        /// <summary>
+        /// Column is no part of the primary key and its values may be null: the same as None
+        /// </summary>
+        PrimaryKeyNull = None
     }
 }

@@ -16,6 +16,10 @@ namespace Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager
         /// <summary>
         /// Will delete and recreate the table if the version/name/schema does not match the existing table
         /// </summary>
-        RecreateIfNecessary
+        RecreateIfNecessary,
+        /// <summary>
+        /// Opens the existing table or creates a new one if it is missing: the same as CreateIfMissing
+        /// </summary>
+        OpenOrCreate = CreateIfMissing
     }
 }

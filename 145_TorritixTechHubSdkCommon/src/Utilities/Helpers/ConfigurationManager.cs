@@ -44,10 +44,6 @@ public class ConfigurationManager : IConfigurationManager
     /// <inheritdoc />
     public ConfigurationManager()
     {
-        if (!OperatingSystem.IsWindows())
-        {
-            throw new NotImplementedException();
-        }
     }
 
     /// <inheritdoc />

@@ -1,6 +1,7 @@
 using Torritix.Client.Framework;
 using Torritix.Client.Framework.Agent;
 using Torritix.Client.Framework.Common;
+using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 
 using System.Diagnostics;
@@ -437,6 +438,35 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.Logging
 		{
 			return Warning(ex, ExceptionMessage, line, file, member);
 		}
+
+		/// <summary>
+		/// A message about one datatype is written at its level, tagged with the datatype's id.
+		/// </summary>
+		public IDtpLog Debug(DatatypeId datatypeId, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string? file = "", [CallerMemberName] string? member = "")
+		{
+			return Debug(TagWithDatatype(datatypeId, msg), line, file, member);
+		}
+		public IDtpLog Info(DatatypeId datatypeId, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string? file = "", [CallerMemberName] string? member = "")
+		{
+			return Info(TagWithDatatype(datatypeId, msg), line, file, member);
+		}
+		public IDtpLog Trace(DatatypeId datatypeId, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string? file = "", [CallerMemberName] string? member = "")
+		{
+			return Trace(TagWithDatatype(datatypeId, msg), line, file, member);
+		}
+		public IDtpLog Verbose(DatatypeId datatypeId, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string? file = "", [CallerMemberName] string? member = "")
+		{
+			return Verbose(TagWithDatatype(datatypeId, msg), line, file, member);
+		}
+		public IDtpLog Warning(DatatypeId datatypeId, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string? file = "", [CallerMemberName] string? member = "")
+		{
+			return Warning(TagWithDatatype(datatypeId, msg), line, file, member);
+		}
+
+		/// <summary>
+		/// Example: "[f6902425-5e45-4af2-95d7-39199c8b2460] collected".
+		/// </summary>
+		private static string TagWithDatatype(DatatypeId datatypeId, string msg) => $"[{datatypeId}] {msg}";
 
 		/// <summary>
 		/// The given level is passed unchanged both to trace output and to the agent log.

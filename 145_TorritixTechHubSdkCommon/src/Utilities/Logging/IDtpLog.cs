@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using Torritix.TechHub.Sdk.Common.Identifiers;
 using ILog = Torritix.Client.Framework.Common.ILog;
 
 namespace Torritix.TechHub.Sdk.Common.Utilities.Logging
@@ -40,7 +41,11 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.Logging
         /// <summary>
         /// This will be very very spammy, and really should never be set except for when debugging.
         /// </summary>
-        Debug = 15
+        Debug = 15,
+        /// <summary>
+        /// No level: as a verbosity, lets no message through; no message is written at it
+        /// </summary>
+        None = -1
     };
 
     /// <summary>
@@ -87,6 +92,21 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.Logging
         IDtpLog Warning(string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "");
         IDtpLog Warning(Exception ex, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "");
         IDtpLog Warning(Exception ex, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "");
+        /// <summary>
+        /// The same levels for a message about one datatype: the message is written tagged with
+        /// the datatype's id. A log that does not write these itself tags the message and writes
+        /// it through its own overload of the level.
+        /// </summary>
+        IDtpLog Debug(DatatypeId datatypeId, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
+            => Debug($"[{datatypeId}] {msg}", line, file, member);
+        IDtpLog Info(DatatypeId datatypeId, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
+            => Info($"[{datatypeId}] {msg}", line, file, member);
+        IDtpLog Trace(DatatypeId datatypeId, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
+            => Trace($"[{datatypeId}] {msg}", line, file, member);
+        IDtpLog Verbose(DatatypeId datatypeId, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
+            => Verbose($"[{datatypeId}] {msg}", line, file, member);
+        IDtpLog Warning(DatatypeId datatypeId, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
+            => Warning($"[{datatypeId}] {msg}", line, file, member);
         /// <summary>
         /// Exposes the underlying framework log for code that still needs it directly.
         /// </summary>

@@ -1,4 +1,4 @@
-namespace Torritix.GalveVex.Common
+namespace Torritix.TechHub.Common
 {
   using NonTransmissionReason = NonTransmissionReasons.NonTransmissionReason;
   using PluginInterfaceTransmission = PluginInterfaces.Transmission;
