@@ -54,17 +54,19 @@ namespace Torritix.TechHub.Common
                     return _actualStatus;
                 }
 
-                // Otherwise, we need to instantiate it
+                // Otherwise, we need to instantiate it. A unit whose Status was never set has no
+                // name and reads as null, so that the callers' null checks (TransmissionData,
+                // PayloadUnitExtensions) refuse it with their InvalidOperationException.
                 PayloadStatus actualStatus = _statusName switch
                 {
+                    null => null!,
                     nameof(Success) => new Success(),
                     nameof(NotApplicable) => new NotApplicable(),
                     nameof(Failure) => new Failure(),
                     var unknown => throw new ArgumentException($"Cannot interpret status value {unknown}")
                 };
                 // A name that matches no case throws before reaching here, so nothing is cached
-                // and every later read throws again. This includes the null name of a unit whose
-                // Status was never set.
+                // and every later read throws again.
                 _actualStatus = actualStatus;
 
                 return _actualStatus;

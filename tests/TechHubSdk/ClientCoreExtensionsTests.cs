@@ -5,6 +5,7 @@ using Torritix.UnifiedAgent.Common;
 
 namespace Torritix.Tests.TechHubSdk;
 
+[Collection(ProcessAgentCollection.Name)]
 public class ClientCoreExtensionsTests
 {
     [Fact]
@@ -18,7 +19,8 @@ public class ClientCoreExtensionsTests
             AllowUnelevatedExecution = true,
         };
         var run = Task.Run(() => config.RunAgent(["UseSwitchLogger"], registerForShutdown: true));
-        while (AgentInstance.Current is not Agent { AgentConfig: var c } || c != config)
+        var until = DateTime.UtcNow.AddSeconds(20);
+        while ((AgentInstance.Current is not Agent { AgentConfig: var c } || c != config) && DateTime.UtcNow < until)
         {
             Thread.Sleep(20);
         }
