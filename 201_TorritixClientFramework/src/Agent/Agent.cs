@@ -47,17 +47,18 @@ namespace Torritix.Client.Framework.Agent
         /// </summary>
         public static string LogDirectoryOf(IAgentConfig config)
         {
-            return config.LogDirectory ?? Path.Combine(
-                Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
-                config.CompanyName ?? "Torritix",
-                config.ProductName ?? "Agent",
-                "Logs");
+            return config.LogDirectory ?? Path.Combine(ProductDirectoryOf(config), "Logs");
         }
 
-        public string AgentDataDirectory => AgentConfig.AgentDataDirectory ?? Path.Combine(
+        public string AgentDataDirectory => AgentConfig.AgentDataDirectory ?? ProductDirectoryOf(AgentConfig);
+
+        /// <summary>
+        /// The company's and product's folder in the machine's common application data.
+        /// </summary>
+        private static string ProductDirectoryOf(IAgentConfig config) => Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
-            AgentConfig.CompanyName ?? "Torritix",
-            AgentConfig.ProductName ?? "Agent");
+            config.CompanyName ?? "Torritix",
+            config.ProductName ?? "Agent");
 
         public string RegPathAgentParam => $@"{RegPathAppProduct}\Parameters";
 

@@ -21,7 +21,7 @@ namespace Torritix.Client.Framework.Helper
         /// </summary>
         public static InteractiveUser FindActive()
         {
-            var sessionId = WTSGetActiveConsoleSessionId();
+            var sessionId = Common.Platform.Instance.GetActiveUserSessionId();
             if (sessionId == uint.MaxValue || !WTSQueryUserToken(sessionId, out var token))
             {
                 return null;
@@ -43,9 +43,6 @@ namespace Torritix.Client.Framework.Helper
         public static InteractiveUser FindCurrent() => new InteractiveUser(WindowsIdentity.GetCurrent());
 
         public void Dispose() => Identity?.Dispose();
-
-        [DllImport("kernel32.dll")]
-        private static extern uint WTSGetActiveConsoleSessionId();
 
         [DllImport("wtsapi32.dll", SetLastError = true)]
         private static extern bool WTSQueryUserToken(uint sessionId, out IntPtr token);

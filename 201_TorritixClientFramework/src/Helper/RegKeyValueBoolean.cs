@@ -18,6 +18,6 @@ namespace Torritix.Client.Framework.Helper
 
         public bool IsTypeCorrect(RegistryKey key) => key?.GetValueKind(_name) == RegistryValueKind.DWord;
 
-        public bool GetValue(RegistryKey key) => key?.GetValue(_name) is int value && value != 0;
+        public bool GetValue(RegistryKey key) => Common.RegistryHelper.GetRegKeyInt(key, _name, 0) != 0;
     }
 }

@@ -8,12 +8,9 @@ namespace Torritix.Client.Framework.Common.PluginSource
         protected PluginSource(ILog log, Type pluginType)
         {
             Log = log;
-            PluginType = pluginType;
         }
 
         protected ILog Log { get; }
-
-        public Type PluginType { get; }
 
         protected abstract IEnumerable<FileInfo> GetAssemblies();
     }
