@@ -89,7 +89,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Interfaces
             // The flag turns repeated Dispose calls into no-ops.
             if (!disposedValue)
             {
-                _protectedData.Dispose();
+                _protectedData?.Dispose();
                 disposedValue = true;
             }
         }

@@ -29,7 +29,7 @@ public class DeviceManagerPluginTests
         // properties come back empty (not as a failure) and there is no service tag.
         var log = AgentRunner.ReadLog(agent);
         Assert.DoesNotContain("Failure gathering device properties", log);
-        Assert.Contains("Failed to retrieve SMBIOS service tag due to exception: System.PlatformNotSupportedException", log);
+        Assert.Contains("Failed to retrieve SMBIOS service tag due to exception: System.Management.ManagementException: Invalid namespace", log);
         Assert.Contains("Failed to retrieve the service tag", log);
         Assert.True(string.IsNullOrEmpty(((IDeviceManagerBase)manager).ServiceTag));
 

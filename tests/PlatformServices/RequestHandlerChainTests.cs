@@ -35,7 +35,7 @@ public class RequestHandlerChainTests
         Assert.Equal(0, battery.GetCycleCount());
         // A reader's own failure is not passed on: the caller gets it as a DtpException.
         var failure = Assert.Throws<DtpException>(() => battery.GetDesignCapacity());
-        Assert.IsType<PlatformNotSupportedException>(failure.InnerException);
+        Assert.IsType<System.Management.ManagementException>(failure.InnerException);
         // "No data" is passed on like "not implemented"; past the last handler the call is not implemented.
         Assert.Throws<NotImplementedException>(() => battery.GetMode());
         Assert.Throws<NotImplementedException>(() => battery.GetEppid());

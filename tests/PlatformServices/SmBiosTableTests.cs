@@ -40,8 +40,8 @@ public class SmBiosTableTests
         Assert.Throws<DtpException>(() => Read(table[..5]));
         Assert.Equal(["Torritix Inc."], Read(table[..28]).Single().Strings); // "1.2." has no end
 
-        // The table itself comes from WMI, which this machine lacks.
-        Assert.Throws<PlatformNotSupportedException>(() => new WmiSmBios(Log.Silent));
+        // The table itself comes from WMI, which holds none here.
+        Assert.IsType<System.Management.ManagementException>(Assert.Throws<DtpException>(() => new WmiSmBios(Log.Silent)).InnerException);
     }
 
     private static List<SmBiosStructure> Read(byte[] table)

@@ -9,12 +9,18 @@ internal sealed class ProgramRunner : IDisposable
 {
     private readonly Process _process;
 
-    public ProgramRunner(string partFolder, string assemblyName)
+    public ProgramRunner(string partFolder, string assemblyName, IDictionary<string, string> environment = null)
     {
         var configuration = AppContext.BaseDirectory.Contains($"{Path.DirectorySeparatorChar}Release{Path.DirectorySeparatorChar}") ? "Release" : "Debug";
         var root = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", ".."));
         var dll = Path.Combine(root, partFolder, "bin", configuration, "net10.0", assemblyName + ".dll");
-        _process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\"") { RedirectStandardOutput = true, RedirectStandardError = true })!;
+        var start = new ProcessStartInfo("dotnet", $"\"{dll}\"") { RedirectStandardOutput = true, RedirectStandardError = true };
+        foreach (var (name, value) in environment ?? new Dictionary<string, string>())
+        {
+            start.Environment[name] = value;
+        }
+
+        _process = Process.Start(start)!;
     }
 
     public int Id => _process.Id;
