@@ -4,16 +4,10 @@ using System.Text.Json.Serialization;
 
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.TechHub.Analytics.AlertManager.Datatypes;
-using Torritix.TechHub.Analytics.AlertManager.Metadata.Extensions;
 using Torritix.TechHub.Analytics.Common;
-using Torritix.TechHub.Analytics.Instrumentations;
 using Torritix.TechHub.Analytics.Interfaces;
-using Torritix.TechHub.AnalyticsServer.Common;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Datatypes;
-using Torritix.TechHub.Common.Dtp;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
@@ -22,15 +16,10 @@ using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler;
-using Torritix.TechHub.Sdk.Common.PluginInterfaces.Datatypes;
-using Torritix.TechHub.Sdk.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Sdk.Common.Utilities;
-using Torritix.TechHub.Sdk.Common.Utilities.Validation;
 using Torritix.TechHub.Sdk.Exceptions;
 using Torritix.TechHub.Sdk.Metadata;
 
-using DCF.Common;
-using DCF.Interfaces;
 
 using Newtonsoft.Json;
 
@@ -79,7 +68,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
             ValidateDataManagerDependency();
 
             foreach (IConfigurationProfile profile in (await ((IConfigurationProfilePersistence)_analyticsDm).LoadConfigurationProfilesAsync(ct).ConfigureAwait(false))
-                                                                .Where(p => p.State == ProfileState.Active))
+                                                                .Where(p => p.State == ProfileState.Enabled))
             {
                 // A failing profile is logged and skipped, and the remaining profiles are still
                 // processed.
@@ -101,7 +90,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                         // Metadata is null when the profile names a datatype that is not among the
                         // available metadata.
                         IAlertDatatypeMetadata? metadata = AvailableDatatypeMetadata.FirstOrDefault(m => m.DatatypeId == datatypeId );
-                        datatypeToStateCollection[datatypeId] = new(DatatypeState.Requested, newAppId: appId, metadata: metadata);
+                        datatypeToStateCollection[datatypeId] = new(DatatypeState.DormantRequest, AppId: appId, Metadata: metadata);
                     }
                 }
                 catch (Exception error)
@@ -122,18 +111,18 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
     {
         switch( metadata.AlertType )
         {
-            case AlertType.Standard:
+            case AlertType.Computed:
             {
-                await SetDatatypeStateInternalAsync(metadata.DatatypeId, DatatypeState.Requested, UserRole.Administrator, ct);
+                await SetDatatypeStateInternalAsync(metadata.DatatypeId, DatatypeState.DormantRequest, UserRole.Admin, ct);
                 _log.Info($"Enabled datatype {datatypeId} for profile {appId}");
                 break;
             }
 
-            case AlertType.Troubleshooting:
+            case AlertType.RealTime:
             {
                 // The request covers every item and uses the datatype's default parameters; it is
                 // registered without storing to the database.
-                CustomAlertRequestData requestData = new(appId, datatypeId, ItemId.All, metadata.DefaultAlertParameters, AlertParameterType.MostRecentRaw );
+                CustomAlertRequestData requestData = new(appId, datatypeId, ItemId.All, metadata.DefaultAlertParameters, AlertParameterType.DefaultParameters );
 
                 await RegisterCustomRealtimeAlertRequestInternalAsync(requestData, DatabaseBehavior.DoNotStore, ct );
                 _log.Info($"Requested datatype {datatypeId} for profile {appId}");
@@ -142,9 +131,6 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
             }
 
             // Unknown and unlisted alert types are left untouched.
-            case AlertType.Unknown:
-                break;
-
             default:
                 break;
         }

@@ -2,24 +2,13 @@ using System.Diagnostics.CodeAnalysis;
 using System.Text.Json.Serialization;
 using System.Web;
 using Torritix.Client.Framework.Common.Annotations;
-using Torritix.Client.Framework.Common.Logging;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.TechHub.Analytics.AlertManager.DataComparer;
-using Torritix.TechHub.Analytics.Common.Plugins;
 using Torritix.TechHub.Analytics.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Models.Alerts;
-using Torritix.TechHub.Common.Models.Alerts.Enums;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
-using Torritix.TechHub.Common.Product;
-using Torritix.TechHub.Common.Product.Enums.PinnacleMetadata;
-using Torritix.TechHub.Common.Product.Interfaces.DataElements;
-using Torritix.TechHub.Common.Product.Interfaces.DataElements.Alerts;
-using Torritix.TechHub.Common.Product.Interfaces.DataElements.PinnacleMetadata;
 using Torritix.TechHub.Common.Utilities;
-using Torritix.TechHub.DataManager.Interfaces;
 using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
@@ -29,7 +18,6 @@ using Torritix.TechHub.Sdk.Exceptions;
 using Torritix.TechHub.Sdk.Metadata;
 using Newtonsoft.Json;
 using DatatypeId = Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId;
-using IMetadataManagerPlugin = Torritix.TechHub.Analytics.Interfaces.IMetadataManagerPlugin;
 
 namespace Torritix.TechHub.Analytics.AlertManager;
 
@@ -61,6 +49,10 @@ public partial class AlertManager
     #endregion
 
 
+    // Left out of the build: a second version of BuildDatatypeToStateCollectionAsync (AlertManager.10.cs),
+    // which ApplyConfigurationProfiles(CancellationToken) calls; this one needs an alert rules manager that
+    // is not in the tree, and nothing calls it.
+#if ALERT_RULES_MANAGER
     private async Task<Dictionary<DatatypeId, StateAndInfo>> ApplyConfigurationProfiles()
     {
         try
@@ -104,6 +96,7 @@ public partial class AlertManager
             return new Dictionary<DatatypeId, StateAndInfo>();
         }
     }
+#endif
 
     private async Task ApplyConfigurationProfiles(
         Dictionary<DatatypeId, StateAndInfo> datatypeToStateCollection,
@@ -121,7 +114,7 @@ public partial class AlertManager
             //
             // Not all profiles are connected, only look at connected ones.
             //
-            foreach (var profile in configurationProfiles.Where(p => p.State == ProfileState.Run))
+            foreach (var profile in configurationProfiles.Where(p => p.State == ProfileState.Enabled))
             {
                 try
                 {
@@ -139,7 +132,7 @@ public partial class AlertManager
                         // If several running profiles list the same datatype, the last one
                         // enumerated sets the ClientAppId.
                         datatypeToStateCollection[datatypeId] =
-                            new StateAndInfo(DatatypeState.Run, clientAppId, metadata);
+                            new StateAndInfo(DatatypeState.DormantRequest, clientAppId, metadata);
                     }
                 }
                 catch (Exception e)
@@ -189,7 +182,7 @@ public partial class AlertManager
             //
             // Ignore our own messages
             //
-            if( data.Any( x => x.ClientAppIds.Contains( _alertManager._analyticsAppId)))
+            if( data.Any( x => x.ClientAppIds.Contains( _alertManager._defaultAppId)))
             {
                 return;
             }

@@ -1,18 +1,15 @@
 using Torritix.Client.Framework.Common;
 using Torritix.TechHub.Analytics.Common;
 using Torritix.TechHub.Analytics.Interfaces;
-using Torritix.TechHub.AnalyticsServer.Common.Extensions;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Exceptions;
 using Torritix.TechHub.Metadata.Interfaces;
-using Torritix.TechHub.Sdk.Common.Extensions;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Exceptions;
 using Torritix.TechHub.Sdk.Metadata;
-using Torritix.TechHub.Sdk.Metadata.Extensions;
 using Newtonsoft.Json;
 
 namespace Torritix.TechHub.Analytics.AlertManager;

@@ -1,11 +1,9 @@
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
-using Torritix.Client.Framework.Agent.Services;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.DataManagerInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Common.Utilities;
@@ -13,8 +11,8 @@ using Torritix.TechHub.Common.Utilities.Extensions;
 using Torritix.TechHub.Configuration;
 using Torritix.TechHub.Exceptions;
 using Torritix.TechHub.Metadata.Interfaces;
-using Torritix.TechHub.Platform.Common.Cache;
 using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.Utilities;
 using Torritix.TechHub.Sdk.Common.Utilities.Concurrency;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
@@ -27,12 +25,10 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using System.Runtime.Caching;
 using System.Threading;
 using System.Threading.Tasks;
 using Torritix.TechHub.Analytics.Common;
 using Torritix.TechHub.Analytics.Interfaces;
-using Torritix.TechHub.Platform.Common;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using IAlertManager = Torritix.TechHub.Analytics.Interfaces.IAlertManager;
@@ -96,7 +92,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                 // wait gets its result from that run; if it comes back empty we fall through and
                 // try the other sources ourselves.
                 var result = await WaitForRunningAlertAsync(clientAppId, datatypeId, itemId, from, to,
-                        cacheKey, itemAlertKey, alertDate, ct);
+                        cacheKey, itemAlertKey, __get_date(alertDate), ct);
 
                 if (result.Any())
                 {
@@ -115,7 +111,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
             if (itemId.IsSpecific && !_runningAlertsAccess.TryAcquire(allItemsKey, out lockedAll))
             {
                 ranAllResult = await WaitForRunningAlertAsync(clientAppId, datatypeId, itemId, from, to,
-                        cacheKey, allItemsKey, alertDate, ct);
+                        cacheKey, allItemsKey, __get_date(alertDate), ct);
 
                 if (ranAllResult.Any())
                 {
@@ -127,7 +123,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
 
             // Check to see if an alert was recently ran and ended up in the cache
             var cachedResult = await CheckForCachedDataAsync(clientAppId, datatypeId, itemId,
-                from, to, cacheKey, alertDate, ct);
+                from, to, cacheKey, __get_date(alertDate), ct);
 
             if (cachedResult.Any())
             {
@@ -197,7 +193,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
 
         // Custom parameters are accepted only for aggregated real-time datatypes. Any other alert
         // type is rejected before state changes or registration happen.
-        if (metadata.AlertType != AlertType.AggregatedRealtime)
+        if (metadata.AlertType != AlertType.RealTime)
         {
             throw new InvalidOperationException(
                 $"Cannot create custom parameters for {metadata.Name} alerts of alert type {metadata.AlertType}");
@@ -207,10 +203,10 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
         ThrowIfDisabledDatatype(metadata.DatatypeId, datatypeState);
 
         // Ensure datatype metadata is downloaded so the client code knows what they can request
-        if (datatypeState == DatatypeState.MetadataAvailable)
+        if (datatypeState == DatatypeState.Dormant)
         {
-            _log.Info($"{nameof(RegisterCustomRealtimeAlertRequestInternalAsync)}: Marking datatype {metadata.DatatypeId} as {DatatypeState.AvailableAndDownloaded} now that it has been requested.");
-            await SetDatatypeStateInternalAsync(metadata.DatatypeId, DatatypeState.AvailableAndDownloaded, UserRole.Leader, ct).ConfigureAwait(false);
+            _log.Info($"{nameof(RegisterCustomRealtimeAlertRequestInternalAsync)}: Marking datatype {metadata.DatatypeId} as {DatatypeState.DormantRequest} now that it has been requested.");
+            await SetDatatypeStateInternalAsync(metadata.DatatypeId, DatatypeState.DormantRequest, UserRole.NonAdmin, ct).ConfigureAwait(false);
         }
 
 

@@ -1,22 +1,13 @@
 using System.Collections.Concurrent;
 using Torritix.TechHub.Analytics.Common;
-using Torritix.TechHub.Analytics.Common.Reports;
-using Torritix.TechHub.Analytics.Common.Serialization;
 using Torritix.TechHub.Analytics.Interfaces;
-using Torritix.TechHub.Analytics.Serialization;
-using Torritix.Techhub.AnalyticsServer.Common;
 using Torritix.TechHub.Common;
-using Torritix.Techhub.Common.Serialization.MT;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Common.Utilities.Extensions;
 using Torritix.TechHub.Configuration;
 using Torritix.TechHub.Metadata.Interfaces;
-using Torritix.TechHub.Metadata.Plugins.Datatype;
-using Torritix.TechHub.Metadata.Plugins.Datatype.Serialization;
-using Torritix.TechHub.Metadata.Plugins.Value.Serialization;
-using Torritix.TechHub.Metadata.Plugins.Value.Serialization.MT;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Concurrency;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
@@ -24,10 +15,7 @@ using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Exceptions;
 using Torritix.TechHub.Sdk.Exceptions.DataManager;
 using Torritix.TechHub.Sdk.Metadata;
-using Torritix.TechHub.Sdk.Metadata.Value;
 using Newtonsoft.Json;
-using TechHub.Analytics.AlertManager.Common;
-using TechHub.Analytics.AlertManager.Common.Reports;
 
 namespace Torritix.TechHub.Analytics.AlertManager;
 
@@ -121,10 +109,10 @@ public partial class AlertManager
                 if (!_customAlertRequests.Any(kvp => kvp.Key.DatatypeId == sk.DatatypeId &&
                                                     kvp.Value.Any()))
                 {
-                    // The state change runs as UserRole.System. It is refused if the datatype is
+                    // The state change runs as UserRole.NonAdmin. It is refused if the datatype is
                     // Disabled, since only Admin may leave that state.
                     await SetDatatypeStateInternalAsync(sk.DatatypeId, DatatypeState.Enabled,
-                        UserRole.System, ct);
+                        UserRole.NonAdmin, ct);
                 }
             }
         }
@@ -281,7 +269,7 @@ public partial class AlertManager
         var metadata = GetMetadata(datatypeId)
                        ?? throw new ArgumentException("No metadata corresponds to id datatypeId", nameof(datatypeId));
 
-        var previousState = DatatypeState.Unknown;
+        var previousState = default(DatatypeState);
         // The lock covers only the read. The write further down happens without it, so concurrent
         // changes to one datatype may interleave.
         using (await _datatypeStatesAccess.AcquireAsync(datatypeId, ct))
@@ -322,7 +310,7 @@ public partial class AlertManager
             }
 
             /* Ensure that if the state is changed, it's done in a reasonably sane way */
-            if (metadata.AlertType == AlertType.Report)
+            if (metadata.AlertType == AlertType.RealTime)
             {
                 // For Report datatypes, the default and custom requests in the database are
                 // aligned with the new state before the local state is updated.
@@ -337,9 +325,9 @@ public partial class AlertManager
              * will know that we're no longer going to issue alerts, so the Analytics plugin
              * doesn't need to be called.
              * Special case - don't allow a transition from enabled -> dormant if there's an active request */
-            if (metadata.AlertType == AlertType.Report &&
-                previousState == DatatypeState.Connected &&
-                state == DatatypeState.Enabled &&
+            if (metadata.AlertType == AlertType.RealTime &&
+                previousState == DatatypeState.Enabled &&
+                state == DatatypeState.Dormant &&
                 _customAlertRequests.Any(kvp => kvp.Key.DatatypeId == datatypeId && kvp.Value.Any()))
             {
                 // This returns early, so the state is not stored and DatatypeStateChanged is not
@@ -390,15 +378,15 @@ public partial class AlertManager
             // A datatype missing from _defaultsSubmitted is treated as having no default request
             // submitted.
             var defaultSubmitted = _defaultsSubmitted.TryGetValue(metadata.DatatypeId, out var b) && b;
-            if (newState == DatatypeState.Connected && !defaultSubmitted)
+            if (newState == DatatypeState.Enabled && !defaultSubmitted)
             {
-                // Connected needs the default request in the database, and it is submitted only
+                // Enabled needs the default request in the database, and it is submitted only
                 // once.
                 await SubmitDefaultRequestAsync();
             }
-            else if (newState == DatatypeState.Enabled && defaultSubmitted)
+            else if (newState == DatatypeState.Dormant && defaultSubmitted)
             {
-                // Going back to Enabled removes the default request but keeps any custom requests.
+                // Going back to Dormant removes the default request but keeps any custom requests.
                 await DeleteDefaultRequestAsync();
             }
             else if (newState == DatatypeState.Disabled)
@@ -418,6 +406,50 @@ public partial class AlertManager
                 .Debug(e, "Performing an admin config operation");
             throw;
         }
+
+        // The default request runs the datatype's default parameters for all items under the
+        // default app id; it lives in memory only, as the datatype state it follows is stored.
+        async Task SubmitDefaultRequestAsync()
+        {
+            await RegisterCustomAlertInMemoryAsync(
+                new CustomAlertRequestData(_defaultAppId, metadata.DatatypeId, ItemId.All, metadata.DefaultAlertParameters),
+                metadata, ct);
+            _defaultsSubmitted[metadata.DatatypeId] = true;
+        }
+
+        async Task DeleteDefaultRequestAsync()
+        {
+            await RemoveRequestsAsync(r => r.ClientAppId == _defaultAppId, store: false);
+            _defaultsSubmitted[metadata.DatatypeId] = false;
+        }
+
+        Task CancelAllRequestsForDatatypeAsync() => RemoveRequestsAsync(r => true, store: true);
+
+        async Task RemoveRequestsAsync(Predicate<CustomAlertRequest> match, bool store)
+        {
+            foreach (var key in _customAlertRequests.Keys.Where(k => k.DatatypeId == metadata.DatatypeId).ToList())
+            {
+                using (await _customAlertRequestsAccess.AcquireAsync(key, ct))
+                {
+                    foreach (var request in _customAlertRequests[key].FindAll(match))
+                    {
+                        request.Stop();
+                        if (store)
+                        {
+                            try
+                            {
+                                await _analyticsDm.RemoveCustomAlertRequestAsync(request.RequestId, ct);
+                            }
+                            catch (NoRecordsDeletedException)
+                            {
+                                // A request that was only held in memory has no row to delete.
+                            }
+                        }
+                    }
+                    _customAlertRequests[key].RemoveAll(match);
+                }
+            }
+        }
     }
 
     private void ThrowIfDisabledDatatype(DatatypeId datatypeId)
@@ -429,8 +461,7 @@ public partial class AlertManager
     {
         if (state == DatatypeState.Disabled)
         {
-            throw _log.CreateExceptionAndLog<DisabledDatatypeException>(
-                $"The datatype {datatypeId} is currently disabled ");
+            throw $"The datatype {datatypeId} is currently disabled ".CreateExceptionAndLog<DisabledDatatypeException>(_log);
         }
     }
 

@@ -1,4 +1,3 @@
-using System.ComponentModel.Composition;
 
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
@@ -6,9 +5,7 @@ using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Analytics.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Helpers;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
-using Torritix.TechHub.DataManager.Interfaces;
 using Torritix.TechHub.Exceptions;
 using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
@@ -53,7 +50,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
             try
             {
                 var items = await cachePerformance.MeasureExecutionAsync(()
-                    => Task.FromResult(_datatypeCache.GetItems(cacheKey, CacheInvalidator.IsInvalidCacheEntry)));
+                    => Task.FromResult(_datatypeCache.Get(cacheKey, itemId, TimeSpan.MaxValue)));
                 if (items.Any())
                 {
                     return items;
@@ -71,7 +68,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
             try
             {
                 var items = await dataManagerPerformance.MeasureExecutionAsync(async ()
-                    => (await DataManager.GetAlertDatatypeItemsForDatatypeItemAsync(clientAppId,datatypeId,itemId,fromTime,toTime, ct)));
+                    => (await _analyticsDm.RetrieveSavedAlertDataForClientAsync(clientAppId, datatypeId, itemId, fromTime, toTime, ct).Select(x => x.item).ToListAsync(ct)));
                 if (items.Any())
                 {
                     // Same rule as for computed results: only all-item results are written back to

@@ -1,7 +1,5 @@
 using Torritix.TechHub.Analytics.Common;
-using Torritix.TechHub.Analytics.Common.PluginInterfaces;
 using Torritix.TechHub.Analytics.Interfaces;
-using Torritix.TechHub.AnalyticsServer.Common;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
@@ -15,7 +13,6 @@ using Torritix.TechHub.Sdk.Common.Utilities;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Exceptions;
 using Torritix.TechHub.Sdk.Metadata;
-using Log = Torritix.TechHub.Sdk.Common.Utilities.Logging.Log;
 
 namespace Torritix.TechHub.Analytics.AlertManager;
 
@@ -121,7 +118,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
             var addedCount = await _analyticsDm.AddCollectionAndAnalysisAlertIdsAsync(alertId,
                 dependencies.Values.SelectMany(x =>
                     x.Select(s =>
-                        (GetDatatypeDescriptorKey(s.Data), s.Id))), ct);
+                        (GetDatatypeItemTypeName(s.Data), s.Id))), ct);
 
             if (addedCount != totalSampleCount)
             {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Torritix.TechHub.Analytics.Common;
-using Torritix.TechHub.Analytics.Common.Exceptions;
 using Torritix.TechHub.Analytics.Interfaces;
 using Torritix.TechHub.Common.Exceptions;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
@@ -211,7 +210,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
 
             // Call real-time Alert calculation for each relevant provider concurrently using all the previously stored records
             // Find the matching interface type to our datatype - there should only be one
-            foreach (var metadata in GetDatatypeMetadata().Where(m => m.DatatypeId == datatypeId))
+            foreach (var metadata in AvailableDatatypeMetadata.Where(m => m.DatatypeId == datatypeId))
             {
                 { // adding block to initialize scope on metadata
                     // The state is read once when the task is scheduled. A datatype disabled after
@@ -232,8 +231,10 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                     // Normalize the values to a single itemId to make it easier for providers to evaluate
                     var checkItemId = new ItemId(metadata.Name);
 
-                    // Create a dictionary of ItemId and parameters
-                    var parametersAndItemIds = data.Select(d => new { ParameterKey = new ClientAppId(d.ClientAppId), ParameterValue = d.Parameter, ItemId = new ItemId(d.ItemId) });
+                    // Create a dictionary of ItemId and parameters, from the clients' custom alert
+                    // requests for this datatype
+                    var parametersAndItemIds = _customAlertRequests.Where(kvp => kvp.Key.DatatypeId == metadata.DatatypeId).SelectMany(kvp => kvp.Value)
+                        .Select(r => new { ParameterKey = r.ClientAppId, ParameterValue = r.Parameters, ItemId = r.ItemId });
 
                     // To be able to pass to the alerters, we want to create a Dictionary of parameters and ItemIds
                     // Note that alerts which use multiple parameters cannot be supported in this way as the alert cannot run if there is more than one parameter.
@@ -261,7 +262,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                     // The alert always runs against the normalised itemId (the metadata name), so
                     // ProcessAlertResultAsync targets the subscription key for that itemId, not
                     // the original per-item keys.
-                    var sampleData = RunAlertInternal(metadata, checkItemId, parameters, AlertParameterType.Realtime, dependencies, ct);
+                    var sampleData = RunAlertInternal(metadata, checkItemId, parameters, AlertParameterType.CustomParameters, dependencies, ct);
                     await ProcessAlertResultAsync(sampleData, subscriptionKey, metadata.Name, ct).ConfigureAwait(false);
                 }, ct);
 

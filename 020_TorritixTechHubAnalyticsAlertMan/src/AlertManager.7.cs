@@ -1,27 +1,17 @@
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
-using Torritix.Client.Framework.Common.Async;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Analytics.Common;
-using Torritix.TechHub.Analytics.Common.Constants;
-using Torritix.TechHub.Analytics.Common.DataManager.Interfaces;
-using Torritix.TechHub.Analytics.Common.Helpers;
 using Torritix.TechHub.Analytics.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.DataManager.Interfaces;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
-using Torritix.TechHub.Common.SystemState;
-using Torritix.TechHub.Datamanagers.Interfaces;
-using Torritix.TechHub.DataManager.Interfaces;
 using Torritix.TechHub.Exceptions;
 using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.Common.Exceptions;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
-using Torritix.TechHub.Sdk.Common.SystemState;
 using Torritix.TechHub.Sdk.Common.Utilities;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
@@ -37,16 +27,8 @@ namespace Torritix.TechHub.Analytics.AlertManager
     /// <summary>
     /// Analytics Alert Manager plugin
     /// </summary>
-    [DtpPlugin("{9db632b8-6544-4bff-bc05-786db0b30f8f}", "Alert Manager Plugin", "Manages DTP alerts.")]
-    [DtpPublisher]
-    [PublishedInterface(typeof(IAlertManager))]
     public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatypeMetadata>, IAgentPlugin, IAlertManager, IInitializationNotificationSupport, IDatatypeStateManagement
     {
-        /// <summary>
-        /// Keyed by datatype and item id, or ItemId.All. Each key maps to at most one observer and
-        /// parameter set per client app.
-        /// </summary>
-        private readonly Dictionary<SubscriptionKey, Dictionary<ClientAppId, ObserverAndParameters>> _observers = [];
 
         /// Prepares alert report for specific sender and triggers alert callback to its subscribers
         private async Task CallbackClientAlertsAsync(DatatypeId datatypeId, Dictionary<ClientAppId, IEnumerable<(IAlertParameters, IAlertDatatypeItem)>> alertSet, CancellationToken ct)
@@ -64,7 +46,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
                 foreach (var (clientAppId, items) in alertSet)
                 {
                     // Only the items that have data.  Others may have been used for deltas.
-                    foreach (var (p, d) in from x in items where !x.Item2.IsEmpty() select x)
+                    foreach (var (p, d) in from x in items where !DatatypeItem.IsEmpty(x.Item2) select x)
                     {
                         // Each item is looked up under two keys: one for subscribers to every item
                         // of the datatype and one for subscribers to this item id only.

@@ -1,5 +1,4 @@
 using Torritix.Client.Framework.Common.Annotations;
-using Torritix.TechHub.Analytics.Common.Persistence;
 using Torritix.TechHub.Analytics.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
@@ -7,16 +6,12 @@ using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Common.Utilities.Extensions;
-using Torritix.TechHub.DataManager.Interfaces;
 using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 
 namespace Torritix.TechHub.Analytics.AlertManager;
 
-[DtpPlugin("{9db632b8-6544-4bff-bc05-786db0b30f8f}", "Alert Manager Plugin", "Manages DTP alerts.")]
-[DtpPublisher]
-[PublishedInterface(typeof(IAlertManager))]
 public partial class AlertManager : BaseAnalyticsManager<
     IAlerter,
     IAlertDatatypeMetadata
@@ -39,7 +34,7 @@ public partial class AlertManager : BaseAnalyticsManager<
             (Type, DatatypeId),
             List<DependencySample>
         > dependencies,
-        ComputedAlertType computedAlertType = ComputedAlertType.Individual
+        ComputedAlertType computedAlertType = ComputedAlertType.NotApplicable
     )
     {
         var collectionComparer = new CollectionDatatypeItemComparer<CollectionId>(
@@ -53,7 +48,7 @@ public partial class AlertManager : BaseAnalyticsManager<
             .ToDictionary(
                 kvp => kvp.Key.Item2,
                 kvp => kvp.Value
-                    .SelectWhere(static x => x.Data, static d => d is ICollectionDatatypeItem)
+                    .Select(static x => x.Data).Where(static d => d is ICollectionDatatypeItem)
                     .Cast<ICollectionDatatypeItem>()
                     .Distinct(collectionComparer)
             )
@@ -69,7 +64,7 @@ public partial class AlertManager : BaseAnalyticsManager<
             .ToDictionary(
                 kvp => kvp.Key.Item2,
                 kvp => kvp.Value
-                    .SelectWhere(static x => x.Data, static d => d is IAnalysisDatatypeItem)
+                    .Select(static x => x.Data).Where(static d => d is IAnalysisDatatypeItem)
                     .Cast<IAnalysisDatatypeItem>()
                     .Distinct(analysisComparer)
             )
@@ -88,7 +83,7 @@ public partial class AlertManager : BaseAnalyticsManager<
             item.AlertType = metadata.AlertType;
             // Composite alerts are always marked Individual, whatever computedAlertType was
             // passed.
-            item.ComputedAlertType = metadata.AlertType == AlertType.Composite ? ComputedAlertType.Individual : computedAlertType;
+            item.ComputedAlertType = metadata.AlertType == AlertType.RealTime ? ComputedAlertType.NotApplicable : computedAlertType;
             item.FromTime = fromTime;
             item.ToTime = toTime;
             item.PluginId = metadata.PluginId;

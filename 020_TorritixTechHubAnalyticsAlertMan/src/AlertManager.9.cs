@@ -7,32 +7,23 @@ using System.Threading;
 using System.Threading.Tasks;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
-using Torritix.Client.Framework.Common.Configuration;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Analytics.Common;
 using Torritix.TechHub.Analytics.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Interfaces;
-using Torritix.TechHub.Common.PluginInformation.Analytics;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
-using Torritix.TechHub.Common.PluginInterfaces.Resilience;
-using Torritix.TechHub.Common.PluginInterfaces.Scheduling;
-using Torritix.TechHub.Common.Serialization;
 using Torritix.TechHub.Common.Utilities;
 using Torritix.TechHub.Common.Utilities.Extensions;
 
-using Torritix.TechHub.DataManager.Resilience;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.Utilities;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Sdk.Common.Utilities.Concurrency;
-using Torritix.TechHub.Sdk.Common.Utilities.Disposables;
-using Torritix.TechHub.Sdk.Common.Utilities.Exceptions;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Exceptions;
@@ -93,7 +84,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
 		}
 
 		/// <inheritdoc />
-		public async Task<IEnumerable<DatatypeStateChangeRequest>> RetrieveRealtimeAlertMonitoringRequestsAsync(
+		public async Task<IEnumerable<Torritix.TechHub.Common.DatatypeStateChangeRequest>> RetrieveRealtimeAlertMonitoringRequestsAsync(
 			ClientAppId appId, DatatypeId datatypeId, CancellationToken ct)
 		{
 			using var linkedToken = LinkToken(ct);
@@ -143,9 +134,9 @@ namespace Torritix.TechHub.Analytics.AlertManager
 				// datatype id gives one subscription per dependency even when several alerts share
 				// it.
 				var rules = AvailableDatatypeMetadata
-					.Where(m => m.AlertType == AlertType.Datatype)
+					.Where(m => m.AlertType == AlertType.RealTime)
 					.SelectMany(m => m.DependencyRules)
-					.Where(d => d.RetrievalOptions == RetrievalOptions.RetrieveUnfiltered)
+					.Where(d => d.RetrievalOptions == RetrievalOptions.Subscribe)
 					.Distinct(new RuleComparerByDatatypeId())
 					.ToList();
 
@@ -219,7 +210,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
 							// A missing or invalid stored state is replaced by the metadata
 							// default, which is also written back so the next start finds a stored
 							// value.
-							if (!storedDefaultState.IsValid())
+							if (!EnumValidator.IsValid(storedDefaultState))
 							{
 								await _analyticsDm.SaveIfNotFoundDatatypeStateAsync(metadata.DatatypeId, metadata.Name,
 									metadata.Version, metadata.DefaultState, ct);
@@ -247,7 +238,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
 							// A persistent state registers the default alert for all items under
 							// the default app id, and the datatype is marked as submitted so the
 							// defaults are not sent twice.
-							if (storedDefaultState == DatatypeState.Persistent)
+							if (storedDefaultState == DatatypeState.Enabled)
 							{
 								await RegisterCustomAlertInMemoryAsync(
 									new CustomAlertRequestData(_defaultAppId, metadata.DatatypeId, ItemId.All,
@@ -287,10 +278,10 @@ namespace Torritix.TechHub.Analytics.AlertManager
 					if (_profilesApplied)
 						return;
 
-					var datatypeToStateCollection = await LoadConfigurationProfileStatesAsync(ct)
+					var datatypeToStateCollection = await BuildDatatypeToStateCollectionAsync(ct)
 						.ConfigureAwait(false);
 
-					await ProcessConfigurationProfileStatesAsync(datatypeToStateCollection, ct)
+					await ApplyLegacyProfilesAsync(datatypeToStateCollection, ct)
 						.ConfigureAwait(false);
 
 					foreach (var (datatypeId, (state, appId, metadata)) in datatypeToStateCollection)
@@ -304,12 +295,12 @@ namespace Torritix.TechHub.Analytics.AlertManager
 							// rights; other apps get an app-specific request.
 							if (IsDefaultAppId(appId))
 							{
-								await SetDatatypeStateInternalAsync(datatypeId, state, UserRole.Administrator, ct)
+								await SetDatatypeStateInternalAsync(datatypeId, state, UserRole.Admin, ct)
 									.ConfigureAwait(false);
 							}
 							else
 							{
-								await ApplyAppConfigurationProfileAsync(datatypeId, state, appId, metadata, ct)
+								await ApplyProfileAsync(datatypeId, state, appId, metadata, ct)
 									.ConfigureAwait(false);
 							}
 
@@ -335,6 +326,20 @@ namespace Torritix.TechHub.Analytics.AlertManager
 		private async Task LoadCustomAlertsAsync(CancellationToken ct)
 		{
 			List<CustomAlertRequestData> requestsToRemove = new();
+
+			// An expired request is removed from the store and not restored; a request for a
+			// datatype that no alerter provides is skipped.
+			bool IsInvalidRequest(CustomAlertRequestData r)
+			{
+				if (r.Expires <= DateTimeOffset.UtcNow)
+				{
+					_log.Trace(r.DatatypeId, $"Already expired request - the request with id {r.RequestId} will be removed from the database and not restored");
+					requestsToRemove.Add(r);
+					return true;
+				}
+
+				return GetMetadata(r.DatatypeId) == null;
+			}
 
 			try
 			{
@@ -391,7 +396,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
 					{
 						try
 						{
-							await _analyticsDm.RemoveCustomAlertRequestAsync(customAlertRequestData, ct);
+							await _analyticsDm.RemoveCustomAlertRequestAsync(customAlertRequestData.RequestId, ct);
 						}
 						catch (Exception ex)
 						{

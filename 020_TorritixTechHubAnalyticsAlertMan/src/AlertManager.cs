@@ -2,21 +2,15 @@ using Torritix.Client.Framework.Agent;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.Client.Framework.PluginUI;
 using Torritix.TechHub.Analytics.Common;
-using Torritix.TechHub.Analytics.Common.Payloads.Alerts;
-using Torritix.TechHub.Analytics.Common.StreamableMessagePayloads;
-using Torritix.TechHub.Analytics.Common.StreamableMessagePayloads.Alerts;
-using Torritix.TechHub.Analytics.Common.StreamableMessagePayloads.SubscribedItems;
 using Torritix.TechHub.Analytics.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
-using Torritix.TechHub.Common.PluginInterfaces.DataManager.QueryAndReporting;
 using Torritix.TechHub.Common.Utilities;
-using Torritix.TechHub.Exceptions.Datatypes;
 using Torritix.TechHub.Metadata.Interfaces;
+using Newtonsoft.Json;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
@@ -220,7 +214,8 @@ namespace Torritix.TechHub.Analytics.AlertManager
                 {
                     // A null client id is passed through from the availability callback, so the
                     // same null reaches both the lookup and each unsubscribe.
-                    await UnsubscribeFromAlertsInternalAsync(clientAppId, subscription.DatatypeId, subscription.ItemId, subscription.Parameters, token).ConfigureAwait(false);
+                    await UnsubscribeFromAlertsInternalAsync(clientAppId, subscription.DatatypeId, subscription.ItemId,
+                        subscription.Parameters == null ? null : (IAlertParameters)JsonConvert.DeserializeObject(subscription.Parameters, GetMetadata(subscription.DatatypeId).AlertParametersType), token).ConfigureAwait(false);
                     _log.Debug($"Removed expired alert subscription {subscription.DatatypeId} {subscription.ItemId}");
                 }
             }
@@ -312,7 +307,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
             // The time range is checked only for the ranged alerts; the daily variants take a
             // single date instead.
             ValidateTimeParameters(fromTime, toTime, _log);
-            return await RunComputedAlertInternalAsync(clientAppId, GetMetadata(datatypeId), itemId, fromTime, toTime, parameters, AlertParameterType.Custom, ComputedAlertType.Client, ct);
+            return await RunComputedAlertInternalAsync(clientAppId, GetMetadata(datatypeId), itemId, fromTime, toTime, parameters, AlertParameterType.CustomParameters, ComputedAlertType.CustomPeriod, ct);
         }
 
         /// <summary>
@@ -330,7 +325,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
             var metadata = GetMetadata(datatypeId);
             // Default runs use the datatype metadata's DefaultAlertParameters in place of
             // caller-supplied conditions.
-            return await RunComputedAlertInternalAsync(clientAppId, metadata, itemId, fromTime, toTime, metadata.DefaultAlertParameters, AlertParameterType.Default, ComputedAlertType.Client, ct);
+            return await RunComputedAlertInternalAsync(clientAppId, metadata, itemId, fromTime, toTime, metadata.DefaultAlertParameters, AlertParameterType.DefaultParameters, ComputedAlertType.CustomPeriod, ct);
         }
 
         /// <summary>
@@ -345,7 +340,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
             ThrowIfDisabledDatatype(datatypeId);
             // The datatype id is passed here rather than its metadata; the daily internal path
             // resolves it itself.
-            return await RunDailyAlertInternalAsync(clientAppId, datatypeId, itemId, alertDate, parameters, AlertParameterType.Custom, ComputedAlertType.Daily, ct);
+            return await RunDailyAlertInternalAsync(clientAppId, datatypeId, itemId, alertDate, parameters, AlertParameterType.CustomParameters, ComputedAlertType.Daily, ct);
         }
 
         /// <summary>
@@ -361,7 +356,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
             var metadata = GetMetadata(datatypeId);
             // Metadata is fetched only to read the default parameters; the id is still what gets
             // passed on.
-            return await RunDailyAlertInternalAsync(clientAppId, datatypeId, itemId, alertDate, metadata.DefaultAlertParameters, AlertParameterType.Default, ComputedAlertType.Daily, ct);
+            return await RunDailyAlertInternalAsync(clientAppId, datatypeId, itemId, alertDate, metadata.DefaultAlertParameters, AlertParameterType.DefaultParameters, ComputedAlertType.Daily, ct);
         }
         #endregion IAlertManager
 

@@ -1,5 +1,6 @@
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
+using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Torritix.TechHub.Sdk.Metadata;

@@ -50,7 +50,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
          // way as a non-Realtime one.
          IAlertDatatypeMetadata metadata = DatatypeMetadataVault.Alert.GetMetadata(datatypeId) ?? throw new InvalidOperationException($"{datatypeId} is not an Alert datatype.");
 
-         if (metadata.AlertType != AlertType.Realtime)
+         if (metadata.AlertType != AlertType.RealTime)
          {
             throw new InvalidOperationException($"{metadata.Name} ({datatypeId}) is not a Realtime Alert datatype.");
          }
@@ -105,7 +105,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
                   _log.Error($"The {request.DatatypeId} datatype state was changed externally to {currentState} but it is still being enabled");
                }
 
-               await _datatypeStateManagement.SetDatatypeStateAsync(datatypeId, DatatypeState.Enabled, UserRole.User, ct).ConfigureAwait(false);
+               await _datatypeStateManagement.SetDatatypeStateAsync(datatypeId, DatatypeState.Enabled, UserRole.NonAdmin, ct).ConfigureAwait(false);
 
                await Task.Delay(duration, ct).ConfigureAwait(false);
 
@@ -139,7 +139,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
                      if (request.OriginalState != null && await _datatypeStateManagement.GetDatatypeStateAsync(datatypeId, ct).ConfigureAwait(false) == DatatypeState.Enabled)
                      { 
                         _log.Trace($"{header} restoring to original {request.OriginalState.Value} state");
-                        await _datatypeStateManagement.SetDatatypeStateAsync(datatypeId, request.OriginalState.Value, UserRole.User, ct).ConfigureAwait(false);
+                        await _datatypeStateManagement.SetDatatypeStateAsync(datatypeId, request.OriginalState.Value, UserRole.NonAdmin, ct).ConfigureAwait(false);
                      }
                   }
                }
@@ -173,7 +173,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
          // always allowed.
          IAlertDatatypeMetadata metadata = DatatypeMetadataVault.Alert.GetMetadata(datatypeId);
 
-         if (metadata?.AlertType != AlertType.Realtime)
+         if (metadata?.AlertType != AlertType.RealTime)
          {
             return (true);
          }
@@ -183,7 +183,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
          // Users are let through when enabling, or when no requests are outstanding; they are
          // refused only when disabling or otherwise changing a datatype that still has active
          // requests.
-         if (role == UserRole.User)
+         if (role == UserRole.NonAdmin)
          {
             if (state == DatatypeState.Enabled)
             {  // Only administrators can enable a Realtime Alert datatype. For users that means they were denied permission.

@@ -17,7 +17,6 @@ using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Common.Utilities.Extensions;
-using Torritix.TechHub.DataManager.Interfaces.ClientRequestHandler;
 using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
@@ -277,14 +276,14 @@ public partial class ClientRequestHandler :
                                 // the one EnableDatatypesAsync used when it submitted the request;
                                 // ItemId.All covers every item.
                                 await _alertManager.CancelCustomAlertRequestAsync(new ClientAppId(profile.ProfileId.ToString()),
-                                                                                  datatypeId, ItemId.All, cancellationToken: ct);
+                                                                                  datatypeId, ItemId.All, ct);
                                 _log.Info($"Cancelled custom alert request for alert datatype {datatypeId}");
                                 continue;
                             }
 
-                            // Any alert type other than RealTime or Default falls through without
+                            // Any alert type other than RealTime or Computed falls through without
                             // any change.
-                            if (alertMetadata.AlertType == TechHub.Metadata.Interfaces.AlertType.Default) {
+                            if (alertMetadata.AlertType == TechHub.Metadata.Interfaces.AlertType.Computed) {
                                 if (stillEnabledDatatypes.Contains(datatypeId)) {
                                     continue;
                                 }
@@ -340,7 +339,7 @@ public partial class ClientRequestHandler :
 
                     // Register for an alert for the datatype
                     CustomAlertRequestData data = new(new ClientAppId(profile.ProfileId.ToString()), datatypeId,
-                                                      ItemId.All, alertMetadata.DefaultAlertParameters, AlertParameterType.Full);
+                                                      ItemId.All, alertMetadata.DefaultAlertParameters, AlertParameterType.DefaultParameters);
                     await _alertManager.SubmitCustomAlertRequestAsync(data, ct).ConfigureAwait(false);
                     _log.Debug("Registered default alert for datatype " + alertMetadata.Name);
                     continue;
@@ -424,6 +423,16 @@ public partial class ClientRequestHandler :
     /// Managers that are not PluginProxy instances count as ready; only proxies report their actual
     /// readiness.
     /// </summary>
+    /// <summary>
+    /// The alert parameters of a subscription, which holds them serialized, read as the parameters
+    /// type of the subscription's alert datatype; null when it has none.
+    /// </summary>
+    private async Task<IAlertParameters> ParametersOfAsync(AlertSubscription subscription, CancellationToken ct) =>
+        subscription.Parameters is null
+            ? null
+            : (IAlertParameters)Newtonsoft.Json.JsonConvert.DeserializeObject(subscription.Parameters,
+                (await _alertManager.GetDatatypeMetadataAsync(subscription.DatatypeId, ct).ConfigureAwait(false)).AlertParametersType);
+
     private bool IsAnalysisReady() => (_analysisManager as PluginProxy)?.IsReady() ?? true;
     private bool IsAlertReady() => (_alertManager as PluginProxy)?.IsReady() ?? true;
     private void OnBaseInitializedState(object s, InitializationStateEventArgs e) => OnBaseInitialized(e.CurrentState);

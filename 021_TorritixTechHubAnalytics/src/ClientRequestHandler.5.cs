@@ -4,14 +4,11 @@ using Torritix.TechHub.Analytics.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
-using Torritix.TechHub.DataManager.Interfaces;
-using Torritix.TechHub.Sdk.Common.Exceptions;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using System.Linq;
-using Torritix.TechHub.Common.Interop;
 using System.Runtime.CompilerServices;
 using Torritix.TechHub.Metadata.Interfaces;
 using StreamJsonRpc;
@@ -47,9 +44,9 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
         await foreach (var datatypeItem in datatypes.AsAsyncEnumerable())
         {
             var datatypeMetadata = DatatypeMetadataVault.Alert.GetMetadata(datatypeItem.Datatype);
-            var isMostRecent = datatypeMetadata.AlertType == Metadata.Interfaces.AlertType.MostRecent;
+            var isMostRecent = datatypeMetadata.AlertType == Metadata.Interfaces.AlertType.RealTime;
 
-            // MostRecent types pass the range bounds as two values, while other types pass the
+            // RealTime types pass the range bounds as two values, while other types pass the
             // TimeRange. Either way, only the second and third tuple fields go through
             // ResultFilterAsync.
             await foreach (var item in ResultFilterAsync(

@@ -1,45 +1,27 @@
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.TechHub.Analytics.ClientRequestHandler.Interfaces;
 using Torritix.TechHub.Analytics.Common;
 using Torritix.TechHub.Analytics.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Interfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
-using Torritix.TechHub.Common.PluginInterfaces.ClientRequestHandler;
-using Torritix.TechHub.Common.SystemTraits;
-using Torritix.TechHub.DataManager.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
-using Torritix.TechHub.Sdk.Common.Impls;
-using Torritix.TechHub.Sdk.Common.Impls.ClientRequestHandler;
-using Torritix.TechHub.Sdk.Common.Impls.DataManager;
-using Torritix.TechHub.Sdk.Common.Interfaces.ClientRequestHandler;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
-using Torritix.TechHub.Sdk.Common.Serializable;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
-using Torritix.TechHub.Sdk.Common.Utilities.Delegates;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
-using Torritix.TechHub.Sdk.Common.Utilities.Logger;
-using Torritix.TechHub.Sdk.Common.Utilities.PluginTraits;
-using Torritix.TechHub.Sdk.Common.Utilities.Serializable;
-using Torritix.TechHub.Sdk.Exceptions.ClientRequestHandler;
-using DCF.Common.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using CommonMethods = Torritix.TechHub.Common.PluginInterfaces.ClientRequestHandler;
-using ExceptionFamily_ClientRequestHandler = Torritix.TechHub.Sdk.Exceptions.ClientRequestHandler.ExceptionFamily_ClientRequestHandler;
 using IAppRegistration = Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler.IAppRegistration;
 
 
 namespace Torritix.TechHub.Analytics
 {
-    public partial class ClientRequestHandler : BaseClientRequestHandler<Torritix.TechHub.DataManager.Interfaces.IDataManager>,
+    public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManager>,
         IAppRegistration
     {
         public async IAsyncEnumerable<(long, IAnalysisDatatypeItem)> RetrieveDailySavedAnalysisDataWithIdsAsync(
@@ -64,6 +46,22 @@ namespace Torritix.TechHub.Analytics
                 var rec = e.Current;
                 // Records pass through unchanged and one at a time, so the stream is never
                 // buffered here.
+                yield return rec;
+            }
+        }
+
+        /// <summary>
+        /// The saved alerts of the range that were made for the client, with their marker values.
+        /// </summary>
+        public async IAsyncEnumerable<(IAlertDatatypeItem Item, string GroupName)> RetrieveSavedAlertDataForClientAsync(
+            ClientAppId clientAppId, DatatypeId datatypeId, ItemId itemId, TimeRange range,
+            [System.Runtime.CompilerServices.EnumeratorCancellation] CancellationToken cancellationToken = default)
+        {
+            await ValidateClientRegisteredAsync(clientAppId, cancellationToken).ConfigureAwait(false);
+            using var takeTokenSource = await PublicMethodCommonInitialCode(clientAppId, cancellationToken).ConfigureAwait(false);
+
+            await foreach (var rec in DataManager.RetrieveSavedAlertDataForClientAsync(clientAppId, datatypeId, itemId, range, takeTokenSource.Token).ConfigureAwait(false))
+            {
                 yield return rec;
             }
         }

@@ -4,7 +4,6 @@ using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Analytics.Interfaces;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.DataManager.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
@@ -13,15 +12,8 @@ using ISecureFileStorePlugin = Torritix.TechHub.Sdk.Common.PluginInterfaces.Data
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
-using Torritix.TechHub.Common.Extensions.Results;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
-using Torritix.TechHub.Common.PluginModel.Analytics;
 using Torritix.TechHub.Analytics.Common;
-using Torritix.TechHub.Platform.Common;
-using Torritix.TechHub.Sdk.Common.Extensions.AnalyticsEngine;
-using System.Linq.Async.Adapters;
-using Torritix.TechHub.Sdk.Common.PluginModel.DataManager.ClientApi;
-using Torritix.TechHub.Metadata.Sdk;
 using SdkMetadata = Torritix.TechHub.Sdk.Metadata;
 using CommonMetadata = Torritix.TechHub.Metadata;
 

@@ -10,15 +10,13 @@ using Torritix.TechHub.Analytics.Common;
 using Torritix.TechHub.Analytics.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.PluginInformation;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Common.Utilities.Extensions;
 using Torritix.TechHub.Common.Utilities.Helpers;
-using Torritix.TechHub.DataManager.Interfaces;
 using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.Common.Exceptions;
 using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
@@ -111,15 +109,17 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
         // The analysis manager is not necessarily available now. It might need to perform some initialization first.
         Task.Run(async () =>
         {
-            // The configuration profiles are created before the base class is initialized. Until
-            // this assignment completes, the "ConfigurationProfiles is set" condition keeps every
+            // Once the base class is initialized (its data manager is there), OnBaseInitialized
+            // creates the configuration profiles from it and sets the flag. Until then the
+            // "ConfigurationProfiles is set" and "Base class initialized" conditions keep every
             // public method waiting.
-            _configurationProfiles = await ConfigurationProfileRequestHandlerHelper.CreateAsync(this, _log, _tokenSource.Token).ConfigureAwait(false);
+            base.InitializationStateNotification += OnBaseInitializedState;
+            if (await base.GetCurrentInitializationStateAsync().ConfigureAwait(false) == InitializationState.Initialized)
+            {
+                OnBaseInitialized(InitializationState.Initialized);
+            }
 
-            // The flag is set only after the base initialization completes. A false result leaves
-            // the "Base class initialized" condition unmet, so waiting callers are not released.
-            _baseInitialized = await base.InitializePluginAsync(agent).ConfigureAwait(false);
-            _log.Trace($"Called base class InitializePluginAsync. result: {_baseInitialized}");
+            _log.Trace($"Subscribed to the base class initialization. initialized: {_baseInitialized}");
         });
 
         // These are attached after the background task is started, so base initialization may run
@@ -215,12 +215,12 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
     {
         // This is an async iterator, so the wait happens on the first MoveNextAsync, not when the
         // method is called. An enumerable obtained early still blocks until the plugin is ready.
-        await WaitForStartAsync(ct).ConfigureAwait(false);
+        await _notificationSupport.WaitForStartAsync(ct).ConfigureAwait(false);
         // Cancellation comes from the enumerator's token via EnumeratorCancellation. Client
         // registration and time range are not checked here; any validation is left to the analysis
         // manager.
         var data = _analysisManager.RunCustomAnalysisAsync(clientAppId, datatypeId, itemId, fromTime, toTime, ct);
-        await foreach (var item in data.ConfigureAwait(false))
+        foreach (var item in await data.ConfigureAwait(false))
         {
             yield return item;
         }
@@ -260,9 +260,9 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
                                                                       [EnumeratorCancellation] CancellationToken ct)
     {
         // The wait is deferred to the first MoveNextAsync, as in RunCustomAnalysisAsync.
-        await WaitForStartAsync(ct).ConfigureAwait(false);
-        var data = _analysisManager.RunDailyAnalysisAsync(clientAppId, datatypeId, itemId, date, ct);
-        await foreach (var item in data.ConfigureAwait(false))
+        await _notificationSupport.WaitForStartAsync(ct).ConfigureAwait(false);
+        var data = _analysisManager.RunDailyAnalysisAsync(clientAppId, datatypeId, itemId, date.ToDateOnly(), ct);
+        foreach (var item in await data.ConfigureAwait(false))
         {
             yield return item;
         }
@@ -302,9 +302,9 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
                                                                        [EnumeratorCancellation] CancellationToken ct)
     {
         // The wait is deferred to the first MoveNextAsync, as in RunCustomAnalysisAsync.
-        await WaitForStartAsync(ct).ConfigureAwait(false);
-        var data = _analysisManager.RunWeeklyAnalysisAsync(clientAppId, datatypeId, itemId, firstDayOfWeek, ct);
-        await foreach (var item in data.ConfigureAwait(false))
+        await _notificationSupport.WaitForStartAsync(ct).ConfigureAwait(false);
+        var data = _analysisManager.RunWeeklyAnalysisAsync(clientAppId, datatypeId, itemId, firstDayOfWeek.ToDateOnly(), ct);
+        foreach (var item in await data.ConfigureAwait(false))
         {
             yield return item;
         }
@@ -344,9 +344,9 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
                                                                         [EnumeratorCancellation] CancellationToken ct)
     {
         // The wait is deferred to the first MoveNextAsync, as in RunCustomAnalysisAsync.
-        await WaitForStartAsync(ct).ConfigureAwait(false);
-        var data = _analysisManager.RunMonthlyAnalysisAsync(clientAppId, datatypeId, itemId, monthAndYear, ct);
-        await foreach (var item in data.ConfigureAwait(false))
+        await _notificationSupport.WaitForStartAsync(ct).ConfigureAwait(false);
+        var data = _analysisManager.RunMonthlyAnalysisAsync(clientAppId, datatypeId, itemId, monthAndYear.ToDateOnly(), ct);
+        foreach (var item in await data.ConfigureAwait(false))
         {
             yield return item;
         }
@@ -708,7 +708,7 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
             using var clts = _tokenSource.LinkToken(ct);
             await base.ValidateClientRegisteredAsync(clientAppId, clts.Token).ConfigureAwait(false);
 
-            var requestData = new CustomAlertRequestData(clientAppId, datatypeId, itemId, parameters, requestDuration, AlertParameterType.Custom);
+            var requestData = new CustomAlertRequestData(clientAppId, datatypeId, itemId, parameters, requestDuration, AlertParameterType.CustomParameters);
             // The request is logged as indented JSON, so everything inside the parameters appears
             // in the trace log.
             _log.Trace("RegisterCustomAlertRequestAsync: Request Details:\n " +
@@ -777,10 +777,10 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
             await ValidateClientRegisteredAsync(clientAppId, clts.Token);
         }
 
-        // The manager is given the caller's ct rather than the linked token, so stopping the
-        // plugin does not cancel this fetch. The results are yielded one by one after all of them
-        // have arrived.
-        var requests =await _alertManager.RetrieveCustomAlertRequestsAsync(clientAppId, datatypeId, itemId, ct);
+        // The data manager that stores the requests is given the caller's ct rather than the
+        // linked token, so stopping the plugin does not cancel this fetch. The results are yielded
+        // one by one after all of them have arrived.
+        var requests = await DataManager.RetrieveCustomAlertRequestsAsync(clientAppId, datatypeId, itemId, ct).ToListAsync(ct);
         foreach (var request in requests)
         {
             yield return request;
@@ -819,7 +819,7 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
         else
         {
             await _alertManager.SubscribeForCustomAlertsAsync(clientAppId, alertSubscription.DatatypeId, alertSubscription.ItemId,
-                                                alertSubscription.Parameters,
+                                                await ParametersOfAsync(alertSubscription, ct).ConfigureAwait(false),
                                                 observer, alertSubscription.Duration, ct).ConfigureAwait(false);
         }
     }
@@ -857,7 +857,7 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
                 _log.Info($"Unsubscribing from alert for " +
                           $"ClientAppId({clientAppId}) DatatypeId({alertSubscription.DatatypeId}) ItemId({alertSubscription.ItemId})");
                 await _alertManager.UnsubscribeFromAlertsAsync(clientAppId, alertSubscription.DatatypeId,
-                                                               alertSubscription.ItemId, alertSubscription.Parameters,
+                                                               alertSubscription.ItemId, await ParametersOfAsync(alertSubscription, ct).ConfigureAwait(false),
                                                                ct).ConfigureAwait(false);
             }
             catch (Exception ex)

@@ -1,8 +1,6 @@
 using System.Runtime.CompilerServices;
-using Torritix.TechHub.Analytics.ClientRequestHandler.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
-using Torritix.TechHub.DataManager.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 
@@ -42,7 +40,7 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
     /// Unlike the with-ids variant, both the common initial code and the data query receive
     /// clientAppId, so results are limited to this client.
     /// </summary>
-    public async IAsyncEnumerable<IAnalysisDatatypeItem> GetSavedAnalysisDatatypeItemsAsync(ClientAppId clientAppId,
+    public async IAsyncEnumerable<IAnalysisDatatypeItem> RetrieveSavedAnalysisDataForClientAsync(ClientAppId clientAppId,
                                                                                             DatatypeId datatypeId,
                                                                                             ItemId itemId,
                                                                                             TimeRange range,

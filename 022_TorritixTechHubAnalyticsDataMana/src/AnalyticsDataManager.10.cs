@@ -2,27 +2,15 @@ using System.Data;
 using System.Runtime.CompilerServices;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
-using Torritix.Client.Framework.Common.Enumerations;
 using Torritix.TechHub.Analytics.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Datatypes;
-using Torritix.TechHub.Common.Extensions;
-using Torritix.TechHub.Common.Interfaces.Datatypes;
-using Torritix.TechHub.Common.Messages.Payload;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
-using Torritix.TechHub.DataManager.Interfaces;
-using Torritix.TechHub.DataStore.Interfaces.Attributes;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.Common.DataStore.QueryTranslator;
 using Torritix.TechHub.Sdk.Common.Identifiers;
-using Torritix.TechHub.Sdk.Common.IdGenerator;
-using Torritix.TechHub.Sdk.Common.Payload;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
-using Torritix.TechHub.Sdk.Common.Service.Notifications.Payload;
 using Torritix.TechHub.Sdk.Common.Utilities;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Sdk.Exceptions;
-using Torritix.TechHub.Sdk.Messages.Workflow.DataManagerDatatypes;
 using Newtonsoft.Json;
 
 [assembly: InternalsVisibleTo("Analytics.DataManager.Tests")]

@@ -7,19 +7,16 @@ using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Common.Exceptions;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.Shared.Workflow.Serialization;
 using Torritix.TechHub.Analytics.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Metadata;
-using Torritix.TechHub.Platform.Common.Processes.Datatypes;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
 using Torritix.TechHub.Sdk.Common.Utilities;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Sdk.Metadata;
-using Torritix.TechHub.Sdk.Metadata.Fields;
 
 namespace Torritix.TechHub.Analytics.DataManager
 {

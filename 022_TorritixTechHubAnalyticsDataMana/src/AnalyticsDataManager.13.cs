@@ -5,29 +5,18 @@ using System.Runtime.CompilerServices;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.DCF.Common;
-using Torritix.DCF.Interfaces;
-using Torritix.DTM.Workflow.Common;
 using Torritix.TechHub.Analytics.Common;
-using Torritix.TechHub.Analytics.DataManager.Helpers;
-using Torritix.TechHub.Analytics.Models;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Extensions;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
-using Torritix.TechHub.Sdk.Common.PluginInterfaces.Deployment;
-using Torritix.TechHub.Sdk.Common.PluginInterfaces.Packaging;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Sdk.Exceptions;
 using Torritix.TechHub.Sdk.Metadata;
 
-using Torritix.TechHub.Analytics.Common.Exceptions;
-using Torritix.TechHub.Analytics.Common.PluginInterfaces.DataManager;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.Metadata.Extensions;
 using Newtonsoft.Json;
 
 #if NETFRAMEWORK

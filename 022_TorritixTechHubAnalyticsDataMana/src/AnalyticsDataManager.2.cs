@@ -317,7 +317,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
     /// <param name="toTime">Time range ending point</param>
     /// <param name="cancellationToken">Cancel the operation</param>
     /// <returns>All the intersecting data with the appropriate time range</returns>
-    public async IAsyncEnumerable<(IAlertDatatypeItem Item, String? AlertParameters)> RetrieveSavedAlertDataForClientAsync(
+    public async IAsyncEnumerable<(IAlertDatatypeItem item, String? markerValue)> RetrieveSavedAlertDataForClientAsync(
         ClientAppId clientAppId,
         DatatypeId datatypeId,
         ItemId itemId,
@@ -407,7 +407,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
     /// <param name="range">Time range constraint</param>
     /// <param name="cancellationToken">Cancel the operation</param>
     /// <returns>All the intersecting data with the appropriate time range</returns>
-    public async IAsyncEnumerable<(long Id, IAlertDatatypeItem Item, string? AlertParameters)>
+    public async IAsyncEnumerable<(long rowId, IAlertDatatypeItem item, string? markerValue)>
         RetrieveDailySavedAlertDataWithIdsAsync(DatatypeId            datatypeId,
             ItemId                                                    itemId,
             TimeRange                                                 range,
@@ -438,7 +438,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
     /// <param name="to">Time range ending point</param>
     /// <param name="cancellationToken">Cancel the operation</param>
     /// <returns>All the intersecting data with the appropriate time range</returns>
-    public async IAsyncEnumerable<(long Id, IAlertDatatypeItem Item, string? AlertParameters)>
+    public async IAsyncEnumerable<(long rowId, IAlertDatatypeItem item, string? markerValue)>
         RetrieveSavedAlertDataWithIdsAsync(DatatypeId datatypeId, ItemId itemId, DateTimeOffset from, DateTimeOffset to,
             [EnumeratorCancellation] CancellationToken cancellationToken)
     {

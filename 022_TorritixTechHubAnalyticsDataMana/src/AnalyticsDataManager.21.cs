@@ -4,7 +4,6 @@ namespace Torritix.TechHub.Analytics.DataManager;
 
 using System.Data;
 using System.Runtime.CompilerServices;
-using Microsoft.Extensions.Logging;
 
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
@@ -15,12 +14,8 @@ using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.Common.Diagnostics;
-using Torritix.TechHub.Sdk.Common.EventHandlers;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
-using Torritix.TechHub.Sdk.Common.Streaming.Composition;
-using Torritix.TechHub.Sdk.Common.Streaming.Events;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 
 using NotificationType = DTP.Workflow.Common.NotificationType;

@@ -1,29 +1,19 @@
-using DCF.Interfaces;
 
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.DTM.Workflow.Common;
 using Torritix.TechHub.Analytics.Common;
-using Torritix.TechHub.Analytics.Common.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.JsonStandard.Converters;
-using Torritix.TechHub.Common.JsonStandard.Serializers;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
-using Torritix.TechHub.Common.PluginInterfaces.DataStore;
-using Torritix.TechHub.Common.PluginInterfaces.DataStore.DataKeys;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.Common.Exceptions;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Exceptions;
-using Torritix.TechHub.Sdk.Metadata.PluginInterfaces.Configuration;
-using Torritix.TechHub.Sdk.Metadata.PluginInterfaces.Configuration.Settings;
 
 using System.Collections.Concurrent;
 using System.Data;

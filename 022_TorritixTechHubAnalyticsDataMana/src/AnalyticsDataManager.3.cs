@@ -27,7 +27,6 @@ using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Exceptions;
 using Torritix.TechHub.Sdk.Exceptions.DataManager;
 using Torritix.TechHub.Sdk.Metadata;
-using static Torritix.TechHub.Sdk.Common.Utilities.Helpers.DbParameterHelpers;
 
 public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
 {
@@ -256,7 +255,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
     /// <param name="rowIds">The identifiers for paging</param>
     /// <param name="cancellationToken"></param>
     /// <returns>List of AnalysisData</returns>
-    public IAsyncEnumerable<(DatatypeId DatatypeId, IAnalysisDatatypeItem Item)> RetrieveSavedAnalysisDataAsync(IEnumerable<long> rowIds, CancellationToken cancellationToken) =>
+    public IAsyncEnumerable<(DatatypeId datatypeId, IAnalysisDatatypeItem item)> RetrieveSavedAnalysisDataAsync(IEnumerable<long> rowIds, CancellationToken cancellationToken) =>
         RetrieveSavedDataAsync<IAnalysisDatatypeItem>(rowIds, CreateAnalysisDatatypeItemAsync, AnalysisResults(), cancellationToken);
 
     /// <summary>
@@ -300,7 +299,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
     /// <param name="rowIds">The identifiers for paging</param>
     /// <param name="cancellationToken"></param>
     /// <returns>List of AlertData</returns>
-    public IAsyncEnumerable<(DatatypeId DatatypeId, IAlertDatatypeItem Item)> RetrieveSavedAlertDataAsync(IEnumerable<long> rowIds, CancellationToken cancellationToken) =>
+    public IAsyncEnumerable<(DatatypeId datatypeId, IAlertDatatypeItem item)> RetrieveSavedAlertDataAsync(IEnumerable<long> rowIds, CancellationToken cancellationToken) =>
         RetrieveSavedDataAsync<IAlertDatatypeItem>(rowIds, CreateAlertDatatypeItemAsync, AlertResults(), cancellationToken);
 
     /// <summary>

@@ -15,7 +15,6 @@ using Torritix.TechHub.Analytics.Common;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
-using Torritix.TechHub.Common.PluginInterfaces.Metadata;
 using Torritix.TechHub.Common.Utilities;
 using Torritix.TechHub.Common.Utilities.Helpers;
 using Torritix.TechHub.Metadata;
@@ -23,7 +22,6 @@ using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
-using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataStore;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Exceptions;
@@ -32,7 +30,7 @@ using Torritix.TechHub.Sdk.Exceptions;
 
 namespace Torritix.TechHub.Analytics.DataManager;
 
-public sealed partial class AnalyticsDataManager : BaseDataManager, Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager.IDataManager
+public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
     {
         /// <summary>
         /// Helper method to retrieve the Ids of Data Rows matching the parameters specified

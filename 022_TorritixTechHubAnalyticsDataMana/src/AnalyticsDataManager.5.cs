@@ -23,8 +23,6 @@ using Torritix.TechHub.Sdk.Common.Utilities.Concurrency;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
-using Torritix.TechHub.Sdk.Common.Utilities.Opentelemetry;
-using Torritix.TechHub.Sdk.Common.Utilities.Plugin;
 using Torritix.TechHub.Sdk.Exceptions;
 
 using Newtonsoft.Json.Linq;

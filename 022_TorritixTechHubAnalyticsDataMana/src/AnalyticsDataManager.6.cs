@@ -2,25 +2,13 @@ using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Analytics.Common;
-using Torritix.TechHub.Analytics.Common.Constants;
-using Torritix.TechHub.Analytics.Common.Extensions;
-using Torritix.TechHub.Analytics.RulesHandlers;
-using Torritix.TechHub.Analytics.RulesHandlers.Analysis.Helpers;
-using Torritix.TechHub.Analytics.RulesHandlers.Base;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.Constants;
-using Torritix.TechHub.Common.EntityFramework.Entities.Analytics;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
-using Torritix.TechHub.Common.PluginInterfaces.Configuration;
 using Torritix.TechHub.Common.Utilities;
-using Torritix.TechHub.Common.Utilities.Analytics;
-using Torritix.TechHub.Common.Utilities.Databases;
 using Torritix.TechHub.Common.Utilities.Helpers;
-using Torritix.TechHub.Datastore.Sqlite.Interfaces;
-using Torritix.TechHub.Datastore.Sqlite.Utilities.Constants;
-using Torritix.TechHub.Datastore.Utilities.Constants;
 using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
@@ -31,8 +19,6 @@ using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Exceptions;
-using Torritix.TechHub.Sdk.Exceptions.Data_Exceptions;
-using Torritix.TechHub.Sdk.Interfaces;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -119,7 +105,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
         itemId, items.Select(x => x.Item).Where(x => x.AnalysisType != AnalysisType.AlertAction).Cast<IDatatypeItem>()
         );
 
-    private async Task PeriodicCleanupAsync(CancellationToken ct)
+    private async Task WaitForStartBeforeCleanupAsync(CancellationToken ct)
     {
         using var _ = DebugEx.TraceEntryAndExit();
 

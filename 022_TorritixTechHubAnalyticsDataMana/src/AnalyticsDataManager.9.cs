@@ -6,18 +6,15 @@ using System.Runtime.CompilerServices;
 
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
-using Torritix.TechHub.AlertEngine;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.Common.Exceptions;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
-using Torritix.TechHub.Sdk.DataManager;
 using Torritix.TechHub.Sdk.Exceptions;
 using Torritix.TechHub.Sdk.Exceptions.DataManager;
 

@@ -10,18 +10,11 @@ using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.PluginInformation;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
-using Torritix.TechHub.Common.PluginInterfaces.ConfigurationProfiles;
 using Torritix.TechHub.Common.Utilities;
 using Torritix.TechHub.Common.Utilities.Helpers;
 using Torritix.TechHub.Analytics.Common;
-using Torritix.TechHub.Analytics.Common.Identifiers;
-using Torritix.TechHub.Analytics.Common.PluginInterfaces.Analytics;
-using Torritix.TechHub.DataManager.Interfaces;
-using Torritix.TechHub.DataManager.Interfaces.Extensions;
-using Torritix.TechHub.Logging;
 using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
@@ -30,7 +23,6 @@ using Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Sdk.Common.Utilities.Concurrency;
-using Torritix.TechHub.Sdk.Common.Utilities.Exceptions;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Exceptions;
@@ -326,7 +318,7 @@ namespace Torritix.TechHub.Analytics.DataManager
         /// <exception cref="DtpNotConnectedException">If the data manager is not connected.</exception>
         /// <exception cref="ArgumentException">If a parameter had an invalid value.</exception>
         /// <exception cref="OperationCanceledException">If the cancellation token is cancelled while the contract is executing.</exception>
-        public async IAsyncEnumerable<(long rowId, IAnalysisDatatypeItem analysisDatatypeItem)>
+        public async IAsyncEnumerable<(long rowId, IAnalysisDatatypeItem item)>
             RetrieveSavedAnalysisDataWithIdsAsync(DatatypeId datatypeId, ItemId itemId, DateTimeOffset from,
                 DateTimeOffset to, [EnumeratorCancellation] CancellationToken cancellationToken)
         {
@@ -503,6 +495,31 @@ namespace Torritix.TechHub.Analytics.DataManager
             // The added-data handler runs as fire-and-forget even after a partial or failed save.
             // Its exceptions are not observed here.
             _ = Task.Run(OnAnalysisDataAdded, ct);
+        }
+
+        /// <summary>
+        /// Records each client app of the items against the stored analysis rows of the item (same
+        /// analysis id and item id), as <see cref="SaveAnalysisDatatypeAsync"/> does for new rows.
+        /// </summary>
+        /// <param name="items">The analysis items and the client apps that asked for them.</param>
+        /// <param name="ct">The cancellation token.</param>
+        public async Task UpdateAnalysisWithClientAppIdAsync(IEnumerable<ItemAndAppIds<IAnalysisDatatypeItem>> items, CancellationToken ct)
+        {
+            await _notificationSupport.WaitForStartAsync(ct).ConfigureAwait(false);
+            foreach (var item in items)
+            {
+                using var data = await _dataStore.ReadRecordByReferenceAsync(AnalysisResults(),
+                [
+                    (await CreateParameterAsync(nameof(AnalysisDatatypeItem.AnalysisId), item.Item.AnalysisId, ct).ConfigureAwait(false), "="),
+                    (await CreateParameterAsync(nameof(AnalysisDatatypeItem.ItemId), item.Item.ItemId, ct).ConfigureAwait(false), "=")
+                ], "AND", ct).ConfigureAwait(false);
+                var rowIds = data?.Tables.Count > 0 ? data.Tables[0].AsEnumerable().Select(r => r.Field<long>(MultiTableDatabaseFactory.SchemaRowId)).ToList() : [];
+                var requests = rowIds.SelectMany(rowId => item.ClientAppIds.Select(appId =>
+                    DbRequestCreateRecord.Create(
+                        DbParameterDescriptor.Create(nameof(ClientAppId), appId),
+                        DbParameterDescriptor.Create(MultiTableDatabaseFactory.SchemaRowId, rowId))));
+                await _dataStore.CreateMultipleRecordsByReferenceAsync(AnalysisRequestingAppIds(), requests, ct).ConfigureAwait(false);
+            }
         }
 
         #endregion
@@ -695,7 +712,7 @@ namespace Torritix.TechHub.Analytics.DataManager
         /// <exception cref="ArgumentException">If a parameter had an invalid value.</exception>
         /// <exception cref="OperationCanceledException">If the cancellation token is cancelled while the contract is executing.</exception>
         public async Task<int> AddCollectionAndAnalysisAlertIdsAsync(AlertId alertId,
-            IEnumerable<(string datatypeItemName, long rowId)> rowIds, CancellationToken cancellationToken)
+            IEnumerable<(string type, long rowId)> rowIds, CancellationToken cancellationToken)
         {
             using var cts = LinkToken(cancellationToken);
             var ct = cts.Token;

@@ -1,5 +1,4 @@
 using Torritix.TechHub.DataManager;
-using Torritix.TechHub.DataManager.Contracts;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 
 internal class ConfigurationManager

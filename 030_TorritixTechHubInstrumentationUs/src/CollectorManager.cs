@@ -118,7 +118,7 @@ namespace Torritix.TechHub.Instrumentation.UserProcess
                         // Activation is waited on synchronously while holding the lock, so lookups
                         // in GetCollector wait until every datatype of this collector is
                         // activated.
-                        collector.OnActivateAsync(metadata.DatatypeId).Wait();
+                        collector.OnActivateAsync(metadata.DatatypeId, CancellationToken.None).Wait();
                         _log.Info($"datatype {metadata.DatatypeId} ({metadata.Name}) is activated.");
                     }
                     catch (Exception ex)
@@ -148,7 +148,7 @@ namespace Torritix.TechHub.Instrumentation.UserProcess
         {
             // The current identity name is returned to log which account the collection actually
             // ran under.
-            return (GetCollector(datatypeId).CollectData(datatypeId, itemId),
+            return (GetCollector(datatypeId).CollectData(datatypeId, itemId, CancellationToken.None),
                 WindowsIdentity.GetCurrent().Name);
         }
 

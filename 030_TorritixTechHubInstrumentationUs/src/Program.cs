@@ -119,7 +119,7 @@ namespace Torritix.TechHub.Instrumentation.UserProcess
                 ValidCertificateHashes = CommonValues.ValidCertificateHashes,
             };
 
-            config.RunAgent(new[] { "UseSwitchLogger" }, DtpCommon: true);
+            config.RunAgent(new[] { "UseSwitchLogger" }, registerForShutdown: true);
         }
     }
 

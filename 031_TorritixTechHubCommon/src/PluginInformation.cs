@@ -328,6 +328,22 @@ namespace Torritix.TechHub.Common
                 /// </summary>
                 public static readonly System.Guid Guid = new System.Guid(Id);
             }
+
+            /// <summary>
+            /// Message Bus Plugin.
+            /// </summary>
+            public struct MessageBusPlugin
+            {
+                /// <summary>
+                /// Plugin ID.
+                /// </summary>
+                public const string Id = "{d3904286-4d4e-4d89-b046-225d9674e5f0}";
+
+                /// <summary>
+                /// Guid.
+                /// </summary>
+                public static readonly System.Guid Guid = new System.Guid(Id);
+            }
         }
 
         /// <summary>

@@ -6,6 +6,11 @@ namespace Torritix.TechHub.Common;
 public enum Priority
 {
     /// <summary>
+    /// Low priority.
+    /// </summary>
+    Low = 0,
+
+    /// <summary>
     /// Normal priority.
     /// </summary>
     Normal = 10,

@@ -19,4 +19,14 @@ public enum SmiAction
     /// Block.
     /// </summary>
     Block = 2,
+
+    /// <summary>
+    /// Suppress the restricted collections once: the same as Throttle.
+    /// </summary>
+    SuppressOnce = Throttle,
+
+    /// <summary>
+    /// Suppress the restricted collections: the same as Block.
+    /// </summary>
+    Suppress = Block,
 }

@@ -64,4 +64,12 @@ public abstract class TransmissionDataUnit {
 /// </summary>
 public class TransmissionDataUnit<TData>(TData data, TransmissionId id, DateTimeOffset creationTime) : TransmissionDataUnit(data, id, creationTime) where TData : BaseTransmissionData {
 	public new TData Data { get => (TData)base.Data; init => base.Data = value; }
+
+	/// <summary>
+	/// The single transmissions of an aggregate, each under a new id, at the aggregate's creation time.
+	/// </summary>
+	public static IReadOnlyList<TransmissionDataUnit<TransmissionData>> SplitAggregate(TransmissionDataUnit<AggregateTransmissionData> aggregate) =>
+		aggregate.Data.TransmissionUnits.OfType<TransmissionData>()
+			.Select(unit => new TransmissionDataUnit<TransmissionData>(unit, TransmissionId.New(), aggregate.CreationTime))
+			.ToList();
 }

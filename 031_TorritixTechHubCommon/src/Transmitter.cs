@@ -10,4 +10,9 @@ public enum Transmitter
     /// The Bradaza transmitter, used where no other one is routed.
     /// </summary>
     Bradaza,
+
+    /// <summary>
+    /// The audit transmitter, which gets a copy of each transmission before it is queued.
+    /// </summary>
+    Audit,
 }

@@ -118,7 +118,7 @@ internal class BradazaTransmitterClient
             _collectorAppVersion,
             DateTimeHelper.GetDateTimeOffsetString(dataUnit.CreationTime),
             dataUnit.Id.ToString(),
-            customEventProfileParameters: null,
+            requestId: null,
             dataUnit.Data.CustomPayloadMetadata is not null && dataUnit.Data.CustomPayloadMetadata.TryGetValue(BundleIdKey, out var bundleId) ? bundleId : null);
 
         var isPayloadJsonRequired = SerializeToJsonEnabled(dataUnit.Data.Configuration, appProfile);
@@ -209,7 +209,7 @@ internal class BradazaTransmitterClient
                 _collectorAppVersion,
                 DateTimeHelper.GetDateTimeOffsetString(dataUnit.CreationTime),
                 dataUnit.Id.ToString(),
-                customEventProfileParameters: null,
+                requestId: null,
                 dataUnit.Data.CustomPayloadMetadata is not null &&
                 dataUnit.Data.CustomPayloadMetadata.TryGetValue(BundleIdKey, out var bundleId) ? bundleId : null);
 

@@ -4,12 +4,9 @@ using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Logging;
-using Torritix.TechHub.Common.PluginInformation;
 using Torritix.TechHub.Common.PluginInterfaces.Transmission;
 using Torritix.TechHub.Common.Utilities;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.Common.ApplicationContracts;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler;
@@ -17,7 +14,6 @@ using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
-using Torritix.TechHub.Transmission.TransmissionManager.Interfaces;
 
 
 namespace Torritix.TechHub.Transmission;
@@ -33,7 +29,7 @@ namespace Torritix.TechHub.Transmission;
 [PluginRequires(Id = "{c073f24f-5935-4be4-a5ad-ae7233b8e554}",
                 Version = "3.5.13.8973",
                 AllowDynamicResolving = true)]
-[DependencyKnownTypes(types: typeof(ITransmissionManager), typeof(ISecureFileStorePlugin))]
+[DependencyKnownTypes(typeof(ITransmissionManager), typeof(ISecureFileStorePlugin))]
 [PublishedInterface(types: [typeof(IClientRequestHandler), typeof(IConfigurationRequestHandler)])]
 
 #pragma warning disable S1228
@@ -103,7 +99,7 @@ public class ClientRequestHandler
         _pluginHelper = new PluginDependencyHelper(agent, _log, typeof(ITransmissionManager),
             (e) =>
             {
-                if (e.CurrentState != InitializationState.Available)
+                if (e.CurrentState != InitializationState.Initialized)
                 {
                     return;
                 }
@@ -130,7 +126,7 @@ public class ClientRequestHandler
     /// </summary>
     private void OnBaseInitialized(object sender, InitializationStateEventArgs e)
     {
-        if (e.CurrentState != InitializationState.Available)
+        if (e.CurrentState != InitializationState.Initialized)
         {
             return;
         }

@@ -8,7 +8,6 @@ using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Utilities;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
-using Torritix.TechHub.Transmission.TransmissionManager.Interfaces;
 using Torritix.TechHub.TransmissionDatatypes;
 using Google.Protobuf;
 

@@ -254,7 +254,7 @@ namespace Torritix.TechHub.Transmission
 
             // Between construction and the first completed call, _allowedNetworkTraffic holds the
             // enum's default value. This field is written without the lock.
-            _allowedNetworkTraffic = consent ? NetworkTrafficRules.Everything : NetworkTrafficRules.None;
+            _allowedNetworkTraffic = consent ? NetworkTrafficRules.All : NetworkTrafficRules.None;
         }
 
         private void TelemetryConsentChanged(object sender, EventArgs e)

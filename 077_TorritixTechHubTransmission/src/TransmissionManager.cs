@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Security.Principal;
 using System.Threading;
 using System.Threading.Tasks;
+using ConcurrentCollections;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
@@ -21,9 +22,7 @@ using Torritix.TechHub.Common.Exceptions;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Common.PluginInterfaces.Transmission;
-using Torritix.TechHub.Common.PluginInformation;
 using Torritix.TechHub.Common.Utilities.Extensions;
-using Torritix.TechHub.DataManager.Interfaces;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Instrumentation.Interfaces;
 using Torritix.TechHub.Metadata;
@@ -37,8 +36,6 @@ using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.Utilities;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
-using Torritix.TechHub.Transmission.ClientRequestHandler.Interfaces;
-using Torritix.TechHub.Transmission.TransmissionManager.Interfaces;
 
 namespace Torritix.TechHub.Transmission
 {
@@ -227,6 +224,7 @@ namespace Torritix.TechHub.Transmission
 
             _notificationSupport = new InitializationNotificationSupport(this,
                 _log,
+                new[] {
                 new InitializationNotificationCondition("CollectionManager is ready",
                     () => _collectionManager is PluginProxy proxy && proxy.IsReady()),
                 new InitializationNotificationCondition("DataManager is ready",
@@ -245,7 +243,7 @@ namespace Torritix.TechHub.Transmission
                     return _transmittersInitialized;
                 }),
                 new InitializationNotificationCondition("DataQueue started",
-                    () => _dataQueue is { IsStarted: true }));
+                    () => _dataQueue is { IsStarted: true }) });
 
             _notificationSupport.InitializationStateNotification +=
                 (s, e) => InitializationStateNotification.SafeInvoke(s, e);
@@ -376,7 +374,7 @@ namespace Torritix.TechHub.Transmission
                         .TransmitterRoutingConfiguration
                         .TryGetValue(item.Data.ClientInfo.ClientAppId, out var t)
                         ? kvp.Key.Equals(t)
-                        : kvp.Key is Bradaza;
+                        : kvp.Key is Transmitter.Bradaza;
                 })
                 .Select(kvp => TryTransmitAsync(kvp.Value, item, _cts.Token))
                 .ToList();
@@ -414,12 +412,11 @@ namespace Torritix.TechHub.Transmission
             // Get the current time and record it in the TDU.
             //
             var now = _timeManager.GetCurrentUtcTime();
-            data.CreationTime = eventCreateTime;
 
             // The schedule is computed before anonymizing and auditing, from the original
             // priority, and from "now" rather than the event creation time.
             var expectedTransmissionTimes = ComputeTransmissionSchedule(data, now);
-            var dataUnit = TransmissionDataUnit.Create(data, eventCreateTime);
+            var dataUnit = TransmissionDataUnit.Create(data, TransmissionId.New(), eventCreateTime);
 
             await RedactPrivacyData(data);
 
@@ -445,10 +442,10 @@ namespace Torritix.TechHub.Transmission
             // RealTime items keep "now" as their persisted action time because they are not placed
             // in a bucket.
             var eventCreateTimeDateTimeOffset = (DateTimeOffset)now;
-            _log.Info($"{(data.Configuration.Priority != Priority.RealTime ? "" : "Not ")}Adding TID \"{dataUnit.Id}\" to local queue as the priority is {data.Configuration.Priority}");
+            _log.Info($"{(data.Configuration.Priority != Priority.Realtime ? "" : "Not ")}Adding TID \"{dataUnit.Id}\" to local queue as the priority is {data.Configuration.Priority}");
             // RealTime items are not put in the in-memory queue. They are persisted and then
             // transmitted directly below.
-            if (data.Configuration.Priority != Priority.RealTime)
+            if (data.Configuration.Priority != Priority.Realtime)
             {
                 eventCreateTimeDateTimeOffset = AddToQueue(dataUnit, expectedTransmissionTimes);
             }
@@ -470,7 +467,7 @@ namespace Torritix.TechHub.Transmission
 
             await NotifyClientAsync(dataUnit, _transmissionSettings.TransmitterRoutingConfiguration.TryGetValue(data.ClientInfo.ClientAppId, out var transmitter) ? transmitter : Transmitter.Bradaza, TransmissionState.Queued, string.Empty, ct).ConfigureAwait(false);
 
-            if (data.Configuration.Priority == Priority.RealTime)
+            if (data.Configuration.Priority == Priority.Realtime)
             {
                 _log.Trace($"Transmitting TDU with TID: {dataUnit.Id} immediately as the priority is: {data.Configuration.Priority}");
                 await TransmitAsync(dataUnit, ct).ConfigureAwait(false);
@@ -489,7 +486,7 @@ namespace Torritix.TechHub.Transmission
         private IEnumerable<DateTimeOffset> ComputeTransmissionSchedule(BaseTransmissionData data, DateTimeOffset now)
         {
             return (data.Configuration.Priority == Priority.High ||
-                    data.Configuration.Priority == Priority.RealTime)
+                    data.Configuration.Priority == Priority.Realtime)
                 ? ComputeHighPriorityBuckets(now)
                 : ComputeNormalPriorityBuckets(now);
         }
@@ -583,7 +580,7 @@ namespace Torritix.TechHub.Transmission
                 return;
             }
 
-            _ = receivers.Remove(clientAppId);
+            _ = receivers.TryRemove(clientAppId);
             await _dataManager.RemoveSubscriberAsync(clientAppId, transmissionId, ct).ConfigureAwait(false);
 
             // The entry for the transmission is removed only once no receiver is left.
@@ -876,7 +873,7 @@ namespace Torritix.TechHub.Transmission
                 }
                 catch (Exception e)
                 {
-                    _log.Warning($"Failed to initialize {transmitter.GetAgentPluginInfo().PluginName}: {e}");
+                    _log.Warning($"Failed to initialize {((IAgentPlugin)transmitter).GetAgentPluginInfo().PluginName}: {e}");
                 }
             }
             _transmittersInitialized = true;
@@ -1138,7 +1135,7 @@ namespace Torritix.TechHub.Transmission
 
             // The audit transmitter only observes the data. Its result never affects queueing or
             // delivery, and other exceptions from it propagate to TransmitDataAsync.
-            var audit = _transmitters.FirstOrDefault(t => t.Key is Audit).Value;
+            var audit = _transmitters.FirstOrDefault(t => t.Key is Transmitter.Audit).Value;
 
             if (audit == null)
             {
@@ -1334,7 +1331,7 @@ namespace Torritix.TechHub.Transmission
                         break;
                     }
 
-                    if (_dataQueue.TryPopWhere(HasPriority(Priority.RealTime), out var unit))
+                    if (_dataQueue.TryPopWhere(HasPriority(Priority.Realtime), out var unit))
                     {
                         _log.Info($"Offloading realtime priority TDU {unit.Item2.Id}");
                         await OnQueueItemAvailableAsync(unit.Item1, unit.Item2).ConfigureAwait(false);
@@ -1381,7 +1378,7 @@ namespace Torritix.TechHub.Transmission
                         _log.Info($"Dropping high priority TDU {unit.Item2.Id}");
                         continue;
                     }
-                    if (_dataQueue.TryPopWhere(HasPriority(Priority.RealTime), out unit))
+                    if (_dataQueue.TryPopWhere(HasPriority(Priority.Realtime), out unit))
                     {
                         _log.Info($"Dropping realtime priority TDU {unit.Item2.Id}");
                         continue;

@@ -33,7 +33,7 @@ internal class TransmissionSettings : DebugExProperty, IDisposable
 
     private readonly Dictionary<ClientAppId, Transmitter> _transmitterConfiguration = new()
                                                                                      {
-                                                                                         { ApplicationContracts.ApplicationGuid("DDVLite"), new Bradaza() }
+                                                                                         { ApplicationContracts.ApplicationGuid("DDVLite"), Transmitter.Bradaza }
                                                                                      };
 
     private Dictionary<string, IDisposable> _registryWatchHandles = new();

@@ -5,24 +5,19 @@ using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Analytics.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.PluginInformation;
 using Torritix.TechHub.Common.PluginInterfaces;
-using Torritix.TechHub.Common.PluginInterfaces.Agent;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Common.Utilities;
-using Torritix.TechHub.Common.Utilities.Composite;
 using Torritix.TechHub.Common.Utilities.Extensions;
 using Torritix.TechHub.Configuration;
 using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.Common.Exceptions;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Exceptions;
 using Torritix.TechHub.Sdk.Metadata;
-using Torritix.TechHub.Version;
 using AnalysisManagerPluginInfo = Torritix.TechHub.Common.PluginInformation.Analytics.AnalysisManager;
 
 namespace Torritix.TechHub.Analytics.AnalysisManager;
@@ -88,9 +83,9 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
 
                 // Step 2: cache miss — load the whole range from the DB in one batched query,
                 // grouped by day, then serve this date from the map
-                dbResultMap ??= (await _analyticsDm.GetAnalysisAsync(
-                        datatypeId, fromTime, toTime, AnalysisType.DayAnalysis, ct)
-                    .ConfigureAwait(false))
+                dbResultMap ??= (await _analyticsDm.LoadDailyAnalysisDataAsync(
+                        datatypeId, fromTime, toTime, ct)
+                    .ToListAsync(ct).ConfigureAwait(false))
                     .GroupBy(i => i.FromTime.ToDateOnly())
                     .ToDictionary(i => i.Key, i => i.ToList());
 
@@ -174,6 +169,50 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
     }
 
     /// <summary>
+    /// Takes the running-analysis lock of the key. <paramref name="waited"/> tells whether another
+    /// run held it, so that the caller may read that run's result from the cache.
+    /// </summary>
+    private IDisposable AcquireRunningAnalysis(RunningAnalysisKey key, CancellationToken ct, out bool waited)
+    {
+        if (_runningAnalysesAccess.TryAcquire(key, out IDisposable releaser))
+        {
+            waited = false;
+            return releaser;
+        }
+
+        waited = true;
+        return _runningAnalysesAccess.Acquire(key, ct);
+    }
+
+    /// <summary>
+    /// The daily analysis of the cache key's day from the cache, else from the data manager (which
+    /// then refreshes the cache when all items were asked for); empty when neither holds it.
+    /// </summary>
+    private async Task<IEnumerable<IAnalysisDatatypeItem>> GetCachedDailyAnalysisAsync(CacheKey cacheKey, ClientAppId clientAppId, DatatypeId datatypeId,
+        ItemId itemId, DateTimeOffset fromTime, DateTimeOffset toTime, CancellationToken ct)
+    {
+        var cached = _datatypeCache.Get(cacheKey, itemId, TimeSpan.MaxValue);
+        if (cached.Count > 0)
+        {
+            await UpdateAnalysisWithClientAppIdAsync(cached, clientAppId, ct);
+            return cached;
+        }
+
+        var stored = await GetDailyDataFromDataManagerAsync(datatypeId, itemId, fromTime, toTime, ct);
+        if (stored.Count > 0)
+        {
+            if (itemId.IsAll)
+            {
+                _datatypeCache.Update(cacheKey, stored);
+            }
+
+            await UpdateAnalysisWithClientAppIdAsync(stored, clientAppId, ct);
+        }
+
+        return stored;
+    }
+
+    /// <summary>
     /// Sets the datatype state
     /// </summary>
     /// <param name="datatypeId">The datatype Id</param>
@@ -242,7 +281,7 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
         // enabled state by USER succeeds.
         if (previousState == DatatypeState.Disabled || state == DatatypeState.Disabled)
         {
-            if (role != UserRole.ADMIN)
+            if (role != UserRole.Admin)
             {
                 throw new ConfigurationException(
                     $"A caller with role {role} cannot change a datatype from/to {DatatypeState.Disabled}");
@@ -252,7 +291,7 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
 
         // Only admin changes are persisted; non-admin changes live in memory and are lost on
         // restart.
-        if (role == UserRole.ADMIN)
+        if (role == UserRole.Admin)
         {
             // admin overrides are persisted so they survive Collector and the API Server restarts
             try
@@ -412,7 +451,7 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
                 {
                     await DatatypeStateChanged.SafeInvokeAsync(
                         this,
-                        new DatatypeStateChangedEventArgs(metadata.DatatypeId, DatatypeState.Unknown, storedDefaultState));
+                        new DatatypeStateChangedEventArgs(metadata.DatatypeId, default, storedDefaultState));
                 }
 
                 _log.Trace(metadata.DatatypeId, $"{nameof(LoadDatatypeStatesAsync)}: added with state {storedDefaultState}!");
@@ -453,17 +492,17 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
             //
             // Once a plugin has its JSON configuration file, it is asked to load it.
 
-            var datatypeToStateCollection = await WaitForConfiguration(ct)
+            var datatypeToStateCollection = await GatherDefaultProfileStatesAsync(ct)
                 .ConfigureAwait(false);
 
             // Known configurations are applied before the state loop below, so plugins have their
             // configuration when their datatype states change.
-            await ApplyKnownConfigurations(datatypeToStateCollection, ct)
+            await ApplyLegacyProfilesAsync(datatypeToStateCollection, ct)
                 .ConfigureAwait(false);
 
             foreach (var (id, (state, clientAppId, metadata)) in datatypeToStateCollection)
             {
-                var prefix = $"{(IsDefaultClientAppId(clientAppId) ? "Default" : clientAppId.ToString())} Configuration Profile:";
+                var prefix = $"{(IsUnassignedApp(clientAppId) ? "Default" : clientAppId.ToString())} Configuration Profile:";
                 var name = metadata.Name;
 
                 try
@@ -474,7 +513,7 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
                     await SetDatatypeStateInternalAsync(
                         id,
                         state,
-                        IsDefaultClientAppId(clientAppId) ? UserRole.ADMIN : UserRole.USER,
+                        IsUnassignedApp(clientAppId) ? UserRole.Admin : UserRole.NonAdmin,
                         ct).ConfigureAwait(false);
 
                     _log.Info($"{prefix} the {name} datatype was set to {state}");
@@ -526,7 +565,7 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
         // don't try to be smart here, only initialize once. This class is a publisher,
         // so more than one CollectorManager may want to initialize it.
         // SDK will take care of the InitializationState order
-        if (_baseInitialized || state != InitializationState.Started)
+        if (_baseInitialized || state != InitializationState.Initialized)
         {
             // Only the first Started notification does any work; other states and repeat
             // notifications are ignored.

@@ -1,16 +1,13 @@
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
-using Torritix.Client.Framework.Common.WorkItem;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Analytics.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
-using Torritix.TechHub.Common.PluginInterfaces.DataManager.Services.AnalyticsServer;
 using Torritix.TechHub.Common.Utilities.Extensions;
 using Torritix.TechHub.Instrumentation;
-using Torritix.TechHub.Instrumentation.Interfaces;
 using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
@@ -28,12 +25,6 @@ using static Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler.I
 
 namespace Torritix.TechHub.Analytics.AnalysisManager;
 
-[DtpPlugin("{c7be32e6-670a-4e0d-8752-c895859bbe0b}", "Analysis Manager Plugin", "Manages DTP data analysis.")]
-[DtpPublisher]
-[PluginRequires(Id = "{2f2b6c6b-b306-4a6c-933a-71ac7ae1db30}", Version = "3.5.13.8973", AllowDynamicResolving = true)]
-[PluginRequires(Id = "{a7036587-de7b-46a5-a946-647c1916408d}", Version = "3.5.13.8973", AllowDynamicResolving = true)]
-[PluginRequires(Id = "{7655467a-8988-4e0b-879a-db79ca2d6c4a}", Version = "3.5.13.8973", AllowDynamicResolving = false)]
-[DependencyKnownTypes(typeof(IDataManager), typeof(ICollectionManager))]
 public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysisDatatypeMetadata>, IAgentPlugin, IFrameworkPlugin, IAnalysisManager, IMetadataAggregator<IAnalysisDatatypeMetadata>, IInitializationNotificationSupport, IDatatypeStateManagement
 {
     // Continue processing new analysis as long as there are at least one registered analyzer.
@@ -110,7 +101,7 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
         {
             _log.Error(e, "Gathering information from the {DefaultConfigurationProfile.Text}");
             // On any failure an empty map is returned, so legacy profiles are then applied onto
-            // nothing and every datatype they list becomes Idle.
+            // nothing and every datatype they list becomes Dormant.
             return [];
         }
     }
@@ -132,15 +123,15 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
                 {
                     var appId = new ClientAppId(prof.ProfileId.ToString());
 
-                    // Legacy profiles override the default state with Idle and their own app id,
-                    // except where the default profile already reports Complete. A datatype listed
+                    // Legacy profiles override the default state with Dormant and their own app id,
+                    // except where the default profile already reports Enabled. A datatype listed
                     // by two enabled profiles ends up with the app id of the later one.
-                    foreach (var datatypeId in prof.DatatypeIds.Where(id => !datatypeToStateCollection.TryGetValue(id, out var stateAndInfo) || stateAndInfo.State != DatatypeState.Complete))
+                    foreach (var datatypeId in prof.DatatypeIds.Where(id => !datatypeToStateCollection.TryGetValue(id, out var stateAndInfo) || stateAndInfo.State != DatatypeState.Enabled))
                     {
                         // Metadata can be null when a profile names a datatype that is not in
                         // AvailableDatatypeMetadata. The entry is still recorded.
                         var metadata = AvailableDatatypeMetadata.FirstOrDefault(m => m.DatatypeId == datatypeId);
-                        datatypeToStateCollection[datatypeId] = new(DatatypeState.Idle, appId, metadata);
+                        datatypeToStateCollection[datatypeId] = new(DatatypeState.Dormant, appId, metadata);
                     }
                 }
                 catch (Exception e)

@@ -23,7 +23,7 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
             // Only the data-manager read is timed. The log call runs after the measurement
             // finishes.
             List<IAnalysisDatatypeItem> analysis = await performance.MeasureExecutionAsync(async () => await GetDailyDataFromDataManagerAsync(datatypeId, itemId, fromTime, toTime, ct));
-            LogPerformance(performance, message: "read daily analysis for multiple days");
+            LogPerformance(performance, timedData: "read daily analysis for multiple days");
 
             return analysis;
         }
@@ -126,7 +126,7 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
                 // Lambdas run concurrently, so the lock is what keeps Dictionary writes safe. Add
                 // throws if two dependencies share the same type and DatatypeId, which faults the
                 // WhenAll.
-                samples.Add((n.GetType(), n.DatatypeId), dependentData);
+                samples.Add((n.DatatypeType, n.DatatypeId), dependentData);
             }
         }).ToList());
 

@@ -1,29 +1,19 @@
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
-using Torritix.Common.Identifiers;
-using Torritix.Common.Utilities;
 using Torritix.TechHub.Analytics.Interfaces;
-using Torritix.TechHub.Analytics.Interfaces.PluginInterfaces;
-using Torritix.TechHub.Analytics.Interfaces.Schemas;
-using Torritix.TechHub.Analytics.Interfaces.Schemas.Client;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
-using Torritix.TechHub.Common.PluginInterfaces.Inventory;
 using Torritix.TechHub.Common.Utilities;
 using Torritix.TechHub.Exceptions;
-using Torritix.TechHub.Exceptions.Analytics;
 using Torritix.TechHub.Instrumentation;
-using Torritix.TechHub.Instrumentation.Interfaces;
-using Torritix.TechHub.Instrumentation.Interfaces.Restful;
 using Torritix.TechHub.Metadata.Interfaces;
-using Torritix.TechHub.Platform.Common;
+using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.Utilities;
 using Torritix.TechHub.Sdk.Exceptions;
-using Torritix.TechHub.Sdk.Exceptions.Analytics;
 using Torritix.TechHub.Sdk.Metadata;
 
 namespace Torritix.TechHub.Analytics.AnalysisManager;
@@ -37,19 +27,21 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, Torritix.
 {
     #region Methods
 
-    protected async Task<IEnumerable<IAnalysisDatatypeItem>> RunAnalysisInternalAsync(DatatypeId datatypeId,
+    private void LogMessage(string message, Guid runId) => _log.Trace($"[analysis run {runId}] {message}");
+
+    protected async Task<IEnumerable<IAnalysisDatatypeItem>> RunAnalysisInternalAsync(ClientAppId clientAppId,
+        DatatypeId datatypeId,
+        ItemId itemId,
         DateTimeOffset fromTime,
         DateTimeOffset toTime,
-        CancellationToken ct,
-        ItemId itemId,
-        ClientAppId clientAppId,
-        AnalysisType analysisType = AnalysisType.Collection)
+        AnalysisType analysisType,
+        CancellationToken ct)
     {
         // One run id tags every log line of this call so the messages of concurrent runs can be
         // told apart.
         var runId = Guid.NewGuid();
-        using var performance = new Performance();
-        using var analysisPerformance = new Performance();
+        var performance = new Performance();
+        var analysisPerformance = new Performance();
 
         try
         {
@@ -68,7 +60,7 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, Torritix.
             }
 
             // check datatypeId
-            var metadata = AvailableDatatypeMetadata.FirstOrDefault(metadata => datatypeId == metadata.Datatype);
+            var metadata = AvailableDatatypeMetadata.FirstOrDefault(metadata => datatypeId == metadata.DatatypeId);
             // An unknown datatype id raises ArgumentOutOfRangeException, while a known datatype
             // with no analyzer raises DtpException.
             if (metadata is null)
@@ -86,25 +78,23 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, Torritix.
             //============get Dependency metadatas and samples====
             var samples = await performance.MeasureExecutionAsync(async () =>
             {
-                return await GetDependencySamples(datatypeId,
+                return await GetDependentDataAsync(datatypeId,
                     itemId,
-                    clientAppId,
                     fromTime,
                     toTime,
-                    ct,
-                    runId,
-                    metadata);
+                    GetDependencies(metadata),
+                    ct);
             });
             LogMessage($"received dependency samples", runId);
 
             //============run main analysis process=================
             var newItems = analysisPerformance.MeasureExecution(() =>
             {
-                // Samples are passed as a fresh array and the result is materialized with ToList,
-                // so the plug-in runs once inside the timed block and the later Any checks do not
-                // rerun it.
-                return plugin.Analyze(datatypeId,
-                    [.. samples]).ToList();
+                // The samples are passed by their datatype's message type and the result is
+                // materialized with ToList, so the plug-in runs once inside the timed block and the
+                // later Any checks do not rerun it.
+                return plugin.RunAnalysis(datatypeId, itemId, fromTime, toTime,
+                    samples.ToDictionary(kvp => kvp.Key.type, kvp => kvp.Value.Select(x => x.ToSampleData())), ct).ToList();
             }).AsEnumerable();
 
             // if result is empty, try to add a empty record to the base sample time boundary by DatatypeItem.Empty
@@ -124,13 +114,13 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, Torritix.
             }
 
             //============find coresspondent analysis schema id generated by workflow=====
-            var analysisId = GetAnalysisId(newItems, metadata, samples, runId);
+            var analysisId = SetupAnalysis(newItems, metadata, samples, fromTime, toTime, analysisType);
 
             LogMessage($"the actual analyzing is done", runId);
 
             //============save analysis datatype=============
             await _analyticsDm.SaveAnalysisDatatypeAsync(datatypeId,
-                newItems.Select(a => new ItemAndAppIds<IAnalysisDatatypeItem>(a)),
+                newItems.Select(a => new ItemAndAppIds<IAnalysisDatatypeItem>(a, [clientAppId])),
                 ct);
             LogMessage($"the analysis results were saved to database", runId);
 
@@ -138,7 +128,7 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, Torritix.
             var dependencySamples = samples.Values.SelectMany(d => d).ToList();
             var sampleCount = dependencySamples.Count;
             var addedCount = await _analyticsDm.AddCollectionAnalysisIdsAsync(analysisId,
-                dependencySamples.Select(d => d.RowId),
+                dependencySamples.Select(d => d.Id),
                 ct);
             // A count mismatch is only logged as a warning; the run still goes on to tag samples
             // and returns the new items.
@@ -153,7 +143,7 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, Torritix.
             var clientAppIds = new List<ClientAppId> { clientAppId }.AsEnumerable();
             // Every dependency sample gets the same one-element list holding only the requesting
             // client app id, keyed by its row id.
-            var collectionClientAppIds = dependencySamples.Select(d => (d.RowId, clientAppIds));
+            var collectionClientAppIds = dependencySamples.Select(d => (d.Id, clientAppIds));
             // The update call is skipped when there are no dependency samples, so an empty batch
             // is never sent.
             if (collectionClientAppIds.Any())
@@ -165,9 +155,9 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, Torritix.
 
             //============tag analysis samples with the client app id=============
             var analysisSamples = samples.Values
-                .SelectMany(d => d.Where(s => s.Sample is IAnalysisDatatypeItem))
+                .SelectMany(d => d.Where(s => s.Data is IAnalysisDatatypeItem))
                 .ToList()
-                .Select(s => (IAnalysisDatatypeItem)s.Sample);
+                .Select(s => (IAnalysisDatatypeItem)s.Data);
             if (analysisSamples.Any())
             {
                 await UpdateAnalysisWithClientAppIdAsync(analysisSamples, clientAppId, ct);

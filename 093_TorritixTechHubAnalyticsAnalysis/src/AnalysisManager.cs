@@ -11,21 +11,19 @@ using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Common.Utilities;
 using Torritix.TechHub.Common.Utilities.Extensions;
-using Torritix.TechHub.DataManager.Interfaces;
 using Torritix.TechHub.Instrumentation;
 using Torritix.TechHub.Instrumentation.Interfaces;
 using Torritix.TechHub.Metadata;
 using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
-using Torritix.TechHub.Sdk.Common.Subscription;
 using Torritix.TechHub.Sdk.Common.Utilities;
 using Torritix.TechHub.Sdk.Common.Utilities.Concurrency;
-using Torritix.TechHub.Sdk.Common.Utilities.Constants;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Metadata;
 
 using IDataManager = Torritix.TechHub.Instrumentation.IDataManager;
+using IAnalyticsDataManager = Torritix.TechHub.Analytics.IDataManager;
 
 namespace Torritix.TechHub.Analytics.AnalysisManager
 {
@@ -36,8 +34,8 @@ namespace Torritix.TechHub.Analytics.AnalysisManager
     [PluginRequires(Id = "{a7036587-de7b-46a5-a946-647c1916408d}", Version = "3.5.13.8973", AllowDynamicResolving = true)]
     [PluginRequires(Id = "{7655467a-8988-4e0b-879a-db79ca2d6c4a}", Version = "3.5.13.8973", AllowDynamicResolving = false)]
     [DependencyKnownTypes(typeof(IDataManager), typeof(ICollectionManager))]
-    public partial class AnalysisManager(IAnalyticsDataManager analyticsDm, MetadataManager metadataManager) :
-        BaseAnalyticsManager<IAnalyzer, IAnalysisDatatypeMetadata>(analyticsDm, metadataManager),
+    public partial class AnalysisManager :
+        BaseAnalyticsManager<IAnalyzer, IAnalysisDatatypeMetadata>,
         IAnalysisManager,
         IDatatypeStateManagement
     {
@@ -45,15 +43,30 @@ namespace Torritix.TechHub.Analytics.AnalysisManager
         private const string LogId = "AnalysiManager";
         private const string Description = "Manages DTP data analysis.";
 
-        private readonly InitializationNotificationSupport _notificationSupport = new();
+        private readonly InitializationNotificationSupport _notificationSupport;
+
+        /// <summary>
+        /// Created by the agent with the analytics data manager. Initialization is signalled once the
+        /// base has registered the analyzers and their datatype states are loaded.
+        /// </summary>
+        public AnalysisManager(IAnalyticsDataManager analyticsDm)
+            : base(analyticsDm, LogId)
+        {
+            _datatypeCache = new(_log);
+            _stateWatcher = new(this, Path.Join(@"HKLM:\SOFTWARE\Torritix\DTP.Analytics.SubAgent", "AnalysisDatatypeState"), "Set", _log);
+            _notificationSupport = new InitializationNotificationSupport(this, _log, new List<Func<bool>> { IsBaseInitialized, HasStartedAnalyzers, AreStatesLoaded });
+            _notificationSupport.InitializationStateNotification += ForwardInitializationStateNotification;
+            PluginsLoaded += OnInitializationConditionChanged;
+            _ = SubscribeToBaseInitializationAsync();
+        }
 
         private bool _baseInitialized = false;
 
-        private readonly DatatypeCache<IAnalysisDatatypeItem, CacheKey> _datatypeCache = new(DefaultCacheLifetime.Analysis);
+        private readonly DatatypeCache<IAnalysisDatatypeItem, CacheKey> _datatypeCache ;
 
         private bool _loadedStates;
         private bool _profilesApplied;
-        private readonly AdminDatatypeStateWatcher<IAnalysisDatatypeMetadata> _stateWatcher = new(Id);
+        private readonly AdminDatatypeStateWatcher<IAnalysisDatatypeMetadata> _stateWatcher;
 
         public AgentPluginInfo GetAgentPluginInfo()
         {
@@ -67,7 +80,7 @@ namespace Torritix.TechHub.Analytics.AnalysisManager
         private readonly Dictionary<DatatypeId, DatatypeState> _datatypeStates = new();
         private readonly KeyedSemaphore<DatatypeId> _datatypeStatesAccess = new();
         private readonly AsyncSpinLock _profilesSync = new();
-        private readonly ClientAppId _defaultAppId = AppIdUtility.DefaultAppId;
+        private readonly ClientAppId _defaultAppId = null;
 
         public void OnStartPlugin()
         {
@@ -135,7 +148,7 @@ namespace Torritix.TechHub.Analytics.AnalysisManager
             await ThrowIfDisabledDatatypeAsync(datatypeId, linkedToken.Token);
             // The date becomes a whole-day range. That range is used for logging, the cache lookup
             // and the analysis.
-            var (fromTime, toTime) = AnalysisAndProcessingState.DayToTimeRange(date, _log!);
+            var (fromTime, toTime) = GetDayBoundaries(date, _log!);
             LogAction("Daily Analysis", datatypeId, itemId, fromTime, toTime);
 
             CacheKey cacheKey = new(datatypeId, date);
@@ -210,13 +223,13 @@ namespace Torritix.TechHub.Analytics.AnalysisManager
             var items = await (_analyticsDm.LoadDailyAnalysisDataAsync(datatypeId, fromTime, toTime, ct)
                     .Where(x => itemId.IsAll || x.ItemId == itemId)
                     .GroupBy(x => x.AnalysisId))
-                .OrderByDescendingAwait(async x => await x.MaxAsync(y => y.Timestamp))
-                .FirstOrDefaultAsync(ct) ?? new List<IAnalysisDatatypeItem>().ToAsyncEnumerable();
+                .OrderByDescending(x => x.Max(y => y.Timestamp))
+                .FirstOrDefaultAsync(ct) ?? Enumerable.Empty<IAnalysisDatatypeItem>();
 
             // Items are grouped by AnalysisId and only the group with the newest timestamp is
             // kept, so rows from older sessions in the same range are dropped. If nothing matches,
             // the result is an empty list, not null.
-            return await items.ToListAsync(ct);
+            return items.ToList();
         }
 
 

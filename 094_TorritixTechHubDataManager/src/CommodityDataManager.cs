@@ -5,7 +5,6 @@ using Torritix.TechHub.Commodity;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.Common.ApplicationContracts;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler;

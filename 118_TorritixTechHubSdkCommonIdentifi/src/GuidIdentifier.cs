@@ -232,7 +232,7 @@ namespace Torritix.TechHub.Sdk.Common.Identifiers
     }
 
     /// <inheritdoc />
-    public sealed class TransmissionId : GuidIdentifier<TransmissionId>
+    public class TransmissionId : GuidIdentifier<TransmissionId>
     {
         /// <summary>
         /// Kept public and string-typed so New() can construct this type by reflection.

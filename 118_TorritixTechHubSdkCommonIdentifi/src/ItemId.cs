@@ -122,5 +122,10 @@ namespace Torritix.TechHub.Sdk.Common.Identifiers
         /// 
         /// </summary>
         public static readonly ItemId All = new ItemId(string.Empty);
+
+        /// <summary>
+        /// The same as <see cref="All"/>.
+        /// </summary>
+        public static readonly ItemId Wildcard = All;
     }
 }

@@ -2,7 +2,6 @@
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.TechHub.Instrumentation.Interfaces;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
@@ -12,7 +11,6 @@ using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Torritix.TechHub.Sdk.Exceptions;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.PluginInformation.Commodity;
 using Torritix.TechHub.Common.PluginInterfaces.Commodity;
 using Torritix.TechHub.Common.Utilities;
 using System.Collections.Concurrent;
@@ -112,7 +110,7 @@ namespace Torritix.TechHub.Commodity
             using var cts = _tokenSource.LinkToken(cancellationToken);
             var ct = cts.Token;
             
-            var plugins = LoadAndStartCommodityPlugins(ct);
+            var plugins = LoadAndStartCommodityPlugins([]).Cast<ICommoditySupport>();
             // Initialization is signalled before the extension plugins are registered. Calls made
             // right after the signal may therefore still see missing or partially filled
             // interfaces.

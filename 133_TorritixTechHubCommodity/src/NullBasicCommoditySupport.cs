@@ -14,7 +14,7 @@ using System.Threading.Tasks;
 /// Null implementation of ICommoditySupport for minimum functionality when opt-in basic is not desired.
 /// Used to avoid null checks and provide a safe default when no basic support is available.
 /// </summary>
-internal class NullBasicCommoditySupport : ICommoditySupport
+internal class NullBasicCommoditySupport : ICommoditySupport, IAgentPlugin
 {
     /// <summary>
     /// Plugin info returned on every GetAgentPluginInfo call; PluginEnabled is false and PluginGuid

@@ -1,11 +1,5 @@
 using System.Collections.Generic;
 
-using DCF.Agent;
-
-using Torritix.TechHub.Instrumentation;
-using Torritix.TechHub.Instrumentation.Interfaces;
-
-using Instruments = Torritix.TechHub.Instrumentation.Interfaces.IInstrumentation<Torritix.TechHub.Commodity.OTelInstrumentation>;
 using SPIC = Torritix.TechHub.Common.PluginInterfaces.Commodity;
 
 namespace Torritix.TechHub.Commodity

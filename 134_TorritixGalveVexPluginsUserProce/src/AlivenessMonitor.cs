@@ -2,11 +2,11 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 
-using Torritix.GalveVex.Sdk.Common.Utilities.Extensions;
+using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 
-namespace Torritix.GalveVex.Plugins.UserProcessProxy
+namespace Torritix.TechHub.Plugins.UserProcessProxy
 {
-    using Logging = Torritix.GalveVex.Sdk.Common.Utilities.Logging;
+    using Logging = Torritix.TechHub.Sdk.Common.Utilities.Logging;
 
     /// <summary>
     /// Restarts its target whenever no signal arrives within 120s or ForceRestart is called. It

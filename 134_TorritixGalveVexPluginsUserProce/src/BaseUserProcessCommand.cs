@@ -1,9 +1,9 @@
 using System;
 
-using Torritix.GalveVex.Common.Utilities.UserSession;
-using Torritix.GalveVex.Sdk.Common.Identifiers;
+using Torritix.TechHub.Common.Utilities.UserSession;
+using Torritix.TechHub.Sdk.Common.Identifiers;
 
-namespace Torritix.GalveVex.Plugins.UserProcessProxy
+namespace Torritix.TechHub.Plugins.UserProcessProxy
 {
     /// <summary>
     /// RequestId is assigned by HostCommander on send. When IsResponseRequired is false, the sender

@@ -4,9 +4,9 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 
-using Torritix.GalveVex.Sdk.Common.Utilities.Logging;
+using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 
-namespace Torritix.GalveVex.Plugins.UserProcessProxy
+namespace Torritix.TechHub.Plugins.UserProcessProxy
 {
     /// <summary>
     /// Sends commands through a delegate and pairs replies with waiting callers by RequestId.

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Torritix.GalveVex.Common.PluginInterfaces.Instrumentation;
+using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 
-namespace Torritix.GalveVex.Plugins.UserProcessProxy
+namespace Torritix.TechHub.Plugins.UserProcessProxy
 {
-    using Torritix.GalveVex.Common;
-    using Torritix.GalveVex.Sdk.Common.Identifiers;
+    using Torritix.TechHub.Common;
+    using Torritix.TechHub.Sdk.Common.Identifiers;
 
     /// <summary>
     /// Callback surface for the user process: it receives commands through the event and pushes

@@ -9,26 +9,27 @@ using System.Threading.Tasks;
 
 using Torritix.Client.Framework.Interfaces;
 using Torritix.Client.Framework.Interfaces.AgentEvents;
-using Torritix.GalveVex.Common;
-using Torritix.GalveVex.Common.Attributes;
-using Torritix.GalveVex.Common.PluginInterfaces.Instrumentation;
-using Torritix.GalveVex.Common.Utilities.UserSession;
-using Torritix.GalveVex.Sdk.Common.Identifiers;
-using Torritix.GalveVex.Sdk.Common.Utilities.Extensions;
-using Torritix.GalveVex.Sdk.Common.Utilities.Logging;
+using Torritix.TechHub.Common;
+using Torritix.TechHub.Common.Attributes;
+using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
+using Torritix.TechHub.Common.Utilities.UserSession;
+using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
+using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 
-namespace Torritix.GalveVex.Plugins.UserProcessProxy
+namespace Torritix.TechHub.Plugins.UserProcessProxy
 {
     using System.Diagnostics;
     using System.IO;
     using System.Security.Principal;
     using Client.Framework.Common;
     using Torritix.Client.Framework.Common.Annotations;
-    using Torritix.GalveVex.Plugins.SystemNotification.Events;
-    using Torritix.GalveVex.Sdk.ClientCoreExtensions;
-    using Torritix.GalveVex.Sdk.Exceptions;
+    using Torritix.TechHub.Plugins.SystemNotification.Events;
+    using Torritix.TechHub.Sdk.ClientCoreExtensions;
+    using Torritix.TechHub.Sdk.Exceptions;
     using Sdk.Common.Utilities.Helpers;
     using PluginAttribute = Torritix.Client.Framework.Common.Annotations.PluginAttribute;
+    using Platform = Torritix.Client.Framework.Common.Platform;
 
     /// <summary>
     /// Service-side plugin that launches the user process in the active console session and relays
@@ -47,7 +48,7 @@ namespace Torritix.GalveVex.Plugins.UserProcessProxy
         private const string Name        = "User Process Proxy";
         private const string Description = "Proxying the access to instrumentation's user process";
 
-        public const string UserProcessExecutableName = "Torritix.GalveVex.Instrumentation.UserProcess.exe";
+        public const string UserProcessExecutableName = "Torritix.TechHub.Instrumentation.UserProcess.exe";
 
         private readonly AgentPluginInfo _pluginInfo;
 
@@ -317,7 +318,7 @@ namespace Torritix.GalveVex.Plugins.UserProcessProxy
             return null;
         }
 
-        public IEnumerable<Torritix.GalveVex.Metadata.ICollectionDatatypeMetadata> GetDatatypeMetadata()
+        public IEnumerable<Torritix.TechHub.Metadata.ICollectionDatatypeMetadata> GetDatatypeMetadata()
         {
             return null;
         }

@@ -19,7 +19,38 @@ namespace Torritix.TechHub.Metadata
 		/// <summary>
 		/// Collector is typically run due to an event, but may be run periodically to ensure data is flowing.
 		/// </summary>
-		EventBased = 3
+		EventBased = 3,
+		/// <summary>
+		/// Collector is run over a time window, and its data is kept like that of a periodic collector.
+		/// </summary>
+		Temporal = 4,
+
+		/// <summary>
+		/// Collected only when the system asks for it.
+		/// </summary>
+		System,
+
+		SystemOrAPIRequested,
+
+		TechHubDTC,
+
+		OnCollection,
+
+		/// <summary>
+		/// Collected while an administrator enables it.
+		/// </summary>
+		Admin,
+
+		Passive,
+
+		Manual,
+
+		Ephemeral,
+
+		/// <summary>
+		/// Same as <see cref="EventBased"/>.
+		/// </summary>
+		Event = EventBased
 	}
 	/// <summary>
 	/// Describes the nature of a datatype's changeability

@@ -70,5 +70,8 @@ namespace Torritix.DTM.Workflow {
         All,
         LastSample,
         LastSamplePerDay,
+        Full = All,
+        LastAvailable = LastSample,
+        DailyRepresentative = LastSamplePerDay,
     }
 }

@@ -1,4 +1,5 @@
 using Torritix.TechHub.Exceptions;
+using WorkflowConfigurationException = Torritix.RENLABEX.Workflow.WorkflowConfigurationException;
 using System.Collections.Concurrent;
 using System.Reflection;
 

@@ -28,7 +28,7 @@ public class Disposable : IDisposable
         _useState = true;
     }
 
-    public Disposable(Action onDisposal, IDtpLog log) : this(onDisposal)
+    public Disposable(Action onExit, IDtpLog log) : this(onExit)
     {
         _log = log;
     }

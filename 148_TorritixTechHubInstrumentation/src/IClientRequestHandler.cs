@@ -1,5 +1,7 @@
+using Torritix.Client.Framework.Interfaces;
 using Torritix.DTM.Workflow;
 using Torritix.TechHub.Common;
+using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Instrumentation.SoftwareTelemetry;
@@ -21,7 +23,7 @@ namespace Torritix.TechHub.Instrumentation;
 /// IAsyncEnumerable, so nothing is produced until the caller enumerates, and the cancellation token
 /// is honoured per item rather than once up front.
 /// </summary>
-public interface IClientRequestHandler : IAppRegistration, IStreamingSupport, IDataStreaming,
+public interface IClientRequestHandler : IAgentPlugin, IAppRegistration, IStreamingSupport, IDataStreaming,
     IInitializationNotificationSupport, IDatatypeRestrictions, ISecureFileStoreClient, IMetadataAggregator<ICollectionDatatypeMetadata>, ICustomSoftwareTelemetryHandler
 {
     /// <summary>
@@ -212,7 +214,7 @@ public interface IClientRequestHandler : IAppRegistration, IStreamingSupport, ID
     /// <param name="cancellationToken">Standard cancellation token parameter.</param>
     /// <returns>A list of 2-tuple. The first item in the tuple is the numerical identification of the row in the
     /// collection_history table and the second is the collected datatype.</returns>
-    Task<List<(long, ICollectionDatatypeItem)>> CollectDatatypeAndRowIdsAsync(ClientAppId clientAppId, DatatypeId datatypeId,
+    Task<List<(long rowId, ICollectionDatatypeItem value)>> CollectDatatypeAndRowIdsAsync(ClientAppId clientAppId, DatatypeId datatypeId,
         ItemId itemId, CancellationToken cancellationToken);
 
     /// <summary>
@@ -283,6 +285,6 @@ public interface IClientRequestHandler : IAppRegistration, IStreamingSupport, ID
     /// <param name="rowIds">The ids of the rows to be retrieved</param>
     /// <param name="cancellationToken">Standard cancellation token argument.</param>
     /// <returns>Asynchronously enumerable collection of two tuple where the first entry is the datatype id of the data and second the ICollectionDatatypeItem representing the data.</returns>
-    IAsyncEnumerable<(DatatypeId, ICollectionDatatypeItem)> RetrieveSavedCollectionDataAsync(
+    IAsyncEnumerable<(DatatypeId datatypeId, ICollectionDatatypeItem data)> RetrieveSavedCollectionDataAsync(
         ClientAppId clientAppId, IEnumerable<long> rowIds, CancellationToken cancellationToken);
 }

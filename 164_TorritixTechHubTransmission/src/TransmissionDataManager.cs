@@ -8,9 +8,6 @@ using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Common.PluginConditions;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.Client.Framework.Interfaces.ClientFiles;
-using Torritix.Client.Framework.Interfaces.FileDownload;
-using Torritix.DTM.TransmissionData;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.Exceptions;
@@ -18,8 +15,6 @@ using Torritix.TechHub.Common.PluginInterfaces.Transmission;
 using Torritix.TechHub.Common.Utilities;
 using Torritix.TechHub.Common.Utilities.Extensions;
 using Torritix.TechHub.Common.Utilities.Helpers;
-using Torritix.TechHub.DataManager.Interfaces.DataManager;
-using Torritix.TechHub.Platform;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
@@ -40,7 +35,6 @@ using IAgentPlugin = Torritix.Client.Framework.Interfaces.IAgentPlugin;
 using IFrameworkPlugin = Torritix.Client.Framework.Common.IFrameworkPlugin;
 using InitializationState = Torritix.TechHub.Sdk.Common.PluginInterfaces.InitializationState;
 using InitializationStateEventArgs = Torritix.TechHub.Sdk.Common.PluginInterfaces.InitializationStateEventArgs;
-using Platform = Torritix.TechHub.Platform.Platform;
 
 // ReSharper disable ValueParameterNotUsed
 
@@ -119,7 +113,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
     ///     Initializes a new instance of the <see cref="TransmissionDataManager" /> class.
     /// </summary>
     /// <param name="agent">An agent interface object.</param>
-    public TransmissionDataManager(IAgent agent) : base(LogId, SupportFlags.Notification | SupportFlags.Subscriber,
+    public TransmissionDataManager(IAgent agent) : base(LogId, SupportFlags.Streaming | SupportFlags.Registration,
         nameof(Transmission))
     {
         _dataMigration = new DataMigration(_log);
@@ -138,7 +132,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
         {
             base.InitializationStateNotification += (_, e) => OnBaseInitialized(e.CurrentState);
             InitializationState state = await base.GetCurrentInitializationStateAsync();
-            if (state is InitializationState.Started)
+            if (state is InitializationState.Initialized)
             {
                 OnBaseInitialized(state);
             }
@@ -813,12 +807,12 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
     {
         // States other than Started are ignored, so a later state change cannot clear
         // _baseInitialized.
-        if (state is not InitializationState.Started)
+        if (state is not InitializationState.Initialized)
         {
             return;
         }
 
-        _baseInitialized = state is InitializationState.Started;
+        _baseInitialized = state is InitializationState.Initialized;
 
         try
         {
@@ -924,7 +918,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
 
         _transmissionQueue = await _dataStore.CreateTableReferenceAsync("TransmissionQueue",
             new VersionInfo(0, 0, 0, 1), columnInfo,
-            CreationDisposition.CreateIfNotExist, ct).ConfigureAwait(false);
+            CreationDisposition.CreateIfMissing, ct).ConfigureAwait(false);
     }
 
     /// <summary>
@@ -945,10 +939,10 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
 
         _subscriberNotifications = await _dataStore.CreateTableReferenceAsync("SubscriberNotification",
             new VersionInfo(0, 0, 0, 1), columnInfo,
-            CreationDisposition.CreateIfNotExist, ct).ConfigureAwait(false);
+            CreationDisposition.CreateIfMissing, ct).ConfigureAwait(false);
 
         // The composite index on the transmission id and client app id is what the
-        // insert-or-update lookups filter by. ReplaceIfExist lets this run again after the data
+        // insert-or-update lookups filter by. The index is created only if it is missing, so this can run again after the data
         // store reconnects.
         IDbDataParameter[] indexColumns =
         [
@@ -957,7 +951,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
         ];
 
         await _dataStore
-            .AddIndexByReferenceAsync(_subscriberNotifications, indexColumns, UniqueIndexBehavior.ReplaceIfExist, ct)
+            .AddIndexByReferenceAsync(_subscriberNotifications, indexColumns, UniqueIndexBehavior.UniqueThrow, ct)
             .ConfigureAwait(false);
     }
 
@@ -980,7 +974,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
 
         _transmissionStatus = await _dataStore.CreateTableReferenceAsync("TransmissionStatus",
             new VersionInfo(0, 0, 0, 1), columnInfo,
-            CreationDisposition.CreateIfNotExist, ct).ConfigureAwait(false);
+            CreationDisposition.CreateIfMissing, ct).ConfigureAwait(false);
 
         IDbDataParameter[] indexColumns =
         [
@@ -989,7 +983,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
         ];
 
         await _dataStore
-            .AddIndexByReferenceAsync(_transmissionStatus, indexColumns, UniqueIndexBehavior.ReplaceIfExist, ct)
+            .AddIndexByReferenceAsync(_transmissionStatus, indexColumns, UniqueIndexBehavior.UniqueThrow, ct)
             .ConfigureAwait(false);
     }
 

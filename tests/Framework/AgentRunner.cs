@@ -6,11 +6,12 @@ namespace Torritix.Tests.Framework;
 
 /// <summary>
 /// Runs an agent, as the programs do, on the plugin assemblies beside the tests that the wildcards name,
-/// until its plugins have started; its log goes to a folder of its own.
+/// until its plugins have started; its log goes to a folder of its own. With <c>current</c> it is set as the agent of the
+/// process (<see cref="AgentInstance.Current"/>) before it loads them, as a program's agent service does.
 /// </summary>
 internal static class AgentRunner
 {
-    public static (Agent Agent, string Log) Run(string[] wildcards, PluginValidationSchema schema = PluginValidationSchema.None, bool adhoc = false)
+    public static (Agent Agent, string Log) Run(string[] wildcards, PluginValidationSchema schema = PluginValidationSchema.None, bool adhoc = false, bool current = false)
     {
         var config = new UnifiedAgentConfigWindows(Guid.NewGuid(), Guid.NewGuid(),
             adhoc ? UnifiedAgentPluginLoadBehavior.AdhocLoadingIgnorePluginOrder : UnifiedAgentPluginLoadBehavior.Ordered)
@@ -24,6 +25,11 @@ internal static class AgentRunner
             CertificateStores = ["Torritix Trust"],
         };
         var agent = new Agent(config);
+        if (current)
+        {
+            AgentInstance.Current = agent;
+        }
+
         agent.StartThread();
         var until = DateTime.UtcNow.AddSeconds(20);
         while (!ReadLog(agent).Contains("Agent started") && DateTime.UtcNow < until)

@@ -91,5 +91,23 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.Entities
         /// </summary>
         [JsonProperty("daid")]
         public string DeviceActiveID { get; set; }
+
+        /// <summary>
+        /// Gets or sets the device model
+        /// </summary>
+        [JsonProperty("mdl")]
+        public string Model { get; set; }
+
+        /// <summary>
+        /// Gets or sets the device manufacturer
+        /// </summary>
+        [JsonProperty("mfa")]
+        public string Manufacturer { get; set; }
+
+        /// <summary>
+        /// Gets or sets the data classification id of the request
+        /// </summary>
+        [JsonProperty("dcid")]
+        public int DataClassificationID { get; set; }
     }
 }

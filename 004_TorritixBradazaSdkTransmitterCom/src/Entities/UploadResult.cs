@@ -19,7 +19,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.Entities
         /// <summary>
         /// Gets or sets the upload operation metadata details.
         /// </summary>
-        public StringBuilder Message { get; set; } = new StringBuilder();
+        public string Message { get; set; }
 
         /// <summary>
         /// Gets or sets the EUID for the uploaded operation.
@@ -55,5 +55,20 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.Entities
         /// Gets or sets a value indicating whether refresh is required for policies or not.
         /// </summary>
         public bool RefreshPolicy { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the service asked for a configuration refresh.
+        /// </summary>
+        public bool ForceConfigRefresh { get; set; }
+
+        /// <summary>
+        /// Gets or sets how long a successful upload took, in milliseconds.
+        /// </summary>
+        public long ApiResponseTime { get; set; }
+
+        /// <summary>
+        /// Gets or sets the minutes to wait before a retry, when one is needed.
+        /// </summary>
+        public int RetryDurationInMinutes { get; set; }
     }
 }

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using Torritix.Bradaza.Sdk.Transmitter.Common.DTO;
 using Torritix.Bradaza.Sdk.Transmitter.Common.Entities;
+using Torritix.Bradaza.Sdk.Transmitter.Common.Exceptions;
+using Torritix.Bradaza.Sdk.Transmitter.Common.Metadata;
 
 namespace Torritix.Bradaza.Sdk.Transmitter.Common.Helper
 {
@@ -24,7 +27,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.Helper
         /// Returns the cache key and pause length in minutes, or (null, null) when nothing asks for
         /// a pause. Global codes win over key codes, which win over application codes.
         /// </summary>
-        public static (string? key, int? Value) ErrorCodeToDisableTransmissionLookup(string key, string applicationKey, ApiErrorResponse apiErrorResponse)
+        public static (string? Key, int? DurationInMin) ErrorCodeToDisableTransmissionLookup(string key, string applicationKey, ApiErrorResponse apiErrorResponse)
         {
             if (apiErrorResponse == null)
                 return (null, null);
@@ -73,5 +76,19 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.Helper
             return (null, null);
         }
 
+        /// <summary>
+        /// Throws DisableTelemetryException while the service's pause holds for every upload
+        /// ("glb"), for the message's route ("schemaId/version/priority") or for that route of the
+        /// application.
+        /// </summary>
+        public static void ValidateForDisableTransmission(MessageBase message, string applicationKey)
+        {
+            var key = $"{message.SchemaId}/{message.SchemaVersion}/{message.Priority}";
+            var endPointInfo = CachePolicy.Instance.GetCachedEndPointInfo(key, applicationKey);
+            if (endPointInfo != null && endPointInfo.IsDisableNextAPICall)
+            {
+                throw new DisableTelemetryException($"Transmission is disabled for {endPointInfo.DisableNextAPICallDurationInMin} minutes for the requested app {message.ToRouteInfo()}.");
+            }
+        }
     }
 }

@@ -7,6 +7,8 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Torritix.Bradaza.Sdk.Transmitter.Common.DTO;
+using Torritix.Bradaza.Sdk.Transmitter.Common.DTO.Transmission;
+using Torritix.Bradaza.Sdk.Transmitter.Common.MessageClient;
 using Torritix.Bradaza.Sdk.Transmitter.Common.Entities;
 using Torritix.Bradaza.Sdk.Transmitter.Common.Exceptions;
 using Torritix.Bradaza.Sdk.Transmitter.Common.Helper;
@@ -76,6 +78,30 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.Intake
 
                 return _instance;
             }
+        }
+
+        /// <summary>
+        /// Asks the Data Uploader service for the route of the message once.
+        /// </summary>
+        private static readonly Lazy<IDataUploaderProxy> DataUploader = new Lazy<IDataUploaderProxy>(() => new DataUploaderProxy());
+
+        /// <summary>
+        /// Sends a message to the event intake that the Data Uploader service names for its route.
+        /// </summary>
+        public async Task<IntakeResult> SendEventAsync(PayloadRequest payloadRequest, CancellationToken token)
+        {
+            var endPointInfo = await DataUploader.Value.LoadEndPointAsync(payloadRequest.Configuration.DeviceProfile, payloadRequest.Message,
+                payloadRequest.Configuration, payloadRequest.AppProfile, payloadRequest.EventProfile,
+                Encoding.UTF8.GetByteCount(payloadRequest.MessageMetadata), payloadRequest.CorrelationId);
+            if (string.IsNullOrWhiteSpace(endPointInfo?.DEventIntakePolicy?.URL))
+            {
+                throw new InvalidResponseException($"No event intake endpoint for payload {payloadRequest.Message.ToRouteInfo()}.");
+            }
+
+            var result = await UploadMessageAsync(payloadRequest.Configuration, endPointInfo.DEventIntakePolicy, payloadRequest.Message,
+                payloadRequest.MessageMetadata, payloadRequest.AppProfile, payloadRequest.EventProfile, token,
+                payloadRequest.CorrelationId, payloadRequest.Message.ProxySettings);
+            return new IntakeResult { IsSuccess = result.UploadStatus };
         }
 
         /// <summary>

@@ -280,6 +280,47 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.MessageClient
         }
 
         /// <summary>
+        /// Loads the whole transmission configuration: from the caches through the three loads
+        /// above, or, when a refresh is forced, from the service first.
+        /// </summary>
+        /// <returns>The stored configuration; null when there is none.</returns>
+        public async Task<TransmissionConfigInfo?> LoadTransmissionConfigAsync(
+            ClientConfiguration clientConfiguration,
+            string token,
+            TransmissionConfigRequestBody transmissionConfigRequest,
+            ProxySettings? clientProxy = null,
+            bool forceRefresh = false)
+        {
+            if (forceRefresh)
+            {
+                try
+                {
+                    var lclCache = TransmissionConfigCacheHelper.localTransmissionConfigCache;
+                    transmissionConfigRequest.ConfigGroupId = lclCache?.ConfigurationGroupKey;
+                    transmissionConfigRequest.ConfigRuleKey = lclCache?.SerializationConfig?.RuleKey;
+                    var refreshed = await GetTransmissionConfigInfoResult(clientConfiguration, token, transmissionConfigRequest, clientProxy);
+                    if (refreshed != null)
+                    {
+                        return TransmissionConfigCacheHelper.AddOrUpdateTransmissionConfigCache(refreshed);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    SDKLogger.Error(ex.Message ?? "", LoggerComponentName.TXSDK);
+                }
+            }
+
+            var serialization = await LoadSerializationConfigAsync(clientConfiguration, token, transmissionConfigRequest, clientProxy);
+            var endpoint = await LoadEndpointConfigAsync(clientConfiguration, token, transmissionConfigRequest, clientProxy);
+            var orchestration = await LoadOrchestrationConfigAsync(clientConfiguration, token, transmissionConfigRequest, clientProxy);
+            if (serialization == null && endpoint == null && orchestration == null)
+            {
+                return null;
+            }
+            return TransmissionConfigCacheHelper.localTransmissionConfigCache;
+        }
+
+        /// <summary>
         /// Manages calling the TX API Get Transmission Config to retrieve all configs
         /// </summary>
         /// <param name="clientConfiguration"></param>

@@ -15,6 +15,10 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces
         Msr = 6,
         CpuMmio = 7,
         BiosIntf = 8,
-        Ipf = 9
+        Ipf = 9,
+
+        ECIO = EcIo,
+
+        ECMMIO = EcMmIo
     }
 }

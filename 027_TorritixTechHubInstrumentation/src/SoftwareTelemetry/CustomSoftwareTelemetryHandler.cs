@@ -1,4 +1,3 @@
-using Torritix.TechHub.DataManager.Interfaces;
 using Torritix.TechHub.Instrumentation.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Common.SoftwareTelemetry.CustomEvents;

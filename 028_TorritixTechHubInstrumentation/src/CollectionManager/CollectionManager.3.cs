@@ -13,30 +13,17 @@ using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Common.Utilities;
 using Torritix.TechHub.Common.Utilities.Extensions;
-using Torritix.TechHub.Datatypes.DataMaintenanceEngine;
-using Torritix.TechHub.Datatypes.Identifiers;
-using Torritix.TechHub.DataManager.Interfaces;
-using Torritix.TechHub.DataManager.Interfaces.Events;
-using Torritix.TechHub.DataManager.Interfaces.Filters;
-using Torritix.TechHub.DataManager.Interfaces.Statistics;
 using Torritix.TechHub.Instrumentation.Interfaces;
 using Torritix.TechHub.Instrumentation.Interfaces.AdHocCollection;
-using Torritix.TechHub.Instrumentation.Interfaces.AdHocCollection.Events;
 using Torritix.TechHub.Metadata;
-using Torritix.TechHub.Platform.Common;
-using Torritix.TechHub.Platform.Common.CollectionPolicies.Groups;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
-using Torritix.TechHub.Sdk.Common.ModelHandling.DatatypeMetadataHandling;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Torritix.TechHub.Sdk.Metadata;
-using Torritix.TechHub.Sdk.Metadata.Utilities;
-using Torritix.TechHub.Sdk.Metadata.Utilities.Hardware.HardwareDatatypeMetadataInterfaces;
 
-using DCF.Agent;
 
 using Newtonsoft.Json;
 

@@ -1,9 +1,5 @@
 namespace Torritix.TechHub.Instrumentation.CollectionManager;
 using System.Linq;
-using Common.PluginInterfaces.Instrumentation;
-using Sdk.Common.Utilities;
-using Sdk.Common.Utilities.Helpers;
-using Sdk.Common.Utilities.Logging;
 using System;
 using System.Collections.Generic;
 using System.Threading;

@@ -1,17 +1,7 @@
 namespace Torritix.TechHub.Instrumentation.CollectionManager;
 
 using System.Linq;
-using Common;
-using Common.PluginInterfaces.DataManager;
-using Common.PluginInterfaces.Instrumentation;
-using Common.Utilities;
-using Common.Utilities.Extensions;
-using Metadata;
 using Newtonsoft.Json;
-using Sdk.Common.Identifiers;
-using Sdk.Common.PluginInterfaces.DataManager;
-using Sdk.Common.Utilities;
-using Sdk.Common.Utilities.Logging;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -105,7 +95,7 @@ public sealed partial class CollectionManager
                 // writer side of the lock for this datatype exclude them for the whole save.
                 using (await this.CollectionManager._datatypeStatesAccess.AcquireReaderAsync(this.DatatypeId, ct))
                 {
-                    var items = performance.MeasureExecution(() => this.Collector.Collect(this.Interval, Environment.CurrentDirectory));
+                    var items = performance.MeasureExecution(() => this.Collector.CollectData(this.DatatypeId, this.ItemId, ct));
                     // Nothing is enqueued, saved or cached for an empty collection, and the caller
                     // sees zero items and waits the full interval.
                     if (!items.Any())
@@ -113,8 +103,8 @@ public sealed partial class CollectionManager
                         return [];
                     }
 
-                    SetPluginInfo(items, this.DatatypeMetadata.PluginId, this.DatatypeMetadata.PluginVersion, CollectionId.New());
-                    SetReportDatatypeItemsInterval(items, this.Interval);
+                    AssignData(items, this.DatatypeMetadata.PluginId, this.DatatypeMetadata.PluginVersion, CollectionId.New());
+                    AssignInterval(items, this.Interval);
                     // Uses CancellationToken.None so a cancel arriving after collection cannot
                     // lose data already gathered before it is queued.
                     await this.CollectionManager.CollectionsBeingProcessed.Enqueue((this._requestData.RequestId, items), CancellationToken.None);

@@ -28,16 +28,6 @@ namespace Torritix.TechHub.Instrumentation.CollectionManager;
 ///     <item>4. Proxies call through to the security manager to do a secure request.</item>
 ///   </list>
 /// </summary>
-[DtpPlugin(id: "{a7036587-de7b-46a5-a946-647c1916408d}",
-  name: "Collection Manager Plugin",
-  description: "Handles routing and scheduling collection requests. This lives in the Instrumentation sub-agent and is exposed to UA.")]
-[DtpPublisher]
-[PluginRequires(Id = "{2f2b6c6b-b306-4a6c-933a-71ac7ae1db30}", Version = "3.5.13.8973", AllowDynamicResolving = true)]
-[PluginRequires(Id = "{c073f24f-5935-4be4-a5ad-ae7233b8e554}", Version = "3.5.13.8973", AllowDynamicResolving = true)]
-[PluginRequires(Id = "{e61d6670-ae2c-4219-b2e8-d7aca45a8efe}", Version = "1.0.0.0", AllowDynamicResolving = false)]
-[PublishedInterface(typeof(ICollectionManager))]
-// Assembly needs to be explicitly listed to appear as a known type in DCF
-[DependencyKnownTypes(new[] { typeof(IDataManager), typeof(ISecureFileStorePlugin) })]
 public sealed partial class CollectionManager : BaseMetadataAggregator<ICollector, ICollectionDatatypeMetadata>, IAgentPlugin, IFrameworkPlugin, ICollectionManager {
   /// <summary>
   ///   Unique callback for internal events that the collection manager wants to trigger when a requested expires.
@@ -85,6 +75,7 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
     }
   }
 
+#if COLLECTION_MANAGER_HELPER_COPY // A second copy of CollectDatatypeHelperAsync; its callers match the one in CollectionManager__Plugin_API_.cs.
   // Returns cached data when fresh enough, otherwise runs one on-demand collection. Returns null
   // when nothing could be obtained.
   private async Task<List<(Int64, ICollectionDatatypeItem)>?> CollectDatatypeHelperAsync(DatatypeId datatypeId, ItemId itemId, TimeSpan maximumAge, ClientAppId clientAppId, CancellationToken ct)
@@ -206,6 +197,8 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
       }
     }
   }
+
+#endif
 
   // ReSharper disable MemberCanBePrivate.Global
   public partial record RequestKey {

@@ -204,7 +204,7 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
         {
             // Requests are grouped by datatype and item; one inner dictionary holds at most one
             // request per client.
-            RequestKey key = new(request.DatatypeMetadata.Id, request.ItemId);
+            RequestKey key = new(request.DatatypeMetadata.DatatypeId, request.ItemId);
 
             // This body is executed on a per-request basis.
             // So, this is just ADD or UPDATE. We are supposed to only get one per call here

@@ -17,7 +17,6 @@ using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Common.Utilities;
 using Torritix.TechHub.Common.Utilities.Extensions;
 using Torritix.TechHub.Configuration;
-using Torritix.TechHub.DataManager.Interfaces;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Exceptions;
 using Torritix.TechHub.Instrumentation.Interfaces;
@@ -466,7 +465,7 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
                 // Now apply the state for each datatype
                 foreach (var (datatypeId, (state, clientAppId, metadata)) in datatypeToStateCollection)
                 {
-                    var prefix = $"{(IsDefaultAppId(clientAppId) ? "Default" : clientAppId.ToString())} Configuration Profile:";
+                    var prefix = $"{(IsCurrentApp(clientAppId) ? "Default" : clientAppId.ToString())} Configuration Profile:";
 
                     var name = metadata.Name;
 
@@ -482,7 +481,7 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
                             continue;
                         }
 
-                        if (IsDefaultAppId(clientAppId))
+                        if (IsCurrentApp(clientAppId))
                         {
                             // Default-app profiles go through the administrator path, so they are
                             // persisted and may block or unblock datatypes.
@@ -491,7 +490,7 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
                         }
                         else
                         {
-                            await ApplyProfileToSpecificAppAsync(datatypeId, state, clientAppId, metadata, ct).ConfigureAwait(false);
+                            await ProcessDatatypeState(datatypeId, state, clientAppId, metadata, ct).ConfigureAwait(false);
                         }
 
                         _log.Info(

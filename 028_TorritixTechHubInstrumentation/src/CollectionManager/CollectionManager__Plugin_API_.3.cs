@@ -6,7 +6,6 @@ using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Common.Utilities;
-using Torritix.TechHub.DataManager.Interfaces;
 using Torritix.TechHub.Instrumentation.Interfaces;
 using Torritix.TechHub.Instrumentation.Interfaces.AdHocCollection;
 using Torritix.TechHub.Metadata;
@@ -390,7 +389,7 @@ public sealed partial class CollectionManager :
         var pluginManager = AgentInstance.Current.PluginManager;
 
         var pluginsRunning =
-            pluginManager.FindPluginsByType(typeof(ICollector));
+            pluginManager.FindPluginsByType(typeof(ICollector)).OfType<IFrameworkPlugin>();
 
         // Exclude IUserProcessProxy's because they report registered.
         var filteredPlugins =

@@ -9,22 +9,17 @@ using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Datatypes;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Common.Utilities.Helpers;
 using Torritix.TechHub.Common.Utilities.Extensions;
 using Torritix.TechHub.Exceptions;
 using Torritix.TechHub.Instrumentation.Interfaces;
-using Torritix.TechHub.Instrumentation.Interfaces.Exceptions;
 using Torritix.TechHub.Instrumentation.Interfaces.AdHocCollection;
 using Torritix.TechHub.Metadata;
-using Torritix.TechHub.PlatformServices.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.DataManager;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
-using Torritix.TechHub.Sdk.Common.PluginInterfaces.StorageManagement;
-using Torritix.TechHub.Sdk.Common.Security;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Sdk.Common.Utilities.Concurrency;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
@@ -34,10 +29,7 @@ using Torritix.TechHub.Sdk.Metadata;
 using Newtonsoft.Json;
 
 
-using DtpResourceIds = Torritix.TechHub.Instrumentation.Interfaces.Strings.Resources;
 
-using DataManagerResourceIds =
-    Torritix.TechHub.DataManager.Interfaces.Strings.Resources;
 
 namespace Torritix.TechHub.Instrumentation.CollectionManager
 {
@@ -188,7 +180,7 @@ namespace Torritix.TechHub.Instrumentation.CollectionManager
             private async Task RemoveRequestsHelperAsync(ClientAppId clientAppId, DatatypeId datatypeId,
                 ItemId itemId, CancellationToken ct)
             {
-                string requestSpecificMessage = GetRequestSpecificMessage(clientAppId, datatypeId, itemId);
+                string requestSpecificMessage = Describe(clientAppId, datatypeId, itemId);
 
                 _log.Trace($"Removing request(s) {requestSpecificMessage}");
                 // Each of the four steps runs even if an earlier one throws. All failures are
@@ -197,28 +189,28 @@ namespace Torritix.TechHub.Instrumentation.CollectionManager
                 var aggregator = new ExceptionAggregator();
 
                 await aggregator.ExecuteAsync(
-                    action: async () =>
+                    async () =>
                     {
                         await HandleRemoveCollectionRequests(clientAppId, datatypeId, itemId, ct);
                     }
                 );
 
                 await aggregator.ExecuteAsync(
-                    action: async () =>
+                    async () =>
                     {
                         await HandleRemoveActiveCollectionRequests(clientAppId, datatypeId, itemId, ct);
                     }
                 );
 
                 await aggregator.ExecuteAsync(
-                    action: async () =>
+                    async () =>
                     {
                         await HandleRemoveCollectionOperations(clientAppId, datatypeId, itemId, ct);
                     }
                 );
 
                 await aggregator.ExecuteAsync(
-                    action: async () =>
+                    async () =>
                     {
                         // A null datatype means "any", and its requests are kept under the
                         // AnyDatatype key.

@@ -5,8 +5,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Torritix.TechHub.Common;
-using Torritix.TechHub.Agent.Instrumentation.CollectionManager;
-using Torritix.TechHub.DataManager.Interfaces;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Metadata;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
@@ -126,7 +124,9 @@ public sealed class DatatypeCollectionRestrictions
 			// These three ids appear in both the throttle list and the block list, so they are
 			// resolved once.
 			var batteryDynamicData = new BatteryDynamicData().Metadata.DatatypeId;
-			var fanData = new FanData().Metadata.DatatypeId;
+			// FanData, CableInfo, ChargerStaticInfo and EpsaLog are not among the datatypes of this build;
+			// they are found by name, as the other audit lists find them, and are null until they are.
+			var fanData = DatatypeMetadataVault.Collection.GetDatatypeId("FanData");
 			var thermalInfo = new ThermalInfo().Metadata.DatatypeId;
 			switch (action)
 			{
@@ -152,10 +152,10 @@ public sealed class DatatypeCollectionRestrictions
 						batteryDynamicData,
 						new BatteryStaticData().Metadata.DatatypeId,
 						new BiosLedBiosLog().Metadata.DatatypeId,
-						new CableInfo().Metadata.DatatypeId,
+						DatatypeMetadataVault.Collection.GetDatatypeId("CableInfo"),
 						new ChargerDynamicInfo().Metadata.DatatypeId,
-						new ChargerStaticInfo().Metadata.DatatypeId,
-						new EpsaLog().Metadata.DatatypeId,
+						DatatypeMetadataVault.Collection.GetDatatypeId("ChargerStaticInfo"),
+						DatatypeMetadataVault.Collection.GetDatatypeId("EpsaLog"),
 						fanData,
 						new PowerBiosLog().Metadata.DatatypeId,
 						new ProgressBiosLog().Metadata.DatatypeId,

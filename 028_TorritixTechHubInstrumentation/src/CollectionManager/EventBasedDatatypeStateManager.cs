@@ -1,11 +1,9 @@
 using System.Collections.Concurrent;
 using Torritix.TechHub.Common;
-using Torritix.TechHub.Common.DataManager;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.Utilities.Helpers;
 using Torritix.TechHub.Configuration;
 using Torritix.TechHub.Metadata;
-using Torritix.TechHub.Platform_Common.PluginInterfaces.DataManager.Datatype;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
@@ -18,7 +16,7 @@ namespace Torritix.TechHub.Instrumentation.CollectionManager
     /// <summary>
     /// A thread-safe, from SRG and API initiated, Event Based collection datatype state manager.
     /// </summary>
-    internal class EventBasedDatatypeStateManager(
+    internal partial class EventBasedDatatypeStateManager(
         IDtpLog log,
         IDatatypeStateManagement datatypeStateManagement)
         :

@@ -1,4 +1,3 @@
-using Torritix.TechHub.Common.PluginInterfaces.DataManager.Datatype;
 using Torritix.TechHub.Metadata;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Metadata;

@@ -14,4 +14,14 @@ public enum UserRole
     /// Role was configured to admin.
     /// </summary>
     Admin = 2,
+
+    /// <summary>
+    /// The product itself, changing a state on its own behalf.
+    /// </summary>
+    Internal,
+
+    /// <summary>
+    /// Same as <see cref="Admin"/>.
+    /// </summary>
+    Administrator = Admin
 }

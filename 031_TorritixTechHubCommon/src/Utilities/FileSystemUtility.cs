@@ -41,6 +41,14 @@ public class FileSystemUtility
 		}, ct).ConfigureAwait(false);
 	}
 
+	/// <summary>
+	/// Reads all the text of a file.
+	/// </summary>
+	/// <param name="path">The path of the file to read.</param>
+	/// <param name="ct">An optional cancellation token.</param>
+	/// <returns>The contents of the file.</returns>
+	public virtual Task<string> FileReadAllTextAsync(string path, CancellationToken ct = default) => File.ReadAllTextAsync(path, ct);
+
 	public virtual async Task DirectoryDeleteAsync(string path)
 	{
 		await Task.Run(() =>
@@ -129,7 +137,7 @@ public class FileSystemUtility
 	/// </summary>
 	/// <param name="path">The path of the file to delete. Must not be a directory.</param>
 	/// <param name="ct">An optional cancellation token.</param>
-	public async Task FileDeleteAsync(string path, CancellationToken ct)
+	public async Task FileDeleteAsync(string path, CancellationToken ct = default)
 	{
 		ct.ThrowIfCancellationRequested();
 

@@ -10,4 +10,10 @@ namespace Torritix.TechHub.Common.Utilities;
 /// <param name="Item">DTM item.</param>
 /// <param name="ClientAppIds">The corresponding client AppIds that are associated with the DTM item. In most cases, only a single id is expected, but in certain cases there can be more.</param>
 public record ItemAndAppIds<TDatatypeItem>(TDatatypeItem Item, IEnumerable<ClientAppId> ClientAppIds)
-	where TDatatypeItem : IDatatypeItem;
+	where TDatatypeItem : IDatatypeItem
+{
+	/// <summary>
+	/// The client AppIds that requested the item: the same as <see cref="ClientAppIds"/>.
+	/// </summary>
+	public IEnumerable<ClientAppId> RequestingAppIds => ClientAppIds;
+}

@@ -1,6 +1,7 @@
 using Torritix.Bradaza.Sdk.Transmitter.Common.Entities;
 using Torritix.Bradaza.Sdk.Transmitter.Common.Logging;
 using Torritix.Client.Framework.Agent;
+using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.Client.Framework.Plugin.DeviceManager.Interfaces;
 using Torritix.TechHub.Plugins.Helper.Utility;

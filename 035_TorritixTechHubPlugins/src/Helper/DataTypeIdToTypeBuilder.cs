@@ -14,9 +14,9 @@ internal class DataTypeIdToTypeBuilder
     /// throw at that point.
     /// </summary>
     private static readonly Lazy<Dictionary<Guid, Type>> _dataTypeIdToTypeCollection =
-    new(() => LoadDataTypes(GetAllDatatypes<CpuHighActivityAlert, AlertDatatypeMetadata>())
+    new(() => LoadDataTypes(GetAllDatatypes<BatteryLargeDropCapacityAlert, AlertDatatypeMetadata>())
                 .Concat(LoadDataTypes(GetAllDatatypes<PlatinumEvent, CollectionDatatypeMetadata>()))
-                .Concat(LoadDataTypes(GetAllDatatypes<AmdGraphicsAnalysis, AnalysisDatatypeMetadata>()))
+                .Concat(LoadDataTypes(GetAllDatatypes<CpuAnalysis, AnalysisDatatypeMetadata>()))
                 .Concat(LoadDataTypes(GetAllDatatypes<AmdGraphicStaticInfo, CollectionDatatypeMetadata>()))
                 .ToDictionary(x => x.Key, x => x.Value)
     );

@@ -109,7 +109,7 @@ namespace Torritix.TechHub.Plugins.Helper
             {
                 SDKLogger.Debug("HeartBeatHelper: SendHeartBeatAsync. No need to send HB", LoggerComponentName.Plugin);
             }
-            else if (!s_networkSettings.AllowedNetworkTraffic.HasFlag(NetworkTrafficRules.HeartBeat) && !s_networkSettings.AllowedNetworkTraffic.HasFlag(NetworkTrafficRules.All))
+            else if (!s_networkSettings.AllowedNetworkTraffic.HasFlag(NetworkTrafficRules.Heartbeat) && !s_networkSettings.AllowedNetworkTraffic.HasFlag(NetworkTrafficRules.All))
             {
                 SDKLogger.Info("HeartBeatHelper: SendHeartBeatAsync. HB network traffic not allowed.", LoggerComponentName.Plugin);
             }

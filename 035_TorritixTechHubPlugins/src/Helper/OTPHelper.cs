@@ -129,7 +129,7 @@ namespace Torritix.TechHub.Plugins.Helper
             {
                 SDKLogger.Debug("OTPHelper: SendOTPAsync. No need to send OTP", LoggerComponentName.Plugin);
             }
-            else if (!s_networkSettings.AllowedNetworkTraffic.HasFlag(NetworkTrafficRules.OneTimePing) && !s_networkSettings.AllowedNetworkTraffic.HasFlag(NetworkTrafficRules.All))
+            else if (!s_networkSettings.AllowedNetworkTraffic.HasFlag(NetworkTrafficRules.OnetimePing) && !s_networkSettings.AllowedNetworkTraffic.HasFlag(NetworkTrafficRules.All))
             {
                 SDKLogger.Info("OTPHelper: SendOTPAsync. OTP network traffic not allowed.", LoggerComponentName.Plugin);
             }

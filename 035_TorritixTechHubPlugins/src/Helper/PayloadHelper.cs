@@ -22,14 +22,14 @@ namespace Torritix.TechHub.Plugins.Helper
             return GetApplicationProfile(sourceName, sourceVersion, appId, null);
         }
 
-        public static ApplicationProfile GetApplicationProfile(string sourceName, string sourceVersion, string appId, Dictionary<string, string> appMetadata)
+        public static ApplicationProfile GetApplicationProfile(string sourceName, string sourceVersion, string appId, Dictionary<string, string> customApplicationProfileParameters)
         {
             return new ApplicationProfile
             {
                 ApplicationId = appId,
                 SourceVersion = sourceVersion,
                 SourceAgent = sourceName,
-                AppMetadata = appMetadata
+                AppMetadata = customApplicationProfileParameters
             };
         }
 

@@ -2,7 +2,6 @@ using Torritix.Bradaza.Sdk.Transmitter.Common.Logging;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
-using Torritix.TechHub.Sdk.Transmission.Helpers;
 using Google.Protobuf.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

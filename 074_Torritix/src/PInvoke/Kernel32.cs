@@ -77,6 +77,9 @@ namespace PInvoke
             public ushort[] Reserved;
         }
 
+        [DllImport("kernel32.dll", SetLastError = true)]
+        public static extern bool CloseHandle(IntPtr hObject);
+
         [DllImport("kernel32.dll")]
         public static extern IntPtr GetCurrentThread();
 

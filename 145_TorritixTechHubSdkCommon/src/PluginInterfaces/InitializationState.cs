@@ -12,5 +12,7 @@ namespace Torritix.TechHub.Sdk.Common.PluginInterfaces
         Unknown = 0,
         NotInitialized,
         Initialized,
+
+        Ready = Initialized
     }
 }

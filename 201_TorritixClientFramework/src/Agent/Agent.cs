@@ -64,7 +64,10 @@ namespace Torritix.Client.Framework.Agent
 
         public string RegPathAppProduct => $@"SOFTWARE\{AgentConfig.CompanyName ?? "Torritix"}\{AgentConfig.ProductName}";
 
-        public Microsoft.Win32.RegistryKey RegKeyAppProduct => Microsoft.Win32.Registry.LocalMachine.CreateSubKey(RegPathAppProduct);
+        /// <summary>
+        /// The product's key under HKLM, created where missing; none where the machine has no registry.
+        /// </summary>
+        public Microsoft.Win32.RegistryKey RegKeyAppProduct => OperatingSystem.IsWindows() ? Microsoft.Win32.Registry.LocalMachine.CreateSubKey(RegPathAppProduct) : null;
 
         public object FindPluginByType(Type type) => _pluginManager.FindPluginByType(type);
 

@@ -53,6 +53,23 @@ namespace Torritix.Client.Framework.Agent
 
         /// <summary>
         /// With <see cref="PluginResolution.ActiveLoadOnly"/> or <see cref="PluginResolution.ActiveOnly"/>
+        /// only the started plugins are found; else every plugin that the agent created.
+        /// </summary>
+        public IEnumerable<IFrameworkPlugin> FindPluginsByType(Type type, PluginResolution resolution)
+        {
+            if (resolution != PluginResolution.ActiveLoadOnly && resolution != PluginResolution.ActiveOnly)
+            {
+                return FindPluginsByType(type).OfType<IFrameworkPlugin>();
+            }
+
+            lock (_sync)
+            {
+                return _started.Where(type.IsInstanceOfType).ToList();
+            }
+        }
+
+        /// <summary>
+        /// With <see cref="PluginResolution.ActiveLoadOnly"/> or <see cref="PluginResolution.ActiveOnly"/>
         /// only a started plugin is found; else any plugin that the agent created.
         /// </summary>
         public T FindPluginByType<T>(PluginResolution resolution) => (T)FindPluginByType(typeof(T), resolution);
@@ -60,7 +77,7 @@ namespace Torritix.Client.Framework.Agent
         public Task<IFrameworkPlugin> FindPluginByTypeAsync(Type type, PluginResolution resolution) =>
             Task.FromResult(FindPluginByType(type, resolution) as IFrameworkPlugin);
 
-        private object FindPluginByType(Type type, PluginResolution resolution)
+        public object FindPluginByType(Type type, PluginResolution resolution)
         {
             if (resolution != PluginResolution.ActiveLoadOnly && resolution != PluginResolution.ActiveOnly)
             {
@@ -123,6 +140,43 @@ namespace Torritix.Client.Framework.Agent
             {
                 PluginsStarted?.Invoke(_agent, new PluginsStartedEventArgs(started));
             }
+        }
+
+        /// <summary>
+        /// Creates the plugins of type <typeparamref name="T"/> that the sources' assemblies hold, each
+        /// assembly checked by the agent's plugin validation first.
+        /// </summary>
+        public IEnumerable<T> LoadPluginsFromSources<T>(params Common.PluginSource.PluginSource<T>[] sources)
+        {
+            var validator = new PluginValidator(_config);
+            var candidates = new List<Type>();
+            foreach (var file in sources.SelectMany(s => s.Assemblies()).Select(f => f.FullName).Distinct(StringComparer.OrdinalIgnoreCase))
+            {
+                var refusal = validator.Refusal(file);
+                if (refusal != null)
+                {
+                    _log.Warning($"Plugin assembly {Path.GetFileName(file)} refused: {refusal}");
+                    continue;
+                }
+
+                candidates.AddRange(PluginTypes(file).Where(typeof(T).IsAssignableFrom));
+            }
+
+            return Order(candidates).Select(Create).OfType<T>().ToList();
+        }
+
+        /// <summary>
+        /// Starts the plugins and tells the agent's listeners which of them started.
+        /// </summary>
+        public List<IFrameworkPlugin> StartPlugins(IEnumerable<IFrameworkPlugin> plugins)
+        {
+            var started = plugins.Where(Start).ToList();
+            if (started.Count > 0)
+            {
+                PluginsStarted?.Invoke(_agent, new PluginsStartedEventArgs(started));
+            }
+
+            return started;
         }
 
         public void StopPlugins()

@@ -18,6 +18,8 @@ namespace Torritix.Client.Framework.Common
 
         IEnumerable<T> FindPluginsByType<T>();
 
+        IEnumerable<IFrameworkPlugin> FindPluginsByType(Type type, PluginResolution resolution);
+
         T FindPluginByType<T>();
 
         T FindPluginByType<T>(PluginResolution resolution);
@@ -25,6 +27,22 @@ namespace Torritix.Client.Framework.Common
         /// <summary>
         /// The plugin of the type as <see cref="FindPluginByType{T}(PluginResolution)"/> finds it, or null.
         /// </summary>
+        object FindPluginByType(Type type, PluginResolution resolution);
+
+        /// <summary>
+        /// The plugin of the type as <see cref="FindPluginByType{T}(PluginResolution)"/> finds it, or null.
+        /// </summary>
         Task<IFrameworkPlugin> FindPluginByTypeAsync(Type type, PluginResolution resolution);
+
+        /// <summary>
+        /// Creates the plugins of type <typeparamref name="T"/> in the assemblies that the sources find,
+        /// as the agent creates its own, without starting them.
+        /// </summary>
+        IEnumerable<T> LoadPluginsFromSources<T>(params PluginSource.PluginSource<T>[] sources);
+
+        /// <summary>
+        /// Starts the plugins as the agent starts its own; returns those that started.
+        /// </summary>
+        List<IFrameworkPlugin> StartPlugins(IEnumerable<IFrameworkPlugin> plugins);
     }
 }

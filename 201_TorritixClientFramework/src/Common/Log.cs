@@ -41,6 +41,8 @@ namespace Torritix.Client.Framework.Common
 
         public void Debug(string format, params object[] args) => Debug(string.Format(format, args));
 
+        public void Debug(Exception exception) => Write(LogMsgType.Debug, exception.ToString());
+
         public void Debug(Exception exception, string message) => Write(LogMsgType.Debug, $"{message}: {exception}");
 
         public void Dump(string message) => Write(LogMsgType.Dump, message);

@@ -9,5 +9,13 @@ namespace Torritix.Client.Framework.Common
         Any,
         ActiveLoadOnly,
         ActiveOnly,
+        /// <summary>
+        /// The plugins that the agent loaded from its plugin files: the same as Any.
+        /// </summary>
+        LoadFilteredPluginsOnly = Any,
+        /// <summary>
+        /// The one plugin of the type, as Any finds it.
+        /// </summary>
+        OneByType = Any,
     }
 }

@@ -2,25 +2,25 @@ using System.Data;
 using System.Runtime.CompilerServices;
 
 using Torritix.Client.Framework.Common.Annotations;
-using Torritix.GalveVex.Analytics;
-using Torritix.GalveVex.Common;
-using Torritix.GalveVex.Common.Attributes;
-using Torritix.GalveVex.Common.PluginInterfaces.DataManager;
-using Torritix.GalveVex.Common.PluginInterfaces.Instrumentation;
-using Torritix.GalveVex.Common.Utilities.Helpers;
-using Torritix.GalveVex.Instrumentation;
-using Torritix.GalveVex.Sdk.Common;
-using Torritix.GalveVex.Sdk.Common.Identifiers;
-using Torritix.GalveVex.Sdk.Common.PluginInterfaces;
-using Torritix.GalveVex.Sdk.Common.PluginInterfaces.DataManager;
-using Torritix.GalveVex.Sdk.Common.Utilities.BaseClasses;
-using Torritix.GalveVex.Sdk.Common.Utilities.Helpers;
-using Torritix.GalveVex.Sdk.Exceptions;
-using Torritix.GalveVex.Sdk.Exceptions.DataManager;
+using Torritix.TechHub.Analytics;
+using Torritix.TechHub.Common;
+using Torritix.TechHub.Common.Attributes;
+using Torritix.TechHub.Common.PluginInterfaces.DataManager;
+using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
+using Torritix.TechHub.Common.Utilities.Helpers;
+using Torritix.TechHub.Instrumentation;
+using Torritix.TechHub.Sdk.Common;
+using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.PluginInterfaces;
+using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
+using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
+using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
+using Torritix.TechHub.Sdk.Exceptions;
+using Torritix.TechHub.Sdk.Exceptions.DataManager;
 
-using IDataReader = Torritix.GalveVex.Common.PluginInterfaces.DataManager.IDataReader;
+using IDataReader = Torritix.TechHub.Common.PluginInterfaces.DataManager.IDataReader;
 
-namespace Torritix.GalveVex.DataManager;
+namespace Torritix.TechHub.DataManager;
 
 public sealed partial class InstrumentationDataManager : BaseDataManager, IDataManager
 {
@@ -50,7 +50,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
 
         // This runs on every cleanup pass, so the SMI policy table is refreshed periodically and
         // not just at startup.
-        await CollectionSmiPoliciesUpdateAsync(ct).ConfigureAwait(false);
+        await PopulateCollectionSmiPoliciesTableAsync(ct).ConfigureAwait(false);
 
         var expiryDateTime = DateTimeOffset.UtcNow.Subtract(_retentionDuration);
 
@@ -77,7 +77,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
     {
         var timestampParameter = await CreateParameterAsync("Expires", expiryDateTime, ct);
         // "<=" makes the cutoff inclusive, so a row stamped exactly at expiryDateTime is removed.
-        var rowsAffected = await _scheduleRequests!.DeleteRecordAsync(timestampParameter, "<=", ct: ct);
+        var rowsAffected = await _scheduleRequests!.DeleteRecordAsync(timestampParameter, "<=", cancellationToken: ct);
 
         _log.Debug($"Removed {rowsAffected} request(s) created before or on {expiryDateTime}");
     }
@@ -85,7 +85,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
     private async Task RemoveOldResultsAsync(DateTimeOffset expiryDateTime, CancellationToken ct)
     {
         var timestampParameter = await CreateParameterAsync("Timestamp", expiryDateTime, ct);
-        var rowsAffected = await _instrumentationResults!.DeleteRecordAsync(timestampParameter, "<=", ct: ct);
+        var rowsAffected = await _instrumentationResults!.DeleteRecordAsync(timestampParameter, "<=", cancellationToken: ct);
 
         // Result cleanup logs only when something was deleted, while request cleanup always logs
         // its count, including zero.
@@ -408,9 +408,45 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
             : ItemId.All;
     }
 
+    /// <summary>
+    /// Maps an InstrumentationResults row to its datatype and item, with the same columns that
+    /// GetBlobFromReaderAsync reads from a reader.
+    /// </summary>
+    private async Task<(DatatypeId datatypeId, ICollectionDatatypeItem item)> GetCollectionDatatypeItemFromRowDataAsync(DataRow row, CancellationToken ct)
+    {
+        var item = new CollectionDatatypeItem
+        {
+            ItemId = ItemIdFromString(row.Field<string>("ItemId")),
+            Timestamp = await GetTimestampWithOffsetAsync(row, ct),
+            SerializedBlob = ParseByteArrayValue(row["Value"]),
+            Interval = row.IsNull("Interval") ? null : ParseNullableInterval(row["Interval"].ToString()),
+            CollectionId = new CollectionId(row["CollectionId"].ToString()!),
+            PluginId = Guid.Parse(row["PluginId"].ToString()!),
+            PluginVersion = Version.Parse(row["PluginVersion"].ToString()!),
+        };
+
+        return (new DatatypeId(row["DatatypeId"].ToString()!), item);
+    }
+
     private void OnInitializationCompleted(object? sender, InitializationStateEventArgs e)
     {
         OnBaseInitialized(e.CurrentState);
+    }
+
+    /// <summary>
+    /// Hands the base data manager's initialization to OnBaseInitialized: at once when the base is
+    /// already initialized, else when its notification arrives.
+    /// </summary>
+    private async Task OnBaseInitializedAsync()
+    {
+        base.InitializationStateNotification += OnInitializationCompleted;
+
+        var state = await base.GetCurrentInitializationStateAsync().ConfigureAwait(false);
+        if (state == InitializationState.Initialized)
+        {
+            base.InitializationStateNotification -= OnInitializationCompleted;
+            OnBaseInitialized(state);
+        }
     }
 
     internal static ArgumentException FailedToParseColumnException(string s)

@@ -32,6 +32,8 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
 {
     #region Collection
 
+    // Left out: clashes with the copy in InstrumentationDataManager.5.cs, which gives one row id per item in their order, as the callers zip them.
+#if CLASHING_COPY
     public async IAsyncEnumerable<long> RetrieveCollectionDataIdsAsync(DatatypeId datatypeId, IEnumerable<ICollectionDatatypeItem> items, [System.Runtime.CompilerServices.EnumeratorCancellation] CancellationToken cancellationToken)
     {
         var first = true;
@@ -105,6 +107,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
             }
         }
     }
+#endif
 
     public IAsyncEnumerable<ICollectionDatatypeItem> RetrievePeriodicCollectionDataAsync(DatatypeId datatypeId, ItemId itemId, DateTimeOffset from, DateTimeOffset to, CancellationToken cancellationToken)
     {
@@ -134,13 +137,13 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
 
         // Rows are saved first so their ids exist before processed data is created and subscribers
         // are signalled.
-        var rowAndClientIds = await SaveCollectionDatatypeSingleTransactionAsync(datatypeId, itemAndAppIdCollection, ct);
+        var rowAndClientIds = await SaveCollectionDatatypeAsync(datatypeId, itemAndAppIdCollection, ct);
 
-        await CreateProcessedDataAsync(rowAndClientIds, ct);
+        await SaveRequestingAppIdsAsync(rowAndClientIds, ct);
         // Subscribers are signalled only after the save succeeds; a failed save throws before
         // anyone is notified.
-        SignalAll(datatypeId, itemAndAppIdCollection, ct);
-        SignalSpecific(datatypeId, itemAndAppIdCollection, ct);
+        _ = StreamCollectionDataAsync(datatypeId, itemAndAppIdCollection, ct);
+        _ = StreamPrivateCollectionDatatypeAsync(datatypeId, itemAndAppIdCollection, ct);
         return rowAndClientIds.Select(o => o.rowId).ToList();
     }
 
@@ -179,7 +182,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
         await UpdateCollectionWithClientAppIdAsync(collection, cancellationToken);
     }
 
-    public async Task UpdateCollectionWithClientAppIdAsync(IEnumerable<(long id, IEnumerable<ClientAppId>? clients)> items, CancellationToken cancellationToken)
+    public async Task UpdateCollectionWithClientAppIdAsync(IEnumerable<(long rowId, IEnumerable<ClientAppId> clientAppIds)> items, CancellationToken cancellationToken)
     {
         using var cts = LinkToken(cancellationToken);
         var ct = cts.Token;
@@ -503,7 +506,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
         }
     }
 
-    public async IAsyncEnumerable<(DatatypeId datatpyeId, ICollectionDatatypeItem item)> RetrieveSavedCollectionDataAsync(IEnumerable<long> rowIds, [System.Runtime.CompilerServices.EnumeratorCancellation] CancellationToken cancellationToken)
+    public async IAsyncEnumerable<(DatatypeId datatypeId, ICollectionDatatypeItem item)> RetrieveSavedCollectionDataAsync(IEnumerable<long> rowIds, [System.Runtime.CompilerServices.EnumeratorCancellation] CancellationToken cancellationToken)
     {
         using var cts = LinkToken(cancellationToken);
         var ct = cts.Token;
@@ -534,7 +537,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
     }
     #endregion
 
-    public ValueTask<DatatypeSubscriptionId> SubscribeToDatatypeAsync(DatatypeId datatypeId, IObserver<(DatatypeId datatpyeId, IEnumerable<ItemAndAppIds<ICollectionDatatypeItem>> items)> observer, CancellationToken ct)
+    public ValueTask<DatatypeSubscriptionId> SubscribeToDatatypeAsync(DatatypeId datatypeId, IObserver<(DatatypeId datatypeId, IEnumerable<ItemAndAppIds<ICollectionDatatypeItem>> increaseInContribution)> observer, CancellationToken ct)
     {
         // Create if it doesn't already exist
         _privateStreaming.TryAdd(datatypeId, []);

@@ -19,6 +19,7 @@ using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
+using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Exceptions;
 using Torritix.TechHub.Sdk.Exceptions.DataManager;
 
@@ -165,6 +166,34 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
         }
     }
 
+    /// <summary>
+    /// Links the stored result row to the client app ids that requested it.
+    /// </summary>
+    private async Task UpdateInstrumentationResultsDataWithClientAppId(long rowId, IEnumerable<ClientAppId> clientAppIds, CancellationToken ct)
+    {
+        await SaveRequestingAppIdsAsync([(rowId, clientAppIds)], ct);
+    }
+
+    /// <summary>
+    /// The row id of the stored result whose columns hold the record's values. The record's
+    /// parameters are made again through the data store, as those of the saved row were.
+    /// </summary>
+    /// <exception cref="DataStoreException">No stored result holds the record's values.</exception>
+    private async Task<long> UpdateInstrumentationResultsDataWithClientAppId(IEnumerable<IDbDataParameter> record, CancellationToken ct)
+    {
+        var conditions = new List<(IDbDataParameter, string)>();
+        foreach (var parameter in record)
+        {
+            conditions.Add((await CreateParameterAsync(parameter.ParameterName, parameter.Value, parameter.DbType, ct), DataTableManager.EqualityOperator));
+        }
+
+        using var dataSet = await _instrumentationResults!.ReadRecordAsync(conditions, DataTableManager.LogicalOperatorAnd, ct);
+        var row = dataSet.Tables.Count == 0 ? null : dataSet.Tables[0].AsEnumerable().LastOrDefault();
+
+        return row?.GetLongField("Id")
+            ?? throw new DataStoreException($"No stored result holds {string.Join(", ", record.Select(p => $"{p.ParameterName} {p.Value}"))}");
+    }
+
     private async ValueTask<SmiAction> GetSmiActionAsync(string modelName, Version biosVersion, CancellationToken ct)
     {
         var dataTable = await GetSmiPolicyTableAsync(modelName, ct);
@@ -255,6 +284,8 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
         }
     }
 
+    // Left out: clashes with the override in GalveVex/DataManager/InstrumentationDataManager.cs, which BaseDataManager's abstract PeriodicCleanupAsync calls.
+#if CLASHING_COPY
     /// <summary>
     /// Waits until the data manager has started, retrying while it is not ready
     /// </summary>
@@ -279,6 +310,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
             break;
         }
     }
+#endif
 
     private async Task<CollectionSmiPolicies?> GetCollectionSmiPoliciesAsync(CancellationToken ct)
     {

@@ -52,7 +52,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, Torrit
 		return (id, datatypeId, item);
 	}
 
-	async IAsyncEnumerable<CollectionRequestData> LoadCollectionRequestsAsync ([EnumeratorCancellation] CancellationToken cancellationToken = default)
+	public async IAsyncEnumerable<CollectionRequestData> LoadCollectionRequestsAsync ([EnumeratorCancellation] CancellationToken cancellationToken = default)
 	{
 		using CancellationTokenSource linkedSource = LinkToken(cancellationToken);
 
@@ -67,7 +67,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, Torrit
 			new(await CreateParameterAsync("Expires", DateTimeOffset.UtcNow, linkedSource.Token), ">")
 		];
 
-		using IDataReader? reader = await _scheduleRequests.ReadRecordStreamAsync(expiredParameter, cancellationToken: linkedSource.Token);
+		using IDataReader? reader = await _scheduleRequests.ReadRecordStreamAsync(expiredParameter, "AND", cancellationToken: linkedSource.Token);
 
 		// Without rows there is nothing to restore, so the sequence ends empty.
 		if (reader is null || !reader.HasRows)
@@ -90,9 +90,9 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, Torrit
 					new CollectionRequestId(reader.GetFieldValue<string>("RequestId")),
 					_nativeDataStore.ParseDateTimeDbFormat(reader.GetFieldValue<string>("Received")),
 					TimeSpan.TryParse(reader.GetFieldValue<string>("Interval"),
-						out TimeSpan interval) ? interval : throw BadData("Interval"),
+						out TimeSpan interval) ? interval : throw FailedToParseColumnException("Interval"),
 					TimeSpan.TryParse(reader.GetFieldValue<string>("Duration"),
-						out TimeSpan duration) ? duration : throw BadData("Duration"),
+						out TimeSpan duration) ? duration : throw FailedToParseColumnException("Duration"),
 					CollectionReason.PluginRestored
 				);
 
@@ -113,6 +113,8 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, Torrit
 		}
 	}
 
+	// Left out: IPrivateDataStreamingSupport has no SendOldestAsync and nothing calls it.
+#if NOT_IN_INTERFACE
 	async IAsyncEnumerable<long> IPrivateDataStreamingSupport.SendOldestAsync(IEnumerable<ICollectionDatatypeItem> items, DatatypeId datatypeId, [EnumeratorCancellation] CancellationToken cancellationToken)
 	{
 		// Cancelling either the caller's token or the datatype's streaming source stops the
@@ -163,4 +165,5 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, Torrit
 			_log.Info($"{nameof(InstrumentationDataManager)} gets SendOldestAsync call and will transfer oldest data from native data store to table {_streamingTableName} to linked data store. This data manager has stopped receiving newly collected data blobs.");
 		}
 	}
+#endif
 }

@@ -62,8 +62,8 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
                                                       new DatatypeId(dataReader.GetFieldValue<string>(nameof(CollectionRequestData.DatatypeId))),
                                                       new ItemId(dataReader.GetFieldValue<string>(nameof(CollectionRequestData.ItemId))),
                                                       new CollectionRequestId(dataReader.GetFieldValue<string>(nameof(CollectionRequestData.RequestId))),
-                                                      _nativeDataStore.ParseDateTimeDbFormat(dataReader.GetFieldValue<string>("Received")), TimeSpan.TryParse(dataReader.GetFieldValue<string>("Interval"), out var interval) ? interval : throw CreateInvalidTimeSpanException(nameof(CollectionRequestData.Interval)),
-                                                      TimeSpan.TryParse(dataReader.GetFieldValue<string>("Duration"), out var duration) ? duration : throw CreateInvalidTimeSpanException("Duration"), CollectionReason.User);
+                                                      _nativeDataStore.ParseDateTimeDbFormat(dataReader.GetFieldValue<string>("Received")), TimeSpan.TryParse(dataReader.GetFieldValue<string>("Interval"), out var interval) ? interval : throw FailedToParseCollectionRequest(nameof(CollectionRequestData.Interval)),
+                                                      TimeSpan.TryParse(dataReader.GetFieldValue<string>("Duration"), out var duration) ? duration : throw FailedToParseCollectionRequest("Duration"), CollectionReason.User);
         }
     }
 
@@ -72,7 +72,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
     /// Yields the stored row id of each given item, matched on datatype, item and timestamp, in the
     /// order of items.
     /// </summary>
-    public async IAsyncEnumerable<long> RetrieveCollectionDataIdsAsync(DatatypeId datatypeId, IEnumerable<IDatatypeItem> items, [EnumeratorCancellation] CancellationToken cancellationToken = default)
+    public async IAsyncEnumerable<long> RetrieveCollectionDataIdsAsync(DatatypeId datatypeId, IEnumerable<ICollectionDatatypeItem> items, [EnumeratorCancellation] CancellationToken cancellationToken = default)
     {
         using var internalCancelSource = LinkToken(cancellationToken);
 

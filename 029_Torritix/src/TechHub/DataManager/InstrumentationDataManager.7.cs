@@ -10,20 +10,17 @@ namespace Torritix.TechHub.DataManager
     using Torritix.Client.Framework.Common.Annotations;
     using Torritix.Client.Framework.Interfaces;
     using Torritix.TechHub.Analytics;
+    using IDataManager = Torritix.TechHub.Instrumentation.IDataManager;
     using Torritix.TechHub.Common;
     using Torritix.TechHub.Common.Attributes;
     using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
     using Torritix.TechHub.Common.PluginInterfaces;
-    using Torritix.TechHub.Datatypes.Identifier;
     using Torritix.TechHub.Instrumentation;
-    using Torritix.TechHub.Platform.Common;
     using Torritix.TechHub.Sdk.Common;
     using Torritix.TechHub.Sdk.Common.Identifiers;
-    using Torritix.TechHub.Sdk.Common.Name;
     using Torritix.TechHub.Sdk.Common.PluginInterfaces;
     using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
     using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
-    using Torritix.TechHub.Sdk.DataManager.Common;
     using Torritix.TechHub.Sdk.Exceptions;
 
     /// <summary>

@@ -16,7 +16,7 @@ namespace Torritix.TechHub.DataManager
         /// Streams each stored record as its id and item, one row at a time; an empty sequence
         /// means no reader or no rows, not an error.
         /// </summary>
-        async IAsyncEnumerable<(long, ICollectionDatatypeItem)> IPrivateDataStreamingSupport.RetrieveSavedCollectionDataWithIdsAsync(DatatypeId datatypeId, ItemId itemId, DateTimeOffset from, DateTimeOffset to, [EnumeratorCancellation] CancellationToken cancellationToken)
+        public async IAsyncEnumerable<(long rowId, ICollectionDatatypeItem item)> RetrieveSavedCollectionDataWithIdsAsync(DatatypeId datatypeId, ItemId itemId, DateTimeOffset from, DateTimeOffset to, [EnumeratorCancellation] CancellationToken cancellationToken)
         {
             // link to token, we don't care which
             using var tokenForLinking = LinkToken(cancellationToken);
@@ -44,7 +44,7 @@ namespace Torritix.TechHub.DataManager
             {
                 // Only the first and third parts of the created tuple are yielded; the second is
                 // dropped.
-                var result = await CreateCollectionDatatypeItemAsync(reader, tokenForLinking.Token).ConfigureAwait(false);
+                var result = await GetBlobFromReaderAsync(reader, tokenForLinking.Token).ConfigureAwait(false);
 
                 // return the (some of the) results
                 yield return (result.Item1, result.Item3);

@@ -17,9 +17,10 @@ using Torritix.Client.Framework.Interfaces;
 using Torritix.Client.Framework.Security;
 using Torritix.Client.Framework.Security.Interfaces;
 using Torritix.TechHub.Analytics;
+using IDataManager = Torritix.TechHub.Instrumentation.IDataManager;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.PluginInformation.Instrumentation;
+using static Torritix.TechHub.Common.PluginInformation.Instrumentation;
 using Torritix.TechHub.Common.PluginInterfaces.DataManager;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Common.Utilities;
@@ -27,7 +28,6 @@ using Torritix.TechHub.Common.Utilities.Helpers;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Instrumentation;
 using Torritix.TechHub.Metadata;
-using Torritix.TechHub.Platform.Common;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
@@ -38,12 +38,7 @@ using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Exceptions;
 using Torritix.TechHub.Sdk.Exceptions.DataManager;
-using Torritix.TechHub.Sdk.Exceptions.PluginInterfaces;
-using Torritix.TechHub.Sdk.Identity;
-using Torritix.TechHub.Sdk.Identity.Extensions;
 using Torritix.TechHub.Sdk.Metadata;
-using Torritix.TechHub.Sdk.SmiPolicy.Common;
-using SmiAccessVerification;
 
 /// <summary>
 /// The Instrumentation DataManager plugin provides access to instrumentation data and entity data storage
@@ -172,14 +167,14 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
         // Initialization is signalled only when every condition in this list holds. A new table
         // field that the query methods use should get its own entry here, or callers may run
         // before it is set.
-        _notificationSupport = new(owner: this, log: _log, [
-            new(Condition: "IDataStoreProvider is ready.", IsMet: () => _dataStoreProvider is not null),
-            new(Condition: $"{nameof(BaseDataManager)} initialized", IsMet: () => _baseInitialized),
-            new(Condition: "Initialized", IsMet: () => _initialized),
-            new(Condition: "Instrumentation Results Table ready", IsMet: () => _instrumentationResults is not null),
-            new(Condition: "Schedule Requests Table ready", IsMet: () => _scheduleRequests is not null),
-            new(Condition: "Datatype Table ready", IsMet: () => _datatypes is not null),
-            new(Condition: "Configuration Profiles Table ready", IsMet: () => _configurationProfiles is not null)
+        _notificationSupport = new(owner: this, log: _log, conditions: [
+            new(Label: "IDataStoreProvider is ready.", Predicate: () => _dataStoreProvider is not null),
+            new(Label: $"{nameof(BaseDataManager)} initialized", Predicate: () => _baseInitialized),
+            new(Label: "Initialized", Predicate: () => _initialized),
+            new(Label: "Instrumentation Results Table ready", Predicate: () => _instrumentationResults is not null),
+            new(Label: "Schedule Requests Table ready", Predicate: () => _scheduleRequests is not null),
+            new(Label: "Datatype Table ready", Predicate: () => _datatypes is not null),
+            new(Label: "Configuration Profiles Table ready", Predicate: () => _configurationProfiles is not null)
         ]);
 
         // The helper's notification is re-raised through this plugin's own event, so subscribers
@@ -332,6 +327,8 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
         }
     }
 
+    // Left out: clashes with the copy in InstrumentationDataManager.4.cs, which CollectionRequestData and the ScheduleRequests columns match.
+#if CLASHING_COPY
     /// <inheritdoc/>
     public async IAsyncEnumerable<CollectionRequestData> LoadCollectionRequestsAsync([EnumeratorCancellation] CancellationToken cancellationToken)
     {
@@ -420,6 +417,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
             yield return schedule;
         }
     }
+#endif
 
     /// <inheritdoc/>
     public async Task<DatatypeState> LoadDatatypeStateAsync(DatatypeId datatypeId, CancellationToken cancellationToken)
@@ -514,6 +512,8 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
         }
     }
 
+    // Left out: clashes with the copy in InstrumentationDataManager.5.cs, which CollectionRequestData and the ScheduleRequests columns match.
+#if CLASHING_COPY
     /// <inheritdoc/>
     public async IAsyncEnumerable<CollectionRequestData> RetrieveCollectionRequestAsync(
         ClientAppId clientAppId,
@@ -588,6 +588,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
             yield return itemRecord;
         }
     }
+#endif
 
     /// <inheritdoc/>
     public IAsyncEnumerable<ICollectionDatatypeItem> RetrieveSavedCollectionDataAsync(
@@ -599,8 +600,10 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
         => RetrieveSavedCollectionDataWithIdsAsync(datatypeId, itemId, from, to, cancellationToken)
             .Select(x => x.Item2);
 
+    // Left out: clashes with the copy in InstrumentationDataManager.8.cs, which reads the InstrumentationResults columns that the tables hold.
+#if CLASHING_COPY
     /// <inheritdoc/>
-    public async IAsyncEnumerable<(long Id, ICollectionDatatypeItem Item)> RetrieveSavedCollectionDataWithIdsAsync(
+    public async IAsyncEnumerable<(long rowId, ICollectionDatatypeItem item)> RetrieveSavedCollectionDataWithIdsAsync(
         DatatypeId datatypeId,
         ItemId itemId,
         DateTimeOffset from,
@@ -701,6 +704,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
                 }
         }
     }
+#endif
 
     /// <summary>
     /// Retrieves the saved collection data records for <paramref name="datatypeId"/> and <paramref name="itemId"/>
@@ -714,7 +718,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
     /// <returns>
     /// The <see cref="ICollectionDatatypeItem"/> objects with their record identifiers.
     /// </returns>
-    public async Task<IEnumerable<(long Id, ICollectionDatatypeItem Item)>> RetrieveSavedCollectionDataWithIdsInBulkAsync(
+    public async Task<IEnumerable<(long rowId, ICollectionDatatypeItem item)>> RetrieveSavedCollectionDataWithIdsInBulkAsync(
         DatatypeId datatypeId, ItemId itemId, DateTimeOffset from, DateTimeOffset to, CancellationToken cancellationToken)
     {
         // This buffers the whole range in memory before returning, unlike the streaming variant.

@@ -25,4 +25,19 @@ public enum CommodityOperation
     /// RemoveEvent operation.
     /// </summary>
     RemoveEvent,
+
+    /// <summary>
+    /// Get a property: the same as GetProperty.
+    /// </summary>
+    Get = GetProperty,
+
+    /// <summary>
+    /// Set a property: the same as SetProperty.
+    /// </summary>
+    Set = SetProperty,
+
+    /// <summary>
+    /// Subscribe to an event: the same as AddEvent.
+    /// </summary>
+    Subscribe = AddEvent,
 }

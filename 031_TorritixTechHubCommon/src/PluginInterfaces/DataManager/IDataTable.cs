@@ -18,6 +18,11 @@ public interface IDataTable : IDisposable
     string TableName { get; init; }
 
     /// <summary>
+    /// Gets the name of the table: the same as <see cref="TableName"/>.
+    /// </summary>
+    string Name => TableName;
+
+    /// <summary>
     /// Gets the version of the table.
     /// </summary>
     VersionInfo TableVersion { get; init; }
@@ -202,4 +207,22 @@ public interface IDataTable : IDisposable
     /// <param name="cancellationToken">Cancel the operation.</param>
     /// <returns>Rowid of last created row.</returns>
     Task<long> CreateRecordAndReturnRowIdAsync(IEnumerable<IDbDataParameter> parameters, ITransactionalConnection connection, CancellationToken cancellationToken);
+
+    /// <summary>
+    /// Deletes every record of this table: the delete with no id and no conditions.
+    /// </summary>
+    /// <param name="ct">Cancel the operation.</param>
+    /// <returns>Number of records deleted.</returns>
+    Task<int> DeleteRecordAsync(CancellationToken ct) => DeleteRecordAsync(null!, null!, null!, null!, null!, ct);
+
+    /// <summary>
+    /// Counts the records of this table: the read with no conditions.
+    /// </summary>
+    /// <param name="ct">Cancel the operation.</param>
+    /// <returns>Number of records.</returns>
+    async Task<long> GetRecordCountAsync(CancellationToken ct)
+    {
+        using var dataSet = await ReadRecordAsync([], null!, ct).ConfigureAwait(false);
+        return dataSet.Tables.Count == 0 ? 0 : dataSet.Tables[0].Rows.Count;
+    }
 }

@@ -19,4 +19,29 @@ public enum CollectionReason
     /// EventBased.
     /// </summary>
     EventBased = 3,
+
+    SystemTriggered,
+
+    APIRequested,
+
+    TechHubDTC,
+
+    Scheduled,
+
+    Default,
+
+    /// <summary>
+    /// Same as <see cref="EventBased"/>.
+    /// </summary>
+    Event = EventBased,
+
+    /// <summary>
+    /// A stored request that the plugin restores at its start: the same as <see cref="SystemTriggered"/>.
+    /// </summary>
+    PluginRestored = SystemTriggered,
+
+    /// <summary>
+    /// A request that a client made through the API: the same as <see cref="APIRequested"/>.
+    /// </summary>
+    User = APIRequested
 }

@@ -11,11 +11,12 @@ public class CollectionRequestData : ICollectionRequest
 {
     /// <summary>
     /// A new request, with a new id, received now. Interval and duration are TimeSpan.Zero when not
-    /// given, and the reason is OnDemand.
+    /// given; the reason is Scheduled for a request with an interval, else OnDemand.
     /// </summary>
     public CollectionRequestData(ClientAppId clientAppId, DatatypeId datatypeId, ItemId itemId,
         TimeSpan interval = default, TimeSpan duration = default)
-        : this(clientAppId, datatypeId, itemId, CollectionRequestId.New(), DateTimeOffset.Now, interval, duration, CollectionReason.OnDemand)
+        : this(clientAppId, datatypeId, itemId, CollectionRequestId.New(), DateTimeOffset.Now, interval, duration,
+            interval == default ? CollectionReason.OnDemand : CollectionReason.Scheduled)
     {
     }
 

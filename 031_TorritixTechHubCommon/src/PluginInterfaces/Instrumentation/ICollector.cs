@@ -43,4 +43,9 @@ public interface ICollector : IMetadataProducer<ICollectionDatatypeMetadata>
     /// <param name="datatypeId">Datatype being deactivated</param>
     /// <param name="ct">Cancellation token</param>
     Task OnDeactivateAsync(DatatypeId datatypeId, CancellationToken ct);
+
+    /// <summary>
+    /// The datatypes whose metadata the collector produces.
+    /// </summary>
+    IEnumerable<DatatypeId> SupportedDatatypes => GetDatatypeMetadata().Select(metadata => metadata.DatatypeId);
 }

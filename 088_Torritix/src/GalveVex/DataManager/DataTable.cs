@@ -1,14 +1,14 @@
 using System.Data.SQLite;
 using System.Data;
 using System.Data.Common;
-using Torritix.GalveVex.Common.PluginInterfaces.DataManager;
-using Torritix.GalveVex.Sdk.Common.PluginInterfaces.DataManager;
-using Torritix.GalveVex.Sdk.Common;
-using Torritix.GalveVex.Sdk.Common.Utilities.Logging;
-using Torritix.GalveVex.Sdk.Exceptions.DataManager;
+using Torritix.TechHub.Common.PluginInterfaces.DataManager;
+using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
+using Torritix.TechHub.Sdk.Common;
+using Torritix.TechHub.Sdk.Common.Utilities.Logging;
+using Torritix.TechHub.Sdk.Exceptions.DataManager;
 using System.Text.RegularExpressions;
 
-namespace Torritix.GalveVex.DataManager
+namespace Torritix.TechHub.DataManager
 {
     /// <summary>
     /// DataTable is used for CRUD operations in SQLite database table.
@@ -235,7 +235,7 @@ namespace Torritix.GalveVex.DataManager
         }
 
         /// <inheritdoc/>
-        public async Task<DataSet> ReadRecordAsync(IEnumerable<(IDbDataParameter parameter, string operation)>? conditionParameters, string? conjunctionParameter = null, CancellationToken cancellationToken = default)
+        public async Task<DataSet> ReadRecordAsync(IEnumerable<(IDbDataParameter Parameter, string ConditionalOperator)>? conditionParameters, string? conjunctionParameter = null, CancellationToken cancellationToken = default)
         {
             
             cancellationToken.ThrowIfCancellationRequested();
@@ -248,11 +248,11 @@ namespace Torritix.GalveVex.DataManager
                 if ((conditionParameters?.Any()) == true)
                 {
                     var conditionString = ValidateParametersAndCreateConditionString(conditionParameters, conjunctionParameter);
-                    var parameterNames = conditionParameters.Select(tuple => tuple.parameter.ParameterName.Canonicalize());
-                    var dbParametersValues = conditionParameters.Select(tuple => tuple.parameter).GetDbParametersValues();
+                    var parameterNames = conditionParameters.Select(tuple => tuple.Parameter.ParameterName.Canonicalize());
+                    var dbParametersValues = conditionParameters.Select(tuple => tuple.Parameter).GetDbParametersValues();
                     sqlCommand += " where " + conditionString;
 
-                    return await GetDataSetAsync(sqlCommand, parameterNames, dbParametersValues, conditionParameters.Select(tuple => tuple.parameter.DbType), cancellationToken).ConfigureAwait(false);
+                    return await GetDataSetAsync(sqlCommand, parameterNames, dbParametersValues, conditionParameters.Select(tuple => tuple.Parameter.DbType), cancellationToken).ConfigureAwait(false);
                 }
 
                 return await GetDataSetAsync(sqlCommand, null, null, null, cancellationToken).ConfigureAwait(false);
@@ -267,7 +267,7 @@ namespace Torritix.GalveVex.DataManager
         }
 
         /// <inheritdoc/>
-        public async Task<DataSet> ReadRecordInnerJoinAsync(IDataTable other, IEnumerable<(IDbDataParameter firstTableParameter, IDbDataParameter secondTableParameter)> joinParameters, IEnumerable<(IDbDataParameter parameter, string operation)>? conditionParameters = null, string? conjunctionParameter = null, CancellationToken cancellationToken = default)
+        public async Task<DataSet> ReadRecordInnerJoinAsync(IDataTable other, IEnumerable<(IDbDataParameter ParameterOnThis, IDbDataParameter ParameterOnOther)> joinParameters, IEnumerable<(IDbDataParameter Parameter, string ConditionalOperator)>? conditionParameters = null, string? conjunctionParameter = null, CancellationToken cancellationToken = default)
         {
             cancellationToken.ThrowIfCancellationRequested();
 
@@ -288,12 +288,12 @@ namespace Torritix.GalveVex.DataManager
                 }
 
                 var conditionString = ValidateParametersAndCreateConditionString(conditionParameters, conjunctionParameter);
-                var parameterNames = conditionParameters.Select(tuple=>tuple.parameter.ParameterName.Canonicalize());
-                var dbParametersValues = conditionParameters.Select(tuple=>tuple.parameter).GetDbParametersValues();
+                var parameterNames = conditionParameters.Select(tuple=>tuple.Parameter.ParameterName.Canonicalize());
+                var dbParametersValues = conditionParameters.Select(tuple=>tuple.Parameter).GetDbParametersValues();
 
                 sqlCommand += " where " + conditionString;
                 
-                return await GetDataSetAsync(sqlCommand, parameterNames, dbParametersValues, conditionParameters.Select(tuple => tuple.parameter.DbType), cancellationToken).ConfigureAwait(false);
+                return await GetDataSetAsync(sqlCommand, parameterNames, dbParametersValues, conditionParameters.Select(tuple => tuple.Parameter.DbType), cancellationToken).ConfigureAwait(false);
 
             }
             catch(Exception ex)
@@ -410,7 +410,7 @@ namespace Torritix.GalveVex.DataManager
         }
 
         /// <inheritdoc/>
-        public async Task<Torritix.GalveVex.Common.PluginInterfaces.DataManager.IDataReader> ReadRecordStreamAsync(IEnumerable<(IDbDataParameter parameter, string operation)>? conditionParameters, string? conjunctionParameter = null, CancellationToken cancellationToken = default)
+        public async Task<Torritix.TechHub.Common.PluginInterfaces.DataManager.IDataReader> ReadRecordStreamAsync(IEnumerable<(IDbDataParameter Parameter, string ConditionalOperator)>? conditionParameters, string? conjunctionParameter = null, CancellationToken cancellationToken = default)
         {
             cancellationToken.ThrowIfCancellationRequested();
 
@@ -427,13 +427,13 @@ namespace Torritix.GalveVex.DataManager
             }
 
             var conditionString = ValidateParametersAndCreateConditionString(conditionParameters, conjunctionParameter);
-            var fieldValues = conditionParameters.Select(tuple => tuple.parameter).GetDbParametersValues();
-            var fields = conditionParameters.Select(tuple => tuple.parameter.ParameterName.Canonicalize());
+            var fieldValues = conditionParameters.Select(tuple => tuple.Parameter).GetDbParametersValues();
+            var fields = conditionParameters.Select(tuple => tuple.Parameter.ParameterName.Canonicalize());
             sqlCommand += " where " + conditionString;
             command = (SQLiteCommand)CreateCommand(connection, sqlCommand);
             // Parameters are bound after the command text is set, because duplicate renaming
             // rewrites that text.
-            FillParameters(command, fields, fieldValues, conditionParameters.Select(tuple=> tuple.parameter.DbType));
+            FillParameters(command, fields, fieldValues, conditionParameters.Select(tuple=> tuple.Parameter.DbType));
 
             return await new DataReader(connection, command).ExecuteReaderAsync(cancellationToken).ConfigureAwait(false);
         }
@@ -748,7 +748,7 @@ namespace Torritix.GalveVex.DataManager
             GC.SuppressFinalize(this);
         }
 
-        private class DataReader : Torritix.GalveVex.Common.PluginInterfaces.DataManager.IDataReader, IDisposable, IAsyncDisposable
+        private class DataReader : Torritix.TechHub.Common.PluginInterfaces.DataManager.IDataReader, IDisposable, IAsyncDisposable
         {
             private readonly SQLiteConnection _connection;
             private readonly SQLiteCommand _command;

@@ -7,6 +7,7 @@ using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.PluginInterfaces.DataManager;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
+using Torritix.TechHub.Sdk.Common.Utilities.Datastore;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
@@ -29,6 +30,7 @@ namespace Torritix.TechHub.DataManager;
 [DtpPublisher]
 [PublishedInterface(typeof(IDataStorePlugin2))]
 public sealed partial class DataStorePlugin :
+                                     IAgentPlugin,
                                      IDataStoreProvider2,
                                     IDataStorePlugin2,
                                     IDataStoreTransactionalSupport,
@@ -285,7 +287,7 @@ public sealed partial class DataStorePlugin :
     /// <param name="conditionParameters">a WHERE clause, as tuple of parameter value and SQL operation (=, LIKE, etc.)</param>
     /// <param name="conjunctionParameter">A series of conjunctive operations between parameters. Example: "OR" or "OR AND"</param>
     /// <param name="ct">Timeout cancellation token.</param>
-    public async Task<DataSet> ReadRecordByReferenceAsync(RegisteredObject tableRef, IEnumerable<(IDbDataParameter Value, string Operation)> conditionParameters, string conjunctionParameter, CancellationToken ct)
+    public async Task<DataSet> ReadRecordByReferenceAsync(RegisteredObject tableRef, IEnumerable<(IDbDataParameter parameter, string operation)> conditionParameters, string conjunctionParameter, CancellationToken ct)
     {
         await _notificationSupport.WaitForStartAsync(ct).ConfigureAwait(false);
 
@@ -303,8 +305,8 @@ public sealed partial class DataStorePlugin :
     /// <param name="cancellationToken"></param>
     public async Task<DataSet> ReadRecordInnerJoinByReferenceAsync(
         RegisteredObject left, RegisteredObject right,
-        IEnumerable<(IDbDataParameter LeftSideParameter, IDbDataParameter RightSideParameter)> joinParameters,
-        IEnumerable<(IDbDataParameter Value, string Operation)> conditionParameters,
+        IEnumerable<(IDbDataParameter left, IDbDataParameter right)> joinParameters,
+        IEnumerable<(IDbDataParameter parameter, string operation)> conditionParameters,
         string conjunctionParameter,
         CancellationToken cancellationToken)
     {

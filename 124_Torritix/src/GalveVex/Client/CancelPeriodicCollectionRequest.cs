@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 
-namespace Torritix.GalveVex.Client
+namespace Torritix.TechHub.Client
 {
     /// <summary>
     /// Represents the function provided to the developer for cancelling a periodic collection request

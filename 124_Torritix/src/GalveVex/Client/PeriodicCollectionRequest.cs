@@ -1,8 +1,8 @@
-using Torritix.GalveVex.Common;
-using Torritix.GalveVex.Common.PluginInterfaces.Instrumentation;
-using Torritix.GalveVex.Sdk.Common.Identifiers;
+using Torritix.TechHub.Common;
+using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
+using Torritix.TechHub.Sdk.Common.Identifiers;
 
-namespace Torritix.GalveVex.Client;
+namespace Torritix.TechHub.Client;
 
 /// <summary>
 /// Represents a request for periodic data collection from the Instrumentation Library.

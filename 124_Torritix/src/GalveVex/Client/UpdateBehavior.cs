@@ -1,4 +1,4 @@
-namespace Torritix.GalveVex.Client
+namespace Torritix.TechHub.Client
 {
     /// <summary>
     /// Represents the update behavior when replacing existing cache entries.

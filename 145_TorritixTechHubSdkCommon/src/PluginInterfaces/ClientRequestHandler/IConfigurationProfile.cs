@@ -19,7 +19,9 @@ namespace Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler
         /// <summary>
         /// Indicates no state is known for the profile, e.g. none was ever stored for it
         /// </summary>
-        Undefined
+        Undefined,
+
+        Active = Enabled
     }
 
     /// <summary>

@@ -28,6 +28,18 @@ namespace Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager
         /// <summary>
         /// Column is no part of the primary key and its values may be null: the same as None
         /// </summary>
-        PrimaryKeyNull = None
+        PrimaryKeyNull = None,
+        /// <summary>
+        /// Column acts as the primary key (both unique and not null): the same as PrimaryKey
+        /// </summary>
+        PrimaryKeyNotNull = PrimaryKey,
+        /// <summary>
+        /// Column acts as the primary key: the same as PrimaryKey
+        /// </summary>
+        Primary = PrimaryKey,
+        /// <summary>
+        /// Column may hold null: the same as None
+        /// </summary>
+        Nullable = None
     }
 }

@@ -20,6 +20,22 @@ namespace Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager
         /// <summary>
         /// Opens the existing table or creates a new one if it is missing: the same as CreateIfMissing
         /// </summary>
-        OpenOrCreate = CreateIfMissing
+        OpenOrCreate = CreateIfMissing,
+        /// <summary>
+        /// Will fail if the table does not exist: the same as OpenExisting
+        /// </summary>
+        OpenOnly = OpenExisting,
+        /// <summary>
+        /// Opens the existing table or creates a new one, and fails on a mismatch: the same as CreateIfMissing
+        /// </summary>
+        CreateWithoutDrop = CreateIfMissing,
+        /// <summary>
+        /// Drops and recreates the table on a mismatch: the same as RecreateIfNecessary
+        /// </summary>
+        CreateAndDrop = RecreateIfNecessary,
+        /// <summary>
+        /// Opens the existing table or creates a new one: the same as CreateIfMissing
+        /// </summary>
+        OpenedOrCreated = CreateIfMissing
     }
 }

@@ -11,5 +11,23 @@ public enum UniqueIndexBehavior
     /// </summary>
     NotUnique = 1,
     UniqueThrow,
-    UniqueNoThrow
+    UniqueNoThrow,
+    /// <summary>
+    /// A plain index: the same as NotUnique
+    /// </summary>
+    None = NotUnique,
+    /// <summary>
+    /// A unique index whose violation throws: the same as UniqueThrow
+    /// </summary>
+    Throw = UniqueThrow,
+    ThrowIfExists = UniqueThrow,
+    /// <summary>
+    /// A unique index whose violation is ignored: the same as UniqueNoThrow
+    /// </summary>
+    IgnoreViolation = UniqueNoThrow,
+    IgnoreIfExists = UniqueNoThrow,
+    /// <summary>
+    /// A unique index whose violation is ignored: the same as UniqueNoThrow
+    /// </summary>
+    Ignore = UniqueNoThrow
 }

@@ -46,5 +46,10 @@ namespace Torritix.TechHub.Sdk.Common.PluginInterfaces.Orchestrator
         /// <param name="cancellationToken">the cancellation token</param>
         /// <returns>a task that completes after all requested changes have been applied</returns>
         Task ApplyFlagConfiguration(ClientAppId appId, string jsonConfiguration, CancellationToken cancellationToken);
+
+        /// <summary>
+        /// The client apps that have a custom app configuration profile applied.
+        /// </summary>
+        Task<HashSet<ClientAppId>> GetClientsWithCustomAppConfigProfilesAsync(CancellationToken cancellationToken);
     }
 }

@@ -9,6 +9,8 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.BaseClasses
         /// Starts at 1, so default zero is not a valid load behavior.
         /// </summary>
         Early = 1,
-        Late
+        Late,
+
+        AbsolutelyRequired
     }
 }

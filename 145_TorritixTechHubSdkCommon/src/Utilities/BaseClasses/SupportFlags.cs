@@ -16,6 +16,24 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.BaseClasses
 
         Streaming = 1 << 0,
 
-        Registration = 1 << 1
+        Registration = 1 << 1,
+
+        /// <summary>
+        /// Client registration for a data manager that keeps its data under a retention policy:
+        /// the same as Registration.
+        /// </summary>
+        RetentionPolicySupport = Registration,
+
+        /// <summary>
+        /// A data manager that hands its stored data out to the subscribers of its datatypes:
+        /// the same as Streaming.
+        /// </summary>
+        LoadData = Streaming,
+
+        /// <summary>
+        /// A data manager that stores data for the client applications registered with it:
+        /// the same as Registration.
+        /// </summary>
+        StoreData = Registration
     }
 }

@@ -20,4 +20,15 @@ public static class DataRowExtensions
             
         throw new ArgumentException(fieldName);            
     }
+
+    /// <summary>
+    /// A long column: the same as <see cref="GetIntegerField"/>.
+    /// </summary>
+    public static long GetLongField(this DataRow row, string fieldName) => row.GetIntegerField(fieldName);
+
+    /// <summary>
+    /// A text column. Any other value, including DBNull, throws with the field name.
+    /// </summary>
+    public static string GetString(this DataRow row, string fieldName) =>
+        row[fieldName] as string ?? throw new ArgumentException(fieldName);
 }

@@ -128,7 +128,7 @@ public static class ExceptionExtension
     /// <param name="log">An instance of the IDtpLog interface used for logging the exception details.</param>
     /// <param name="line">The line number in the source file where the logging method is called. This is optional and can be used for debugging purposes.</param>
     /// <param name="file">The path to the source file where the logging method is called. This optional parameter helps in tracing the location of the log call.</param>
-    public static T CreateExceptionAndLog<T>(string message, IDtpLog log, [CallerLineNumber] int line = 0,
+    public static T CreateExceptionAndLog<T>(this string message, IDtpLog log, [CallerLineNumber] int line = 0,
         [CallerFilePath] string file = "")
         where T : Exception
     {

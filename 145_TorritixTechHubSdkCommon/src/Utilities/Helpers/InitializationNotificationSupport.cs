@@ -67,6 +67,10 @@ public class InitializationNotificationSupport : DebugExProperty, IInitializatio
         : this(owner, log, new []{predicate})
     { }
 
+    public InitializationNotificationSupport(object owner, IDtpLog log, params Func<bool>[] predicates)
+        : this(owner, log, (IEnumerable<Func<bool>>)predicates)
+    { }
+
     /// <summary>
     /// Labels follow position: three predicates become "Condition 0" through "Condition 2".
     /// </summary>

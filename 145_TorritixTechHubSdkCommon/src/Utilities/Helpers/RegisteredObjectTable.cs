@@ -76,6 +76,8 @@ public class RegisteredObjectTable
     }
 
 
+    public bool TryRevoke(RegisteredObject ro) => TryRevoke(ro, CancellationToken.None);
+
     public bool TryRevoke(RegisteredObject ro, CancellationToken ct)
     {
         using var _ = _sem.DisposableWait(ct);

@@ -99,6 +99,12 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.Logging
         /// </summary>
         IDtpLog Debug(DatatypeId datatypeId, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
             => Debug($"[{datatypeId}] {msg}", line, file, member);
+        IDtpLog Debug(DatatypeId datatypeId, Exception ex, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
+            => Debug(ex, $"[{datatypeId}]", line, file, member);
+        IDtpLog Debug(DatatypeId datatypeId, Exception ex, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
+            => Debug(ex, $"[{datatypeId}] {msg}", line, file, member);
+        IDtpLog Error(DatatypeId datatypeId, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
+            => Error($"[{datatypeId}] {msg}", line, file, member);
         IDtpLog Info(DatatypeId datatypeId, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
             => Info($"[{datatypeId}] {msg}", line, file, member);
         IDtpLog Trace(DatatypeId datatypeId, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")

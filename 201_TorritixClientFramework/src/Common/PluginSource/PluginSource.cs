@@ -13,5 +13,7 @@ namespace Torritix.Client.Framework.Common.PluginSource
         protected ILog Log { get; }
 
         protected abstract IEnumerable<FileInfo> GetAssemblies();
+
+        internal IEnumerable<FileInfo> Assemblies() => GetAssemblies();
     }
 }

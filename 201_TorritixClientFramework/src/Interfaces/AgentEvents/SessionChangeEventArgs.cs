@@ -12,9 +12,9 @@ namespace Torritix.Client.Framework.Interfaces.AgentEvents
 
         public SessionChangeEventArgs(SessionChangeDescription description) : base(SessionChangeEventId)
         {
-            Description = description;
+            Description = new SessionChangeInfo((SessionChangeEventType)description.Reason, description.SessionId);
         }
 
-        public SessionChangeDescription Description { get; }
+        public SessionChangeInfo Description { get; }
     }
 }

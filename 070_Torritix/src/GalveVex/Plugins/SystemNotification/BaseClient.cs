@@ -1,10 +1,9 @@
-using Torritix.GalveVex.Plugins.SystemNotification.Providers;
-using Torritix.GalveVex.Plugins.SystemNotification.Providers.Builtin;
-using Torritix.GalveVex.Sdk.Common.Utilities.Logging;
+using Torritix.TechHub.Plugins.SystemNotification.Providers;
+using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 
 using System;
 
-namespace Torritix.GalveVex.Plugins.SystemNotification
+namespace Torritix.TechHub.Plugins.SystemNotification
 {
     internal class BaseClient
     {

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 
-using Torritix.GalveVex.Sdk.Common.Utilities.Logging;
+using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 
-namespace Torritix.GalveVex.Plugins.SystemNotification
+namespace Torritix.TechHub.Plugins.SystemNotification
 {
     /// <summary>
     /// listeners that receive events from events provider

@@ -1,10 +1,10 @@
-using Torritix.GalveVex.Plugins.SystemNotification.Providers;
+using Torritix.TechHub.Plugins.SystemNotification.Providers;
 
 using Newtonsoft.Json;
 
 using System;
 
-namespace Torritix.GalveVex.Plugins.SystemNotification
+namespace Torritix.TechHub.Plugins.SystemNotification
 {
     /// <summary>
     /// blue prints of event type and event provider

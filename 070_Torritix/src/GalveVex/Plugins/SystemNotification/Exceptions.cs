@@ -1,6 +1,6 @@
-using Torritix.GalveVex.Sdk.Exceptions;
+using Torritix.TechHub.Sdk.Exceptions;
 
 
-namespace Torritix.GalveVex.Plugins.SystemNotification
+namespace Torritix.TechHub.Plugins.SystemNotification
 {
 }

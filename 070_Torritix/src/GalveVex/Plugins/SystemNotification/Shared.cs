@@ -1,9 +1,8 @@
 using Torritix.Client.Framework.Interfaces;
 
-using Torritix.GalveVex.Sdk.Common.Utilities.Logging;
-using Torritix.GalveVex.Sdk.Common.Utilities.Logging.Extensions;
+using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 
-namespace Torritix.GalveVex.Plugins.SystemNotification
+namespace Torritix.TechHub.Plugins.SystemNotification
 {
     internal class Shared
     {

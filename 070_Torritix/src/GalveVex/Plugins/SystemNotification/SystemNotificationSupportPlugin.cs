@@ -1,16 +1,16 @@
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.GalveVex.Sdk.Common.Utilities.Logging;
+using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 
 using System;
 using System.Linq;
 
-namespace Torritix.GalveVex.Plugins.SystemNotification
+namespace Torritix.TechHub.Plugins.SystemNotification
 {
     /// <summary>
     /// SystemNotificationSupportPlugin
     /// </summary>
-    [Torritix.GalveVex.Common.Attributes.DtpPlugin("{b06f1a67-adc4-44e2-9cb8-d178e3d5f0c5}", "Event Notification Service Plugin",
+    [Torritix.TechHub.Common.Attributes.DtpPlugin("{b06f1a67-adc4-44e2-9cb8-d178e3d5f0c5}", "Event Notification Service Plugin",
         "Provide framework for enabling the providers and consumers of various event notifications")]
     public class SystemNotificationSupportPlugin : ISystemNotificationSupport
     {
@@ -60,9 +60,9 @@ namespace Torritix.GalveVex.Plugins.SystemNotification
             // "args" value.
             if (agent.DynamicValueGet("args") is string[] args && args.Contains("UseSwitchLogger"))
             {
-                log = new Torritix.GalveVex.Common.Utilities.Logging.SwitchableLog(log,
-                    new Torritix.GalveVex.Common.Utilities.Logging.PrivilegedLog(log),
-                    () => Torritix.GalveVex.Common.Utilities.Logging.SwitchableLog.SwitchWhenNotSystemContext());
+                log = new Torritix.TechHub.Common.Utilities.Logging.SwitchableLog(log,
+                    new Torritix.TechHub.Common.Utilities.Logging.PrivilegedLog(log),
+                    () => Torritix.TechHub.Common.Utilities.Logging.SwitchableLog.SwitchWhenNotSystemContext());
 
                 log.Debug("SwitchableLog is used for " + Name);
             }

@@ -1,6 +1,4 @@
-using Torritix.TechHub.Plugins.SystemNotification.Providers.Window;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.Common.Schemas;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 
 namespace Torritix.TechHub.Plugins.SystemNotification

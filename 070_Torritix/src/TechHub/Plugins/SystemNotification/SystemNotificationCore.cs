@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
+using UserSession = Torritix.TechHub.Common.Utilities.UserSession;
 using Torritix.TechHub.Common.Utilities.UserSession;
 using Torritix.TechHub.Plugins.SystemNotification.Providers;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;

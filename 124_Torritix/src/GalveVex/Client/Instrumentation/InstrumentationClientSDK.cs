@@ -1,17 +1,18 @@
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
-using Torritix.GalveVex.Client.Instrumentation.SoftwareTelemetry.CustomEvents;
-using Torritix.GalveVex.Common;
-using Torritix.GalveVex.Common.Attributes;
-using Torritix.GalveVex.Common.Utilities;
-using Torritix.GalveVex.Instrumentation;
-using Torritix.GalveVex.Sdk.BaseClientSdk;
-using Torritix.GalveVex.Sdk.Common.Identifiers;
-using Torritix.GalveVex.Sdk.Common.PluginInterfaces;
-using Torritix.GalveVex.Sdk.Metadata;
+using Torritix.TechHub.Client.Instrumentation.SoftwareTelemetry.CustomEvents;
+using Torritix.TechHub.Common;
+using Torritix.TechHub.Common.Attributes;
+using Torritix.TechHub.Common.Utilities;
+using Torritix.TechHub.Instrumentation;
+using Torritix.TechHub.Metadata;
+using Torritix.TechHub.Sdk.BaseClientSdk;
+using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.PluginInterfaces;
+using Torritix.TechHub.Sdk.Metadata;
 using System.Runtime.CompilerServices;
 
-namespace Torritix.GalveVex.Client.Instrumentation
+namespace Torritix.TechHub.Client.Instrumentation
 {
     public sealed partial class InstrumentationClientSdk : BaseClientSdk<IClientRequestHandler>, IInstrumentationClientSdk,
         ICustomSoftwareTelemetrySdk
@@ -32,7 +33,7 @@ namespace Torritix.GalveVex.Client.Instrumentation
         }
 
         /// <inheritdoc cref="IMetadataAggregator{DatatypeMetadata}.GetDatatypeMetadataAsync"/>
-        public async Task<ICollectionDatatypeMetadata?> GetDatatypeMetadataAsync<T>(CancellationToken ct = default)
+        public async Task<ICollectionDatatypeMetadata?> GetMetadataAsync<T>(CancellationToken ct = default)
             where T : class,
             IMetadataProvider<
                 CollectionDatatypeMetadata>, Google.Protobuf.IMessage<T>, new()
@@ -40,20 +41,20 @@ namespace Torritix.GalveVex.Client.Instrumentation
             await EnsureReadinessAsync(ct);
             // Only the datatype id from the returned pair is used; the parser is discarded.
             var datatypeIdAndParser = GetIdAndParser<T>();
-            return await RequestHandler.GetDatatypeMetadataAsync(datatypeIdAndParser.datatypeId, ct);
+            return await RequestHandler.GetDatatypeMetadataAsync(datatypeIdAndParser.Item1, ct);
         }
 
         /// <inheritdoc cref="IMetadataAggregator{DatatypeMetadata}.GetDatatypeMetadataAsync"/>
-        public async Task<ICollectionDatatypeMetadata?> GetDatatypeMetadataAsync(Type datatypeType,
+        public async Task<ICollectionDatatypeMetadata?> GetMetadataAsync(Type datatypeType,
             CancellationToken ct = default)
         {
             await EnsureReadinessAsync(ct);
-            var datatypeId = GetIdAndParser(datatypeType).datatypeId;
+            var datatypeId = GetIdAndParser(datatypeType).Item1;
             return await RequestHandler.GetDatatypeMetadataAsync(datatypeId, ct);
         }
 
         /// <InheritDoc />
-        public async IAsyncEnumerable<ICollectionDatatypeMetadata?> GetAllDatatypeMetadataAsync(
+        public async IAsyncEnumerable<ICollectionDatatypeMetadata?> GetAllMetadataAsync(
             [EnumeratorCancellation] CancellationToken ct = default)
         {
             // As an async iterator, nothing here runs until enumeration starts, so the readiness

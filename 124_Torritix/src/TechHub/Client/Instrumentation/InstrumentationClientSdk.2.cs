@@ -10,30 +10,21 @@ using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Client.Instrumentation.SoftwareTelemetry.CustomEvents;
-using Torritix.TechHub.Client.Instrumentation.Usage;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
-using Torritix.TechHub.Exceptions.Common;
 using Torritix.TechHub.Instrumentation;
-using Torritix.TechHub.Instrumentation.ClientRequestHandler.EventStream;
-using Torritix.TechHub.Instrumentation.Common.EventStream;
-using Torritix.TechHub.Instrumentation.CustomEvent;
-using Torritix.TechHub.Instrumentation.Netsky.Common;
-using Torritix.TechHub.Logging;
 using Torritix.TechHub.Metadata;
-using Torritix.TechHub.Metadata.Instrumentation;
 using Torritix.TechHub.Sdk.BaseClientSdk;
-using Torritix.TechHub.Sdk.Common.Exceptions;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Metadata;
-using Torritix.TechHub.Service.CommonLibrary.Common.Instrumentation.Client.Sdk;
 
 /// <summary>
 /// Software Development Kit for the TechHub Instrumentation Client.
 /// </summary>
 public sealed partial class InstrumentationClientSdk : BaseClientSdk<IClientRequestHandler>, IInstrumentationClientSdk
 {
+#if REQUEST_HANDLER_READS_DATATYPE_FILES // Nothing calls it, and no request handler has the TryToGetDatatypeByFileIdAsync that it hands on to.
     /// <inheritdoc />
     public async Task<bool> TryToGetDatatypeByFileIdAsync(SecureFileId fileId, IMessage datatypeToInitialize, CancellationToken ct = default)
     {
@@ -47,6 +38,7 @@ public sealed partial class InstrumentationClientSdk : BaseClientSdk<IClientRequ
 
         return await this.RequestHandler.TryToGetDatatypeByFileIdAsync(this.ClientAppId, fileId, datatypeToInitialize, ct);
     }
+#endif
 
     /// <inheritdoc />
     public async IAsyncEnumerable<StampedCollectionDatatypeItem> CollectDatatypeAsync(Type datatypeType, ItemId itemId, TimeSpan maximumAge,
@@ -74,6 +66,7 @@ public sealed partial class InstrumentationClientSdk : BaseClientSdk<IClientRequ
         }
     }
 
+#if SECOND_COPY_OF_COLLECT_DATATYPE // A second copy of CollectDatatypeAsync(Type, ItemId, CancellationToken); the one in InstrumentationClientSdk.cs, whose null check its typed overload relies on, is built.
     // IInstrumentationClientSdk
     /// <inheritdoc />
     public async IAsyncEnumerable<StampedCollectionDatatypeItem> CollectDatatypeAsync(Type datatypeType, ItemId itemId, [EnumeratorCancellation] CancellationToken ct = default)
@@ -87,6 +80,7 @@ public sealed partial class InstrumentationClientSdk : BaseClientSdk<IClientRequ
             yield return datatype;
         }
     }
+#endif
 
     private async IAsyncEnumerable<StampedCollectionDatatypeItem> CollectDatatypeHelperAsync(Type datatypeType, ItemId itemId, TimeSpan? maximumAge, [EnumeratorCancellation] CancellationToken ct = default)
     {

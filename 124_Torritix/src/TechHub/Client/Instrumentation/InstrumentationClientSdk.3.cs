@@ -17,7 +17,7 @@ public sealed partial class InstrumentationClientSdk : BaseClientSdk<IClientRequ
     #region Validation-free methods
 
     /// <inheritdoc />
-    public async IAsyncEnumerable<StampedCollectionDatatypeItem<T>> RetrieveDataItemsAsync<T>(
+    public async IAsyncEnumerable<StampedCollectionDatatypeItem<T>> RetrieveDailyClientDataAsync<T>(
         ItemId itemId,
         DateTimeOffset date,
         [EnumeratorCancellation] CancellationToken ct)
@@ -54,7 +54,7 @@ public sealed partial class InstrumentationClientSdk : BaseClientSdk<IClientRequ
     }
 
     /// <inheritdoc />
-    public async IAsyncEnumerable<StampedCollectionDatatypeItem> RetrieveDataItemsAsync(Type datatypeType,
+    public async IAsyncEnumerable<StampedCollectionDatatypeItem> RetrieveDailyClientDataAsync(Type datatypeType,
         ItemId itemId, DateTimeOffset date,
         [EnumeratorCancellation] CancellationToken ct)
     {

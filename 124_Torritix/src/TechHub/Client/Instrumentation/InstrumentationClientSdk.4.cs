@@ -9,26 +9,19 @@ using Torritix.Client.Framework.Common.Annotations;
 
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Authentication;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
-using Torritix.TechHub.Logging; 
 
 using Torritix.TechHub.Client.Instrumentation.SoftwareTelemetry.CustomEvents;
 
 using Torritix.TechHub.Instrumentation;
-using Torritix.TechHub.Instrumentation.ClientRequestHandler;
 
 using Torritix.TechHub.Metadata;
 using Torritix.TechHub.Sdk.BaseClientSdk;
-using Torritix.TechHub.Sdk.BaseClientSdk.RequestTypes;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 
 using Google.Protobuf;
 using Torritix.TechHub.Sdk.Metadata;
 
-using static Torritix.TechHub.Sdk.Metadata.MetadataExtensions;
-using static Torritix.TechHub.Common.CommonImpl;
-using Torritix.TechHub.Instrumentation.ClientRequestHandler.LowLevelCache;
 
 namespace Torritix.TechHub.Client.Instrumentation;
 
@@ -43,7 +36,7 @@ public sealed partial class InstrumentationClientSdk
     #region Client-side Plugin Proxies
 
     /// <inheritdoc/>
-    async IAsyncEnumerable<StampedCollectionDatatypeItem<T>> IInstrumentationClientSdk.RetrieveCollectionDatatypeAsync<T>(
+    async IAsyncEnumerable<StampedCollectionDatatypeItem<T>> IInstrumentationClientSdk.RetrieveDataAsync<T>(
         ItemId itemId,
         DateTimeOffset from,
         DateTimeOffset to,
@@ -67,7 +60,7 @@ public sealed partial class InstrumentationClientSdk
     }
 
     /// <inheritdoc/>
-    async IAsyncEnumerable<StampedCollectionDatatypeItem> IInstrumentationClientSdk.RetrieveCollectionDatatypeAsync(
+    async IAsyncEnumerable<StampedCollectionDatatypeItem> IInstrumentationClientSdk.RetrieveDataAsync(
         Type datatypeType,
         ItemId itemId,
         DateTimeOffset from,
@@ -89,7 +82,7 @@ public sealed partial class InstrumentationClientSdk
     }
 
     /// <inheritdoc/>
-    async Task<(string data, string mime)> IInstrumentationClientSdk.RetrieveFileAsync(
+    async Task<(string Name, string Path)> IInstrumentationClientSdk.RetrieveFileAsync(
         SecureFileId fileId,
         CancellationToken ct)
     {

@@ -15,12 +15,6 @@ namespace Torritix.TechHub.Client.Instrumentation;
 /// <summary>
 /// The main entry for the DTP Instrumentation Client SDK.
 /// </summary>
-[Obsolete($"Please use the {nameof(IInstrumentationClientSdk)} interface instead of the {nameof(InstrumentationClientSdk)} class", false)]
-[DtpPlugin("{8b6c68f2-2ea7-4081-9747-6f58b486cd52}", "DTP Instrumentation Client SDK",
-    "DTP Instrumentation Software Development Kit")]
-[DtpPublisher]
-[PluginRequires(Id = "{8328a7f0-21b0-41cd-85bf-7e019afd273d}", Version = "3.6.0.8819", AllowDynamicResolving = true)]
-[DependencyKnownTypes(typeof(IClientRequestHandler))]
 #pragma warning disable CS0618 // Type or member is obsolete
 public sealed partial class InstrumentationClientSdk : BaseClientSdk<IClientRequestHandler>, IInstrumentationClientSdk, ICustomSoftwareTelemetrySdk
 #pragma warning restore CS0618 // Type or member is obsolete

@@ -11,7 +11,6 @@ using Torritix.TechHub.Metadata;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
-using Torritix.TechHub.Sdk.Metadata.Instrumentation;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -56,8 +55,6 @@ namespace Torritix.TechHub.Plugins
             eventValidator: new EventValidator(new FileSystemUtility(), 
                 new FileValidator(new FileSystemUtility()), EventValidationOptions.Defaults))
         {        
-            this._collectorHandler.DatatypeValueChanged += CollectorHandler_DatatypeValueChanged;
-            _log.Debug("Initialized with default collection handler.");
         }
 
         /// <summary>

@@ -91,9 +91,9 @@ namespace Torritix.TechHub.Plugins
             _logger.Trace("Initializing...");
             // System.Timers.Timer intervals are in milliseconds and must be positive, so the
             // option values are taken as milliseconds.
-            _debounceTimer.Interval = _options.DataChangedEventDebounceTimespan;
+            _debounceTimer.Interval = _options.DataChangedEventDebounceTimespan.TotalMilliseconds;
             _debounceTimer.Elapsed += TimerElapsed;
-            _hardRaiseTimer.Interval = _options.DataChangedEventHardRaiseTimespan;
+            _hardRaiseTimer.Interval = _options.DataChangedEventHardRaiseTimespan.TotalMilliseconds;
             _hardRaiseTimer.Elapsed += TimerElapsed;
             _logger.Trace("Initialized.");
         }

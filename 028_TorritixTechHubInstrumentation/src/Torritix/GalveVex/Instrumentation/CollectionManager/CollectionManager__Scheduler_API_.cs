@@ -5,20 +5,19 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Torritix.GalveVex.Common.Utilities.Extensions;
-using Torritix.GalveVex.Instrumentation.Interfaces.Logging;
-using Torritix.GalveVex.Sdk.Common.Identifiers;
-using Torritix.GalveVex.Sdk.Common.PluginInterfaces;
-using Torritix.GalveVex.Sdk.Common.Utilities.BaseClasses;
-using Torritix.GalveVex.Sdk.Common.Utilities.Concurrency;
-using Torritix.GalveVex.Sdk.Common.Utilities.Extensions;
-using Torritix.GalveVex.Sdk.Common.Utilities.Helpers;
-using Torritix.GalveVex.Sdk.Common.Utilities.Logging;
-using Torritix.GalveVex.Sdk.Exceptions;
-using Torritix.GalveVex.Sdk.Metadata;
+using Torritix.TechHub.Common.Utilities.Extensions;
+using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.PluginInterfaces;
+using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
+using Torritix.TechHub.Sdk.Common.Utilities.Concurrency;
+using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
+using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
+using Torritix.TechHub.Sdk.Common.Utilities.Logging;
+using Torritix.TechHub.Sdk.Exceptions;
+using Torritix.TechHub.Sdk.Metadata;
 using Task = System.Threading.Tasks.Task;
 
-namespace Torritix.GalveVex.Instrumentation.CollectionManager;
+namespace Torritix.TechHub.Instrumentation.CollectionManager;
 
 public sealed partial class CollectionManager
 {
@@ -139,17 +138,17 @@ public sealed partial class CollectionManager
             if (clientAppId is not null && datatypeId is not null)
             {
                // Remove all requests sent by this app for the given datatype and item id
-               RemoveFromCollectionRequest(clientAppId, datatypeId, itemId);
+               HandleRemoveCollectionRequests(clientAppId, datatypeId, itemId);
             }
             else if (clientAppId is null)
             {
                // Remove all requests for the given datatype and item id, independently of who made the request
-               RemoveFromCollectionRequest(datatypeId, itemId);
+               HandleRemoveCollectionRequests(datatypeId, itemId);
             }
             else if (datatypeId is null)
             {
                // Remove all requests sent by this app for the given item id, independently of the datatype
-               RemoveFromCollectionRequest(clientAppId, itemId);
+               HandleRemoveCollectionRequests(clientAppId, itemId);
             }
             else
             {
@@ -164,36 +163,22 @@ public sealed partial class CollectionManager
                                                                                      CancellationToken ct)
       {
          // Acquire the lock to the collection requests
-         using (await _activeCollectionOperationsAccess.AcquireAsync(datatypeId, ct))
+         using (await _activeCollectionRequestsAccess.AcquireAsync(datatypeId ?? AnyDatatype, ct))
          {
             if (clientAppId is not null && datatypeId is not null)
             {
                // Remove all active collections started by this app for the given datatype and item id
-               _activeCollectionOperations[datatypeId].Remove(clientAppId, itemId);
+               HandleRemoveActiveCollectionRequests(clientAppId, datatypeId, itemId);
             }
             else if (clientAppId is null)
             {
                // Remove all usages for the given datatype and item id - regardless of the requesting app
-               var datatypeOps = _activeCollectionOperations[datatypeId];
-               // The app ids are copied before removing, so the collection being enumerated is not
-               // changed during the loop.
-               var clientAppIds = datatypeOps.EnumerateClientAppIds().ToList();
-
-               foreach (var any in clientAppIds)
-               {
-                  datatypeOps.Remove(any, itemId);
-               }
+               HandleRemoveActiveCollectionRequests(datatypeId, itemId);
             }
             else if (datatypeId is null)
             {
                // Remove all active collections started by a specific app for the given ItemId - regardless of the datatype
-               var datatypeIds = _activeCollectionOperations.EnumerateDatatypeIds().ToList();
-
-               foreach (var datatype in datatypeIds)
-               {
-                  // Remove all requests made by a specific app
-                  _activeCollectionOperations[datatype].Remove(clientAppId, itemId);
-               }
+               HandleRemoveActiveCollectionRequests(clientAppId, itemId);
             }
          }
       }
@@ -208,32 +193,22 @@ public sealed partial class CollectionManager
             if (clientAppId is not null && datatypeId is not null)
             {
                // Remove all collections started by this app for the given datatype and item id
-               _activeCollectionOperations[datatypeId].Remove(clientAppId, itemId);
+               HandleRemoveCollectionOperations(clientAppId, datatypeId, itemId);
             }
             else if (clientAppId is not null)
             {
                // Remove all collections started by a specific app - regardless of the datatype and item id
-               DatatypeId[] datatypeIds = _activeCollectionOperations.EnumerateDatatypeIds().ToArray();
-
-               foreach (DatatypeId datatype in datatypeIds)
-               {
-                  _activeCollectionOperations[datatype].Remove(clientAppId);
-               }
+               HandleRemoveCollectionOperations(clientAppId);
             }
             else
             {
                // Remove all collections for the given datatype and item id - regardless of the launching app
-               ClientAppId[] clientAppIds = _activeCollectionOperations[datatypeId].EnumerateClientAppIds().ToArray();
-
-               foreach (ClientAppId any in clientAppIds)
-               {
-                  _activeCollectionOperations[datatypeId].Remove(any, itemId);
-               }
+               HandleRemoveCollectionOperations(datatypeId, itemId);
             }
          }
       }
 
-      private async System.Threading.Tasks.Task UpdateCollectionRequests(CollectionRequest request, CancellationToken cancellationToken)
+      private async System.Threading.Tasks.Task UpdateCollectionRequests(CollectionRequest request, CancellationToken ct)
       {
          try
          {
@@ -241,27 +216,9 @@ public sealed partial class CollectionManager
 
             // Requests are locked per datatype, so writers for different datatypes do not block
             // each other.
-            using (await _collectionRequestsAccess.AcquireAsync(request.DatatypeId, cancellationToken))
+            using (await _collectionRequestsAccess.AcquireAsync(request.DatatypeId, ct))
             {
-               // Supply a function that'll be used to expand the "wildard" appId
-               request.GetRequestingAppIds = (datatypeId, itemId) => _activeCollectionOperations[datatypeId].EnumerateClientAppIds(itemId);
-
-               _collectionRequests.AddOrUpdate(requestKey,
-                                               // Add if not there
-                                               key => new Dictionary<ClientAppId, CollectionRequest>
-                                               {
-                                                  { request.RequestingApp, request }
-                                               },
-                                               // Update if already there
-                                               (key, requests) =>
-                                               {
-                                                  // An app holds at most one request per datatype and
-                                                  // item. A new request from the same app replaces its
-                                                  // earlier one.
-                                                  requests[request.RequestingApp] = request;
-
-                                                  return requests;
-                                               });
+               UpdateCollectionRequests(request);
             }
          }
          catch (Exception ex)

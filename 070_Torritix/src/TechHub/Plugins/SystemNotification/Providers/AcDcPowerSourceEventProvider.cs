@@ -1,5 +1,4 @@
 using System;
-using Torritix.TechHub.Plugins.UpStreamProcess;
 using Torritix.TechHub.Plugins.SystemNotification.Events;
 using Static = Torritix.TechHub.Plugins.SystemNotification.PInvoke;
 using static Torritix.TechHub.Plugins.SystemNotification.PInvoke.User32;

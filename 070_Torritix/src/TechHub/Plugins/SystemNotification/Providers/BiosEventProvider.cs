@@ -119,7 +119,7 @@ internal class BiosEventProvider : BaseEventNotificationProvider<BiosEvent>
         // Create this event
         List<BiosEvent> biosEvents =
         [
-            new(eventType: (BiosEvent.EventType)BitConverter.ToUInt16(rawData, 2), payloadData: rawData[2..eventTypeIndex]) { OccurrenceTime = OccurrenceTime }
+            new(type: (BiosEvent.EventType)BitConverter.ToUInt16(rawData, 2), data: rawData[2..eventTypeIndex]) { OccurrenceTime = OccurrenceTime }
         ];
 
         // recursively handle any other events in this byte array

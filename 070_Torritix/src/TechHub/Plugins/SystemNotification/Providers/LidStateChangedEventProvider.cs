@@ -59,7 +59,7 @@ internal class LidStateChangedEventProvider : InitialEventProvider<LidStateChang
         _log.Debug(
             $"LidStateChangeEvent is to be delivered: raw state = {psData[0]}");
         var evt = new LidStateChangedEvent(
-            (psData[0] == 0) ? LidStateChangedEvent.LidState.Closed : LidStateChangedEvent.LidState.Open,
+            (psData[0] == 0) ? LidStateChangedEvent.LidState.Closed : LidStateChangedEvent.LidState.Opened,
             msg, psData);
         OnEventDelivery(evt);
     }

@@ -18,7 +18,7 @@ internal class PowerModeChangedEventProvider : BaseEventNotificationProvider<Pow
             return;
         }
 
-        var evt = new PowerModeChangedEvent(e.Mode);
+        var evt = new PowerModeChangedEvent((PowerModeChangedEvent.PowerMode)e.Mode);
         // Delivered without a user id, unlike the per-user deliveries in the other providers.
         DeliverEvent(evt);
     }

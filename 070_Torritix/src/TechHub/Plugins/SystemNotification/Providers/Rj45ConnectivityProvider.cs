@@ -94,7 +94,7 @@ namespace Torritix.TechHub.Plugins.SystemNotification.Providers
             {
                 if (!previous.ContainsKey(Mac))
                 {
-                    delta.Changes.Add(new UpdatedItem { MacAddress = Mac, PreviousValue = INetworkHelper.Rj45ConnectedType.NonConnected, CurrentValue = Status, Type = ChangeType.Connection });
+                    delta.Changes.Add(new UpdatedItem { MacAddress = Mac, PreviousValue = INetworkHelper.Rj45ConnectedType.Unknown, CurrentValue = Status, Type = ChangeType.Connection });
                 }
                 else if (previous[Mac] != Status)
                 {
@@ -107,7 +107,7 @@ namespace Torritix.TechHub.Plugins.SystemNotification.Providers
             {
                 if (!current.ContainsKey(Mac))
                 {
-                    delta.Changes.Add(new UpdatedItem { MacAddress = Mac, PreviousValue = Status, CurrentValue = INetworkHelper.Rj45ConnectedType.NonConnected, Type = ChangeType.Removal });
+                    delta.Changes.Add(new UpdatedItem { MacAddress = Mac, PreviousValue = Status, CurrentValue = INetworkHelper.Rj45ConnectedType.Unknown, Type = ChangeType.Removal });
                 }
             }
             return delta;
@@ -180,7 +180,7 @@ namespace Torritix.TechHub.Plugins.SystemNotification.Providers
         {
             switch (type)
             {
-                case INetworkHelper.Rj45ConnectedType.BuildIn:
+                case INetworkHelper.Rj45ConnectedType.BuiltIn:
                     return Rj45ConnectivityEvent.Connectivity.ConnectedByBuiltIn;
                 case INetworkHelper.Rj45ConnectedType.Usb:
                     return Rj45ConnectivityEvent.Connectivity.ConnectedByUsb;

@@ -14,7 +14,7 @@ namespace Torritix.TechHub.Sdk.Common
         /// <typeparam name="TEnum"></typeparam>
         /// <param name="value"></param>
         /// <returns></returns>
-        public static bool IsValid<TEnum>(TEnum value) where TEnum : struct, Enum
+        public static bool IsValid<TEnum>(this TEnum value) where TEnum : struct, Enum
         {
             // Enum.IsDefined matches only declared members, so for a [Flags] enum a combination
             // such as A|B that has no member of its own is reported as undefined.

@@ -23,7 +23,7 @@ namespace Torritix.TechHub.Sdk.Common
         /// <param name="value">Value.</param>
         /// <returns>Returns sanitized value.</returns>
         /// <exception cref="ArgumentNullException">Thrown when <paramref name="value"/> is null.</exception>
-        public static string Canonicalize(string value)
+        public static string Canonicalize(this string value)
         {
             // An empty string passes this check and is returned unchanged.
             if (value == null)
@@ -74,7 +74,7 @@ namespace Torritix.TechHub.Sdk.Common
         /// <param name="value">The <see cref="Operation"/>'s value you want to verify.</param>
         /// <exception cref="ArgumentNullException">Thrown when <paramref name="value"/> is null.</exception>
         /// <exception cref="ArgumentException">Thrown when <paramref name="value"/> is invalid.</exception>
-        public static void ValidateLogicalOperator(string value)
+        public static void ValidateLogicalOperator(this string value)
         {
             // An empty string is also reported as ArgumentNullException.
             if (string.IsNullOrEmpty(value))
@@ -95,7 +95,7 @@ namespace Torritix.TechHub.Sdk.Common
         /// <param name="value">The conjunction parameter you want to verify.</param>
         /// <exception cref="ArgumentNullException">Thrown when <paramref name="value"/> is null.</exception>
         /// <exception cref="ArgumentException">Thrown when <paramref name="value"/> is invalid.</exception>
-        public static void ValidateConjunctionParameter(string value)
+        public static void ValidateConjunctionParameter(this string value)
         {
             if (string.IsNullOrEmpty(value))
             {
@@ -342,7 +342,7 @@ namespace Torritix.TechHub.Sdk.Common
         /// </summary>
         /// <param name="parameters">Parameter's To iterate over.</param>
         /// <returns>Returns an enumerable containing the respective database parameter's string representation.</returns>
-        public static IEnumerable<object> GetDbParametersValues(IEnumerable<IDbDataParameter> parameters)
+        public static IEnumerable<object> GetDbParametersValues(this IEnumerable<IDbDataParameter> parameters)
         {
             object? preparedValue = null;
 

@@ -233,15 +233,15 @@ namespace Torritix.TechHub.Plugins.SystemNotification.ETW.Providers
             }
 
             // Times are converted to UTC here, and only here, before delivery.
-            var @event = new ModernStandbyTraceEvent(sessionStartTime: _sessionStartTime.ToUniversalTime(),
-                                                         sessionStopTime: _sessionStopTime.ToUniversalTime(),
-                                                   eventEntryReason: _enterReason,
-                                                    eventExitReason: _exitReason,
-                                                    modernStandbyTime: modernStandbyTime,
-                                                    dripsResidency: dripsResidency,
-                                                    hwDripsResidency: hwDripsResidency,
+            var @event = new ModernStandbyTraceEvent(startTime: _sessionStartTime.ToUniversalTime(),
+                                                         stopTime: _sessionStopTime.ToUniversalTime(),
+                                                   enterReason: _enterReason,
+                                                    exitReason: _exitReason,
+                                                    duration: modernStandbyTime,
+                                                    swDrips: dripsResidency,
+                                                    hwDrips: hwDripsResidency,
                                                     scenarioInstanceIdV2: _scenarioInstanceIdV2,
-                                                    sleepDrainRate: sleepDrainRate);
+                                                    energyChangeRate: sleepDrainRate);
             this._log.Debug($"ModernStandbyData got:\n{@event}");
             DeliverEvent(@event);
         }

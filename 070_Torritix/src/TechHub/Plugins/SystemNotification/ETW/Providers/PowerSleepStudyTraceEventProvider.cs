@@ -40,11 +40,11 @@ namespace Torritix.TechHub.Plugins.SystemNotification.ETW.Providers
 
             // Missing or mistyped payloads turn into null or 0 rather than dropping the record.
             var @event = new PowerSleepStudyTraceEvent(new PowerSleepStudyTraceEvent.TopOffender(name: eventData.GetPayloadOrDefaultByName<string>("name"),
-                                                                                                           timeStamp: eventData.TimeStamp,
+                                                                                                           evetnTime: eventData.TimeStamp,
                                                                                                            type: eventData.GetPayloadOrDefaultByName<int>("type"),
-                                                                                                           timeActive: eventData.GetPayloadOrDefaultByName<long>("activeTimeInHundredNs"),
-                                                                                                           segmentDuration: eventData.GetPayloadOrDefaultByName<long>("segmentDurationInUs"),
-                                                                                                           sessionId: eventData.GetPayloadOrDefaultByName<long>("csSessionId")));
+                                                                                                           activeTimeInHundredNs: eventData.GetPayloadOrDefaultByName<long>("activeTimeInHundredNs"),
+                                                                                                           segmentDurationInUs: eventData.GetPayloadOrDefaultByName<long>("segmentDurationInUs"),
+                                                                                                           csSessionId: eventData.GetPayloadOrDefaultByName<long>("csSessionId")));
             this._log.Debug($"TopOffender got:\n{@event}");
             DeliverEvent(@event);
         }

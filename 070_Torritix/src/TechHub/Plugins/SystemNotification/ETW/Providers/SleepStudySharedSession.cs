@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Diagnostics.Tracing;
 using Microsoft.Diagnostics.Tracing.Session;
 using Torritix.TechHub.Plugins.SystemNotification.ETW.Events;
-using Torritix.TechHub.Plugins.UpStreamProcess;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 
 namespace Torritix.TechHub.Plugins.SystemNotification.ETW.Providers
@@ -55,7 +54,7 @@ namespace Torritix.TechHub.Plugins.SystemNotification.ETW.Providers
 
                     // The session name is fixed, so creating it again while a session with this
                     // name is still running reuses that same named session.
-                    _session = new(sessionName, TraceEventSessionOptions.NoPerProcessBuffering);
+                    _session = new(sessionName, TraceEventSessionOptions.NoPerProcessorBuffering);
 
                     // Windows 11 takes the enter/exit reasons from Kernel-Power and the scenario
                     // start/stop events from SleepStudy; older builds take all four IDs from

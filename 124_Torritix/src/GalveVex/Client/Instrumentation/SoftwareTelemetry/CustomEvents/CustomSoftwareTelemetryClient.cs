@@ -1,13 +1,12 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using DCF.Interfaces;
-using Torritix.GalveVex.Common;
-using Torritix.GalveVex.Sdk.Common.Identifiers;
-using Torritix.GalveVex.Sdk.Common.Utilities.Logging;
-using Torritix.GalveVex.Instrumentation.SoftwareTelemetry;
+using Torritix.TechHub.Common;
+using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.Utilities.Logging;
+using Torritix.TechHub.Instrumentation.SoftwareTelemetry;
 
-namespace Torritix.GalveVex.Client.Instrumentation.SoftwareTelemetry.CustomEvents;
+namespace Torritix.TechHub.Client.Instrumentation.SoftwareTelemetry.CustomEvents;
 
 /// <summary>
 /// Represents a client for emitting custom software telemetry events

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Torritix.GalveVex.Client.Instrumentation.SoftwareTelemetry.CustomEvents
+namespace Torritix.TechHub.Client.Instrumentation.SoftwareTelemetry.CustomEvents
 {
     /// <summary>
     /// Represents a generic custom software telemetry event

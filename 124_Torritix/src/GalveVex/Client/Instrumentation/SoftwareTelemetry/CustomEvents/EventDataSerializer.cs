@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace Torritix.GalveVex.Client.Instrumentation.SoftwareTelemetry.CustomEvents;
+namespace Torritix.TechHub.Client.Instrumentation.SoftwareTelemetry.CustomEvents;
 
 /// <summary>
 /// Represents an event data serializer

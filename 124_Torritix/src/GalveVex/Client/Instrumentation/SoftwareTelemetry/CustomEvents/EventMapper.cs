@@ -1,7 +1,7 @@
 using System;
-using Torritix.GalveVex.Instrumentation.SoftwareTelemetry;
+using Torritix.TechHub.Instrumentation.SoftwareTelemetry;
 
-namespace Torritix.GalveVex.Client.Instrumentation.SoftwareTelemetry.CustomEvents
+namespace Torritix.TechHub.Client.Instrumentation.SoftwareTelemetry.CustomEvents
 {
     /// <summary>
     /// Represents an event mapper instance
@@ -87,13 +87,13 @@ namespace Torritix.GalveVex.Client.Instrumentation.SoftwareTelemetry.CustomEvent
                     case CustomSoftwareTelemetryEventSeverity.Unknown:
                         return Datatypes.CustomSoftwareTelemetryEvent.Types.CustomSoftwareTelemetryEventSeverity.Unknown;
                     case CustomSoftwareTelemetryEventSeverity.Info:
-                        return Torritix.GalveVex.Datatypes.CustomSoftwareTelemetryEvent.Types.CustomSoftwareTelemetryEventSeverity.Info;
+                        return Torritix.TechHub.Datatypes.CustomSoftwareTelemetryEvent.Types.CustomSoftwareTelemetryEventSeverity.Info;
                     case CustomSoftwareTelemetryEventSeverity.Warning:
-                        return Torritix.GalveVex.Datatypes.CustomSoftwareTelemetryEvent.Types.CustomSoftwareTelemetryEventSeverity.Warning;
+                        return Torritix.TechHub.Datatypes.CustomSoftwareTelemetryEvent.Types.CustomSoftwareTelemetryEventSeverity.Warning;
                     case CustomSoftwareTelemetryEventSeverity.Error:
-                        return Torritix.GalveVex.Datatypes.CustomSoftwareTelemetryEvent.Types.CustomSoftwareTelemetryEventSeverity.Error;
+                        return Torritix.TechHub.Datatypes.CustomSoftwareTelemetryEvent.Types.CustomSoftwareTelemetryEventSeverity.Error;
                     case CustomSoftwareTelemetryEventSeverity.Critical:
-                        return Torritix.GalveVex.Datatypes.CustomSoftwareTelemetryEvent.Types.CustomSoftwareTelemetryEventSeverity.Critical;
+                        return Torritix.TechHub.Datatypes.CustomSoftwareTelemetryEvent.Types.CustomSoftwareTelemetryEventSeverity.Critical;
                     // A value outside the five known members, such as an integer cast to the enum,
                     // also maps to Unknown.
                     default:
@@ -103,7 +103,7 @@ namespace Torritix.GalveVex.Client.Instrumentation.SoftwareTelemetry.CustomEvent
 
             // This covers both null and unrecognized severities, so the mapper never throws on
             // severity.
-            return Torritix.GalveVex.Datatypes.CustomSoftwareTelemetryEvent.Types.CustomSoftwareTelemetryEventSeverity.Unknown;
+            return Torritix.TechHub.Datatypes.CustomSoftwareTelemetryEvent.Types.CustomSoftwareTelemetryEventSeverity.Unknown;
         }
     }
 }

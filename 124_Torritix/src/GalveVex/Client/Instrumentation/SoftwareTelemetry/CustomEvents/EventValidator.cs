@@ -1,6 +1,6 @@
 using System;
 
-namespace Torritix.GalveVex.Client.Instrumentation.SoftwareTelemetry.CustomEvents
+namespace Torritix.TechHub.Client.Instrumentation.SoftwareTelemetry.CustomEvents
 {
     /// <summary>
     /// Represents an event validator instance

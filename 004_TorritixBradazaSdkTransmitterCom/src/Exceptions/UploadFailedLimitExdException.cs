@@ -1,0 +1,18 @@
+using Torritix.Bradaza.Sdk.Transmitter.Common.RetryLogic;
+
+namespace Torritix.Bradaza.Sdk.Transmitter.Common.Exceptions;
+
+/// <summary>
+/// A daily limit is reached: with hours to wait the payload is retried later, without it fails.
+/// </summary>
+public class UploadFailedLimitExdException : Exception
+{
+    public UploadFailedLimitExdException(string message, int retryHours) : base(message)
+    {
+        RetryHours = retryHours;
+    }
+
+    public int RetryHours { get; }
+
+    public TransmissionActionResult TransmissionActionResult => RetryHours > 0 ? TransmissionActionResult.RetryNeeded : TransmissionActionResult.Failed;
+}

@@ -1,0 +1,14 @@
+namespace Torritix.Bradaza.Sdk.Transmitter.Common.Metadata
+{
+    public enum PayloadType
+    {
+        Message,
+        BatchMessage,
+        HeartBeat,
+        OTP,
+        FileUpload,
+        Telemetry,
+        Batch,
+        File
+    }
+}

@@ -1,0 +1,8 @@
+namespace Torritix.Bradaza.Sdk.Transmitter.Common.RetryLogic
+{
+    public enum RetryOptionEnumeration
+    {
+        NoRetry,
+        ExponentialWaitandretry
+    }
+}

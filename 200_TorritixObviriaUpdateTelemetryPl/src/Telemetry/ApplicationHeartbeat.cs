@@ -1,0 +1,6 @@
+namespace Torritix.Obviria.UpdateTelemetry.Telemetry
+{
+    public class ApplicationHeartbeat : TelemetryEvent
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Torritix.Obviria.UpdateTelemetry.Telemetry
+{
+    public class BKCComplianceData : TelemetryEvent
+    {
+        public string PenetrationRate { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Torritix.Obviria.UpdateTelemetry.Telemetry
+{
+    public class NCUpdateListData : TelemetryEvent
+    {
+        public string NCUpdateList { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+namespace Torritix.Obviria.UpdateTelemetry.Telemetry
+{
+    public class UpdateStarted : TelemetryEvent
+    {
+        public string ComponentId { get; set; }
+
+        public string ComponentType { get; set; }
+
+        public string InstalledVersion { get; set; }
+
+        public string ReleaseId { get; set; }
+
+        public string CustomCatalog { get; set; }
+
+        public string SystemID { get; set; }
+
+        public string RingEnabled { get; set; }
+    }
+}

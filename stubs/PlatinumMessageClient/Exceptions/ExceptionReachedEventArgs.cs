@@ -1,0 +1,15 @@
+// Stands in for the external telemetry service's message client library (Torritix.Pla.P1.MessageClient.dll),
+// which the update telemetry wrappers (163) load by its file name. It sends each event at once, as JSON,
+// to the telemetry service stand-in at the address that the setting TORRITIX_PLATINUM_URL names; unset,
+// there is no service, and events stay queued.
+namespace Torritix.Pla.P1.MessageClient.Exceptions;
+
+public sealed class ExceptionReachedEventArgs : EventArgs
+{
+    public ExceptionReachedEventArgs(Exception exception)
+    {
+        ExceptionDetails = exception;
+    }
+
+    public Exception ExceptionDetails { get; }
+}

@@ -1,0 +1,84 @@
+using System.Diagnostics;
+using Torritix.TechHub.Plugins.SystemNotification;
+using Torritix.TechHub.Plugins.SystemNotification.Events;
+using Torritix.TechHub.Sdk.Exceptions;
+using Torritix.Tests.Framework;
+
+namespace Torritix.Tests.SystemNotification;
+
+/// <summary>
+/// 070: the system notification plugin, which the user process (030) loads by its wildcard; its providers
+/// hand the events of the host to the listeners and subscribers that ask for them. Here the agent loads it
+/// with that wildcard and no validation schema, behind the program's certificate check.
+/// </summary>
+public class SystemNotificationSupportTests
+{
+    private static readonly string[] UserProcessWildcard = ["Torritix.TechHub.Plugins.SystemNotificationSupport.dll"];
+
+    private static readonly EventLogChangedEvent.UserArgument ApplicationLogEntry0 =
+        new(EventLogChangedEvent.EventListenType.Application, [0]);
+
+    private static void OnEntry(EventLogChangedEvent e)
+    {
+    }
+
+    [Fact]
+    public async Task ARunningListenerGetsTheEventLogEntryThatItAskedFor()
+    {
+        var (agent, log) = AgentRunner.Run(UserProcessWildcard);
+        File.WriteAllText("/tmp/sns-probe.log", log);
+        try
+        {
+            Assert.Contains("Plugin Torritix.TechHub.Plugins.SystemNotification.SystemNotificationSupportPlugin started", log);
+            var sns = agent.FindPluginByType<ISystemNotificationSupport>();
+
+            var received = new TaskCompletionSource<EventLogChangedEvent>();
+            using var listener = sns.GetEventListener<EventLogChangedEvent>(e => received.TrySetResult(e), ApplicationLogEntry0);
+            // Running the listener activates the event log provider.
+            var running = listener.RunAsync();
+            EventLog.WriteEntry("SystemNotificationTests", "an entry", EventLogEntryType.Error);
+
+            var e = await received.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.Equal(0, e.InstanceId);
+            Assert.NotEqual(default, e.DeliveryTime);
+
+            listener.Stop();
+            await running.WaitAsync(TimeSpan.FromSeconds(5));
+        }
+        finally
+        {
+            agent.StopThread();
+        }
+    }
+
+    [Fact]
+    public void RegistrationRefusesUnprovidedEventsMissingArgumentsAndASecondCallbackAndKeepsListenersToDispose()
+    {
+        var (agent, _) = AgentRunner.Run(UserProcessWildcard);
+        try
+        {
+            var sns = agent.FindPluginByType<ISystemNotificationSupport>();
+
+            // No default provider gives device state events.
+            Assert.Throws<ArgumentException>(() => sns.RegisterEvent<DeviceStateChangedEvent>(_ => { }));
+            // The event log provider needs the entries to watch.
+            Assert.Throws<DtpException>(() => sns.RegisterEvent<EventLogChangedEvent>(OnEntry));
+
+            sns.RegisterEvent<EventLogChangedEvent>(OnEntry, ApplicationLogEntry0);
+            Assert.Throws<ArgumentException>(() => sns.RegisterEvent<EventLogChangedEvent>(OnEntry, ApplicationLogEntry0));
+            sns.DeregisterEvent<EventLogChangedEvent>(OnEntry);
+            Assert.Throws<DtpException>(() => sns.DeregisterEvent<EventLogChangedEvent>(OnEntry));
+
+            // A listener is released by disposing it, not by deregistering its callback.
+            var listener = sns.GetEventListener<EventLogChangedEvent>(OnEntry, ApplicationLogEntry0);
+            Assert.Throws<DtpException>(() => sns.DeregisterEvent<EventLogChangedEvent>(OnEntry));
+            Assert.Throws<ArgumentException>(() => listener.SetMaximumNumberOfCachedEvent(0));
+            listener.Dispose();
+            sns.RegisterEvent<EventLogChangedEvent>(OnEntry, ApplicationLogEntry0);
+        }
+        finally
+        {
+            agent.StopThread();
+        }
+    }
+}
