@@ -69,17 +69,17 @@ public class AnalysisManagerTests
     }
 
     private static IAnalysisDatatypeItem Item(AnalysisId analysisId, DateTimeOffset timestamp) =>
-        new AnalysisDatatypeItem<ThermalAnalysis>(new ThermalAnalysis(), new ItemId("item-1"), timestamp) { AnalysisId = analysisId };
+        new AnalysisDatatypeItem<CpuAnalysis>(new CpuAnalysis(), new ItemId("item-1"), timestamp) { AnalysisId = analysisId };
 
     /// <summary>
     /// An Analysis Manager on an in-memory analytics data manager, started as its agent starts it: the agent
-    /// announces the started plugins (here the thermal analyzer) and the manager registers the analyzer from that.
+    /// announces the started plugins (here a CPU analyzer) and the manager registers the analyzer from that.
     /// </summary>
     private static (AnalysisManager Manager, AnalyticsDataManager Store, DatatypeId DatatypeId, DatatypeState DefaultState) StartedManager(ProcessAgent process)
     {
         var store = DispatchProxy.Create<AnalyticsDataManager, StateStore>();
         var manager = new AnalysisManager(store);
-        var analyzer = new ThermalAnalyzer();
+        var analyzer = new CpuAnalyzer();
         var metadata = Assert.Single(analyzer.GetDatatypeMetadata());
         var pluginManager = process.Agent.PluginManager;
         var started = (Delegate)pluginManager.GetType().GetField("PluginsStarted", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(pluginManager)!;
@@ -126,21 +126,24 @@ public class AnalysisManagerTests
         }
     }
 
-    private sealed class ThermalAnalyzer() : BaseAnalyzer("thermal-analyzer", Guid.NewGuid(), new Version(1, 0)), IAgentPlugin
+    // One plugin id for every run: the CPU analysis metadata is shared by the process and takes a plugin id once.
+    private static readonly Guid AnalyzerId = Guid.NewGuid();
+
+    private sealed class CpuAnalyzer() : BaseAnalyzer("cpu-analyzer", AnalyzerId, new Version(1, 0)), IAgentPlugin
     {
         [AnalysisDependencies]
-        public sealed class Thermals(IEnumerable<CollectionSample<ThermalInfo>> samples)
+        public sealed class Cpus(IEnumerable<CollectionSample<CpuDynamicData>> dynamicData, IEnumerable<CollectionSample<CpuStaticInfo>> staticInfo)
         {
-            public IEnumerable<CollectionSample<ThermalInfo>> Samples { get; } = samples;
+            public IEnumerable<CollectionSample<CpuDynamicData>> DynamicData { get; } = dynamicData;
+
+            public IEnumerable<CollectionSample<CpuStaticInfo>> StaticInfo { get; } = staticInfo;
         }
 
         [AnalysisMethod]
-        public List<AnalysisDatatypeItem<ThermalAnalysis>> Analyze(ItemId itemId, DateTimeOffset fromTime, DateTimeOffset toTime, Thermals thermals, CancellationToken ct) =>
-        [
-            new(new ThermalAnalysis { TemperatureInCelsius = new() { Maximum = thermals.Samples.Max(s => s.Data.TemperatureInCelsius) } }, itemId, toTime),
-        ];
+        public List<AnalysisDatatypeItem<CpuAnalysis>> Analyze(ItemId itemId, DateTimeOffset fromTime, DateTimeOffset toTime, Cpus cpus, CancellationToken ct) =>
+            [new(new CpuAnalysis(), itemId, toTime)];
 
-        public AgentPluginInfo GetAgentPluginInfo() => new() { PluginName = "thermal-analyzer", PluginEnabled = true };
+        public AgentPluginInfo GetAgentPluginInfo() => new() { PluginName = "cpu-analyzer", PluginEnabled = true };
 
         public void OnStartPlugin()
         {

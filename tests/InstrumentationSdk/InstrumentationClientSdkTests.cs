@@ -37,7 +37,7 @@ public class InstrumentationClientSdkTests
     [Fact]
     public async Task TheAgentStartsTheSdkWhichCollectsAndEmitsThroughTheRequestHandler()
     {
-        var (agent, log) = AgentRunner.Run(BraveLixWildcards); File.WriteAllText("/tmp/p124log.txt", log);
+        var (agent, log) = AgentRunner.Run(BraveLixWildcards);
         try
         {
             Assert.Contains($"({typeof(InstrumentationClientSdk).FullName}) constructed", log);
@@ -62,6 +62,74 @@ public class InstrumentationClientSdkTests
         }
     }
 
+    [Fact]
+    public async Task AnExplicitAgeEvenZeroIsAskedForAndANegativeOneIsRefused()
+    {
+        var (agent, _) = AgentRunner.Run(BraveLixWildcards);
+        try
+        {
+            var sdk = await StartWithRequestHandlerAsync(agent);
+
+            await sdk.CollectDatatypeAsync<SmartStaticInfo>(ItemId.All, TimeSpan.Zero, default).ToListAsync();
+            await sdk.CollectDatatypeAsync(typeof(SmartStaticInfo), ItemId.All, default).ToListAsync();
+            await Assert.ThrowsAsync<ArgumentException>(async () =>
+                await sdk.CollectDatatypeAsync(typeof(SmartStaticInfo), ItemId.All, TimeSpan.FromSeconds(-1), default).ToListAsync());
+            await Assert.ThrowsAsync<ArgumentNullException>(async () => await sdk.CollectDatatypeAsync(null, ItemId.All, default).ToListAsync());
+
+            var collections = _calls.Where(c => c.Name.StartsWith("CollectDatatype")).ToList();
+            Assert.Equal([nameof(IClientRequestHandler.CollectDatatypeAsync), nameof(IClientRequestHandler.CollectDatatypeUsingDefaultAgeAsync)],
+                collections.Select(c => c.Name));
+            Assert.Equal(TimeSpan.Zero, collections[0].Args[3]);
+        }
+        finally
+        {
+            agent.StopThread();
+        }
+    }
+
+    [Fact]
+    public async Task APeriodicRequestCancelsItsOwnDatatypeAndItemAtTheRequestHandler()
+    {
+        var (agent, _) = AgentRunner.Run(BraveLixWildcards);
+        try
+        {
+            var sdk = await StartWithRequestHandlerAsync(agent);
+            var item = new ItemId("{0c3a5d1e-1240-4c8e-9b1a-0124000000bb}");
+
+            var request = await sdk.StartPeriodicCollectionRequestAsync<SmartStaticInfo>(item, TimeSpan.FromMinutes(5), TimeSpan.FromHours(1), default);
+            await request.CancelAsync();
+
+            var started = Assert.Single(_calls, c => c.Name == nameof(IClientRequestHandler.StartPeriodicCollectionRequestAsync)).Args;
+            Assert.Equal((App, started[1], item, TimeSpan.FromMinutes(5), TimeSpan.FromHours(1)), (request.ClientAppId, request.DatatypeId, request.ItemId, request.Interval, request.Duration));
+            Assert.False(request.IsExpired());
+            var cancelled = Assert.Single(_calls, c => c.Name == nameof(IClientRequestHandler.CancelPeriodicCollectionRequestAsync)).Args;
+            Assert.Equal([App, started[1], item], cancelled.Take(3));
+        }
+        finally
+        {
+            agent.StopThread();
+        }
+    }
+
+    [Fact]
+    public async Task AnEventWithoutATypeIsRefusedBeforeItIsSent()
+    {
+        var (agent, _) = AgentRunner.Run(BraveLixWildcards);
+        try
+        {
+            var sdk = await StartWithRequestHandlerAsync(agent);
+
+            await Assert.ThrowsAsync<ArgumentException>(() => sdk.EmitCustomSoftwareTelemetryEventAsync(new CustomSoftwareTelemetryEvent(" ")));
+            await Assert.ThrowsAsync<ArgumentNullException>(() => sdk.EmitCustomSoftwareTelemetryEventAsync<string>(null));
+
+            Assert.DoesNotContain(_calls, c => c.Name == nameof(IClientRequestHandler.EmitCustomSoftwareTelemetryEventAsync));
+        }
+        finally
+        {
+            agent.StopThread();
+        }
+    }
+
     /// <summary>
     /// Finds the SDK as its callers do, starts a request handler plugin beside it, and initializes the SDK for <see cref="App"/>.
     /// </summary>
@@ -76,7 +144,7 @@ public class InstrumentationClientSdkTests
                 nameof(IClientRequestHandler.GetCurrentInitializationStateAsync) => new ValueTask<InitializationState>(InitializationState.Initialized),
                 nameof(IClientRequestHandler.GetAppNameAsync) => new ValueTask<string>("Telemetry"),
                 nameof(IClientRequestHandler.RegisterAsync) => Task.FromResult(true),
-                nameof(IClientRequestHandler.CollectDatatypeUsingDefaultAgeAsync) => _items.ToAsyncEnumerable(),
+                nameof(IClientRequestHandler.CollectDatatypeUsingDefaultAgeAsync) or nameof(IClientRequestHandler.CollectDatatypeAsync) => _items.ToAsyncEnumerable(),
                 nameof(IClientRequestHandler.StartPeriodicCollectionRequestAsync) => Task.FromResult(CollectionRequestId.New()),
                 _ when name.EndsWith("Async") => Task.CompletedTask,
                 _ => null,

@@ -3,14 +3,17 @@ using Torritix.TechHub.Plugins.SystemNotification;
 using Torritix.TechHub.Plugins.SystemNotification.Events;
 using Torritix.TechHub.Sdk.Exceptions;
 using Torritix.Tests.Framework;
+using Torritix.Tests.TechHubCommon;
 
 namespace Torritix.Tests.SystemNotification;
 
 /// <summary>
 /// 070: the system notification plugin, which the user process (030) loads by its wildcard; its providers
 /// hand the events of the host to the listeners and subscribers that ask for them. Here the agent loads it
-/// with that wildcard and no validation schema, behind the program's certificate check.
+/// with that wildcard and no validation schema, behind the program's certificate check, as the agent of the
+/// process, through which the plugin logs.
 /// </summary>
+[Collection(ProcessAgentCollection.Name)]
 public class SystemNotificationSupportTests
 {
     private static readonly string[] UserProcessWildcard = ["Torritix.TechHub.Plugins.SystemNotificationSupport.dll"];
@@ -25,8 +28,7 @@ public class SystemNotificationSupportTests
     [Fact]
     public async Task ARunningListenerGetsTheEventLogEntryThatItAskedFor()
     {
-        var (agent, log) = AgentRunner.Run(UserProcessWildcard);
-        File.WriteAllText("/tmp/sns-probe.log", log);
+        var (agent, log) = AgentRunner.Run(UserProcessWildcard, current: true);
         try
         {
             Assert.Contains("Plugin Torritix.TechHub.Plugins.SystemNotification.SystemNotificationSupportPlugin started", log);
@@ -54,7 +56,7 @@ public class SystemNotificationSupportTests
     [Fact]
     public void RegistrationRefusesUnprovidedEventsMissingArgumentsAndASecondCallbackAndKeepsListenersToDispose()
     {
-        var (agent, _) = AgentRunner.Run(UserProcessWildcard);
+        var (agent, _) = AgentRunner.Run(UserProcessWildcard, current: true);
         try
         {
             var sns = agent.FindPluginByType<ISystemNotificationSupport>();

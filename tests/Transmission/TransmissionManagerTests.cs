@@ -80,7 +80,7 @@ public class TransmissionManagerTests
 
     private static async Task<GlobalNetworkSettings> StartAsync(IPersistentStore store, ITelemetryConsent consent)
     {
-        var settings = new GlobalNetworkSettings(new NetworkHelper(), consent, store, SilentLog.Create(), Torritix.Client.Framework.Agent.AgentInstance.Current, new ConfigurationManager());
+        var settings = new GlobalNetworkSettings(new NetworkHelper(), consent, store, SilentLog.Create(), Torritix.Client.Framework.Agent.AgentInstance.Current, new Torritix.TechHub.Sdk.Common.Utilities.Helpers.ConfigurationManager());
         await settings.InitializeAsync();
         return settings;
     }

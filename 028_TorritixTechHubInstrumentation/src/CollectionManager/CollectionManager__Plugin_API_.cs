@@ -184,6 +184,7 @@ namespace Torritix.TechHub.Instrumentation.CollectionManager;
             _log?.Trace("Starting CollectionManager...");
             // The "Started" message is written when the method returns.
             using var logger = new Disposable(() => _log?.Trace("Started CollectionManager"));
+            _ = WaitForCompletionAsync();
         }
 
         /// <inheritdoc/>

@@ -1,7 +1,8 @@
 // Stand-in for the Broadcom Control Vault telemetry library (bcmBIPDll.dll), which the
 // CommonPlatformServices plugin binds through a source generator whose input is not in the tree.
 // The library is not on this machine: every call into it throws DllNotFoundException, so the
-// callers' error paths run. Only the members that the plugin uses are here.
+// callers' error paths run; Uninitialize, which the plugin's finalizer calls whether or not Initialize ran,
+// has nothing to release. Only the members that the plugin uses are here.
 namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
 {
     public interface IControlVaultTelemetryBroadcomApi
@@ -23,7 +24,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
         public object Log { get; }
 
         public bool Initialize() => throw NoLibrary();
-        public void Uninitialize() => throw NoLibrary();
+        public void Uninitialize() { }
         public bool GetControlVaultFirmwareVersion(int bufferSize, IntPtr buffer) => throw NoLibrary();
         public bool ReadTelemetryData(IntPtr buffer, ref uint dataSize, ref byte bufferOverflow) => throw NoLibrary();
         public bool StartTelemetryLogs() => throw NoLibrary();

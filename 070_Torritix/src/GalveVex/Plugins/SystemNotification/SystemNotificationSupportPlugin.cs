@@ -12,7 +12,7 @@ namespace Torritix.TechHub.Plugins.SystemNotification
     /// </summary>
     [Torritix.TechHub.Common.Attributes.DtpPlugin("{b06f1a67-adc4-44e2-9cb8-d178e3d5f0c5}", "Event Notification Service Plugin",
         "Provide framework for enabling the providers and consumers of various event notifications")]
-    public class SystemNotificationSupportPlugin : ISystemNotificationSupport
+    public class SystemNotificationSupportPlugin : ISystemNotificationSupport, IFrameworkPlugin
     {
         #region Public fields
 

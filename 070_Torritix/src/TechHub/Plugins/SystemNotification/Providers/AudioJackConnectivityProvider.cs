@@ -160,11 +160,11 @@ internal class AudioJackConnectivityProvider : BaseEventNotificationProvider<Aud
             List<EPcxConnectionType> connectionTypes = deviceWrapper.GetConnectionTypes();
 
             return new AudioJackConnectivityEvent(
-                deviceId: deviceWrapper.GetId(),
-                deviceName: deviceWrapper.GetFriendlyName(),
-                form: ToEventDeviceForm(deviceWrapper.GetFormFactor()),
-                connectionTypes: connectionTypes.Select(c => ToEventConnectionType(c)).ToList(),
-                state: ToEventDeviceState(deviceWrapper.GetState()));
+                id: deviceWrapper.GetId(),
+                name: deviceWrapper.GetFriendlyName(),
+                f: ToEventDeviceForm(deviceWrapper.GetFormFactor()),
+                c: connectionTypes.Select(c => ToEventConnectionType(c)).ToList(),
+                s: ToEventDeviceState(deviceWrapper.GetState()));
         }
         catch (Exception ex)
         {

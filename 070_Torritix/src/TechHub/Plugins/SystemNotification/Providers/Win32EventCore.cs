@@ -27,6 +27,7 @@ namespace Torritix.TechHub.Plugins.SystemNotification.Providers
         private static readonly IntPtr HWND_MESSAGE = new IntPtr(-3);
 
         private readonly object _threadLock = new object();
+        private readonly object _handlersLock = new object();
         private readonly ConcurrentQueue<Action> _batches = new ConcurrentQueue<Action>();
         private readonly Dictionary<Guid, IntPtr> _powerSettingHandles = new Dictionary<Guid, IntPtr>();
         private readonly Dictionary<Guid, IntPtr> _deviceHandles = new Dictionary<Guid, IntPtr>();
@@ -43,11 +44,11 @@ namespace Torritix.TechHub.Plugins.SystemNotification.Providers
             add
             {
                 EnsureStarted();
-                lock (_threadLock) _handlers += value;
+                lock (_handlersLock) _handlers += value;
             }
             remove
             {
-                lock (_threadLock) _handlers -= value;
+                lock (_handlersLock) _handlers -= value;
             }
         }
 
@@ -190,7 +191,7 @@ namespace Torritix.TechHub.Plugins.SystemNotification.Providers
         private void Invoke(Action action)
         {
             Exception? error = null;
-            using var done = new ManualResetEventSlim(false);
+            var done = new ManualResetEventSlim(false);
             PostBatch(() =>
             {
                 try
@@ -294,11 +295,18 @@ namespace Torritix.TechHub.Plugins.SystemNotification.Providers
                     DestroyWindow(hwnd);
                     return IntPtr.Zero;
                 case WM_DESTROY:
+                    // The registrations belong to this window and end with it.
+                    foreach (IntPtr h in _powerSettingHandles.Values) UnregisterPowerSettingNotification(h);
+                    foreach (IntPtr h in _deviceHandles.Values) UnregisterDeviceNotification(h);
+                    if (_suspendResumeHandle != IntPtr.Zero) UnregisterSuspendResumeNotification(_suspendResumeHandle);
+                    _powerSettingHandles.Clear();
+                    _deviceHandles.Clear();
+                    _suspendResumeHandle = IntPtr.Zero;
                     PostQuitMessage(0);
                     return IntPtr.Zero;
             }
             EventHandler<Win32MessageArgument>? handlers;
-            lock (_threadLock) handlers = _handlers;
+            lock (_handlersLock) handlers = _handlers;
             handlers?.Invoke(this, new Win32MessageArgument(message, wParam, lParam, DateTime.UtcNow));
             // TRUE grants a WM_POWERBROADCAST query, the answer it expects.
             return message == (uint)WindowMessage.WM_POWERBROADCAST ? new IntPtr(1) : DefWindowProc(hwnd, message, wParam, lParam);
