@@ -1,6 +1,7 @@
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
+using Torritix.Client.Framework.Security;
 using Torritix.DTM.PrivacyPlugin.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;

@@ -25,6 +25,14 @@ public class DataManagerSubAgentTests
         Assert.Contains("Agent started", log);
         Assert.Contains("Plugin assembly Torritix.Client.Framework.Plugin.SecureStorage.dll refused: no valid signature", log);
         Assert.DoesNotMatch(@"Plugin \S+ started", log);
+
+        // It registers for the process-shutdown event, so SIGTERM stops its agent.
+        subAgent.Terminate();
+        using (var stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+        {
+            stream.Seek(offset, SeekOrigin.Begin);
+            Assert.Contains("Agent stopped", new StreamReader(stream).ReadToEnd());
+        }
     }
 
     [Fact]

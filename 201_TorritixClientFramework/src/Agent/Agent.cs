@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Concurrent;
+using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
 using Torritix.Client.Framework.Common;
@@ -113,6 +114,24 @@ namespace Torritix.Client.Framework.Agent
             _events.AddOrUpdate(eventId, handler, (_, existing) => existing + handler);
         }
 
+        /// <summary>
+        /// The agent's process-shutdown event, raised when the process is asked to end (SIGINT, SIGTERM).
+        /// </summary>
+        internal const string ProcessShutdownEventId = "{C6A8D545-C650-4833-AEE1-354CD8F89116}";
+
+        /// <summary>
+        /// A request to end the process goes to the handlers of the process-shutdown event, which then
+        /// decide when it ends; with none, the process ends as it would.
+        /// </summary>
+        private void OnShutdownSignal(PosixSignalContext context)
+        {
+            if (_events.ContainsKey(ProcessShutdownEventId))
+            {
+                context.Cancel = true;
+                RaiseEvent(new EventManagerArgs(ProcessShutdownEventId));
+            }
+        }
+
         internal void RaiseEvent(EventManagerArgs args)
         {
             if (_events.TryGetValue(args.EventId, out var handler))
@@ -135,6 +154,8 @@ namespace Torritix.Client.Framework.Agent
                 return;
             }
 
+            using var sigint = PosixSignalRegistration.Create(PosixSignal.SIGINT, OnShutdownSignal);
+            using var sigterm = PosixSignalRegistration.Create(PosixSignal.SIGTERM, OnShutdownSignal);
             _pluginManager.LoadAndStartPlugins(AppContext.BaseDirectory);
             _log.Info("Agent started");
             _stop.Wait();
