@@ -5,7 +5,6 @@
 // request it takes.
 using System.Collections.Concurrent;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 
 namespace Torritix.Stubs.Intake;
@@ -18,7 +17,7 @@ public sealed record IntakeRequest(string Path, IReadOnlyDictionary<string, stri
     public string BodyText => Encoding.UTF8.GetString(Body);
 }
 
-public sealed class IntakeServer : IDisposable
+public sealed class IntakeServer : LoopbackServer
 {
     public const string AddressSetting = "TORRITIX_INTAKE_URL";
     public const string ConfigurationPath = "transmission/api/v1/configuration";
@@ -26,24 +25,14 @@ public sealed class IntakeServer : IDisposable
     public const string EventsPath = "intake/events";
     public const string BlobsPath = "intake/blobs";
 
-    private readonly HttpListener _listener = new();
     private readonly ConcurrentQueue<IntakeRequest> _received = new();
     private readonly ConcurrentDictionary<string, ConcurrentQueue<(int Status, string Body)>> _failures = new();
-    private readonly Task _loop;
-
-    public IntakeServer(string address = null)
-    {
-        address ??= Environment.GetEnvironmentVariable(AddressSetting) ?? $"http://localhost:{FreeLoopbackPort()}/";
-        BaseAddress = address.EndsWith('/') ? address : address + "/";
-        _listener.Prefixes.Add(BaseAddress);
-        _listener.Start();
-        _loop = Task.Run(ServeAsync);
-    }
-
     /// <summary>
-    /// The address the SDK is pointed at (its server URL).
+    /// Its base address is the one the SDK is pointed at (its server URL).
     /// </summary>
-    public string BaseAddress { get; }
+    public IntakeServer(string address = null) : base(AddressSetting, address)
+    {
+    }
 
     /// <summary>
     /// The transmission configuration the configuration service answers with (its JSON).
@@ -67,24 +56,7 @@ public sealed class IntakeServer : IDisposable
         _failures.GetOrAdd(path, _ => new ConcurrentQueue<(int, string)>()).Enqueue((status, body));
     }
 
-    private async Task ServeAsync()
-    {
-        while (_listener.IsListening)
-        {
-            HttpListenerContext context;
-            try
-            {
-                context = await _listener.GetContextAsync().ConfigureAwait(false);
-            }
-            catch (Exception ex) when (ex is HttpListenerException or ObjectDisposedException or InvalidOperationException)
-            {
-                return;
-            }
-            await AnswerAsync(context).ConfigureAwait(false);
-        }
-    }
-
-    private async Task AnswerAsync(HttpListenerContext context)
+    protected override async Task AnswerAsync(HttpListenerContext context)
     {
         var path = context.Request.Url!.AbsolutePath.TrimStart('/');
         using var body = new MemoryStream();
@@ -134,26 +106,5 @@ public sealed class IntakeServer : IDisposable
             return (200, $"{{\"bip\":\"{path}\"}}");
         }
         return (404, "");
-    }
-
-    private static int FreeLoopbackPort()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
-    }
-
-    public void Dispose()
-    {
-        _listener.Close();
-        try
-        {
-            _loop.Wait(TimeSpan.FromSeconds(5));
-        }
-        catch (AggregateException)
-        {
-        }
     }
 }
