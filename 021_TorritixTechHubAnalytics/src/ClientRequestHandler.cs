@@ -40,7 +40,7 @@ namespace Torritix.TechHub.Analytics;
 [PluginRequires(Id = "{c073f24f-5935-4be4-a5ad-ae7233b8e554}", Version = "3.5.13.8973", AllowDynamicResolving = true)]
 [PublishedInterface(typeof(IClientRequestHandler))]
 [DependencyKnownTypes(typeof(IAnalysisManager), typeof(IAlertManager), typeof(IDataManager), typeof(ISecureFileStorePlugin))]
-public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManager>, IClientRequestHandler
+public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManager>, IClientRequestHandler, IAgentPlugin
 {
     private const string Name = "Analytics Client Request Handler Plugin";
     private bool _baseInitialized;

@@ -232,6 +232,7 @@ public enum ItemInstalledStatus {
   [pbr::OriginalName("ItemInstalledStatusInstalled")] Installed = 1,
   [pbr::OriginalName("ItemInstalledStatusNotInstalled")] NotInstalled = 2,
   [pbr::OriginalName("ItemInstalledStatusStatusUnknown")] StatusUnknown = 3,
+  [pbr::OriginalName("ItemInstalledStatusInvalid")] Invalid = 4,
 }
 
 /// <summary>Signal type</summary>
@@ -251,6 +252,8 @@ public enum ItemRequirement {
   /// was never set.
   /// </summary>
   [pbr::OriginalName("ItemRequirementIntruder")] Intruder = 3,
+  [pbr::OriginalName("ItemRequirementRequiredUntilPulled")] RequiredUntilPulled = 4,
+  [pbr::OriginalName("ItemRequirementInvalid")] Invalid = 5,
 }
 
 /// <summary>Type of allowed 3rd party security products</summary>

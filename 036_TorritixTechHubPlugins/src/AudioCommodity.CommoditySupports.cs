@@ -79,7 +79,7 @@ namespace Torritix.TechHub.Plugins
             }
         }
 
-        [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.AddEventHandler, nameof(IAudioCommodity.VolumeChanged))]
+        [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.AddEvent, nameof(IAudioCommodity.VolumeChanged))]
         public Task<CommodityEventSubscriptionId> AddVolumeChangedEventAsync(ItemId item, IObserver<EventArgs> observer, CancellationToken e)
         {
             if (!this.IsItemIdMatched(item))
@@ -94,7 +94,7 @@ namespace Torritix.TechHub.Plugins
             return Task.FromResult(subscriptionId);
         }
 
-        [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.RemoveEventHandler, nameof(IAudioCommodity.VolumeChanged))]
+        [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.RemoveEvent, nameof(IAudioCommodity.VolumeChanged))]
         public Task RemoveVolumeChangedEventAsync(CommodityEventSubscriptionId subscription, CancellationToken e)
         {
             // The removal works on any stored subscription, mute or volume, since both share one

@@ -56,7 +56,7 @@ namespace Torritix.TechHub.Plugins
             }
         }
 
-        [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.AddEventHandler, nameof(IAudioCommodity.MutedChanged))]
+        [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.AddEvent, nameof(IAudioCommodity.MutedChanged))]
         public Task<CommodityEventSubscriptionId> AddMutedChangedEventAsync(ItemId item, IObserver<EventArgs> observer, CancellationToken e)
         {
             if (!this.IsItemIdMatched(item))
@@ -71,7 +71,7 @@ namespace Torritix.TechHub.Plugins
             return Task.FromResult(subscriptionId);
         }
 
-        [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.RemoveEventHandler, nameof(IAudioCommodity.MutedChanged))]
+        [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.RemoveEvent, nameof(IAudioCommodity.MutedChanged))]
         public Task RemoveMutedChangedEventAsync(CommodityEventSubscriptionId subscription, CancellationToken e)
         {
             // An unknown or already removed id fails the returned task instead of being ignored,

@@ -5,7 +5,6 @@ namespace Torritix.TechHub.Plugins
     using Torritix.Client.Framework.Interfaces;
     using Torritix.TechHub.Commodity.Test;
     using Torritix.TechHub.Common.Attributes;
-    using Torritix.TechHub.Common.PluginEventArgs;
     using Torritix.TechHub.Common.PluginInterfaces.Commodity;
     using Torritix.TechHub.Common.Utilities.BaseClasses;
     using Torritix.TechHub.Sdk.Common.Identifiers;

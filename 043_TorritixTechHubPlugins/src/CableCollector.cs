@@ -13,11 +13,12 @@ using Torritix.TechHub.Plugins.SystemNotification;
 using Torritix.TechHub.Plugins.SystemNotification.Events;
 using Torritix.TechHub.Sdk.ClientCoreExtensions;
 using Torritix.TechHub.Sdk.Exceptions;
+using InstalledItemStatus = Torritix.TechHub.Datatypes.InstalledItemStatus;
 
 namespace Torritix.TechHub.Plugins
 {
     [DtpPlugin("{62fd352b-2a9b-4d0d-b9f7-9080041f2d8f}", "Cable Collector Plugin", "Collect cable data")]
-    [Torritix.Client.Framework.Common.PluginRequires(Id = "{e61d6670-ae2c-4219-b2e8-d7aca45a8efe}", Version = "1.0.0.0")]
+    [Torritix.Client.Framework.Common.Annotations.PluginRequires(Id = "{e61d6670-ae2c-4219-b2e8-d7aca45a8efe}", Version = "1.0.0.0")]
     public class CableCollector : BaseCollectorPlugin
     {
         private const string Id = "{62fd352b-2a9b-4d0d-b9f7-9080041f2d8f}";
@@ -79,7 +80,7 @@ namespace Torritix.TechHub.Plugins
         {
             // Only resume triggers a refresh, and suspend events are ignored. The refresh covers
             // all cable items.
-            if (e.Type != SuspendResumeNotificationEvent.SuspendResumeType.SystemResumed)
+            if (e.Type != SuspendResumeNotificationEvent.SuspendResumeType.Resume)
             {
                 return;
             }
@@ -132,9 +133,9 @@ namespace Torritix.TechHub.Plugins
 
         private void CheckFormFactorApplicability()
         {
-            // Only 2-in-1, all-in-one and laptop form factors pass. Every other value, including
+            // Only all-in-one and laptop form factors pass. Every other value, including
             // one not set, makes the datatype not applicable before the retriever is touched.
-            if (FormFactor is not (FormFactor.Agent_FormFactor.Size_2In1 or FormFactor.Agent_FormFactor.Size_All_In_One or FormFactor.Agent_FormFactor.Size_Laptop))
+            if (FormFactor is not (FormFactor.AllInOne or FormFactor.Laptop))
             {
                 ThrowDatatypeNotApplicableOn(FormFactor.ToString());
                 return;

@@ -124,7 +124,7 @@ public partial class CableDataRetriever : DebugExProperty, ICableDataRetriever
     }
 
     /// <summary>
-    /// Returns cbRes2 only when cbRes1 reports DACI_OK; any other code or an exception is logged
+    /// Returns cbRes2 only when cbRes1 reports NoError; any other code or an exception is logged
     /// and gives null.
     /// </summary>
     private uint? GetWirelessFlags()
@@ -132,7 +132,7 @@ public partial class CableDataRetriever : DebugExProperty, ICableDataRetriever
         try
         {
             var response = _cps.CallDaci(_wifiControlCommand);
-            if (response.cbRes1 == CommonPlatformServices.Utilities.DaciErrorCodeEnum.DACI_OK)
+            if (response.cbRes1 == CommonPlatformServices.Utilities.DaciErrorCodeEnum.NoError)
             {
                 return response.cbRes2;
             }
@@ -173,7 +173,7 @@ public partial class CableDataRetriever : DebugExProperty, ICableDataRetriever
 
             if (!_paidSupportedFlags.Get(idx))
             {
-                return CableState.Unsupported;
+                return CableState.NotSupport;
             }
 
             if (_paidBlockedFlags.Get(idx))
@@ -219,7 +219,7 @@ public partial class CableDataRetriever : DebugExProperty, ICableDataRetriever
         // Unsupported for history.
         if (source == ResultSource.HistoryResult)
         {
-            return CableState.Unsupported;
+            return CableState.NotSupport;
         }
 
         try
@@ -229,14 +229,14 @@ public partial class CableDataRetriever : DebugExProperty, ICableDataRetriever
             var flags = new BitArray(new[] { (int)wFlags.Value });
             if (!flags.Get((int)match.SupportedMask)) //not supported
             {
-                return CableState.Unsupported;
+                return CableState.NotSupport;
             }
 
             // The switch has no disabled bit, and its ThisFlagIsNotDefined value of -1 would throw
             // in BitArray.Get, so it has to return before the disabled check.
             if (name == CableName.WirelessSwitch)  //this only has supported and installed 
             {
-                return flags.Get((int)match.InstalledMask) ? CableState.Enabled : CableState.Disabled;
+                return flags.Get((int)match.InstalledMask) ? CableState.SwitchOn : CableState.Disabled;
             }
 
             // A supported radio whose installed bit is clear maps to Passed, and one that is
@@ -298,7 +298,7 @@ public partial class CableDataRetriever : DebugExProperty, ICableDataRetriever
         {
             0 => ItemInstalledStatus.NotInstalled,
             1 => ItemInstalledStatus.Installed,
-            255 => ItemInstalledStatus.UnknownStatus,
+            255 => ItemInstalledStatus.StatusUnknown,
             _ => ItemInstalledStatus.Invalid
         };
     }
@@ -340,6 +340,12 @@ public partial class CableDataRetriever : DebugExProperty, ICableDataRetriever
         _paidResultsFlags = _cps.PaidInstance?.GetTestsResults();
         _paidHistoryResultsFlags = _cps.PaidInstance?.GetTestsResultsHistory();
         return _paidResultsFlags != null && _paidHistoryResultsFlags != null;
+    }
+
+    private bool RetrieveDaciStatus()
+    {
+        _daciWirelessFlags = GetWirelessFlags();
+        return _daciWirelessFlags != null;
     }
 
 

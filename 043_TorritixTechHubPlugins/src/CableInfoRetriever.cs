@@ -55,7 +55,7 @@ public class CableInfoRetriever : ICableInfoRetriever
                 check.Info.HistoryState != CableState.NotTested &&
                 check.Info.CurrentState != CableState.NotTested &&
                 check.Info.HistoryState != CableState.NotTested &&
-                check.Info.CurrentState != CableState.Unsupported)
+                check.Info.CurrentState != CableState.NotSupport)
             {
                 cableInfoCol.Add(check);
                 continue;
@@ -87,7 +87,7 @@ public class CableInfoRetriever : ICableInfoRetriever
         {
             0 => ItemInstalledStatus.NotInstalled,
             1 => ItemInstalledStatus.Installed,
-            255 => ItemInstalledStatus.UnknownStatus,
+            255 => ItemInstalledStatus.StatusUnknown,
             _ => ItemInstalledStatus.Invalid
         };
     }

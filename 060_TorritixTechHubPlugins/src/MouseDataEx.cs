@@ -21,5 +21,5 @@ public class MouseDataEx
     /// <summary>
     /// Data
     /// </summary>
-    public MouseData Data { get; init; }
+    public MouseData Data { get; set; }
 }

@@ -6,7 +6,7 @@ using System.Linq;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
-using Torritix.TechHub.Sdk.Common.Utilities.Helpers.DeviceEnumeration;
+using static Torritix.TechHub.Sdk.Common.Utilities.Helpers.DeviceEnumeration;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 
 /// <summary>

@@ -7,7 +7,7 @@ using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
-using Torritix.TechHub.Sdk.Common.Utilities.Helpers.DeviceEnumeration;
+using static Torritix.TechHub.Sdk.Common.Utilities.Helpers.DeviceEnumeration;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Google.Protobuf.WellKnownTypes;
 
@@ -56,7 +56,7 @@ public class UsbRetriever(IDtpLog log) : DebugExProperty(log), IUsbRetriever
             SetUsbIdentificationData(controllerUsbData);
 
             controllerUsbData.PortCount = rootHub.PortCount;
-            controllerUsbData.DeviceType = UsbData.Types.UsbDeviceType.DeviceHub;
+            controllerUsbData.DeviceType = UsbData.Types.UsbDeviceType.UsbHub;
             controllerUsbData.Capability.Add("UsbHub");
 
             AddUsbDevices(usbDevices, systemDriverList, rootHub, controllerUsbData);
@@ -78,23 +78,23 @@ public class UsbRetriever(IDtpLog log) : DebugExProperty(log), IUsbRetriever
     /// </summary>
     private readonly IReadOnlyDictionary<string, UsbData.Types.UsbConnectionStatus> _connectionStatus = new Dictionary<string, UsbData.Types.UsbConnectionStatus>
     {
-        { "NoDeviceConnected", UsbData.Types.UsbConnectionStatus.Disconnected },
-        { "DeviceConnected", UsbData.Types.UsbConnectionStatus.Connected },
-        { "DeviceFailedEnumeration", UsbData.Types.UsbConnectionStatus.Enumfail },
-        { "DeviceGeneralFailure", UsbData.Types.UsbConnectionStatus.Genfail },
-        { "DeviceCausedOvercurrent", UsbData.Types.UsbConnectionStatus.Overcurrent },
-        { "DeviceNotEnoughPower", UsbData.Types.UsbConnectionStatus.Notenoughpower },
-        { "DeviceNotEnoughBandwidth", UsbData.Types.UsbConnectionStatus.Notenoughbandwidth },
-        { "DeviceHubNestedTooDeeply", UsbData.Types.UsbConnectionStatus.Hubnested },
-        { "DeviceInLegacyHub", UsbData.Types.UsbConnectionStatus.LegacyHub }
+        { "NoDeviceConnected", UsbData.Types.UsbConnectionStatus.NoDeviceConnected },
+        { "DeviceConnected", UsbData.Types.UsbConnectionStatus.DeviceConnected },
+        { "DeviceFailedEnumeration", UsbData.Types.UsbConnectionStatus.DeviceFailedEnumeration },
+        { "DeviceGeneralFailure", UsbData.Types.UsbConnectionStatus.DeviceGeneralFailure },
+        { "DeviceCausedOvercurrent", UsbData.Types.UsbConnectionStatus.DeviceCausedOvercurrent },
+        { "DeviceNotEnoughPower", UsbData.Types.UsbConnectionStatus.DeviceNotEnoughPower },
+        { "DeviceNotEnoughBandwidth", UsbData.Types.UsbConnectionStatus.DeviceNotEnoughBandwidth },
+        { "DeviceHubNestedTooDeeply", UsbData.Types.UsbConnectionStatus.DeviceHubNestedTooDeeply },
+        { "DeviceInLegacyHub", UsbData.Types.UsbConnectionStatus.DeviceInLegacyHub }
     };
 
     private readonly IReadOnlyDictionary<string, UsbData.Types.DeviceSpeed> _usbSpeed = new Dictionary<string, UsbData.Types.DeviceSpeed>
     {
-        { "UsbLowSpeed", UsbData.Types.DeviceSpeed.Low },
-        { "UsbFullSpeed", UsbData.Types.DeviceSpeed.Full },
-        { "UsbHighSpeed", UsbData.Types.DeviceSpeed.High },
-        { "UsbSuperSpeed", UsbData.Types.DeviceSpeed.Super }
+        { "UsbLowSpeed", UsbData.Types.DeviceSpeed.UsbLowSpeed },
+        { "UsbFullSpeed", UsbData.Types.DeviceSpeed.UsbFullSpeed },
+        { "UsbHighSpeed", UsbData.Types.DeviceSpeed.UsbHighSpeed },
+        { "UsbSuperSpeed", UsbData.Types.DeviceSpeed.UsbSuperSpeed }
     };
 
     /// <summary>
@@ -123,7 +123,7 @@ public class UsbRetriever(IDtpLog log) : DebugExProperty(log), IUsbRetriever
                 SetUsbIdentificationData(usbHubData2);
 
                 usbHubData2.PortCount = usbHub.PortCount;
-                usbHubData2.DeviceType = UsbData.Types.UsbDeviceType.DeviceHub;
+                usbHubData2.DeviceType = UsbData.Types.UsbDeviceType.UsbHub;
                 usbHubData2.Capability.Add("UsbHub");
 
                 AddUsbDevices(usbDevices, systemDriverList, usbHub, usbHubData2);
@@ -250,7 +250,7 @@ public class UsbRetriever(IDtpLog log) : DebugExProperty(log), IUsbRetriever
 
     private void SetAdditionalUsbDeviceData(UsbData usbData, USBEnumerationHelper.USBDevice usbdevice)
     {
-        usbData.DeviceType = UsbData.Types.UsbDeviceType.UsbDevice;
+        usbData.DeviceType = UsbData.Types.UsbDeviceType.UsbPort;
         usbData.PortNumber = usbdevice.PortNumber;
         usbData.DeviceName = string.IsNullOrEmpty(usbdevice.Product) ? usbData.DeviceName : usbdevice.Product;
         usbData.Manufacturer = string.IsNullOrEmpty(usbdevice.Manufacturer) ? usbData.Manufacturer : usbdevice.Manufacturer;
@@ -270,8 +270,8 @@ public class UsbRetriever(IDtpLog log) : DebugExProperty(log), IUsbRetriever
         // 500 mA.
         usbData.USBMaxBusPowerConsumptionInmA = usbData.UsbDeviceSpeed switch
         {
-            UsbData.Types.DeviceSpeed.Low => 100,
-            UsbData.Types.DeviceSpeed.Super or UsbData.Types.DeviceSpeed.High => 900,
+            UsbData.Types.DeviceSpeed.UsbLowSpeed => 100,
+            UsbData.Types.DeviceSpeed.UsbSuperSpeed or UsbData.Types.DeviceSpeed.UsbHighSpeed => 900,
             _ => 500
         };
     }

@@ -3,16 +3,14 @@ using System.Diagnostics;
 using Google.Protobuf.WellKnownTypes;
 
 using Torritix.Client.Framework.Common;
+using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Plugins.SystemNotification;
 using Torritix.TechHub.Plugins.SystemNotification.Events;
 using Torritix.TechHub.Metadata;
-using Torritix.TechHub.Platform.Common.Disk;
-using Torritix.TechHub.Sdk.Client;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
-using Torritix.TechHub.Sdk.Interfaces;
 using Torritix.TechHub.Sdk.Metadata;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
@@ -49,7 +47,7 @@ public class AudioJackConnectivityCollector : BaseCollectorPlugin
     {
         // Every enum value gets an empty set up front, so indexing by any mapped type never misses
         // and the state report covers every type.
-        _connectedDeviceIds = Enum.GetValues<AudioJackConnectivityData.Types.ConnectionType>()
+        _connectedDeviceIds = System.Enum.GetValues<AudioJackConnectivityData.Types.ConnectionType>()
             .ToDictionary(type => type, type => new HashSet<string>());
         _cachedRawEvents = [];
     }
@@ -99,17 +97,18 @@ public class AudioJackConnectivityCollector : BaseCollectorPlugin
     {
         return type switch
         {
-            AudioJackConnectivityEvent.ConnectionType.EXT_SPEAKER => AudioJackConnectivityData.Types.ConnectionType.ExtSpeaker,
-            AudioJackConnectivityEvent.ConnectionType.HP => AudioJackConnectivityData.Types.ConnectionType.Hp,
-            AudioJackConnectivityEvent.ConnectionType.HP_OUT => AudioJackConnectivityData.Types.ConnectionType.HpOut,
-            AudioJackConnectivityEvent.ConnectionType.HS => AudioJackConnectivityData.Types.ConnectionType.Hs,
-            AudioJackConnectivityEvent.ConnectionType.LINE_IN => AudioJackConnectivityData.Types.ConnectionType.LineIn,
-            AudioJackConnectivityEvent.ConnectionType.LINE_OUT => AudioJackConnectivityData.Types.ConnectionType.LineOut,
-            AudioJackConnectivityEvent.ConnectionType.MIC => AudioJackConnectivityData.Types.ConnectionType.Mic,
-            AudioJackConnectivityEvent.ConnectionType.SPDIF_IN => AudioJackConnectivityData.Types.ConnectionType.SpdifIn,
-            AudioJackConnectivityEvent.ConnectionType.SPDIF_OUT => AudioJackConnectivityData.Types.ConnectionType.SpdifOut,
-            AudioJackConnectivityEvent.ConnectionType.SPEAKER => AudioJackConnectivityData.Types.ConnectionType.Speaker,
-            AudioJackConnectivityEvent.ConnectionType.UNKNOWN => AudioJackConnectivityData.Types.ConnectionType.Unknown,
+            AudioJackConnectivityEvent.ConnectionType.Unknown => AudioJackConnectivityData.Types.ConnectionType.UnknownType,
+            AudioJackConnectivityEvent.ConnectionType.Analog3Point5mm => AudioJackConnectivityData.Types.ConnectionType.Analog3Point5Mm,
+            AudioJackConnectivityEvent.ConnectionType.Quarter => AudioJackConnectivityData.Types.ConnectionType.Quarter,
+            AudioJackConnectivityEvent.ConnectionType.AtapiInternal => AudioJackConnectivityData.Types.ConnectionType.AtapiInternal,
+            AudioJackConnectivityEvent.ConnectionType.RCA => AudioJackConnectivityData.Types.ConnectionType.Rca,
+            AudioJackConnectivityEvent.ConnectionType.Optical => AudioJackConnectivityData.Types.ConnectionType.Optical,
+            AudioJackConnectivityEvent.ConnectionType.OtherDigital => AudioJackConnectivityData.Types.ConnectionType.OtherDigital,
+            AudioJackConnectivityEvent.ConnectionType.OtherAnalog => AudioJackConnectivityData.Types.ConnectionType.OtherAnalog,
+            AudioJackConnectivityEvent.ConnectionType.MultichannelAnalogDIN => AudioJackConnectivityData.Types.ConnectionType.MultichannelAnalogDin,
+            AudioJackConnectivityEvent.ConnectionType.XlrProfessional => AudioJackConnectivityData.Types.ConnectionType.XlrProfessional,
+            AudioJackConnectivityEvent.ConnectionType.RJ11Modem => AudioJackConnectivityData.Types.ConnectionType.Rj11Modem,
+            AudioJackConnectivityEvent.ConnectionType.Combination => AudioJackConnectivityData.Types.ConnectionType.Combination,
             _ => default
         };
     }
@@ -121,21 +120,21 @@ public class AudioJackConnectivityCollector : BaseCollectorPlugin
     {
         // Removed or updated events can arrive without name, form or connections; they are filled
         // from the last event seen for the same DeviceId, so a removal clears the same connection
-        // types its Added event set.
+        // types its Active event set.
         lock (_cachedRawEvents)
         {
             AudioJackConnectivityEvent copiedEvent = evt;
         
-            // An Added event is never back-filled: it carries the full description and replaces
+            // An Active event is never back-filled: it carries the full description and replaces
             // whatever was cached for that DeviceId.
-            if (evt.State != AudioJackConnectivityEvent.DeviceState.Added &&
+            if (evt.State != AudioJackConnectivityEvent.DeviceState.Active &&
                 _cachedRawEvents.TryGetValue(evt.DeviceId, out var cachedEvent))
             {
                 copiedEvent.FriendlyName = cachedEvent.FriendlyName;
                 copiedEvent.Form = cachedEvent.Form;
                 copiedEvent.Connections = cachedEvent.Connections;
             }
-            // The entry is stored on every event, including removals, so a later non-Added event
+            // The entry is stored on every event, including removals, so a later non-Active event
             // for the same device still finds its last description.
             _cachedRawEvents[evt.DeviceId] = copiedEvent;
         
@@ -164,9 +163,9 @@ public class AudioJackConnectivityCollector : BaseCollectorPlugin
 
             foreach (var connType in connectionTypes)
             {
-                if (evt.State == AudioJackConnectivityEvent.DeviceState.Added)
+                if (evt.State == AudioJackConnectivityEvent.DeviceState.Active)
                 {
-                    // HashSet makes a repeated Added for the same device a no-op, and Remove of an
+                    // HashSet makes a repeated Active for the same device a no-op, and Remove of an
                     // absent id does nothing, so duplicates do not skew the counts.
                     _connectedDeviceIds[connType].Add(evt.DeviceId);
                 }

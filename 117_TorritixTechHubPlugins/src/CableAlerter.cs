@@ -57,7 +57,7 @@ namespace Torritix.TechHub.Plugins
 
             // Only samples read from collection count as the current state; samples with any other
             // retrieval flag are ignored here and also left out of the stored string.
-            var currentCableInfo = dependencies.CableInfoData.Where(x => x.Flag == RetrievalOptions.FromCollection);
+            var currentCableInfo = dependencies.CableInfoData.Where(x => x.Flag == RetrievalOptions.Current);
 
             // Sorting by name makes the string independent of sample order, e.g.
             // "Name:A,CurrentState:X;Name:B,CurrentState:Y", so an unchanged set compares equal.

@@ -1,11 +1,5 @@
 using System;
-using DCF.Interfaces;
-using DCF.Interfaces.Algorithms;
-using DCF.Interfaces.Metadata;
 using Torritix.TechHub.AnalyticsDatatypes;
-using Torritix.TechHub.AnalyticsDatatypes.Alerts;
-using Torritix.TechHub.Datatypes.Plugins.Device;
-using Torritix.TechHub.Platform.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;

@@ -4,14 +4,11 @@ using System.Linq;
 using System.Threading;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Bases;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Sdk.Common.Identifiers;
-using Torritix.TechHub.Sdk.Common.RegistryKeys;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
-using Torritix.TechHub.Sdk.Common.Utilities.WMI.Bases;
 
 namespace Torritix.TechHub.Plugins
 {

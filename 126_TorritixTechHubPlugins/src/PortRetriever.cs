@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
-using Torritix.TechHub.Sdk.Common.Utilities.WMI.Bases;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 
 using static Torritix.TechHub.Sdk.Common.Utilities.Helpers.DeviceEnumeration;
-using static Torritix.TechHub.Sdk.Common.Utilities.WMI.Bases.WMINameSpaces;
 
 namespace Torritix.TechHub.Plugins
 {

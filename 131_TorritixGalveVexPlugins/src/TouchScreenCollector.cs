@@ -1,11 +1,9 @@
-using Torritix.Client.Framework.Common.Utilities;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.GalveVex.Common;
-using Torritix.GalveVex.Common.Attributes;
-using Torritix.GalveVex.Common.Utilities.BaseClasses;
-using Torritix.GalveVex.Datatypes;
-using Torritix.GalveVex.Logging;
-using Torritix.GalveVex.Sdk.Common.Identifiers;
+using Torritix.TechHub.Common;
+using Torritix.TechHub.Common.Attributes;
+using Torritix.TechHub.Common.Utilities.BaseClasses;
+using Torritix.TechHub.Datatypes;
+using Torritix.TechHub.Sdk.Common.Identifiers;
 using System.Linq;
 
 namespace Torritix.GalveVex.Plugins
@@ -50,7 +48,7 @@ namespace Torritix.GalveVex.Plugins
                 return allTouchScreens.Select(touchScreen => new CollectionDatatypeItem<TouchScreenInfo>(
                     touchScreen.Data,
                     touchScreen.ItemId,
-                    collectionTime: touchScreen.CollectionTime
+                    timestamp: touchScreen.CollectionTime
                     )
                 ).ToList();
             }
@@ -61,7 +59,7 @@ namespace Torritix.GalveVex.Plugins
                 .Select(touchScreen => new CollectionDatatypeItem<TouchScreenInfo>(
                 touchScreen.Data,
                 touchScreen.ItemId,
-                collectionTime: touchScreen.CollectionTime
+                timestamp: touchScreen.CollectionTime
                 )
             )];
 

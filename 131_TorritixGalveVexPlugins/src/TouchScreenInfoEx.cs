@@ -1,5 +1,5 @@
-using Torritix.GalveVex.Datatypes;
-using Torritix.GalveVex.Sdk.Common.Identifiers;
+using Torritix.TechHub.Datatypes;
+using Torritix.TechHub.Sdk.Common.Identifiers;
 
 namespace Torritix.GalveVex.Plugins
 {

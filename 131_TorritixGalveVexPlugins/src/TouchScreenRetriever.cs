@@ -1,7 +1,7 @@
-using Torritix.GalveVex.Sdk.Common.Identifiers;
-using Torritix.GalveVex.Sdk.Common.Utilities.Helpers;
-using static Torritix.GalveVex.Sdk.Common.Utilities.Helpers.DeviceEnumeration;
-using Torritix.GalveVex.Sdk.Common.Utilities.Logging;
+using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
+using static Torritix.TechHub.Sdk.Common.Utilities.Helpers.DeviceEnumeration;
+using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Google.Protobuf.WellKnownTypes;
 using System.Linq;
 
@@ -50,7 +50,7 @@ namespace Torritix.GalveVex.Plugins
                 {
                     ItemId = new ItemId($"TouchScreen_{instanceId}"),
                     CollectionTime = DateTimeOffset.UtcNow,
-                    Data = new Datatypes.TouchScreenInfo
+                    Data = new TechHub.Datatypes.TouchScreenInfo
                     {
                         DeviceInstanceId = instanceId,
                         Name = devInfo.Name,

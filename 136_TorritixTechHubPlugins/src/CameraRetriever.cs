@@ -233,17 +233,17 @@ namespace Torritix.TechHub.Plugins
                                 // treated as USB 2.0.
                                 if (port.Speed == "UsbLowSpeed" || port.Speed == "UsbFullSpeed")
                                 {
-                                    usbVersion = USBVersion.UsbVersion11;
+                                    usbVersion = USBVersion.Usb10;
                                     maxPowerConsumption = 100;
                                 }
                                 else if (port.Speed == "UsbSuperSpeed")
                                 {
-                                    usbVersion = USBVersion.UsbVersion30;
+                                    usbVersion = USBVersion.Usb30;
                                     maxPowerConsumption = 900;
                                 }
                                 else
                                 {
-                                    usbVersion = USBVersion.UsbVersion20;
+                                    usbVersion = USBVersion.Usb20;
                                     maxPowerConsumption = 500;
                                 }
 

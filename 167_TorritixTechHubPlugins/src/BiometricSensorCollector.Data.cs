@@ -32,9 +32,9 @@ public class BiometricSensorRetriever : DebugExProperty, IBiometricSensorRetriev
     /// </summary>
     private readonly IReadOnlyDictionary<WinBioSensorSubType, BiometricSensorSubType> _biometricSensorTypes = new Dictionary<WinBioSensorSubType, BiometricSensorSubType>()
     {
-        { WinBioSensorSubType.Unknown, BiometricSensorSubType.Unknown },
-        { WinBioSensorSubType.Swipe, BiometricSensorSubType.Swipe },
-        { WinBioSensorSubType.Touch, BiometricSensorSubType.Touch },
+        { WinBioSensorSubType.Unknown, BiometricSensorSubType.SensorTypeUnknown },
+        { WinBioSensorSubType.FpSwipe, BiometricSensorSubType.FingerprintSensorTypeSwipe },
+        { WinBioSensorSubType.FpTouch, BiometricSensorSubType.FingerprintSensorTypeTouch },
     };
 
     public BiometricSensorRetriever(IDtpLog log)
@@ -125,7 +125,7 @@ public class BiometricSensorRetriever : DebugExProperty, IBiometricSensorRetriev
                         biometricSensorInfoEx.Data.WinBioUnitID = biometricUnit.UnitId;
                         // A subtype missing from the table maps to Unknown rather than throwing;
                         // if several WinBio units share this instance ID, the last one wins.
-                        biometricSensorInfoEx.Data.BiometricSensorType = this._biometricSensorTypes.TryGetValue(biometricUnit.SensorSubType, out var subType) ? subType : BiometricSensorSubType.Unknown;
+                        biometricSensorInfoEx.Data.BiometricSensorType = this._biometricSensorTypes.TryGetValue(biometricUnit.SensorSubType, out var subType) ? subType : BiometricSensorSubType.SensorTypeUnknown;
                         biometricSensorInfoEx.Data.Capability.Add("FingerprintReader");
                         biometricSensorInfoEx.Data.Description = "Fingerprint";
                     }

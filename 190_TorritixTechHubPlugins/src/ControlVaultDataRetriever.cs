@@ -36,7 +36,7 @@ namespace Torritix.TechHub.Plugins
         ControlVaultStaticData cvStaticData = new ControlVaultStaticData();
         // The cast from the vendor name call sits inside the try, so a failing read lands in the
         // catch and returns null instead of partial data.
-        cvStaticData.ControlVaultVendor = (ControlVaultVendorName)(_cvTelemetry?.GetControlVaultVendorName()!);
+        cvStaticData.ControlVaultVendor = (Datatypes.ControlVaultVendorName)(_cvTelemetry?.GetControlVaultVendorName()!);
         cvStaticData.ControlVaultFirmwareVersion = _cvTelemetry?.GetControlVaultFirmwareVersion();
         return cvStaticData;
       }
@@ -96,7 +96,7 @@ namespace Torritix.TechHub.Plugins
     {
       switch (data.Type)
       {
-        case ControlVaultTelemetryRecordType.FpEnroll:
+        case ControlVaultTelemetryRecordType.FingerprintEnroll:
           var enrollmentData = data.GetData<FingerprintEnrollData>();
 
           var newFpEnrollment = new FingerprintEnrollment() {
@@ -112,7 +112,7 @@ namespace Torritix.TechHub.Plugins
                                                                           };
           return fpEnrollmentData;
 
-        case ControlVaultTelemetryRecordType.FpAuth:
+        case ControlVaultTelemetryRecordType.AuthenticationResult:
           var authenticationData = data.GetData<CommonPlatformServices.Interfaces.FingerprintAuthenticationResult>();
           var newAuthenticationResult = new Datatypes.FingerprintAuthenticationResult() {AuthenticationResult = ConvertToDatatypeAuthenticationResult(authenticationData.AuthenticationResult)};
           var fpAuthenticationResult = new ControlVaultFingerprintDynamicData() {
@@ -123,7 +123,7 @@ namespace Torritix.TechHub.Plugins
 
           return fpAuthenticationResult;
         
-        case ControlVaultTelemetryRecordType.FpPerf:
+        case ControlVaultTelemetryRecordType.AuthenticationPerformance:
           var perfData = data.GetData<CommonPlatformServices.Interfaces.FingerprintAuthenticationPerformance>();
 
           var authenticationPerformance = new Datatypes.FingerprintAuthenticationPerformance() {
@@ -154,22 +154,22 @@ namespace Torritix.TechHub.Plugins
       switch (name)
       {
         case TELEMETRY_FP_TYPES.TELEMETRY_FP_TYPE_SYNAPTICS:
-          fpSensorVendorName = FingerprintSensorVendorName.FingerprintSensorVendorNameSynaptics;
+          fpSensorVendorName = FingerprintSensorVendorName.Synaptics;
           break;
         case TELEMETRY_FP_TYPES.TELEMETRY_FP_TYPE_ELAN:
-          fpSensorVendorName = FingerprintSensorVendorName.FingerprintSensorVendorNameElan;
+          fpSensorVendorName = FingerprintSensorVendorName.Elan;
           break;
         case TELEMETRY_FP_TYPES.TELEMETRY_FP_TYPE_GOODIX:
-          fpSensorVendorName = FingerprintSensorVendorName.FingerprintSensorVendorNameGoodix;
+          fpSensorVendorName = FingerprintSensorVendorName.Goodix;
           break;
-        case TELEMETRY_FP_TYPES.TELEMETRY_FP_TYPE_LASER:
-          fpSensorVendorName = FingerprintSensorVendorName.FingerprintSensorVendorNameLaser;
+        case TELEMETRY_FP_TYPES.TELEMETRY_FP_TYPE_CROSSMATCH:
+          fpSensorVendorName = FingerprintSensorVendorName.Crossmatch;
           break;
-        case TELEMETRY_FP_TYPES.TELEMETRY_FP_TYPE_FIRST:
-          fpSensorVendorName = FingerprintSensorVendorName.FingerprintSensorVendorNameFirst;
+        case TELEMETRY_FP_TYPES.TELEMETRY_FP_TYPE_FPC:
+          fpSensorVendorName = FingerprintSensorVendorName.Fpc;
           break;
         default:
-          fpSensorVendorName = FingerprintSensorVendorName.FingerprintSensorVendorNameUndefined;
+          fpSensorVendorName = FingerprintSensorVendorName.UnknownFingerprintVendor;
           break;
       }
 
@@ -185,17 +185,17 @@ namespace Torritix.TechHub.Plugins
       AuthenticationResult authenticationResult;
       switch (result)
       {
-        case TELEMETRY_FP_AUTH_RESULT.TELEMETRY_FP_AUTH_RESULT_SUCCESS:
-          authenticationResult = AuthenticationResult.AuthenticationResultSuccess;
+        case TELEMETRY_FP_AUTH_RESULT.TELEMETRY_FP_AUTH_RESULT_MATCHED:
+          authenticationResult = AuthenticationResult.Matched;
           break;
-        case TELEMETRY_FP_AUTH_RESULT.TELEMETRY_FP_AUTH_RESULT_DISSIMILAR:
-          authenticationResult = AuthenticationResult.AuthenticationResultDissimilar;
+        case TELEMETRY_FP_AUTH_RESULT.TELEMETRY_FP_AUTH_RESULT_NOT_MATCHED:
+          authenticationResult = AuthenticationResult.Unmatched;
           break;
-        case TELEMETRY_FP_AUTH_RESULT.TELEMETRY_FP_AUTH_RESULT_ERROR:
-          authenticationResult = AuthenticationResult.AuthenticationResultError;
+        case TELEMETRY_FP_AUTH_RESULT.TELEMETRY_FP_AUTH_RESULT_BAD_SCAN:
+          authenticationResult = AuthenticationResult.BadScan;
           break;
         default:
-          authenticationResult = AuthenticationResult.AuthenticationResultUndefined;
+          authenticationResult = AuthenticationResult.Undefined;
           break;
       }
 

@@ -18,16 +18,18 @@ using Torritix.Tests.TechHubCommon;
 namespace Torritix.Tests.CollectionManager;
 
 /// <summary>
-/// 028: the collection manager, loaded by an agent beside an instrumentation data manager, a secure file store and the
-/// platform services; once they are ready it loads the collectors by its wildcards through the agent's plugin
-/// manager, collects their datatypes, saves the collections through the data manager and hands them on.
+/// 028: the collection manager, loaded by an agent beside an instrumentation data manager (the tests' own, in memory),
+/// the secure file store and the platform services; once they are ready it loads the collectors by its wildcards
+/// through the agent's plugin manager, collects their datatypes, saves the collections through the data manager and
+/// hands them on.
 /// </summary>
 [Collection(ProcessAgentCollection.Name)]
 public class CollectionManagerTests
 {
     private static readonly string[] Wildcards =
     [
-        "Torritix.Tests.dll", "Torritix.TechHub.Plugins.CommonPlatformServices.dll", "Torritix.TechHub.Instrumentation.CollectionManager.dll"
+        "Torritix.Tests.dll", "Torritix.TechHub.SecureFileStorePlugin.dll", "Torritix.TechHub.Plugins.CommonPlatformServices.dll",
+        "Torritix.TechHub.Instrumentation.CollectionManager.dll"
     ];
 
     private static readonly ClientAppId App = new(Guid.NewGuid());
@@ -54,8 +56,15 @@ public class CollectionManagerTests
             await Task.Delay(100, timeout.Token);
         }
 
-        // A client then gets it from the manager's cache: the collector has handed it on and holds it no more.
-        var item = Assert.Single(await manager.CollectDatatypeAsync(App, CustomSoftwareTelemetryEvent.DatatypeId, ItemId.All, TimeSpan.FromMinutes(5), timeout.Token));
+        // A client then gets it from the manager's cache, which the collection updates once saved: the collector has
+        // handed it on and holds it no more.
+        List<ICollectionDatatypeItem> items;
+        while ((items = await manager.CollectDatatypeAsync(App, CustomSoftwareTelemetryEvent.DatatypeId, ItemId.All, TimeSpan.FromMinutes(5), timeout.Token)).Count == 0)
+        {
+            await Task.Delay(100, timeout.Token);
+        }
+
+        var item = Assert.Single(items);
         Assert.Equal("crash", CustomSoftwareTelemetryEvent.Parser.ParseFrom(item.SerializedBlob).EventType);
         Assert.Equal(timestamp, item.Timestamp);
         Assert.Empty(await manager.CollectDatatypeAsync(App, CustomSoftwareTelemetryEvent.DatatypeId, ItemId.All, TimeSpan.Zero, timeout.Token));

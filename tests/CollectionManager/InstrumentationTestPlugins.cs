@@ -17,36 +17,6 @@ using IDataManager = Torritix.TechHub.Instrumentation.IDataManager;
 namespace Torritix.Tests.CollectionManager;
 
 /// <summary>
-/// The secure file store that the collection manager waits for: no part of the tree implements it yet, so the
-/// tests hand one in. The collection manager calls none of its members.
-/// </summary>
-[Plugin("{5F1E0C2A-0000-4000-8000-0000000000A1}", "Test secure file store")]
-public class TestSecureFileStorePlugin : IAgentPlugin, ISecureFileStorePlugin
-{
-    public AgentPluginInfo GetAgentPluginInfo() => new() { PluginName = nameof(TestSecureFileStorePlugin), PluginEnabled = true };
-
-    public void OnStartPlugin()
-    {
-    }
-
-    public void OnStopPlugin()
-    {
-    }
-
-    public event EventHandler<InitializationStateEventArgs>? InitializationStateNotification;
-
-    public ValueTask<InitializationState> GetCurrentInitializationStateAsync() => ValueTask.FromResult(InitializationState.Initialized);
-
-    public Task StoreFileAsync(SecureFileId fileId, string path, TimeSpan retention, CancellationToken ct) => throw new NotSupportedException();
-
-    public Task<(string fileName, string content)> RetrieveFileAsync(SecureFileId fileId, ClientAppId appId, CancellationToken ct) => throw new NotSupportedException();
-
-    public Task RemoveFileAsync(SecureFileId fileId, CancellationToken ct) => throw new NotSupportedException();
-
-    public Task<bool> FileExistsAsync(SecureFileId fileId, CancellationToken ct) => throw new NotSupportedException();
-}
-
-/// <summary>
 /// An instrumentation data manager held in memory, for the collection manager's tests: the instrumentation data
 /// manager of the tree keeps its tables in the data store, which fails to start here on the Windows ACLs. It
 /// keeps the datatype states, the stored requests and the saved collections; what the collection manager does

@@ -47,13 +47,14 @@ public class AgentTests
     }
 
     [Fact]
-    public void AdhocLoadingIgnoresPluginOrder()
+    public void AdhocLoadingStillCreatesEachPluginAfterThePluginsItRequires()
     {
         var (agent, _) = AgentRunner.Run(["Torritix.Tests.dll"], adhoc: true);
         var consumer = agent.PluginManager.FindPluginByType<AConsumerPlugin>();
+        var provider = agent.PluginManager.FindPluginByType<IProvider>();
         agent.StopThread();
 
-        Assert.Null(consumer);
+        Assert.Same(provider, consumer.Provider);
     }
 
     [Fact]

@@ -46,5 +46,11 @@ namespace Torritix.TechHub.Analytics.Interfaces
         Task UnsubscribeClientAsync(ClientAppId clientAppId, CancellationToken ct);
 
         Task<IEnumerable<AlertSubscription>> RetrieveSubscriptionsRequestsForClientAsync(ClientAppId clientAppId, CancellationToken ct);
+
+        Task<DatatypeStateChangeRequestId> MonitorRealtimeAlertAsync(ClientAppId appId, DatatypeId datatypeId, TimeSpan duration, CancellationToken ct);
+
+        Task<IEnumerable<DatatypeStateChangeRequest>> RetrieveRealtimeAlertMonitoringRequestsAsync(ClientAppId appId, DatatypeId datatypeId, CancellationToken ct);
+
+        Task CancelRealtimeAlertMonitoringRequestAsync(ClientAppId appId, DatatypeStateChangeRequestId requestId, CancellationToken ct);
     }
 }

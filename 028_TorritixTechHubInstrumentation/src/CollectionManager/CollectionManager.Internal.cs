@@ -37,8 +37,6 @@ public sealed partial class CollectionManager
 
         public ValueTask Enqueue((CollectionRequestId RequestId, List<ICollectionDatatypeItem> Items) collection, CancellationToken ct)
             => _collections.Writer.WriteAsync(collection, ct);
-
-        public int Count => _collections.Reader.Count;
     }
 
     /// <summary>

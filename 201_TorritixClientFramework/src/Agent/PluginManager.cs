@@ -51,6 +51,19 @@ namespace Torritix.Client.Framework.Agent
 
         public IEnumerable<T> FindPluginsByType<T>() => FindPluginsByType(typeof(T)).Cast<T>();
 
+        public IEnumerable<T> FindPluginsByType<T>(PluginResolution resolution)
+        {
+            if (resolution != PluginResolution.ActiveLoadOnly && resolution != PluginResolution.ActiveOnly)
+            {
+                return FindPluginsByType<T>();
+            }
+
+            lock (_sync)
+            {
+                return _started.OfType<T>().ToList();
+            }
+        }
+
         /// <summary>
         /// With <see cref="PluginResolution.ActiveLoadOnly"/> or <see cref="PluginResolution.ActiveOnly"/>
         /// only the started plugins are found; else every plugin that the agent created.
@@ -138,7 +151,7 @@ namespace Torritix.Client.Framework.Agent
             Publish();
             if (started.Count > 0)
             {
-                PluginsStarted?.Invoke(_agent, new PluginsStartedEventArgs(started));
+                Announce(PluginsStarted, new PluginsStartedEventArgs(started));
             }
         }
 
@@ -173,7 +186,7 @@ namespace Torritix.Client.Framework.Agent
             var started = plugins.Where(Start).ToList();
             if (started.Count > 0)
             {
-                PluginsStarted?.Invoke(_agent, new PluginsStartedEventArgs(started));
+                Announce(PluginsStarted, new PluginsStartedEventArgs(started));
             }
 
             return started;
@@ -203,7 +216,7 @@ namespace Torritix.Client.Framework.Agent
 
             if (stopping.Count > 0)
             {
-                PluginsStopped?.Invoke(_agent, new PluginsStoppedEventArgs(stopping));
+                Announce(PluginsStopped, new PluginsStoppedEventArgs(stopping));
             }
 
             lock (_sync)
@@ -257,6 +270,25 @@ namespace Torritix.Client.Framework.Agent
             }
         }
 
+        /// <summary>
+        /// Hands the event to each of its subscribers; one that fails is logged, as a plugin that fails to
+        /// start or stop is, and the others still get it.
+        /// </summary>
+        private void Announce<TArgs>(EventHandler<TArgs> handlers, TArgs args)
+        {
+            foreach (EventHandler<TArgs> handler in handlers?.GetInvocationList() ?? [])
+            {
+                try
+                {
+                    handler(_agent, args);
+                }
+                catch (Exception e)
+                {
+                    _log.Error(e, $"A subscriber of {typeof(TArgs).Name} ({handler.Method.DeclaringType?.FullName}) failed");
+                }
+            }
+        }
+
         private static Guid IdOf(Type type) => Guid.TryParse(PluginAttributeOf(type)?.Id, out var id) ? id : Guid.Empty;
 
         private static IEnumerable<Guid> RequiredIds(Type type) =>
@@ -265,17 +297,12 @@ namespace Torritix.Client.Framework.Agent
                 .Where(id => id != Guid.Empty);
 
         /// <summary>
-        /// Internal plugins first, then Any, then None; and, unless the config ignores plugin order, each
-        /// plugin after the plugins that it requires.
+        /// Internal plugins first, then Any, then None, unless the config ignores plugin order and takes them
+        /// as it finds them; and each plugin after the plugins that it requires.
         /// </summary>
         internal IEnumerable<Type> Order(IEnumerable<Type> types)
         {
-            var grouped = types.OrderBy(t => PluginAttributeOf(t).OrderGroup).ToList();
-            if (_config.IgnorePluginOrder)
-            {
-                return grouped;
-            }
-
+            var grouped = _config.IgnorePluginOrder ? types.ToList() : types.OrderBy(t => PluginAttributeOf(t).OrderGroup).ToList();
             var byId = grouped.GroupBy(IdOf).ToDictionary(g => g.Key, g => g.First());
             var ordered = new List<Type>();
             var visiting = new HashSet<Type>();

@@ -18,6 +18,11 @@ namespace Torritix.Client.Framework.Common
 
         IEnumerable<T> FindPluginsByType<T>();
 
+        /// <summary>
+        /// The plugins of the type as <see cref="FindPluginsByType(Type, PluginResolution)"/> finds them.
+        /// </summary>
+        IEnumerable<T> FindPluginsByType<T>(PluginResolution resolution);
+
         IEnumerable<IFrameworkPlugin> FindPluginsByType(Type type, PluginResolution resolution);
 
         T FindPluginByType<T>();

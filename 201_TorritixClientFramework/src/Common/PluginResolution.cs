@@ -17,5 +17,9 @@ namespace Torritix.Client.Framework.Common
         /// The one plugin of the type, as Any finds it.
         /// </summary>
         OneByType = Any,
+        /// <summary>
+        /// Every plugin of the type that the agent created: the same as Any.
+        /// </summary>
+        All = Any,
     }
 }

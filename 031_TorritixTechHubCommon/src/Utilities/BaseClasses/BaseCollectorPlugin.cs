@@ -61,7 +61,7 @@ public class BaseCollectorPlugin : BaseCollector, IAgentPlugin, IFrameworkPlugin
    /// <param name="location"></param>
    /// <exception cref="DatatypeNotApplicableException"></exception>
    [DoesNotReturn]
-   protected void ThrowDatatypeNotApplicableOn(string location) {
+   protected void ThrowDatatypeNotApplicableOn(string location = null) {
       // A null location falls back to "this computer". For example, "Linux" gives "The Datatype is
       // not available on Linux".
       throw new DatatypeNotApplicableException("The Datatype is not available on " + (location ?? "this computer"));

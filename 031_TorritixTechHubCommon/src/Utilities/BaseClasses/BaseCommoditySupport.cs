@@ -804,4 +804,10 @@ public abstract class BaseCommoditySupport : ICommoditySupport
             _ => throw new InvalidOperationException($"Cannot get name for {operation} from {memberName}")
         };
     }
+
+    /// <summary>
+    /// An event subscription that a commodity plugin keeps: the item subscribed to, the name of the event and the
+    /// handler that passes its arguments on to the subscriber.
+    /// </summary>
+    public record EventSubscriptionInfo(ItemId Item, string EventName, EventHandler<EventArgs> EventHandler);
 }

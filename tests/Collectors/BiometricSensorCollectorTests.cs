@@ -1,0 +1,37 @@
+using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
+using Torritix.TechHub.Datatypes;
+using Torritix.TechHub.Plugins;
+using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.Tests.Framework;
+using Torritix.Tests.TechHubCommon;
+
+namespace Torritix.Tests.Collectors;
+
+/// <summary>
+/// 167: the biometric sensor collector, loaded by the collection manager's wildcard. It lists the biometric-class devices
+/// through SetupAPI, which this machine lacks, so a collection fails there as the code is written.
+/// </summary>
+[Collection(ProcessAgentCollection.Name)]
+public class BiometricSensorCollectorTests
+{
+    [Fact]
+    public void LoadedByTheCollectorWildcardItOffersBiometricSensorsAndCollectsThemThroughSetupApi()
+    {
+        using var process = new ProcessAgent();
+        var (agent, log) = AgentRunner.Run(["Torritix.TechHub.Plugins.*Collector.dll"]);
+        try
+        {
+            var collector = (ICollector)agent.PluginManager.FindPluginByType<BiometricSensorCollector>();
+            Assert.NotNull(collector);
+            Assert.Contains("Plugin Torritix.TechHub.Plugins.BiometricSensorCollector started", log);
+
+            var metadata = Assert.Single(collector.GetDatatypeMetadata());
+            Assert.Equal(new BiometricSensorInfo().Metadata.DatatypeId, metadata.DatatypeId);
+            Assert.Throws<DllNotFoundException>(() => collector.CollectData(metadata.DatatypeId, ItemId.All, CancellationToken.None));
+        }
+        finally
+        {
+            agent.StopThread();
+        }
+    }
+}
