@@ -78,7 +78,7 @@ public class CollectorTests
 
         // Methods of a wrong return type or parameter, or with an activation but no deactivation, are logged and left out.
         Assert.Equal(
-            new[] { new MouseData().Metadata.DatatypeId, new BsodEvent().Metadata.DatatypeId }.OrderBy(id => id.ToString()),
+            new[] { new VideoAdapterInfo().Metadata.DatatypeId, new BsodEvent().Metadata.DatatypeId }.OrderBy(id => id.ToString()),
             collector.GetDatatypeMetadata().Select(m => m.DatatypeId).OrderBy(id => id.ToString()));
         Assert.All(collector.GetDatatypeMetadata(), m => Assert.Equal((PluginGuid, new Version(3, 4)), (m.PluginId, m.PluginVersion)));
         var log = process.Log;
@@ -88,12 +88,12 @@ public class CollectorTests
         Assert.Throws<DtpException>(() => collector.CollectData(new AmdGraphicStaticInfo().Metadata.DatatypeId, Item, CancellationToken.None));
         Assert.Throws<DtpException>(() => collector.CollectData(new ProgressBiosLog().Metadata.DatatypeId, Item, CancellationToken.None));
 
-        var mouse = new MouseData().Metadata.DatatypeId;
-        Assert.Equal("mouse", MouseData.Parser.ParseFrom(Assert.Single(collector.CollectData(mouse, Item, CancellationToken.None)).SerializedBlob).Name);
+        var adapter = new VideoAdapterInfo().Metadata.DatatypeId;
+        Assert.Equal("adapter", VideoAdapterInfo.Parser.ParseFrom(Assert.Single(collector.CollectData(adapter, Item, CancellationToken.None)).SerializedBlob).Name);
         // Nothing to return is no error; the method's own exception comes through unwrapped.
-        Assert.Null(collector.CollectData(mouse, new ItemId("absent"), CancellationToken.None));
-        var error = Assert.Throws<IOException>(() => collector.CollectData(mouse, new ItemId("unplugged"), CancellationToken.None));
-        Assert.Equal("mouse unplugged", error.Message);
+        Assert.Null(collector.CollectData(adapter, new ItemId("absent"), CancellationToken.None));
+        var error = Assert.Throws<IOException>(() => collector.CollectData(adapter, new ItemId("unplugged"), CancellationToken.None));
+        Assert.Equal("adapter unplugged", error.Message);
     }
 
     [Fact]
@@ -118,7 +118,7 @@ public class CollectorTests
         Assert.Equal((3, 1), (collector.Activations, collector.Deactivations));
 
         // A datatype without activation methods is simply marked; an unknown one is refused.
-        await collector.OnActivateAsync(new MouseData().Metadata.DatatypeId, CancellationToken.None);
+        await collector.OnActivateAsync(new VideoAdapterInfo().Metadata.DatatypeId, CancellationToken.None);
         await Assert.ThrowsAsync<DtpException>(() => collector.OnActivateAsync(new AmdGraphicStaticInfo().Metadata.DatatypeId, CancellationToken.None));
     }
 
@@ -129,14 +129,14 @@ public class CollectorTests
         public bool FailActivation;
 
         [CollectionMethod]
-        public List<CollectionDatatypeItem<MouseData>> CollectMouse(ItemId itemId, CancellationToken ct)
+        public List<CollectionDatatypeItem<VideoAdapterInfo>> CollectAdapter(ItemId itemId, CancellationToken ct)
         {
             if (itemId == new ItemId("unplugged"))
             {
-                throw new IOException("mouse unplugged");
+                throw new IOException("adapter unplugged");
             }
 
-            return itemId == new ItemId("absent") ? null : [new(new MouseData { Name = "mouse" }, itemId, DateTimeOffset.Now)];
+            return itemId == new ItemId("absent") ? null : [new(new VideoAdapterInfo { Name = "adapter" }, itemId, DateTimeOffset.Now)];
         }
 
         [CollectionMethod]
