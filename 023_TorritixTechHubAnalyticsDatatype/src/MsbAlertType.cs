@@ -31,4 +31,7 @@ public enum MsbAlertType
 
     [OriginalName("third_patry_application")]
     ThirdPatryApplication = 6,
+
+    [OriginalName("not_suspended")]
+    NotSuspended = 7,
 }

@@ -35,6 +35,26 @@ namespace Torritix.TechHub.Datatypes
         /// Focus on elevated performance at the cost of higher system noise and case temperature.
         /// </summary>
         [OriginalName("PERFORMANCE")]
-        Performance = 4
+        Performance = 4,
+
+        /// <summary>
+        /// The modes past Performance: the BIOS's battery and graphics modes, numbered as the platform
+        /// services' ThermalMode, and the modes that the thermal collector reads from the BIOS bits;
+        /// their numbers are new.
+        /// </summary>
+        [OriginalName("BATTERY")]
+        Battery = 5,
+
+        [OriginalName("GRAPHICS_OPTIMIZED")]
+        GraphicsOptimized = 6,
+
+        [OriginalName("NOT_SUPPORTED")]
+        NotSupported = 7,
+
+        [OriginalName("BALANCED")]
+        Balanced = 8,
+
+        [OriginalName("COOL_BOTTOM")]
+        CoolBottom = 9
     }
 }

@@ -251,7 +251,7 @@ public class BatteryAlerter : BaseAlerterPlugin
 
             // Reached when an item has full charge samples but no static sample with a positive
             // design capacity.
-            _log.Error(message: "DesignCapacityInmAh in BatteryStaticData is empty or zero");
+            _log.Error("DesignCapacityInmAh in BatteryStaticData is empty or zero");
         }
 
         return ret;

@@ -1,4 +1,5 @@
 using Torritix.Client.Framework.Common;
+using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
@@ -84,18 +85,18 @@ namespace Torritix.TechHub.Plugins
         {
             try
             {
-                // Only Present and Removed are mapped; any other state raises and is logged by the
+                // Only Insertion and Removal are mapped; any other state raises and is logged by the
                 // catch below, so no event is queued for it.
-                if (arg.State != DeviceStateChangedEvent.DeviceState.Present && arg.State != DeviceStateChangedEvent.DeviceState.Removed)
+                if (arg.State != DeviceStateChangedEvent.DeviceState.Insertion && arg.State != DeviceStateChangedEvent.DeviceState.Removal)
                 {
                     throw new ArgumentException($"invalid device state from {nameof(DeviceStateChangedEvent)}: {(uint)arg.State}");
                 }
 
                 var deviceEventData = new DeviceState()
                 {
-                    Type = arg.State == DeviceStateChangedEvent.DeviceState.Present
-                        ? DeviceState.Types.EventType.Present
-                        : DeviceState.Types.EventType.Removed,
+                    Type = arg.State == DeviceStateChangedEvent.DeviceState.Insertion
+                        ? DeviceState.Types.EventType.Insertion
+                        : DeviceState.Types.EventType.Removal,
                     TimeOfOccurrence = Timestamp.FromDateTime(arg.OccurrenceTime),
                 };
 
@@ -186,7 +187,7 @@ namespace Torritix.TechHub.Plugins
                 var (functionType, connectionType) = GetFunctionTypeConnectionTypeOfDevice(propertyData);
 
                 // filter out the unsupported device type
-                if (functionType == DeviceState.Types.DeviceFunctionType.Unspecified)
+                if (functionType == DeviceState.Types.DeviceFunctionType.UnknownFunctionType)
                 {
                     return null;
                 }
@@ -244,16 +245,16 @@ namespace Torritix.TechHub.Plugins
 
             if (IsAudioJackDevice(deviceId))
             {
-                return DeviceState.Types.DeviceConnectionType.Audiojack;
+                return DeviceState.Types.DeviceConnectionType.AudioJack;
             }
             if (IsMediaCardDevice(deviceId))
             {
-                return DeviceState.Types.DeviceConnectionType.Mediacard;
+                return DeviceState.Types.DeviceConnectionType.MediaCard;
             }
 
             // Unspecified connection type does not filter the event out; only an unspecified
             // function type does.
-            return DeviceState.Types.DeviceConnectionType.Unspecified;
+            return DeviceState.Types.DeviceConnectionType.UnknownConnectionType;
         }
 
         /// <summary>
@@ -263,8 +264,8 @@ namespace Torritix.TechHub.Plugins
             connectionType) GetFunctionTypeConnectionTypeOfDevice(PropertyDataCollection propertyData)
         {
             var deviceId = propertyData["DeviceID"]?.Value.ToString();
-            var functionType = DeviceState.Types.DeviceFunctionType.Unspecified;
-            var connectionType = DeviceState.Types.DeviceConnectionType.Unspecified;
+            var functionType = DeviceState.Types.DeviceFunctionType.UnknownFunctionType;
+            var connectionType = DeviceState.Types.DeviceConnectionType.UnknownConnectionType;
 
             // A blank DeviceID or a PNPClass that is not a string leaves both types Unspecified,
             // which makes the caller drop the event.
@@ -275,17 +276,17 @@ namespace Torritix.TechHub.Plugins
             }
 
             // The class name is upper-cased so the match is case-insensitive; "AUDIOENDPOINT" and
-            // "MEDIA" both map to HerAud, and any class not listed gives Unspecified.
+            // "MEDIA" both map to AudioInputOutput, and any class not listed gives Unspecified.
             functionType = deviceType.ToUpper() switch
             {
                 "MOUSE" => DeviceState.Types.DeviceFunctionType.Mouse,
-                "AUDIOENDPOINT" => DeviceState.Types.DeviceFunctionType.HerAud,
-                "MEDIA" => DeviceState.Types.DeviceFunctionType.HerAud,
+                "AUDIOENDPOINT" => DeviceState.Types.DeviceFunctionType.AudioInputOutput,
+                "MEDIA" => DeviceState.Types.DeviceFunctionType.AudioInputOutput,
                 "MONITOR" => DeviceState.Types.DeviceFunctionType.Monitor,
-                "USB" => DeviceState.Types.DeviceFunctionType.Usb,
+                "USB" => DeviceState.Types.DeviceFunctionType.StorageDevice,
                 "CAMERA" => DeviceState.Types.DeviceFunctionType.Camera,
                 "KEYBOARD" => DeviceState.Types.DeviceFunctionType.Keyboard,
-                _ => DeviceState.Types.DeviceFunctionType.Unspecified
+                _ => DeviceState.Types.DeviceFunctionType.UnknownFunctionType
             };
 
             connectionType = GetConnectionType(deviceId);

@@ -1,4 +1,5 @@
 using Torritix.Client.Framework.Common;
+using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
@@ -55,17 +56,17 @@ public class LidStateCollector : BaseCollectorPlugin {
             // Anything other than Open or Closed throws here, so no state update, queued event or
             // change signal happens for it; the catch below only logs it.
             int lidState = arg.State switch {
-                LidStateChangedEvent.LidState.Open => 1,
+                LidStateChangedEvent.LidState.Opened => 1,
                 LidStateChangedEvent.LidState.Closed => 0,
                 _ => throw new ArgumentException($"invalid lid state from {nameof(LidStateChangedEvent)}: {(uint)arg.State}")
             };
             bool isOpen = lidState != 0;
-            _lidState = isOpen ? LidState.Types.StateType.Open : LidState.Types.StateType.Closed;
+            _lidState = isOpen ? LidState.Types.StateType.Opened : LidState.Types.StateType.Closed;
 
             var ev = new LidStateChangeEvent() {
                                                    StateChange = isOpen
-                                                       ? LidStateChangeEvent.Types.ChangeType.Opening
-                                                       : LidStateChangeEvent.Types.ChangeType.Closing,
+                                                       ? LidStateChangeEvent.Types.ChangeType.ChangeToOpen
+                                                       : LidStateChangeEvent.Types.ChangeType.ChangeToClose,
                                                    Timestamp = Timestamp.FromDateTime(arg.OccurrenceTime)
                                                };
             _log.Debug($"lid state changed to {_lidState}");
@@ -99,7 +100,7 @@ public class LidStateCollector : BaseCollectorPlugin {
             (OnLidStateChangeEventHandler, arg);
             // The listener task is not awaited; OnStart returns while it keeps running until
             // OnStop disposes it.
-            _ = _eventListener.RunAsync();
+            _eventListener.RunAsync();
         }
         catch (Exception ex) {
             _log.Error($"LidStateCollector: failed to register {nameof(LidStateChangedEvent)}")
@@ -156,7 +157,7 @@ public class LidStateCollector : BaseCollectorPlugin {
 
         // Before the first notification the state stays at its default, so this reports nothing
         // rather than a guessed state.
-        if(_lidState != LidState.Types.StateType.Unknown) {
+        if(_lidState != LidState.Types.StateType.None) {
             return [new CollectionDatatypeItem<LidState>(new LidState { State = _lidState }, _itemId, DateTimeOffset.UtcNow)];
         }
 

@@ -15,13 +15,12 @@ using Torritix.TechHub.Plugins.SystemNotification.ETW.Events;
 using Torritix.TechHub.Sdk.ClientCoreExtensions;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Exceptions;
-using DCF.Common.Logging;
 using Google.Protobuf.WellKnownTypes;
 using Duration = Google.Protobuf.WellKnownTypes.Duration;
 
 namespace Torritix.TechHub.Plugins
 {
-    using DCF.Interfaces;
+    using Torritix.Client.Framework.Common.Annotations;
 
     [DtpPlugin("{8f2856f0-aed5-4b3b-b2b1-366bf6e9bd06}", Name, Description)]
     [PluginRequires(Id = "{b06f1a67-adc4-44e2-9cb8-d178e3d5f0c5}", Version = "3.5.13.8973")]
@@ -96,7 +95,7 @@ namespace Torritix.TechHub.Plugins
                 item.ItemId));
         }
 
-        [SystemGlobal(GlobalProperty.MSbAcpiEnabled)]
+        [SystemGlobal(GlobalProperty.MsbAcpiEnabled)]
         private bool MsbAcpiEnabled { get; set; }
 
         [Activate(typeof(EtwEnergyEstimationData))]

@@ -40,7 +40,7 @@ public class UserSelectableThermalTableDataRetriever : DebugExProperty, IUserSel
             GetUSTT.Result result = _cps.CallDaciFunction<GetUSTT, GetUSTT.Result>( );
             var data = new UserSelectableThermalTablesInfo
             {
-                CurrentThermalMode = result.CurrentThermalMode,
+                CurrentThermalMode = (USTTThermalMode)result.CurrentThermalMode,
             };
 
             // The single item always has the id "USTT" and is timestamped at read time, in UTC.

@@ -106,11 +106,11 @@ namespace Torritix.TechHub.Plugins
                     _log.Error($"MSB not health : Power Design Issues");
                     // The result id is built from the log id and the session's scenario instance
                     // id, so duplicate sessions produce duplicate ids.
-                    analysisResults.Add(new AnalysisDatatypeItem<ModernStandbyAnalysis>(PackAnalysisResult(msbData, MsbAlertType.Issue), new ItemId($"{LogId}-{msbData.ScenarioInstanceId}"), DateTime.UtcNow));
+                    analysisResults.Add(new AnalysisDatatypeItem<ModernStandbyAnalysis>(PackAnalysisResult(msbData, MsbAlertType.PowerDesign), new ItemId($"{LogId}-{msbData.ScenarioInstanceId}"), DateTime.UtcNow));
                     continue;
                 }
 
-                analysisResults.Add(new AnalysisDatatypeItem<ModernStandbyAnalysis>(PackAnalysisResult(msbData, MsbAlertType.Healthy), new ItemId($"{LogId}-{msbData.ScenarioInstanceId}"), DateTime.UtcNow));
+                analysisResults.Add(new AnalysisDatatypeItem<ModernStandbyAnalysis>(PackAnalysisResult(msbData, MsbAlertType.Health), new ItemId($"{LogId}-{msbData.ScenarioInstanceId}"), DateTime.UtcNow));
             }
 
             return analysisResults;
@@ -129,7 +129,7 @@ namespace Torritix.TechHub.Plugins
                     MsbData = msb,
                 };
 
-                if(type == MsbAlertType.Healthy)
+                if(type == MsbAlertType.Health)
                 {
                     return analysis;
                 }

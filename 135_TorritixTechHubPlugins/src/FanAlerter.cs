@@ -54,7 +54,7 @@ public class FanAlerter(IAgent agent) : BaseAlerterPlugin(LogId)
     /// <exception cref="InsufficientAnalyticsDependenciesException"></exception>
     [AlertMethod]
     private List<AlertDatatypeItem<DesktopFanFailureAlert>> EvaluateDesktopFanFailureAlert(ItemId itemId,
-        DesktopFanFailureAlertParameters? parameters,
+        DesktopFanFailureAlertParameters parameters,
         DesktopFanFailureAlertDependencies dependencies, CancellationToken ct)
     {
         // A missing analysis is reported as an error instead of returning no alerts, so absent

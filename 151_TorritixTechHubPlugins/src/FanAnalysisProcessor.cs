@@ -4,7 +4,7 @@ using System.Linq;
 using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Common.Utilities.Helpers;
 using Torritix.TechHub.Datatypes;
-using Torritix.TechHub.Datatypes.SystemInformation.Types;
+using static Torritix.TechHub.Datatypes.SystemInformation.Types;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 
 namespace Torritix.TechHub.Plugins;
@@ -52,7 +52,7 @@ internal class FanAnalysisProcessor
             _result.FanDutyCyclePercentage = 100f * _allRpms.CountInRangeLeft(0, Int32.MaxValue) / _allRpms.Count;
             // Any chassis other than Desktop gets the laptop bands; the analyzer has already
             // rejected every type except Laptop and Desktop.
-            if (_chassis == SystemChassisCatalogue.Desktop)
+            if (_chassis == SystemChassisCatalogue.DesktopCatalogue)
             {
                 // Bands use (lower, upper], so a sample of exactly 6000 falls in 5500 to 6000, not
                 // above 6000. The 4000 to 5000 band overlaps the 4000 to 4500 and 4500 to 5000

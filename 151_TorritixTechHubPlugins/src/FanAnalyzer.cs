@@ -8,7 +8,7 @@ using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Datatypes;
-using Torritix.TechHub.Datatypes.SystemInformation.Types;
+using static Torritix.TechHub.Datatypes.SystemInformation.Types;
 using Torritix.TechHub.Metadata;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
@@ -54,7 +54,7 @@ public class FanAnalyzer : BaseAnalyzerPlugin
         // Only the first system-information sample decides the chassis and so the band set for all
         // fans.
         SystemChassisCatalogue chassis = dependencies.SysInfo.ElementAt(0).Data.ChassisCatalogue;
-        if (chassis != SystemChassisCatalogue.Laptop && chassis != SystemChassisCatalogue.Desktop)
+        if (chassis != SystemChassisCatalogue.LaptopCatalogue && chassis != SystemChassisCatalogue.DesktopCatalogue)
         {
             throw new DtpException($"invalid chassis catalog: {chassis}");
         }

@@ -14,7 +14,7 @@ namespace Torritix.TechHub.Plugins
     internal class BatteryAnalysisProcess : AnalysisProcess<BatteryDynamicData>
     {
         private const BatteryDynamicData.Types.ChargingModes DischargingState = BatteryDynamicData.Types.ChargingModes.Discharging;
-        private const BatteryDynamicData.Types.ChargingModes IdleState = BatteryDynamicData.Types.ChargingModes.Idle;
+        private const BatteryDynamicData.Types.ChargingModes IdleState = BatteryDynamicData.Types.ChargingModes.Dwell;
         private const BatteryDynamicData.Types.ChargingModes ChargingState = BatteryDynamicData.Types.ChargingModes.Charging;
         private readonly IDtpLog _log;
         private readonly ItemId _itemId;

@@ -19,6 +19,11 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces
 
         ECIO = EcIo,
 
-        ECMMIO = EcMmIo
+        ECMMIO = EcMmIo,
+
+        /// <summary>
+        /// The BIOS calling interface (DACI), whose calls go through the software SMI.
+        /// </summary>
+        DACI = A3SwSmi
     }
 }

@@ -39,6 +39,10 @@ namespace Torritix.TechHub.Metadata.Interfaces
 		/// The last sample within the last N days
 		/// </summary>
 		LastSampleLastNDays = 7,
+		/// <summary>
+		/// Every sample collected within the time range of the run
+		/// </summary>
+		Dynamic = 8,
 	}
 
 	/// <summary>

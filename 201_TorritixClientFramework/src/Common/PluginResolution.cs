@@ -21,5 +21,9 @@ namespace Torritix.Client.Framework.Common
         /// Every plugin of the type that the agent created: the same as Any.
         /// </summary>
         All = Any,
+        /// <summary>
+        /// The plugins that the agent created at its start: the same as Any.
+        /// </summary>
+        Static = Any,
     }
 }

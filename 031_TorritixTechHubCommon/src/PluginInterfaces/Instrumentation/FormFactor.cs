@@ -24,4 +24,9 @@ public enum FormFactor
     /// All-in-one.
     /// </summary>
     AllInOne = 3,
+
+    /// <summary>
+    /// Convertible.
+    /// </summary>
+    Convertible = 4,
 }

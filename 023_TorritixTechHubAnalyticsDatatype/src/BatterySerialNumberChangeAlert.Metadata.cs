@@ -1,0 +1,33 @@
+using scg = global::System.Collections.Generic;
+namespace Torritix.TechHub.AnalyticsDatatypes {
+
+  public sealed partial class BatterySerialNumberChangeAlert
+      : Torritix.TechHub.Sdk.Metadata.IMetadataProvider<Torritix.TechHub.Metadata.AlertDatatypeMetadata> {
+
+    /// <summary>Gets default and available alert parameters for this alert datatype.</summary>
+    public Torritix.TechHub.Metadata.AlertDatatypeMetadata Metadata => _metadata;
+
+    /// <summary>
+    /// No id for this datatype is in the tree: this one was made new for it.
+    /// The alerter compares the serial numbers of the last static
+    /// samples, so the last two are asked for.
+    /// </summary>
+    private static Torritix.TechHub.Metadata.AlertDatatypeMetadata _metadata = new Torritix.TechHub.Metadata.AlertDatatypeMetadata(
+      datatypeId: new Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{1e0073ad-27f0-4593-bb6e-017649f2d19c}"),
+      name: "BatterySerialNumberChangeAlert",
+      version: new System.Version("1.0.0.0"),
+      commodityType: Torritix.TechHub.Sdk.Metadata.CommodityType.Battery,
+      defaultState: Torritix.TechHub.Sdk.Metadata.DatatypeState.Enabled,
+      definitionFileName: "BatterySerialNumberChangeAlert.proto",
+      alertType: Torritix.TechHub.Metadata.Interfaces.AlertType.Computed,
+      datatypeDependencies: new scg::List<Torritix.TechHub.Metadata.Interfaces.DependencyRulesBase>
+        {
+          new Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<Torritix.TechHub.Datatypes.BatteryStaticData>(Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.LastNSamples, 2)
+        },
+      alertParametersType: typeof(BatterySerialNumberChangeAlertParameters))
+    {
+      DefaultAlertParameters = new BatterySerialNumberChangeAlertParameters(),
+      Description = "Battery serial number changed."
+    };
+  }
+}
