@@ -16,7 +16,7 @@ namespace Torritix.Tests.DataManager;
 public class CommodityTests
 {
     private static readonly CancellationToken Ct = CancellationToken.None;
-    private static readonly ClientAppId SupportAssist = new("{843239f6-a4a7-467b-a1c4-76ec6076cc0f}");
+    private static readonly ClientAppId ClientApp = new("{843239f6-a4a7-467b-a1c4-76ec6076cc0f}");
 
     [Fact]
     public async Task ManagerHandsARequestToTheSupportPluginThatClaimsItAndTheRestToNone()
@@ -27,20 +27,20 @@ public class CommodityTests
         Assert.Contains("Plugin Torritix.TechHub.Commodity.ClientRequestHandler started", service.Log);
         var manager = service.Plugin<ICommodityManager>();
         var until = DateTime.UtcNow.AddSeconds(10);
-        while (!(await manager.GetCommodityInterfacesAsync(SupportAssist, Ct)).Any() && DateTime.UtcNow < until)
+        while (!(await manager.GetCommodityInterfacesAsync(ClientApp, Ct)).Any() && DateTime.UtcNow < until)
         {
             await Task.Delay(50);
         }
 
-        Assert.Equal([FanSupportPlugin.Fan], await manager.GetCommodityInterfacesAsync(SupportAssist, Ct));
-        Assert.Equal([FanSupportPlugin.Item], await manager.GetItemsAsync(SupportAssist, FanSupportPlugin.Fan, Ct));
-        Assert.Equal(2400, await manager.GetPropertyAsync(SupportAssist, FanSupportPlugin.Fan, FanSupportPlugin.Item, "Speed", Ct));
+        Assert.Equal([FanSupportPlugin.Fan], await manager.GetCommodityInterfacesAsync(ClientApp, Ct));
+        Assert.Equal([FanSupportPlugin.Item], await manager.GetItemsAsync(ClientApp, FanSupportPlugin.Fan, Ct));
+        Assert.Equal(2400, await manager.GetPropertyAsync(ClientApp, FanSupportPlugin.Fan, FanSupportPlugin.Item, "Speed", Ct));
 
         // A member that the plugin does not claim falls to the empty basic support, which supports nothing.
-        await Assert.ThrowsAsync<NotSupportedException>(() => manager.GetPropertyAsync(SupportAssist, FanSupportPlugin.Fan, FanSupportPlugin.Item, "Mode", Ct));
+        await Assert.ThrowsAsync<NotSupportedException>(() => manager.GetPropertyAsync(ClientApp, FanSupportPlugin.Fan, FanSupportPlugin.Item, "Mode", Ct));
         // An interface that no plugin reports is refused.
         var other = new CommodityInterfaceId(Guid.NewGuid().ToString("B"));
-        await Assert.ThrowsAsync<DtpException>(() => manager.GetItemsAsync(SupportAssist, other, Ct));
+        await Assert.ThrowsAsync<DtpException>(() => manager.GetItemsAsync(ClientApp, other, Ct));
     }
 }
 

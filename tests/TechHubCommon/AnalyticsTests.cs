@@ -50,7 +50,7 @@ public class AnalyticsTests
         var (first, second) = (ClientAppId.New(), ClientAppId.New());
         var systems = new Dictionary<Type, IEnumerable<SampleData>>
         {
-            [typeof(SystemInformation)] = [Sample(new SystemInformation { Name = "Latitude 5440" }), Sample(new SystemInformation { Name = "Latitude 7440" })],
+            [typeof(SystemInformation)] = [Sample(new SystemInformation { Name = "Model 5440" }), Sample(new SystemInformation { Name = "Model 7440" })],
         };
 
         var fired = asAlerter.RunAlert(alert, Item,
@@ -60,7 +60,7 @@ public class AnalyticsTests
         Assert.Equal(new[] { first, second }.OrderBy(a => a.ToString()), fired.Keys.OrderBy(a => a.ToString()));
         var (_, item) = Assert.Single(fired[second]);
         var change = SystemModelChangeAlert.Parser.ParseFrom(item.SerializedBlob);
-        Assert.Equal(("Latitude 5440", "Latitude 7440"), (change.PreviousName, change.CurrentName));
+        Assert.Equal(("Model 5440", "Model 7440"), (change.PreviousName, change.CurrentName));
 
         Assert.Throws<DtpException>(() => asAlerter.RunAlert(alert, Item, new() { [first] = new SystemModelChangeAlertParameters() }, [], CancellationToken.None));
         Assert.Equal(1, alerter.Runs);

@@ -10,7 +10,7 @@ namespace Torritix.Tests.TechHubCommon;
 /// </summary>
 public class TransmissionDataTests
 {
-    private static readonly ClientInformation Client = new(ClientAppId.New(), "SupportAssist", "4.2.0");
+    private static readonly ClientInformation Client = new(ClientAppId.New(), "ClientApp", "4.2.0");
     private static readonly DatatypeId Mouse = new MouseData().Metadata.DatatypeId;
     private static readonly DatatypeId Board = new SystemboardInfo().Metadata.DatatypeId;
 
