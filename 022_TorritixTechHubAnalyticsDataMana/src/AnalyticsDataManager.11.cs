@@ -20,13 +20,6 @@ using Torritix.TechHub.Sdk.Metadata;
 
 namespace Torritix.TechHub.Analytics.DataManager
 {
-	#region Plug-in Attributes 
-	[DtpPlugin("{7655467a-8988-4e0b-879a-db79ca2d6c4a}", "Analytics Data Manager Plugin", "Provides access to analytics data and entity methods")]
-		[DtpPublisher]
-		[PublishedInterface(typeof(IDataManager))]
-		[PluginRequires(Id = "{024189cd-e1fe-49a9-b07e-e0d9ac262945}", Version = "3.5.13.8973", AllowDynamicResolving = true)]
-
-	#endregion Plug-in Attributes
 	public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
 	{
 		#region Conversion.

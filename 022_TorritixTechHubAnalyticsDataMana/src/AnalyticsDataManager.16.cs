@@ -29,12 +29,6 @@ namespace Torritix.TechHub.Analytics.DataManager
     /// health alerts
     ///
     /// </summary>
-    [DtpPlugin("{7655467a-8988-4e0b-879a-db79ca2d6c4a}",
-       "Analytics Data Manager Plugin",
-       "Provides access to analytics data and entity methods")]
-    [DtpPublisher]
-    [PublishedInterface(typeof(IDataManager))]
-    [PluginRequires(Id = "{024189cd-e1fe-49a9-b07e-e0d9ac262945}", Version = "3.5.13.8973", AllowDynamicResolving = true)]
     public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager,
         IRegistrationSupport, IStreamingSupport, IInitializationNotificationSupport, IDataManagement,
         IDatatypeStatePersistence, IConfigurationProfilePersistence, IAgentPlugin, IFrameworkPlugin

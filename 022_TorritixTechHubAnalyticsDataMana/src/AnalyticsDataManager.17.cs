@@ -59,7 +59,7 @@ namespace Torritix.TechHub.Analytics.DataManager
                                             .ConfigureAwait(false)
                                             .GetAsyncEnumerator();
 
-            while (await enumerator.MoveNextAsync().ConfigureAwait(false))
+            while (await enumerator.MoveNextAsync())
             {
                 var item = enumerator.Current;
                 // The token is checked before every yield, so a cancelled consumer gets no further
@@ -89,7 +89,7 @@ namespace Torritix.TechHub.Analytics.DataManager
                                             .ConfigureAwait(false)
                                             .GetAsyncEnumerator();
 
-            while (await enumerator.MoveNextAsync().ConfigureAwait(false))
+            while (await enumerator.MoveNextAsync())
             {
                 var item = enumerator.Current;
                 cancellationToken.ThrowIfCancellationRequested();

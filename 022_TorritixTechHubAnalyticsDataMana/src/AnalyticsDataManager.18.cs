@@ -7,6 +7,7 @@ using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
@@ -24,7 +25,10 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
 {
 	#region Fields
 
+	// Left out: IPluginContext stands nowhere and nothing reads the field.
+#if NOT_IN_TREE
 	private IPluginContext? _pluginContext;
+#endif
 
 	#endregion Fields
 }

@@ -183,7 +183,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
         _log.Trace($"{nameof(RetrieveCustomAlertRequestsAsync)}: Retrieving custom alert requests from the data store");
         IDbDataParameter[] parameters      =
         [
-            await CreateParameterAsync(ClientAppIdFieldName, clientAppId),
+            await CreateParameterAsync(ClientAppIdFieldName, clientAppId, ct),
             await CreateParameterAsync(DatatypeIdFieldName, datatypeId, ct)
         ];
         var            conditions           = new[] {"=", "="};
@@ -192,7 +192,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
         IDbDataParameter? paramItem = null;
         if (itemId.IsSpecific)
         {
-            paramItem = await CreateParameterAsync(ItemIdFieldName, itemId);
+            paramItem = await CreateParameterAsync(ItemIdFieldName, itemId, ct);
             parameters = [.. parameters, paramItem];
             conditions = [.. conditions, "="];
         }
@@ -209,22 +209,9 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
                 anyResults = true;
             }
 
-            yield return new()
-            {
-                ClientAppId = clientAppId,
-                DatatypeId  = datatypeId,
-                ItemId =
-                    itemId.IsSpecific
-                        ? itemId
-                        : ItemId.FromBase64String(row[ItemIdFieldName] as string ??
-                                                  throw new RecordRetrievalException("Missing the ItemIdFieldName column")),
-                RequestId  = row[RequestIdFieldName] as string ?? throw new RecordRetrievalException("Missing the RequestIdFieldName column"),
-                Received   = DateTimeOffset.Parse(row[ReceivedFieldName] as string ?? throw new RecordRetrievalException("Missing the ReceivedFieldName column")),
-                Expires    = DateTimeOffset.Parse(row[ExpiresFieldName] as string  ?? throw new RecordRetrievalException("Missing the row[ExpiresFieldName] column")),
-                Duration   = TimeSpan.Parse(row[DurationFieldName] as string       ?? throw new RecordRetrievalException("Missing the row[DurationFieldName] column")),
-                Parameters = JsonConvert.DeserializeObject(row[PARAMETERS_FIELD_NAME] as string ?? throw new RecordRetrievalException("Missing the PARAMETERS_FIELD_NAME column")) as IAlertParameters
-                             ?? throw new RecordRetrievalException("Unable to parse alert parameters field."),
-            };
+            // The parameters stay in their stored (JSON) form: an interface is not read back from
+            // JSON. Expires follows from Received and Duration.
+            yield return row.ToCustomAlertRequestData();
         }
 
         _log.Trace($"{nameof(RetrieveCustomAlertRequestsAsync)}: Retrieved {(anyResults ? " some" : "no")} custom alert requests from the data store");
@@ -258,6 +245,8 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
         return allRequests;
     }
 
+    // Left out: clashes with RetrieveAlertSubscriptionRequestsForClientAsync in AnalyticsDataManager.11.cs, whose copy reads the subscriptions of every client for a null client id, as RemoveExpiredAlertSubscriptionAsync asks.
+#if CLASHING_COPY
     /// <summary>
     /// Retrieve all the AlertSubscription for a client
     /// </summary>
@@ -302,6 +291,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
 
         _log.Trace($"{nameof(RetrieveAlertSubscriptionRequestsForClientAsync)}: Retrieved {(anyResults ? " some" : "no")} alert subscriptions from the data store");
     }
+#endif
 
     #endregion Alert Subscription Entity Methods
 
@@ -329,13 +319,13 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
         var ct = cs.Token;
 
         _log.Trace($"{nameof(RetrieveSavedAlertDataForClientAsync)}: Retrieving saved alert data for client from {fromTime} to {toTime}.");
-        // The time window is half-open: Received >= fromTime and < toTime. For example, from 10:00
+        // The time window is half-open: Timestamp >= fromTime and < toTime. For example, from 10:00
         // to 11:00 includes a record received at 10:00 but not one received at 11:00, so adjacent
         // windows never return the same record twice.
         await foreach (var val in RetrieveSavedAlertDataForClientHelperAsync(clientAppId, datatypeId,itemId,
             [
-                (await CreateParameterAsync(ReceivedFieldName, fromTime, ct), ">="),
-                (await CreateParameterAsync(ReceivedFieldName, toTime, ct), "<"),
+                (await CreateParameterAsync("Timestamp", fromTime, ct), ">="),
+                (await CreateParameterAsync("Timestamp", toTime, ct), "<"),
             ],
             ct))
         {
@@ -420,8 +410,8 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
         // The range is treated as Start inclusive and End exclusive, the same as the
         // client-specific retrieval.
         await foreach ((long id, IAlertDatatypeItem item, string? parameters) in RetrieveSavedAlertDataWithIdsHelperAsync(datatypeId, itemId,
-            [ (await CreateParameterAsync(ReceivedFieldName, range.Start, ct),">="),
-            (await CreateParameterAsync(ReceivedFieldName, range.End, ct),"<")],
+            [ (await CreateParameterAsync("Timestamp", range.Start, ct),">="),
+            (await CreateParameterAsync("Timestamp", range.End, ct),"<")],
             ct))
         {
             ct.ThrowIfCancellationRequested();
@@ -447,7 +437,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
 
         _log.Trace($"{nameof(RetrieveSavedAlertDataWithIdsAsync)}: Retrieving saved alert data for client from {from} to {to}."); await foreach ((long id,
             IAlertDatatypeItem item, string? parameters) in
-            RetrieveSavedAlertDataWithIdsHelperAsync(datatypeId, itemId, [(await CreateParameterAsync(ReceivedFieldName, from, ct), ">="), (await CreateParameterAsync(ReceivedFieldName, to, ct), "<"),],
+            RetrieveSavedAlertDataWithIdsHelperAsync(datatypeId, itemId, [(await CreateParameterAsync("Timestamp", from, ct), ">="), (await CreateParameterAsync("Timestamp", to, ct), "<"),],
                 ct))
         {
             // Cancellation is checked per yielded item as well as inside the helper.
@@ -673,7 +663,8 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
             await CreateParameterAsync(ClientAppIdFieldName, clientAppId, ct).ConfigureAwait(false),
             await CreateParameterAsync(DatatypeIdFieldName, request.DatatypeId, ct).ConfigureAwait(false),
             await CreateParameterAsync(ItemIdFieldName, request.ItemId, ct).ConfigureAwait(false),
-            await CreateParameterAsync("Parameters", request.Parameters is not null ? JsonConvert.SerializeObject(request.Parameters) : string.Empty, ct).ConfigureAwait(false),
+            // The subscription holds its parameters already serialized (JSON), so they are stored as they are.
+            await CreateParameterAsync("Parameters", request.Parameters ?? string.Empty, ct).ConfigureAwait(false),
             await CreateParameterAsync(ReceivedFieldName, request.Received, ct).ConfigureAwait(false),
             await CreateParameterAsync(DurationFieldName, request.Duration, ct).ConfigureAwait(false)
         ];

@@ -101,15 +101,15 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
             var dt = data.Tables[0]!.AsEnumerable();
             var dataRowIds = retrievalOption switch
             {
-                TelemetryAnalyticsRetrievalOption.GetAllAnalysis => dt.Select(r => r.Field<long>("Id")).ToList(),
-                TelemetryAnalyticsRetrievalOption.GetLatestAnalysis => dt
+                TelemetryAnalyticsRetrievalOption.All => dt.Select(r => r.Field<long>("Id")).ToList(),
+                TelemetryAnalyticsRetrievalOption.LastSample => dt
                     .OrderByDescending(r => DateTime.Parse(r.Field<string>("Timestamp")!, CultureInfo.InvariantCulture)).Take(1).Select(r => r.Field<long>("Id")).ToList(),
-                TelemetryAnalyticsRetrievalOption.GetLatestDailyAnalysisForEachUniqueDay => dt
+                TelemetryAnalyticsRetrievalOption.LastSamplePerDay => dt
                     .GroupBy(r => DateTime.Parse(r.Field<string>("Timestamp")!, CultureInfo.InvariantCulture).Date).Select(g => g.OrderByDescending(r => DateTime.Parse(r.Field<string>("Timestamp")!, CultureInfo.InvariantCulture)).First()).Select(r => r.Field<long>("Id")).ToList(),
-                TelemetryAnalyticsRetrievalOption.GetAllAnalysisByAnalysisValue => dt.Where(r => r.Field<long>(filedName) == analysisType).Select(r => r.Field<long>("Id")).ToList(),
-                TelemetryAnalyticsRetrievalOption.GetLatestAnalysisByAnalysisValue => dt.Where(r => r.Field<long>(filedName) == analysisType)
+                TelemetryAnalyticsRetrievalOption.AllDaily => dt.Where(r => r.Field<long>(filedName) == analysisType).Select(r => r.Field<long>("Id")).ToList(),
+                TelemetryAnalyticsRetrievalOption.LastDailySample => dt.Where(r => r.Field<long>(filedName) == analysisType)
                     .OrderByDescending(r => DateTime.Parse(r.Field<string>("Timestamp")!, CultureInfo.InvariantCulture)).Take(1).Select(r => r.Field<long>("Id")).ToList(),
-                TelemetryAnalyticsRetrievalOption.GetLatestDailyAnalysisByAnalysisValueForEachUniqueDay => dt.Where(r => r.Field<long>(filedName) == analysisType)
+                TelemetryAnalyticsRetrievalOption.LastDailySamplePerDay => dt.Where(r => r.Field<long>(filedName) == analysisType)
                     .GroupBy(r => DateTime.Parse(r.Field<string>("Timestamp")!, CultureInfo.InvariantCulture).Date).Select(g => g.OrderByDescending(r => DateTime.Parse(r.Field<string>("Timestamp")!, CultureInfo.InvariantCulture)).First()).Select(r => r.Field<long>("Id")).ToList(),
                 _ => new List<long> { }
             };
@@ -145,7 +145,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
                 // A row whose item comes back with LastHubUpdateTimeUtc equal to
                 // DateTimeOffset.MinValue stops the enumeration with a corruption exception
                 // carrying column 4; items already yielded stay with the caller.
-                yield return item.LastHubUpdateTimeUtc != DateTimeOffset.MinValue ? (item.DatatypeId, item) : throw new HubDataCorruptionException("Analytics DM","RetrieveSavedDataAsync", dataRow[4]);
+                yield return item.Timestamp != DateTimeOffset.MinValue ? (new DatatypeId(dataRow.Field<string>("DatatypeId")!), item) : throw new HubDataCorruptionException("Analytics DM","RetrieveSavedDataAsync", dataRow[4]);
             }
         }
 
@@ -161,30 +161,26 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
         /// <param name="ct">The cancellation token</param>
         public async Task UpdateAlertsWithClientAppIdAsync(IEnumerable<ItemAndAppIds<IAlertDatatypeItem>> items, CancellationToken ct)
         {
-            using var table = AlertRequestingAppIds();
+            await _notificationSupport.WaitForStartAsync(ct).ConfigureAwait(false);
             foreach (var item in items)
             {
-                // Only the first requesting-app id and the first app id of each item are written,
-                // so both lists must hold at least one entry or indexing throws.
-                var param = new ListDictionary
-                {
-                    { "AlertResultsRowId", item.Item.RequestingAppIds[0] },
-                    { "AppId", item.AppIds[0] }
-                };
-                // One record is written per item, each awaited in turn; a failure part way leaves
+                // Each client app of the item is linked to the stored rows of the alert (same alert
+                // id and item id), as SaveAlertDatatypeAsync links them for new rows.
+                using var data = await _dataStore!.ReadRecordByReferenceAsync(AlertResults(),
+                [
+                    (await CreateParameterAsync("AlertId", item.Item.AlertId, ct).ConfigureAwait(false), "="),
+                    (await CreateParameterAsync(ItemIdFieldName, item.Item.ItemId, ct).ConfigureAwait(false), "=")
+                ], ConditionalOperator.AND, ct).ConfigureAwait(false);
+                var requests = data.Tables[0].AsEnumerable().SelectMany(r => item.ClientAppIds.Select(appId =>
+                    DbRequestCreateRecord.Create(
+                        DbParameterDescriptor.Create(ClientAppIdFieldName, appId),
+                        DbParameterDescriptor.Create("AlertResultsRowId", r.Field<long>("Id"), DbType.Int64))));
+                // One record is written per row and client app; a failure part way leaves
                 // the earlier records written.
-                await _dataStore!.WriteRecordAsync(table, param, ct).ConfigureAwait(false);
+                await _dataStore!.CreateMultipleRecordsByReferenceAsync(AlertRequestingAppIds(), requests, ct).ConfigureAwait(false);
             }
         }
 
-        /// <summary>
-        /// Loads the daily alert data for a specific datatype within a specified time range.
-        /// </summary>
-        /// <param name="datatypeId">The ID of the datatype to load the daily alert data for.</param>
-        /// <param name="fromTime">The starting time of the time range.</param>
-        /// <param name="toTime">The ending time of the time range.</param>
-        /// <param name="ct">The cancellation token to cancel the operation.</param>
-        /// <returns>An asynchronous enumerable collection of tuples containing the alert datatype item and the last hub update time.</returns>
         public async IAsyncEnumerable<(IAlertDatatypeItem, string)> LoadDailyAlertDataAsync(DatatypeId datatypeId,  DateTimeOffset fromTime, DateTimeOffset toTime, [EnumeratorCancellation]CancellationToken ct)
         {
             // The procedure receives UTC times; callers may pass any offset since it is converted
@@ -208,10 +204,12 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
             {
                 // Each result row is read by position: columns 1 to 3 are text, 4 a long and 5 the
                 // value returned alongside the item; null columns fall back to empty text or 0.
-                var item =
-                    new AlertDatatypeItem(datatypeId, (string?) alert?[1] ?? string.Empty, (string?) alert?[2] ?? string.Empty,
-                                          (string?) alert?[3] ?? string.Empty, (long?) alert?[4] ?? 0L,
-                                          datatypeId.SubType ?? new List<string>(), null, null);
+                var item = new AlertDatatypeItem
+                {
+                    ItemId = ItemIdFromString((string?) alert?[1] ?? string.Empty),
+                    SerializedBlob = ParseByteArrayValue((string?) alert?[2] ?? string.Empty) ?? [],
+                    Timestamp = DateTimeOffset.Parse((string?) alert?[3] ?? DateTime.UnixEpoch.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture),
+                };
 
                 yield return (item, (string?) alert?[5]?? string.Empty);
             }
@@ -231,7 +229,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
             // DateTimeOffset.MinValue or MaxValue is passed as null. Each bound runs its own
             // query, so results for the lower and upper bound are yielded separately and may
             // overlap.
-            foreach (var idParam in await CreateParametersAsync(new Dictionary<string, object?> { { "FromTime", range.From != DateTimeOffset.MinValue ? range.From.UtcDateTime: null}, { "ToTime", range.To != DateTimeOffset.MaxValue ? range.To.UtcDateTime : null} }, cancellationToken).ConfigureAwait(false))
+            foreach (var idParam in await CreateParametersAsync(new Dictionary<string, object?> { { "FromTime", range.Start != DateTimeOffset.MinValue ? range.Start.UtcDateTime: null}, { "ToTime", range.End != DateTimeOffset.MaxValue ? range.End.UtcDateTime : null} }, cancellationToken).ConfigureAwait(false))
             {
                 using (idParam)
                 {
@@ -257,7 +255,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
         {
             // Unlike the range-filtered queries, the daily procedure always receives both bounds,
             // including MinValue or MaxValue when the range is open.
-            var p = (await CreateParametersAsync(new Dictionary<string, object?>() { { "@FromTime", range.From.UtcDateTime }, { "@ToTime", range.To.UtcDateTime } }, cancellationToken).ConfigureAwait(false)).ToArray();
+            var p = (await CreateParametersAsync(new Dictionary<string, object?>() { { "@FromTime", range.Start.UtcDateTime }, { "@ToTime", range.End.UtcDateTime } }, cancellationToken).ConfigureAwait(false)).ToArray();
             IList<List<object?>?>? analysis = null;
 
             using (p[0])
@@ -271,10 +269,12 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
 
             foreach (var calc in analysis)
             {
-                var item = new AnalysisDatatypeItem(datatypeId, (string?) calc?[1] ?? string.Empty,
-                                                    (string?) calc?[2] ?? string.Empty, (string?) calc?[3] ?? string.Empty,
-                                                    DateTime.Parse((string?) calc?[5] ?? DateTime.UnixEpoch.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture), 
-                                                    (long?) calc?[4] ?? 0L);
+                var item = new AnalysisDatatypeItem
+                {
+                    ItemId = ItemIdFromString((string?) calc?[1] ?? string.Empty),
+                    SerializedBlob = ParseByteArrayValue((string?) calc?[2] ?? string.Empty) ?? [],
+                    Timestamp = DateTime.Parse((string?) calc?[5] ?? DateTime.UnixEpoch.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture),
+                };
 
                 // Column 0 is the row id; a null row yields id 0.
                 yield return ((long) (calc?[0] ?? 0L), item);
@@ -297,15 +297,15 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
             //Retrieve Row Ids based on parameters provided. If startTime or endTime is provided it will be used in the search
             var rowIds =
                 await RetrieveDataRowIdsHelperAsync(null, datatypeId, itemId, true, additionalQueryParameters,
-                    TelemetryAnalyticsRetrievalOption.GetLatestAnalysis, ct).ConfigureAwait(false);
-            using var table = AnalysisResults();
+                    TelemetryAnalyticsRetrievalOption.LastSample, ct).ConfigureAwait(false);
+            var table = AnalysisResults();
 
             //Retrieve date from the Analysis Datatype 
             await foreach ((_, IAnalysisDatatypeItem analysisDatatypeItem) in RetrieveSavedDataAsync(rowIds, CreateAnalysisDatatypeItemAsync, table, ct).ConfigureAwait(false))
             {
                 // The first tuple value is the item's update time in UTC ticks, not the data store
                 // row id.
-                yield return (analysisDatatypeItem.LastHubUpdateTimeUtc.UtcDateTime.Ticks, analysisDatatypeItem);
+                yield return (analysisDatatypeItem.Timestamp.UtcDateTime.Ticks, analysisDatatypeItem);
             }
         }
 
@@ -320,7 +320,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
         /// <returns>An asynchronous enumerable of analysis datatype items.</returns>
         public async IAsyncEnumerable<IAnalysisDatatypeItem> RetrieveSavedAnalysisDataForClientAsync(ClientAppId clientAppId, DatatypeId datatypeId, ItemId itemId, TimeRange range, [EnumeratorCancellation]CancellationToken cancellationToken)
         {
-            foreach (var idParam in await CreateParametersAsync(new Dictionary<string, object?> { { "FromTime", range.From != DateTimeOffset.MinValue ? range.From.UtcDateTime: null}, { "ToTime", range.To != DateTimeOffset.MaxValue ? range.To.UtcDateTime : null} }, cancellationToken).ConfigureAwait(false))
+            foreach (var idParam in await CreateParametersAsync(new Dictionary<string, object?> { { "FromTime", range.Start != DateTimeOffset.MinValue ? range.Start.UtcDateTime: null}, { "ToTime", range.End != DateTimeOffset.MaxValue ? range.End.UtcDateTime : null} }, cancellationToken).ConfigureAwait(false))
             {
                 using (idParam)
                 {
@@ -343,7 +343,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
         public async IAsyncEnumerable<IAnalysisDatatypeItem> RetrieveDailySavedAnalysisDataForClientAsync(ClientAppId clientAppId, DatatypeId datatypeId, ItemId itemId, TimeRange range, [EnumeratorCancellation]CancellationToken cancellationToken)
         {
 
-            var p = (await CreateParametersAsync(new Dictionary<string, object?>() { { "@FromTime", range.From.UtcDateTime }, { "@ToTime", range.To.UtcDateTime } }, cancellationToken).ConfigureAwait(false)).ToArray();
+            var p = (await CreateParametersAsync(new Dictionary<string, object?>() { { "@FromTime", range.Start.UtcDateTime }, { "@ToTime", range.End.UtcDateTime } }, cancellationToken).ConfigureAwait(false)).ToArray();
             IList<List<object?>?>? data = null;
 
             // Without a configured procedure name nothing is returned, and the parameters created
@@ -361,10 +361,12 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
 
             foreach (var analysis in data)
             {
-                var item = new AnalysisDatatypeItem(datatypeId, (string?) analysis?[1] ?? string.Empty,
-                                               (string?) analysis?[2] ?? string.Empty, (string?) analysis?[3] ?? string.Empty,
-                                               DateTime.Parse((string?) analysis?[5] ?? DateTime.UnixEpoch.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture), 
-                                               (long?) analysis?[4] ?? 0L);
+                var item = new AnalysisDatatypeItem
+                {
+                    ItemId = ItemIdFromString((string?) analysis?[1] ?? string.Empty),
+                    SerializedBlob = ParseByteArrayValue((string?) analysis?[2] ?? string.Empty) ?? [],
+                    Timestamp = DateTime.Parse((string?) analysis?[5] ?? DateTime.UnixEpoch.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture),
+                };
                 yield return item;
             }
 
@@ -386,8 +388,8 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
             //Retrieve Row Ids based on parameters provided. If startTime or endTime is provided it will be used in the search
             var rowIds =
                 await RetrieveDataRowIdsHelperAsync(clientAppId, datatypeId, itemId, true, additionalQueryParameters,
-                    TelemetryAnalyticsRetrievalOption.GetLatestAnalysis, ct).ConfigureAwait(false);
-            using var table = AnalysisResults();
+                    TelemetryAnalyticsRetrievalOption.LastSample, ct).ConfigureAwait(false);
+            var table = AnalysisResults();
 
             //Retrieve date from the Analysis Datatype
            await foreach ((DatatypeId _, IAnalysisDatatypeItem analysisDatatypeItem) in RetrieveSavedDataAsync(rowIds, CreateAnalysisDatatypeItemAsync, table, ct).ConfigureAwait(false))
@@ -410,7 +412,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
 
             // Each bound is queried separately, as in the analysis variant, so up to two result
             // sets are yielded one after the other.
-            foreach (var idParam in await CreateParametersAsync(new Dictionary<string, object?> { { "FromTime", range.From != DateTimeOffset.MinValue ? range.From.UtcDateTime: null}, { "ToTime", range.To != DateTimeOffset.MaxValue ? range.To.UtcDateTime : null} }, cancellationToken).ConfigureAwait(false))
+            foreach (var idParam in await CreateParametersAsync(new Dictionary<string, object?> { { "FromTime", range.Start != DateTimeOffset.MinValue ? range.Start.UtcDateTime: null}, { "ToTime", range.End != DateTimeOffset.MaxValue ? range.End.UtcDateTime : null} }, cancellationToken).ConfigureAwait(false))
             {
                 using (idParam)
                 {
@@ -432,17 +434,25 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
         public async IAsyncEnumerable<(long, IAlertDatatypeItem, string)> RetrieveSavedAlertDataWithIdsAsync(DatatypeId datatypeId, ItemId itemId, TimeRange range, [EnumeratorCancellation]CancellationToken cancellationToken)
         {
 
-            foreach (var idParam in await CreateParametersAsync(new Dictionary<string, object?> { { "FromTime", range.From != DateTimeOffset.MinValue ? range.From.UtcDateTime: null}, { "ToTime", range.To != DateTimeOffset.MaxValue ? range.To.UtcDateTime : null} }, cancellationToken).ConfigureAwait(false))
+            foreach (var idParam in await CreateParametersAsync(new Dictionary<string, object?> { { "FromTime", range.Start != DateTimeOffset.MinValue ? range.Start.UtcDateTime: null}, { "ToTime", range.End != DateTimeOffset.MaxValue ? range.End.UtcDateTime : null} }, cancellationToken).ConfigureAwait(false))
             {
                 using (idParam)
                 {
-                    await foreach (var item in RetrieveSavedAlertDataWithIdsHelperAsync(datatypeId, itemId, cancellationToken, new List<(IDbDataParameter, string)> { (idParam, idParam.ParameterName.Contains("To") ? "<" : ">") }).ConfigureAwait(false))
+                    await foreach (var item in RetrieveSavedAlertDataWithIdsHelperAsync(datatypeId, itemId, new List<(IDbDataParameter, string)> { (idParam, idParam.ParameterName.Contains("To") ? "<" : ">") }, cancellationToken).ConfigureAwait(false))
                         yield return item;
                 }
 
             }
         }
 
+        /// <summary>
+        /// The alert item of an <c>AlertResults</c> row: <see cref="CreateAlert"/> reads the columns that
+        /// <see cref="AddRecordsAsync"/> writes.
+        /// </summary>
+        private Task<IAlertDatatypeItem> CreateAlertDatatypeItemAsync(DataRow row, CancellationToken ct) => CreateAlert(row, ct);
+
+        // Left out: reads a tag table, columns and an AlertDatatypeItem constructor that stand nowhere; the AlertResults row is read by CreateAlert in AnalyticsDataManager.8.cs.
+#if OTHER_SCHEMA
         /// <summary>
         /// Converts a DataRow from the Database into a IAlertDatatypeItem for Alert.
         /// </summary>
@@ -478,6 +488,10 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
             return item;
         }
 
+#endif
+
+        // Left out: clashes with CreateAnalysisDatatypeItemAsync in AnalyticsDataManager.9.cs, whose copy reads the columns of the AnalysisResults table.
+#if CLASHING_COPY
         /// <summary>
         /// Converts a DataRow from the Database into a IAnalysisDatatypeItem.
         /// </summary>
@@ -504,4 +518,5 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
                 DateTime.Parse((string)row[9]!, CultureInfo.InvariantCulture));
             return item;
         }
+#endif
     }

@@ -55,7 +55,7 @@ namespace Torritix.TechHub.Analytics.DataManager
 
             ColumnInfo[] AnalysisResultsColumns =
                 {
-                new ColumnInfo {Name = "Id",                   Type = typeof(long),           Constraint = ColumnConstraint.ForeignKey},
+                new ColumnInfo {Name = "Id",                   Type = typeof(long),           Constraint = ColumnConstraint.PrimaryKey},
                 new ColumnInfo {Name = "DatatypeId",           Type = typeof(Guid),           Constraint = ColumnConstraint.NotNull},
                 new ColumnInfo {Name = "ItemId",               Type = typeof(string),         Constraint = ColumnConstraint.NotNull},
                 new ColumnInfo {Name = "Value",                Type = typeof(string),         Constraint = ColumnConstraint.NotNull},
@@ -69,15 +69,17 @@ namespace Torritix.TechHub.Analytics.DataManager
                 new ColumnInfo {Name = "InputQuality",         Type = typeof(double),         Constraint = ColumnConstraint.NotNull},
                 new ColumnInfo {Name = "CollectionDetails",    Type = typeof(string),         Constraint = ColumnConstraint.None},
                 new ColumnInfo {Name = "PluginId",             Type = typeof(Guid),           Constraint = ColumnConstraint.NotNull},
-                new ColumnInfo {Name = "PluginVersion",        Type = typeof(string),         Constraint = ColumnConstraint.NotNull}
+                new ColumnInfo {Name = "PluginVersion",        Type = typeof(string),         Constraint = ColumnConstraint.NotNull},
+                new ColumnInfo {Name = "Current",              Type = typeof(bool),           Constraint = ColumnConstraint.None}
                 };
 
             // Note: schema change from version 0.0.0.8 to 0.0.0.9 - now allows 'Null' values in provided instrumentation
-            _analysisResults = await _dataStore.CreateTableReferenceAsync("AnalysisResults", new VersionInfo(0, 0, 0, 9), AnalysisResultsColumns, CreationDisposition.OpenOrCreate, cancellationToken);
+            // Note: schema change from version 0.0.0.9 to 0.0.0.10 - the 'Current' flag that SaveAnalysisDatatypeAsync writes
+            _analysisResults = await _dataStore.CreateTableReferenceAsync("AnalysisResults", new VersionInfo(0, 0, 0, 10), AnalysisResultsColumns, CreationDisposition.OpenOrCreate, cancellationToken);
 
             ColumnInfo[] AlertResultsColumns =
                 {
-                new ColumnInfo {Name = "Id",                   Type = typeof(Int64),          Constraint = ColumnConstraint.ForeignKey},
+                new ColumnInfo {Name = "Id",                   Type = typeof(Int64),          Constraint = ColumnConstraint.PrimaryKey},
 
                 new ColumnInfo {Name = "DatatypeId",           Type = typeof(Guid),           Constraint = ColumnConstraint.NotNull},
                 new ColumnInfo {Name = "ItemId",               Type = typeof(string),         Constraint = ColumnConstraint.NotNull},
@@ -126,7 +128,7 @@ namespace Torritix.TechHub.Analytics.DataManager
                     await CreateParameterAsync("ClientAppId", null, DbType.AnsiString, cancellationToken),
                     await CreateParameterAsync("AnalysisResultsRowId", null, DbType.AnsiString, cancellationToken) // changing from 'AnalysisResultsId' to 'AnalysisResultsRowId'
                },
-               UniqueIndexBehavior.AllowDuplicates, cancellationToken);
+               UniqueIndexBehavior.NotUnique, cancellationToken);
 
 
             // ClientAppIds and AlertResultsRowId (AlertResultsRowId instead of AlertResultsId) 
@@ -146,7 +148,7 @@ namespace Torritix.TechHub.Analytics.DataManager
                     await CreateParameterAsync("ClientAppId", null, DbType.AnsiString, cancellationToken),
                     await CreateParameterAsync("AlertResultsRowId", null, DbType.AnsiString, cancellationToken) // changing from 'AlertResultsId' to 'AlertResultsRowId'
                },
-               UniqueIndexBehavior.AllowDuplicates, cancellationToken);
+               UniqueIndexBehavior.NotUnique, cancellationToken);
 
             //============================
 

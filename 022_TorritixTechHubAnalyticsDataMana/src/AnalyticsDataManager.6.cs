@@ -137,7 +137,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
 
         // The cutoff is inclusive: rows whose timestamp equals expiryDateTime are selected too,
         // matching the "before or on" wording in the logs.
-        using var result = await _dataStore!.ReadRecordByReferenceAsync(AnalyticDBConstants.AlertResults(),
+        using var result = await _dataStore!.ReadRecordByReferenceAsync(AlertResults(),
             new[] { (await CreateParameterAsync(AnalyticDBConstants.Timestamp_Column,
                                                 expiryDateTime,
                                                 ct).ConfigureAwait(false),
@@ -173,18 +173,18 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
                                 alertId!,
                                 ct)
                             .ConfigureAwait(false);
-                var removed = await _dataStore!.DeleteRecordByReferenceAsync(AnalyticDBConstants.AlertIdsReference(),
+                var removed = await _dataStore!.DeleteRecordByReferenceAsync(AlertIdsReference(),
                     alertIdParam,
                     DtpDBConstantStrings.Equals,
                     cancellationToken: ct)
                     .ConfigureAwait(false);
 
-                _log.Trace($"{removed} rows were deleted from the {nameof(AnalyticDBConstants.AlertIdsReference)} table " +
+                _log.Trace($"{removed} rows were deleted from the {nameof(AlertIdsReference)} table " +
                             $"({AnalyticDBConstants.AlertId_Column}: {alertId})");
             }
             catch (Exception e)
             {
-                _log.Error(e, $"Error cleaning-up {nameof(AnalyticDBConstants.AlertIdsReference)} where the " +
+                _log.Error(e, $"Error cleaning-up {nameof(AlertIdsReference)} where the " +
                         $"{AnalyticDBConstants.AlertId_Column} is {alertId}");
             }
         }
@@ -206,13 +206,13 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
                                 ct).ConfigureAwait(false);
 
                 //delete any AlertRequestingAppIds related to this row
-                var removed = await _dataStore!.DeleteRecordByReferenceAsync(AnalyticDBConstants.AlertRequestingAppIds(),
+                var removed = await _dataStore!.DeleteRecordByReferenceAsync(AlertRequestingAppIds(),
                     param,
                     DtpDBConstantStrings.Equals,
                     cancellationToken: ct)
                     .ConfigureAwait(false);
 
-                _log.Trace($"{removed} rows were deleted from the {nameof(AnalyticDBConstants.AlertRequestingAppIds)} table " +
+                _log.Trace($"{removed} rows were deleted from the {nameof(AlertRequestingAppIds)} table " +
                             $"(ResultsRowId: {rowId})");
 
                 param = await CreateParameterAsync(AnalyticDBConstants.Id_Column,
@@ -221,19 +221,19 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
                                 ct).ConfigureAwait(false);
 
                 //delete the AlertResults row
-                removed = await _dataStore!.DeleteRecordByReferenceAsync(AnalyticDBConstants.AlertResults(),
+                removed = await _dataStore!.DeleteRecordByReferenceAsync(AlertResults(),
                     param,
                     DtpDBConstantStrings.Equals,
                     cancellationToken: ct)
                     .ConfigureAwait(false);
 
-                _log.Trace($"{removed} row was deleted from the {nameof(AnalyticDBConstants.AlertResults)} table (Id: {rowId})");
+                _log.Trace($"{removed} row was deleted from the {nameof(AlertResults)} table (Id: {rowId})");
 
                 removedRowsCount++;
             }
             catch (Exception e)
             {
-                _log.Error(e, $"Error cleaning-up {nameof(AnalyticDBConstants.AlertRequestingAppIds)} and {nameof(AnalyticDBConstants.AlertResults)} where the Id is {rowId}");
+                _log.Error(e, $"Error cleaning-up {nameof(AlertRequestingAppIds)} and {nameof(AlertResults)} where the Id is {rowId}");
             }
         }
 
@@ -248,7 +248,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
         ct.ThrowIfCancellationRequested();
 
         // Inclusive cutoff, same as for alert results.
-        using var result = await _dataStore!.ReadRecordByReferenceAsync(AnalyticDBConstants.AnalysisResults(),
+        using var result = await _dataStore!.ReadRecordByReferenceAsync(AnalysisResults(),
                 new[] { (await CreateParameterAsync(AnalyticDBConstants.Timestamp_Column, expiryDateTime, ct).ConfigureAwait(false),
                             DtpDBConstantStrings.LessThanOrEqualTo) },
             cancellationToken: ct).ConfigureAwait(false);
@@ -278,18 +278,18 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
                                 analysisId!,
                                 ct)
                             .ConfigureAwait(false);
-                var removed = await _dataStore!.DeleteRecordByReferenceAsync(AnalyticDBConstants.AnalysisIdsReference(),
+                var removed = await _dataStore!.DeleteRecordByReferenceAsync(AnalysisIdsReference(),
                         analysisIdParam,
                         DtpDBConstantStrings.Equals,
                         cancellationToken: ct)
                     .ConfigureAwait(false);
 
-                _log.Trace($"{removed} rows were deleted from the {nameof(AnalyticDBConstants.AnalysisIdsReference)} table " +
+                _log.Trace($"{removed} rows were deleted from the {nameof(AnalysisIdsReference)} table " +
                             $"({AnalyticDBConstants.AnalysisId_Column}: {analysisId})");
             }
             catch (Exception e)
             {
-                _log.Error(e, $"Error cleaning-up {nameof(AnalyticDBConstants.AnalysisIdsReference)} where the " +
+                _log.Error(e, $"Error cleaning-up {nameof(AnalysisIdsReference)} where the " +
                         $"{AnalyticDBConstants.AnalysisId_Column} is {analysisId}");
             }
         }
@@ -309,13 +309,13 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
                                 ct).ConfigureAwait(false);
 
                 //delete any AnalysisRequestingAppIds related to this row
-                var removed = await _dataStore!.DeleteRecordByReferenceAsync(AnalyticDBConstants.AnalysisRequestingAppIds(),
+                var removed = await _dataStore!.DeleteRecordByReferenceAsync(AnalysisRequestingAppIds(),
                         param,
                         DtpDBConstantStrings.Equals,
                         cancellationToken: ct)
                     .ConfigureAwait(false);
 
-                _log.Trace($"{removed} rows were deleted from the {nameof(AnalyticDBConstants.AnalysisRequestingAppIds)} table " +
+                _log.Trace($"{removed} rows were deleted from the {nameof(AnalysisRequestingAppIds)} table " +
                             $"({AnalyticDBConstants.AnalysisRequestingAppIdsTable_AnalysisResultsRowId_Column}: {rowId})");
 
                 param = await CreateParameterAsync(AnalyticDBConstants.Id_Column,
@@ -325,19 +325,19 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
                             .ConfigureAwait(false);
 
                 //delete the AnalysisResults row
-                removed = await _dataStore!.DeleteRecordByReferenceAsync(AnalyticDBConstants.AnalysisResults(),
+                removed = await _dataStore!.DeleteRecordByReferenceAsync(AnalysisResults(),
                         param,
                         DtpDBConstantStrings.Equals,
                         cancellationToken: ct)
                     .ConfigureAwait(false);
 
-                _log.Trace($"{removed} row was deleted from the {nameof(AnalyticDBConstants.AnalysisResults)} table (Id: {rowId})");
+                _log.Trace($"{removed} row was deleted from the {nameof(AnalysisResults)} table (Id: {rowId})");
 
                 removedRowsCount++;
             }
             catch (Exception e)
             {
-                _log.Error(e, $"Error cleaning-up {nameof(AnalyticDBConstants.AnalysisRequestingAppIds)} and {nameof(AnalyticDBConstants.AnalysisResults)} where the Id is {rowId}");
+                _log.Error(e, $"Error cleaning-up {nameof(AnalysisRequestingAppIds)} and {nameof(AnalysisResults)} where the Id is {rowId}");
             }
         }
 

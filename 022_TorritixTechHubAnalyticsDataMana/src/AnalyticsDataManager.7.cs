@@ -30,10 +30,6 @@ namespace Torritix.TechHub.Analytics.DataManager
     /// <summary>
     /// Plugin that provides access to analytic data and entity methods
     /// </summary>
-    [DtpPlugin(id: "{7655467a-8988-4e0b-879a-db79ca2d6c4a}", name: "Analytics Data Manager Plugin", description: "Provides access to analytics data and entity methods")]
-    [DtpPublisher]
-    [PublishedInterface(typeof(IDataManager))]
-    [PluginRequires(Id = "{024189cd-e1fe-49a9-b07e-e0d9ac262945}", Version = "3.5.13.8973", AllowDynamicResolving = true)]
     public sealed partial class AnalyticsDataManager : BaseDataManager,
                                                IDataManager,
                                                IRegistrationSupport,
@@ -82,7 +78,7 @@ namespace Torritix.TechHub.Analytics.DataManager
                 {
                     // Items are grouped by ItemId, so several results for the same item reach the
                     // data layer as one group, and ToItemGroup shapes each group.
-                    IEnumerable<(ItemId ItemId, IEnumerable<Torritix.TechHub.Sdk.Common.PluginInterfaces.IDatatypeItem> Items)> groups = itemAndAppIdCollection.GroupBy(x => x.Item.ItemId, x => x, ToItemGroup);
+                    IEnumerable<(ItemId ItemId, IEnumerable<Torritix.TechHub.Sdk.Common.PluginInterfaces.IDatatypeItem> Items)> groups = itemAndAppIdCollection.GroupBy(x => x.Item.ItemId, x => x, ToIdDataPair);
 
                     // This calls the overload that takes item groups, not this method, because the
                     // argument types differ. Groups with no items are filtered out, so only

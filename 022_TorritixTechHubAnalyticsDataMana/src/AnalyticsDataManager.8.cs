@@ -7,6 +7,7 @@ using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Analytics.Common;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
+using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common;
@@ -24,12 +25,6 @@ namespace Torritix.TechHub.Analytics.DataManager;
 /// <summary>
 /// Analytics Data Manager that conforms to TechHub DataManager plugin interfaces
 /// </summary>
-[DtpPlugin("{7655467a-8988-4e0b-879a-db79ca2d6c4a}",
-           "Analytics Data Manager Plugin",
-           "Provides access to analytics data and entity methods")]
-[DtpPublisher]
-[PublishedInterface(typeof(IDataManager))]
-[PluginRequires(Id = "{024189cd-e1fe-49a9-b07e-e0d9ac262945}", Version = "3.5.13.8973", AllowDynamicResolving = true)]
 public sealed partial class AnalyticsDataManager : BaseDataManager,
                                                    IDataManager,
                                                    IRegistrationSupport,

@@ -120,11 +120,11 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
             AnalysisType = (AnalysisType)row.GetIntegerField("AnalysisType"),
 
             AnalysisId = new AnalysisId(row.Field<string>("AnalysisId")!),
-        };
 
-        // A stored score of -1 marks "no score" and comes back as null; any other value is kept as
-        // is.
-        item.AnalysisScore = row.Field<double>("AnalysisScore") is var d && d != -1 ? d : null;
+            // A stored score of -1 marks "no score" and comes back as null; any other value is kept as
+            // is.
+            AnalysisScore = row.Field<double>("AnalysisScore") is var d && d != -1 ? d : null,
+        };
 
         item.InputQuality = row.Field<double>("InputQuality");
 
@@ -145,6 +145,8 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
         return item;
     }
 
+    // Left out: clashes with the public LoadCustomAlertRequestsAsync in AnalyticsDataManager.2.cs, which IDataManager names; this copy reads an AlertParameterType column that the CustomAlerts table lacks.
+#if CLASHING_COPY
     private async Task<IEnumerable<CustomAlertRequestData>> LoadCustomAlertRequestsAsync(
         CancellationToken cancellationToken)
     {
@@ -235,4 +237,5 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
 
         return result;
     }
+#endif
 }

@@ -12,6 +12,7 @@ using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
+using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Common.Utilities;
 using Torritix.TechHub.Common.Utilities.Helpers;
 using Torritix.TechHub.Analytics.Common;
@@ -202,7 +203,7 @@ namespace Torritix.TechHub.Analytics.DataManager
 
         #endregion
 
-        public AnalyticsDataManager(IAgent? agent) : base(LogId, SupportFlags.DataStreaming | SupportFlags.RegistrationSupport, "Analytics")
+        public AnalyticsDataManager(IAgent? agent) : base(LogId, SupportFlags.Streaming | SupportFlags.Registration, "Analytics")
         {
             // Startup is signalled only when every one of these conditions holds: the base is
             // ready, local setup has finished, and every registered table and the profile helper
@@ -233,7 +234,7 @@ namespace Torritix.TechHub.Analytics.DataManager
                     _tokenSource ??= new CancellationTokenSource();
                     // The handler is attached before connecting so that the base's Initialized
                     // state change is not missed.
-                    PluginInitializationStateChange += (_, args) => OnBaseInitialized(args.NewInitializationState);
+                    base.InitializationStateNotification += OnBaseInitialized;
 
                     // If we didn't get a valid configuration file for File datastore, don't continue
                     if (!await ValidateDatastoreAsync(_tokenSource.Token))
@@ -342,12 +343,12 @@ namespace Torritix.TechHub.Analytics.DataManager
             // in the database cannot be searched on when the data is serialized.
             if (records != null)
             {
-                // This uses equality, so a null datatypeId or itemId matches only items whose
-                // value is also null. A null does not act as "all" here.
+                // A null datatypeId or itemId matches every datatype or item, as
+                // LoadDailyAnalysisDataAsync asks for all items with a null itemId.
                 records = from r in records
                     where
-                        r.analysisItem.SharedItemContract.DatatypeId == datatypeId &&
-                        r.analysisItem.SharedItemContract.ItemId == itemId
+                        (datatypeId == null || r.analysisItem.SharedItemContract.DatatypeId == datatypeId) &&
+                        (itemId == null || r.analysisItem.SharedItemContract.ItemId == itemId)
                     select r;
             }
 
@@ -443,7 +444,7 @@ namespace Torritix.TechHub.Analytics.DataManager
 
             var paramDatatypeId = DbParameterDescriptor.Create(nameof(DatatypeId), datatypeId);
 
-            var requests = items.Select(analysisDatatypeItem => DbRequestCreateRecord.Create(analysisDatatypeItem,
+            var requests = items.Select(analysisDatatypeItem => CreateAnalysisRecord(analysisDatatypeItem,
                 [
                     DbParameterDescriptor.Create(nameof(AnalysisDatatypeItem.Timestamp),
                         (analysisDatatypeItem as AnalysisDatatypeItem)?.Timestamp ?? DateTimeOffset.UtcNow),
@@ -480,7 +481,7 @@ namespace Torritix.TechHub.Analytics.DataManager
                 requests = rowIds.Zip(itemAndAppIdCollection).SelectMany(t => t.Second.ClientAppIds.Select(x =>
                     DbRequestCreateRecord.Create(
                         DbParameterDescriptor.Create(nameof(ClientAppId), x),
-                        DbParameterDescriptor.Create(MultiTableDatabaseFactory.SchemaRowId, t.First))));
+                        DbParameterDescriptor.Create("AnalysisResultsRowId", t.First, DbType.Int64))));
 
                 try
                 {
@@ -494,7 +495,7 @@ namespace Torritix.TechHub.Analytics.DataManager
 
             // The added-data handler runs as fire-and-forget even after a partial or failed save.
             // Its exceptions are not observed here.
-            _ = Task.Run(OnAnalysisDataAdded, ct);
+            _ = Task.Run(() => OnAnalysisDataAdded(datatypeId, itemAndAppIdCollection, ct), ct);
         }
 
         /// <summary>
@@ -513,11 +514,11 @@ namespace Torritix.TechHub.Analytics.DataManager
                     (await CreateParameterAsync(nameof(AnalysisDatatypeItem.AnalysisId), item.Item.AnalysisId, ct).ConfigureAwait(false), "="),
                     (await CreateParameterAsync(nameof(AnalysisDatatypeItem.ItemId), item.Item.ItemId, ct).ConfigureAwait(false), "=")
                 ], "AND", ct).ConfigureAwait(false);
-                var rowIds = data?.Tables.Count > 0 ? data.Tables[0].AsEnumerable().Select(r => r.Field<long>(MultiTableDatabaseFactory.SchemaRowId)).ToList() : [];
+                var rowIds = data?.Tables.Count > 0 ? data.Tables[0].AsEnumerable().Select(r => r.Field<long>("Id")).ToList() : [];
                 var requests = rowIds.SelectMany(rowId => item.ClientAppIds.Select(appId =>
                     DbRequestCreateRecord.Create(
                         DbParameterDescriptor.Create(nameof(ClientAppId), appId),
-                        DbParameterDescriptor.Create(MultiTableDatabaseFactory.SchemaRowId, rowId))));
+                        DbParameterDescriptor.Create("AnalysisResultsRowId", rowId, DbType.Int64))));
                 await _dataStore.CreateMultipleRecordsByReferenceAsync(AnalysisRequestingAppIds(), requests, ct).ConfigureAwait(false);
             }
         }
@@ -565,6 +566,8 @@ namespace Torritix.TechHub.Analytics.DataManager
 
         #region RetrieveAnalysisDataIdsAsync methods
 
+        // Left out: clashes with RetrieveAnalysisDataIdsAsync in AnalyticsDataManager.11.cs, whose copy reads the rows of the items by the columns that the save writes.
+#if CLASHING_COPY
         /// <summary>
         /// Retrieves analysis data row IDs that match the specified collection of items, if all data is present.
         /// </summary>
@@ -664,6 +667,7 @@ namespace Torritix.TechHub.Analytics.DataManager
                     idto = idto.AddDays(1).Date;
             }
         }
+#endif
 
         #endregion
 
@@ -734,7 +738,7 @@ namespace Torritix.TechHub.Analytics.DataManager
                 // before any later rows are written, but rows already written stay.
                 var table = datatypeItemName switch
                 {
-                    nameof(ICollectionDatatypeItem) => nameof(InstrumentationResults),
+                    nameof(ICollectionDatatypeItem) => "InstrumentationResults",
                     nameof(IAnalysisDatatypeItem) => nameof(AnalysisResults),
                     _ => throw new ArgumentException($"{datatypeItemName} is not a valid Datatype Item interface name")
                 };

@@ -36,12 +36,17 @@ namespace Torritix.TechHub.Datatypes {
             "cHJvdG9idWYuU3RyaW5nVmFsdWUSIAoYSVB2NFJlY2VpdmVkVG90YWxJbkJ5",
             "dGVzGAcgASgEEhwKFElQdjRTZW50VG90YWxJbkJ5dGVzGAggASgEEiAKGElQ",
             "djZSZWNlaXZlZFRvdGFsSW5CeXRlcxgJIAEoBBIcChRJUHY2U2VudFRvdGFs",
-            "SW5CeXRlcxgKIAEoBEIdqgIaVG9ycml0aXguVGVjaEh1Yi5EYXRhdHlwZXNi",
-            "BnByb3RvMw=="));
+            "SW5CeXRlcxgKIAEoBCLLAQoUTmV0d29ya0RhdGFVc2FnZUluZm8SMQoLQWRh",
+            "cHRlck5hbWUYASABKAsyHC5nb29nbGUucHJvdG9idWYuU3RyaW5nVmFsdWUS",
+            "MQoLRGVzY3JpcHRpb24YAiABKAsyHC5nb29nbGUucHJvdG9idWYuU3RyaW5n",
+            "VmFsdWUSTQoMQXBwRGF0YVVzYWdlGAMgAygLMjcuRGVsbC5UZWNoSHViLkRh",
+            "dGF0eXBlcy5BcHBsaWNhdGlvbkluZm9XaXRoTmV0d29ya1VzYWdlQh2qAhpU",
+            "b3JyaXRpeC5UZWNoSHViLkRhdGF0eXBlc2IGcHJvdG8z"));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
-            new pbr::GeneratedClrTypeInfo(typeof(global::Torritix.TechHub.Datatypes.ApplicationInfoWithNetworkUsage), global::Torritix.TechHub.Datatypes.ApplicationInfoWithNetworkUsage.Parser, new[]{ "Name", "ModulePath", "ProductVersion", "FileDescription", "FileVersion", "ProductName", "IPv4ReceivedTotalInBytes", "IPv4SentTotalInBytes", "IPv6ReceivedTotalInBytes", "IPv6SentTotalInBytes" }, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Torritix.TechHub.Datatypes.ApplicationInfoWithNetworkUsage), global::Torritix.TechHub.Datatypes.ApplicationInfoWithNetworkUsage.Parser, new[]{ "Name", "ModulePath", "ProductVersion", "FileDescription", "FileVersion", "ProductName", "IPv4ReceivedTotalInBytes", "IPv4SentTotalInBytes", "IPv6ReceivedTotalInBytes", "IPv6SentTotalInBytes" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Torritix.TechHub.Datatypes.NetworkDataUsageInfo), global::Torritix.TechHub.Datatypes.NetworkDataUsageInfo.Parser, new[]{ "AdapterName", "Description", "AppDataUsage" }, null, null, null, null)
           }));
     }
     #endregion

@@ -25,12 +25,21 @@ namespace Torritix.TechHub.Datatypes {
       byte[] descriptorData = global::System.Convert.FromBase64String(
           string.Concat(
             "ChdOZXR3b3JrU3RhdGljSW5mby5wcm90bxIWRGVsbC5UZWNoSHViLkRhdGF0",
-            "eXBlcypaCg5QaHlzaWNhbE1lZGl1bRILCgdVbmtub3duEAASCwoHVmlydHVh",
-            "bBABEgwKCFdpcmVkTEFOEAISDwoLV2lyZWxlc3NMQU4QAxIPCgtXaXJlbGVz",
-            "c1dBThAEQh2qAhpUb3JyaXRpeC5UZWNoSHViLkRhdGF0eXBlc2IGcHJvdG8z"));
+            "eXBlcxoeZ29vZ2xlL3Byb3RvYnVmL3dyYXBwZXJzLnByb3RvIvABChFOZXR3",
+            "b3JrU3RhdGljSW5mbxIxCgtBZGFwdGVyTmFtZRgBIAEoCzIcLmdvb2dsZS5w",
+            "cm90b2J1Zi5TdHJpbmdWYWx1ZRIwCgpNQUNBZGRyZXNzGAIgASgLMhwuZ29v",
+            "Z2xlLnByb3RvYnVmLlN0cmluZ1ZhbHVlEj4KDlBoeXNpY2FsTWVkaXVtGAMg",
+            "ASgOMiYuRGVsbC5UZWNoSHViLkRhdGF0eXBlcy5QaHlzaWNhbE1lZGl1bRI2",
+            "ChBEZXZpY2VJbnN0YW5jZUlkGAQgASgLMhwuZ29vZ2xlLnByb3RvYnVmLlN0",
+            "cmluZ1ZhbHVlKloKDlBoeXNpY2FsTWVkaXVtEgsKB1Vua25vd24QABILCgdW",
+            "aXJ0dWFsEAESDAoIV2lyZWRMQU4QAhIPCgtXaXJlbGVzc0xBThADEg8KC1dp",
+            "cmVsZXNzV0FOEARCHaoCGlRvcnJpdGl4LlRlY2hIdWIuRGF0YXR5cGVzYgZw",
+            "cm90bzM="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-          new pbr::FileDescriptor[] { },
-          new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Torritix.TechHub.Datatypes.PhysicalMedium), }, null, null));
+          new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, },
+          new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Torritix.TechHub.Datatypes.PhysicalMedium), }, null, new pbr::GeneratedClrTypeInfo[] {
+            new pbr::GeneratedClrTypeInfo(typeof(global::Torritix.TechHub.Datatypes.NetworkStaticInfo), global::Torritix.TechHub.Datatypes.NetworkStaticInfo.Parser, new[]{ "AdapterName", "MACAddress", "PhysicalMedium", "DeviceInstanceId" }, null, null, null, null)
+          }));
     }
     #endregion
 

@@ -374,6 +374,9 @@ public enum OsUptimeErrorCode {
   [pbr::OriginalName("InProgress")] InProgress = 1,
   [pbr::OriginalName("Failure")] Failure = 2,
   [pbr::OriginalName("Timeout")] Timeout = 3,
+  /// <summary>New values, as the event log collector's uptime handler reports them (OperatingSystemUptimeInfo.proto).</summary>
+  [pbr::OriginalName("UnknownError")] UnknownError = 4,
+  [pbr::OriginalName("ErrorInPerformanceCounter")] ErrorInPerformanceCounter = 5,
 }
 
 /// <summary>Mbn ready state</summary>

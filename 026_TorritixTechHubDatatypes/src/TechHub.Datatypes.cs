@@ -315,6 +315,11 @@ public enum FanSensorState {
   [pbr::OriginalName("FanLowSpeed")] FanLowSpeed = 2,
   [pbr::OriginalName("FanHighSpeed")] FanHighSpeed = 3,
   [pbr::OriginalName("FanMaxSpeed")] FanMaxSpeed = 4,
+  /// <summary>Health states that the fan collector maps; they follow the speed states.</summary>
+  [pbr::OriginalName("Normal")] Normal = 5,
+  [pbr::OriginalName("Warning")] Warning = 6,
+  [pbr::OriginalName("Critical")] Critical = 7,
+  [pbr::OriginalName("Failed")] Failed = 8,
 }
 
 /// <summary>
@@ -340,6 +345,24 @@ public enum FanSensorType {
   [pbr::OriginalName("OptionalFan")] OptionalFan = 15,
   [pbr::OriginalName("Cpu2Fan")] Cpu2Fan = 16,
   [pbr::OriginalName("Video2Fan")] Video2Fan = 17,
+  /// <summary>Fan types that the fan collector maps; they follow Video2Fan.</summary>
+  [pbr::OriginalName("CpuPrimaryMin")] CpuPrimaryMin = 18,
+  [pbr::OriginalName("CpuSecondaryMin")] CpuSecondaryMin = 19,
+  [pbr::OriginalName("SystemPrimaryMin")] SystemPrimaryMin = 20,
+  [pbr::OriginalName("SystemSecondaryMin")] SystemSecondaryMin = 21,
+  [pbr::OriginalName("PowerSupplyPrimaryMin")] PowerSupplyPrimaryMin = 22,
+  [pbr::OriginalName("PowerSupplySecondaryMin")] PowerSupplySecondaryMin = 23,
+  [pbr::OriginalName("PowerSupplyTertiaryMin")] PowerSupplyTertiaryMin = 24,
+  [pbr::OriginalName("GraphicsPrimaryMin")] GraphicsPrimaryMin = 25,
+  [pbr::OriginalName("GraphicsSecondaryMin")] GraphicsSecondaryMin = 26,
+  [pbr::OriginalName("VariableSpeedPrimaryMin")] VariableSpeedPrimaryMin = 27,
+  [pbr::OriginalName("VariableSpeedSecondaryMin")] VariableSpeedSecondaryMin = 28,
+  [pbr::OriginalName("SystemVane")] SystemVane = 29,
+  [pbr::OriginalName("RMA")] RMA = 30,
+  [pbr::OriginalName("IO")] IO = 31,
+  [pbr::OriginalName("TEC")] TEC = 32,
+  [pbr::OriginalName("FrontMezz")] FrontMezz = 33,
+  [pbr::OriginalName("PCH")] PCH = 34,
 }
 
 #endregion

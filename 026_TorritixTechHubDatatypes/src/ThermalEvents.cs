@@ -43,7 +43,7 @@ namespace Torritix.TechHub.Datatypes {
     /// <summary>
     /// The numbers here are the serialized values, so renumbering breaks stored and exchanged data.
     /// The memory slots are deliberately non-contiguous (3, 8 and 12), and the next free value is
-    /// 14.
+    /// 15.
     /// </summary>
     [pbr::OriginalName("ThermalLocationVideo")] Video = 2,
     /// <summary>
@@ -72,6 +72,10 @@ namespace Torritix.TechHub.Datatypes {
     /// </summary>
     [pbr::OriginalName("ThermalLocationMemory3")] Memory3 = 12,
     [pbr::OriginalName("ThermalLocationLte")] Lte = 13,
+    /// <summary>
+    /// System on chip sensor; the file descriptor of this enum does not list it.
+    /// </summary>
+    [pbr::OriginalName("ThermalLocationSoc")] SOC = 14,
   }
 
   /// <summary>

@@ -30,18 +30,23 @@ namespace Torritix.TechHub.Datatypes {
             "dGESOQoKUmVhZHlTdGF0ZRgBIAEoDjIlLkRlbGwuVGVjaEh1Yi5EYXRhdHlw",
             "ZXMuTWJuUmVhZHlTdGF0ZRIyCgxQcm92aWRlck5hbWUYAiABKAsyHC5nb29n",
             "bGUucHJvdG9idWYuU3RyaW5nVmFsdWUSOAoTU2lnbmFsU3RyZW5ndGhJbkRi",
-            "bRgDIAEoCzIbLmdvb2dsZS5wcm90b2J1Zi5JbnQ2NFZhbHVlKpUCCg1NYm5S",
-            "ZWFkeVN0YXRlEhQKEE1iblJlYWR5U3RhdGVPZmYQABIcChhNYm5SZWFkeVN0",
-            "YXRlSW5pdGlhbGl6ZWQQARIfChtNYm5SZWFkeVN0YXRlU2ltTm90SW5zZXJ0",
-            "ZWQQAhIXChNNYm5SZWFkeVN0YXRlQmFkU2ltEAMSGAoUTWJuUmVhZHlTdGF0",
-            "ZUZhaWx1cmUQBBIdChlNYm5SZWFkeVN0YXRlTm90QWN0aXZhdGVkEAUSHQoZ",
-            "TWJuUmVhZHlTdGF0ZURldmljZUxvY2tlZBAGEh4KGk1iblJlYWR5U3RhdGVE",
-            "ZXZpY2VCbG9ja2VkEAcSHgoaTWJuUmVhZHlTdGF0ZU5vRXNpbVByb2ZpbGUQ",
-            "CEIdqgIaVG9ycml0aXguVGVjaEh1Yi5EYXRhdHlwZXNiBnByb3RvMw=="));
+            "bRgDIAEoCzIbLmdvb2dsZS5wcm90b2J1Zi5JbnQ2NFZhbHVlIp0BCghXV0FO",
+            "RGF0YRIwCgtJTUVJX251bWJlchgBIAEoCzIbLmdvb2dsZS5wcm90b2J1Zi5J",
+            "bnQ2NFZhbHVlEisKBU1vZGVsGAIgASgLMhwuZ29vZ2xlLnByb3RvYnVmLlN0",
+            "cmluZ1ZhbHVlEjIKDE1hbnVmYWN0dXJlchgDIAEoCzIcLmdvb2dsZS5wcm90",
+            "b2J1Zi5TdHJpbmdWYWx1ZSqVAgoNTWJuUmVhZHlTdGF0ZRIUChBNYm5SZWFk",
+            "eVN0YXRlT2ZmEAASHAoYTWJuUmVhZHlTdGF0ZUluaXRpYWxpemVkEAESHwob",
+            "TWJuUmVhZHlTdGF0ZVNpbU5vdEluc2VydGVkEAISFwoTTWJuUmVhZHlTdGF0",
+            "ZUJhZFNpbRADEhgKFE1iblJlYWR5U3RhdGVGYWlsdXJlEAQSHQoZTWJuUmVh",
+            "ZHlTdGF0ZU5vdEFjdGl2YXRlZBAFEh0KGU1iblJlYWR5U3RhdGVEZXZpY2VM",
+            "b2NrZWQQBhIeChpNYm5SZWFkeVN0YXRlRGV2aWNlQmxvY2tlZBAHEh4KGk1i",
+            "blJlYWR5U3RhdGVOb0VzaW1Qcm9maWxlEAhCHaoCGlRvcnJpdGl4LlRlY2hI",
+            "dWIuRGF0YXR5cGVzYgZwcm90bzM="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Torritix.TechHub.Datatypes.MbnReadyState), }, null, new pbr::GeneratedClrTypeInfo[] {
-            new pbr::GeneratedClrTypeInfo(typeof(global::Torritix.TechHub.Datatypes.WWANDynamicData), global::Torritix.TechHub.Datatypes.WWANDynamicData.Parser, new[]{ "ReadyState", "ProviderName", "SignalStrengthInDbm" }, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Torritix.TechHub.Datatypes.WWANDynamicData), global::Torritix.TechHub.Datatypes.WWANDynamicData.Parser, new[]{ "ReadyState", "ProviderName", "SignalStrengthInDbm" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Torritix.TechHub.Datatypes.WWANData), global::Torritix.TechHub.Datatypes.WWANData.Parser, new[]{ "IMEINumber", "Model", "Manufacturer" }, null, null, null, null)
           }));
     }
     #endregion

@@ -835,6 +835,10 @@ namespace Torritix.TechHub.Datatypes {
         [pbr::OriginalName("UnvisitedWebsiteCookiesBlocked")] UnvisitedWebsiteCookiesBlocked = 14,
         [pbr::OriginalName("CrossSiteCookiesBlocked")] CrossSiteCookiesBlocked = 15,
         [pbr::OriginalName("CrossSiteTrackingCookiesBlocked")] CrossSiteTrackingCookiesBlocked = 16,
+        /// <summary>New value, as the web browser retriever of the software inventory plugin (065) reports it; the descriptor does not hold it.</summary>
+        [pbr::OriginalName("LetFirefoxDecides")] LetFirefoxDecides = 17,
+        /// <summary>New value, as the web browser retriever of the software inventory plugin (065) reports it; the descriptor does not hold it.</summary>
+        [pbr::OriginalName("AllowCookiesFromSitesUserWontVisit")] AllowCookiesFromSitesUserWontVisit = 18,
       }
 
       public enum ItemOrFileDownloadOption {
@@ -846,6 +850,8 @@ namespace Torritix.TechHub.Datatypes {
         [pbr::OriginalName("BlockPotentiallyDangerousDownloads")] BlockPotentiallyDangerousDownloads = 5,
         [pbr::OriginalName("BlockAllDownloads")] BlockAllDownloads = 6,
         [pbr::OriginalName("NoSpecialRestrictions")] NoSpecialRestrictions = 7,
+        /// <summary>New value, as the web browser retriever of the software inventory plugin (065) reports it; the descriptor does not hold it.</summary>
+        [pbr::OriginalName("DownloadAsksForSavingLocation")] DownloadAsksForSavingLocation = 8,
       }
 
       public enum BrowserSecurityLevelOption {
@@ -858,6 +864,8 @@ namespace Torritix.TechHub.Datatypes {
         [pbr::OriginalName("HighSecurity")] HighSecurity = 6,
         [pbr::OriginalName("LowSecurity")] LowSecurity = 7,
         [pbr::OriginalName("CustomProtection")] CustomProtection = 8,
+        /// <summary>New value, as the web browser retriever of the software inventory plugin (065) reports it; the descriptor does not hold it.</summary>
+        [pbr::OriginalName("EdgeSecurity")] EdgeSecurity = 9,
       }
 
     }

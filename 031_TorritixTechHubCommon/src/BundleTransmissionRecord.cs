@@ -13,6 +13,23 @@ namespace Torritix.TechHub.Common
     /// </summary>
     public record BundleTransmissionRecord
     {
+        public BundleTransmissionRecord()
+        {
+        }
+
+        /// <summary>
+        /// The record as the orchestrator writes it and its data manager reads it back.
+        /// </summary>
+        public BundleTransmissionRecord(TransmissionId transmissionId, BundleId bundleId, BundleType bundleType, DateTimeOffset bundleDate, int schemaId, NonTransmissionReasonKind? nonTransmissionReasonKind = null)
+        {
+            TransmissionId = transmissionId;
+            BundleId = bundleId;
+            BundleType = bundleType;
+            BundleDate = bundleDate;
+            SchemaId = schemaId;
+            NonTransmissionReasonKind = nonTransmissionReasonKind;
+        }
+
         /// <summary>
         /// As a record, two instances are equal only when every property matches, including the
         /// nullable reason.
@@ -34,6 +51,11 @@ namespace Torritix.TechHub.Common
         /// Nullable! Keep the raw enum until we map it to a structured model.
         /// </summary>
         public NonTransmissionReasonEnum? NonTransmissionReason { get; init; }  
+
+        /// <summary>
+        /// The reason kind that the orchestrator's data manager stores with the record.
+        /// </summary>
+        public NonTransmissionReasonKind? NonTransmissionReasonKind { get; init; }
 
         /// <summary>
         /// This replaces the record's generated ToString. A null reason prints as "None" instead of

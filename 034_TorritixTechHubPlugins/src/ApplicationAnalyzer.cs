@@ -4,7 +4,6 @@ using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.Constants;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
-using Torritix.TechHub.Common.Utilities.BaseClasses.Exceptions;
 using Torritix.TechHub.Common.Utilities.Helpers;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Exceptions;
@@ -18,7 +17,7 @@ using System.Text;
 
 namespace Torritix.TechHub.Plugins;
 
-[DtpPlugin(pluginId: Id, name: Name, description: Description)]
+[DtpPlugin(id: Id, name: Name, description: Description)]
 public class ApplicationAnalyzer : BaseAnalyzerPlugin
 {
     private const string Id = "{149363bd-e395-475e-86a0-1759bb9056bc}";
@@ -27,7 +26,7 @@ public class ApplicationAnalyzer : BaseAnalyzerPlugin
     private const string Description = "Analyze the data related to applications";
 
     public ApplicationAnalyzer(IAgent a)
-        : base(loggerId: LogId)
+        : base(logId: LogId)
     {
     }
 
@@ -261,7 +260,7 @@ public class ApplicationAnalyzer : BaseAnalyzerPlugin
             // their own entry.
             foreach (var ((devId, _), timedDatas) in accelerators)
             {
-                var stat = NumericalMeasureHelper.ComputeStatistics(timedDatas.Select(x => x.Value), true, true, true);
+                var stat = NumericalMeasureHelper.ComputeStatistics(timedDatas.Select(x => x.Value), true, true, true, computeDistribution: true);
                 var count = timedDatas.Count;
                 result.Add(new AIResourceStatistics
                 {
@@ -269,7 +268,7 @@ public class ApplicationAnalyzer : BaseAnalyzerPlugin
                     AcceleratorType = AcceleratorsInfo.TryGetValue(devId, out var type) ? type : AcceleratorType.Unknown,
                     AvgUtilizationPercentage = stat.Average != null ? (float?) stat.Average : null,
                     MaxUtilizationPercentage = stat.Max,
-                    Usage0InPercentage = NumericalMeasureHelper.CountAt(stat.Distribution, criteria: 0) * 100f / count,
+                    Usage0InPercentage = NumericalMeasureHelper.CountAt(stat.Distribution, at: 0) * 100f / count,
                     Usage1To20InPercentage = NumericalMeasureHelper.SumInRange(stat.Distribution, 1, 20) * 100f / count,
                     Usage21To40InPercentage = NumericalMeasureHelper.SumInRange(stat.Distribution, 21, 40) * 100f / count,
                     Usage41To60InPercentage = NumericalMeasureHelper.SumInRange(stat.Distribution, 41, 60) * 100f / count,

@@ -14,7 +14,7 @@ using Torritix.TechHub.Plugins.SystemNotification.Events;
 using Torritix.TechHub.Sdk.ClientCoreExtensions;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Exceptions;
-using DCF.Common;
+using Torritix.Client.Framework.Common.Annotations;
 using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
 using BiosEventDataType = Torritix.TechHub.Datatypes.BiosEventData.Types.EventType;

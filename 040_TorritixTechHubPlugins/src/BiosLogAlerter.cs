@@ -74,9 +74,9 @@ public class BiosLogAlerter : BaseAlerterPlugin
     {
         return code switch
         {
-            PowerEventCode.SlowThermalEvent => true,
-            PowerEventCode.PreLoadingThermalEvent => true,
-            PowerEventCode.PostLoadingThermalEvent => true,
+            PowerEventCode.ForceThermal => true,
+            PowerEventCode.ThermalPoll => true,
+            PowerEventCode.ThermalTrip => true,
             _ => false
         };
     }

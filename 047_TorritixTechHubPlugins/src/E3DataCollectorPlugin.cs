@@ -6,7 +6,7 @@ using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Common.Utilities.Helpers;
 using Torritix.TechHub.Datatypes;
-using Torritix.TechHub.Datatypes.SystemInformation.Types;
+using static Torritix.TechHub.Datatypes.SystemInformation.Types;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
@@ -49,7 +49,7 @@ namespace Torritix.TechHub.Plugins
         }
         private readonly IReadOnlyList<SystemChassisType> _e3supportChassisTypes = new List<SystemChassisType>
         {
-            SystemChassisType.Other,
+            SystemChassisType.OtherChassisType,
             SystemChassisType.Portable,
             SystemChassisType.Laptop,
             SystemChassisType.Notebook,

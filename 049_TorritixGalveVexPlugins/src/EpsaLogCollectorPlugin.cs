@@ -4,21 +4,20 @@ using System.Linq;
 using System.Threading;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.GalveVex.Common;
-using Torritix.GalveVex.Common.Attributes;
-using Torritix.GalveVex.Common.Datatypes;
-using Torritix.GalveVex.Common.PluginInterfaces.Instrumentation;
-using Torritix.GalveVex.Common.Utilities.BaseClasses;
-using Torritix.GalveVex.Common.Utilities.Helpers;
-using Torritix.GalveVex.Datatypes;
-using Torritix.GalveVex.Plugins.CommonPlatformServices.Interfaces;
-using Torritix.GalveVex.Plugins.SystemNotification;
-using Torritix.GalveVex.Plugins.SystemNotification.Events;
-using Torritix.GalveVex.Sdk.ClientCoreExtensions;
-using Torritix.GalveVex.Sdk.Common.Identifiers;
-using Torritix.GalveVex.Sdk.Common.Utilities.Helpers;
-using Torritix.GalveVex.Sdk.Exceptions;
-using Torritix.GalveVex.Sdk.Metadata;
+using Torritix.TechHub.Common;
+using Torritix.TechHub.Common.Attributes;
+using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
+using Torritix.TechHub.Common.Utilities.BaseClasses;
+using Torritix.TechHub.Common.Utilities.Helpers;
+using Torritix.TechHub.Datatypes;
+using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
+using Torritix.TechHub.Plugins.SystemNotification;
+using Torritix.TechHub.Plugins.SystemNotification.Events;
+using Torritix.TechHub.Sdk.ClientCoreExtensions;
+using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
+using Torritix.TechHub.Sdk.Exceptions;
+using Torritix.TechHub.Sdk.Metadata;
 
 namespace Torritix.GalveVex.Plugins
 {

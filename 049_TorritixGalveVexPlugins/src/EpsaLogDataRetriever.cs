@@ -1,7 +1,7 @@
 using System;
-using Torritix.GalveVex.Plugins.CommonPlatformServices.Interfaces;
-using Torritix.GalveVex.Sdk.Common.Utilities.Helpers;
-using Torritix.GalveVex.Sdk.Common.Utilities.Logging;
+using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
+using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
+using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 
 namespace Torritix.GalveVex.Plugins
 {

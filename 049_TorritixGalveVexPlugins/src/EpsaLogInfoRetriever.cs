@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Torritix.GalveVex.Datatypes;
-using Torritix.GalveVex.Plugins.CommonPlatformServices.Interfaces;
-using Torritix.GalveVex.Sdk.Common.Utilities.Helpers;
-using Torritix.GalveVex.Sdk.Common.Utilities.Logging;
+using Torritix.TechHub.Datatypes;
+using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
+using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
+using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Google.Protobuf.WellKnownTypes;
 
 namespace Torritix.GalveVex.Plugins

@@ -12,7 +12,6 @@ using Torritix.TechHub.Sdk.Common.Utilities.DebuggerEngine.Helper;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
-using Torritix.TechHub.Sdk.Common.Utilities.Windows.PInvoke;
 using Google.Protobuf.WellKnownTypes;
 using static Torritix.TechHub.Plugins.BsodRetriever;
 using Microsoft.Win32;

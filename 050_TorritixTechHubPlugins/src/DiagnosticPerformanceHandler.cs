@@ -3,8 +3,6 @@ using Torritix.TechHub.Datatypes;
 using Google.Protobuf.WellKnownTypes;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Torritix.TechHub.Sdk.Common.Identifiers;
-using Torritix.TechHub.Sdk.MoreExtensions;
-using Torritix.TechHub.Sdk.Common.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 
 namespace Torritix.TechHub.Plugins

@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Torritix.Client.Framework.Common;
+using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.DeviceQuery;
 using Torritix.Serdes.Wevt;
@@ -121,12 +122,12 @@ namespace Torritix.TechHub.Plugins
             try
             {
                 _appHangEventListener = _sns.GetEventListener<EventLogChangedEvent>(OnAppHangEvent,
-                    new EventLogChangedEvent.UserArgument(EventLogChangedEvent.EventListenType.ByEid, new List<long>(1)
+                    new EventLogChangedEvent.UserArgument(EventLogChangedEvent.EventListenType.Application, new List<long>(1)
                         { 1002 }));
                 _appHangEventListener.RunAsync();
 
                 _appCrashEventListener = _sns.GetEventListener<EventLogChangedEvent>(OnAppCrashEvent,
-                    new EventLogChangedEvent.UserArgument(EventLogChangedEvent.EventListenType.ByEid, new List<long>(1)
+                    new EventLogChangedEvent.UserArgument(EventLogChangedEvent.EventListenType.Application, new List<long>(1)
                         { 1000 }));
                 _appCrashEventListener.RunAsync();
             }
@@ -144,6 +145,7 @@ namespace Torritix.TechHub.Plugins
                 base.OnStart();
 
                 OnStartOfEventLogSuspendResume();
+                OnStartOfEventLogChangedEventRegistration();
             }
         }
 
@@ -219,7 +221,7 @@ namespace Torritix.TechHub.Plugins
             };
 
             if (EventLogHandler<ApplicationCrashEvent>.ServerityLUT.TryGetValue(
-                    sample.System.Level,
+                    (byte)sample.System.Level,
                     out var severity))
             {
                 ret.Severity = severity;
@@ -374,7 +376,7 @@ namespace Torritix.TechHub.Plugins
             };
 
             if (EventLogHandler<ApplicationHangEvent>.ServerityLUT.TryGetValue(
-                sample.System.Level,
+                (byte)sample.System.Level,
                     out var severity))
             {
                 ret.Severity = severity;
@@ -866,7 +868,7 @@ namespace Torritix.TechHub.Plugins
         /// </summary>
         private void OnSuspendResumeNotification(SuspendResumeNotificationEvent e)
         {
-            if (e.Type == SuspendResumeNotificationEvent.SuspendResumeType.ResumeAutomatic)
+            if (e.Type == SuspendResumeNotificationEvent.SuspendResumeType.Resume)
             {
                 _signal.Set();
             }
@@ -1007,8 +1009,9 @@ namespace Torritix.TechHub.Plugins
             IAsyncProcess? p =
                 await new ProcessRunner(Environment.SystemDirectory).RunProcess(
                     "auditpol.exe",
-                    arguments: "/get /subcategory:\"Process Creation\"",
-                    dataReceivedHandler: (e, outLine) => output.Append(outLine.Data),
+                    args: "/get /subcategory:\"Process Creation\"",
+                    processOutputHandler: (e, outLine) => output.Append(outLine.Data),
+                    processExitedHandler: null,
                     cancellationToken: _cancallation.Token);
 
             if (p is null)
@@ -1026,7 +1029,7 @@ namespace Torritix.TechHub.Plugins
 
             try
             {
-                await p.WaitForExitAsync();
+                await p.WaitForExitAsync(CancellationToken.None);
 
                 var result = output.ToString().TrimEnd();
 

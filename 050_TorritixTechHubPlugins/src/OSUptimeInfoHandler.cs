@@ -206,7 +206,7 @@ internal class OSUptimeInfoHandler : EventLogHandler<OperatingSystemUptimeInfo>
         return null;
     }
 
-    public override void SummarizeResult(ref List<KeyValuePair<ItemId, (OperatingSystemUptimeInfo Info, DateTimeOffset CreatedOn)>>? result)
+    public override void SummarizeResult(ref List<KeyValuePair<ItemId, (OperatingSystemUptimeInfo, DateTimeOffset)>>? result)
     {
         result ??= [];
 

@@ -4,8 +4,6 @@ using Torritix.TechHub.Common.Utilities.Helpers;
 using Google.Protobuf.WellKnownTypes;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Torritix.TechHub.Sdk.Common.Identifiers;
-using Torritix.TechHub.Sdk.MoreExtensions;
-using Torritix.TechHub.Sdk.Common.Extensions;
 
 namespace Torritix.TechHub.Plugins
 {

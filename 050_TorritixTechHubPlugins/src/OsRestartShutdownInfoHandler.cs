@@ -113,7 +113,7 @@ internal class OsRestartShutdownInfoHandler : EventLogHandler<OsRestartShutdownI
         return GenerateOsRestartShutdownInfo();
     }
 
-    public override void SummarizeResult(ref List<KeyValuePair<ItemId, (OsRestartShutdownInfo Info, DateTimeOffset CreatedOn)>>? result)
+    public override void SummarizeResult(ref List<KeyValuePair<ItemId, (OsRestartShutdownInfo, DateTimeOffset)>>? result)
     {
         result ??= [];
 

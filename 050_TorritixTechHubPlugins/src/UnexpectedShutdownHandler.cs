@@ -199,15 +199,15 @@ internal class UnexpectedShutdownHandler : EventLogHandler<UnexpectedShutdownEve
         // no bug check.
         if (unexpectedShutdownEvent.BugcheckCode != null && unexpectedShutdownEvent.BugcheckCode != 0)
         {
-            unexpectedShutdownEvent.UnexpectedShutdownType = UnexpectedShutdownEvent.Types.ShutdownType.BugCheck;
+            unexpectedShutdownEvent.UnexpectedShutdownType = UnexpectedShutdownEvent.Types.ShutdownType.Bugcheck;
         }
         else if (unexpectedShutdownEvent.PowerButtonTimestamp != null)
         {
-            unexpectedShutdownEvent.UnexpectedShutdownType = UnexpectedShutdownEvent.Types.ShutdownType.PowerButtonOverrideLongerThan4S;
+            unexpectedShutdownEvent.UnexpectedShutdownType = UnexpectedShutdownEvent.Types.ShutdownType.HardReset;
         }
         else
         {
-            unexpectedShutdownEvent.UnexpectedShutdownType = UnexpectedShutdownEvent.Types.ShutdownType.LossOfPower;
+            unexpectedShutdownEvent.UnexpectedShutdownType = UnexpectedShutdownEvent.Types.ShutdownType.RandomRestart;
         }
 
         return unexpectedShutdownEvent;

@@ -79,10 +79,11 @@ internal class WERBsodEventHandler : EventLogHandler<WERBsodEvent>
             EventTime = eventRecord.TimeCreated.GetValueOrDefault().ToUniversalTime().ToTimestamp(),
         };
 
-        // Unlike the other handlers, an unmapped or missing level is set explicitly to Unknown.
+        // Unlike the other handlers, an unmapped or missing level is set explicitly to LogAlways, the
+        // enum's zero value, as the severity enum has no unknown member.
         bsodEvent.Severity = eventRecord.Level is not null && ServerityLUT.TryGetValue(eventRecord.Level.Value, out var severity)
             ? severity
-            : EventSeverityLevel.Unknown;
+            : EventSeverityLevel.LogAlways;
 
         bsodEvent.OriginalRecordId = eventRecord.RecordId;
 

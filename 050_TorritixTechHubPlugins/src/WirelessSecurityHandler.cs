@@ -131,7 +131,7 @@ internal class WirelessSecurityHandler : EventLogHandler<WirelessSecurityEvent>
             ret = WlanApi.WlanQueryInterface(
                 handle,
                 ref interfaceGuid,
-                WlanApi.WlanIntfOpcode.CurrentConnection,
+                WlanApi.WlanIntfOpcode.WlanIntfOpcodeCurrentConnection,
                 IntPtr.Zero,
                 out _,
                 ref ptr,

@@ -33,7 +33,7 @@ namespace Torritix.TechHub.Plugins
 
         /// <summary>
         /// Maps platform fan states to sensor states; a state missing from this table is reported
-        /// as FanSensorState.Unknown.
+        /// as FanSensorState.FanStateUnknown.
         /// </summary>
         private readonly IReadOnlyDictionary<FanState, FanSensorState> _fanGetStates = new Dictionary<FanState, FanSensorState>()
         {
@@ -45,7 +45,7 @@ namespace Torritix.TechHub.Plugins
 
         /// <summary>
         /// Maps platform fan types to sensor types; a type missing from this table is reported as
-        /// FanSensorType.Unknown. TypeInText still carries the raw name, so unmapped types stay
+        /// FanSensorType.FanTypeUnknown. TypeInText still carries the raw name, so unmapped types stay
         /// identifiable.
         /// </summary>
         private readonly IReadOnlyDictionary<FanType, FanSensorType> _fanTypes = new Dictionary<FanType, FanSensorType>()
@@ -145,7 +145,7 @@ namespace Torritix.TechHub.Plugins
                         {
                             Name = fan.Name ?? string.Empty,
                             Description = "Fan",
-                            Type = _fanTypes.TryGetValue(fan.Type, out var fanType) ? fanType : FanSensorType.Unknown,
+                            Type = _fanTypes.TryGetValue(fan.Type, out var fanType) ? fanType : FanSensorType.FanTypeUnknown,
                             TypeInText = fan.Type.ToString()
                         }
                     };
@@ -196,12 +196,12 @@ namespace Torritix.TechHub.Plugins
                 {
                     Name = name,
                     Description = "Fan",
-                    Type = _fanTypes.TryGetValue(type, out FanSensorType mappedType) ? mappedType : FanSensorType.Unknown,
+                    Type = _fanTypes.TryGetValue(type, out FanSensorType mappedType) ? mappedType : FanSensorType.FanTypeUnknown,
                     CurrentSpeedInRPM = fan.GetCurrentSpeed().GetValueOrDefault(),
                     NominalSpeedInRPM = fan.GetNominalSpeed(state).GetValueOrDefault(),
                     SpeedToleranceInPercentage = fan.GetSpeedTolerance(state).GetValueOrDefault(),
                     NumberValidSamples = fan.GetNumberValidSamples().GetValueOrDefault(),
-                    State = _fanGetStates.TryGetValue(state, out FanSensorState mappedState) ? mappedState : FanSensorState.Unknown,
+                    State = _fanGetStates.TryGetValue(state, out FanSensorState mappedState) ? mappedState : FanSensorState.FanStateUnknown,
                     TypeInText = type.ToString(),
                     StateInText = state.ToString() ?? string.Empty
                 }

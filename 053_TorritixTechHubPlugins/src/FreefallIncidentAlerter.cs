@@ -21,7 +21,7 @@ namespace Torritix.TechHub.Plugins
 	/// </summary>
 	[DtpPlugin(
 		id: Id,
-		displayName: Name,
+		name: Name,
 		description: Description)]
 	// ReSharper disable once InconsistentNaming, UnusedType.Global
 	public class FreefallIncidentAlerter : BaseAlerterPlugin
@@ -230,12 +230,12 @@ namespace Torritix.TechHub.Plugins
 
 			var info = new FreefallInfo();
 
-			foreach (var (reading, index) in chronologicalReadings.WithIndexes())
+			foreach (var (reading, index) in chronologicalReadings.WithIndex())
 			{
 				_log.Debug($"Processing sensor reading {index}: {reading.Status} {reading.Duration}");
 
 				// Do not start with an ongoing status, we don't want to discard additional knowledge
-				if (!info.Started && reading.Status != FreefallSensorStatus.Start)
+				if (!info.Started && reading.Status != FreefallSensorStatus.Started)
 				{
 					// Readings before the first start, or after an end, are dropped until a new
 					// start arrives.
@@ -244,7 +244,7 @@ namespace Torritix.TechHub.Plugins
 				}
 
 				// On the end of a freefall incident, check/alert for a complete, and cleanup.
-				if (reading.Status == FreefallSensorStatus.End)
+				if (reading.Status == FreefallSensorStatus.Ended)
 				{
 					info.End = reading;
 					// An end always closes the current event and produces a full-confidence alert;
@@ -257,7 +257,7 @@ namespace Torritix.TechHub.Plugins
 				// Status: start
 
 				// Already have a start, create as is, this is adjacent readings with broken end/start
-				if (reading.Status == FreefallSensorStatus.Start)
+				if (reading.Status == FreefallSensorStatus.Started)
 				{
 					if (info.Started)
 					{

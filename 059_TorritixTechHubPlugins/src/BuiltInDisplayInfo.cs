@@ -101,16 +101,16 @@ namespace Torritix.TechHub.Plugins
                     // to the call.
                     int ioControlCode2 = Marshal.GetLastPInvokeError();
                     _log.Error(MonitorCollector.ErrorMessage).Debug($"{nameof(GetCurrentPowerStatus)}: GetSystemPowerStatus fails with system error code {ioControlCode2}");
-                    return PowerStatus.Undefined;
+                    return PowerStatus.UnknownPowerStatus;
                 }
 
                 // Any known status other than Online, such as Offline, counts as battery (DC).
-                return ((status.ACLineStatus == Kernel32.ACLineStatus.Online) ? PowerStatus.AC : PowerStatus.DC);
+                return ((status.ACLineStatus == Kernel32.ACLineStatus.Online) ? PowerStatus.AdapterConnected : PowerStatus.OnBattery);
             }
             catch (Exception e)
             {
                 _log.Error(MonitorCollector.ErrorMessage).Debug(e, $"{nameof(GetCurrentPowerStatus)}: An exception occurred while calling GetSystemPowerStatus");
-                return PowerStatus.Undefined;
+                return PowerStatus.UnknownPowerStatus;
             }
         }
 
@@ -131,7 +131,7 @@ namespace Torritix.TechHub.Plugins
                     Info = new BuiltInDisplayInfo()
                     {
                         Brightness = GetPanelBrightness(),
-                        PowerStatus = (knownState == PowerStatus.Undefined) ? GetCurrentPowerStatus() : knownState
+                        PowerStatus = (knownState == PowerStatus.UnknownPowerStatus) ? GetCurrentPowerStatus() : knownState
                     }
                 }
             };

@@ -54,7 +54,7 @@ namespace Torritix.TechHub.Plugins
         [SystemGlobal(GlobalProperty.FormFactor)]
         private FormFactor FormFactor { get; set; }
 
-        [SystemGlobal(GlobalProperty.PowerStatus)]
+        [SystemGlobal(GlobalProperty.PowerState)]
         private PowerStatus PowerState { get; set; }
 
         /// <summary>

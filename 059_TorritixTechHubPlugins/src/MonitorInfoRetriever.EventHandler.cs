@@ -49,7 +49,7 @@ namespace Torritix.TechHub.Plugins
                     // the subscriber is verified through the background collection
                     // the raising is triggered by device presence status change
                     MonitorInfoChangeRaised?.Invoke(this, new IMonitorInfoRetriever.MonitorInfoRaisedEventArgs(null, null, collectionTimeUtc));
-                }, _cancellationToken, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default);
+                }, _cancellationToken, TaskContinuationOptions.OnlyOnRanToCompletion, System.Threading.Tasks.TaskScheduler.Default);
             }
         }
 
@@ -76,7 +76,7 @@ namespace Torritix.TechHub.Plugins
 
         private void SuspendResumeNotificationEventHandler(SuspendResumeNotificationEvent e)
         {
-            if (e.Type != SuspendResumeNotificationEvent.SuspendResumeType.ResumeAutomatic)
+            if (e.Type != SuspendResumeNotificationEvent.SuspendResumeType.Resume)
             {
                 return;
             }

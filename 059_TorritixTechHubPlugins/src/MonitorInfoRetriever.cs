@@ -238,8 +238,8 @@ namespace Torritix.TechHub.Plugins
                     ManufacturedWeekYear = edidParser.ManufacturedWeekYear,
                     PreferredTimingMode = edidParser.PreferredHorizontalVerticalPixels + "@" + refreshHz + "Hz",
 
-                    SignalType = (SignalType)Enum.Parse(typeof(SignalType), Convert.ToInt32(edidParser.IsDigital) + 1 + ""),
-                    DisplayFrequencyType = (DisplayFrequencyType)Enum.Parse(typeof(DisplayFrequencyType), Convert.ToInt32(edidParser.IsDisplayContinuousFrequency) + 1 + ""),
+                    SignalType = (SignalType)System.Enum.Parse(typeof(SignalType), Convert.ToInt32(edidParser.IsDigital) + 1 + ""),
+                    DisplayFrequencyType = (DisplayFrequencyType)System.Enum.Parse(typeof(DisplayFrequencyType), Convert.ToInt32(edidParser.IsDisplayContinuousFrequency) + 1 + ""),
                     IsPreferredTimingModeIncludesNativeInformation = edidParser.IsPreferredTimingModeIncludesNativeInformation,
                     IsStandardSRgbColorSpace = edidParser.IsStandardSRgbColorSpace,
                     IsActiveOffSupported = edidParser.IsActiveOffSupported,
@@ -253,19 +253,19 @@ namespace Torritix.TechHub.Plugins
 
                 if (edidParser.DviStandardSupportCode != null)
                 {
-                    info.DviStandardSupport = (DviStandardSupport)Enum.Parse(typeof(DviStandardSupport), edidParser.DviStandardSupportCode + 1 + "");
+                    info.DviStandardSupport = (DviStandardSupport)System.Enum.Parse(typeof(DviStandardSupport), edidParser.DviStandardSupportCode + 1 + "");
                 }
 
                 if (edidParser.ColorBitDepthCode != null)
                 {
-                    info.ColorBitDepth = (ColorBitDepth)Enum.Parse(typeof(ColorBitDepth), edidParser.ColorBitDepthCode + 1 + "");
+                    info.ColorBitDepth = (ColorBitDepth)System.Enum.Parse(typeof(ColorBitDepth), edidParser.ColorBitDepthCode + 1 + "");
                 }
 
                 // Digital and analog EDIDs share the same two-bit code, so digital codes are
                 // shifted by 10 to land in a separate range of ColorEncodingFormat. The +1 below
                 // then skips the enum's first member.
                 var encodingCode = edidParser.IsDigital ? edidParser.ColorEncodingFormatCode + 10 : edidParser.ColorEncodingFormatCode;
-                info.ColorEncodingFormat = (ColorEncodingFormat)Enum.Parse(typeof(ColorEncodingFormat), encodingCode + 1 + "");
+                info.ColorEncodingFormat = (ColorEncodingFormat)System.Enum.Parse(typeof(ColorEncodingFormat), encodingCode + 1 + "");
 
                 // This must run before FillMonitorId and the ID suffix, because it sets DeviceKey,
                 // which both of them read.

@@ -1,7 +1,6 @@
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Thresholds;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Common.Utilities.Extensions;
 using Torritix.TechHub.Datatypes;

@@ -1,13 +1,5 @@
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Exceptions;
-using Torritix.TechHub.Plugins.AudioInputOutputCollector;
-using Torritix.TechHub.Plugins.BluetoothCollector;
-using Torritix.TechHub.Plugins.CameraCollector;
-using Torritix.TechHub.Plugins.KeyboardCollector;
-using Torritix.TechHub.Plugins.MonitorCollector;
-using Torritix.TechHub.Plugins.MouseCollector;
-using Torritix.TechHub.Plugins.PrinterCollector;
-using Torritix.TechHub.Plugins.USBCollector;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;

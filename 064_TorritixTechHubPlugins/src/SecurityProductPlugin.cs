@@ -73,7 +73,7 @@ namespace Torritix.TechHub.Plugins
                     result = _securityProductRetriever.GetFirewallInfo();
                     break;
 
-                case SecurityProductType.AntiSpyware:
+                case SecurityProductType.Spyware:
                     result = _securityProductRetriever.GetSpywareInfo();
                     break;
             }

@@ -2,7 +2,6 @@ using System.Management;
 using Torritix.TechHub.Datatypes;
 using System.Linq;
 using Google.Protobuf.WellKnownTypes;
-using Torritix.TechHub.Sdk.Common.Entity;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
@@ -72,7 +71,7 @@ namespace Torritix.TechHub.Plugins
 
         public IEnumerable<SecurityProductInfoEx>? GetSpywareInfo()
         {
-            return GetSecurityProductsInfo("ROOT\\SecurityCenter2", SecurityProductType.AntiSpyware);
+            return GetSecurityProductsInfo("ROOT\\SecurityCenter2", SecurityProductType.Spyware);
         }
 
         /// <summary>
@@ -89,7 +88,7 @@ namespace Torritix.TechHub.Plugins
                 {
                     SecurityProductType.AntiVirus => "AntiVirusProduct",
                     SecurityProductType.Firewall => "FirewallProduct",
-                    SecurityProductType.AntiSpyware => "AntiSpywareProduct",
+                    SecurityProductType.Spyware => "AntiSpywareProduct",
                     _ => string.Empty
                 };
 

@@ -6,7 +6,6 @@ using Torritix.TechHub.Metadata;
 
 namespace Torritix.TechHub.Plugins
 {
-    [DtpPlugin("{349842b8-0c8f-4bdd-aee7-5c4395a47786}", "Storage Alerter", Description = "Storage Alerter")]
     public partial class StorageAlerter : BaseAlerterPlugin
     {
         /// <summary>

@@ -1,16 +1,12 @@
 using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Exceptions;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Datatypes;
-using Torritix.TechHub.Datatypes.Common;
 using Torritix.TechHub.Exceptions;
 using Torritix.TechHub.Metadata;
-using Torritix.TechHub.Platform.Common.Metadata;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Google.Protobuf;
-using static Torritix.TechHub.Common.Utilities.Constants;
 
 namespace Torritix.TechHub.Plugins;
 
@@ -20,10 +16,12 @@ public partial class StorageAlerter
     /// Raises an alert for each SSD whose newest wear-leveling count lies in [threshold, ceiling)
     /// and whose model name matches one of the configured substrings.
     /// </summary>
-    private void EvaluateHighWearLevelingCountAlert(HighWearLevelingCountAlertParameters parameters,
-        HighWearLevelingCountAlertDependencies dependencies)
+    [AlertMethod]
+    private List<AlertDatatypeItem<StorageHighWearLevelingCountAlert>> EvaluateHighWearLevelingCountAlert(ItemId s, HighWearLevelingCountAlertParameters parameters,
+        HighWearLevelingCountAlertDependencies dependencies, CancellationToken ct)
     {
-        dependencies.TelemetrySmartDynamicInfo
+        return dependencies.SmartDynamicInfo
+            .GroupBy(sample => sample.ItemId).ToDictionary(group => group.Key, group => group.OrderByDescending(sample => sample.Timestamp))
             .Where(kvp =>
             {
                 // Only the first sample is read, and First() throws if a disk has no samples, so
@@ -85,6 +83,6 @@ public partial class StorageAlerter
                     CurrentHighWearLevelingCount = kvp2.Data.WearLevelingCount?.RawValue
                 }, kvp.Key, DateTimeOffset.UtcNow);
 
-            }).ToList().ForEach(alert => _analyticsResult.Add(alert));
+            }).ToList();
     }
 }

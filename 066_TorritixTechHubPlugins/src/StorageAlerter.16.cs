@@ -14,6 +14,10 @@ using Torritix.TechHub.Sdk.Common.Identifiers;
 
 public partial class StorageAlerter : BaseAlerterPlugin
 {
+#if CLASHING_COPY
+    // Left out: a second copy of the thermal health status alert. It reads NvmeHealthInfo and
+    // PreviousDayNvmeHealthInfo dependencies and JoinPreviousDay/AlertIfAnyExcept that stand nowhere;
+    // the copy in StorageAlerter.8.cs is the one the alerter base calls, and is built.
     [AnalyticsFunction("{22B42B53-C9F6-49A0-9048-E11EC188484D}", "Thermal Health Status Alert")]
     private List<AlertDatatypeItem<StorageThermalHealthStatusAlert>> EvaluateThermalHealthStatusAlert(ThermalHealthStatusAlertDependencies dependencies) =>
         dependencies.NvmeHealthInfo
@@ -42,12 +46,13 @@ public partial class StorageAlerter : BaseAlerterPlugin
                 healthInfo.Item3,
                 DateTimeOffset.UtcNow);
         });
+#endif
 
-    [AnalyticsFunction("{37944E4B-DCB6-4233-B1DE-8730C64F89E1}", "High Program Erase")]
-    private List<AlertDatatypeItem<StorageHighProgramEraseCycleCountAlert>> EvaluateHighProgramEraseCycleCountAlert(HighProgramEraseCycleCountAlertDependencies dependencies, HighProgramEraseCycleCountAlertParameters parameters) =>
+    [AlertMethod]
+    private List<AlertDatatypeItem<StorageHighProgramEraseCycleCountAlert>> EvaluateHighProgramEraseCycleCountAlert(ItemId s, HighProgramEraseCycleCountAlertParameters parameters, HighProgramEraseCycleCountAlertDependencies dependencies, CancellationToken ct) =>
         dependencies.SmartDynamicInfo
         .GroupBy(ss => ss.ItemId)
-        .ToDictionary(ss => ss.Key, ss => ss.OrderBy(s => s.TimeStamp.Date))
+        .ToDictionary(ss => ss.Key, ss => ss.OrderBy(s => s.Timestamp.Date))
         .Where(kvp => kvp.Value.First().Data is SmartDynamicInfo ssInfo && IsSSD(ssInfo) && ssInfo.ProgramEraseCycleCount?.Normal is not null and >= 0 && (ulong?)ssInfo.ProgramEraseCycleCount.Normal <= parameters.HighProgramEraseCycleCountThresholdInNormalizedValue)
         .Select(kvp =>
         {
@@ -69,11 +74,11 @@ public partial class StorageAlerter : BaseAlerterPlugin
         })
         .ToList();
 
-    [AnalyticsFunction("{a68cd539-642f-427e-9018-6df21f18ddbb}", "High Read Activity")]
-    private List<AlertDatatypeItem<StorageHighReadActivityAlert>> EvaluateHighReadActivityAlert(HighReadActivityAlertDependencies dependencies, HighReadActivityAlertParameters parameters) =>
+    [AlertMethod]
+    private List<AlertDatatypeItem<StorageHighReadActivityAlert>> EvaluateHighReadActivityAlert(ItemId s, HighReadActivityAlertParameters parameters, HighReadActivityAlertDependencies dependencies, CancellationToken ct) =>
         dependencies.PhysicalDiskDynamicInfo
         .GroupBy(ss => ss.ItemId)
-        .ToDictionary(ss => ss.Key, ss => ss.OrderBy(s => s.TimeStamp.Date))
+        .ToDictionary(ss => ss.Key, ss => ss.OrderByDescending(s => s.Timestamp.Date))
         .Where(kvp => ((float)kvp.Value.First().Data.ByteReadInMB - kvp.Value.Last().Data.ByteReadInMB) / 1024 >= parameters.ReadThresholdInGb)
         .Select(kvp =>
         {
@@ -98,11 +103,11 @@ public partial class StorageAlerter : BaseAlerterPlugin
         })
         .ToList();
 
-    [AnalyticsFunction("{50c28494-18c5-44d9-9416-78d262ed9eaf}", "High Reserved Block Counts")]
-    private List<AlertDatatypeItem<StorageHighReservedBlockCountsAlert>> EvaluateHighReservedBlockCountsAlert(HighReservedBlockCountsAlertDependencies dependencies, HighReservedBlockCountsAlertParameters parameters) =>
+    [AlertMethod]
+    private List<AlertDatatypeItem<StorageHighReservedBlockCountsAlert>> EvaluateHighReservedBlockCountsAlert(ItemId s, HighReservedBlockCountsAlertParameters parameters, HighReservedBlockCountsAlertDependencies dependencies, CancellationToken ct) =>
         dependencies.SmartDynamicInfo
         .GroupBy(ss => ss.ItemId)
-        .ToDictionary(ss => ss.Key, ss => ss.OrderBy(s => s.TimeStamp.Date))
+        .ToDictionary(ss => ss.Key, ss => ss.OrderBy(s => s.Timestamp.Date))
         .Where(kvp =>
         {
             // Only the earliest sample by day is checked, and only for solid-state drives.

@@ -1,26 +1,24 @@
 using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Exceptions;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Datatypes;
-using Torritix.TechHub.Datatypes.Common;
 using Torritix.TechHub.Exceptions;
 using Torritix.TechHub.Metadata;
-using Torritix.TechHub.Platform.Common.Metadata;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Google.Protobuf;
-using static Torritix.TechHub.Common.Utilities.Constants;
 
 namespace Torritix.TechHub.Plugins;
 
 public partial class StorageAlerter 
 {
-    private void EvaluateHighWriteActivityAlert(HighWriteActivityAlertParameters parameters,
-        HighWriteActivityAlertDependencies dependencies)
+    [AlertMethod]
+    private List<AlertDatatypeItem<StorageHighWriteActivityAlert>> EvaluateHighWriteActivityAlert(ItemId s, HighWriteActivityAlertParameters parameters,
+        HighWriteActivityAlertDependencies dependencies, CancellationToken ct)
     {
 
-        dependencies.TelemetryPhysicalDiskDynamicInfo
+        return dependencies.PhysicalDiskDynamicInfo
+            .GroupBy(sample => sample.ItemId).ToDictionary(group => group.Key, group => group.OrderByDescending(sample => sample.Timestamp))
             .Where(kvp =>
             {
                 // Get the two measurements
@@ -61,7 +59,7 @@ public partial class StorageAlerter
                     PreviousByteWriteInMB = kvp.Value.Last().Data.ByteWriteInMB,
                     WriteThresholdInGb = parameters.WriteThresholdInGb
                 }, kvp.Key, DateTimeOffset.UtcNow);
-            }).ToList().ForEach(alert => _analyticsResult.Add(alert));
+            }).ToList();
     }
 
 }

@@ -2,22 +2,21 @@ using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Datatypes;
+using Torritix.TechHub.Sdk.Common.Identifiers;
 
 namespace Torritix.TechHub.Plugins;
 
 public partial class StorageAlerter
 {
     /// <summary>
-    /// Evaluate storage instances for a possible storage RawReadErrorRateCrossThreshold Alert.
+    /// Builds the storage RawReadErrorRateCrossThreshold Alert of a disk that EvaluateRawReadErrorRateCrossThresholdAlert selected.
     /// </summary>
-    [AlertMethod("Storage Raw Read Error Rate Cross Threshold Alert", Priority = Priority.Critical, IncludeRawData = IncludeRawData.Never)]
-    public TimeSpan EvaluateRawReadErrorRateCrossThresholdAlert(RawReadErrorRateCrossThresholdAlertDependencies dependencies)
-        => Evaluate(dependencies, (kvp) =>
+    private AlertDatatypeItem<StorageRawReadErrorRateCrossThresholdAlert> ToAlert(KeyValuePair<ItemId, IOrderedEnumerable<CollectionSample<SmartDynamicInfo>>> kvp, RawReadErrorRateCrossThresholdAlertDependencies dependencies)
         {
             // A missing eppid is logged but does not stop the alert; Eppid is then null or blank.
             if (String.IsNullOrWhiteSpace(dependencies.SmartStaticInfo.Where(ss => ss.ItemId == kvp.Key).FirstOrDefault()?.Data.Eppid))
             {
-                _log.Warning(message: $"No eppid found for this storage {kvp.Key}");
+                _log.Warning(msg: $"No eppid found for this storage {kvp.Key}");
             }
 
             // Normal and Threshold both come from the First() sample, so only one reading per disk
@@ -32,5 +31,5 @@ public partial class StorageAlerter
                kvp.Key,
                DateTimeOffset.UtcNow
            );
-        });
+        }
 }

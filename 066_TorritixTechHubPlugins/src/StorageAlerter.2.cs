@@ -88,6 +88,9 @@ namespace Torritix.TechHub.Plugins
             return alert;
         }
 
+#if CLASHING_COPY
+        // Left out: a second copy of the program erase cycle count alert. It reads a Threshold parameter and an
+        // Analytic.PercentageUsed that stand nowhere; the copy in StorageAlerter.16.cs matches the datatypes and is built.
         [AlertMethod]
         List<AlertDatatypeItem<StorageHighProgramEraseCycleCountAlert>> EvaluateHighProgramEraseCycleCountAlert(ItemId s, HighProgramEraseCycleCountAlertParameters parameters, HighProgramEraseCycleCountAlertDependencies dependencies, CancellationToken ct)
         {
@@ -110,6 +113,7 @@ namespace Torritix.TechHub.Plugins
                 .Select(g => new AlertDatatypeItem<StorageHighProgramEraseCycleCountAlert>(new StorageHighProgramEraseCycleCountAlert(), g.Key, DateTimeOffset.UtcNow))
                 .ToList();
         }
+#endif
 
     }
 }

@@ -1,20 +1,20 @@
 using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Common;
-using Torritix.TechHub.Common.Exceptions;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Exceptions;
 using Torritix.TechHub.Metadata;
-using Torritix.TechHub.Platform.Common.Metadata;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 
 namespace Torritix.TechHub.Plugins;
 
 public partial class StorageAlerter
 {
-    private void EvaluateIncreasedFreeFallAlert(IncreasedFreeFallAlertParameters parameters,
-        IncreasedFreeFallAlertDependencies dependencies)
+    [AlertMethod]
+    private List<AlertDatatypeItem<StorageIncreasedFreeFallAlert>> EvaluateIncreasedFreeFallAlert(ItemId s, IncreasedFreeFallAlertParameters parameters,
+        IncreasedFreeFallAlertDependencies dependencies, CancellationToken ct)
     {
-        dependencies.TelemetrySmartDynamicInfo
+        return dependencies.SmartDynamicInfo
+            .GroupBy(sample => sample.ItemId).ToDictionary(group => group.Key, group => group.OrderByDescending(sample => sample.Timestamp))
             .Where(kvp =>
             {
                 // The last sample is the previous reading and the first is the current one,
@@ -51,6 +51,6 @@ public partial class StorageAlerter
                     new StorageIncreasedFreeFallAlert
                         { Eppid = eppid, PreviousFreeFallCount = kvp.Value.Last().Data.FreeFallCount?.RawValue, CurrentFreeFallCount = kvp.Value.First().Data.FreeFallCount?.RawValue },
                     kvp.Key, DateTimeOffset.UtcNow);
-            }).ToList().ForEach(alert => _analyticsResult.Add(alert));
+            }).ToList();
     }
 }

@@ -2,23 +2,22 @@ using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Datatypes;
+using Torritix.TechHub.Sdk.Common.Identifiers;
 
 namespace Torritix.TechHub.Plugins;
 
 public partial class StorageAlerter
 {
     /// <summary>
-    /// Evaluate storage instances for a possible storage ReallocatedSectorCountCrossThreshold Alert.
+    /// Builds the storage ReallocatedSectorCountCrossThreshold Alert of a disk that EvaluateReallocatedSectorCountCrossThresholdAlert selected.
     /// </summary>
-    [AlertMethod("Storage Reallocated Sector Count Cross Threshold Alert", Priority = Priority.Critical, IncludeRawData = IncludeRawData.Never)]
-    public TimeSpan EvaluateReallocatedSectorCountCrossThresholdAlert(ReallocatedSectorCountCrossThresholdAlertParameters parameters, ReallocatedSectorCountCrossThresholdAlertDependencies dependencies)
-        => Evaluate(dependencies, (kvp) =>
+    private AlertDatatypeItem<StorageReallocatedSectorCountCrossThresholdAlert> ToAlert(KeyValuePair<ItemId, IOrderedEnumerable<CollectionSample<SmartDynamicInfo>>> kvp, ReallocatedSectorCountCrossThresholdAlertParameters parameters, ReallocatedSectorCountCrossThresholdAlertDependencies dependencies)
         {
             // A blank eppid is only logged; the alert is still built with whatever Eppid lookup
             // returned.
             if (String.IsNullOrWhiteSpace(dependencies.SmartStaticInfo.Where(ss => ss.ItemId == kvp.Key).FirstOrDefault()?.Data.Eppid))
             {
-                _log.Warning(message: $"No eppid found for this storage {kvp.Key}");
+                _log.Warning(msg: $"No eppid found for this storage {kvp.Key}");
             }
             
             // The normalized value and threshold are read from the First() sample, and the padding
@@ -34,5 +33,5 @@ public partial class StorageAlerter
                kvp.Key,
                DateTimeOffset.UtcNow
            );
-        });
+        }
 }

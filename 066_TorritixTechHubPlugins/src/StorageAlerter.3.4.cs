@@ -4,9 +4,7 @@ using Torritix.TechHub.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Metadata;
 using Google.Protobuf.WellKnownTypes;
-using Grpc.Core;
 using _alertDatatypeMetadata = Torritix.TechHub.Metadata.AlertDatatypeMetadata;
-using OperationDuration = Torritix.TechHub.Common.Utilities.BaseClasses.BaseAnalyticsMethodRegistration<Torritix.TechHub.Metadata.AlertDatatypeMetadata>.OperationDuration;
 
 namespace Torritix.TechHub.Plugins;
 
@@ -15,22 +13,15 @@ public partial class StorageAlerter
     /// <summary>
     /// Analytics method for Reallocated sector count too high alert
     /// </summary>
-    /// <param name="request">GrpcEvaluateAlertRequest</param>
-    /// <param name="serverCallContext">ServerCallContext</param>
-    /// <returns>GrpcEvaluateAlertResponse</returns>
-    [AnalyticsMethodRegistration("ReallocatedSectorCountTooHighAlert", typeof(ReallocatedSectorCountTooHighAlertParameters), typeof(ReallocatedSectorCountTooHighDependencies),
-           Category = "Storage Alert", Description = "returns reallocated sector count too high alert")]
-    public async Task<IEnumerable<AlertDatatypeItem<StorageReallocatedSectorCountTooHighAlert>>> EvaluateReallocatedSectorCountTooHighAlert(GrpcEvaluateAlertRequest request, ServerCallContext serverCallContext)
+    /// <returns>The alerts of the disks whose count lies between the threshold and the ceiling</returns>
+    [AlertMethod]
+    private List<AlertDatatypeItem<StorageReallocatedSectorCountTooHighAlert>> EvaluateReallocatedSectorCountTooHighAlert(Sdk.Common.Identifiers.ItemId itemId, ReallocatedSectorCountTooHighAlertParameters parameters, ReallocatedSectorCountTooHighDependencies dependencies, CancellationToken ct)
     {
-        // Parameters and Dependencies are optional Any fields, so either unpack can yield null.
-        ReallocatedSectorCountTooHighAlertParameters? parameters = request.Parameters?.Unpack<ReallocatedSectorCountTooHighAlertParameters>();
-        ReallocatedSectorCountTooHighDependencies? dependencies = request.Dependencies?.Unpack<ReallocatedSectorCountTooHighDependencies>();
 
         
-            IEnumerable<KeyValuePair<Sdk.Common.Identifiers.ItemId, IOrderedEnumerable<CollectionSample<SmartDynamicInfo>>>> dynamicSampleCollection = dependencies.SmartDynamicInfoCollection.SelectMany(collection => collection.Items).DistinctBy(sample => sample.ItemId).GroupBy(sample => sample.ItemId).Where(group => group.Count() > 1).ToDictionary(group => group.Key, group => group.OrderByDescending(sample => sample.Eppid)).Where(kvp =>
+            IEnumerable<KeyValuePair<Sdk.Common.Identifiers.ItemId, IOrderedEnumerable<CollectionSample<SmartDynamicInfo>>>> dynamicSampleCollection = dependencies.SmartDynamicInfo.GroupBy(sample => sample.ItemId).Where(group => group.Count() > 1).ToDictionary(group => group.Key, group => group.OrderByDescending(sample => sample.Timestamp)).Where(kvp =>
             {
-                // Only the first sample after the descending Eppid ordering is tested against the
-                // limits.
+                // Only the newest sample is tested against the limits.
                 SmartDynamicInfo ssdi = kvp.Value.First().Data;
 
                 // A drive qualifies only when its count is at least the threshold and below the
@@ -48,7 +39,7 @@ public partial class StorageAlerter
                 // is then null or blank.
                 if (string.IsNullOrWhiteSpace(dependencies.SmartStaticInfo.FirstOrDefault(ss => ss.ItemId == kvp.Key)?.Data.Eppid))
                 {
-                    _log.Warning($"No eppid found for this storage {kvp.Key}", memberName: "EvaluateReallocatedSectorCountTooHighAlert");
+                    _log.Warning($"No eppid found for this storage {kvp.Key}", member: "EvaluateReallocatedSectorCountTooHighAlert");
                 }
 
                 return new AlertDatatypeItem<StorageReallocatedSectorCountTooHighAlert>(
@@ -61,6 +52,6 @@ public partial class StorageAlerter
                     kvp.Key, DateTimeOffset.UtcNow);
             });
 
-              return alerts;
+              return alerts.ToList();
     }
 }

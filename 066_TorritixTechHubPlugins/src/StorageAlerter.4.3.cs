@@ -2,6 +2,7 @@ using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Datatypes;
+using Torritix.TechHub.Sdk.Common.Identifiers;
 
 namespace Torritix.TechHub.Plugins;
 
@@ -10,13 +11,13 @@ public partial class StorageAlerter
     /// <summary>
     /// Evaluate storage instances for a possible storage Reallocated Sector Count Increased Alert
     /// </summary>
-    [AlertMethod("Storage Reallocated Sector Count Increased Alert",
-        Priority = Priority.Warning,
-        IncludeRawData = IncludeRawData.Never)]
-    public TimeSpan EvaluateReallocatedSectorCountIncreasedAlert(
+    [AlertMethod]
+    private List<AlertDatatypeItem<StorageReallocatedSectorCountIncreasedAlert>> EvaluateReallocatedSectorCountIncreasedAlert(
+        ItemId itemId,
         ReallocatedSectorCountIncreasedAlertParameters parameters,
-        ReallocatedSectorCountIncreasedDependencies dependencies)
-        => Evaluate(dependencies, (kvp) =>
+        ReallocatedSectorCountIncreasedDependencies dependencies,
+        CancellationToken ct)
+        => dependencies.SmartDynamicInfo.GroupBy(sample => sample.ItemId).ToDictionary(group => group.Key, group => group.OrderByDescending(sample => sample.Timestamp)).Where((kvp) =>
         {
             // Fewer than two samples give nothing to compare, so no alert is raised.
             if (kvp.Value.Count() < 2)
@@ -51,16 +52,15 @@ public partial class StorageAlerter
             && firstSmartDynamicInfoRawValue < parameters.ReallocatedSectorCountCeiling
             && firstSmartDynamicInfoRawValue > lastSmartDynamicInfoRawValue
             && firstSmartDynamicInfoRawValue - lastSmartDynamicInfoRawValue >= parameters.ReallocatedSectorCountIncreasedThreshold;
-        },
-        (kvp) => new AlertDatatypeItem<StorageReallocatedSectorCountIncreasedAlert>(
+        }).Select((kvp) => new AlertDatatypeItem<StorageReallocatedSectorCountIncreasedAlert>(
            new()
            {
                Eppid = dependencies.SmartStaticInfo.Where(ss => ss.ItemId == kvp.Key).FirstOrDefault()?.Data.Eppid,
-               CurrentReallocatedSectorCount = kvp.Value.Last().Data.ReallocSectorCount.RawValue,
-               PreviousReallocatedSectorCount = kvp.Value.First().Data.ReallocSectorCount.RawValue,
+               CurrentReallocSectorCount = kvp.Value.First().Data.ReallocSectorCount.RawValue,
+               PreviousReallocSectorCount = kvp.Value.Last().Data.ReallocSectorCount.RawValue,
                ReallocatedSectorCountIncreasedThreshold = parameters.ReallocatedSectorCountIncreasedThreshold,
            },
            kvp.Key,
            DateTimeOffset.UtcNow
-       ));
+       )).ToList();
 }

@@ -10,7 +10,6 @@ using Torritix.TechHub.Exceptions;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 
 namespace Torritix.TechHub.Plugins {
-    [DtpPluginAttribute("{349842b8-0c8f-4bdd-aee7-5c4395a47786}", "Storage Alerter", Description = "Storage Alerter")]
     public partial class StorageAlerter : BaseAlerterPlugin {
         [BaseAlerter.AlertMethodAttribute]
         private System.Collections.Generic.List<Torritix.TechHub.Common.AlertDatatypeItem<Torritix.TechHub.AnalyticsDatatypes.StorageHighTemperatureAlert>> EvaluateStorageHighTemperatureAlert(Torritix.TechHub.Sdk.Common.Identifiers.ItemId s, Torritix.TechHub.AnalyticsDatatypes.HighTemperatureAlertParameters parameters, HighTemperatureAlertDependencies dependencies, System.Threading.CancellationToken ct) {
@@ -24,7 +23,7 @@ namespace Torritix.TechHub.Plugins {
             }
             // Only solid-state drives are grouped. If none remain, the dictionary is empty and no
             // alerts are produced.
-            var samplesByItem = System.Linq.Enumerable.ToDictionary(System.Linq.Enumerable.GroupBy(System.Linq.Enumerable.Where(dependencies.SmartAnalysis, sample => sample.Data.Type == Torritix.TechHub.AnalyticsDatatypes.DiskType.Solid), sample => sample.ItemId), group => group.Key, group => System.Linq.Enumerable.OrderByDescending(System.Linq.Enumerable.ToList(group), sample => sample.Timestamp));
+            var samplesByItem = System.Linq.Enumerable.ToDictionary(System.Linq.Enumerable.GroupBy(System.Linq.Enumerable.Where(dependencies.SmartAnalysis, sample => sample.Data.Type == Torritix.TechHub.AnalyticsDatatypes.DiskType.Nvme), sample => sample.ItemId), group => group.Key, group => System.Linq.Enumerable.OrderByDescending(System.Linq.Enumerable.ToList(group), sample => sample.Timestamp));
             // Only the first battery session is read. The emptiness check above ensures
             // FirstOrDefault returns an element here.
             float? hoursOn = System.Linq.Enumerable.FirstOrDefault(dependencies.BatterySessionAnalysis).Data.HoursOn;
@@ -57,6 +56,9 @@ namespace Torritix.TechHub.Plugins {
             }
             return false;
         }
+#if CLASHING_COPY
+        // Left out: a second copy of the wear leveling alert, whose IsHighWearLevelingCount and
+        // CreateHighWearLevelingCountAlert stand nowhere; EvaluateHighWearLevelingCountAlert (StorageAlerter.13.cs) is built.
         [BaseAlerter.AlertMethodAttribute]
         private List<AlertDatatypeItem<StorageHighWearLevelingCountAlert>> EvaluateHighProgramEraseCycleCountAlert(ItemId s, HighWearLevelingCountAlertParameters parameters, HighWearLevelingCountAlertDependencies dependencies, System.Threading.CancellationToken ct) {
             if (!dependencies.SmartDynamicInfo.Any()) {
@@ -73,5 +75,6 @@ namespace Torritix.TechHub.Plugins {
                 .Select(kvp => CreateHighWearLevelingCountAlert(kvp, parameters, dependencies))
                 .ToList();
         }
+#endif
     }
 }

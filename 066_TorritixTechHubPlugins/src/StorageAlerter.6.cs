@@ -51,7 +51,7 @@ namespace Torritix.TechHub.Plugins
                     }
                     return false;
                 })
-                .Select(ToAlert)
+                .Select(kvp => ToAlert(kvp, dependencies))
                 .ToList();
         }
 
@@ -84,7 +84,7 @@ namespace Torritix.TechHub.Plugins
                     }
                     return false;
                 })
-                .Select(ToAlert)
+                .Select(kvp => ToAlert(kvp, parameters, dependencies))
                 .ToList();
         }
 

@@ -12,6 +12,10 @@ namespace Torritix.TechHub.Plugins;
 
 public partial class StorageAlerter : BaseAlerterPlugin
 {
+#if CLASHING_COPY
+	// Left out: second copies of the reallocated sector count increased and too high alerts. They read
+	// a SmartDynamicInfo.ReallocatedSectorCount and parameters (MinimumThresholdToAlert, ...) that stand
+	// nowhere; the copies in StorageAlerter.4.3.cs and StorageAlerter.3.4.cs match the datatypes and are built.
 	[AlertMethod]
 	private List<AlertDatatypeItem<StorageReallocatedSectorCountIncreasedAlert>> EvaluateReallocatedSectorCountIncreasedAlert(
 		ItemId itemId,
@@ -68,25 +72,26 @@ public partial class StorageAlerter : BaseAlerterPlugin
 			.Select(drive => new AlertDatatypeItem<StorageReallocatedSectorCountTooHighAlert>(new StorageReallocatedSectorCountTooHighAlert()))
 			.ToList();
 	}
+#endif
 
 	/// <summary>
-	/// Compares the enum's numeric values, so this relies on Critical being declared after
-	/// NonCritical. Both levels raise the alert.
+	/// Compares the enum's numeric values, so this relies on Red being declared after
+	/// Yellow. Both levels raise the alert.
 	/// </summary>
-	private static bool CrossAlertThreshold(NvmeHealthInfo info) => (int)EvaluateReliabilityStatusLevel(info) >= (int)HealthStatusLevel.NonCritical;
+	private static bool CrossAlertThreshold(NvmeHealthInfo info) => (int)EvaluateReliabilityStatusLevel(info) >= (int)HealthStatusLevel.Yellow;
 
 	/// <summary>
-	/// Spare of 50 or more is Healthy whatever the wear, so 60% spare at 120% used reports Healthy.
-	/// From 31 to 49, wear under 100 is NonCritical and 100 or more is Critical. A null
-	/// PercentageUsed matches neither wear arm and reaches the default Healthy.
+	/// Spare of 50 or more is Green whatever the wear, so 60% spare at 120% used reports Green.
+	/// From 31 to 49, wear under 100 is Yellow and 100 or more is Red. A null
+	/// PercentageUsed matches neither wear arm and reaches the default Green.
 	/// </summary>
 	private static HealthStatusLevel EvaluateReliabilityStatusLevel(NvmeHealthInfo info) => info.AvailableSpare switch
 	{
-		>= 50 => HealthStatusLevel.Healthy,
-		> 30 when info.PercentageUsed is < 100 => HealthStatusLevel.NonCritical,
-		> 30 when info.PercentageUsed is >= 100 => HealthStatusLevel.Critical,
-		<= 30 => HealthStatusLevel.Critical,
-		_ => HealthStatusLevel.Healthy,
+		>= 50 => HealthStatusLevel.Green,
+		> 30 when info.PercentageUsed is < 100 => HealthStatusLevel.Yellow,
+		> 30 when info.PercentageUsed is >= 100 => HealthStatusLevel.Red,
+		<= 30 => HealthStatusLevel.Red,
+		_ => HealthStatusLevel.Green,
 	};
 
 	[AlertMethod]
@@ -112,12 +117,12 @@ public partial class StorageAlerter : BaseAlerterPlugin
 		// the dependencies is checked.
 		if (itemId.IsSpecific)
 		{
-			latestDriveData = latestDriveData.Where(sn => sn.ItemId.Key == itemId.Key);
+			latestDriveData = latestDriveData.Where(sn => sn.ItemId == itemId);
 		}
 
 		return latestDriveData
 			.Where(sn => CrossAlertThreshold(sn.Data.HealthInfo))
-			.Select(sn => new AlertDatatypeItem<StorageReliabilityAlert>(new StorageReliabilityAlert()))
+			.Select(sn => new AlertDatatypeItem<StorageReliabilityAlert>(new StorageReliabilityAlert(), sn.ItemId, DateTimeOffset.UtcNow))
 			.ToList();
 	}
 }

@@ -39,8 +39,8 @@ public partial class StorageAlerter : BaseAlerterPlugin
             .ToDictionary(group => group.Key,
                 group => group.ToList().OrderByDescending(sample => sample.Timestamp))
             .Where(pair => IsSSD(pair.Value.ElementAt(0).Data))
-            .Select(pair => new AlertDatatypeItem<StorageSpinUpTimeCrossThresholdAlert>(pair.Key,
-                new StorageSpinUpTimeCrossThresholdAlert())).ToList();
+            .Select(pair => new AlertDatatypeItem<StorageSpinUpTimeCrossThresholdAlert>(
+                new StorageSpinUpTimeCrossThresholdAlert(), pair.Key, DateTimeOffset.UtcNow)).ToList();
     }
 
     #region Constructors
@@ -69,8 +69,8 @@ public partial class StorageAlerter : BaseAlerterPlugin
     //Evaluate whether thermal health status alerts should be triggered
     private static bool CrossAlertThreshold(NvmeHealthInfo infoDay1, NvmeHealthInfo infoDay7)
     {
-        // Both Warning and Error produce an alert; only Healthy does not.
-        return EvaluateThermalHealthStatusLevel(infoDay1, infoDay7) >= HealthStatusLevel.Warning;
+        // Both Yellow and Red produce an alert; only Green does not.
+        return EvaluateThermalHealthStatusLevel(infoDay1, infoDay7) >= HealthStatusLevel.Yellow;
     }
 
     //Calculates and returns the thermal health status level
@@ -83,11 +83,11 @@ public partial class StorageAlerter : BaseAlerterPlugin
         // 0 Kelvin and falls to the last branch.
         if (KelvinToCelsius(infoDay7.CompositeTemperature ?? 0) > 80 &&
             KelvinToCelsius(infoDay7.CompositeTemperature ?? 0) < 87)
-            status = WeeklyTTTMTPercentage(infoDay1, infoDay7) > 0.5 ? HealthStatusLevel.Error : HealthStatusLevel.Warning;
+            status = WeeklyTTTMTPercentage(infoDay1, infoDay7) > 0.5 ? HealthStatusLevel.Red : HealthStatusLevel.Yellow;
         else if (KelvinToCelsius(infoDay7.CompositeTemperature ?? 0) >= 87)
-            status = HealthStatusLevel.Error;
+            status = HealthStatusLevel.Red;
         else
-            status = WeeklyTTTMTPercentage(infoDay1, infoDay7) > 0.5 ? HealthStatusLevel.Error : HealthStatusLevel.Healthy;
+            status = WeeklyTTTMTPercentage(infoDay1, infoDay7) > 0.5 ? HealthStatusLevel.Red : HealthStatusLevel.Green;
 
         return status;
     }
@@ -168,8 +168,8 @@ public partial class StorageAlerter : BaseAlerterPlugin
             Before = group.Last().Data.HealthInfo,
             ItemId = group.First().ItemId
         }).Where(healthInfo => CrossAlertThreshold(healthInfo.Before, healthInfo.After))
-            .Select(healthInfo => new AlertDatatypeItem<StorageThermalHealthStatusAlert>(healthInfo.ItemId,
-                new StorageThermalHealthStatusAlert())).ToList();
+            .Select(healthInfo => new AlertDatatypeItem<StorageThermalHealthStatusAlert>(
+                new StorageThermalHealthStatusAlert(), healthInfo.ItemId, DateTimeOffset.UtcNow)).ToList();
     }
 
     #endregion

@@ -1,10 +1,8 @@
-using Torritix.TechHub.AnalyticsDatatypes.Enums;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
 using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Exceptions;
-using StorageAlerts;
 using Torritix.TechHub.Metadata;
 using System.Text.Json;
 

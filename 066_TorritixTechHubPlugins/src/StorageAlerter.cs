@@ -2,11 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
-using Torritix.TechHub.Constants;
 using Torritix.TechHub.Datatypes;
-using Torritix.TechHub.Datatypes.Constants;
-using Torritix.TechHub.Datatypes.Metadata;
-using Torritix.TechHub.Logging;
 using Torritix.TechHub.Metadata;
 using DiskSample = Torritix.TechHub.Common.Utilities.BaseClasses.BaseAnalyticsMethodRegistration<Torritix.TechHub.Metadata.AlertDatatypeMetadata>.CollectionSample<Torritix.TechHub.Datatypes.SmartStaticInfo>;
 
@@ -15,7 +11,7 @@ namespace Torritix.TechHub.Plugins
     /// <summary>
     /// Storage alerter
     /// </summary>
-    [AllevexPlugin(Id, Name, Description = Description)]
+    [DtpPlugin(Id, Name, Description = Description)]
     public partial class StorageAlerter : BaseAlerterPlugin
     {
         #region Private Constants

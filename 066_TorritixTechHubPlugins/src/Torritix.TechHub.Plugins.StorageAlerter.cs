@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Transactions;
 using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Interfaces;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Exceptions;
@@ -11,7 +10,6 @@ using Torritix.TechHub.Metadata;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Google.Protobuf;
-using DCF.Interfaces;
 
 namespace Torritix.TechHub.Plugins
 {

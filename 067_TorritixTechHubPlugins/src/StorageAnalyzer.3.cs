@@ -3,22 +3,16 @@ using System.Linq;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
-using Torritix.TechHub.Sdk.Common.Collections.Interfaces;
-using Torritix.TechHub.Sdk.Common.Extensions;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
-using Torritix.TechHub.Sdk.Common.Utilities.Registration;
 using Torritix.Client.Framework.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Torritix.TechHub.Common.Utilities.BaseClasses.Collectors;
 using Torritix.TechHub.Common.Utilities.Helpers;
 using Torritix.TechHub.Datatypes;
-using Torritix.TechHub.DataTypes;
 using Torritix.TechHub.Exceptions;
 using Torritix.TechHub.Metadata;
-using Torritix.TechHub.Sdk.Common.Utilities.Events;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 // ReSharper disable once RedundantUsingDirective
 

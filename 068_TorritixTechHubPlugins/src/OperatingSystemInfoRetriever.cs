@@ -15,6 +15,7 @@ using Google.Protobuf.WellKnownTypes;
 using Microsoft.Win32;
 using PInvoke;
 using NetFwTypeLib;
+using Type = System.Type;
 
 namespace Torritix.TechHub.Plugins;
 

@@ -166,7 +166,7 @@ namespace Torritix.TechHub.Plugins
 
                 // The status is read once per branch check, so the power source can change between
                 // the AC test and the battery test.
-                if (PowerStatusHelper.GetCurrentPowerStatus() == PowerStatus.ACOnline)
+                if (PowerStatusHelper.GetCurrentPowerStatus() == PowerStatus.AdapterConnected)
                 {
                     // Timeouts are in seconds and integer division drops the remainder, e.g. 90
                     // seconds shows as "1 Minutes".
@@ -183,7 +183,7 @@ namespace Torritix.TechHub.Plugins
                         systemSleep = "Never";
                     }
                 }
-                else if (PowerStatusHelper.GetCurrentPowerStatus() == PowerStatus.Battery)
+                else if (PowerStatusHelper.GetCurrentPowerStatus() == PowerStatus.OnBattery)
                 {
                     displaySleep = $"{systemPowerPolicyBattery.VideoTimeout / 60} Minutes";
                     systemSleep = $"{systemPowerPolicyBattery.IdleTimeout / 60} Minutes";

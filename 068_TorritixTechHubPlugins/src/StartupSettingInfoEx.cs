@@ -1,6 +1,5 @@
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
-using Torritix.TechHub.Plugins.SystemCollector;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using System;
 

@@ -1,6 +1,4 @@
 using Torritix.Client.Framework.Common;
-using Torritix.Client.Framework.Datatypes;
-using Torritix.Client.Framework.ALLEVEX.Datatypes.Agent;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
@@ -8,9 +6,6 @@ using Torritix.TechHub.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Exceptions;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
-using Torritix.TechHub.Plugins.Common.Logging;
-using Torritix.TechHub.Plugins.Common.Utilities;
-using Torritix.TechHub.Platform.Common.Models;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Exceptions;
 using Google.Protobuf.WellKnownTypes;
@@ -20,13 +15,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Management;
 using System.Threading;
-using static Torritix.TechHub.Datatypes.SecurityCmsSmi.Types;
 using Status = Torritix.TechHub.Datatypes.ServiceStatus.Types.StatusType;
 
 namespace Torritix.TechHub.Plugins
 {
     [PluginRequires(Id = "{e61d6670-ae2c-4219-b2e8-d7aca45a8efe}", Version = "1.0.0.0")]
-    [AllevexPlugin(Id, Name, Description)]
+    [DtpPlugin(Id, Name, Description)]
     public class SystemCollectorPlugin : BaseCollectorPlugin
     {
         
@@ -352,7 +346,7 @@ namespace Torritix.TechHub.Plugins
             return [new CollectionDatatypeItem<WindowsUpdateConfigInfo>(
                 windowsUpdateInfoEx.Data,
                 itemId: windowsUpdateInfoEx.ItemId,
-                collectionTime: windowsUpdateInfoEx.CollectionTime
+                timestamp: windowsUpdateInfoEx.CollectionTime
                 )];
         }
 
@@ -551,7 +545,7 @@ namespace Torritix.TechHub.Plugins
             return [new CollectionDatatypeItem<BiosInfo>(
                 boardInfoEx.Info,
                 itemId: boardInfoEx.ItemId,
-                collectionTime: boardInfoEx.CollectionTime
+                timestamp: boardInfoEx.CollectionTime
                 )];
         }
     }

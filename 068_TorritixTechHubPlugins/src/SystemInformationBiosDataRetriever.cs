@@ -1,16 +1,11 @@
-using Torritix.DCF.API;
-using Torritix.DCF.DeviceIdentifier;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
-using Torritix.TechHub.Plugins.Interfaces;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Exceptions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ApplyUpdate = Torritix.TechHub.Plugins.ApplyUpdateDataRetriever;
-using DeviceLib = Torritix.DCF.API.Interface.IDeviceLib;
 
 namespace Torritix.TechHub.Plugins
 {
@@ -43,6 +38,24 @@ namespace Torritix.TechHub.Plugins
         private readonly string _manufacturer;
         private readonly DateTime? _manufactureDate;
         private readonly DateTime? _firstPowerOnDate;
+
+        public SystemInformationBiosDataRetriever(ICommonPlatformServices cps)
+        {
+            var smBios = cps.SmBiosInstance;
+            _manufacturer = GetManufacturer();
+            _biosVersion = smBios.GetBiosVersion();
+            _chassisType = smBios.GetChassisType();
+            _systemProductName = smBios.GetSystemProductName();
+            _systemServiceTag = GetCustomServiceTagIfNonTorritix(_manufacturer, smBios.GetSystemServiceTag());
+            _skuNumber = smBios.GetSkuNumber();
+            _baseboardProductName = smBios.GetBaseboardProductName();
+            _baseboardSerialNumber = smBios.GetBaseboardSerialNumber();
+            _baseboardVersion = smBios.GetBaseboardVersion();
+            _baseboardPpid = smBios.GetBaseboardPpid();
+            _assetTag = ValidateAssetTag(smBios.GetAssetTag());
+            _manufactureDate = smBios.GetManufactureDate();
+            _firstPowerOnDate = smBios.GetFirstPowerOnDate();
+        }
 
         public string GetBiosVersion() => _biosVersion;
         public sbyte? GetChassisType() => _chassisType;

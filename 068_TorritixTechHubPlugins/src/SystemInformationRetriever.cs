@@ -27,10 +27,10 @@ namespace Torritix.TechHub.Plugins
 		{
 			SystemChassisType.Portable,
 			SystemChassisType.Laptop,
-			SystemChassisType.Docking_Station,
-			SystemChassisType.Sub_Notebook,
+			SystemChassisType.DockingStation,
+			SystemChassisType.SubNotebook,
 			SystemChassisType.Notebook,
-			SystemChassisType.Hand_Held,
+			SystemChassisType.HandHeld,
 			SystemChassisType.Convertible,
 		};
 
@@ -73,7 +73,7 @@ namespace Torritix.TechHub.Plugins
 				return (SystemChassisType)type.Value;
 			}
 
-			return SystemChassisType.Unspecified;
+			return SystemChassisType.ChassisTypeReservedId;
 		}
 
 		/// <summary>
@@ -88,10 +88,10 @@ namespace Torritix.TechHub.Plugins
 			// GetChassisType would report as Unspecified; only a missing value gives Unknown.
 			if (type != null)
 			{
-				return LaptopCatalogue.Contains((SystemChassisType)type.Value) ? SystemChassisCatalogue.Laptop : SystemChassisCatalogue.Desktop;
+				return LaptopCatalogue.Contains((SystemChassisType)type.Value) ? SystemChassisCatalogue.LaptopCatalogue : SystemChassisCatalogue.DesktopCatalogue;
 			}
 
-			return SystemChassisCatalogue.Unknown;
+			return SystemChassisCatalogue.UnknownCatalogue;
 		}
 
 		/// <summary>

@@ -1,4 +1,3 @@
-using Torritix.TechHub.Plugins.SystemCollector;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Torritix.TechHub.Sdk.Exceptions;
 using PInvoke;

@@ -91,16 +91,16 @@ public class SystemGlobalsSupport : IAgentPlugin, ISystemGlobalsProvider, IIniti
         Datatypes.SystemInformation.Types.SystemChassisType.Blade,               //  28
         Datatypes.SystemInformation.Types.SystemChassisType.BladeEnclosure,      //  29
         Datatypes.SystemInformation.Types.SystemChassisType.BusExpansionChassis, //  20
-        Datatypes.SystemInformation.Types.SystemChassisType.Undefined,           //  00
+        Datatypes.SystemInformation.Types.SystemChassisType.ChassisTypeReservedId,           //  00
         Datatypes.SystemInformation.Types.SystemChassisType.CompactPci,          //  26
         Datatypes.SystemInformation.Types.SystemChassisType.Desktop,             //  03
         Datatypes.SystemInformation.Types.SystemChassisType.ExpansionChassis,    //  18
         Datatypes.SystemInformation.Types.SystemChassisType.LowProfileDesktop,   //  04
         Datatypes.SystemInformation.Types.SystemChassisType.LunchBox,            //  16
-        Datatypes.SystemInformation.Types.SystemChassisType.MainSystemChassis,   //  17
+        Datatypes.SystemInformation.Types.SystemChassisType.MainServerChassis,   //  17
         Datatypes.SystemInformation.Types.SystemChassisType.MiniTower,           //  06
         Datatypes.SystemInformation.Types.SystemChassisType.MultiSystemChassis,  //  25
-        Datatypes.SystemInformation.Types.SystemChassisType.Other,               //  01
+        Datatypes.SystemInformation.Types.SystemChassisType.OtherChassisType,               //  01
         Datatypes.SystemInformation.Types.SystemChassisType.PeripheralChassis,   //  21
         Datatypes.SystemInformation.Types.SystemChassisType.PizzaBox,            //  05
         Datatypes.SystemInformation.Types.SystemChassisType.RackMountChassis,    //  23
@@ -108,11 +108,11 @@ public class SystemGlobalsSupport : IAgentPlugin, ISystemGlobalsProvider, IIniti
         Datatypes.SystemInformation.Types.SystemChassisType.SpaceSaving,         //  15
         Datatypes.SystemInformation.Types.SystemChassisType.SubChassis,          //  19
         Datatypes.SystemInformation.Types.SystemChassisType.Tower,               //  07
-        Datatypes.SystemInformation.Types.SystemChassisType.IotGateway,          //  33
+        Datatypes.SystemInformation.Types.SystemChassisType.IoTgateway,          //  33
         Datatypes.SystemInformation.Types.SystemChassisType.EmbeddedPc,          //  34
         Datatypes.SystemInformation.Types.SystemChassisType.MiniPc,              //  35
         Datatypes.SystemInformation.Types.SystemChassisType.StickPc,             //  36
-        Datatypes.SystemInformation.Types.SystemChassisType.Unknown,             //  02
+        Datatypes.SystemInformation.Types.SystemChassisType.UnknownChassisType,             //  02
     ];
 
     private readonly List<Datatypes.SystemInformation.Types.SystemChassisType> _laptopChassisTypes =
@@ -187,7 +187,7 @@ public class SystemGlobalsSupport : IAgentPlugin, ISystemGlobalsProvider, IIniti
             return Manufacturer.Alienware;
         }
 
-        return Manufacturer.Other;
+        return Manufacturer.NonTorritix;
     }
 
     [PropertyParser(GlobalProperty.ServiceTag, typeof(Datatypes.SystemInformation), "System")]
@@ -198,7 +198,7 @@ public class SystemGlobalsSupport : IAgentPlugin, ISystemGlobalsProvider, IIniti
         return systemInfo.ServiceTag;
     }
 
-    [PropertyParser(GlobalProperty.MsbAcpiState, typeof(Datatypes.ModernStandbySupportStatus), "MsbAcpiEnabled")]
+    [PropertyParser(GlobalProperty.MsbAcpiEnabled, typeof(Datatypes.ModernStandbySupportStatus), "MsbAcpiEnabled")]
     private object? ParseSystemInformationForMsbAcpiState(IDatatypeItem data)
     {
         ModernStandbySupportStatus status = ModernStandbySupportStatus.Parser.ParseFrom(data.SerializedBlob);
@@ -539,7 +539,7 @@ public class SystemGlobalsSupport : IAgentPlugin, ISystemGlobalsProvider, IIniti
             }
 
             // Only need to collect initial value when the datatype becomes available
-            if (EnumValidator.IsValid(e.OldState) && e.OldState is not (DatatypeState.Active or DatatypeState.Unavailable) || e.NewState != DatatypeState.Available)
+            if (EnumValidator.IsValid(e.OldState) && e.OldState is not (DatatypeState.Running or DatatypeState.Dormant) || e.NewState != DatatypeState.Enabled)
             {
                 return;
             }
@@ -719,7 +719,7 @@ public class SystemGlobalsSupport : IAgentPlugin, ISystemGlobalsProvider, IIniti
     private readonly Dictionary<GlobalProperty, (string, Type)> _initialValues = new();
     private readonly Dictionary<GlobalProperty, bool> _initialValueTriggered = new();
     private readonly Dictionary<DatatypeId, List<PropertyConfig>> _parserMap = new();
-    private InitializationState _initializationState = InitializationState.Uninitialized;
+    private InitializationState _initializationState = InitializationState.NotInitialized;
     private Dictionary<DatatypeId, IMarshalableDisposable> _subscriptions = new();
     private CancellationTokenSource _cts = new();
     private readonly ClientAppId _systemGlobalsAppId = new("{91d84f5b-1691-459d-817e-7ddc311a9d05}");

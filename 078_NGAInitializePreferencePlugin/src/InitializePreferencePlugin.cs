@@ -2,6 +2,7 @@ using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.Client.Framework.Interfaces.AgentEvents;
+using Platform = Torritix.Client.Framework.Common.Platform;
 using NGA.Common.Helpers;
 using NGA.Manager.Common;
 using NGA.Manager.Interfaces;

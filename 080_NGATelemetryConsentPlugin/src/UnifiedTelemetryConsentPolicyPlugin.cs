@@ -1,11 +1,8 @@
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Common.PluginConditions;
-using Torritix.Client.Framework.Common.StateManager;
 using Torritix.Client.Framework.Interfaces;
-using NGA.Common.Utilities;
 using NGA.Manager.Interfaces;
-using NGA.Telemetry.Api;
 
 namespace NGA.TelemetryConsentPlugin
 {
@@ -30,7 +27,7 @@ namespace NGA.TelemetryConsentPlugin
         #endregion
 
         private bool _pluginStopped;
-        private ITelemetryConsentUpdate? _telemetryConsent;
+        private ITelemetryConsent? _telemetryConsent;
         private readonly IAgent _agent;
         private readonly ILog _log;
         private bool _disposed;
@@ -129,7 +126,7 @@ namespace NGA.TelemetryConsentPlugin
             {
                 if (_telemetryConsent is null)
                 {
-                    _telemetryConsent = await _agent.PluginManager.FindPluginByTypeAsync<ITelemetryConsentUpdate>(PluginResolution.None).ConfigureAwait(false);
+                    _telemetryConsent = await _agent.PluginManager.FindPluginByTypeAsync<ITelemetryConsent>(PluginResolution.None).ConfigureAwait(false);
                 }
 
                 if (_telemetryConsent is IFrameworkPluginConditionNotification conditionNotification)
@@ -176,7 +173,7 @@ namespace NGA.TelemetryConsentPlugin
             {
                 if (_telemetryConsent is null)
                 {
-                    _telemetryConsent = await _agent.PluginManager.FindPluginByTypeAsync<ITelemetryConsentUpdate>(PluginResolution.None).ConfigureAwait(false);
+                    _telemetryConsent = await _agent.PluginManager.FindPluginByTypeAsync<ITelemetryConsent>(PluginResolution.None).ConfigureAwait(false);
                 }
 
                 if (_telemetryConsent is IFrameworkPluginConditionNotification conditionNotification)

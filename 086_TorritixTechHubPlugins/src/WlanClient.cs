@@ -32,7 +32,7 @@ public class WlanClient : IDisposable
 
                 // The returned status is not checked; the buffer is then read as a radio-state
                 // struct and freed with WlanFreeMemory.
-                PInvoke.WlanApi.WlanQueryInterface(_wlanclient._clientHandle, ref InterfaceInfo.InterfaceGuid, PInvoke.WlanApi.WlanIntfOpcode.RadioState, IntPtr.Zero, out dataSize, ref data, opCode);
+                PInvoke.WlanApi.WlanQueryInterface(_wlanclient._clientHandle, ref InterfaceInfo.InterfaceGuid, PInvoke.WlanApi.WlanIntfOpcode.WlanIntfOpcodeRadioState, IntPtr.Zero, out dataSize, ref data, opCode);
                 var radioState = (PInvoke.WlanApi.WlanRadioState)Marshal.PtrToStructure(data, typeof(PInvoke.WlanApi.WlanRadioState));
                 PInvoke.WlanApi.WlanFreeMemory(data);
 

@@ -39,7 +39,7 @@ internal class ModelManagementSdk : IModelManagementSdk
     /// <returns>The model</returns>
     async Task<T> IModelManagementSdk.GetModelAsync<T>(CancellationToken ct) 
     {
-        return await ((IModelManagementSdk)this).GetModelAsync<T>(VersionResolutionBehavior.StrictMatch, ct);
+        return await ((IModelManagementSdk)this).GetModelAsync<T>(VersionResolutionBehavior.MinorVersionExact, ct);
     }
 
     /// <summary>

@@ -139,14 +139,14 @@ namespace Torritix.TechHub.Plugins
                 // leaves this null, which the AddRange below does not guard against.
                 var suspendResumeEvents = _dependencies.SuspendResumeEvent?.Where(x => IsTimestampInRange(x.Data.Timestamp)).ToList();
                 timeline.AddRange(suspendResumeEvents
-                    .Where(x => x.Data.Type is SuspendResumeEventType.S3Suspend
-                        or SuspendResumeEventType.ModernStandbySuspend
-                        or SuspendResumeEventType.HibernateSuspend)
+                    .Where(x => x.Data.Type is SuspendResumeEventType.Suspend
+                        or SuspendResumeEventType.ModernStandby
+                        or SuspendResumeEventType.Hibernate)
                     .Select(x => (x.Data.Timestamp.ToDateTimeOffset(), SuspendState.Suspend)));
                 timeline.AddRange(suspendResumeEvents
-                    .Where(x => x.Data.Type is SuspendResumeEventType.S3Resume
-                        or SuspendResumeEventType.ModernStandbyResume
-                        or SuspendResumeEventType.HibernateResume)
+                    .Where(x => x.Data.Type is SuspendResumeEventType.Resume
+                        or SuspendResumeEventType.ResumeFromModernStandby
+                        or SuspendResumeEventType.ResumeFromHibernate)
                     .Select(x => (x.Data.Timestamp.ToDateTimeOffset(), SuspendState.Resume)));
 
                 var bootInfo = _dependencies.OsBootInfo?.Where(x => IsTimestampInRange(x.Data.LastStartTime)).ToList();
@@ -169,9 +169,9 @@ namespace Torritix.TechHub.Plugins
                 // Durations are floored to whole minutes before binning, so 29 minutes 59 seconds
                 // falls into the bin from 0 to 30 minutes.
                 var statistics = NumericalMeasureHelper.ComputeStatistics(results.Select(x => Math.Floor(x.TotalMinutes)));
-                uint? modernStandby = (uint?)_dependencies.SuspendResumeEvent?.Where(x => x.Data.Type == SuspendResumeEventType.ModernStandbySuspend && IsTimestampInRange(x.Data.Timestamp)).Count();
-                uint? legacySuspend = (uint?)_dependencies.SuspendResumeEvent?.Where(x => x.Data.Type == SuspendResumeEventType.S3Suspend && IsTimestampInRange(x.Data.Timestamp)).Count();
-                uint? hibernate = (uint?)_dependencies.SuspendResumeEvent?.Where(x => x.Data.Type == SuspendResumeEventType.HibernateSuspend && IsTimestampInRange(x.Data.Timestamp)).Count();
+                uint? modernStandby = (uint?)_dependencies.SuspendResumeEvent?.Where(x => x.Data.Type == SuspendResumeEventType.ModernStandby && IsTimestampInRange(x.Data.Timestamp)).Count();
+                uint? legacySuspend = (uint?)_dependencies.SuspendResumeEvent?.Where(x => x.Data.Type == SuspendResumeEventType.Suspend && IsTimestampInRange(x.Data.Timestamp)).Count();
+                uint? hibernate = (uint?)_dependencies.SuspendResumeEvent?.Where(x => x.Data.Type == SuspendResumeEventType.Hibernate && IsTimestampInRange(x.Data.Timestamp)).Count();
                 // Hibernate is counted on its own and is left out of the suspend request total; if
                 // either count is null the total is null.
                 uint? suspendRequests = modernStandby + legacySuspend;

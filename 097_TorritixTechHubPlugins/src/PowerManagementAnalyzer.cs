@@ -102,9 +102,9 @@ namespace Torritix.TechHub.Plugins
                     .. dependencies.PowerSource
                         .Select(x => (x.Timestamp, x.Data.State))
                         .Where(x => x.Timestamp >= fromTime && x.Timestamp <= toTime
-                            && x.State is PowerStatus.AcOnline or PowerStatus.BatteryOnline)
+                            && x.State is PowerStatus.AdapterConnected or PowerStatus.OnBattery)
                         .Select(x =>
-                            (x.Timestamp, x.State == PowerStatus.AcOnline ? StateTimeEstimationHelper.Event.StateOn : StateTimeEstimationHelper.Event.StateOff, default(TimeSpan?)))
+                            (x.Timestamp, x.State == PowerStatus.AdapterConnected ? StateTimeEstimationHelper.Event.State1 : StateTimeEstimationHelper.Event.State2, default(TimeSpan?)))
                 ];
 
             // Change events are kept apart from periodic samples by using the event variants of on
@@ -114,35 +114,35 @@ namespace Torritix.TechHub.Plugins
                         .Select(x => (x.Data.Timestamp?.ToDateTimeOffset(), x.Data.StateChange))
                         .Where(x =>
                             x.Item1 >= fromTime && x.Item1 <= toTime
-                            && x.StateChange is PowerStatus.AcOnline or PowerStatus.BatteryOnline)
+                            && x.StateChange is PowerStatus.AdapterConnected or PowerStatus.OnBattery)
                         .Select(x =>
-                            (x.Item1!.Value, x.StateChange == PowerStatus.AcOnline ? StateTimeEstimationHelper.Event.StateOnEvent : StateTimeEstimationHelper.Event.StateOffEvent, default(TimeSpan?))));
+                            (x.Item1!.Value, x.StateChange == PowerStatus.AdapterConnected ? StateTimeEstimationHelper.Event.State2ToState1 : StateTimeEstimationHelper.Event.State1ToState2, default(TimeSpan?))));
 
             // A boot time marks the system as started; records with no start time compare false
             // against the range and are excluded.
             filteredSamples.AddRange(dependencies.OsBootInfo
                         .Select(x => x.Data.LastStartTime?.ToDateTimeOffset())
                         .Where(t => t >= fromTime && t <= toTime)
-                        .Select(t => (t!.Value, StateTimeEstimationHelper.Event.SystemOn, default(TimeSpan?))));
+                        .Select(t => (t!.Value, StateTimeEstimationHelper.Event.StartUp, default(TimeSpan?))));
 
             filteredSamples.AddRange(dependencies.OsRestartShutdownInfo
                         .Select(x => x.Data.LastShutdownTime?.ToDateTimeOffset())
                         .Where(t => t >= fromTime && t <= toTime)
-                        .Select(t => (t!.Value, StateTimeEstimationHelper.Event.SystemOff, default(TimeSpan?))));
+                        .Select(t => (t!.Value, StateTimeEstimationHelper.Event.CloseDown, default(TimeSpan?))));
 
             // Running heartbeats carry their own collection interval, which the estimator can use
             // to judge how long each one covers.
             filteredSamples.AddRange(dependencies.ServiceStatus
                         .Select(x => (x.Data.Timestamp?.ToDateTimeOffset(), x.Data.Status, x.Interval))
                         .Where(x => x.Item1 >= fromTime && x.Item1 <= toTime && x.Status == ServiceStatus.Types.StatusType.ServiceRunning)
-                        .Select(x => (x.Item1!.Value, StateTimeEstimationHelper.Event.SwServiceOn, x.Interval)));
+                        .Select(x => (x.Item1!.Value, StateTimeEstimationHelper.Event.LandMark, x.Interval)));
 
             // Service start and stop are treated as system on and off, so a service restart splits
             // sessions the same way a boot or shutdown does.
             filteredSamples.AddRange(dependencies.ServiceStatus
                         .Select(x => (x.Data.Timestamp?.ToDateTimeOffset(), x.Data.Status))
                         .Where(x => x.Item1 >= fromTime && x.Item1 <= toTime && x.Status is ServiceStatus.Types.StatusType.ServiceStarted or ServiceStatus.Types.StatusType.ServiceStopped)
-                        .Select(x => (x.Item1!.Value, x.Status == ServiceStatus.Types.StatusType.ServiceStarted ? StateTimeEstimationHelper.Event.SystemOn : StateTimeEstimationHelper.Event.SystemOff, default(TimeSpan?))));
+                        .Select(x => (x.Item1!.Value, x.Status == ServiceStatus.Types.StatusType.ServiceStarted ? StateTimeEstimationHelper.Event.StartUp : StateTimeEstimationHelper.Event.CloseDown, default(TimeSpan?))));
 
             return filteredSamples;
         }
@@ -224,37 +224,37 @@ namespace Torritix.TechHub.Plugins
                 [
                     .. _dependencies.LidState
                         .Select(x => (x.Timestamp, x.Data.State))
-                        .Where(x => x.Timestamp >= fromTime && x.Timestamp <= toTime && x.State is LidState.Types.StateType.Open or LidState.Types.StateType.Closed)
-                        .Select(x => (x.Timestamp, x.State == LidState.Types.StateType.Open ? StateTimeEstimationHelper.Event.StateOn : StateTimeEstimationHelper.Event.StateOff, default(TimeSpan?)))
+                        .Where(x => x.Timestamp >= fromTime && x.Timestamp <= toTime && x.State is LidState.Types.StateType.Opened or LidState.Types.StateType.Closed)
+                        .Select(x => (x.Timestamp, x.State == LidState.Types.StateType.Opened ? StateTimeEstimationHelper.Event.State1 : StateTimeEstimationHelper.Event.State2, default(TimeSpan?)))
                 ];
 
             filteredSamples.AddRange(_dependencies.LidEvent
                         .Select(x => (x.Data.Timestamp?.ToDateTimeOffset(), x.Data.StateChange))
                         .Where(x =>
                             x.Item1 >= fromTime && x.Item1 <= toTime
-                            && x.StateChange is LidStateChangeEvent.Types.ChangeType.Open or LidStateChangeEvent.Types.ChangeType.Closed)
+                            && x.StateChange is LidStateChangeEvent.Types.ChangeType.ChangeToOpen or LidStateChangeEvent.Types.ChangeType.ChangeToClose)
                         .Select(x =>
-                            (x.Item1!.Value, x.StateChange == LidStateChangeEvent.Types.ChangeType.Open ? StateTimeEstimationHelper.Event.StateOnEvent : StateTimeEstimationHelper.Event.StateOffEvent, default(TimeSpan?))));
+                            (x.Item1!.Value, x.StateChange == LidStateChangeEvent.Types.ChangeType.ChangeToOpen ? StateTimeEstimationHelper.Event.State2ToState1 : StateTimeEstimationHelper.Event.State1ToState2, default(TimeSpan?))));
 
             filteredSamples.AddRange(_dependencies.OsBootInfo
                         .Select(x => x.Data.LastStartTime?.ToDateTimeOffset())
                         .Where(t => t >= fromTime && t <= toTime)
-                        .Select(t => (t!.Value, StateTimeEstimationHelper.Event.SystemOn, default(TimeSpan?))));
+                        .Select(t => (t!.Value, StateTimeEstimationHelper.Event.StartUp, default(TimeSpan?))));
 
             filteredSamples.AddRange(_dependencies.OsRestartShutdownInfo
                         .Select(x => x.Data.LastShutdownTime?.ToDateTimeOffset())
                         .Where(t => t >= fromTime && t <= toTime)
-                        .Select(t => (t!.Value, StateTimeEstimationHelper.Event.SystemOff, default(TimeSpan?))));
+                        .Select(t => (t!.Value, StateTimeEstimationHelper.Event.CloseDown, default(TimeSpan?))));
 
             filteredSamples.AddRange(_dependencies.ServiceStatus
                         .Select(x => (x.Data.Timestamp?.ToDateTimeOffset(), x.Data.Status, x.Interval))
                         .Where(x => x.Item1 >= fromTime && x.Item1 <= toTime && x.Status == Datatypes.ServiceStatus.Types.StatusType.ServiceRunning)
-                        .Select(x => (x.Item1!.Value, StateTimeEstimationHelper.Event.SwServiceOn, x.Interval)));
+                        .Select(x => (x.Item1!.Value, StateTimeEstimationHelper.Event.LandMark, x.Interval)));
 
             filteredSamples.AddRange(_dependencies.ServiceStatus
                         .Select(x => (x.Data.Timestamp?.ToDateTimeOffset(), x.Data.Status))
                         .Where(x => x.Item1 >= fromTime && x.Item1 <= toTime && x.Status is ServiceStatus.Types.StatusType.ServiceStarted or ServiceStatus.Types.StatusType.ServiceStopped)
-                        .Select(x => (x.Item1!.Value, x.Status == ServiceStatus.Types.StatusType.ServiceStarted ? StateTimeEstimationHelper.Event.SystemOn : StateTimeEstimationHelper.Event.SystemOff, default(TimeSpan?))));
+                        .Select(x => (x.Item1!.Value, x.Status == ServiceStatus.Types.StatusType.ServiceStarted ? StateTimeEstimationHelper.Event.StartUp : StateTimeEstimationHelper.Event.CloseDown, default(TimeSpan?))));
 
             return filteredSamples;
         }

@@ -16,7 +16,7 @@ namespace NGA.Storage
         private string StoreName { get; }
         private Func<ISecureDataStorageAsync> GetStoragePluginFunc { get; }
         private ILog Log { get; }
-        private SecurityContext Context { get; } = new SecurityContext(SecurityContextType.CurrentUser);
+        private SecurityContext Context { get; } = new SecurityContext(SecurityContextType.User, EncryptionType.Aes, HardwareSecurityType.None);
         private Guid StorageId { get; }
 
         #endregion

@@ -5,11 +5,9 @@ namespace Torritix.TechHub.Plugins
     using Torritix.TechHub.Common;
     using Torritix.TechHub.Common.Attributes;
     using Torritix.TechHub.Common.Utilities.BaseClasses;
-    using Torritix.TechHub.Common.Utilities.ProtoBuf;
     using Torritix.TechHub.Datatypes;
     using Torritix.TechHub.Sdk.Common;
     using Torritix.TechHub.Sdk.Common.Identifiers;
-    using Microsoft.DellUpdate.Dcf.DcfCore;
 
     /// <summary>
     /// This is the implementation of the multimedia collector plugin. Use the DTP Plugin attribute to

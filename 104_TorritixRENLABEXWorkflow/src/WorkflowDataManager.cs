@@ -10,13 +10,11 @@ using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Common.PluginConditions;
 using Torritix.Client.Framework.Interfaces;
+using Torritix.DTM.Workflow;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.PlatformLogging;
-using Torritix.TechHub.Common.PluginInformation;
-using Torritix.TechHub.Contracts.Vocabulary;
+using static Torritix.TechHub.Common.PluginInformation;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.Common.Exceptions;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler;
@@ -286,8 +284,8 @@ public sealed class WorkflowDataManager :
             timestamp,
             completionTimestamp,
             id,
-            clientAppName: clientAppName,
-            clientAppVersion: clientAppVersion);
+            ClientAppName: clientAppName,
+            ClientAppVersion: clientAppVersion);
     }
 
     /// <summary>
@@ -524,9 +522,9 @@ public sealed class WorkflowDataManager :
             // transaction. If the transaction fails, the workflow stays marked completed and the
             // buffer entry is kept, because the removal at the end is never reached.
             await UpdateWorkflowAsync(new WorkflowRecord(
-                                          rowId: workflowRowId,
-                                          status: new WorkflowCompletedStatus(),
-                                          completionTime: DateTimeOffset.UtcNow),
+                                          RowId: workflowRowId,
+                                          Status: new WorkflowCompletedStatus(),
+                                          CompletionTime: DateTimeOffset.UtcNow),
                                       ct)
                 .ConfigureAwait(false);
 
@@ -675,9 +673,9 @@ public sealed class WorkflowDataManager :
         try
         {
             await UpdateWorkflowAsync(new WorkflowRecord(
-                                          workflowId: workflowId,
-                                          status: workflowStatus,
-                                          completionTime: DateTimeOffset.UtcNow),
+                                          WorkflowId: workflowId,
+                                          Status: workflowStatus,
+                                          CompletionTime: DateTimeOffset.UtcNow),
                                       ct)
                 .ConfigureAwait(false);
         }
@@ -687,9 +685,9 @@ public sealed class WorkflowDataManager :
             // If the status update fails, a second update marks the workflow as Failed. If that
             // update also throws, its exception replaces the original one.
             await UpdateWorkflowAsync(new WorkflowRecord(
-                                          workflowId: workflowId,
-                                          status: new WorkflowFailedStatus("Failed to commit changes to database."),
-                                          completionTime: DateTimeOffset.UtcNow),
+                                          WorkflowId: workflowId,
+                                          Status: new WorkflowFailedStatus("Failed to commit changes to database."),
+                                          CompletionTime: DateTimeOffset.UtcNow),
                                           ct)
                 .ConfigureAwait(false);
             throw;
@@ -756,7 +754,7 @@ public sealed class WorkflowDataManager :
     /// <param name="cancellationToken">Cancellation token.</param>
     /// <returns>Datatype identifiers.</returns>
     public IAsyncEnumerable<
-        (DatatypeId datatypeId, long? rowId, Exception? exception)> GetRequestedAlertDatatypesAsync(long workflowRowId,
+        (DatatypeId AppDatatypeId, long? RowId, Exception? Exception)> GetRequestedAlertDatatypesAsync(long workflowRowId,
             CancellationToken cancellationToken)
     {
         return GetRequestedDatatypesAsync(workflowRowId, null, _workflowAlertsResults!, cancellationToken);
@@ -770,7 +768,7 @@ public sealed class WorkflowDataManager :
     /// <param name="cancellationToken">Cancellation token.</param>
     /// <returns>Datatype identifiers.</returns>
     public IAsyncEnumerable<
-        (DatatypeId datatypeId, long? rowId, Exception? exception)> GetRequestedAlertDatatypesAsync(long workflowRowId,
+        (DatatypeId AppDatatypeId, long? RowId, Exception? Exception)> GetRequestedAlertDatatypesAsync(long workflowRowId,
             IEnumerable<DatatypeId>? datatypeIds, CancellationToken cancellationToken)
     {
         return GetRequestedDatatypesAsync(workflowRowId, datatypeIds, _workflowAlertsResults!, cancellationToken);
@@ -783,7 +781,7 @@ public sealed class WorkflowDataManager :
     /// <param name="cancellationToken">Cancellation token.</param>
     /// <returns>Datatype identifiers.</returns>
     public IAsyncEnumerable<
-        (DatatypeId datatypeId, long? rowId, Exception? exception)> GetRequestedAnalysisDatatypesAsync(long workflowRowId,
+        (DatatypeId AppDatatypeId, long? RowId, Exception? Exception)> GetRequestedAnalysisDatatypesAsync(long workflowRowId,
             CancellationToken cancellationToken)
     {
         return GetRequestedDatatypesAsync(workflowRowId, null, _workflowAnalysisResults!, cancellationToken);
@@ -797,7 +795,7 @@ public sealed class WorkflowDataManager :
     /// <param name="cancellationToken">Cancellation token.</param>
     /// <returns>Datatype identifiers.</returns>
     public IAsyncEnumerable<
-        (DatatypeId datatypeId, long? rowId, Exception? exception)> GetRequestedAnalysisDatatypesAsync(long workflowRowId,
+        (DatatypeId AppDatatypeId, long? RowId, Exception? Exception)> GetRequestedAnalysisDatatypesAsync(long workflowRowId,
             IEnumerable<DatatypeId>? datatypeIds, CancellationToken cancellationToken)
     {
         return GetRequestedDatatypesAsync(
@@ -815,7 +813,7 @@ public sealed class WorkflowDataManager :
     /// <param name="cancellationToken">Cancellation token.</param>
     /// <returns>Datatype identifiers.</returns>
     public IAsyncEnumerable<
-        (DatatypeId datatypeId, long? rowId, Exception? exception)> GetRequestedCollectionDatatypesAsync(long workflowRowId,
+        (DatatypeId AppDatatypeId, long? RowId, Exception? Exception)> GetRequestedCollectionDatatypesAsync(long workflowRowId,
             IEnumerable<DatatypeId> datatypeIds, CancellationToken cancellationToken)
     {
         return GetRequestedDatatypesAsync(workflowRowId, datatypeIds, _workflowInstrumentationResults!, cancellationToken);
@@ -828,7 +826,7 @@ public sealed class WorkflowDataManager :
     /// <param name="cancellationToken">Cancellation token.</param>
     /// <returns>Datatype identifiers.</returns>
     public IAsyncEnumerable<
-        (DatatypeId datatypeId, long? rowId, Exception? exception)>
+        (DatatypeId AppDatatypeId, long? RowId, Exception? Exception)>
         GetRequestedCollectionDatatypesAsync(long workflowRowId, CancellationToken cancellationToken)
     {
         return GetRequestedDatatypesAsync(workflowRowId, null, _workflowInstrumentationResults!, cancellationToken);
@@ -1096,7 +1094,7 @@ public sealed class WorkflowDataManager :
     /// <param name="clientAppId">Client app id.</param>
     /// <param name="cancellationToken">Cancellation token.</param>
     /// <returns>List.</returns>
-    public async Task<List<(WorkflowId workflowId, WorkflowStatus status)>> GetWorkflowMissedNotificationAsync(
+    public async Task<List<(WorkflowId workflowId, WorkflowStatus workFlowStatus)>> GetWorkflowMissedNotificationAsync(
         ClientAppId clientAppId, CancellationToken cancellationToken)
     {
         using CancellationTokenSource cts = _tokenSource.LinkToken(cancellationToken);
@@ -1237,7 +1235,7 @@ public sealed class WorkflowDataManager :
     /// </summary>
     public void OnStartPlugin()
     {
-        using EntryExitLogger _ = DebugEx.TraceEntryAndExit();
+        using IDisposable _ = DebugEx.TraceEntryAndExit();
     }
 
     /// <summary>
@@ -1245,7 +1243,7 @@ public sealed class WorkflowDataManager :
     /// </summary>
     public void OnStopPlugin()
     {
-        using EntryExitLogger _ = DebugEx.TraceEntryAndExit();
+        using IDisposable _ = DebugEx.TraceEntryAndExit();
     }
 
     /// <summary>
@@ -1362,8 +1360,8 @@ public sealed class WorkflowDataManager :
             timestamp,
             completionTimestamp,
             row.Field<long>(DataNames.Column.Id),
-            clientAppName: clientAppName,
-            clientAppVersion: clientAppVersion);
+            ClientAppName: clientAppName,
+            ClientAppVersion: clientAppVersion);
     }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.PluginConditions;
 using System;
 

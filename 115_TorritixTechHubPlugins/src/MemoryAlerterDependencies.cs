@@ -1,6 +1,5 @@
 using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Contracts;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Datatypes;
 

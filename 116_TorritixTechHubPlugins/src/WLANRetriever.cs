@@ -208,7 +208,7 @@ public class WLANRetriever : DebugExProperty, IWLANRetriever {
                 ConnectionStatus = connectionStatus,
                 BytesTotal = totalMegabyte,
                 RadioOn = radioOn,
-                PowerStatus = currentPowerStatus != PowerStatus.Unknown ? currentPowerStatus : PowerStatusHelper.GetCurrentPowerStatus()
+                PowerStatus = currentPowerStatus != PowerStatus.UnknownPowerStatus ? currentPowerStatus : PowerStatusHelper.GetCurrentPowerStatus()
             };
 
             return wlanDynamicData;

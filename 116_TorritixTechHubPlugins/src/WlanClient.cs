@@ -94,7 +94,7 @@ public class WlanClient : IDisposable {
                 IntPtr ptr = IntPtr.Zero;
                 // The result code is not checked, so on failure ptr stays zero and marshalling it
                 // below fails.
-                PInvoke.WlanApi.WlanQueryInterface(_wlanclient._clientHandle, ref InterfaceInfo.InterfaceGuid, PInvoke.WlanApi.WlanIntfOpcode.RadioState, IntPtr.Zero, out dataSize, ref ptr, result);
+                PInvoke.WlanApi.WlanQueryInterface(_wlanclient._clientHandle, ref InterfaceInfo.InterfaceGuid, PInvoke.WlanApi.WlanIntfOpcode.WlanIntfOpcodeRadioState, IntPtr.Zero, out dataSize, ref ptr, result);
                 PInvoke.WlanApi.WlanRadioState state = (PInvoke.WlanApi.WlanRadioState)Marshal.PtrToStructure(ptr, typeof(PInvoke.WlanApi.WlanRadioState));
                 PInvoke.WlanApi.WlanFreeMemory(ptr);
                 return state;

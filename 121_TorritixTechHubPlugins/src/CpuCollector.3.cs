@@ -23,14 +23,14 @@ namespace Torritix.TechHub.Plugins
         private readonly List<(CpuDynamicPowerData.Types.CorePerfLimitReason, Func<CorePerfLimitReasons, bool> Func)> _cplrEnums = new()
         {
             (CpuDynamicPowerData.Types.CorePerfLimitReason.Prochot, x => x.PochotStatus),
-            (CpuDynamicPowerData.Types.CorePerfLimitReason.Thermal, x => x.ThermalStatus),
-            (CpuDynamicPowerData.Types.CorePerfLimitReason.PackageLevelPowerLimitingPl1, x => x.PackageLevelPowerLimitingPL1Status),
-            (CpuDynamicPowerData.Types.CorePerfLimitReason.PackageLevelPowerLimitingPl2, x => x.PackageLevelPowerLimitingPL2Status),
-            (CpuDynamicPowerData.Types.CorePerfLimitReason.VrThermAlert, x => x.VRThermAlertStatus),
+            (CpuDynamicPowerData.Types.CorePerfLimitReason.ThermalEvent, x => x.ThermalStatus),
+            (CpuDynamicPowerData.Types.CorePerfLimitReason.PackagePl1, x => x.PackageLevelPowerLimitingPL1Status),
+            (CpuDynamicPowerData.Types.CorePerfLimitReason.PackagePl2, x => x.PackageLevelPowerLimitingPL2Status),
+            (CpuDynamicPowerData.Types.CorePerfLimitReason.VrthermAlert, x => x.VRThermAlertStatus),
             (CpuDynamicPowerData.Types.CorePerfLimitReason.MaxTurboLimit, x => x.MaxTurboLimitStatus),
             (CpuDynamicPowerData.Types.CorePerfLimitReason.TurboTransitionAttenuation, x => x.TurboTransitionAttenuationStatus),
             (CpuDynamicPowerData.Types.CorePerfLimitReason.Other, x => x.OtherStatus),
-            (CpuDynamicPowerData.Types.CorePerfLimitReason.VrThermDesignCurrent, x => x.VRThermDesignCurrentStatus),
+            (CpuDynamicPowerData.Types.CorePerfLimitReason.VrthermDesignCurrent, x => x.VRThermDesignCurrentStatus),
             (CpuDynamicPowerData.Types.CorePerfLimitReason.FullyIntegratedVoltageRegulatorThermDesignCurrent, x => x.FullyIntegratedVoltageRegulatorThermDesignCurrentStatus),
             (CpuDynamicPowerData.Types.CorePerfLimitReason.RunningAverageThermalLimit, x => x.RunningAverageThermalLimitStatus),
             (CpuDynamicPowerData.Types.CorePerfLimitReason.ResidencyStateRegulation, x => x.ResidencyStateRegulationStatus),
@@ -198,7 +198,7 @@ namespace Torritix.TechHub.Plugins
             string coresCounterPath = string.Join(".", IpfCpuPerfDomain, "Core");
             // Null when there is no IPF client. Entries are per core and are indexed below by
             // processor index.
-            var freqArray = _ipfClient?.GetArray(coresCounterPath, ignoreIndex: true, _log)?.Select(element =>
+            var freqArray = _ipfClient?.GetArray(coresCounterPath, true, _log)?.Select(element =>
             {
                 return element.GetProperty("Frequency", true, _log)?.AsType<uint>(true, _log);
             }).ToArray();
@@ -261,7 +261,7 @@ namespace Torritix.TechHub.Plugins
         {
             // Dereferences cps without a null check, so with no CPS this throws. The start step
             // handler catches it, and _socPower stays null.
-            _socPower = cps.EnumerateSocPowers(SupportedDataRetrievalInterface.Undefined);
+            _socPower = cps.EnumerateSocPowers(SupportedDataRetrievalInterface.ByPriority);
         }
 
 
@@ -367,13 +367,13 @@ namespace Torritix.TechHub.Plugins
                     var value = new CpuStaticPowerData
                     {
                         PackagePowerLimit1 = GetValue<float>(() =>
-                            socket.Item2.GetPL1LimitByInterface(RAPLInterface.Mmio) is { } pl1 ? (float)pl1 / 1000 : null),
+                            socket.Item2.GetPL1LimitByInterface(RAPLInterface.CpuMmio) is { } pl1 ? (float)pl1 / 1000 : null),
                         PackagePowerLimit2 = GetValue<float>(() =>
-                            socket.Item2.GetPL2LimitByInterface(RAPLInterface.Mmio) is { } pl2 ? (float)pl2 / 1000 : null),
+                            socket.Item2.GetPL2LimitByInterface(RAPLInterface.CpuMmio) is { } pl2 ? (float)pl2 / 1000 : null),
                         PackagePowerLimit4 = GetValue<float>(() =>
                             socket.Item2.GetPL4Limit() is { } pl4 ? (float)pl4 / 1000 : null),
-                        PackagePowerLimit1Enabled = GetValue(() => socket.Item2.GetPL1EnableByInterface(RAPLInterface.Mmio)),
-                        PackagePowerLimit2Enabled = GetValue(() => socket.Item2.GetPL2EnableByInterface(RAPLInterface.Mmio)),
+                        PackagePowerLimit1Enabled = GetValue(() => socket.Item2.GetPL1EnableByInterface(RAPLInterface.CpuMmio)),
+                        PackagePowerLimit2Enabled = GetValue(() => socket.Item2.GetPL2EnableByInterface(RAPLInterface.CpuMmio)),
                     };
 
                     return (socket.Item1, value);

@@ -420,7 +420,7 @@ public sealed class CpuStaticInfoRetriever:DebugExProperty, ICpuStaticInfoRetrie
         {
             // Returns null without enumerating CPUs when the platform services do not offer CPU
             // misc information.
-            if (!(_cps!.GetSupportedInterfaces().Contains(SupportedDataRetrievalInterface.CpuMiscInformationRequest)))
+            if (!(_cps!.GetSupportedInterfaces().Contains(SupportedDataRetrievalInterface.Ipf)))
             {
                 return null;
             }

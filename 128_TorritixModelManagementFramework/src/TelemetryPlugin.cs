@@ -114,7 +114,7 @@ public class TelemetryPlugin: ITelemetryPlugin
     {
         // Store first service start time at first run
         if (!_telemetryUtility.GetFirstServiceStartTime().HasValue)
-            _ = _telemetryUtility.SetFirstServiceStartTime();
+            _telemetryUtility.SetFirstServiceStartTime();
 
         using (DebugEx.TraceEntryAndExit($"{nameof(TelemetryPlugin)}.{nameof(OnStartPlugin)}"))
         {
@@ -214,7 +214,7 @@ public class TelemetryPlugin: ITelemetryPlugin
     /// <summary>
     /// Indicates whether the Antares SDK is available per the most recent query of the dtm service.
     /// </summary>
-    private bool SdkPluginAvailable => (_dtmStatus == DtpStatus.Running);
+    private bool SdkPluginAvailable => (_dtmStatus == DtpStatus.Available);
 
     private async Task<bool> EnsureSdkInitializationAsync(CancellationToken ct)
     {
@@ -379,11 +379,11 @@ public class TelemetryPlugin: ITelemetryPlugin
             var telemetryEvent = new CustomSoftwareTelemetryEvent<SettingsEvent>(
                 eventType: "Settings",
                 eventId: "{AE2D4B63-53B9-4804-947F-508E90F2C2E0}",
-                eventDateTimeOffset: DateTimeOffset.Now,
-                severity: CustomSoftwareTelemetryEventSeverity.Informational,
-                eventDetails: settingsEvent,
+                eventTimestamp: DateTimeOffset.Now,
+                eventSeverity: CustomSoftwareTelemetryEventSeverity.Info,
+                eventData: settingsEvent,
                 eventMetadata: null,
-                productSignature: "Antares");
+                componentName: "Antares");
 
             await CustomSoftwareTelemetrySdk!.EmitCustomSoftwareTelemetryEventAsync(telemetryEvent, ct).ConfigureAwait(false);
             _log.Trace("Successfully emitted Settings event");
@@ -584,10 +584,10 @@ public class TelemetryPlugin: ITelemetryPlugin
     {
         return new CustomSoftwareTelemetryEvent(eventType: eventType,
                                                 eventId: eventId,
-                                       eventDateTimeOffset: DateTimeOffset.Now,
-                                                  severity: CustomSoftwareTelemetryEventSeverity.Informational,         // Internals of the sdk (Instrumentation sdk)
+                                       eventTimestamp: DateTimeOffset.Now,
+                                                  eventSeverity: CustomSoftwareTelemetryEventSeverity.Info,         // Internals of the sdk (Instrumentation sdk)
                                               eventMetadata: eventMetadata,
-                                          productSignature: "Antares");
+                                          componentName: "Antares");
     }
     #endregion
 
@@ -628,11 +628,11 @@ public class TelemetryPlugin: ITelemetryPlugin
             var telemetryEvent = new CustomSoftwareTelemetryEvent<TelemetryJSONEvent>(
                 eventType: "Heart Beat",
                 eventId: "{5C0CE490-579A-45BC-8498-423DC009498D}",
-                eventDateTimeOffset: DateTimeOffset.Now,
-                severity: CustomSoftwareTelemetryEventSeverity.Informational,
-                eventDetails: heartBeatEvent,
+                eventTimestamp: DateTimeOffset.Now,
+                eventSeverity: CustomSoftwareTelemetryEventSeverity.Info,
+                eventData: heartBeatEvent,
                 eventMetadata: null,
-                productSignature: "Antares");
+                componentName: "Antares");
 
             await CustomSoftwareTelemetrySdk!.EmitCustomSoftwareTelemetryEventAsync(telemetryEvent, ct).ConfigureAwait(false);
             _log.Trace(String.Format("Successful emission of the \"{0}\" Custom Software Telemetry Event", "Heart Beat"));

@@ -2,12 +2,12 @@ namespace Torritix.GalveVex.Plugins
 {
   using System.Collections.Generic;
   using Torritix.Serdes;
-  using Torritix.GalveVex.Common;
-  using Torritix.GalveVex.Common.Attributes;
-  using Torritix.GalveVex.Common.Utilities.BaseClasses;
-  using Torritix.GalveVex.Datatypes;
-  using Torritix.GalveVex.Datatypes.DeviceQuery;
-  using Torritix.GalveVex.Sdk.Common.Identifiers;
+  using Torritix.TechHub.Common;
+  using Torritix.TechHub.Common.Attributes;
+  using Torritix.TechHub.Common.Utilities.BaseClasses;
+  using Torritix.TechHub.Datatypes;
+  using Torritix.TechHub.Datatypes.DeviceQuery;
+  using Torritix.TechHub.Sdk.Common.Identifiers;
   using Torritix.DeviceQuery;
   using System;
   using System.Threading;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.Common.Extensions;
+using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using static Torritix.TechHub.Plugins.Nvml;

@@ -54,10 +54,9 @@ public static class ApplicationContracts
     };
 
     /// <summary>
-    /// string.Equals is ordinal and case-sensitive, so "ddvlite" matches nothing. On no match, Id
-    /// is read from FirstOrDefault's default(ClientApplication).
+    /// string.Equals is ordinal and case-sensitive, so "ddvlite" matches nothing. On no match, null.
     /// </summary>
-    public static ClientAppId ApplicationGuid(string appName) => KnownApplications.FirstOrDefault(x => string.Equals(x.Name, appName)).Id;
+    public static ClientAppId ApplicationGuid(string appName) => KnownApplications.FirstOrDefault(x => string.Equals(x.Name, appName))?.Id;
 
     /// <summary>
     /// When no entry has this id, Name is read from default(ClientApplication).

@@ -82,6 +82,15 @@ public class Disposable : IDisposable
         _disposed = true;
     }
 
+    /// <summary>
+    /// Drops the action, so disposal runs nothing (the caller keeps what it would have released).
+    /// </summary>
+    public void Disable()
+    {
+        _onDisposal = null;
+        _onDisposalState = null;
+    }
+
     public void Dispose()
     {
         CallAction();

@@ -6,10 +6,8 @@ using Torritix.Client.Framework.Common.PluginConditions;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.PluginInformation.Orchestration;
+using static Torritix.TechHub.Common.PluginInformation.Orchestration;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.Common.Attributes;
-using Torritix.TechHub.Sdk.Common.Extensions;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
@@ -20,7 +18,7 @@ using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Exceptions;
 using Torritix.TechHub.Sdk.Exceptions.DataManager;
 
-using IDataManager = Torritix.TechHub.DataManager.Interfaces.IDataManager;
+using IDataManager = Torritix.DTM.Orchestration.IDataManager;
 
 namespace Torritix.RENLABEX.Orchestration;
 
@@ -34,7 +32,7 @@ namespace Torritix.RENLABEX.Orchestration;
 [PublishedInterface(typeof(IDataManager))]
 [PluginRequires(Id = "{024189cd-e1fe-49a9-b07e-e0d9ac262945}", Version = "3.5.13.8973", AllowDynamicResolving = true)]
 [DependencyKnownTypes(new[] { typeof(IDataStorePlugin) })]
-public class OrchestratorDataManager : BaseDataManager, IDataManager, IRegistrationSupport, IStreamingSupport, IInitializationNotificationSupport
+public class OrchestratorDataManager : BaseDataManager, IDataManager, IRegistrationSupport, IStreamingSupport, IInitializationNotificationSupport, IAgentPlugin
 {
     private readonly AsyncSpinLock _asyncSpinLock = new();
 

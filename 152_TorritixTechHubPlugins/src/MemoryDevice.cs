@@ -144,7 +144,7 @@ namespace Torritix.TechHub.Plugins
             {
                 byte? v = _smBios.GetByteByOffset(_entry, 0xE);
                 // Values above 0x10 fall outside the enum range handled here and map to Unknown.
-                return (v == null || v > 0x10) ? DimmFormFactor.Unknown : (DimmFormFactor)v;
+                return (v == null || v > 0x10) ? DimmFormFactor.FormFactorUnknown : (DimmFormFactor)v;
             }
         }
 
@@ -155,8 +155,8 @@ namespace Torritix.TechHub.Plugins
         {
             get
             {
-                SmBiosStructure? mem_info = _smBios.GetStructsByTypeEx(SupportedStructureTypes.Memory_Channel).FirstOrDefault();
-                SmBiosStructure? mb_info = _smBios.GetStructsByTypeEx(SupportedStructureTypes.Memory_Array_Mapped_Address).FirstOrDefault();
+                SmBiosStructure? mem_info = _smBios.GetStructsByTypeEx(SupportedStructureTypes.MemoryChannel).FirstOrDefault();
+                SmBiosStructure? mb_info = _smBios.GetStructsByTypeEx(SupportedStructureTypes.MemoryArrayMappedAddress).FirstOrDefault();
                 // Needs the full device list to count populated slots, so GetAll must run first.
                 if (_allDevices == null)
                     throw new InvalidOperationException("The collection of devices should have been initialized!");
@@ -256,7 +256,7 @@ namespace Torritix.TechHub.Plugins
             {
                 // A null instance yields an empty list, and that empty list is then cached for
                 // good.
-                _allDevices ??= (smBios?.GetStructsByTypeEx(SupportedStructureTypes.Memory_Device)?.Select((entry) => new MemoryDevice(smBios, entry)) ?? Enumerable.Empty<MemoryDevice>()).ToList();
+                _allDevices ??= (smBios?.GetStructsByTypeEx(SupportedStructureTypes.MemoryDeviceStructure)?.Select((entry) => new MemoryDevice(smBios, entry)) ?? Enumerable.Empty<MemoryDevice>()).ToList();
             }
 
             return _allDevices;

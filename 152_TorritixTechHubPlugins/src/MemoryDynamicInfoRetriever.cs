@@ -4,9 +4,7 @@ using Torritix.TechHub.Common.Utilities;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
-using Torritix.TechHub.Sdk.Common_NET.Utilities.SystemInfo;
 using Torritix.TechHub.Sdk.Exceptions;
-using Torritix.TechHub.Sdk.Identifiers;
 
 namespace Torritix.TechHub.Plugins;
 

@@ -1,12 +1,7 @@
 using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Enums;
-using Torritix.TechHub.Common.Utilities.AnalyticsDatatypeRegistration.Exceptions;
-using Torritix.TechHub.Common.Utilities.AnalyticsDatatypeRegistration.Metadata;
-using Torritix.TechHub.Common.Utilities.AnalyticsRegistration;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
-using Torritix.TechHub.Common.Utilities.BaseClasses.Extensions.Exceptions;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Exceptions;
 using Torritix.TechHub.Metadata;

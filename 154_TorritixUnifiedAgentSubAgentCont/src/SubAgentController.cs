@@ -1,4 +1,3 @@
-using Torritix.Client.Framework.Api;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Extensions;
 using Torritix.Client.Framework.Interfaces;
@@ -6,7 +5,6 @@ using Torritix.Client.Framework.Interfaces.AgentEvents;
 using Torritix.Client.Framework.Security;
 using Torritix.UnifiedAgent.Common;
 using Torritix.UnifiedAgent.RemotePlugin.Common;
-using Torritix.UnifiedAgent.RemotePlugin.Common.Attributes;
 using Torritix.UnifiedAgent.RemotePlugin.Interfaces;
 using Torritix.UnifiedAgent.SubAgentControl.Common;
 using Microsoft;
@@ -22,7 +20,6 @@ using System.Runtime.InteropServices;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
-using static Torritix.UnifiedAgent.RemotePlugin.Common.Constants;
 using IAgent = Torritix.Client.Framework.Interfaces.IAgent;
 
 namespace Torritix.UnifiedAgent.SubAgentControl.Manager
@@ -89,7 +86,7 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
 			Verify.Operation(_RegistryWrapper != null, "Agent returned a null registry wrapper.");
 
 			_Agent.RegisterForEvent("{B1F1608F-D309-4190-BDC0-80EBF85FD4BD}", OnSessionChangedEvent);
-			_subagentRegistrations = new SubAgentRegistrations(registryWrapper: _RegistryWrapper, registryPathForUnifiedAgentProduct: _Agent.RegPathAppProduct, logger: _Agent.CreateLogger("SARegs", typeof(SubAgentRegistrations)));
+			_subagentRegistrations = new SubAgentRegistrations(registryWrapper: _RegistryWrapper, registryKeyPath: _Agent.RegPathAppProduct, log: _Agent.CreateLogger("SARegs", typeof(SubAgentRegistrations)));
 			_subagentRegistrations.NewRegistrationReceived += OnNewRegistrationReceived;
 			_subagentRegistrations.RegistrationDeleted += OnRegistrationDeleted;
 			_subagentRegistrations.ExternalCommandReveived += OnExternalCommandReceived;

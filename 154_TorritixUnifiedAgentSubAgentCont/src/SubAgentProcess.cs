@@ -8,6 +8,7 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
     using System.Linq;
     using System.Threading;
     using Torritix.Client.Framework.Common;
+    using Torritix.Client.Framework.Common.Exceptions;
     using Torritix.Client.Framework.Security;
     using Torritix.Client.Framework.Security.Interfaces;
     using Torritix.UnifiedAgent.Common;

@@ -1,3 +1,4 @@
+using Platform = Torritix.Client.Framework.Common.Platform;
 using Torritix.Client.Framework.Common;
 using Torritix.UnifiedAgent.SubAgentControl.Common;
 using System;

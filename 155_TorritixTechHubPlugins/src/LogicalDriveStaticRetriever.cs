@@ -6,8 +6,7 @@ using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
-using Torritix.TechHub.Sdk.Common.Utilities.Logging.Extensions;
-using DCF.Interfaces;
+using Torritix.Client.Framework.Interfaces;
 using System.Management;
 using DriveType = Torritix.TechHub.Datatypes.LogicalDriveStaticInfo.Types.DriveType;
 using ConversionState = Torritix.TechHub.Datatypes.LogicalDriveStaticInfo.Types.ConversionState;
@@ -34,22 +33,22 @@ namespace Torritix.TechHub.Plugins
         {
             { 1 , DriveType.NoRootDirectory},
             { 2 , DriveType.RemovableDisk},
-            { 3 , DriveType.FixedDisk},
-            { 4 , DriveType.RemoteDisk},
-            { 5 , DriveType.Cd},
-            { 6 , DriveType.RamDisk},
-            { 7 , DriveType.LogicalFileSystem}
+            { 3 , DriveType.LocalDisk},
+            { 4 , DriveType.NetworkDrive},
+            { 5 , DriveType.CompactDisk},
+            { 6 , DriveType.Ramdisk},
+            { 7 , DriveType.Other}
         };
 
         private readonly IReadOnlyDictionary<uint, ConversionState> ConversionStateDict = new Dictionary<uint, ConversionState>()
         {
-            {0, ConversionState.UnknownConversionState},
+            {0, ConversionState.UnknownConversion},
             {1, ConversionState.FullyDecrypted},
             {2, ConversionState.FullyEncrypted},
             {3, ConversionState.EncryptionInProgress},
             {4, ConversionState.DecryptionPaused},
             {5, ConversionState.EncryptionPaused},
-            {6, ConversionState.NotApplicableConversionState}
+            {6, ConversionState.ConversionReservedId}
         };
 
         private readonly IReadOnlyDictionary<uint, ProtectionState> ProtectionStateDict = new Dictionary<uint, ProtectionState>()
@@ -60,29 +59,29 @@ namespace Torritix.TechHub.Plugins
 
         private readonly IReadOnlyDictionary<uint, MediaTypeState> MediaTypeStateDict = new Dictionary<uint, MediaTypeState>()
         {
-            {0 , MediaTypeState.UnknownMedia},
-            {1 , MediaTypeState.Floppy5Inch1200Kb},
-            {2 , MediaTypeState.Floppy3Inch1440Kb},
-            {3 , MediaTypeState.Floppy3Inch2880Kb},
-            {4 , MediaTypeState.Floppy3Inch20Pt8Mb},
-            {5 , MediaTypeState.Floppy3Inch720Kb},
-            {6 , MediaTypeState.Floppy5Inch360Kb},
-            {7 , MediaTypeState.Floppy5Inch320Kb},
-            {8 , MediaTypeState.Floppy5Inch320Kb1024},
-            {9 , MediaTypeState.Floppy5Inch180Kb},
-            {10 , MediaTypeState.Floppy5Inch160Kb},
+            {0 , MediaTypeState.UnknownMediaType},
+            {1 , MediaTypeState.FloppyDisk5Inch1Pt2Mb512BytesSector},
+            {2 , MediaTypeState.FloppyDisk3Inch1Pt44Mb512BytesSector},
+            {3 , MediaTypeState.FloppyDisk3Inch2Pt88Mb512BytesSector},
+            {4 , MediaTypeState.FloppyDisk3Inch20Pt8Mb512BytesSector},
+            {5 , MediaTypeState.FloppyDisk3Inch720Kb512BytesSector},
+            {6 , MediaTypeState.FloppyDisk5Inch360Kb512BytesSector},
+            {7 , MediaTypeState.FloppyDisk5Inch320Kb512BytesSector},
+            {8 , MediaTypeState.FloppyDisk5Inch320Kb1024BytesSector},
+            {9 , MediaTypeState.FloppyDisk5Inch180Kb512BytesSector},
+            {10 , MediaTypeState.FloppyDisk5Inch160Kb512BytesSector},
             {11 , MediaTypeState.RemovableMedia},
-            {12 , MediaTypeState.FixedHardDisk},
-            {13 , MediaTypeState.Floppy3Inch120Mb},
-            {14 , MediaTypeState.Floppy3Inch640Kb},
-            {15 , MediaTypeState.Floppy5Inch640Kb},
-            {16 , MediaTypeState.Floppy5Inch720Kb},
-            {17 , MediaTypeState.Floppy3Inch1200Kb},
-            {18 , MediaTypeState.Floppy3Inch1230Kb},
-            {19 , MediaTypeState.Floppy5Inch1230Kb},
-            {20 , MediaTypeState.Floppy3Inch128Mb},
-            {21 , MediaTypeState.Floppy3Inch230Mb},
-            {22 , MediaTypeState.Floppy8Inch256Kb}
+            {12 , MediaTypeState.FixedHardDiskMedia},
+            {13 , MediaTypeState.FloppyDisk3Inch120Mb512BytesSector},
+            {14 , MediaTypeState.FloppyDisk3Inch640Kb512BytesSector},
+            {15 , MediaTypeState.FloppyDisk5Inch640Kb512BytesSector},
+            {16 , MediaTypeState.FloppyDisk5Inch720Kb512BytesSector},
+            {17 , MediaTypeState.FloppyDisk3Inch1Pt2Mb512BytesSector},
+            {18 , MediaTypeState.FloppyDisk3Inch1Pt23Mb1024BytesSector},
+            {19 , MediaTypeState.FloppyDisk5Inch1Pt23Mb1024BytesSector},
+            {20 , MediaTypeState.FloppyDisk3Inch128Mb512BytesSector},
+            {21 , MediaTypeState.FloppyDisk3Inch230Mb512BytesSector},
+            {22 , MediaTypeState.FloppyDisk8Inch256Kb128BytesSector}
         };
 
         private readonly IDtpLog _log;
@@ -111,12 +110,12 @@ namespace Torritix.TechHub.Plugins
                     return;
                 }
 
-                // A missing ConversionStatus reads as 0 and maps to UnknownConversionState, while
-                // a value outside 0 to 6 becomes NotApplicableConversionState.
-                drive.ConversionStatus = ConversionStateDict.TryGetValue(m.GetValueOrDefault("ConversionStatus", (uint)0), out var conversionState) ? conversionState : ConversionState.NotApplicableConversionState;
+                // A missing ConversionStatus reads as 0 and maps to UnknownConversion, while
+                // a value outside 0 to 6 becomes ConversionReservedId.
+                drive.ConversionStatus = ConversionStateDict.TryGetValue(m.GetValueOrDefault("ConversionStatus", (uint)0), out var conversionState) ? conversionState : ConversionState.ConversionReservedId;
                 // A missing ProtectionStatus reads as 0 and so reports Unprotected. Only a value
-                // outside 0 and 1 gives Unknown.
-                drive.ProtectionStatus = ProtectionStateDict.TryGetValue(m.GetValueOrDefault("ProtectionStatus", (uint)0), out var protectionState) ? protectionState : ProtectionState.Unknown;
+                // outside 0 and 1 gives UnknownProtection.
+                drive.ProtectionStatus = ProtectionStateDict.TryGetValue(m.GetValueOrDefault("ProtectionStatus", (uint)0), out var protectionState) ? protectionState : ProtectionState.UnknownProtection;
             }
             catch (Exception exception)
             {
@@ -164,7 +163,7 @@ namespace Torritix.TechHub.Plugins
                         // keeps ExternalMedia and is not downgraded to RemovableMedia below.
                         if (m.GetValueOrDefault("MediaType", null as string)?.ToUpper() == "EXTERNAL HARD DISK MEDIA")
                         {
-                            drive.MediaType = MediaTypeState.ExternalMedia;
+                            drive.MediaType = MediaTypeState.ExternalHardDiskMedia;
                         }
 
                         if (m.GetValueOrDefault("InterfaceType", null as string) == "USB")
@@ -173,7 +172,7 @@ namespace Torritix.TechHub.Plugins
                             // logical disk query.
                             drive.Type = DriveType.RemovableDisk;
                             drive.Description = "Removable Disk";
-                            if (drive.MediaType == MediaTypeState.UnknownMedia)
+                            if (drive.MediaType == MediaTypeState.UnknownMediaType)
                             {
                                 drive.MediaType = MediaTypeState.RemovableMedia;
                             }
@@ -206,10 +205,10 @@ namespace Torritix.TechHub.Plugins
                     Drive = new LogicalDriveStaticInfo
                     {
                         Name = name,
-                        Type = DriveTypeDict.TryGetValue(m.GetValueOrDefault("DriveType", (uint)0), out var type) ? type : DriveType.Unknown,
+                        Type = DriveTypeDict.TryGetValue(m.GetValueOrDefault("DriveType", (uint)0), out var type) ? type : DriveType.UnknownDrive,
                         TotalSizeInMB = m.GetValueOrDefault("Size", 0UL) / OneMegaByte,
-                        ConversionStatus = ConversionState.NotApplicableConversionState,
-                        ProtectionStatus = ProtectionState.Unknown,
+                        ConversionStatus = ConversionState.ConversionReservedId,
+                        ProtectionStatus = ProtectionState.UnknownProtection,
                         SerialNumber = m.GetValueOrDefault("VolumeSerialNumber", null as string),
                         Description = m.GetValueOrDefault("Description", null as string),
                         VolumeName = m.GetValueOrDefault("VolumeName", null as string),
@@ -218,7 +217,7 @@ namespace Torritix.TechHub.Plugins
                         FileSystem = m.GetValueOrDefault("FileSystem", null as string),
                         IsQuotasDisabled = m.GetValueOrDefault("QuotasDisabled", false),
                         MaxComponentLength = m.GetValueOrDefault("MaximumComponentLength", (uint)0),
-                        MediaType = MediaTypeStateDict.TryGetValue(m.GetValueOrDefault("MediaType", (uint)0), out var mediaType) ? mediaType : MediaTypeState.UnknownMedia,
+                        MediaType = MediaTypeStateDict.TryGetValue(m.GetValueOrDefault("MediaType", (uint)0), out var mediaType) ? mediaType : MediaTypeState.UnknownMediaType,
                         IsVolumeDirty = m.GetValueOrDefault("VolumeDirty", false),
                         DriveLetter = name
                     }

@@ -7,7 +7,6 @@ using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Interfaces;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Common.Utilities.Helpers;
 using Torritix.TechHub.Datatypes;
@@ -90,9 +89,9 @@ namespace Torritix.TechHub.Plugins
                         {
                             data[clazz] = values = new();
                         }
-                        // DockInfo only marks that the dock was seen, so it adds a DataPoint and
+                        // DockInfo only marks that the dock was seen, so it adds a LandMark and
                         // never forces a state change.
-                        values.Add((dock.Timestamp, StateTimeEstimationHelper.Event.DataPoint, null));
+                        values.Add((dock.Timestamp, StateTimeEstimationHelper.Event.LandMark, null));
                     }
                 }
             }
@@ -112,9 +111,9 @@ namespace Torritix.TechHub.Plugins
                         {
                             data[clazz] = values = new();
                         }
-                        // Disconnected maps to Force_ResetToOff and Connected to Force_On, and any
-                        // other state type is kept only as a presence DataPoint.
-                        values.Add((ts.Value, evt.Data.StateType == DockStateEvent.Types.DockStateType.Disconnected ? StateTimeEstimationHelper.Event.Force_ResetToOff : evt.Data.StateType == DockStateEvent.Types.DockStateType.Connected ? StateTimeEstimationHelper.Event.Force_On : StateTimeEstimationHelper.Event.DataPoint, default));
+                        // Removal maps to the change to undocked (State1ToState2) and Connected to the change
+                        // to docked (State2ToState1), and any other state type is kept only as a presence LandMark.
+                        values.Add((ts.Value, evt.Data.StateType == DockStateEvent.Types.DockStateType.Removal ? StateTimeEstimationHelper.Event.State1ToState2 : evt.Data.StateType == DockStateEvent.Types.DockStateType.Connected ? StateTimeEstimationHelper.Event.State2ToState1 : StateTimeEstimationHelper.Event.LandMark, default));
                     }
                 }
             }
@@ -126,14 +125,14 @@ namespace Torritix.TechHub.Plugins
             {
                 // A null LastStartTime compares false against both bounds, so the Where filter
                 // drops it before the null-forgiving Value access.
-                values.AddRange(deps.OsBootInfos.Select(x => x.Data.LastStartTime?.ToDateTimeOffset()).Where(t => t>= fromTime && t <= toTime).Select(t => (t!.Value, StateTimeEstimationHelper.Event.Resume, default(TimeSpan?))));
-                values.AddRange(deps.OsRestartShutdownInfos.Select(x => x.Data.LastShutdownTime?.ToDateTimeOffset()).Where(t => t >= fromTime && t <= toTime).Select(t => (t!.Value, StateTimeEstimationHelper.Event.Force_Off, default(TimeSpan?))));
-                // A Stopped status becomes Suspend and keeps the sample's Interval as the third
+                values.AddRange(deps.OsBootInfos.Select(x => x.Data.LastStartTime?.ToDateTimeOffset()).Where(t => t>= fromTime && t <= toTime).Select(t => (t!.Value, StateTimeEstimationHelper.Event.StartUp, default(TimeSpan?))));
+                values.AddRange(deps.OsRestartShutdownInfos.Select(x => x.Data.LastShutdownTime?.ToDateTimeOffset()).Where(t => t >= fromTime && t <= toTime).Select(t => (t!.Value, StateTimeEstimationHelper.Event.CloseDown, default(TimeSpan?))));
+                // A Stopped status becomes a LandMark and keeps the sample's Interval as the third
                 // element, while every other event carries null there.
-                values.AddRange(deps.ServiceStatus.Select(x => (x.Data.Timestamp?.ToDateTimeOffset(), x.Data.Status, x.Interval)).Where(x => x.Item1 >= fromTime && x.Item1 <= toTime && x.Item2 == ServiceStatus.Types.StatusType.Stopped).Select(x => (x.Item1!.Value, StateTimeEstimationHelper.Event.Suspend, x.Item3)));
-                // Running maps to Resume and Paused to Force_Off, and any other status is dropped
+                values.AddRange(deps.ServiceStatus.Select(x => (x.Data.Timestamp?.ToDateTimeOffset(), x.Data.Status, x.Interval)).Where(x => x.Item1 >= fromTime && x.Item1 <= toTime && x.Item2 == ServiceStatus.Types.StatusType.Stopped).Select(x => (x.Item1!.Value, StateTimeEstimationHelper.Event.LandMark, x.Item3)));
+                // Running maps to StartUp and Paused to CloseDown, and any other status is dropped
                 // by the filter.
-                values.AddRange(deps.ServiceStatus.Select(x => (x.Data.Timestamp?.ToDateTimeOffset(), x.Data.Status)).Where(x => x.Item1 >= fromTime && x.Item1 <= toTime && (x.Item2 == ServiceStatus.Types.StatusType.Running || x.Item2 == ServiceStatus.Types.StatusType.Paused)).Select(x => (x.Item1!.Value, x.Item2 == ServiceStatus.Types.StatusType.Running ? StateTimeEstimationHelper.Event.Resume: StateTimeEstimationHelper.Event.Force_Off, default(TimeSpan?))));
+                values.AddRange(deps.ServiceStatus.Select(x => (x.Data.Timestamp?.ToDateTimeOffset(), x.Data.Status)).Where(x => x.Item1 >= fromTime && x.Item1 <= toTime && (x.Item2 == ServiceStatus.Types.StatusType.Running || x.Item2 == ServiceStatus.Types.StatusType.Paused)).Select(x => (x.Item1!.Value, x.Item2 == ServiceStatus.Types.StatusType.Running ? StateTimeEstimationHelper.Event.StartUp: StateTimeEstimationHelper.Event.CloseDown, default(TimeSpan?))));
             }
             return data;
         }
@@ -197,7 +196,7 @@ namespace Torritix.TechHub.Plugins
             {
                 throw new InsufficientAnalyticsDependenciesException(typeof(DockStateEvent).FullName!);
             }
-            // Service status supplies the Suspend, Resume and Force_Off events, so an empty set is
+            // Service status supplies the LandMark, StartUp and CloseDown events, so an empty set is
             // treated as missing input as well.
             if (!deps.ServiceStatus.Any())
             {

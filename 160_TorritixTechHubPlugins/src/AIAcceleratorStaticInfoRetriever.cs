@@ -1,7 +1,7 @@
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Sdk.Common.Identifiers;
-using Torritix.TechHub.Sdk.Common.Utilities.Helpers.DeviceEnumeration;
+using static Torritix.TechHub.Sdk.Common.Utilities.Helpers.DeviceEnumeration;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Google.Protobuf.WellKnownTypes;
@@ -18,8 +18,8 @@ namespace Torritix.TechHub.Plugins
 		/// order.
 		/// </summary>
 		private readonly List<(AcceleratorType acceleratorType, string guid)> GuidList = [
-			(AcceleratorType.NpuClass,"{f01a9d53-3ff6-48d2-9f97-c8a7004be10c}"),
-			(AcceleratorType.GpuClass,"{4d36e968-e325-11ce-bfc1-08002be10318}")
+			(AcceleratorType.Npu,"{f01a9d53-3ff6-48d2-9f97-c8a7004be10c}"),
+			(AcceleratorType.Gpu,"{4d36e968-e325-11ce-bfc1-08002be10318}")
 		];
 
 		public AIAcceleratorStaticInfoRetriever(IDtpLog log)

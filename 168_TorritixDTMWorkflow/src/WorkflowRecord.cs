@@ -13,7 +13,7 @@ namespace Torritix.DTM.Workflow
     /// <param name="ClientAppName">Client app name, if known.</param>
     /// <param name="ClientAppVersion">Client app version, if known.</param>
     public record WorkflowRecord(
-        WorkflowId WorkflowId,
+        WorkflowId WorkflowId = null,
         ClientAppId? ClientAppId = null,
         string? Json = null,
         WorkflowStatus? Status = null,

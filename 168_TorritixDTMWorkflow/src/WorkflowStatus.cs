@@ -15,6 +15,11 @@ namespace Torritix.DTM.Workflow
     [Serializable]
     public abstract partial class WorkflowStatus
     {
+        protected WorkflowStatus(string message)
+        {
+            Message = message;
+        }
+
         /// <summary>
         /// Status message, if any.
         /// This can come from the exception for error status, or be complementary 

@@ -29,7 +29,7 @@ namespace DCUClient
                 using (CancellationTokenSource tokenSource = new CancellationTokenSource())
                 {
                     ApplicationInfo dcuAppInfo = new ApplicationInfo("SytaNix", "1.0.0.0", true);
-                    List<DellUpdatePackageInfo> PackagesToInstall = new List<DellUpdatePackageInfo>();
+                    List<TorritixUpdatePackageInfo> PackagesToInstall = new List<TorritixUpdatePackageInfo>();
 
                     using (UpdateClient updateClient = new UpdateClient(dcuAppInfo))
                     {

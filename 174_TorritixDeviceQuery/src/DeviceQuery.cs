@@ -255,7 +255,7 @@ namespace Torritix.DeviceQuery
             return utcDateTime.AddTicks(nanoseconds / 100);
         }
 
-        public static long ToNanoTime(DateTime t0)
+        public static long ToNanoTime(this DateTime t0)
         {
             var window_base_epoch_time = new DateTime(year: 1970, month: 1, day: 1, hour: 0, minute: 0, second: 0, kind: DateTimeKind.Utc);
             // 100 ns per tick, so whole ticks since the Unix epoch become nanoseconds. t0.Kind is

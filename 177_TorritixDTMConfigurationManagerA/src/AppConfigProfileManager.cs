@@ -5,7 +5,6 @@ using Torritix.DTM.ConfigurationManager.AppProfiles.Serializers;
 using Torritix.DTM.ConfigurationManager.AppProfiles.Stores;
 using Torritix.DTM.ConfigurationManager.AppProfiles.Validators;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.Common.Exceptions;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;

@@ -5,7 +5,7 @@ using Torritix.TechHub.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Torritix.TechHub.TransmissionDatatypes;
-using Torritix.UCA.Manager.Interfaces;
+using NGA.Manager.Interfaces;
 using Google.Protobuf;
 
 namespace Torritix.DTM.Platinum.ClientRequestHandler

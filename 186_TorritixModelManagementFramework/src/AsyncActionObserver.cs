@@ -53,18 +53,18 @@ namespace Torritix.ModelManagement.Framework.Middleware
         } 
 
         /// <summary>
-        /// The error is reported with isFinal false, so no final result is signalled for it.
+        /// The error is reported with Completed false, so no final result is signalled for it.
         /// </summary>
         public async Task OnErrorAsync(Exception error) 
         {
             if (_asyncCallback is not null)
             {
-                await _asyncCallback(new StreamResult<TOutput>(null, error, isFinal: false));
+                await _asyncCallback(new StreamResult<TOutput>(null, error, false));
                 return;
             }
             if(_callback is not null)
             {
-                _callback(new StreamResult<TOutput>(null, error, isFinal: false));
+                _callback(new StreamResult<TOutput>(null, error, false));
                 return;
             }
             

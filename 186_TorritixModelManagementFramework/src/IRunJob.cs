@@ -7,7 +7,7 @@ namespace Torritix.ModelManagement.Framework.Middleware
     /// <summary>
     /// A job that typically a model will process in a non-streaming manner (i.e. all the output or an error at once).
     /// </summary>
-    [RpcMarshalable(CallScopedLifetime = true)]
+    [RpcMarshalable(CallScopedLifetime = true, IsOptional = true)]
     public interface IRunJob : IJob, IDisposable
     {
         /// <summary>

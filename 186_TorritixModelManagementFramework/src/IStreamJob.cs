@@ -15,7 +15,7 @@ namespace Torritix.ModelManagement.Framework.Middleware
     /// and post process after the call has completed - just keep in mind the life time of the underling data (i.e.,
     /// so you won't be able to re-run the IEnumerator once you've finished).</para>
     /// </remarks>
-    [RpcMarshalable(CallScopedLifetime = true)]
+    [RpcMarshalable(CallScopedLifetime = true, IsOptional = true)]
     public interface IStreamJob : IJob, IDisposable
     {
         /// <summary>

@@ -135,7 +135,7 @@ namespace Torritix.TechHub.Plugins
             {
                 // Each combined timestamp counts as one sample. All values are whole numbers from
                 // 0 to 100, so the bands below cover every value with no gaps.
-                var stats = NumericalMeasureHelper.ComputeStatistics(values.Select(x => x.Value), skipMissingValues: true, calculateMax: true, calculateStandardDeviation: true, calculateMinimum: false, calculateAverage: true, calculateCoefficientOfVariation: false);
+                var stats = NumericalMeasureHelper.ComputeStatistics(values.Select(x => x.Value), computeMax: true, computeAverage: true, computeStandardDeviation: true, computeDistribution: true);
                 // Band shares are fractions of this count. For example, 3 zero samples out of 10
                 // give 30 for the 0% band.
                 int total = values.Count;
@@ -146,16 +146,16 @@ namespace Torritix.TechHub.Plugins
                     AvgUtilizationPercentage = (float?)stats.Average,
                     MaxUtilizationPercentage = stats.Max,
                     Utilization0InPercentage = NumericalMeasureHelper.CountAt(stats.Distribution, 0f) * 100f / total,
-                    Utilization1To10InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 1, 10, lowAssociation: true, upAssociation: true) * 100f / total,
-                    Utilization11To20InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 11, 20, lowAssociation: true, upAssociation: true) * 100f / total,
-                    Utilization21To30InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 21, 30, lowAssociation: true, upAssociation: true) * 100f / total,
-                    Utilization31To40InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 31, 40, lowAssociation: true, upAssociation: true) * 100f / total,
-                    Utilization41To50InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 41, 50, lowAssociation: true, upAssociation: true) * 100f / total,
-                    Utilization51To60InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 51, 60, lowAssociation: true, upAssociation: true) * 100f / total,
-                    Utilization61To70InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 61, 70, lowAssociation: true, upAssociation: true) * 100f / total,
-                    Utilization71To80InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 71, 80, lowAssociation: true, upAssociation: true) * 100f / total,
-                    Utilization81To90InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 81, 90, lowAssociation: true, upAssociation: true) * 100f / total,
-                    Utilization91To100InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 91, 100, lowAssociation: true, upAssociation: true) * 100f / total,
+                    Utilization1To10InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 1, 10, lowerBoundInclusive: true, upperBoundInclusive: true) * 100f / total,
+                    Utilization11To20InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 11, 20, lowerBoundInclusive: true, upperBoundInclusive: true) * 100f / total,
+                    Utilization21To30InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 21, 30, lowerBoundInclusive: true, upperBoundInclusive: true) * 100f / total,
+                    Utilization31To40InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 31, 40, lowerBoundInclusive: true, upperBoundInclusive: true) * 100f / total,
+                    Utilization41To50InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 41, 50, lowerBoundInclusive: true, upperBoundInclusive: true) * 100f / total,
+                    Utilization51To60InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 51, 60, lowerBoundInclusive: true, upperBoundInclusive: true) * 100f / total,
+                    Utilization61To70InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 61, 70, lowerBoundInclusive: true, upperBoundInclusive: true) * 100f / total,
+                    Utilization71To80InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 71, 80, lowerBoundInclusive: true, upperBoundInclusive: true) * 100f / total,
+                    Utilization81To90InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 81, 90, lowerBoundInclusive: true, upperBoundInclusive: true) * 100f / total,
+                    Utilization91To100InPercentage = NumericalMeasureHelper.SumInRange(stats.Distribution, 91, 100, lowerBoundInclusive: true, upperBoundInclusive: true) * 100f / total,
                 });
             }
 

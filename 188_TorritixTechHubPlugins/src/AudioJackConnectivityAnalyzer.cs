@@ -3,9 +3,8 @@ using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
-using Torritix.TechHub.Common.Utilities.BaseClasses.BaseAnalyzer;
+using static Torritix.TechHub.Common.Utilities.BaseClasses.BaseAnalyzer;
 using Torritix.TechHub.Datatypes;
-using Torritix.TechHub.Datatypes.Utilities.Helpers;
 using Torritix.TechHub.Exceptions;
 using Torritix.TechHub.Metadata;
 using Torritix.TechHub.Common.Utilities.Helpers;
@@ -76,14 +75,14 @@ public class AudioJackConnectivityAnalyzer : BaseAnalyzerPlugin
         // Boot, shutdown and service samples are kept only when their timestamp falls inside the
         // window, with both ends included. The comparisons are between protobuf Timestamps built
         // from the same bounds.
-        var bootEvents = osBootInfo.Where(x => x.Data.LastStartTime >= from && x.Data.LastStartTime <= to).Select(x => (x.Data.LastStartTime.ToDateTimeOffset(), StateTimeEstimationHelper.Event.SystemStarts, (TimeSpan?)null));
-        var restartShutdownEvents = osRestartShutdownInfo.Where(x => x.Data.LastShutdownTime >= from && x.Data.LastShutdownTime <= to).Select(x => (x.Data.LastShutdownTime.ToDateTimeOffset(), StateTimeEstimationHelper.Event.SystemStops, (TimeSpan?)null));
+        var bootEvents = osBootInfo.Where(x => x.Data.LastStartTime >= from && x.Data.LastStartTime <= to).Select(x => (x.Data.LastStartTime.ToDateTimeOffset(), StateTimeEstimationHelper.Event.StartUp, (TimeSpan?)null));
+        var restartShutdownEvents = osRestartShutdownInfo.Where(x => x.Data.LastShutdownTime >= from && x.Data.LastShutdownTime <= to).Select(x => (x.Data.LastShutdownTime.ToDateTimeOffset(), StateTimeEstimationHelper.Event.CloseDown, (TimeSpan?)null));
         // Only offline samples keep their collection interval as the delay. All other events carry
         // null.
-        var offlineServiceEvents = serviceStatus.Where(x => x.Data.Timestamp >= from && x.Data.Timestamp <= to && x.Data.Status == ServiceStatus.Types.StatusType.Offline).Select(x => (x.Data.Timestamp.ToDateTimeOffset(), StateTimeEstimationHelper.Event.SystemLastKnownOffline, x.Interval));
-        // Booting maps to SystemStarts and Online maps to SystemStops. The estimation depends on
+        var offlineServiceEvents = serviceStatus.Where(x => x.Data.Timestamp >= from && x.Data.Timestamp <= to && x.Data.Status == ServiceStatus.Types.StatusType.Offline).Select(x => (x.Data.Timestamp.ToDateTimeOffset(), StateTimeEstimationHelper.Event.LandMark, x.Interval));
+        // Booting maps to StartUp and Online maps to CloseDown. The estimation depends on
         // this mapping, so changing it changes every result.
-        var onlineServiceEvents = serviceStatus.Where(x => x.Data.Timestamp >= from && x.Data.Timestamp <= to && (x.Data.Status == ServiceStatus.Types.StatusType.Booting || x.Data.Status == ServiceStatus.Types.StatusType.Online)).Select(x => (x.Data.Timestamp.ToDateTimeOffset(), x.Data.Status == ServiceStatus.Types.StatusType.Booting ? StateTimeEstimationHelper.Event.SystemStarts : StateTimeEstimationHelper.Event.SystemStops, (TimeSpan?)null));
+        var onlineServiceEvents = serviceStatus.Where(x => x.Data.Timestamp >= from && x.Data.Timestamp <= to && (x.Data.Status == ServiceStatus.Types.StatusType.Booting || x.Data.Status == ServiceStatus.Types.StatusType.Online)).Select(x => (x.Data.Timestamp.ToDateTimeOffset(), x.Data.Status == ServiceStatus.Types.StatusType.Booting ? StateTimeEstimationHelper.Event.StartUp : StateTimeEstimationHelper.Event.CloseDown, (TimeSpan?)null));
 
         return bootEvents.Concat(restartShutdownEvents).Concat(offlineServiceEvents).Concat(onlineServiceEvents);
     }
@@ -102,13 +101,13 @@ public class AudioJackConnectivityAnalyzer : BaseAnalyzerPlugin
         var from = fromTime.ToTimestamp();
         var to = toTime.ToTimestamp();
 
-        // Polled samples become Connects or Disconnects. A null IsConnected counts as
+        // Polled samples become State1 (connected) or State2 (disconnected). A null IsConnected counts as
         // disconnected.
-        var connected = connections.Where(x => x.Data.Data.Timestamp >= from && x.Data.Data.Timestamp <= to && x.Data.Data.Type == type).Select(x => (x.Data.Data.Timestamp.ToDateTimeOffset(), x.Data.Data.IsConnected.GetValueOrDefault() ? StateTimeEstimationHelper.Event.ConnectivityConnects : StateTimeEstimationHelper.Event.ConnectivityDisconnects, (TimeSpan?)null));
-        // Change events map to the ConnectTest variants, not to Connects or Disconnects, so the
+        var connected = connections.Where(x => x.Data.Data.Timestamp >= from && x.Data.Data.Timestamp <= to && x.Data.Data.Type == type).Select(x => (x.Data.Data.Timestamp.ToDateTimeOffset(), x.Data.Data.IsConnected.GetValueOrDefault() ? StateTimeEstimationHelper.Event.State1 : StateTimeEstimationHelper.Event.State2, (TimeSpan?)null));
+        // Change events map to the transitions State2ToState1 and State1ToState2, not to states, so the
         // helper can treat them differently from polled samples. A null IsConnected counts as
         // negative.
-        var connectionChangeEvents = connectionChanges.Where(x => x.Data.Data.Timestamp >= from && x.Data.Data.Timestamp <= to && x.Data.Data.Type == type).Select(x => (x.Data.Data.Timestamp.ToDateTimeOffset(), x.Data.Data.IsConnected.GetValueOrDefault() ? StateTimeEstimationHelper.Event.ConnectivityConnectTestPositive : StateTimeEstimationHelper.Event.ConnectivityConnectTestNegative, (TimeSpan?)null));
+        var connectionChangeEvents = connectionChanges.Where(x => x.Data.Data.Timestamp >= from && x.Data.Data.Timestamp <= to && x.Data.Data.Type == type).Select(x => (x.Data.Data.Timestamp.ToDateTimeOffset(), x.Data.Data.IsConnected.GetValueOrDefault() ? StateTimeEstimationHelper.Event.State2ToState1 : StateTimeEstimationHelper.Event.State1ToState2, (TimeSpan?)null));
         return connected.Concat(connectionChangeEvents);
     }
 

@@ -3,7 +3,6 @@ using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
-using Torritix.TechHub.Common.Utilities.Interfaces;
 using Torritix.TechHub.Exceptions;
 using Torritix.TechHub.Metadata;
 using Torritix.TechHub.Sdk.Common.Identifiers;
@@ -70,7 +69,7 @@ namespace Torritix.TechHub.Plugins
             {
                 return new List<AlertDatatypeItem<CpuHighActivityAlert>>()
                 {
-                    new(item: new CpuHighActivityAlert()
+                    new(value: new CpuHighActivityAlert()
                     {
                         HoursOn = latestBatterySessionAnalysis.Data.HoursOn,
                         Usage81To100InPct = latestCpuAnalysis.Data.TotalPhysicalProcessor.Usage81To100InPct

@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.GalveVex.AnalyticsDatatypes;
-using Torritix.GalveVex.Common;
-using Torritix.GalveVex.Common.Attributes;
-using Torritix.GalveVex.Common.Utilities.BaseClasses;
-using Torritix.GalveVex.Exceptions;
-using Torritix.GalveVex.Sdk.Common.Identifiers;
-using DTEventsAnalyticsDatatypes = Torritix.GalveVex.Datatypes;
-using RetOptions = Torritix.GalveVex.Metadata.Interfaces.RetrievalOptions;
+using Torritix.TechHub.AnalyticsDatatypes;
+using Torritix.TechHub.Common;
+using Torritix.TechHub.Common.Attributes;
+using Torritix.TechHub.Common.Utilities.BaseClasses;
+using Torritix.TechHub.Exceptions;
+using Torritix.TechHub.Sdk.Common.Identifiers;
+using DTEventsAnalyticsDatatypes = Torritix.TechHub.Datatypes;
+using RetOptions = Torritix.TechHub.Metadata.Interfaces.RetrievalOptions;
 
 namespace Torritix.GalveVex.Plugins
 {

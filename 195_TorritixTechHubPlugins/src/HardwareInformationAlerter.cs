@@ -6,7 +6,6 @@ using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Datatypes;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Exceptions;
@@ -54,9 +53,7 @@ namespace Torritix.TechHub.Plugins
 
             // Samples are grouped per item, so each device's address history is compared only with
             // its own earlier readings and never with another device's.
-            return dependencies.BluetoothStaticInfo
-                                                .ToList()
-                                                .GroupSamplesByItemId()
+            return GroupSamplesByItemId(dependencies.BluetoothStaticInfo.ToList())
                                                 .SelectMany(sample =>
                                                 {
                                                     // Samples are sorted by timestamp so that each pair

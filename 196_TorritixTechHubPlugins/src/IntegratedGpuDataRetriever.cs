@@ -30,7 +30,7 @@ public class IntegratedGpuDataRetriever : IIntegratedGpuDataRetriever
         _ipfGpuInstance = _cps.IpfIGpuInstance;
         // The support query is deferred until IsAvailable first needs it, and its result is cached
         // from then on.
-        _isIpfSupported = new Lazy<bool>(() => _cps.IsSupported(SupportedDataRetrievalInterface.IGpu));
+        _isIpfSupported = new Lazy<bool>(() => _cps.IsSupported(SupportedDataRetrievalInterface.Ipf));
     }
 
     /// <summary>

@@ -90,9 +90,9 @@ public class Rj45ConnectivityAnalyzer : BaseAnalyzerPlugin
         {
             // Each type pairs its own change events with a predicate on the matching in-use flag.
             // A flag that is unset counts as not in use.
-            [Rj45ConnectivityType.Builtin] = (this.Categorize(dependencies.Rj45ConnectivityChangeEventData, Rj45ConnectivityType.Builtin), d => d.Data.BuiltInConnectionInUse.GetValueOrDefault()),
-            [Rj45ConnectivityType.Usbdongle] = (this.Categorize(dependencies.Rj45ConnectivityChangeEventData, Rj45ConnectivityType.Usbdongle), d => d.Data.UsbConnectionInUse.GetValueOrDefault()),
-            [Rj45ConnectivityType.Dockingstation] = (this.Categorize(dependencies.Rj45ConnectivityChangeEventData, Rj45ConnectivityType.Dockingstation), d => d.Data.DockingStationConnectionInUse.GetValueOrDefault()),
+            [Rj45ConnectivityType.ConnectedByBuiltIn] = (this.Categorize(dependencies.Rj45ConnectivityChangeEventData, Rj45ConnectivityType.ConnectedByBuiltIn), d => d.Data.BuiltInConnectionInUse.GetValueOrDefault()),
+            [Rj45ConnectivityType.ConnectedByUsb] = (this.Categorize(dependencies.Rj45ConnectivityChangeEventData, Rj45ConnectivityType.ConnectedByUsb), d => d.Data.UsbConnectionInUse.GetValueOrDefault()),
+            [Rj45ConnectivityType.ConnectedByDockingStation] = (this.Categorize(dependencies.Rj45ConnectivityChangeEventData, Rj45ConnectivityType.ConnectedByDockingStation), d => d.Data.DockingStationConnectionInUse.GetValueOrDefault()),
         };
 
         // The interval comes from a fresh ServiceStatus's metadata, so it is the default
@@ -197,7 +197,7 @@ public class Rj45ConnectivityAnalyzer : BaseAnalyzerPlugin
         var events = connectivitySamples
                      .Select(x => (Timestamp: x.Timestamp, Active: which(x)))
                      .Where(x => x.Timestamp >= fromTime && x.Timestamp <= toTime)
-                     .Select(x => (x.Timestamp, x.Active ? Event.HardwareOn : Event.HardwareOff, (TimeSpan?)null))
+                     .Select(x => (x.Timestamp, x.Active ? Event.State1 : Event.State2, (TimeSpan?)null))
                      .ToList();
 
         // Change events are kept only if their own data timestamp falls inside the window. Events
@@ -206,18 +206,18 @@ public class Rj45ConnectivityAnalyzer : BaseAnalyzerPlugin
         events.AddRange(connectivityChangeEventSamples
                         .Select(x => (Timestamp: x.Data.Timestamp?.ToDateTimeOffset(), x.Data))
                         .Where(x => x.Timestamp >= fromTime && x.Timestamp <= toTime)
-                        .Select(x => (x.Timestamp.Value, x.Data.CurrentConnectivityType == Rj45ConnectivityType.None ? Event.ConnectEthernet : Event.DisconnectEthernet, (TimeSpan?)null)));
+                        .Select(x => (x.Timestamp.Value, x.Data.CurrentConnectivityType == Rj45ConnectivityType.ConnectivityDisconnected ? Event.State1ToState2 : Event.State2ToState1, (TimeSpan?)null)));
 
         // Boot and shutdown times with no value, or outside the window, are skipped.
         events.AddRange(osBootInfo
                         .Select(x => x.Data.LastStartTime?.ToDateTimeOffset())
                         .Where(t => t >= fromTime && t <= toTime)
-                        .Select(t => (t!.Value, Event.Reboot, (TimeSpan?)null)));
+                        .Select(t => (t!.Value, Event.StartUp, (TimeSpan?)null)));
 
         events.AddRange(osRestartShutdownInfo
                         .Select(x => x.Data.LastShutdownTime?.ToDateTimeOffset())
                         .Where(t => t >= fromTime && t <= toTime)
-                        .Select(t => (t!.Value, Event.Shutdown, (TimeSpan?)null)));
+                        .Select(t => (t!.Value, Event.CloseDown, (TimeSpan?)null)));
 
         // Only Up statuses carry the sample's collection interval into the event list. The
         // estimator can use it to know how long each heartbeat covers. Every other event passes a
@@ -225,14 +225,14 @@ public class Rj45ConnectivityAnalyzer : BaseAnalyzerPlugin
         events.AddRange(serviceStatus
                         .Select(x => (x.Data.Timestamp?.ToDateTimeOffset(), x.Data.Status, x.Interval))
                         .Where(x => x.Item1 >= fromTime && x.Item1 <= toTime && Equals(x.Status, ServiceStatus.Types.StatusType.Up))
-                        .Select(x => (x.Item1!.Value, Event.Up, x.Interval)));
+                        .Select(x => (x.Item1!.Value, Event.LandMark, x.Interval)));
 
         // Startup and Down statuses are treated like boot and shutdown, so a service restart
         // splits sessions the same way an OS reboot does.
         events.AddRange(serviceStatus
                         .Select(x => (x.Data.Timestamp?.ToDateTimeOffset(), x.Data.Status))
                         .Where(x => x.Item1 >= fromTime && x.Item1 <= toTime && x.Status is ServiceStatus.Types.StatusType.Startup or ServiceStatus.Types.StatusType.Down)
-                        .Select(x => (x.Item1!.Value, x.Status == ServiceStatus.Types.StatusType.Startup ? Event.Reboot : Event.Shutdown, (TimeSpan?)null)));
+                        .Select(x => (x.Item1!.Value, x.Status == ServiceStatus.Types.StatusType.Startup ? Event.StartUp : Event.CloseDown, (TimeSpan?)null)));
 
         return events;
     }

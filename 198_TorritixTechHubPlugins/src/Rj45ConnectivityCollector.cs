@@ -1,4 +1,5 @@
 using Torritix.Client.Framework.Common;
+using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
@@ -114,21 +115,21 @@ namespace Torritix.TechHub.Plugins
         {
             switch (current)
             {
-                case Rj45ConnectivityEvent.Connectivity.BuiltIn:
+                case Rj45ConnectivityEvent.Connectivity.ConnectedByBuiltIn:
                     // Adding a MAC that is already present has no effect, so repeated connect
                     // events for one adapter do not change the flag.
                     _builtinInUseMacAddressSet.Add(macAddress);
                     break;
-                case Rj45ConnectivityEvent.Connectivity.DockingStation:
+                case Rj45ConnectivityEvent.Connectivity.ConnectedByDockingStation:
                     _dockingStationInUseMacAddressSet.Add(macAddress);
                     break;
-                case Rj45ConnectivityEvent.Connectivity.Usb:
+                case Rj45ConnectivityEvent.Connectivity.ConnectedByUsb:
                     _usbInUseMacAddressSet.Add(macAddress);
                     break;
                 // A None event does not say which kind the adapter left, so the MAC is removed
                 // from every set. A MAC added under two kinds stays in both until None arrives.
                 // Removing an absent MAC has no effect.
-                case Rj45ConnectivityEvent.Connectivity.None:
+                case Rj45ConnectivityEvent.Connectivity.Disconnected:
                     {
                         _builtinInUseMacAddressSet.Remove(macAddress);
                         _usbInUseMacAddressSet.Remove(macAddress);
@@ -147,16 +148,16 @@ namespace Torritix.TechHub.Plugins
             // carry the same time.
             var now = DateTimeOffset.UtcNow;
 
-            CheckConnectivityChange(ref _isBuiltInConnected, _builtinInUseMacAddressSet.Any(), Rj45ConnectivityType.RJ45_CONNECTIVITY_TYPE_BUILT_IN, now);
-            CheckConnectivityChange(ref _isDockingStationConnected, _dockingStationInUseMacAddressSet.Any(), Rj45ConnectivityType.RJ45_CONNECTIVITY_TYPE_DOCKING_STATION, now);
-            CheckConnectivityChange(ref _isUsbConnected, _usbInUseMacAddressSet.Any(), Rj45ConnectivityType.RJ45_CONNECTIVITY_TYPE_USB, now);
+            CheckConnectivityChange(ref _isBuiltInConnected, _builtinInUseMacAddressSet.Any(), Rj45ConnectivityType.ConnectedByBuiltIn, now);
+            CheckConnectivityChange(ref _isDockingStationConnected, _dockingStationInUseMacAddressSet.Any(), Rj45ConnectivityType.ConnectedByDockingStation, now);
+            CheckConnectivityChange(ref _isUsbConnected, _usbInUseMacAddressSet.Any(), Rj45ConnectivityType.ConnectedByUsb, now);
         }
 
         /// <summary>
         /// A record is queued only when the flag flips. For example, with no built-in MACs, a first
-        /// built-in MAC queues Current BUILT_IN and Previous NONE. A second MAC queues nothing, and
-        /// removing one of the two queues nothing. Removing the last one queues Current NONE and
-        /// Previous BUILT_IN.
+        /// built-in MAC queues Current ConnectedByBuiltIn and Previous ConnectivityDisconnected. A second MAC queues nothing, and
+        /// removing one of the two queues nothing. Removing the last one queues Current ConnectivityDisconnected and
+        /// Previous ConnectedByBuiltIn.
         /// </summary>
         private void CheckConnectivityChange(ref bool isConnected, bool newConnectionState, Rj45ConnectivityType connectivityType, DateTimeOffset now)
         {
@@ -167,8 +168,8 @@ namespace Torritix.TechHub.Plugins
             {
                 var lastEvent = new Rj45ConnectivityChangeEvent
                 {
-                    CurrentConnectivityType = isConnected ? connectivityType : Rj45ConnectivityType.RJ45_CONNECTIVITY_TYPE_NONE,
-                    PreviousConnectivityType = isConnected ? Rj45ConnectivityType.RJ45_CONNECTIVITY_TYPE_NONE : connectivityType,
+                    CurrentConnectivityType = isConnected ? connectivityType : Rj45ConnectivityType.ConnectivityDisconnected,
+                    PreviousConnectivityType = isConnected ? Rj45ConnectivityType.ConnectivityDisconnected : connectivityType,
                     Timestamp = Timestamp.FromDateTimeOffset(now)
                 };
 

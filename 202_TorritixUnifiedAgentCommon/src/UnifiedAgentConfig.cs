@@ -29,6 +29,8 @@ namespace Torritix.UnifiedAgent.Common
 
         public string LogDirectory { get; set; }
 
+        public string LogRootFolder { get; set; }
+
         public string AgentDataDirectory { get; set; }
 
         public LogFile.RolloverScheme LogFileScheme { get; set; }

@@ -8,6 +8,7 @@ using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Common.Utilities;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
+using Torritix.TechHub.Common.Utilities.Extensions;
 using Torritix.TechHub.Configuration;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Sdk.Common.Identifiers;
@@ -126,10 +127,13 @@ public class AnalysisManagerTests
         }
     }
 
-    // One plugin id for every run: the CPU analysis metadata is shared by the process and takes a plugin id once.
-    private static readonly Guid AnalyzerId = Guid.NewGuid();
+    // One plugin id for every run: the CPU analysis metadata is shared by the process and takes a plugin id and version
+    // once. The test analyzer analyses CpuAnalysis as the CPU analyzer (044) does, so it takes that plugin's.
+    private static readonly Torritix.Client.Framework.Common.Annotations.PluginAttribute CpuAnalyzerPlugin =
+        typeof(Torritix.TechHub.Plugins.CpuAnalyzer).GetPluginAttribute();
+    private static readonly Guid AnalyzerId = CpuAnalyzerPlugin.GetId();
 
-    private sealed class CpuAnalyzer() : BaseAnalyzer("cpu-analyzer", AnalyzerId, new Version(1, 0)), IAgentPlugin
+    private sealed class CpuAnalyzer() : BaseAnalyzer("cpu-analyzer", AnalyzerId, CpuAnalyzerPlugin.GetVersion()), IAgentPlugin
     {
         [AnalysisDependencies]
         public sealed class Cpus(IEnumerable<CollectionSample<CpuDynamicData>> dynamicData, IEnumerable<CollectionSample<CpuStaticInfo>> staticInfo)

@@ -2,6 +2,7 @@ using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
+using Torritix.TechHub.Common.Utilities.Extensions;
 using Torritix.TechHub.Configuration;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Metadata.Interfaces;
@@ -85,7 +86,12 @@ public class AnalyticsTests
         ];
     }
 
-    private sealed class ModelAlerter() : BaseAlerter("model-alerter", Guid.NewGuid(), new Version(1, 0))
+    // A datatype's plugin id and version are set once a process: the test alerter raises SystemModelChangeAlert as the
+    // hardware information alerter (195) does, so it takes that plugin's id and version.
+    private static readonly Torritix.Client.Framework.Common.Annotations.PluginAttribute HardwareAlerter =
+        typeof(Torritix.TechHub.Plugins.HardwareInformationAlerter).GetPluginAttribute();
+
+    private sealed class ModelAlerter() : BaseAlerter("model-alerter", HardwareAlerter.GetId(), HardwareAlerter.GetVersion())
     {
         public int Runs;
 

@@ -27,8 +27,8 @@ public class BoardCollectorPlugin : BaseCollectorPlugin
     public override void OnStop() => Started = false;
 
     [CollectionMethod]
-    public List<CollectionDatatypeItem<SystemboardInfo>> CollectBoard(ItemId itemId, CancellationToken ct) =>
-        [new(new SystemboardInfo { Manufacturer = "Torritix" }, itemId, DateTimeOffset.Now)];
+    public List<CollectionDatatypeItem<BiosIqMmioEcGetTypeCPdStatus>> CollectBoard(ItemId itemId, CancellationToken ct) =>
+        [new(new BiosIqMmioEcGetTypeCPdStatus { TbtMode = true }, itemId, DateTimeOffset.Now)];
 }
 
 /// <summary>
@@ -56,11 +56,11 @@ public class CollectorTests
             // As the collection manager sees it: the datatype, stamped with the plugin's id and version, and its items.
             ICollector collector = plugin;
             var metadata = Assert.Single(collector.GetDatatypeMetadata());
-            Assert.Equal(new SystemboardInfo().Metadata.DatatypeId, metadata.DatatypeId);
+            Assert.Equal(new BiosIqMmioEcGetTypeCPdStatus().Metadata.DatatypeId, metadata.DatatypeId);
             Assert.Equal((new Guid("5C0A1B2D-0031-4000-8000-0000000000B0"), new Version(2, 1, 0)), (metadata.PluginId, metadata.PluginVersion));
             var item = Assert.Single(collector.CollectData(metadata.DatatypeId, Item, CancellationToken.None));
             Assert.Equal(Item, item.ItemId);
-            Assert.Equal("Torritix", SystemboardInfo.Parser.ParseFrom(item.SerializedBlob).Manufacturer);
+            Assert.True(BiosIqMmioEcGetTypeCPdStatus.Parser.ParseFrom(item.SerializedBlob).TbtMode);
         }
         finally
         {
@@ -78,15 +78,15 @@ public class CollectorTests
 
         // Methods of a wrong return type or parameter, or with an activation but no deactivation, are logged and left out.
         Assert.Equal(
-            new[] { new VideoAdapterInfo().Metadata.DatatypeId, new BsodEvent().Metadata.DatatypeId }.OrderBy(id => id.ToString()),
+            new[] { new VideoAdapterInfo().Metadata.DatatypeId, new SmartNvmeInfo().Metadata.DatatypeId }.OrderBy(id => id.ToString()),
             collector.GetDatatypeMetadata().Select(m => m.DatatypeId).OrderBy(id => id.ToString()));
         Assert.All(collector.GetDatatypeMetadata(), m => Assert.Equal((PluginGuid, new Version(3, 4)), (m.PluginId, m.PluginVersion)));
         var log = process.Log;
         Assert.Contains("MixedCollector: Error building metadata and routing information: Incorrect usage of return type", log);
         Assert.Contains("The method does not have parameter CancellationToken cancellationToken", log);
-        Assert.Contains("must implement both activate and deactivate if either is implemented for ProgressBiosLog", log);
+        Assert.Contains("must implement both activate and deactivate if either is implemented for SuspendResumeEvent", log);
         Assert.Throws<DtpException>(() => collector.CollectData(new AmdGraphicStaticInfo().Metadata.DatatypeId, Item, CancellationToken.None));
-        Assert.Throws<DtpException>(() => collector.CollectData(new ProgressBiosLog().Metadata.DatatypeId, Item, CancellationToken.None));
+        Assert.Throws<DtpException>(() => collector.CollectData(new SuspendResumeEvent().Metadata.DatatypeId, Item, CancellationToken.None));
 
         var adapter = new VideoAdapterInfo().Metadata.DatatypeId;
         Assert.Equal("adapter", VideoAdapterInfo.Parser.ParseFrom(Assert.Single(collector.CollectData(adapter, Item, CancellationToken.None)).SerializedBlob).Name);
@@ -101,7 +101,7 @@ public class CollectorTests
     {
         using var process = new ProcessAgent();
         var collector = new MixedCollector { FailActivation = true };
-        var bsod = new BsodEvent().Metadata.DatatypeId;
+        var bsod = new SmartNvmeInfo().Metadata.DatatypeId;
 
         // A failed activation is logged, not thrown, and leaves the datatype inactive.
         await collector.OnActivateAsync(bsod, CancellationToken.None);
@@ -140,9 +140,9 @@ public class CollectorTests
         }
 
         [CollectionMethod]
-        public List<CollectionDatatypeItem<BsodEvent>> CollectBsod(ItemId itemId, CancellationToken ct) => [];
+        public List<CollectionDatatypeItem<SmartNvmeInfo>> CollectBsod(ItemId itemId, CancellationToken ct) => [];
 
-        [Activate(typeof(BsodEvent))]
+        [Activate(typeof(SmartNvmeInfo))]
         public async Task WatchBsodAsync(CancellationToken ct)
         {
             await Task.Yield();
@@ -153,7 +153,7 @@ public class CollectorTests
             }
         }
 
-        [Deactivate(typeof(BsodEvent))]
+        [Deactivate(typeof(SmartNvmeInfo))]
         public void StopWatchingBsod(CancellationToken ct) => Deactivations++;
 
         [CollectionMethod]
@@ -163,9 +163,9 @@ public class CollectorTests
         public List<CollectionDatatypeItem<AmdGraphicStaticInfo>> CollectWithoutToken(ItemId itemId, string reason) => [];
 
         [CollectionMethod]
-        public List<CollectionDatatypeItem<ProgressBiosLog>> CollectBiosLog(ItemId itemId, CancellationToken ct) => [];
+        public List<CollectionDatatypeItem<SuspendResumeEvent>> CollectBiosLog(ItemId itemId, CancellationToken ct) => [];
 
-        [Activate(typeof(ProgressBiosLog))]
+        [Activate(typeof(SuspendResumeEvent))]
         public Task WatchBiosLogAsync(CancellationToken ct) => Task.CompletedTask;
     }
 }

@@ -38,5 +38,27 @@ public enum FanType
     /// </summary>
     DtpFasSecondarySystemFan = 0x21,
     DtpFasSecondaryCpuFan = 0x22,
+
+    /// <summary>
+    /// The fan collector's fan types; the tree gives no codes for these either, so they follow the
+    /// secondary fans.
+    /// </summary>
+    CPUPrimary = 0x23,
+    CPUSecondary = 0x24,
+    SystemPrimary = 0x25,
+    SystemSecondary = 0x26,
+    SystemTertiary = 0x27,
+    PowerSupplyPrimary = 0x28,
+    PowerSupplySecondary = 0x29,
+    PowerSupplyTertiary = 0x2A,
+    GraphicsPrimary = 0x2B,
+    GraphicsSecondary = 0x2C,
+    VariableSpeedPrimary = 0x2D,
+    VariableSpeedSecondary = 0x2E,
+    RMAFan = 0x2F,
+    IO = 0x30,
+    TEC = 0x31,
+    FrontMezz = 0x32,
+    PCH = 0x33,
     Unknown            = -1
 }

@@ -14,7 +14,7 @@ namespace Torritix.TechHub.Common.Utilities
         /// <summary>
         /// Adds a counter for one category, counter and instance to this query.
         /// </summary>
-        IPdhCounter CreateCounter(string category, string counterName, string instName);
+        IPdhCounter CreateCounter(string category, string counterName, string instName = null);
 
         /// <summary>
         /// Refreshes the values of every counter created by this query.

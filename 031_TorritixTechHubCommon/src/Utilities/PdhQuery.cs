@@ -72,7 +72,7 @@ public class PdhQuery : SafeHandleZeroOrMinusOneIsInvalid, IPdhQuery
 	/// </summary>
 	protected override bool ReleaseHandle() => PdhCloseQuery(handle) == 0;
 
-	public static IPdhQuery OpenQuery(string? dataSource, IntPtr userData)
+	public static IPdhQuery OpenQuery(string? dataSource = null, IntPtr userData = default)
 	{
 		var returnCode = PdhOpenQuery(dataSource, userData, out var query);
 		if (returnCode is not 0x0)
@@ -83,11 +83,12 @@ public class PdhQuery : SafeHandleZeroOrMinusOneIsInvalid, IPdhQuery
 		return query;
 	}
 
-	public IPdhCounter CreateCounter(string category, string counterName, string instName)
+	public IPdhCounter CreateCounter(string category, string counterName, string instName = null)
 	{
 		// Example: "Processor", "% Processor Time", "_Total" gives \Processor(_Total)\% Processor
 		// Time. English names resolve regardless of the system language.
-		var path = $"\\{category}({instName})\\{counterName}";
+		// A category without instances, such as "Memory", gives \Memory\Available Bytes.
+		var path = instName == null ? $"\\{category}\\{counterName}" : $"\\{category}({instName})\\{counterName}";
 		var returnCode = PdhAddEnglishCounter(handle, path, IntPtr.Zero, out var counter);
 		if (returnCode != 0x0)
 		{

@@ -8,7 +8,7 @@ using System.Diagnostics;
 /// </summary>
 [DebuggerDisplay("Status: {Status}, Duration: {Duration}, Source: {Source}")]
 
-internal class FreefallReading
+internal class FreefallReading : EventArgs
 {
     internal DateTimeOffset Timestamp { get; init; }
 

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
 using System.Threading;
 using System.Threading.Tasks;
-using DCF.Plugins.Shared;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
@@ -259,8 +258,8 @@ internal class FreefallSensor : DebugExProperty, IDisposable
             
             // Publish results to subscribers
             ReadingChanged?.SafeInvoke(
-                invoker: this, 
-                arg: reading, 
+                sender: this, 
+                e: reading, 
                 log: _log);
         }
         catch (Exception ex)

@@ -17,6 +17,11 @@ namespace Torritix.TechHub.Metadata.Interfaces
 		/// They are operating at a rate equal to or faster than a console gets real time updates.
 		/// </summary>
 		RealTime = 2,
+		/// <summary>
+		/// Local alerts stay on the device: the analytics data manager also returns those that the
+		/// alert manager saved when a client asks for its alerts.
+		/// </summary>
+		LocalAlert = 3,
 	}
 	/// <summary>
 	/// Member interface for alert datatypes, to specify rules necessary for retrievals

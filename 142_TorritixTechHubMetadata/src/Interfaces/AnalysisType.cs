@@ -23,5 +23,10 @@ namespace Torritix.TechHub.Metadata.Interfaces
 		/// A monthly analysis
 		/// </summary>
 		Monthly = 4,
+		/// <summary>
+		/// An analysis item that only carries an alert's action; the analytics data manager
+		/// stores it but streams it to no subscriber
+		/// </summary>
+		AlertAction = 5,
 	}
 }

@@ -43,6 +43,22 @@ namespace Torritix.TechHub.Metadata.Interfaces
 		/// Every sample collected within the time range of the run
 		/// </summary>
 		Dynamic = 8,
+		/// <summary>
+		/// Every record of a log datatype within the time range of the run
+		/// </summary>
+		ApplicationAndSystemLog = 9,
+		/// <summary>
+		/// The samples collected since the last run: those of the run's time range, the same as Dynamic
+		/// </summary>
+		Updated = Dynamic,
+		/// <summary>
+		/// The most recent sample of a log datatype: the same as Current
+		/// </summary>
+		MostRecentLog = Current,
+		/// <summary>
+		/// The samples of the run's time range that the data manager holds, read as the event log alerts read them
+		/// </summary>
+		FromCache = 10,
 	}
 
 	/// <summary>

@@ -11,6 +11,11 @@ namespace Torritix.DTM.ConfigurationManager.AppProfiles.Models
         AppConfigProfile,
 
         /// <summary>
+        /// A client's own (custom) profile: the application configuration profile.
+        /// </summary>
+        CustomConfigProfile = AppConfigProfile,
+
+        /// <summary>
         /// The default configuration profile.
         /// </summary>
         DefaultConfigProfile

@@ -9,6 +9,7 @@ namespace Torritix.DTM.ConfigurationManager.AppProfiles.Models
         /// Values are ordered, so Replacement is the default zero value.
         /// </summary>
         Replacement,
-        Modification
+        Modification,
+        NotSpecified = Replacement
     }
 }

@@ -1,7 +1,6 @@
 namespace Torritix.ModelManagement.Framework.CapabilityContracts.ImageSegmentation;
 
 using System.Collections;
-using Torritix.ModelManagement.Framework.CapabilityContracts.ObjectDetection;
 using Torritix.ModelManagement.Framework.Interfaces;
 
 /// <summary>

@@ -36,6 +36,10 @@ namespace Torritix.Client.Framework.Agent
         /// </summary>
         public event EventHandler Stopped;
 
+        public event EventHandler<AgentNotification> AgentNotificationsEventHandler;
+
+        public bool IsStarted { get; private set; }
+
         public IAgentConfig AgentConfig { get; }
 
         public IPluginManager PluginManager => _pluginManager;
@@ -69,6 +73,8 @@ namespace Torritix.Client.Framework.Agent
         /// The product's key under HKLM, created where missing; none where the machine has no registry.
         /// </summary>
         public Microsoft.Win32.RegistryKey RegKeyAppProduct => OperatingSystem.IsWindows() ? Microsoft.Win32.Registry.LocalMachine.CreateSubKey(RegPathAppProduct) : null;
+
+        public IRegistryWrapper ApplicationRegistry => RegistryWrapper.LocalMachine;
 
         public object FindPluginByType(Type type) => _pluginManager.FindPluginByType(type);
 
@@ -114,6 +120,15 @@ namespace Torritix.Client.Framework.Agent
             _events.AddOrUpdate(eventId, handler, (_, existing) => existing + handler);
         }
 
+        public void UnregisterForEvent(string eventId, EventHandler<EventManagerArgs> handler)
+        {
+            // An event left with no handler is dropped, as if none had registered.
+            if (_events.AddOrUpdate(eventId, _ => null, (_, existing) => existing - handler) == null)
+            {
+                _events.TryRemove(new KeyValuePair<string, EventHandler<EventManagerArgs>>(eventId, null));
+            }
+        }
+
         /// <summary>
         /// The agent's process-shutdown event, raised when the process is asked to end (SIGINT, SIGTERM).
         /// </summary>
@@ -157,9 +172,13 @@ namespace Torritix.Client.Framework.Agent
             using var sigint = PosixSignalRegistration.Create(PosixSignal.SIGINT, OnShutdownSignal);
             using var sigterm = PosixSignalRegistration.Create(PosixSignal.SIGTERM, OnShutdownSignal);
             _pluginManager.LoadAndStartPlugins(AppContext.BaseDirectory);
+            IsStarted = true;
+            AgentNotificationsEventHandler?.Invoke(this, AgentNotification.AgentStarted);
             _log.Info("Agent started");
             _stop.Wait();
             _pluginManager.StopPlugins();
+            IsStarted = false;
+            AgentNotificationsEventHandler?.Invoke(this, AgentNotification.AgentStopped);
             _log.Info("Agent stopped");
             Stopped?.Invoke(this, EventArgs.Empty);
         }

@@ -51,11 +51,11 @@ namespace Torritix.Client.Framework.Agent
 
         public IEnumerable<T> FindPluginsByType<T>() => FindPluginsByType(typeof(T)).Cast<T>();
 
-        public IEnumerable<T> FindPluginsByType<T>(PluginResolution resolution)
+        public List<T> FindPluginsByType<T>(PluginResolution resolution)
         {
             if (resolution != PluginResolution.ActiveLoadOnly && resolution != PluginResolution.ActiveOnly)
             {
-                return FindPluginsByType<T>();
+                return FindPluginsByType<T>().ToList();
             }
 
             lock (_sync)
@@ -90,8 +90,18 @@ namespace Torritix.Client.Framework.Agent
         public Task<IFrameworkPlugin> FindPluginByTypeAsync(Type type, PluginResolution resolution) =>
             Task.FromResult(FindPluginByType(type, resolution) as IFrameworkPlugin);
 
+        public Task<T> FindPluginByTypeAsync<T>(PluginResolution resolution) => Task.FromResult(FindPluginByType<T>(resolution));
+
         public object FindPluginByType(Type type, PluginResolution resolution)
         {
+            if (resolution == PluginResolution.LastRegistered)
+            {
+                lock (_sync)
+                {
+                    return _created.Select(c => c.Plugin).LastOrDefault(type.IsInstanceOfType);
+                }
+            }
+
             if (resolution != PluginResolution.ActiveLoadOnly && resolution != PluginResolution.ActiveOnly)
             {
                 return FindPluginByType(type);
@@ -298,33 +308,23 @@ namespace Torritix.Client.Framework.Agent
 
         /// <summary>
         /// Internal plugins first, then Any, then None, unless the config ignores plugin order and takes them
-        /// as it finds them; and each plugin after the plugins that it requires.
+        /// as it finds them; and each plugin after the plugins that it requires. A plugin waits for those it
+        /// requires, and the others keep their places.
         /// </summary>
         internal IEnumerable<Type> Order(IEnumerable<Type> types)
         {
-            var grouped = _config.IgnorePluginOrder ? types.ToList() : types.OrderBy(t => PluginAttributeOf(t).OrderGroup).ToList();
-            var byId = grouped.GroupBy(IdOf).ToDictionary(g => g.Key, g => g.First());
+            var remaining = _config.IgnorePluginOrder ? types.ToList() : types.OrderBy(t => PluginAttributeOf(t).OrderGroup).ToList();
+            var byId = remaining.GroupBy(IdOf).ToDictionary(g => g.Key, g => g.First());
             var ordered = new List<Type>();
-            var visiting = new HashSet<Type>();
-            void Visit(Type type)
+            bool Ready(Type type) => RequiredIds(type).All(id => !byId.TryGetValue(id, out var required) || required == type || ordered.Contains(required));
+            while (remaining.Count > 0)
             {
-                if (ordered.Contains(type) || !visiting.Add(type))
-                {
-                    return;
-                }
-
-                foreach (var required in RequiredIds(type))
-                {
-                    if (byId.TryGetValue(required, out var requiredType))
-                    {
-                        Visit(requiredType);
-                    }
-                }
-
-                ordered.Add(type);
+                // Plugins that require each other in a circle are taken as they come.
+                var next = remaining.FirstOrDefault(Ready) ?? remaining[0];
+                ordered.Add(next);
+                remaining.Remove(next);
             }
 
-            grouped.ForEach(Visit);
             return ordered;
         }
 

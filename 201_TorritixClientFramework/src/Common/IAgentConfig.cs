@@ -22,6 +22,12 @@ namespace Torritix.Client.Framework.Common
 
         string LogDirectory { get; }
 
+        /// <summary>
+        /// The folder under which the company's and product's folders are made when no log directory is set;
+        /// null for the machine's common application data.
+        /// </summary>
+        string LogRootFolder { get; }
+
         LogFile.RolloverScheme LogFileScheme { get; }
 
         string AgentDataDirectory { get; }

@@ -36,15 +36,21 @@ namespace Torritix.Client.Framework.Common
 
         void Info(Exception exception, string message);
 
+        void Info(string format, params object[] args) => Info(string.Format(format, args));
+
         void Warning(string message);
 
         void Warning(Exception exception, string message);
+
+        void Warning(string format, params object[] args) => Warning(string.Format(format, args));
 
         void Error(string message);
 
         void Error(string format, params object[] args);
 
         void Error(Exception exception, string message);
+
+        void Error(Exception exception) => Error(exception, exception?.Message);
 
         void Fatal(string message);
 

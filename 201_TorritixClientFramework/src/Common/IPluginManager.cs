@@ -21,7 +21,7 @@ namespace Torritix.Client.Framework.Common
         /// <summary>
         /// The plugins of the type as <see cref="FindPluginsByType(Type, PluginResolution)"/> finds them.
         /// </summary>
-        IEnumerable<T> FindPluginsByType<T>(PluginResolution resolution);
+        List<T> FindPluginsByType<T>(PluginResolution resolution);
 
         IEnumerable<IFrameworkPlugin> FindPluginsByType(Type type, PluginResolution resolution);
 
@@ -38,6 +38,13 @@ namespace Torritix.Client.Framework.Common
         /// The plugin of the type as <see cref="FindPluginByType{T}(PluginResolution)"/> finds it, or null.
         /// </summary>
         Task<IFrameworkPlugin> FindPluginByTypeAsync(Type type, PluginResolution resolution);
+
+        Task<T> FindPluginByTypeAsync<T>(PluginResolution resolution);
+
+        /// <summary>
+        /// The plugin of the type as <see cref="FindPluginByType{T}()"/> finds it, or null.
+        /// </summary>
+        Task<T> FindPluginByTypeAsync<T>() => Task.FromResult(FindPluginByType<T>());
 
         /// <summary>
         /// Creates the plugins of type <typeparamref name="T"/> in the assemblies that the sources find,

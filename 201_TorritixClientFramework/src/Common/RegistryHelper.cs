@@ -26,9 +26,9 @@ namespace Torritix.Client.Framework.Common
         }
 
         /// <summary>
-        /// A DWORD value of the key, or the default when the key or the value is missing or of another kind.
+        /// A DWORD value of the key, or the default (0 unless given) when the key or the value is missing or of another kind.
         /// </summary>
-        public static int GetRegKeyInt(RegistryKey key, string name, int defaultValue) =>
+        public static int GetRegKeyInt(RegistryKey key, string name, int defaultValue = 0) =>
             key?.GetValue(name) is int value ? value : defaultValue;
 
         /// <summary>
@@ -38,6 +38,21 @@ namespace Torritix.Client.Framework.Common
         {
             using var key = Registry.LocalMachine.OpenSubKey(subKey);
             return GetRegKeyInt(key, name, defaultValue);
+        }
+
+        /// <summary>
+        /// A string value of the key, or the default (null unless given) when the key or the value is missing or of another kind.
+        /// </summary>
+        public static string GetRegKeyString(RegistryKey key, string name, string defaultValue = null) =>
+            key?.GetValue(name) is string value ? value : defaultValue;
+
+        /// <summary>
+        /// A string value of a key under HKEY_LOCAL_MACHINE, or the default.
+        /// </summary>
+        public static string GetRegKeyString(string subKey, string name, string defaultValue)
+        {
+            using var key = Registry.LocalMachine.OpenSubKey(subKey);
+            return GetRegKeyString(key, name, defaultValue);
         }
     }
 }

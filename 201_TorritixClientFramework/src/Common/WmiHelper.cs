@@ -9,8 +9,11 @@ namespace Torritix.Client.Framework.Common
     {
         private readonly ManagementObjectSearcher _searcher;
 
-        public WmiHelper(string wmiNamespace, string className, string computerName)
+        private readonly string _computerName;
+
+        public WmiHelper(string wmiNamespace, string className, string computerName = ".")
         {
+            _computerName = computerName;
             try
             {
                 var scope = new ManagementScope($@"\\{computerName}\{wmiNamespace}");
@@ -26,7 +29,27 @@ namespace Torritix.Client.Framework.Common
         /// <summary>
         /// The instances, or null when the query failed.
         /// </summary>
-        public ManagementObjectCollection Collection { get; }
+        public ManagementObjectCollection Collection { get; private set; }
+
+        /// <summary>
+        /// Queries the instances of a class, which may carry a WHERE clause, in a namespace of the same machine; the
+        /// Collection then holds them, or null when the query failed. Returns how many there are.
+        /// </summary>
+        public int ConnectAndQueryObjects(string wmiNamespace, string className, bool throwExceptions = false)
+        {
+            Collection?.Dispose();
+            try
+            {
+                using var searcher = new ManagementObjectSearcher(new ManagementScope($@"\\{_computerName}\{wmiNamespace}"), new ObjectQuery($"SELECT * FROM {className}"));
+                Collection = searcher.Get();
+            }
+            catch (Exception e) when (!throwExceptions && (e is ManagementException || e is UnauthorizedAccessException || e is PlatformNotSupportedException || e is System.Runtime.InteropServices.COMException))
+            {
+                Collection = null;
+            }
+
+            return Collection?.Count ?? 0;
+        }
 
         public static string GetProp(ManagementBaseObject managementObject, string name) => managementObject?[name]?.ToString();
 

@@ -27,6 +27,16 @@ namespace Torritix.Client.Framework.Interfaces
         /// </summary>
         Microsoft.Win32.RegistryKey RegKeyAppProduct { get; }
 
+        /// <summary>
+        /// The product's key below HKLM, as <see cref="RegKeyAppProduct"/> opens it.
+        /// </summary>
+        string RegPathAppProduct { get; }
+
+        /// <summary>
+        /// The registry hive that holds the product's keys.
+        /// </summary>
+        IRegistryWrapper ApplicationRegistry { get; }
+
         ILog CreateLogger(string logId, Type type);
 
         /// <summary>
@@ -54,6 +64,18 @@ namespace Torritix.Client.Framework.Interfaces
         System.Collections.IEnumerable FindPluginsByType(Type type);
 
         void RegisterForEvent(string eventId, EventHandler<EventManagerArgs> handler);
+
+        void UnregisterForEvent(string eventId, EventHandler<EventManagerArgs> handler);
+
+        /// <summary>
+        /// True from the time the agent has started its plugins until it stops them.
+        /// </summary>
+        bool IsStarted { get; }
+
+        /// <summary>
+        /// Raised when the agent has started its plugins, and when it has stopped them.
+        /// </summary>
+        event EventHandler<AgentNotification> AgentNotificationsEventHandler;
 
         void RunAndBlock();
 

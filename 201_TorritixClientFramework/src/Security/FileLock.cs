@@ -1,12 +1,23 @@
+using Torritix.Client.Framework.Security.Interfaces;
+
 namespace Torritix.Client.Framework.Security
 {
     /// <summary>
     /// Holds a file open so that no other writer can change it while it is read: other processes
     /// may still read it, none may write, move or delete it until the lock is disposed.
     /// </summary>
-    public sealed class FileLock : IDisposable
+    public sealed class FileLock : IFileLock
     {
-        private readonly FileStream _stream;
+        private readonly bool _readOnly;
+        private FileStream _stream;
+
+        /// <summary>
+        /// Opens and locks the file at <paramref name="path"/> for reading.
+        /// </summary>
+        public FileLock(string path, PathCheckOption pathCheckOption)
+            : this(path, pathCheckOption, true)
+        {
+        }
 
         /// <summary>
         /// Opens and locks the file at <paramref name="path"/>.
@@ -19,13 +30,32 @@ namespace Torritix.Client.Framework.Security
             ArgumentException.ThrowIfNullOrEmpty(path);
 
             Path = System.IO.Path.GetFullPath(path);
-            _stream = new FileStream(Path, FileMode.Open, readOnly ? FileAccess.Read : FileAccess.ReadWrite, FileShare.Read);
+            _readOnly = readOnly;
+            Lock();
         }
 
         /// <summary>
         /// The full path of the locked file.
         /// </summary>
         public string Path { get; }
+
+        public string Filepath => Path;
+
+        /// <summary>
+        /// Whether the file is held open, as from construction until the lock is disposed.
+        /// </summary>
+        public bool Locked => _stream is { CanRead: true };
+
+        /// <summary>
+        /// Opens the file again where the lock was released.
+        /// </summary>
+        public void Lock()
+        {
+            if (!Locked)
+            {
+                _stream = new FileStream(Path, FileMode.Open, _readOnly ? FileAccess.Read : FileAccess.ReadWrite, FileShare.Read);
+            }
+        }
 
         /// <summary>
         /// The locked file's content, read from its start.

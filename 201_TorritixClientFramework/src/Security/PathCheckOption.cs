@@ -9,5 +9,17 @@ namespace Torritix.Client.Framework.Security
         /// The path is taken as it is given.
         /// </summary>
         NoPathCheck = 0,
+
+        None = NoPathCheck,
+
+        /// <summary>
+        /// The path must name an existing file.
+        /// </summary>
+        FileOnly,
+
+        /// <summary>
+        /// The path must name an existing file, with no link or junction along it.
+        /// </summary>
+        AllChecks,
     }
 }

@@ -1,3 +1,5 @@
+using Torritix.Client.Framework.Common;
+
 namespace Torritix.Client.Framework.Security
 {
     public static class PathHelper
@@ -35,6 +37,48 @@ namespace Torritix.Client.Framework.Security
             }
 
             return PathRedirectionReturn.PathRedirectionSuccess;
+        }
+
+        /// <summary>
+        /// As <see cref="CheckPathRedirection(string)"/>; with <see cref="RedirectionCheckOption.RemovablesAndRemoteRedirection"/>
+        /// a path on a removable or network drive counts as redirected too. What is found is logged.
+        /// </summary>
+        public static PathRedirectionReturn CheckPathRedirection(string path, ILog log, RedirectionCheckOption option)
+        {
+            var result = CheckPathRedirection(path);
+            if (result == PathRedirectionReturn.PathRedirectionSuccess && option == RedirectionCheckOption.RemovablesAndRemoteRedirection)
+            {
+                var driveType = new DriveInfo(Path.GetPathRoot(Path.GetFullPath(path))).DriveType;
+                if (driveType == DriveType.Removable || driveType == DriveType.Network)
+                {
+                    result = PathRedirectionReturn.PathRedirectionDetected;
+                }
+            }
+
+            if (result != PathRedirectionReturn.PathRedirectionSuccess)
+            {
+                log?.Warning($"The path {path} is refused: {result}");
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Checks that a file path is given, well formed and absolute.
+        /// </summary>
+        public static PathCheckErrorCodes ValidateFilePath(string path)
+        {
+            if (string.IsNullOrWhiteSpace(path))
+            {
+                return PathCheckErrorCodes.EmptyPath;
+            }
+
+            if (path.IndexOfAny(Path.GetInvalidPathChars()) >= 0)
+            {
+                return PathCheckErrorCodes.InvalidPath;
+            }
+
+            return Path.IsPathFullyQualified(path) ? PathCheckErrorCodes.NoError : PathCheckErrorCodes.RelativePathNotAllowed;
         }
     }
 }

@@ -6,5 +6,8 @@ namespace Torritix.Client.Framework.Security
         PathRedirectionAccessDenied,
         PathRedirectionDetected,
         PathRedirectionInvalidPath,
+        ERROR_SUCCESS = PathRedirectionSuccess,
+        Ok = PathRedirectionSuccess,
+        NoError = PathRedirectionSuccess,
     }
 }

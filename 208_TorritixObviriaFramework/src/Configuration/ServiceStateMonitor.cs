@@ -20,6 +20,22 @@ namespace Torritix.Obviria.Configuration
 
         public event EventHandler<NotificationEventArgs> NotificationEvent;
 
+        public event EventHandler<ServiceStateChangedEventArgs> StateChangedEvent;
+
+        public ServiceState CurrentServiceState { get; private set; }
+
+        /// <summary>
+        /// The service tells its new state; each client monitor hears of the change.
+        /// </summary>
+        public void SetState(ServiceState state)
+        {
+            if (CurrentServiceState != state)
+            {
+                CurrentServiceState = state;
+                StateChangedEvent?.Invoke(this, new ServiceStateChangedEventArgs(state));
+            }
+        }
+
         public void SendNotification(string message)
         {
             NotificationEvent?.Invoke(this, new NotificationEventArgs(message));

@@ -8,5 +8,10 @@ namespace Torritix.Obviria.Configuration
         private static readonly ServiceStateMonitor _Instance = new ServiceStateMonitor();
 
         public static ServiceStateMonitor GetInstance() => _Instance;
+
+        /// <summary>
+        /// The monitor that a client of the update service watches; the service runs in this process, so it is the service's own.
+        /// </summary>
+        public static ServiceStateMonitor CreateClientInstance() => _Instance;
     }
 }

@@ -1,9 +1,10 @@
 namespace Torritix.Obviria.Update
 {
     /// <summary>
-    /// One update package of a scan, download or apply.
+    /// An update package that the update service offers.
     /// </summary>
     public class TorritixUpdatePackageInfo
     {
+        public string Name { get; set; }
     }
 }

@@ -83,12 +83,12 @@ public interface IDataStore : IDisposable
     /// Creates a table in the database.
     /// </summary>
     /// <param name="tableName">Name of the table to create.</param>
-    /// <param name="tableVersion">Version of the table to create.</param>
+    /// <param name="versionInfo">Version of the table to create.</param>
     /// <param name="tableSchema">Table schema, as an enumerable of column names and column datatypes.</param>
     /// <param name="creationDisposition">Determines what to do when a table is created with an existing name.</param>
     /// <param name="ct">CancellationToken.</param>
     /// <returns>Task representing completion.</returns>
-    Task<IDataTable> CreateTableAsync(string tableName, VersionInfo tableVersion, IEnumerable<ColumnInfo> tableSchema, CreationDisposition creationDisposition, CancellationToken ct);
+    Task<IDataTable> CreateTableAsync(string tableName, VersionInfo versionInfo, IEnumerable<ColumnInfo> tableSchema, CreationDisposition creationDisposition, CancellationToken ct);
 
     /// <summary>
     /// Deletes the given table from the database.
@@ -128,4 +128,11 @@ public interface IDataStore : IDisposable
     /// <param name="ct">CancellationToken.</param>
     /// <returns>Task representing completion.</returns>
     Task<ITransactionalConnection> BeginTransactionAsync(CancellationToken ct);
+
+    /// <summary>
+    /// Opens a connection to the database; the caller disposes it.
+    /// </summary>
+    /// <param name="ct">CancellationToken.</param>
+    /// <returns>The open connection.</returns>
+    Task<IDbConnection?> GetDbConnectionAsync(CancellationToken ct);
 }

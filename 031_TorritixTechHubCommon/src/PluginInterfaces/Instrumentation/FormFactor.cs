@@ -29,4 +29,14 @@ public enum FormFactor
     /// Convertible.
     /// </summary>
     Convertible = 4,
+
+    /// <summary>
+    /// Modular, landscape.
+    /// </summary>
+    ModularLandscape = 5,
+
+    /// <summary>
+    /// No valid form factor.
+    /// </summary>
+    Invalid = -1,
 }

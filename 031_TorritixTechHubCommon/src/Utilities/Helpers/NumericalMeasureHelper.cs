@@ -227,7 +227,7 @@ public static class NumericalMeasureHelper
     /// <param name="computeDistribution">If true, includes the Distribution in the returned statistics.</param>
     /// <param name="computeQuartiles">If true, includes the Quartiles in the returned statistics.</param>
     /// <returns>A StatisticsResult object with the computed statistics, where only the requested statistics are set.</returns>
-    public static StatisticsResult<float> ComputeStatistics(IEnumerable<float> samples, bool computeMax = false,
+    public static StatisticsResult<float> ComputeStatistics(this IEnumerable<float> samples, bool computeMax = false,
                                                                                         bool computeMin = false,
                                                                                         bool computeAverage = false,
                                                                                         bool computeStandardDeviation = false,
@@ -315,7 +315,7 @@ public static class NumericalMeasureHelper
     /// <param name="computeDistribution">If true, includes the Distribution in the returned statistics.</param>
     /// <param name="computeQuartiles">If true, includes the Quartiles in the returned statistics.</param>
     /// <returns>A StatisticsResult object with the computed statistics, where only the requested statistics are set.</returns>
-    public static StatisticsResult<uint> ComputeStatistics(IEnumerable<uint> samples, bool computeMax = false,
+    public static StatisticsResult<uint> ComputeStatistics(this IEnumerable<uint> samples, bool computeMax = false,
                                                                                         bool computeMin = false,
                                                                                         bool computeAverage = false,
                                                                                         bool computeStandardDeviation = false,
@@ -369,6 +369,22 @@ public static class NumericalMeasureHelper
         return ComputeStatisticsCore(samples, computeMax, computeMin, computeAverage, computeStandardDeviation, computeDistribution, computeQuartiles);
     }
 
+
+    /// <summary>
+    /// Computes the requested statistics of the samples; <paramref name="mode"/> asks for the distribution that the
+    /// modes are read from, and <paramref name="isSample"/> gives the sample standard deviation (divided by n − 1)
+    /// instead of the population one.
+    /// </summary>
+    public static StatisticsResult<T> ComputeStatistics<T>(IEnumerable<T> samples, bool average, bool min, bool max, bool mode, bool stdDev, bool isSample)
+        where T : struct, IComparable<T>, IConvertible, IEquatable<T>
+    {
+        var result = ComputeStatisticsCore(samples, max, min, average, stdDev, mode, false);
+        var n = samples.Count();
+        // One sample has no sample standard deviation.
+        return isSample && result.StandardDeviation is { } populationDeviation
+            ? result with { StandardDeviation = n > 1 ? populationDeviation * Math.Sqrt((double)n / (n - 1)) : null }
+            : result;
+    }
 
     /// <summary>
     /// Computes statistics for an IEnumerable of values that implement IComparable<T>, IConvertible, and IEquatable<T>.

@@ -12,15 +12,18 @@ public sealed class UserSessionAttribute : Attribute
     public enum UserIdentity
     {
         Admin = 1,
-        CurrentUser
+        CurrentUser,
+        SessionAccount,
+        ActiveConsole,
+        AllUsers
     }
 
     /// <summary>
     /// With no arguments, code runs as the signed-in user and DefaultCollection is true.
     /// </summary>
-    public UserSessionAttribute(UserIdentity Id = UserIdentity.CurrentUser, bool DefaultCollection = true)
+    public UserSessionAttribute(UserIdentity userIdentity = UserIdentity.CurrentUser, bool DefaultCollection = true)
     {
-        ExecutionIdentity = Id;
+        ExecutionIdentity = userIdentity;
         this.DefaultCollection = DefaultCollection;
     }
 

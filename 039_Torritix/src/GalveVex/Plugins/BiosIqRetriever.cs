@@ -1,6 +1,6 @@
 using System.Globalization;
-using Torritix.GalveVex.Plugins.CommonPlatformServices.Interfaces;
-using Torritix.GalveVex.Sdk.Common.Utilities.Helpers;
+using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
+using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Google.Protobuf;
 using Google.Protobuf.Collections;
 using Google.Protobuf.Reflection;
@@ -13,11 +13,12 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using DescriptorBase = Google.Protobuf.Reflection.DescriptorBase;
-namespace Torritix.GalveVex.Plugins
+namespace Torritix.TechHub.Plugins
 {
-    using Torritix.GalveVex.Common;
-    using Torritix.GalveVex.Datatypes;
-    using Torritix.GalveVex.Sdk.Common.Utilities.Logging;
+    using Torritix.TechHub.Common;
+    using Torritix.TechHub.Datatypes;
+    using Torritix.TechHub.Sdk.Common.Utilities.Logging;
+    using Type = System.Type;
 
     /// <summary>
     /// Retrieves BIOS IQ telemetry from preboot event sources and from EC MMIO

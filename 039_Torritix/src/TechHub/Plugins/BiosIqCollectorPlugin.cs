@@ -140,7 +140,7 @@ namespace Torritix.TechHub.Plugins
             // not signalled here.
             OnDatatypeValueChanged(
                                    new DatatypeValueChangedArg(
-                                                               eventTime: e.OccurrenceTime,
+                                                               time: e.OccurrenceTime,
                                                                datatypeId: _biosIqGenericEventDatatypeId,
                                                                ItemId.All));
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Torritix.TechHub.Data.Models.Analytics;
 
 
 namespace Torritix.TechHub.Plugins

@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Serialization;
 using System;
+using Type = System.Type;
 
 namespace Torritix.TechHub.Plugins
 {

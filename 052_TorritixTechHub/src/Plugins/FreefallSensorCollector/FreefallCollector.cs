@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Linq;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.TechHub.DCF;
 using Torritix.TechHub.Devices;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
@@ -190,7 +189,7 @@ namespace Torritix.TechHub.Plugins.FreefallSensorCollector
 
                     FreefallSensorInfo info = new()
                     {
-                        State = FreefallSensorState.Ready,
+                        State = FreefallSensorState.Operational,
                         Manufacturer = Sensor.Manufacturer,
                         Model = Sensor.Model,
                         AccelerometerOutputDataRateInHertz = Sensor.AccelerometerOdr,
@@ -363,8 +362,8 @@ namespace Torritix.TechHub.Plugins.FreefallSensorCollector
                 return o.Status switch
                 {
                     Devices.FreefallSensorStatus.Ended => FreefallSensorStatus.Ended,
-                    Devices.FreefallSensorStatus.Starting => FreefallSensorStatus.Starting,
-                    _ => FreefallSensorStatus.Unknown
+                    Devices.FreefallSensorStatus.Starting => FreefallSensorStatus.Started,
+                    _ => FreefallSensorStatus.InvalidFreefallStatus
                 };
             }
 

@@ -1,9 +1,9 @@
-namespace Torritix.GalveVex.Plugins
+namespace Torritix.TechHub.Plugins
 {
     using System;
     using System.Collections.Generic;
     using System.Runtime.Versioning;
-    using Torritix.GalveVex.Datatypes;
+    using Torritix.TechHub.Datatypes;
 
     /// <summary>
     /// Declare the ProcessInformation Retrieval methods

@@ -2,7 +2,7 @@ using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Logging;
+using Torritix.Client.Framework.Common.Annotations;
 using Torritix.TechHub.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Exceptions;

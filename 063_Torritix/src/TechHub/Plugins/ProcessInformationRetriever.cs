@@ -99,8 +99,8 @@ public class ProcessInformationRetriever : DebugExProperty, IProcessInformationR
     /// </summary>
     private readonly List<(AcceleratorType Type, string Guid)> GuidList =
     [
-        (AcceleratorType.VPU, "{f01a9d53-3ff6-48d2-9f97-c8a7004be10c}"),
-        (AcceleratorType.GPU, "{4d36e968-e325-11ce-bfc1-08002be10318}")
+        (AcceleratorType.Npu, "{f01a9d53-3ff6-48d2-9f97-c8a7004be10c}"),
+        (AcceleratorType.Gpu, "{4d36e968-e325-11ce-bfc1-08002be10318}")
     ];
 
     #endregion

@@ -1,4 +1,4 @@
-namespace Torritix.GalveVex.Plugins;
+namespace Torritix.TechHub.Plugins;
 
 /// <summary>
 /// Source of installed update entries for the software inventory.

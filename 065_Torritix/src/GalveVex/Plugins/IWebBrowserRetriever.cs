@@ -1,4 +1,4 @@
-namespace Torritix.GalveVex.Plugins;
+namespace Torritix.TechHub.Plugins;
 
 /// <summary>
 /// Source of web browser entries for the software inventory.

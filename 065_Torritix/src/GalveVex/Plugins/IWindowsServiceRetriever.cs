@@ -1,4 +1,4 @@
-namespace Torritix.GalveVex.Plugins;
+namespace Torritix.TechHub.Plugins;
 
 /// <summary>
 /// Source of the Windows services installed on the computer.

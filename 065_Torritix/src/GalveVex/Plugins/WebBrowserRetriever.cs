@@ -1,13 +1,13 @@
-namespace Torritix.GalveVex.Plugins
+namespace Torritix.TechHub.Plugins
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
     using System.Security.Cryptography.X509Certificates;
     using Torritix.Client.Framework.Common;
-    using Torritix.GalveVex.Datatypes;
-    using Torritix.GalveVex.Sdk.Common.Utilities.Logging;
-    using Torritix.GalveVex.Sdk.Common.Utilities.Helpers;
+    using Torritix.TechHub.Datatypes;
+    using Torritix.TechHub.Sdk.Common.Utilities.Logging;
+    using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
     using Microsoft.Win32;
 
     /// <summary>
@@ -181,7 +181,7 @@ namespace Torritix.GalveVex.Plugins
                             // all cookies allowed, so Cookies always holds at least one value.
                             if (webBrowserInfo.Cookies.Count == 0)
                             {
-                                webBrowserInfo.Cookies.Add(WebBrowserInfo.Types.CookiesSettingOption.AllCookiesAllowed);
+                                webBrowserInfo.Cookies.Add(WebBrowserInfo.Types.CookiesSettingOption.Allowed);
                             }
 
                             // If the file name left nothing usable, the full path becomes the
@@ -250,36 +250,36 @@ namespace Torritix.GalveVex.Plugins
                 }
 
                 var regValue = RegistryHelper.GetRegKeyInt(key, IEJavascriptKeyDWORD);
-                // Each zone action maps 3 to Denied and 1 to Prompted; every other value,
+                // Each zone action maps 3 to Blocked and 1 to Prompt; every other value,
                 // including a missing one, maps to Allowed.
-                browser.JavaScripts = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Denied : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompted : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
+                browser.JavaScripts = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompt : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
                 regValue = RegistryHelper.GetRegKeyInt(key, IEJavaKeyDWORD);
-                browser.JavaPermissions = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Denied : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompted : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
+                browser.JavaPermissions = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompt : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
                 regValue = RegistryHelper.GetRegKeyInt(key, IEMixedContentKeyDWORD);
-                browser.ViewMixedContent = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Denied : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompted : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
+                browser.ViewMixedContent = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompt : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
                 regValue = RegistryHelper.GetRegKeyInt(key, IEDownloadSignedActiveXControls);
-                browser.DownloadSignedActiveXControls = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Denied : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompted : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
+                browser.DownloadSignedActiveXControls = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompt : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
                 regValue = RegistryHelper.GetRegKeyInt(key, IEDownloadUnsignedActiveXControls);
-                browser.DownloadUnsignedActiveXControls = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Denied : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompted : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
+                browser.DownloadUnsignedActiveXControls = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompt : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
                 regValue = RegistryHelper.GetRegKeyInt(key, IERunActiveXControls);
-                browser.RunActiveXControlsAndPlugins = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Denied : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompted : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
+                browser.RunActiveXControlsAndPlugins = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompt : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
                 regValue = RegistryHelper.GetRegKeyInt(key, IEAutomaticPromptingActiveXControl);
-                browser.AutomaticPromptingForActiveXControls = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Denied : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompted : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
+                browser.AutomaticPromptingForActiveXControls = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompt : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
                 regValue = RegistryHelper.GetRegKeyInt(key, IEMETAREFRESHKeyDWORD);
-                browser.MetaRefresh = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Denied : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompted : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
+                browser.MetaRefresh = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompt : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
                 regValue = RegistryHelper.GetRegKeyInt(key, IEScriptActiveXControlsAsSafe);
-                browser.ScriptActiveXControlsMarkedAsSafeForScripting = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Denied : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompted : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
+                browser.ScriptActiveXControlsMarkedAsSafeForScripting = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : regValue.Equals(PromptId) ? WebBrowserInfo.Types.BrowserSettingOption.Prompt : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
                 regValue = RegistryHelper.GetRegKeyInt(key, IEFileDownload);
-                browser.ItemOrFileDownloads = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.ItemOrFileDownloadOption.Denied : regValue.Equals(PromptId) ? WebBrowserInfo.Types.ItemOrFileDownloadOption.Prompted : WebBrowserInfo.Types.ItemOrFileDownloadOption.Allowed;
+                browser.ItemOrFileDownloads = regValue.Equals(BlockedId) ? WebBrowserInfo.Types.ItemOrFileDownloadOption.Blocked : regValue.Equals(PromptId) ? WebBrowserInfo.Types.ItemOrFileDownloadOption.Prompt : WebBrowserInfo.Types.ItemOrFileDownloadOption.Allowed;
                 regValue = RegistryHelper.GetRegKeyInt(key, IESecurityLevel);
                 // Only the three listed CurrentLevel values are recognised; any other value,
                 // including 0 when the value is absent, is reported as low security.
                 browser.BrowserSecurityLevel = regValue switch
                 {
-                    IEMediumHighSecurityRegistryValue => WebBrowserInfo.Types.BrowserSecurityLevelOption.MediumHighIESecurity,
-                    IEMediumSecurityRegistryValue => WebBrowserInfo.Types.BrowserSecurityLevelOption.MediumIESecurity,
-                    IEHighSecurityRegistryValue => WebBrowserInfo.Types.BrowserSecurityLevelOption.HighIESecurity,
-                    _ => WebBrowserInfo.Types.BrowserSecurityLevelOption.LowIESecurity,
+                    IEMediumHighSecurityRegistryValue => WebBrowserInfo.Types.BrowserSecurityLevelOption.MediumHighSecurity,
+                    IEMediumSecurityRegistryValue => WebBrowserInfo.Types.BrowserSecurityLevelOption.MediumSecurity,
+                    IEHighSecurityRegistryValue => WebBrowserInfo.Types.BrowserSecurityLevelOption.HighSecurity,
+                    _ => WebBrowserInfo.Types.BrowserSecurityLevelOption.LowSecurity,
                 };
 
                 var data = key.GetValue(FirstPartyCookieRegistyKey, string.Empty);
@@ -291,14 +291,14 @@ namespace Torritix.GalveVex.Plugins
                     // nothing.
                     var resultData = data is byte[] bytes ? BitConverter.ToString(bytes) : string.Empty;
 
-                    // Prompted is tested before blocked and allowed, so when several codes occur
+                    // Prompt is tested before blocked and allowed, so when several codes occur
                     // in the same data, prompted wins.
                     var cookieSetting = resultData.Contains(CookiePromptedCode, StringComparison.OrdinalIgnoreCase) 
-                        ? WebBrowserInfo.Types.CookiesSettingOption.AfterPromptingFirstPartyAndSessionOnly 
+                        ? WebBrowserInfo.Types.CookiesSettingOption.FirstPartyCookiesPrompt 
                         : resultData.Contains(CookieBlockedCode, StringComparison.OrdinalIgnoreCase) 
                         ? WebBrowserInfo.Types.CookiesSettingOption.FirstPartyCookiesBlocked 
                         : resultData.Contains(CookieAllowedCode, StringComparison.OrdinalIgnoreCase) 
-                        ? WebBrowserInfo.Types.CookiesSettingOption.FirstPartyAndSessionOnly 
+                        ? WebBrowserInfo.Types.CookiesSettingOption.FirstPartyCookiesAllowed 
                         : (WebBrowserInfo.Types.CookiesSettingOption?)null;
 
                     if (cookieSetting.HasValue)
@@ -313,11 +313,11 @@ namespace Torritix.GalveVex.Plugins
                     var resultData = data is byte[] bytes ? BitConverter.ToString(bytes) : string.Empty;
 
                     var cookieSetting = resultData.Contains(CookiePromptedCode, StringComparison.OrdinalIgnoreCase) 
-                        ? WebBrowserInfo.Types.CookiesSettingOption.AfterPromptingThirdPartyAndSessionOnly
+                        ? WebBrowserInfo.Types.CookiesSettingOption.ThirdPartyCookiesPrompt
                         : resultData.Contains(CookieBlockedCode, StringComparison.OrdinalIgnoreCase)
-                        ? WebBrowserInfo.Types.CookiesSettingOption.AllCookiesBlocked
+                        ? WebBrowserInfo.Types.CookiesSettingOption.Blocked
                         : resultData.Contains(CookieAllowedCode, StringComparison.OrdinalIgnoreCase)
-                        ? WebBrowserInfo.Types.CookiesSettingOption.ThirdPartyAndSessionOnly
+                        ? WebBrowserInfo.Types.CookiesSettingOption.ThirdPartyCookiesAllowed
                         : (WebBrowserInfo.Types.CookiesSettingOption?)null;
 
 
@@ -330,7 +330,7 @@ namespace Torritix.GalveVex.Plugins
                     // next to the third-party result.
                     if (resultData.Contains(SessionCookieAllowedCode, StringComparison.OrdinalIgnoreCase))
                     {
-                        browser.Cookies.Add(WebBrowserInfo.Types.CookiesSettingOption.AllowThirdPartyOnSessionOnly);
+                        browser.Cookies.Add(WebBrowserInfo.Types.CookiesSettingOption.SessionsCookiesAllowed);
                     }
                 }
 
@@ -380,14 +380,14 @@ namespace Torritix.GalveVex.Plugins
                     var settingsdata = System.IO.File.ReadAllText(browser.Settings);
                     if (settingsdata != string.Empty)
                     {
-                        browser.JavaScripts = settingsdata.Contains(FirefoxJavascriptDisabledSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSettingOption.Denied : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
+                        browser.JavaScripts = settingsdata.Contains(FirefoxJavascriptDisabledSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
                         // The cookieBehavior values are tested in a fixed order, 0, 5, 4, 2, 1.
                         // When none of them appears in the file, block cross-site cookies is
                         // assumed.
-                        WebBrowserInfo.Types.CookiesSettingOption cookieSetting1 = settingsdata.Contains(FirefoxCookiesAllowedKey, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.AllCookiesAllowed : settingsdata.Contains(FirefoxCookiesDisabledSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.LetFirefoxDecides : settingsdata.Contains(FirefoxUnvisitedSiteCookieKey, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.AllowCookiesFromSitesUserWontVisit : settingsdata.Contains(FirefoxBlockedCookiesKey, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.BlockAllCookies : settingsdata.Contains(FirefoxThirdPartyCookiesKey, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.ThirdPartyAndSessionOnly : WebBrowserInfo.Types.CookiesSettingOption.BlockCrossSiteCookies;
+                        WebBrowserInfo.Types.CookiesSettingOption cookieSetting1 = settingsdata.Contains(FirefoxCookiesAllowedKey, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.Allowed : settingsdata.Contains(FirefoxCookiesDisabledSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.LetFirefoxDecides : settingsdata.Contains(FirefoxUnvisitedSiteCookieKey, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.AllowCookiesFromSitesUserWontVisit : settingsdata.Contains(FirefoxBlockedCookiesKey, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.Blocked : settingsdata.Contains(FirefoxThirdPartyCookiesKey, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.ThirdPartyCookiesAllowed : WebBrowserInfo.Types.CookiesSettingOption.CrossSiteCookiesBlocked;
                         browser.Cookies.Add(cookieSetting1);
-                        browser.MetaRefresh = settingsdata.Contains(FirefoxMetaRefreshDisabledSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSettingOption.Denied : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
-                        browser.ViewMixedContent = settingsdata.Contains(FirefoxViewMixedContentDisabledSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSettingOption.Denied : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
+                        browser.MetaRefresh = settingsdata.Contains(FirefoxMetaRefreshDisabledSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
+                        browser.ViewMixedContent = settingsdata.Contains(FirefoxViewMixedContentDisabledSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
                         browser.IsPopupBlockerTurnedOn = !settingsdata.Contains(FirefoxPopupBlockerDisabledSetting, StringComparison.OrdinalIgnoreCase);
                         var index = settingsdata.IndexOf(FirefoxBrowserContentBlockingCategory);
                         if (index > -1)
@@ -396,7 +396,7 @@ namespace Torritix.GalveVex.Plugins
                             // ");" then holds the value, for example "strict".
                             var settingResult = ExtractSettingSection(settingsdata, index + FirefoxBrowserContentBlockingCategory.Length + 1, ");");
                             // A category other than strict or standard is reported as custom.
-                            browser.BrowserSecurityLevel = settingResult.Contains(FirefoxStrictSecuritySetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSecurityLevelOption.EnhancedSecurity : settingResult.Contains(FirefoxStandardSecuritySetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSecurityLevelOption.Standard : WebBrowserInfo.Types.BrowserSecurityLevelOption.CustomSecurityFoxSecurity;
+                            browser.BrowserSecurityLevel = settingResult.Contains(FirefoxStrictSecuritySetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSecurityLevelOption.EnhancedProtection : settingResult.Contains(FirefoxStandardSecuritySetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSecurityLevelOption.StandardProtection : WebBrowserInfo.Types.BrowserSecurityLevelOption.CustomProtection;
                         }
                 }
             }
@@ -461,7 +461,7 @@ namespace Torritix.GalveVex.Plugins
                 var settingsData = System.IO.File.ReadAllText(browser.Settings);
                 // Standard is the baseline whenever the preferences file exists; the safebrowsing
                 // section below can override it.
-                browser.BrowserSecurityLevel = WebBrowserInfo.Types.BrowserSecurityLevelOption.Standard;
+                browser.BrowserSecurityLevel = WebBrowserInfo.Types.BrowserSecurityLevelOption.StandardProtection;
                 var index = settingsData.IndexOf(ChromiumSettingsIdentifier);
                 // The default content settings section is cut at its first "}", so only the flat
                 // values before any nested object are inspected.
@@ -472,13 +472,13 @@ namespace Torritix.GalveVex.Plugins
                     // blocked only when the default content settings also set cookies to 2;
                     // everything else, including a missing mode, is reported as third-party
                     // blocked.
-                    WebBrowserInfo.Types.CookiesSettingOption cookieSetting = settingsData.Contains(@"""cookie_controls_mode"":0", StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.AllCookiesAllowed : settingsData.Contains(@"""cookie_controls_mode"":1", StringComparison.OrdinalIgnoreCase) && settingResult.Contains(ChromiumCookiesBlockedSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.AllCookiesBlocked : WebBrowserInfo.Types.CookiesSettingOption.BlockThirdPartyCookies;
+                    WebBrowserInfo.Types.CookiesSettingOption cookieSetting = settingsData.Contains(@"""cookie_controls_mode"":0", StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.Allowed : settingsData.Contains(@"""cookie_controls_mode"":1", StringComparison.OrdinalIgnoreCase) && settingResult.Contains(ChromiumCookiesBlockedSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.Blocked : WebBrowserInfo.Types.CookiesSettingOption.ThirdPartyCookiesBlocked;
                     browser.Cookies.Add(cookieSetting);
                     if (index > -1)
                     {
                         if (settingResult.Contains(ChromiumJavascriptDisabledSetting, StringComparison.OrdinalIgnoreCase))
                         {
-                            browser.JavaScripts = WebBrowserInfo.Types.BrowserSettingOption.Denied;
+                            browser.JavaScripts = WebBrowserInfo.Types.BrowserSettingOption.Blocked;
                         }
 
                         if (settingResult.Contains(ChromiumPopupBlockedSetting, StringComparison.OrdinalIgnoreCase))
@@ -491,7 +491,7 @@ namespace Torritix.GalveVex.Plugins
                     if (index > -1)
                     {
                         settingResult = ExtractSettingSection(settingsData, index + ChromiumSecurityIdentifier.Length + 1, "}");
-                        browser.BrowserSecurityLevel = settingResult.Contains(ChromiumSecuritySettingEnabled, StringComparison.OrdinalIgnoreCase) && settingResult.Contains(ChromiumSecuritySettingEnhanced, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSecurityLevelOption.EnhancedSecurity : settingResult.Contains(ChromiumSecuritySettingDisabled, StringComparison.OrdinalIgnoreCase) && settingResult.Contains(ChromiumSecuritySettingNotEnhanced, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSecurityLevelOption.NoProtection : WebBrowserInfo.Types.BrowserSecurityLevelOption.Standard;
+                        browser.BrowserSecurityLevel = settingResult.Contains(ChromiumSecuritySettingEnabled, StringComparison.OrdinalIgnoreCase) && settingResult.Contains(ChromiumSecuritySettingEnhanced, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSecurityLevelOption.EnhancedProtection : settingResult.Contains(ChromiumSecuritySettingDisabled, StringComparison.OrdinalIgnoreCase) && settingResult.Contains(ChromiumSecuritySettingNotEnhanced, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSecurityLevelOption.NoProtection : WebBrowserInfo.Types.BrowserSecurityLevelOption.StandardProtection;
                     }
 
                     // Edge always reports its own security level, overriding the safebrowsing
@@ -505,7 +505,7 @@ namespace Torritix.GalveVex.Plugins
 
             // Policy values "1", "2" and "3" select a block level; an empty or any other value
             // means downloads are not blocked.
-            browser.ItemOrFileDownloads = downloadSettings == ChromiumBlockDangerousDownloadsKey ? WebBrowserInfo.Types.ItemOrFileDownloadOption.BlockDangerousDownloads : downloadSettings == ChromiumBlockPotentiallyDangerousDownloadsKey ? WebBrowserInfo.Types.ItemOrFileDownloadOption.BlockPotentiallyDangerousDownloads : downloadSettings == ChromiumBlockAllDownloadsKey ? WebBrowserInfo.Types.ItemOrFileDownloadOption.BlockAllDownloads : WebBrowserInfo.Types.ItemOrFileDownloadOption.DoNotBlockDownloads;
+            browser.ItemOrFileDownloads = downloadSettings == ChromiumBlockDangerousDownloadsKey ? WebBrowserInfo.Types.ItemOrFileDownloadOption.BlockDangerousDownloads : downloadSettings == ChromiumBlockPotentiallyDangerousDownloadsKey ? WebBrowserInfo.Types.ItemOrFileDownloadOption.BlockPotentiallyDangerousDownloads : downloadSettings == ChromiumBlockAllDownloadsKey ? WebBrowserInfo.Types.ItemOrFileDownloadOption.BlockAllDownloads : WebBrowserInfo.Types.ItemOrFileDownloadOption.NoSpecialRestrictions;
         }
 
         /// <summary>

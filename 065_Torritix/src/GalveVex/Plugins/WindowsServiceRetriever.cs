@@ -1,11 +1,11 @@
-using Torritix.GalveVex.Datatypes;
-using Torritix.GalveVex.Sdk.Common;
-using Torritix.GalveVex.Sdk.Common.Identifiers;
-using Torritix.GalveVex.Sdk.Common.Utilities.Extensions;
-using Torritix.GalveVex.Sdk.Common.Utilities.Helpers;
-using Torritix.GalveVex.Sdk.Common.Utilities.Logging;
+using Torritix.TechHub.Datatypes;
+using Torritix.TechHub.Sdk.Common;
+using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
+using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
+using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 
-namespace Torritix.GalveVex.Plugins;
+namespace Torritix.TechHub.Plugins;
 
 /// <summary>
 /// Wraps one collected service with the identifier and the UTC time it was read.
@@ -53,7 +53,7 @@ public class WindowsServiceRetriever : DebugExProperty, IWindowsServiceRetriever
                     // KernelDriver; parsing ignores case.
                     if (!Enum.TryParse(serviceType?.Replace(" ", string.Empty), true, out Datatypes.WindowsServiceType outServiceType))
                     {
-                        outServiceType = Datatypes.WindowsServiceType.UnknownType;
+                        outServiceType = Datatypes.WindowsServiceType.Unknown;
                     }
 
                     // Status and start mode fall back to their Unknown members when the WMI text

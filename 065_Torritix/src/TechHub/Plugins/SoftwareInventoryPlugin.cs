@@ -10,7 +10,6 @@ using Torritix.TechHub.Common.Utilities.UserSession;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
-using Plugins;
 using static Torritix.TechHub.Common.Utilities.BaseClasses.BaseCollector;
 
 namespace Torritix.TechHub.Plugins

@@ -40,6 +40,14 @@ namespace Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager
         /// <summary>
         /// Column may hold null: the same as None
         /// </summary>
-        Nullable = None
+        Nullable = None,
+        /// <summary>
+        /// Column values must not be null: the same as NotNull
+        /// </summary>
+        IsRequired = NotNull,
+        /// <summary>
+        /// An integer primary key, which the store numbers from 1 as rows are added: the same as PrimaryKey
+        /// </summary>
+        PrimaryKeyAutoIncrement = PrimaryKey
     }
 }

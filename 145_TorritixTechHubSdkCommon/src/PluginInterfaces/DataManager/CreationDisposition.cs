@@ -36,6 +36,19 @@ namespace Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager
         /// <summary>
         /// Opens the existing table or creates a new one: the same as CreateIfMissing
         /// </summary>
-        OpenedOrCreated = CreateIfMissing
+        OpenedOrCreated = CreateIfMissing,
+        /// <summary>
+        /// Opens the existing table or creates a new one: the same as CreateIfMissing
+        /// </summary>
+        OpenAlways = CreateIfMissing,
+        /// <summary>
+        /// Opens the existing table as it is, or creates it when missing: the same as CreateIfMissing
+        /// </summary>
+        OpenIfExists = CreateIfMissing,
+        InitializeIfRequired = CreateIfMissing,
+        /// <summary>
+        /// Opens the existing table or creates a new one if it is missing: the same as CreateIfMissing
+        /// </summary>
+        CreateIfNeeded = CreateIfMissing
     }
 }

@@ -20,6 +20,7 @@ public enum UniqueIndexBehavior
     /// A unique index whose violation throws: the same as UniqueThrow
     /// </summary>
     Throw = UniqueThrow,
+    EnforceUniqueIndex = UniqueThrow,
     ThrowIfExists = UniqueThrow,
     /// <summary>
     /// A unique index whose violation is ignored: the same as UniqueNoThrow
@@ -29,5 +30,13 @@ public enum UniqueIndexBehavior
     /// <summary>
     /// A unique index whose violation is ignored: the same as UniqueNoThrow
     /// </summary>
-    Ignore = UniqueNoThrow
+    Ignore = UniqueNoThrow,
+    /// <summary>
+    /// A unique index that keeps the first row and ignores a later duplicate: the same as UniqueNoThrow
+    /// </summary>
+    UniqueKeepFirst = UniqueNoThrow,
+    /// <summary>
+    /// A plain index: the same as NotUnique
+    /// </summary>
+    KeepDuplicates = NotUnique
 }

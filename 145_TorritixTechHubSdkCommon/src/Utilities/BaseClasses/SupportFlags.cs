@@ -34,6 +34,11 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.BaseClasses
         /// A data manager that stores data for the client applications registered with it:
         /// the same as Registration.
         /// </summary>
-        StoreData = Registration
+        StoreData = Registration,
+        /// <summary>
+        /// A data manager that cleans up its data periodically. The base class reads no such bit: every data
+        /// manager runs its periodic cleanup once initialized.
+        /// </summary>
+        PeriodicCleanup = 1 << 2
     }
 }

@@ -109,6 +109,14 @@ public class DbParameterDescriptor
         => new DbParameterDescriptor(name, value.ToString(), DbType.String);
 
     /// <summary>
+    /// Creates an <see cref="DbParameterDescriptor"/> from a <see cref="bool"/> value.
+    /// </summary>
+    /// <param name="name">Name of the parameter</param>
+    /// <param name="value"><see cref="bool"/> value</param>
+    public static DbParameterDescriptor Create(string name, bool value)
+        => new DbParameterDescriptor(name, value, DbType.Boolean);
+
+    /// <summary>
     /// Creates an <see cref="DbParameterDescriptor"/> from an arbitrary value.
     /// </summary>
     /// <param name="name">Name of the parameter</param>

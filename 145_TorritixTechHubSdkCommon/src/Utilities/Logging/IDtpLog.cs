@@ -114,6 +114,16 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.Logging
         IDtpLog Warning(DatatypeId datatypeId, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
             => Warning($"[{datatypeId}] {msg}", line, file, member);
         /// <summary>
+        /// The same levels for a message whose source the caller names itself, by class and method, as the
+        /// event log handlers do: the class stands in the file's place and the method in the member's.
+        /// </summary>
+        IDtpLog Debug(string msg, string className, string methodName) => Debug(msg, 0, className, methodName);
+        IDtpLog Debug(Exception ex, string msg, string className, string methodName) => Debug(ex, msg, 0, className, methodName);
+        IDtpLog Error(string msg, string className, string methodName) => Error(msg, 0, className, methodName);
+        IDtpLog Error(Exception ex, string msg, string className, string methodName) => Error(ex, msg, 0, className, methodName);
+        IDtpLog Trace(string msg, string className, string methodName) => Trace(msg, 0, className, methodName);
+        IDtpLog Warning(string msg, string className, string methodName) => Warning(msg, 0, className, methodName);
+        /// <summary>
         /// Exposes the underlying framework log for code that still needs it directly.
         /// </summary>
         [Obsolete("Might be removed if we switched away from Torritix.Client.Framework.Common.Log completely")]

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using Torritix.GalveVex.Common.Utilities.BaseClasses;
-using Torritix.GalveVex.Datatypes;
-using Torritix.GalveVex.Metadata;
+using Torritix.TechHub.Common.Utilities.BaseClasses;
+using Torritix.TechHub.Datatypes;
+using Torritix.TechHub.Metadata;
 
 namespace Torritix.GalveVex.Plugins
 {

@@ -2,12 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Torritix.GalveVex.AnalyticsDatatypes;
-using Torritix.GalveVex.Common;
-using Torritix.GalveVex.Common.Utilities.BaseClasses;
-using Torritix.GalveVex.Datatypes;
-using Torritix.GalveVex.Sdk.Common.Identifiers;
-using Torritix.GalveVex.Sdk.Common.Utilities.Extensions;
+using Torritix.TechHub.AnalyticsDatatypes;
+using Torritix.TechHub.Common;
+using Torritix.TechHub.Common.Utilities.BaseClasses;
+using Torritix.TechHub.Datatypes;
+using Torritix.TechHub.Plugins;
+using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 
 namespace Torritix.GalveVex.Plugins;
 

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.GalveVex.AnalyticsDatatypes;
-using Torritix.GalveVex.Common;
-using Torritix.GalveVex.Common.Attributes;
-using Torritix.GalveVex.Common.Utilities.BaseClasses;
-using Torritix.GalveVex.Datatypes;
-using Torritix.GalveVex.Metadata;
+using Torritix.TechHub.AnalyticsDatatypes;
+using Torritix.TechHub.Common;
+using Torritix.TechHub.Common.Attributes;
+using Torritix.TechHub.Common.Utilities.BaseClasses;
+using Torritix.TechHub.Datatypes;
+using Torritix.TechHub.Metadata;
 
 namespace Torritix.GalveVex.Plugins;
 

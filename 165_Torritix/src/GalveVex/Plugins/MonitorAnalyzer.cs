@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Torritix.GalveVex.AnalyticsDatatypes;
-using Torritix.GalveVex.Common;
-using Torritix.GalveVex.Common.Utilities.BaseClasses;
-using Torritix.GalveVex.Common.Utilities.Helpers;
-using Torritix.GalveVex.Datatypes;
-using Torritix.GalveVex.Exceptions;
-using Torritix.GalveVex.Sdk.Common.Identifiers;
-using Torritix.GalveVex.Sdk.Common.Utilities.Extensions;
-using PowerStatus = Torritix.GalveVex.Datatypes.PowerStatus;
+using Torritix.TechHub.AnalyticsDatatypes;
+using Torritix.TechHub.Common;
+using Torritix.TechHub.Common.Utilities.BaseClasses;
+using Torritix.TechHub.Common.Utilities.Helpers;
+using Torritix.TechHub.Datatypes;
+using Torritix.TechHub.Exceptions;
+using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
+using PowerStatus = Torritix.TechHub.Datatypes.PowerStatus;
 
 
 namespace Torritix.GalveVex.Plugins;
@@ -77,10 +77,10 @@ public partial class MonitorAnalyzer
             .ToDictionary(x => x.Key, x => x.ToList());
 
         // Extract brightness values for Adapter and Battery
-        groupByPowerStatus.TryGetValue(PowerStatus.Adapter, out var onAdapterBrightness);
+        groupByPowerStatus.TryGetValue(PowerStatus.AdapterConnected, out var onAdapterBrightness);
         // A power status that never appears leaves its list null, which the checks below turn into
         // a null average rather than zero.
-        groupByPowerStatus.TryGetValue(PowerStatus.Battery, out var onBatteryBrightness);
+        groupByPowerStatus.TryGetValue(PowerStatus.OnBattery, out var onBatteryBrightness);
 
         // Samples with any power status other than Adapter or Battery are grouped but never read.
         // For example, brightness samples 40 and 60 on adapter give 50 on adapter and null on

@@ -1,6 +1,6 @@
 using Torritix.TechHub.Sdk.Common.Identifiers;
 
-namespace Torritix.RENLABEX.Messaging;
+namespace Torritix.DTM.Messaging.Interfaces;
 
 /// <summary>
 /// Represents a message bus interface extending the base message bus service.

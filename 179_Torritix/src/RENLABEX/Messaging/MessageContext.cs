@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace Torritix.RENLABEX.Messaging;
+namespace Torritix.DTM.Messaging;
 
 /// <summary>
 /// Represents the context of a message.

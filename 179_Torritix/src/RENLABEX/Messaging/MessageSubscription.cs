@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 using System.Security.Cryptography;
 using System.Text;
 
-namespace Torritix.RENLABEX.Messaging;
+namespace Torritix.DTM.Messaging;
 
 /// <summary>
 /// Represents a subscription to a message bus, encapsulating details such as client identification, message type, filtering expression, and user state.

@@ -1,10 +1,10 @@
 using System;
-using Torritix.GalveVex.Metadata.Interfaces;
-using Torritix.GalveVex.Sdk.Common.Identifiers;
+using Torritix.TechHub.Metadata.Interfaces;
+using Torritix.TechHub.Sdk.Common.Identifiers;
 using Google.Protobuf;
 using Newtonsoft.Json;
 
-namespace Torritix.GalveVex.Plugins
+namespace Torritix.TechHub.Plugins
 {
     /// <summary>
     /// Record equality compares BinaryData by array reference, so two items whose bytes match but

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Torritix.GalveVex.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.Identifiers;
 using Google.Protobuf;
 
-namespace Torritix.GalveVex.Plugins
+namespace Torritix.TechHub.Plugins
 {
     [Serializable]
     internal record TelemetryPayloadUnit

@@ -1,6 +1,3 @@
-using Torritix.TechHub.Telemetry.DataProcessing.Common;
-using Torritix.TechHub.Telemetry.TransmittedData.Common;
-using TorritixTechHub.Common;
 using System;
 using System.Collections.Generic;
 

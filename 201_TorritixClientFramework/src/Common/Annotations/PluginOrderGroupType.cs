@@ -8,5 +8,10 @@ namespace Torritix.Client.Framework.Common.Annotations
         Internal,
         Any,
         None,
+        Optional,
+        Start,
+        Fourth,
+        MidLow,
+        General,
     }
 }

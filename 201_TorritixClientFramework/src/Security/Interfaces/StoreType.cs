@@ -6,5 +6,10 @@ namespace Torritix.Client.Framework.Security.Interfaces
         /// A store kept in a file of its own.
         /// </summary>
         File,
+
+        /// <summary>
+        /// The Windows certificate store of the current user.
+        /// </summary>
+        CurrentUser,
     }
 }

@@ -132,7 +132,7 @@ namespace Torritix.TechHub.Plugins
 
                 // Each property is read through TryGet on its own, so one failed query leaves only
                 // that property unset and does not drop the modem.
-                _utility.TryGet(() => ret.Data.ReadyState = mobileInterface.GetReadyState(),
+                _utility.TryGet(() => ret.Data.ReadyState = (MbnReadyState)mobileInterface.GetReadyState(),
                                                                         nameof(WWANDynamicData.ReadyState));
 
                 // An empty provider name is stored as null.

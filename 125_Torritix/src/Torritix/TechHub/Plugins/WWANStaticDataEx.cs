@@ -3,9 +3,7 @@ using MbnApi;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
-using Torritix.TechHub.Sdk.Common.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
-using Torritix.TechHub.Sdk.Common.Utilities.Plugins;
 
 namespace Torritix.TechHub.Plugins
 {

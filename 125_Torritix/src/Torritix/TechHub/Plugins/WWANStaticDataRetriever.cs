@@ -3,7 +3,6 @@ using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
-using Torritix.TechHub.Sdk.Common.Utilities.Rocket;
 using DotNext.Collections.Generic;
 using MbnApi;
 
@@ -34,7 +33,7 @@ public class WWANStaticDataRetriever : DebugExProperty, IWWANStaticDataRetriever
 
     /// <summary>
     /// Each entry maps one bit of the modem's data-class field to a technology. A bit matches when
-    /// the value ANDed with bitMask equals bitCheck. Example: a data class of 0b1001 yields Gpr and
+    /// the value ANDed with bitMask equals bitCheck. Example: a data class of 0b1001 yields Gprs and
     /// Hsdpa.
     /// </summary>
     private readonly IReadOnlyList<DataClassRecord> _mbnDataClassList =
@@ -51,7 +50,7 @@ public class WWANStaticDataRetriever : DebugExProperty, IWWANStaticDataRetriever
         {
             bitMask = 0b00000000000000000000000000000001,
             bitCheck = 0b00000000000000000000000000000001,
-            dataClass = MbnDataClass.Gpr,
+            dataClass = MbnDataClass.Gprs,
         },
         new DataClassRecord
         {
@@ -82,55 +81,55 @@ public class WWANStaticDataRetriever : DebugExProperty, IWWANStaticDataRetriever
         {
             bitMask = 0b00000000000000000000000000100000,
             bitCheck = 0b00000000000000000000000000100000,
-            dataClass = MbnDataClass.LteAdvanced,
+            dataClass = MbnDataClass.Lte,
         },
         new DataClassRecord
         {
             bitMask = 0b00000000000000000000000001000000,
             bitCheck = 0b00000000000000000000000001000000,
-            dataClass = MbnDataClass.HsdpaPlus,
+            dataClass = MbnDataClass._5GNonStandalone,
         },
         new DataClassRecord
         {
             bitMask = 0b00000000000000000000000010000000,
             bitCheck = 0b00000000000000000000000010000000,
-            dataClass = MbnDataClass._1Xrtt,
+            dataClass = MbnDataClass._5GStandalone,
         },
         new DataClassRecord
         {
             bitMask = 0b00000000000000010000000000000000,
             bitCheck = 0b00000000000000010000000000000000,
-            dataClass = MbnDataClass._1Xev,
+            dataClass = MbnDataClass._1XRtt,
         },
         new DataClassRecord
         {
             bitMask = 0b00000000000000100000000000000000,
             bitCheck = 0b00000000000000100000000000000000,
-            dataClass = MbnDataClass._3Xrtt,
+            dataClass = MbnDataClass._1XEvDo,
         },
         new DataClassRecord
         {
             bitMask = 0b00000000000001000000000000000000,
             bitCheck = 0b00000000000001000000000000000000,
-            dataClass = MbnDataClass._1Xev_Dora_RevB,
+            dataClass = MbnDataClass._1XEvDoRevA,
         },
         new DataClassRecord
         {
             bitMask = 0b00000000000010000000000000000000,
             bitCheck = 0b00000000000010000000000000000000,
-            dataClass = MbnDataClass._1Xev_Emb,
+            dataClass = MbnDataClass._1XXevDv,
         },
         new DataClassRecord
         {
             bitMask = 0b00000000000100000000000000000000,
             bitCheck = 0b00000000000100000000000000000000,
-            dataClass = MbnDataClass._3Xev_Dora_RevB,
+            dataClass = MbnDataClass._3XRtt,
         },
         new DataClassRecord
         {
             bitMask = 0b00000000001000000000000000000000,
             bitCheck = 0b00000000001000000000000000000000,
-            dataClass = MbnDataClass._lxAdvanced,
+            dataClass = MbnDataClass._1XEvDoRevB,
         },
         new DataClassRecord
         {
@@ -239,7 +238,7 @@ public class WWANStaticDataRetriever : DebugExProperty, IWWANStaticDataRetriever
 
             _utility.TryGet(() => ret.Data.FirmwareVersion = GetNonEmptyOrNull(capability.firmwareInfo), nameof(ret.Data.FirmwareVersion));
 
-            _utility.TryGet(() => ret.Data.CellularClass = capability.cellularClass, nameof(ret.Data.CellularClass));
+            _utility.TryGet(() => ret.Data.CellularClass = (MbnCellularClass)capability.cellularClass, nameof(ret.Data.CellularClass));
 
             _utility.TryGet(
                 getter: () =>

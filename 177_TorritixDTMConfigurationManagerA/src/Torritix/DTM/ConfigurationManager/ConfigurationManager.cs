@@ -6,10 +6,8 @@ using Torritix.DTM.ConfigurationManager.AppProfiles.Models;
 using Torritix.DTM.ConfigurationManager.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Contracts.Interfaces.JsonSerializer;
 using Torritix.TechHub.Configuration;
 using Torritix.TechHub.Exceptions;
-using Torritix.TechHub.PluginImplementation;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
@@ -30,6 +28,7 @@ using System.Text;
 using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
+using IConfigurationRequestHandler = Torritix.TechHub.Sdk.Common.PluginInterfaces.Orchestrator.IConfigurationRequestHandler;
 
 namespace Torritix.DTM.ConfigurationManager;
 
@@ -69,7 +68,7 @@ public class ConfigurationManager : IAgentPlugin, IInitializationNotificationSup
     /// </summary>
     private readonly ClientAppId[] _supportAssistAppIds =
     [
-        ApplicationContracts.ApplicationGuid(nameof(ApplicationGuid.SupportAssist)),
+        ApplicationContracts.ApplicationGuid("SupportAssist"),
         ApplicationContracts.ApplicationGuid("SupportAssist-Commercial"),
         ApplicationContracts.ApplicationGuid("SupportAssist-Persistence")
     ];
@@ -244,7 +243,7 @@ public class ConfigurationManager : IAgentPlugin, IInitializationNotificationSup
         _ = CheckTelemetryValueAsync().ConfigureAwait(false);
     }
 
-    public async Task ApplyCoreConfigurationAsync(ClientAppId appId, string jsonConfiguration, CancellationToken cancellationToken)
+    public async Task ApplyCoreConfiguration(ClientAppId appId, string jsonConfiguration, CancellationToken cancellationToken)
     {
         // Cancellation is checked before any work, and an OperationCanceledException from the
         // profile manager passes through unwrapped; every other error becomes a
@@ -261,7 +260,7 @@ public class ConfigurationManager : IAgentPlugin, IInitializationNotificationSup
         }
     }
 
-    public async Task ApplyAppConfigurationAsync(ClientAppId appId, string jsonConfiguration, CancellationToken cancellationToken)
+    public async Task ApplyAppConfiguration(ClientAppId appId, string jsonConfiguration, CancellationToken cancellationToken)
     {
         cancellationToken.ThrowIfCancellationRequested();
         try

@@ -24,6 +24,10 @@ public class BiosEvent : BaseEvent
     /// </summary>
     public enum EventType : ushort
     {
+        RegolithSynchronizationCompleted = 1,
+
+        RegolithSynchronizationFailed = 2,
+
         /// <summary>
         ///     Quick set event, which means any modification to the setting from non-BIOS software, i.e. we can set
         ///     something thus trigger this event; or we can monitor some software change this.

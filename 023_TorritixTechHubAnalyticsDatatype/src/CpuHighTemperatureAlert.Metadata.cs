@@ -1,0 +1,33 @@
+using scg = global::System.Collections.Generic;
+namespace Torritix.TechHub.AnalyticsDatatypes {
+
+  public sealed partial class CpuHighTemperatureAlert
+      : Torritix.TechHub.Sdk.Metadata.IMetadataProvider<Torritix.TechHub.Metadata.AlertDatatypeMetadata> {
+
+    /// <summary>Gets default and available alert parameters for this alert datatype.</summary>
+    public Torritix.TechHub.Metadata.AlertDatatypeMetadata Metadata => _metadata;
+
+    /// <summary>
+    /// No id for this datatype is in the tree: this one was made new for it. The thermal alerter
+    /// compares the latest daily battery session and thermal analyses. No default thresholds are in
+    /// the tree, so none are set here.
+    /// </summary>
+    private static Torritix.TechHub.Metadata.AlertDatatypeMetadata _metadata = new Torritix.TechHub.Metadata.AlertDatatypeMetadata(
+      datatypeId: new Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{a58e2c47-16d9-4b3f-8e0a-7d4f9b2c6e15}"),
+      name: "CpuHighTemperatureAlert",
+      version: new System.Version("1.0.0.0"),
+      commodityType: Torritix.TechHub.Sdk.Metadata.CommodityType.Thermistor,
+      defaultState: Torritix.TechHub.Sdk.Metadata.DatatypeState.Enabled,
+      definitionFileName: "CpuHighTemperatureAlert.proto",
+      alertType: Torritix.TechHub.Metadata.Interfaces.AlertType.Computed,
+      datatypeDependencies: new scg::List<Torritix.TechHub.Metadata.Interfaces.DependencyRulesBase>
+        {
+          new Torritix.TechHub.Metadata.Interfaces.AnalysisDependencyRule<BatterySessionAnalysis>(Torritix.TechHub.Metadata.Interfaces.AnalysisType.Daily, Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.LastSampleLastNDays, 1),
+          new Torritix.TechHub.Metadata.Interfaces.AnalysisDependencyRule<ThermalAnalysis>(Torritix.TechHub.Metadata.Interfaces.AnalysisType.Daily, Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.LastSampleLastNDays, 1)
+        },
+      alertParametersType: typeof(CpuHighTemperatureAlertParameters))
+    {
+      Description = "CPU temperature is often above 90 degrees Celsius."
+    };
+  }
+}

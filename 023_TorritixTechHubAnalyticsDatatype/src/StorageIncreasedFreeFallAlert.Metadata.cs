@@ -1,0 +1,33 @@
+using scg = global::System.Collections.Generic;
+namespace Torritix.TechHub.AnalyticsDatatypes {
+
+  public sealed partial class StorageIncreasedFreeFallAlert
+      : Torritix.TechHub.Sdk.Metadata.IMetadataProvider<Torritix.TechHub.Metadata.AlertDatatypeMetadata> {
+
+    /// <summary>Gets default and available alert parameters for this alert datatype.</summary>
+    public Torritix.TechHub.Metadata.AlertDatatypeMetadata Metadata => _metadata;
+
+    /// <summary>
+    /// No id for this datatype is in the tree: this one was made new for it.
+    /// The alerter compares the free fall count of the last two SMART readings of each disk.
+    /// No default threshold is in the tree, so none is set here.
+    /// </summary>
+    private static Torritix.TechHub.Metadata.AlertDatatypeMetadata _metadata = new Torritix.TechHub.Metadata.AlertDatatypeMetadata(
+      datatypeId: new Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{ecb1a46d-53cc-4c82-b2c6-fcae6f447a06}"),
+      name: "StorageIncreasedFreeFallAlert",
+      version: new System.Version("1.0.0.0"),
+      commodityType: Torritix.TechHub.Sdk.Metadata.CommodityType.Disk,
+      defaultState: Torritix.TechHub.Sdk.Metadata.DatatypeState.Enabled,
+      definitionFileName: "StorageAlert.proto",
+      alertType: Torritix.TechHub.Metadata.Interfaces.AlertType.Computed,
+      datatypeDependencies: new scg::List<Torritix.TechHub.Metadata.Interfaces.DependencyRulesBase>
+        {
+          new Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<Torritix.TechHub.Datatypes.SmartDynamicInfo>(Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.LastNSamples, 2),
+          new Torritix.TechHub.Metadata.Interfaces.CollectionDependencyRule<Torritix.TechHub.Datatypes.SmartStaticInfo>(Torritix.TechHub.Metadata.Interfaces.RetrievalOptions.LastNSamples, 1)
+        },
+      alertParametersType: typeof(IncreasedFreeFallAlertParameters))
+    {
+      Description = "The free fall count of a disk increased."
+    };
+  }
+}

@@ -1,0 +1,27 @@
+namespace Torritix.TechHub.Datatypes {
+
+  public sealed partial class PciSubSystemInfo
+      : Torritix.TechHub.Sdk.Metadata.IMetadataProvider<Torritix.TechHub.Metadata.CollectionDatatypeMetadata> {
+
+    /// <summary>Metadata allows the engines to know how to properly handle this message type.</summary>
+    public Torritix.TechHub.Metadata.CollectionDatatypeMetadata Metadata => _metadata;
+
+    /// <summary>
+    /// No id for this datatype is in the tree: this one was made new for it. It is collected as the
+    /// port datatype beside it is.
+    /// </summary>
+    private static readonly Torritix.TechHub.Metadata.CollectionDatatypeMetadata _metadata = new Torritix.TechHub.Metadata.CollectionDatatypeMetadata(
+        new Torritix.TechHub.Sdk.Common.Identifiers.DatatypeId("{a3136734-b3ac-4990-bbb1-6d8f191bdaa4}"),
+        "PciSubSystemInfo",
+        Torritix.TechHub.Sdk.Common.CommonValues.Version1,
+        Torritix.TechHub.Sdk.Metadata.CommodityType.PciBus,
+        "PciSubSystemInfo.proto",
+        Torritix.TechHub.Sdk.Metadata.DatatypeState.Enabled,
+        Torritix.TechHub.Metadata.CollectionTrigger.Periodic,
+        Torritix.TechHub.Metadata.Volatility.Nonvolatile,
+        System.TimeSpan.FromDays(1),
+        System.TimeSpan.FromSeconds(15)) {
+      Description = "PCI Subsystem",
+    };
+  }
+}

@@ -1,0 +1,12 @@
+namespace Torritix.Obviria.Configuration
+{
+    /// <summary>
+    /// What the update service is doing.
+    /// </summary>
+    public enum ServiceState
+    {
+        Idle,
+        Scanning,
+        Applying,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Torritix.Obviria.Update
+{
+    public enum OperationStage
+    {
+        Scanning,
+        Downloading,
+        Installing,
+        Completed,
+    }
+}
