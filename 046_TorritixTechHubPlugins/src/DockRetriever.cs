@@ -41,12 +41,12 @@ public class DockRetriever : DebugExProperty, IDockRetriever
   private const string DockCollectionBehaviorConfigKey = "SOFTWARE\\TORRITIX\\DTP.Instrumentation.SubAgent";
   private const string DelayTimeOfCollection = "DelayedDockCollectionSeconds";
 
-  public static ItemId ToDockInfoItemId(string marketingName) => new ItemId($"{nameof(Dock)}_{marketingName}");
+  public static ItemId ToDockInfoItemId(string marketingName) => new ItemId($"Dock_{marketingName}");
   /// <summary>
   /// The item id is keyed on the upper-cased path, so attach, remove and still-present events for
   /// one device share an id.
   /// </summary>
-  public static ItemId ToDockStateEventItemId(string path) => new ItemId($"{nameof(DockEvent)}_{path.ToUpper()}");
+  public static ItemId ToDockStateEventItemId(string path) => new ItemId($"DockEvent_{path.ToUpper()}");
 
   public DockRetriever(IAgent agent, IDtpLog log, CancellationToken cancellationToken = default)
     : base(log)
@@ -102,7 +102,7 @@ public class DockRetriever : DebugExProperty, IDockRetriever
     // collection, whether at startup, insertion or resume, replaces the set.
     using var d = DebugEx.DebugEntryAndExit($"{nameof(DockRetriever)}.{nameof(CollectDockInfoEvents)}");
 
-    var dockInfoViewItems = _dockInfoRetriever?.CollectDockInfoEvents();
+    var dockInfoViewItems = _dockInfoRetriever?.CollectDockInfoEvents() ?? new();
 
     // The field is replaced with a new set rather than filled in place. Holders of an earlier copy
     // keep their old contents.
@@ -291,7 +291,7 @@ public class DockRetriever : DebugExProperty, IDockRetriever
       }
 
       var itemId = DockRetriever.ToDockStateEventItemId(e?.DeviceName);
-      var dockStateEvent = CreateDockStateEvent(DockStateEvent.Types.DockStateType.Attached, e?.DeviceName, e.OccurrenceTime);
+      var dockStateEvent = CreateDockStateEvent(DockStateEvent.Types.DockStateType.Insertion, e?.DeviceName, e.OccurrenceTime);
 
       // Subscriber exceptions are logged and swallowed, so one faulty handler cannot end the
       // background task.
@@ -339,7 +339,7 @@ public class DockRetriever : DebugExProperty, IDockRetriever
       }
 
       var itemId = DockRetriever.ToDockStateEventItemId(e?.DeviceName);
-      var dockStateEvent = CreateDockStateEvent(DockStateEvent.Types.DockStateType.Removed, e?.DeviceName, e.OccurrenceTime);
+      var dockStateEvent = CreateDockStateEvent(DockStateEvent.Types.DockStateType.Removal, e?.DeviceName, e.OccurrenceTime);
 
       try
       {
@@ -442,17 +442,17 @@ public class DockRetriever : DebugExProperty, IDockRetriever
         // yields C Attached and A Removed. B is not reported here; the hourly report covers it.
         var differentDockDevicePaths = _connectedDockDevicePaths
           .Except(oldConnectedDockDevicePaths, StringComparer.OrdinalIgnoreCase)
-          .Select(path => (path, DockStateEvent.Types.DockStateType.Attached))
+          .Select(path => (path, DockStateEvent.Types.DockStateType.Insertion))
           .ToList();
         differentDockDevicePaths.AddRange(oldConnectedDockDevicePaths
           .Except(_connectedDockDevicePaths, StringComparer.OrdinalIgnoreCase)
-          .Select(path => (path, DockStateEvent.Types.DockStateType.Removed)));
+          .Select(path => (path, DockStateEvent.Types.DockStateType.Removal)));
 
         foreach (var (dockDevicePath, dockStateEventType) in differentDockDevicePaths)
         {
           // DockInfo is sent only for attached docks, and only when the fresh collection holds a
           // matching path. Removed docks get the state event alone.
-          if (dockStateEventType == DockStateEvent.Types.DockStateType.Attached)
+          if (dockStateEventType == DockStateEvent.Types.DockStateType.Insertion)
           {
             // Send DockInfo view item
             var dockInfoItem = dockInfoItems.FirstOrDefault(dockInfoItem => string.Equals(dockInfoItem.Data?.DevicePath, dockDevicePath, StringComparison.OrdinalIgnoreCase));
@@ -572,7 +572,7 @@ public class DockRetriever : DebugExProperty, IDockRetriever
         foreach (var dockDevicePath in _connectedDockDevicePaths)
         {
           var itemId = DockRetriever.ToDockStateEventItemId(dockDevicePath);
-          var dockStateEvent = CreateDockStateEvent(DockStateEvent.Types.DockStateType.StillPresent, dockDevicePath, now);
+          var dockStateEvent = CreateDockStateEvent(DockStateEvent.Types.DockStateType.Connected, dockDevicePath, now);
 
           try
           {
@@ -621,7 +621,8 @@ public class DockRetriever : DebugExProperty, IDockRetriever
     _dockEventListener?.RunAsync();
     _resumeEventListener?.RunAsync();
 
-    _ = PeriodicReportStateAsync();
+    // On the thread pool: the startup wait comes before the first await and would hold up the plugin start.
+    _ = Task.Run(PeriodicReportStateAsync);
   }
 
   private void Event_CloseDown()

@@ -1025,7 +1025,7 @@ public sealed class NotificationPlugin : IAgentPlugin, INotificationRequest, INo
         Log.Info($"{nameof(RequestRequiredPluginTypes)} started");
 
         // Request the required plugin types.
-        var plugins = Agent.PluginManager.FindPluginsByType(typeof(INotificationResponse), PluginResolution.Loaded);
+        var plugins = Agent.PluginManager.FindPluginsByType(typeof(INotificationResponse), PluginResolution.Loaded).ToList();
 
         // Pass the results on to the plugin started/stopped event handler's
         // "already started" method for evaluation.

@@ -27,7 +27,7 @@ namespace Torritix.UnifiedAgent.RemotePlugin.Manager
     /// Brokers plugins between connected helper programs. Every mutation of the client and plugin
     /// lists happens under _SyncLock. Readers take the current immutable snapshot without locking.
     /// </summary>
-    internal class PluginManagement : IPluginManagement
+    internal class PluginManagement : IPluginManagement, IClientManagement
     {
         /// <summary>
         /// This lock is static, so it is shared by every PluginManagement instance in the process,

@@ -15,7 +15,7 @@ namespace Torritix.DTM.Platinum.ClientRequestHandler
     /// gets its options adjusted for consent, is queued as SimpleNetworkQueue with High priority,
     /// and returns the manager's TransmissionId.
     /// </summary>
-    public class Platinum : IPlatinum, IFrameworkPlugin
+    public class Platinum : IPlatinum
     {
         /// <summary>
         /// Inclusive bounds for the proxy port check in ApplyProxySettingsAsync. Both 0 and 65535

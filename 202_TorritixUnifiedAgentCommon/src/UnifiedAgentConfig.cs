@@ -5,7 +5,7 @@ namespace Torritix.UnifiedAgent.Common
     /// <summary>
     /// The config of a unified agent: its GUIDs, names, log settings and which plugins it loads.
     /// </summary>
-    public class UnifiedAgentConfig : IAgentConfig
+    public class UnifiedAgentConfig : IUnifiedAgentConfig
     {
         public UnifiedAgentConfig(Guid agentUniqueGuid, Guid userProcessMutexGuid)
         {
@@ -54,5 +54,7 @@ namespace Torritix.UnifiedAgent.Common
         public Type ExternalAgentPluginType { get; set; }
 
         public virtual bool IgnorePluginOrder => false;
+
+        public TimeSpan ConnectionTimeout { get; set; } = TimeSpan.FromSeconds(30);
     }
 }

@@ -7,5 +7,7 @@ public interface INotificationPreference
 {
     Task<bool> NotificationPreferenceExistsAsync(string userSid, Guid systrayId, NotificationPriority priority);
 
+    Task<bool> GetNotificationPreferenceAsync(string userSid, Guid systrayId, NotificationPriority priority);
+
     Task SetNotificationPreferenceAsync(string userSid, Guid systrayId, NotificationPriority priority, bool receiveNotifications);
 }

@@ -1,6 +1,5 @@
 using Torritix.MMF.BraveLix.Server.Attributes;
 using Torritix.MMF.BraveLix.Server.Converters;
-using Torritix.MMF.BraveLix.Server.Data;
 using Torritix.MMF.BraveLix.Server.Helpers;
 using Torritix.MMF.BraveLix.Server.Interfaces;
 using Torritix.MMF.BraveLix.Server.Models;

@@ -1,6 +1,6 @@
 using Torritix.MMF.BraveLix.Server.Attributes;
 using Torritix.MMF.BraveLix.Server.Converters;
-using Torritix.MMF.BraveLix.Server.Formatters;
+using BadRequestFormatter = Torritix.MMF.BraveLix.Server.Formatters.BadRequestFormatter;
 using Torritix.MMF.BraveLix.Server.Helpers;
 using Torritix.MMF.BraveLix.Server.Interfaces;
 using Torritix.MMF.BraveLix.Server.Models;

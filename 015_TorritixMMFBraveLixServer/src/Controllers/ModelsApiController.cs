@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Torritix.MMF.BraveLix.Server.Models;
 using Torritix.MMF.BraveLix.Server.Attributes;
-using Torritix.MMF.BraveLix.Server.Authentication;
 using Torritix.MMF.BraveLix.Server.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
@@ -18,7 +17,7 @@ using Microsoft.Extensions.Configuration;
 
 using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Http;
-using Torritix.MMF.BraveLix.Server.Formatters;
+using BadRequestFormatter = Torritix.MMF.BraveLix.Server.Formatters.BadRequestFormatter;
 
 namespace Torritix.MMF.BraveLix.Server.Controllers
 {

@@ -175,7 +175,7 @@ public class OpenAITextToTextWithToolsConverter
         // The id is "call_" plus 8 characters drawn from these 62, for example "call_aZ3kQ9bX".
         const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
         var buffer = new char[8];
-        Random.Shared.NextChars(chars, buffer);
+        Random.Shared.GetItems<char>(chars, buffer);
         return $"call_{string.Join("", buffer)}";
     } 
 }

@@ -111,7 +111,7 @@ public class OpenAITextToTextWithToolsStreamingConverter :
         // is then kept until Reset.
         const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
         var buffer = new char[8];
-        Random.Shared.NextChars(chars, buffer);
+        Random.Shared.GetItems<char>(chars, buffer);
         _currentToolCallId = $"call_{string.Join("", buffer)}";
         return _currentToolCallId;
     } 

@@ -24,7 +24,7 @@ namespace Torritix.MMF.BraveLix.Server.Factories
             }
 
             // Every streamer gets its own new connector instance.
-            return new global::Torritix.MMF.BraveLix.Torritix.MMF.BraveLix.Server.Streamers.OpenAIChatStream(modelCaller, _log, new global::Torritix.MMF.BraveLix.Torritix.MMF.BraveLix.Server.Streamers.ChannelTaskConnector());
+            return new global::Torritix.MMF.BraveLix.Server.Streamers.OpenAIChatStream(modelCaller, _log, new global::Torritix.MMF.BraveLix.Server.Streamers.ChannelTaskConnector());
         }
 
         public IChatStreamers<ChatCompletionResponseStreamChunkLlamaStack, ChatCompletionRequest> CreateLlamaStackChatStreamer(IModelCaller<ChatCompletionRequest, LlamastackInferenceChatCompletionPost200Response> modelCaller)
@@ -34,7 +34,7 @@ namespace Torritix.MMF.BraveLix.Server.Factories
                 throw new ArgumentNullException(nameof(modelCaller));
             }
 
-            return new global::Torritix.MMF.BraveLix.Torritix.MMF.BraveLix.Server.Streamers.LlamaStackChatStream(modelCaller, _log, new global::Torritix.MMF.BraveLix.Torritix.MMF.BraveLix.Server.Streamers.ChannelTaskConnectorLlamaStack());
+            return new global::Torritix.MMF.BraveLix.Server.Streamers.LlamaStackChatStream(modelCaller, _log, new global::Torritix.MMF.BraveLix.Server.Streamers.ChannelTaskConnectorLlamaStack());
         }
     }
 }

@@ -1,6 +1,6 @@
 using Torritix.Client.Framework.Common;
 using Torritix.ModelManagement.Framework.Interfaces;
-using Torritix.MMF.BraveLix.Torritix.MMF.BraveLix.Server.Mocks;
+using Torritix.MMF.BraveLix.Server.Mocks;
 using Torritix.MMF.BraveLix.Server.Helpers;
 using Torritix.MMF.BraveLix.Server.Infrastructure.Options;
 using Microsoft.Extensions.Configuration;

@@ -4,7 +4,7 @@ using Microsoft.AspNetCore.Mvc;
 
 namespace Torritix.MMF.BraveLix.Server.Helpers;
 
-public class ExceptionHelper
+public static class ExceptionHelper
 {
     #region Exception Data Members
     /// <summary>
@@ -34,15 +34,9 @@ public class ExceptionHelper
     };
     #endregion
 
-    #region Constructor(s)
-    public ExceptionHelper()
-    {
-    }
-
-    #endregion
 
     #region Public API Methodes
-    public static ObjectResult Handle(Exception ex, HttpContext context, string? traceId, ILogger _log)
+    public static ObjectResult Handle(this Exception ex, HttpContext context, string? traceId, ILogger _log)
     {
         // The 500 list is checked first, so a type matching both lists is reported as 500.
         if (InternalServerErrors.Any(t => t.IsAssignableFrom(ex.GetType())))

@@ -4,12 +4,10 @@ using Torritix.MMF.BraveLix.Server.ModelCaller;
 namespace Torritix.MMF.BraveLix.Server.Interfaces
 {
     /// <summary>
-    /// TResponseOut is the per-call result, and TOutput must implement IOutput; both are reference
-    /// types.
+    /// TResponseOut is the per-call result, a reference type.
     /// </summary>
-    public interface IModelCaller<TRequestIn, TResponseOut, TOutput> 
+    public interface IModelCaller<TRequestIn, TResponseOut> 
     where TResponseOut : class
-    where TOutput : class, IOutput
     {
         /// <summary>
         /// Calls the respective model based on the modelName provided. If modelName is not provided default model will be selected.
@@ -44,7 +42,7 @@ namespace Torritix.MMF.BraveLix.Server.Interfaces
         /// <param name="traceId">Correlation Id for the request. Value of "CorId" property from Request Headers</param>
         /// <param name="ct">Cancellation token</param>
         /// <returns></returns>
-        Task StreamAsync(TRequestIn input, Action<ModelStreamResult<TResponseOut>> func, String? modelName = default, String? traceId = default, CancellationToken ct = default);
+        Task StreamAsync(TRequestIn input, Action<ModelStreamResult<TResponseOut>> func, String? modelName = default, String? traceId = default, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Determines if the model name is supported by calling the configuration and capability discovery services

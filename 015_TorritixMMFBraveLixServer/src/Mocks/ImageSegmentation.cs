@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
-using DCF.Common;
 using Torritix.ModelManagement.Framework.CapabilityContracts.ImageSegmentation;
-using Torritix.ModelManagement.Framework.CapabilityContracts.TextGeneration;
 using Torritix.ModelManagement.Framework.Imaging;
 using Torritix.ModelManagement.Framework.Interfaces;
 using Torritix.ModelManagement.Framework.Interfaces.StrongTypes;
-using static Torritix.ModelManagement.Framework.Utilities.CodeStyleRules;
 
 namespace Torritix.MMF.BraveLix.Server.Mocks;
 

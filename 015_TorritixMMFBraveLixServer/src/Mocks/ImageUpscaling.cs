@@ -1,6 +1,4 @@
-using DCF.Common;
 using Torritix.ModelManagement.Framework.CapabilityContracts.ImageSuperresolution;
-using Torritix.ModelManagement.Framework.CapabilityContracts.TextGeneration;
 using Torritix.ModelManagement.Framework.Imaging;
 using Torritix.ModelManagement.Framework.Interfaces;
 using Torritix.ModelManagement.Framework.Interfaces.StrongTypes;
@@ -8,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
-using static Torritix.ModelManagement.Framework.Utilities.CodeStyleRules;
 
 namespace Torritix.MMF.BraveLix.Server.Mocks;
 

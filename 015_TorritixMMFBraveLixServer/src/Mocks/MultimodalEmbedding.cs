@@ -1,7 +1,7 @@
-using DCF.Common;
 using Torritix.MMF.BraveLix.Server.Infrastructure.Options;
 using Torritix.ModelManagement.Framework.CapabilityContracts.MultimodalEmbedding;
 using Torritix.ModelManagement.Framework.CapabilityContracts.TextEmbedding;
+using Torritix.ModelManagement.Framework.CapabilityContracts.TextToText;
 using Torritix.ModelManagement.Framework.Interfaces;
 using Torritix.ModelManagement.Framework.Interfaces.StrongTypes;
 using Microsoft.Extensions.Configuration;

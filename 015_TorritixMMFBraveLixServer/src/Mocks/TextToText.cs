@@ -82,14 +82,14 @@ namespace Torritix.MMF.BraveLix.Server.Mocks
 			// Builds five text pieces followed by an empty end marker. The pieces carry no spaces,
 			// so joining them gives "hellothis istorritixsoftwareproduct".
 			List<StreamResult<TextToTextOutput>> list = [];
-			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"hello", Role.Assistant)), isComplete: false));
-			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"this is", Role.Assistant)), isComplete: false));
-			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"torritix", Role.Assistant)), isComplete: false));
-			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"software", Role.Assistant)), isComplete: false));
-			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"product", Role.Assistant)), isComplete: false));
+			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"hello", Role.Assistant)), null, false));
+			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"this is", Role.Assistant)), null, false));
+			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"torritix", Role.Assistant)), null, false));
+			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"software", Role.Assistant)), null, false));
+			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"product", Role.Assistant)), null, false));
 			// The marker must stay last: it is the only item with isComplete true, and consumers
 			// that stop on completion would lose any piece after it.
-			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat(string.Empty, Role.Assistant)), isComplete: true));
+			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat(string.Empty, Role.Assistant)), null, true));
 
 			foreach (var item in list)
 			{
@@ -116,12 +116,12 @@ namespace Torritix.MMF.BraveLix.Server.Mocks
 			// Same six-item sequence as the overload without constraints; constraints are not
 			// read.
 			List<StreamResult<TextToTextOutput>> list = [];
-			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"hello", Role.Assistant)), isComplete: false));
-			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"this is", Role.Assistant)), isComplete: false));
-			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"torritix", Role.Assistant)), isComplete: false));
-			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"software", Role.Assistant)), isComplete: false));
-			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"product", Role.Assistant)), isComplete: false));
-			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat(string.Empty, Role.Assistant)), isComplete: true));
+			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"hello", Role.Assistant)), null, false));
+			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"this is", Role.Assistant)), null, false));
+			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"torritix", Role.Assistant)), null, false));
+			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"software", Role.Assistant)), null, false));
+			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat($"product", Role.Assistant)), null, false));
+			list.Add(new StreamResult<TextToTextOutput>(new TextToTextOutput(new Chat(string.Empty, Role.Assistant)), null, true));
 
 			foreach (var item in list)
 			{

@@ -2,7 +2,6 @@ using Torritix.ModelManagement.Framework.CapabilityContracts.TextToTextWithTools
 using Torritix.ModelManagement.Framework.Exceptions;
 using Torritix.ModelManagement.Framework.Interfaces;
 using Torritix.ModelManagement.Framework.Interfaces.StrongTypes;
-using Torritix.MMF.BraveLix.Models.PluginAccessor;
 using DotNext.Threading;
 using DotNext;
 using NAudio.Wave;
@@ -85,12 +84,12 @@ namespace Torritix.MMF.BraveLix.Server.Mocks
         {
             var items = new List<StreamResult<TextToTextWithToolsOutput>>
             {
-                new StreamResult<TextToTextWithToolsOutput>(new TextToTextWithToolsOutput(new Chat("hello",Role.Assistant))),
-                new StreamResult<TextToTextWithToolsOutput>(new TextToTextWithToolsOutput(new Chat("this is",Role.Assistant))),
-                new StreamResult<TextToTextWithToolsOutput>(new TextToTextWithToolsOutput(new Chat("torritix",Role.Assistant))),
-                new StreamResult<TextToTextWithToolsOutput>(new TextToTextWithToolsOutput(new Chat("software",Role.Assistant))),
-                new StreamResult<TextToTextWithToolsOutput>(new TextToTextWithToolsOutput(new Chat("product",Role.Assistant))),
-                new StreamResult<TextToTextWithToolsOutput>(new TextToTextWithToolsOutput(new Chat(string.Empty,Role.Assistant)), isCompletedSuccessfully:true),
+                StreamResult.Next(new TextToTextWithToolsOutput(new Chat("hello",Role.Assistant))),
+                StreamResult.Next(new TextToTextWithToolsOutput(new Chat("this is",Role.Assistant))),
+                StreamResult.Next(new TextToTextWithToolsOutput(new Chat("torritix",Role.Assistant))),
+                StreamResult.Next(new TextToTextWithToolsOutput(new Chat("software",Role.Assistant))),
+                StreamResult.Next(new TextToTextWithToolsOutput(new Chat("product",Role.Assistant))),
+                new StreamResult<TextToTextWithToolsOutput>(new TextToTextWithToolsOutput(new Chat(string.Empty,Role.Assistant)), null, true),
             };
 
             // The callback runs before the token is checked, so one piece is always delivered even
@@ -118,12 +117,12 @@ namespace Torritix.MMF.BraveLix.Server.Mocks
             // the stream.
             var items = new List<StreamResult<TextToTextWithToolsOutput>>
             {
-                new StreamResult<TextToTextWithToolsOutput>(new TextToTextWithToolsOutput(new Chat("hello",Role.Assistant))),
-                new StreamResult<TextToTextWithToolsOutput>(new TextToTextWithToolsOutput(new Chat("this is",Role.Assistant))),
-                new StreamResult<TextToTextWithToolsOutput>(new TextToTextWithToolsOutput(new Chat("torritix",Role.Assistant))),
-                new StreamResult<TextToTextWithToolsOutput>(new TextToTextWithToolsOutput(new Chat("software",Role.Assistant))),
-                new StreamResult<TextToTextWithToolsOutput>(new TextToTextWithToolsOutput(new Chat("product",Role.Assistant))),
-                new StreamResult<TextToTextWithToolsOutput>(new TextToTextWithToolsOutput(new Chat(string.Empty,Role.Assistant)), isCompletedSuccessfully:true),
+                StreamResult.Next(new TextToTextWithToolsOutput(new Chat("hello",Role.Assistant))),
+                StreamResult.Next(new TextToTextWithToolsOutput(new Chat("this is",Role.Assistant))),
+                StreamResult.Next(new TextToTextWithToolsOutput(new Chat("torritix",Role.Assistant))),
+                StreamResult.Next(new TextToTextWithToolsOutput(new Chat("software",Role.Assistant))),
+                StreamResult.Next(new TextToTextWithToolsOutput(new Chat("product",Role.Assistant))),
+                new StreamResult<TextToTextWithToolsOutput>(new TextToTextWithToolsOutput(new Chat(string.Empty,Role.Assistant)), null, true),
             };
 
             foreach (var item in items)

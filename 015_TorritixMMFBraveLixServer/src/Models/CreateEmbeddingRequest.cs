@@ -51,7 +51,7 @@ namespace Torritix.MMF.BraveLix.Server.Models
         /// Gets or Sets ImagesCC
         /// </summary>
         [DataMember(Name = "imagesCC", EmitDefaultValue = false)]
-        public List<Image> ImagesCC { get; set; }
+        public List<Torritix.ModelManagement.Framework.Imaging.Image> ImagesCC { get; set; }
         /// <summary>
         /// ID of the model to use. You can use the [List models](/docs/api-reference/models/list) API to see all of your available models, or see our [Model overview](/docs/models/overview) for descriptions of them. 
         /// </summary>

@@ -3,8 +3,6 @@ using Microsoft.Extensions.Options;
 using Microsoft.AspNetCore.Diagnostics;
 using System.Collections.Concurrent;
 using System.Threading.RateLimiting;
-using DCF.Common;
-using DCF.Common.Logging;
 
 namespace Torritix.MMF.BraveLix.Server.Services;
 

@@ -29,6 +29,27 @@ namespace Torritix.Client.Framework.Agent
 
         public event EventHandler<PluginsStartedEventArgs> PluginsStarted;
 
+        /// <summary>
+        /// The resolvers of plugins published elsewhere, as the remote plugin manager registers them.
+        /// </summary>
+        internal List<IDynamicPluginResolver> DynamicPluginResolvers { get; } = new List<IDynamicPluginResolver>();
+
+        public void RegisterDynamicPluginResolver(IDynamicPluginResolver resolver)
+        {
+            lock (_sync)
+            {
+                DynamicPluginResolvers.Add(resolver);
+            }
+        }
+
+        public void UnregisterDynamicPluginResolver(IDynamicPluginResolver resolver)
+        {
+            lock (_sync)
+            {
+                DynamicPluginResolvers.Remove(resolver);
+            }
+        }
+
         public event EventHandler<PluginsStoppedEventArgs> PluginsStopped;
 
         public object FindPluginByType(Type type)

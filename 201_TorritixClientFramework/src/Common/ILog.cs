@@ -55,5 +55,7 @@ namespace Torritix.Client.Framework.Common
         void Fatal(string message);
 
         void Fatal(Exception exception, string message);
+
+        void Fatal(string message, Exception exception) => Fatal(exception, message);
     }
 }

@@ -32,5 +32,10 @@ namespace Torritix.Client.Framework.Common
         /// How many user sessions are active.
         /// </summary>
         int GetActiveUserSessionsCount();
+
+        /// <summary>
+        /// Whether this process runs elevated (root off Windows).
+        /// </summary>
+        bool IsRunningPrivileged() => ProcessSecurityHelperWrapper.IsCurrentProcessRunningElevated();
     }
 }

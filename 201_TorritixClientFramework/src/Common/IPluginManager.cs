@@ -56,5 +56,9 @@ namespace Torritix.Client.Framework.Common
         /// Starts the plugins as the agent starts its own; returns those that started.
         /// </summary>
         List<IFrameworkPlugin> StartPlugins(IEnumerable<IFrameworkPlugin> plugins);
+
+        void RegisterDynamicPluginResolver(IDynamicPluginResolver resolver);
+
+        void UnregisterDynamicPluginResolver(IDynamicPluginResolver resolver);
     }
 }

@@ -61,5 +61,9 @@ namespace Torritix.Client.Framework.Common
         /// The plugin of the type that the agent created last.
         /// </summary>
         LastRegistered = 3,
+        /// <summary>
+        /// The plugins that the agent loaded: the same as Any.
+        /// </summary>
+        Loaded = Any,
     }
 }

@@ -10,6 +10,10 @@ namespace Torritix.Client.Framework.Interfaces
     {
         IAgentConfig AgentConfig { get; }
 
+        Guid AgentUniqueGuid => AgentConfig.AgentUniqueGuid;
+
+        IApplicationSettings ApplicationSettings => new ApplicationSettings(AgentDataDirectory);
+
         string ProductName { get; }
 
         /// <summary>

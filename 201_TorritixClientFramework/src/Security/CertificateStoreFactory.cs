@@ -18,6 +18,8 @@ namespace Torritix.Client.Framework.Security
             {
                 case StoreType.File:
                     return new FileCertificateStore(settings);
+                case StoreType.WindowsCertificateStore:
+                    return new MachineCertificateStore(settings);
                 default:
                     throw new ArgumentOutOfRangeException(nameof(settings), settings.StoreType, "Unknown certificate store type");
             }

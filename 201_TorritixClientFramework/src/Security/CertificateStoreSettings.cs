@@ -8,6 +8,14 @@ namespace Torritix.Client.Framework.Security
     /// </summary>
     public class CertificateStoreSettings
     {
+        /// <summary>
+        /// The machine's certificate store of that name, opened for reading.
+        /// </summary>
+        public CertificateStoreSettings(string name)
+            : this(name, StoreType.WindowsCertificateStore, OpenFlags.ReadOnly)
+        {
+        }
+
         public CertificateStoreSettings(string name, StoreType storeType, OpenFlags openFlags)
         {
             if (string.IsNullOrWhiteSpace(name))

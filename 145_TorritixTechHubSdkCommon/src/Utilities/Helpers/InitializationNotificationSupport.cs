@@ -84,6 +84,8 @@ public class InitializationNotificationSupport : DebugExProperty, IInitializatio
         : this(owner, log, new[] { condition }, DefaultTimeOut)
     { }
 
+    // Preferred where a collection of target-typed conditions could also be read as predicates.
+    [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
     public InitializationNotificationSupport(object owner,
         IDtpLog log,
         IEnumerable<InitializationNotificationCondition> conditions) : this(owner, log, conditions, DefaultTimeOut)

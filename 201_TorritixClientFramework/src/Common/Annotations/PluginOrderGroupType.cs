@@ -13,5 +13,9 @@ namespace Torritix.Client.Framework.Common.Annotations
         Fourth,
         MidLow,
         General,
+        /// <summary>
+        /// No group chosen: the plugin starts with Any.
+        /// </summary>
+        NotSet = Any,
     }
 }

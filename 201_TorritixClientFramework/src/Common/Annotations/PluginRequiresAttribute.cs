@@ -8,6 +8,16 @@ namespace Torritix.Client.Framework.Common.Annotations
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
     public class PluginRequiresAttribute : Attribute
     {
+        public PluginRequiresAttribute()
+        {
+        }
+
+        public PluginRequiresAttribute(string id, string version)
+        {
+            Id = id;
+            Version = version;
+        }
+
         public string Id { get; set; }
 
         public string Version { get; set; }

@@ -11,5 +11,7 @@ namespace Torritix.Client.Framework.Security.Interfaces
         /// The Windows certificate store of the current user.
         /// </summary>
         CurrentUser,
+
+        WindowsCertificateStore,
     }
 }

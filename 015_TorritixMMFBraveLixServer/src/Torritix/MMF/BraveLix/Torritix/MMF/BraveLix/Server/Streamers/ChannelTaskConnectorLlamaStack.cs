@@ -3,7 +3,7 @@ using System.Threading.Channels;
 using Torritix.MMF.BraveLix.Server.Interfaces;
 using Torritix.MMF.BraveLix.Server.ModelCaller;
 using Torritix.MMF.BraveLix.Server.Models;
-namespace Torritix.MMF.BraveLix.Torritix.MMF.BraveLix.Server.Streamers;
+namespace Torritix.MMF.BraveLix.Server.Streamers;
 /// <summary>
 /// Nothing shown completes the writer, so reading ends only through cancellation.
 /// </summary>

@@ -8,7 +8,7 @@ using Torritix.MMF.BraveLix.Server.ModelCaller;
 using Torritix.MMF.BraveLix.Server.Models;
 using Microsoft.Extensions.Logging;
 
-namespace Torritix.MMF.BraveLix.Torritix.MMF.BraveLix.Server.Streamers
+namespace Torritix.MMF.BraveLix.Server.Streamers
 {
     public class LlamaStackChatStream(
         IModelCaller<ChatCompletionRequest, LlamastackInferenceChatCompletionPost200Response> textToText,

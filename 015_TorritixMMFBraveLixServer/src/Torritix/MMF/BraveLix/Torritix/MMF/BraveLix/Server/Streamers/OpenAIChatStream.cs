@@ -9,7 +9,7 @@ using Torritix.MMF.BraveLix.Server.ModelCaller;
 using Torritix.MMF.BraveLix.Server.Models;
 using Microsoft.Extensions.Logging;
 
-namespace Torritix.MMF.BraveLix.Torritix.MMF.BraveLix.Server.Streamers;
+namespace Torritix.MMF.BraveLix.Server.Streamers;
 
 /// <summary>
 /// The model caller writes results into the connector on a background task while this class reads

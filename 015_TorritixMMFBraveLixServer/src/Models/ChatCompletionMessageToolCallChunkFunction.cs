@@ -1,0 +1,20 @@
+using System.ComponentModel;
+using System.Runtime.Serialization;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using Torritix.MMF.BraveLix.Server.Converters;
+
+namespace Torritix.MMF.BraveLix.Server.Models;
+
+/// <summary>
+/// The function of a streamed tool call, with its arguments as JSON text.
+/// </summary>
+[DataContract]
+public record ChatCompletionMessageToolCallChunkFunction
+{
+    [DataMember(Name = "name", EmitDefaultValue = false)]
+    public string? Name { get; set; }
+
+    [DataMember(Name = "arguments", EmitDefaultValue = false)]
+    public string? Arguments { get; set; }
+}
