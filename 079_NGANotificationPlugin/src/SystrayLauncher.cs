@@ -31,7 +31,8 @@ namespace NGA.NotificationPlugin
             Log.Info($"{nameof(SystrayLauncher)}.{nameof(LaunchAsync)} {systrayId}");
             try
             {
-                var protocols = await GetNotificationProtocolUriPluginFunc()?.GetInstalledProtocolURIs()!;
+                var protocolPlugin = GetNotificationProtocolUriPluginFunc();
+                var protocols = protocolPlugin is null ? null : await protocolPlugin.GetInstalledProtocolURIs();
                 var application = protocols?.FirstOrDefault()?.DefaultApplicationName;
                 if (string.IsNullOrWhiteSpace(application))
                 {

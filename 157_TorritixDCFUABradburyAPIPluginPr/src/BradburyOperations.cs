@@ -1229,7 +1229,7 @@ namespace Torritix.DCF.UA.Bradbury.API.Plugin.Proxy
             Obviria.Update.UserActivityType type = Obviria.Update.UserActivityType.None;
             // The call fills type through ref and returns whether activity is in progress.
             userActivityInfo.IsUserActivityInProgress = userActivity.IsUserActivityInProgress(ref type);
-            userActivityInfo.ActivityType = type;
+            userActivityInfo.ActivityType = (ActivityType)type;
             _Logger.Info($"IsUserActivityInProgress :{userActivityInfo.IsUserActivityInProgress} and User Activity type: {userActivityInfo.ActivityType} ");
 
             return userActivityInfo;

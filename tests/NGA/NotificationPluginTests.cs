@@ -74,10 +74,13 @@ public class NotificationPluginTests
         public Task DeleteDataAsync(SecureStoreContext storeContext, string dataName) => throw new NotSupportedException();
     }
 
-    /// <summary>The plugin's own caches and queues, as NotificationPluginParameters joins them, over the stores above.</summary>
+    /// <summary>
+    /// The plugin's own caches and queues, as NotificationPluginParameters joins them, over the stores above; the
+    /// caller is the systray, named by its agent id.
+    /// </summary>
     private sealed class Parameters : INotificationPluginParameters
     {
-        public Parameters(ILog log, Stores stores, Sender sender)
+        public Parameters(ILog log, Stores stores, Sender sender, Guid systrayId)
         {
             Log = log;
             var latest = new LatestResponseTypeByNotificationIdBySid(log, stores);
@@ -86,6 +89,8 @@ public class NotificationPluginTests
             GetPluginFunc = _ => sender;
             ResponseCache = new ResponseCache(log, stores, stores, GetPluginFunc);
             SystrayLauncher = new SystrayLauncher(log, GetNotificationProtocolUriPluginFunc);
+            var caller = new CallerContextAccessor(systrayId);
+            GetCallerContextFunc = () => caller;
         }
 
         public ILog Log { get; }
@@ -99,7 +104,7 @@ public class NotificationPluginTests
         public Func<IPreference> GetPreferencePluginFunc => () => null!;
         public ISystrayLauncher SystrayLauncher { get; }
         public Func<INotificationProtocolURI> GetNotificationProtocolUriPluginFunc => () => null!;
-        public Func<IAsyncDataAccessor<ICallerContext>> GetCallerContextFunc => () => new CallerContextAccessor(Guid.Empty);
+        public Func<IAsyncDataAccessor<ICallerContext>> GetCallerContextFunc { get; }
         public Func<INotificationPreference> GetNotificationPreferencePluginFunc => () => null!;
         public void Dispose() { }
     }
@@ -110,9 +115,8 @@ public class NotificationPluginTests
         var (agent, _) = AgentRunner.Run(["NoPlugins.dll"]);
         try
         {
-            var sender = new Sender();
-            var plugin = new NotificationPlugin(agent, new Parameters(agent.CreateLogger("NotiTests", typeof(NotificationPluginTests)), new Stores(), sender));
-            var (senderId, systrayId, user, french) = (Guid.NewGuid(), Guid.NewGuid(), "S-1-5-21-1", new CultureInfo("fr-FR"));
+            var (sender, senderId, systrayId, user, french) = (new Sender(), Guid.NewGuid(), Guid.NewGuid(), "S-1-5-21-1", new CultureInfo("fr-FR"));
+            var plugin = new NotificationPlugin(agent, new Parameters(agent.CreateLogger("NotiTests", typeof(NotificationPluginTests)), new Stores(), sender, systrayId));
             var body = new LocaleBodyParameters { DefaultParameters = new() { Title = "Update" } };
             body.LocalizedParameters[new CultureInfo("fr")] = new() { Title = "Mise à jour" };
             var duration = new NotificationDuration(TimeSpan.FromHours(1));

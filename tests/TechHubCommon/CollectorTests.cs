@@ -85,7 +85,7 @@ public class CollectorTests
         Assert.Contains("MixedCollector: Error building metadata and routing information: Incorrect usage of return type", log);
         Assert.Contains("The method does not have parameter CancellationToken cancellationToken", log);
         Assert.Contains("must implement both activate and deactivate if either is implemented for SuspendResumeEvent", log);
-        Assert.Throws<DtpException>(() => collector.CollectData(new AmdGraphicStaticInfo().Metadata.DatatypeId, Item, CancellationToken.None));
+        Assert.Throws<DtpException>(() => collector.CollectData(new PhysicalDiskStaticInfo().Metadata.DatatypeId, Item, CancellationToken.None));
         Assert.Throws<DtpException>(() => collector.CollectData(new SuspendResumeEvent().Metadata.DatatypeId, Item, CancellationToken.None));
 
         var adapter = new VideoAdapterInfo().Metadata.DatatypeId;
@@ -119,7 +119,7 @@ public class CollectorTests
 
         // A datatype without activation methods is simply marked; an unknown one is refused.
         await collector.OnActivateAsync(new VideoAdapterInfo().Metadata.DatatypeId, CancellationToken.None);
-        await Assert.ThrowsAsync<DtpException>(() => collector.OnActivateAsync(new AmdGraphicStaticInfo().Metadata.DatatypeId, CancellationToken.None));
+        await Assert.ThrowsAsync<DtpException>(() => collector.OnActivateAsync(new PhysicalDiskStaticInfo().Metadata.DatatypeId, CancellationToken.None));
     }
 
     private sealed class MixedCollector() : BaseCollector("mixed-collector", PluginGuid, new Version(3, 4))
@@ -157,10 +157,10 @@ public class CollectorTests
         public void StopWatchingBsod(CancellationToken ct) => Deactivations++;
 
         [CollectionMethod]
-        public IEnumerable<CollectionDatatypeItem<AmdGraphicStaticInfo>> CollectAsSequence(ItemId itemId, CancellationToken ct) => [];
+        public IEnumerable<CollectionDatatypeItem<PhysicalDiskStaticInfo>> CollectAsSequence(ItemId itemId, CancellationToken ct) => [];
 
         [CollectionMethod]
-        public List<CollectionDatatypeItem<AmdGraphicStaticInfo>> CollectWithoutToken(ItemId itemId, string reason) => [];
+        public List<CollectionDatatypeItem<PhysicalDiskStaticInfo>> CollectWithoutToken(ItemId itemId, string reason) => [];
 
         [CollectionMethod]
         public List<CollectionDatatypeItem<SuspendResumeEvent>> CollectBiosLog(ItemId itemId, CancellationToken ct) => [];

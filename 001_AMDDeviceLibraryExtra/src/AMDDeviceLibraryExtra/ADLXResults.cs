@@ -20,5 +20,6 @@ namespace AMDDeviceLibraryExtra
 	NotSupported = 12,
 	PendingOperation = 13,
 	GpuInactive = 14,
+	ADLX_OK = Ok,
     }
 }

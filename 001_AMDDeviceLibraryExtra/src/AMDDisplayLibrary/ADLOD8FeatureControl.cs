@@ -21,6 +21,7 @@ namespace AMDDisplayLibrary
         AutoUVEngine = 1024,
         AutoOCEngine = 2048,
         AutoOCMemory = 4096,
-        FanCurve = 8192
+        FanCurve = 8192,
+        ADL_OD8_FAN_SPEED_MIN_LIMIT_SUPPORTED = FanSpeedMin,
     }
 }

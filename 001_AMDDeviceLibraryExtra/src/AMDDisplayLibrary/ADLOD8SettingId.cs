@@ -36,6 +36,9 @@ namespace AMDDisplayLibrary
         FanCurveTemperature4,
         FanCurveSpeed4,
         FanCurveTemperature5,
-        FanCurveSpeed5
+        FanCurveSpeed5,
+        ADL_OD8_GFXCLK_FMAX = GfxclkFmax,
+        ADL_OD8_GFXCLK_FMIN = GfxclkFmin,
+        ADL_OD8_FAN_MIN_SPEED = FanMinSpeed,
     }
 }

@@ -47,7 +47,8 @@ namespace AMDDisplayLibrary
     Current,
     Default,
     Auto,
-    Manual
+    Manual,
+    ADL_ODN_CONTROL_TYPE_AUTO = Auto,
   }
 
   /// <summary>
@@ -101,6 +102,8 @@ namespace AMDDisplayLibrary
     /// enum; test it with a bitwise AND, not a sign check.
     /// </summary>
     RemoveWattmanPage = -2147483648, // 0x80000000
+    ADL_OD_FANSPEED_PERCENT_SUPPORTED = FanSpeedMin,
+    ADL_OD_FANSPEED_RPM_SUPPORTED = FanSpeedTarget,
   }
 
   /// <summary>
@@ -254,6 +257,7 @@ namespace AMDDisplayLibrary
     /// Negative like the errors, so a &gt;= 0 test counts a no-data result as a failure.
     /// </summary>
     WarningNoData = -100, // 0xFFFFFF9C
+    ADL_OK = Ok,
   }
 
   public enum ADLSensorType
@@ -289,6 +293,14 @@ namespace AMDDisplayLibrary
     TemperatureVrmvdd0 = 25, // 0x00000019
     TemperatureVrmvdd1 = 26, // 0x0000001A
     TemperatureHotspot = 27, // 0x0000001B
+    PMLOG_CLK_GFXCLK = ClkGfxclk,
+    PMLOG_CLK_MEMCLK = ClkMemclk,
+    PMLOG_TEMPERATURE_EDGE = TemperatureEdge,
+    PMLOG_FAN_RPM = FanRpm,
+    PMLOG_FAN_PERCENTAGE = FanPercentage,
+    PMLOG_INFO_ACTIVITY_GFX = InfoActivityGfx,
+    PMLOG_GFX_VOLTAGE = GfxVoltage,
+    PMLOG_ASIC_POWER = AsicPower,
   }
 
   [StructLayout(LayoutKind.Sequential)]
@@ -331,6 +343,7 @@ namespace AMDDisplayLibrary
     Fusion = 32, // 0x00000020
     FireStream = 64, // 0x00000040
     Embedded = 128, // 0x00000080
+    DISCRETE = Discrete,
   }
 
   [StructLayout(LayoutKind.Sequential)]

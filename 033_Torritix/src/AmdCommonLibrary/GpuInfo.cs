@@ -1,7 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using AmdCommonLibrary.Models;
-using Humanizer;
 
 namespace AmdCommonLibrary
 {

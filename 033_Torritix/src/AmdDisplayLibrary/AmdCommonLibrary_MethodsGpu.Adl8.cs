@@ -510,10 +510,10 @@ internal delegate AdlStatus ADL_Main_Control_Create_Func(USER_Main_Memory_Alloc_
 internal delegate AdlStatus ADL_Main_Control_Destroy_Func();
 
 internal delegate AdlStatus ADL_Overdrive5_CurrentActivity_Get_Func(int iAdapterIndex, ref ADLPMActivity activity);
-internal delegate AdlStatus ADL_Overdrive5_FanSpeedInfo_Get_Func(int adapterIndex, int thermalControllerIndex, ref ADLFanSpeedInfo fanSpeedInfoArray);
-internal delegate AdlStatus ADL_Overdrive5_FanSpeed_Get_Func(int adapterIndex, int thermalControllerIndex, ref ADLFanSpeedValue fanSpeedValueArray);
+internal delegate AdlStatus ADL_Overdrive5_FanSpeedInfo_Get_Func(int adapterIndex, int thermalControllerIndex, ref ADLFanSpeedInfo fanSpeedInfo);
+internal delegate AdlStatus ADL_Overdrive5_FanSpeed_Get_Func(int adapterIndex, int thermalControllerIndex, ref ADLFanSpeedValue fanSpeedValue);
 internal delegate AdlStatus ADL_Overdrive5_ODParameters_Get_Func(int adapterIndex, out ADLODParameters parameters);
-internal delegate AdlStatus ADL_Overdrive5_Temperature_Get_Func(int adapterIndex, int thermalControllerIndex, ref ADLTemperature temperatureArray);
+internal delegate AdlStatus ADL_Overdrive5_Temperature_Get_Func(int adapterIndex, int thermalControllerIndex, ref ADLTemperature temperature);
 
 internal delegate AdlStatus ADL_Overdrive6_FanSpeed_Get_Func(int adapterIndex, out IntPtr fanSpeedInfoArray);
 internal delegate AdlStatus ADL_Overdrive6_Temperature_Get_Func(int adapterIndex, ref int temperature);

@@ -8,5 +8,14 @@ namespace Torritix.Obviria.Configuration
         Idle,
         Scanning,
         Applying,
+        Downloading,
+        RebootPending,
+        SelfUpdate,
+        ChainedUpdate,
+        OOBE,
+        Starting,
+        Stopping,
+        Stopped,
+        ShuttingDown,
     }
 }

@@ -6,5 +6,10 @@ namespace Torritix.Obviria.Update
     public class ExtendedUpdatesApplyResult
     {
         public List<ExtensibleUpdateComponentApplyResult> UpdateComponentApplyResultList { get; set; } = new List<ExtensibleUpdateComponentApplyResult>();
+
+        /// <summary>
+        /// Why packages could not be applied, one reason a package.
+        /// </summary>
+        public List<string> NotApplicableInfo { get; set; } = new List<string>();
     }
 }

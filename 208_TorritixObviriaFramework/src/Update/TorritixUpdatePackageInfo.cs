@@ -5,6 +5,8 @@ namespace Torritix.Obviria.Update
     /// </summary>
     public class TorritixUpdatePackageInfo
     {
+        public string ReleaseId { get; set; }
+
         public string Name { get; set; }
     }
 }

@@ -11,5 +11,10 @@ namespace Torritix.Obviria.FrameworkCore.Serialization
         {
             return JsonConvert.SerializeObject(value);
         }
+
+        public static T DeserializeJSON<T>(string json)
+        {
+            return JsonConvert.DeserializeObject<T>(json);
+        }
     }
 }

@@ -1,5 +1,3 @@
-using AMD.ADLX;
-using AMD.Services;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Sdk.Common.Identifiers;

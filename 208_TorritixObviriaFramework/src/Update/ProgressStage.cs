@@ -1,0 +1,12 @@
+namespace Torritix.Obviria.Update
+{
+    /// <summary>
+    /// The stages of an update operation, as its progress names them.
+    /// </summary>
+    public enum ProgressStage
+    {
+        Scan,
+        Download,
+        Apply,
+    }
+}

@@ -1,0 +1,35 @@
+// Stands in for the Windows desktop's WeakEventManager<TEventSource, TEventArgs> (WindowsBase), which this
+// machine lacks: a handler attached through it to a source's event by the event's name is held weakly, so the
+// source does not keep the handler's object alive; once that object is collected, the handler is dropped.
+using System.Reflection;
+
+namespace System.Windows
+{
+    public class WeakEventManager<TEventSource, TEventArgs> where TEventArgs : EventArgs
+    {
+        public static void AddHandler(TEventSource source, string eventName, EventHandler<TEventArgs> handler)
+        {
+            ArgumentNullException.ThrowIfNull(handler);
+            var eventInfo = (source?.GetType() ?? typeof(TEventSource)).GetEvent(eventName) ?? throw new ArgumentException($"No event {eventName}", nameof(eventName));
+            var target = handler.Target == null ? null : new WeakReference(handler.Target);
+            var method = handler.Method;
+            EventHandler<TEventArgs> forward = null;
+            forward = (sender, e) =>
+            {
+                if (target == null)
+                {
+                    method.Invoke(null, new object[] { sender, e });
+                }
+                else if (target.Target is { } alive)
+                {
+                    method.Invoke(alive, new object[] { sender, e });
+                }
+                else
+                {
+                    eventInfo.RemoveEventHandler(source, forward);
+                }
+            };
+            eventInfo.AddEventHandler(source, forward);
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using Torritix.MMF.BraveLix;
+using Torritix.Tests.Framework;
+
+namespace Torritix.Tests.BraveLix;
+
+/// <summary>
+/// 014 (Torritix.MMF.BraveLix.Plugin) with its server (015), behind the plugin validation: an agent with the wildcards of
+/// the BraveLix sub-agent (016) and no schema constructs and starts the plugin, which starts the local REST server as
+/// its policy says. With the mock SDK that appsettings.json can ask for (MMFSdk:MockEnabled), the policy is the mock
+/// policy (web server on, port 8080, every application) and the models are the mock models.
+/// </summary>
+[Collection("ModelManagement")]
+public class BraveLixPluginTests
+{
+    private static readonly string[] BraveLixWildcards =
+    [
+        "Torritix.Client.Framework.Plugin.*.dll", "Torritix.UnifiedAgent.*.dll", "Torritix.ModelManagement.Framework.Sdk.dll",
+        "Torritix.MMF.BraveLix.Plugin.dll", "Torritix.TechHub.Instrumentation.Sdk.dll", "Torritix.Policy.Manager.Client.dll",
+        "Torritix.Policy.Adapter.Intune.dll", "Torritix.ModelManagement.Framework.PolicyPlugin.dll",
+    ];
+
+    [Fact]
+    public async Task ThePluginStartsTheServerWhichListsTheModelsOfTheSdk()
+    {
+        var settings = Path.Combine(AppContext.BaseDirectory, "appsettings.json");
+        await File.WriteAllTextAsync(settings, """{ "MMFSdk": { "MockEnabled": true } }""");
+        var (agent, log) = AgentRunner.Run(BraveLixWildcards);
+        try
+        {
+            Assert.Contains($"Plugin {typeof(BraveLixPlugin).FullName} started", log);
+            using var http = new HttpClient();
+            HttpResponseMessage? response = null;
+            for (var until = DateTime.UtcNow.AddSeconds(20); response == null && DateTime.UtcNow < until;)
+            {
+                try
+                {
+                    response = await http.GetAsync("http://localhost:8080/v1/openai/models");
+                }
+                catch (HttpRequestException)
+                {
+                    await Task.Delay(200);
+                }
+            }
+
+            Assert.NotNull(response);
+            var body = await response.Content.ReadAsStringAsync();
+            Assert.True(response.IsSuccessStatusCode, body);
+            using var list = System.Text.Json.JsonDocument.Parse(body);
+            Assert.Equal("list", list.RootElement.GetProperty("object").GetString());
+            var capabilities = list.RootElement.GetProperty("data").EnumerateArray()
+                .ToDictionary(m => m.GetProperty("id").GetString()!, m => m.GetProperty("capability").GetString());
+            // A model that offers several capabilities is listed once, with all of them.
+            Assert.Equal("ImageSegmentation,ImageUpscaling", capabilities["real-esrgan"]);
+            Assert.Equal("Transcription", capabilities["whisper"]);
+        }
+        finally
+        {
+            agent.StopThread();
+            File.Delete(settings);
+        }
+    }
+}
