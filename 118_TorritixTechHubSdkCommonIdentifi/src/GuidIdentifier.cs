@@ -247,6 +247,11 @@ namespace Torritix.TechHub.Sdk.Common.Identifiers
         /// Kept public and string-typed so New() can construct this type by reflection.
         /// </summary>
         public WorkflowId(string value) : base(value) { }
+
+        /// <summary>
+        /// Wraps the underlying workflow id value.
+        /// </summary>
+        public Guid Value => base.Value;
     }
 
     /// <inheritdoc />

@@ -48,9 +48,19 @@ namespace Torritix.TechHub.Metadata
 		Ephemeral,
 
 		/// <summary>
+		/// Collector is run periodically and on demand.
+		/// </summary>
+		Both,
+
+		/// <summary>
 		/// Same as <see cref="EventBased"/>.
 		/// </summary>
-		Event = EventBased
+		Event = EventBased,
+
+		/// <summary>
+		/// Same as <see cref="OnDemandOnly"/>.
+		/// </summary>
+		Demand = OnDemandOnly
 	}
 	/// <summary>
 	/// Describes the nature of a datatype's changeability

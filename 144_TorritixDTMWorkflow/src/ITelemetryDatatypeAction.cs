@@ -14,6 +14,8 @@ namespace Torritix.DTM.Workflow {
         Uncomputed = 0,
         Snapshot = 1,
         TimeRange = 2,
+        OnDemand = TimeRange,
+        Retrieve = 3,
     }
 
     public enum TelemetryActionTimeScope {

@@ -64,6 +64,9 @@ namespace Torritix.DTM.Workflow {
         None = 0,
         OnStart = 1,
         OnStop = 2,
+        Addressable = 4,
+        Public = 8,
+        All = OnStart | OnStop | Addressable | Public,
     }
 
     public enum TelemetryInstrumentationRetrievalOption {

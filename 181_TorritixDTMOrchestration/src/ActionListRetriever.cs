@@ -35,7 +35,7 @@ namespace Torritix.DTM.Orchestration
             _defaultConfigurationProfile = new DefaultConfigurationProfile(_log);
         }
 
-        public async Task<(IEnumerable<ActionElement> actions, ActionPriority? priority)> RetrieveAsync(ActionType actionType, ActionTime actionTime, CancellationToken ct)
+        public async Task<(IEnumerable<ActionElement>, ActionPriority?)> RetrieveAsync(ActionType actionType, ActionTime actionTime, CancellationToken ct)
         {
             try
             {
@@ -45,13 +45,13 @@ namespace Torritix.DTM.Orchestration
                 // produce one.
                 return actionType switch
                 {
-                    ActionType.Collection => (await GetScheduleAsync(DatatypeMetadataVault.Collection, actionTime, "Instrumentation", "DefaultCollectionSchedule", CollectionManagerClientAppId, ct).ConfigureAwait(false), default),
-                    ActionType.Analysis => (await GetScheduleAsync(DatatypeMetadataVault.Analysis, actionTime, "Analytics", "DefaultComputationSchedule", AnalysisManagerClientAppId, ct).ConfigureAwait(false), default),
-                    ActionType.Alert => (await GetScheduleAsync(DatatypeMetadataVault.Alert, actionTime, "Analytics", "DefaultComputationSchedule", AlertManagerClientAppId, ct).ConfigureAwait(false), default),
-                    ActionType.Transmission => await GetTransmissionScheduleAsync(DatatypeMetadataVault.Collection, actionTime, "CollectionDatatypes", ct).ConfigureAwait(false),
-                    ActionType.AnalysisTransmission => await GetTransmissionScheduleAsync(DatatypeMetadataVault.Analysis, actionTime, "AnalysisDatatypes", ct).ConfigureAwait(false),
-                    ActionType.AlertTransmission => await GetTransmissionScheduleAsync(DatatypeMetadataVault.Alert, actionTime, "ComputedAlertDatatypes", ct).ConfigureAwait(false),
-                    ActionType.RealtimeAlertTransmission => await GetTransmissionScheduleAsync(DatatypeMetadataVault.Alert, actionTime, "RealtimeAlertDatatypes", ct).ConfigureAwait(false),
+                    ActionType.RunCollections => (await GetScheduleAsync(DatatypeMetadataVault.Collection, actionTime, "Instrumentation", "DefaultCollectionSchedule", CollectionManagerClientAppId, ct).ConfigureAwait(false), default),
+                    ActionType.RunAnalyses => (await GetScheduleAsync(DatatypeMetadataVault.Analysis, actionTime, "Analytics", "DefaultComputationSchedule", AnalysisManagerClientAppId, ct).ConfigureAwait(false), default),
+                    ActionType.RunComputedAlerts => (await GetScheduleAsync(DatatypeMetadataVault.Alert, actionTime, "Analytics", "DefaultComputationSchedule", AlertManagerClientAppId, ct).ConfigureAwait(false), default),
+                    ActionType.TransmitCollections => await GetTransmissionScheduleAsync(DatatypeMetadataVault.Collection, actionTime, "CollectionDatatypes", ct).ConfigureAwait(false),
+                    ActionType.TransmitAnalyses => await GetTransmissionScheduleAsync(DatatypeMetadataVault.Analysis, actionTime, "AnalysisDatatypes", ct).ConfigureAwait(false),
+                    ActionType.TransmitComputedAlerts => await GetTransmissionScheduleAsync(DatatypeMetadataVault.Alert, actionTime, "ComputedAlertDatatypes", ct).ConfigureAwait(false),
+                    ActionType.TransmitRealtimeAlerts => await GetTransmissionScheduleAsync(DatatypeMetadataVault.Alert, actionTime, "RealtimeAlertDatatypes", ct).ConfigureAwait(false),
                     _ => throw new InvalidOperationException(),
                 };
             }

@@ -1,3 +1,4 @@
+using Torritix.DTM.Workflow;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,9 +1,8 @@
+using Torritix.DTM.Workflow;
 using System.Collections.Concurrent;
 using System.Diagnostics.CodeAnalysis;
-using Torritix.Common;
-using Torritix.Common.LinqHelpers;
+using Torritix.Client.Framework.Common;
 using Torritix.TechHub.Common;
-using Torritix.Client.Framework.Common.Utilities;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Instrumentation;
 using Torritix.TechHub.Sdk.Common;
@@ -11,7 +10,8 @@ using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Torritix.TechHub.Sdk.Exceptions;
 using Torritix.TechHub.Sdk.Exceptions.Configuration;
-using static Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler;
+using Torritix.TechHub.Sdk.Common.PluginInterfaces;
+using Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler;
 
 namespace Torritix.DTM.Orchestration;
 
@@ -165,7 +165,7 @@ public class CollectionExecutor : ICollectionExecutor
                         typeIdWithItemId.datatypeId,
                         typeIdWithItemId.itemId,
                         maximumAge,
-                        cancellationToken: ct).ToListAsync(ct).ConfigureAwait(false);
+                        ct: ct).ToListAsync(ct).ConfigureAwait(false);
                 }
                 catch (Exception ex)
                 {

@@ -1,6 +1,5 @@
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
-using DCF;
 using System;
 using System.Collections.Generic;
 

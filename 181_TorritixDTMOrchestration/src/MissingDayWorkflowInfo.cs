@@ -1,5 +1,4 @@
 using Torritix.TechHub.Common;
-using DCF;
 using System.Collections.Generic;
 
 namespace Torritix.DTM.Orchestration;

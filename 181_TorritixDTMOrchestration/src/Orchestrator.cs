@@ -1,3 +1,4 @@
+using IConfigurationRequestHandler = Torritix.TechHub.Sdk.Common.PluginInterfaces.Orchestrator.IConfigurationRequestHandler;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Common.PluginConditions;
@@ -16,11 +17,9 @@ using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Exceptions;
 using Torritix.TechHub.Instrumentation;
 using Torritix.TechHub.Orchestration;
-using Torritix.TechHub.Orchestrator.Contracts;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
-using Torritix.TechHub.Sdk.Common.PluginInterfaces.ConfigurationManager;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.Orchestrator;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
@@ -458,7 +457,7 @@ namespace Torritix.DTM.Orchestration
 
             _suspendResumeEventObserver = await _instrumentationCRH.SubscribeToDatatypeAsync(
                 _defaultOrchestratorClientAppId, suspensionResumeItemId, ItemId.All,
-                new SuspendResumeEventObserver(dataItem => _schedulerInvokeAtStandbySleepResume(dataItem)),
+                new SuspendResumeEventObserver(arg => { foreach (var dataItem in arg.Data) _schedulerInvokeAtStandbySleepResume(dataItem); }),
                 ct).ConfigureAwait(false);
 
             void _schedulerInvokeAtStandbySleepResume(IDatatypeItem dataItem)
@@ -467,14 +466,14 @@ namespace Torritix.DTM.Orchestration
                 // Suspend and both resume kinds trigger a rerun. Other event types and a null or
                 // undeserializable item are ignored.
                 if (suspendResumeEvent is not null && suspendResumeEvent.Type is SuspendResumeEventType.Suspend or
-                    SuspendResumeEventType.ResumeCritical or SuspendResumeEventType.ResumeAutomatic)
+                    SuspendResumeEventType.Resume or SuspendResumeEventType.ResumeFromModernStandby or SuspendResumeEventType.ResumeFromHibernate)
                 {
                     async Task TriggerSchedulerTask()
                     {
                         try
                         {
                             //we invoke this now, since our scheduler does not have a run now function, and eventually the scheduler will update the scheduler timings locally then and there
-                            await _schedulerWrapper.InvokeRegularServiceWindows(suspendResumeEvent.SuspendResumeTimeUTC, true).ConfigureAwait(false);
+                            await _schedulerWrapper.InvokeRegularServiceWindows(suspendResumeEvent.Timestamp.ToDateTime(), true).ConfigureAwait(false);
                         }
                         catch (Exception ex)
                         {
@@ -738,7 +737,7 @@ namespace Torritix.DTM.Orchestration
                 // get a null status and the mapped reason.
                 if (bundleTransmissionRecord.NonTransmissionReasonKind.HasValue == true)
                 {
-                    bundleTransmissionDetails.Add(new BundleTransmissionDetail(bundleTransmissionRecord.BundleType, bundleTransmissionRecord.SchemaId, null, NonTransmissionReasonMapper.GetNonTransmissionReason(bundleTransmissionRecord.NonTransmissionReasonKind.Value)));
+                    bundleTransmissionDetails.Add(new BundleTransmissionDetail(bundleTransmissionRecord.BundleType, bundleTransmissionRecord.SchemaId, null, NonTransmissionReasonMapper.GetNonTransmissionReason((NonTransmissionReasonEnum)bundleTransmissionRecord.NonTransmissionReasonKind.Value)));
                 }
                 else
                 {

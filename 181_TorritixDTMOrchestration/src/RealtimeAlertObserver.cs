@@ -1,3 +1,4 @@
+using Torritix.DTM.Workflow;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -67,7 +68,7 @@ internal class RealtimeAlertObserver : DebugExProperty, IObserver<IAlertDatatype
         }
 
         // An empty item is logged as an error, but it is still forwarded to the upload below.
-        if (datatypeItem.IsEmpty())
+        if (DatatypeItem.IsEmpty(datatypeItem))
         {
             var errMsg = $"{OnNextFqn}unexpected empty {_type.Name} datatype{(datatypeItem.ItemId.IsAll ? "." : $", item \"{datatypeItem.ItemId}\"")}";
             _log!.Error(errMsg);
@@ -93,7 +94,7 @@ internal class RealtimeAlertObserver : DebugExProperty, IObserver<IAlertDatatype
                     {
                         // The bundle date is today's local date. The upload is given
                         // CancellationToken.None, not the token passed to the constructor.
-                        await _transmitFunc.Invoke([new AlertDatatypeWithItem(_type, datatypeItem, string.Empty)], BundleType.RealTime, DateOnly.FromDateTime(DateTime.Today), CancellationToken.None).ConfigureAwait(false);
+                        await _transmitFunc.Invoke([new AlertDatatypeWithItem(_type, datatypeItem, string.Empty)], BundleType.RealTimeAlert, DateOnly.FromDateTime(DateTime.Today), CancellationToken.None).ConfigureAwait(false);
                     }
                     else
                     {

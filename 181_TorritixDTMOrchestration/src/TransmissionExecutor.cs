@@ -1,3 +1,5 @@
+using IConfigurationRequestHandler = Torritix.TechHub.Sdk.Common.PluginInterfaces.Orchestrator.IConfigurationRequestHandler;
+using Torritix.DTM.Workflow;
 using System.Reflection;
 using System.Security;
 using System.Security.Cryptography.X509Certificates;
@@ -7,30 +9,24 @@ using Torritix.Client.Framework.Security;
 using Torritix.Client.Framework.Security.Interfaces;
 using Torritix.DTM.Common;
 using Torritix.DTM.ConfigurationManager.Interfaces;
-using Torritix.TechHub.Analytics.ClientRequestHandler.Interfaces;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Common.Utilities.Extensions;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Exceptions;
-using Torritix.TechHub.Instrumentation.ClientRequestHandler.Interfaces;
 using Torritix.TechHub.Metadata;
 using Torritix.TechHub.Orchestration;
-using Torritix.TechHub.Platform.Common;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler;
+using Torritix.TechHub.Common.PluginInterfaces.Transmission;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.Orchestrator;
-using Torritix.TechHub.Sdk.Common.PluginInterfaces.Transmission;
-using Torritix.TechHub.Sdk.Common.PluginInterfaces.Workflow;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Torritix.TechHub.Sdk.Metadata;
-using Torritix.TechHub.Sdk.Metadata.Interfaces;
+using Torritix.TechHub.Sdk.Exceptions;
 using Torritix.TechHub.Transmission;
-using Torritix.TechHub.Transmission.ClientRequestHandler.Interfaces;
-using Torritix.TechHub.Transmission.TransmissionManager.Interfaces;
 
 namespace Torritix.DTM.Orchestration;
 
@@ -124,7 +120,7 @@ public class TransmissionExecutor : ITransmissionExecutor, IExecutor, IBundleTra
             return null;
         }
         
-        return await TransmitAndRecordBundlePayloadAsync(clientInfo, configuration, totalPayloadUnits, BundleType.DTMStandardBundle, targetDate, ct).ConfigureAwait(false);
+        return await TransmitAndRecordBundlePayloadAsync(clientInfo, configuration, totalPayloadUnits, BundleType.Standard, targetDate, ct).ConfigureAwait(false);
     }
     
     /// <summary>
@@ -511,8 +507,8 @@ public class TransmissionExecutor : ITransmissionExecutor, IExecutor, IBundleTra
 
             // Older records are replaced only for standard and alert bundles; other bundle types
             // keep their earlier records and only gain the new one.
-            if (bundleTransmissionRecord.BundleType == BundleType.DTMStandardBundle ||
-                bundleTransmissionRecord.BundleType == BundleType.AlertsBundle)
+            if (bundleTransmissionRecord.BundleType == BundleType.Standard ||
+                bundleTransmissionRecord.BundleType == BundleType.ComputedAlert)
             {
                 // Existing records are matched by bundle type and bundle id, so a retransmission
                 // of the same bundle leaves only the newest record.

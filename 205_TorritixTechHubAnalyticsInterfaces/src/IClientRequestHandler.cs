@@ -13,8 +13,11 @@ namespace Torritix.TechHub.Analytics
     /// What the Analytics Client Request Handler plugin publishes to its clients (the DTM analytics
     /// executor among them): alerts run, subscribed to and read back, and saved analyses read back.
     /// </summary>
-    public interface IClientRequestHandler
+    public interface IClientRequestHandler : Torritix.TechHub.Sdk.Common.PluginInterfaces.IInitializationNotificationSupport
     {
+        /// <summary>Runs the daily analysis of one datatype for the given date (the DTM orchestrator's analytics executor calls it).</summary>
+        IAsyncEnumerable<IAnalysisDatatypeItem> RunDailyAnalysisAsync(ClientAppId clientAppId, DatatypeId datatypeId, ItemId itemId, DateTimeOffset date, CancellationToken ct);
+
         /// <summary>
         /// Runs an alert with the client's parameters over the time range.
         /// </summary>

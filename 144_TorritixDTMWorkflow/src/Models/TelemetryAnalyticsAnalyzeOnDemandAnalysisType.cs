@@ -6,5 +6,10 @@ namespace Torritix.DTM.Workflow.Models {
         MidnightToNow,
         Daily,
         Custom,
+        Today = MidnightToNow,
+        SpecificDate = Daily,
+        LookbackPeriod = Custom,
+        Span = Custom,
+        AllComplete = Custom,
     }
 }

@@ -1,15 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Torritix.Client.Framework.Interfaces;
 using Torritix.DCF.UA.Bradbury.API.Models;
 
 namespace Torritix.DCF.UA.Bradbury.API.Interfaces
 {
     /// <summary>
-    /// The update service's operations, as a plugin publishes them to the agent's other plugins. An
+    /// The update service's operations, as an agent plugin publishes them to the agent's other plugins. An
     /// operation's result and errors come through RaiseProgressChangedEvent, in its final response.
     /// </summary>
-    public interface IBradburyAPIs
+    public interface IBradburyAPIs : IAgentPlugin
     {
         event EventHandler<OperationProgressChangedEventArgs> RaiseProgressChangedEvent;
 

@@ -1,4 +1,5 @@
 using Torritix.Client.Framework.Common;
+using Torritix.Client.Framework.Security;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Instrumentation;
 using Torritix.TechHub.Sdk.Common;

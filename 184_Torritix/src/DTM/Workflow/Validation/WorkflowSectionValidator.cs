@@ -1,3 +1,5 @@
+namespace Torritix.DTM.Workflow.Validation;
+
 using System.Linq.Expressions;
 
 using Torritix.DTM.Workflow.Helpers;
@@ -10,8 +12,6 @@ using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Metadata;
 
 using TelemetryDurationInheritableKind = Torritix.DTM.Workflow.Models.TelemetryDurationInheritableKind;
-
-namespace Torritix.DTM.Workflow.Validation;
 
 /// <summary>
 /// Each Validate overload checks one workflow section or action. A failure throws ArgumentException

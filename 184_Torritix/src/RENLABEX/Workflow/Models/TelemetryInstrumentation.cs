@@ -1,4 +1,4 @@
-namespace Torritix.RENLABEX.Workflow.Models
+namespace Torritix.DTM.Workflow.Models
 {
     /// <summary>
     /// Instrumentation settings: the duration and lookback fields from the base record, plus a
@@ -55,7 +55,7 @@ namespace Torritix.RENLABEX.Workflow.Models
 
         public override int GetHashCode()
         {
-            return (base.GetHashCode() * -1521134295 + global::System.Collections.Generic.EqualityComparer<global::Torritix.RENLABEX.Workflow.TelemetryInstrumentationRetrievalOption?>.Default.GetHashCode(_WorkflowRetrievalOption)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.RENLABEX.Workflow.Models.TelemetryInstrumentationDatatypes>.Default.GetHashCode(_Datatypes);
+            return (base.GetHashCode() * -1521134295 + global::System.Collections.Generic.EqualityComparer<global::Torritix.DTM.Workflow.TelemetryInstrumentationRetrievalOption?>.Default.GetHashCode(_WorkflowRetrievalOption)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.DTM.Workflow.Models.TelemetryInstrumentationDatatypes>.Default.GetHashCode(_Datatypes);
         }
 
         public virtual bool Equals(TelemetryInstrumentation? other)
@@ -63,7 +63,7 @@ namespace Torritix.RENLABEX.Workflow.Models
             // base.Equals rejects a null or differently typed other before other's fields are read
             // here. Datatypes is a Dictionary, so it matches only when both records hold the same
             // instance.
-            return (object)this == other || (base.Equals((global::Torritix.RENLABEX.Workflow.Models.TelemetryInstrumentationAndAnalyticsCommon?)other) && global::System.Collections.Generic.EqualityComparer<global::Torritix.RENLABEX.Workflow.TelemetryInstrumentationRetrievalOption?>.Default.Equals(_WorkflowRetrievalOption, other._WorkflowRetrievalOption) && global::System.Collections.Generic.EqualityComparer<global::Torritix.RENLABEX.Workflow.Models.TelemetryInstrumentationDatatypes>.Default.Equals(_Datatypes, other._Datatypes));
+            return (object)this == other || (base.Equals((global::Torritix.DTM.Workflow.Models.TelemetryInstrumentationAndAnalyticsCommon?)other) && global::System.Collections.Generic.EqualityComparer<global::Torritix.DTM.Workflow.TelemetryInstrumentationRetrievalOption?>.Default.Equals(_WorkflowRetrievalOption, other._WorkflowRetrievalOption) && global::System.Collections.Generic.EqualityComparer<global::Torritix.DTM.Workflow.Models.TelemetryInstrumentationDatatypes>.Default.Equals(_Datatypes, other._Datatypes));
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
-using Torritix.RENLABEX.Workflow.Polymorfic;
+using Torritix.DTM.Workflow.Polymorfic;
 
-namespace Torritix.RENLABEX.Workflow.Models
+namespace Torritix.DTM.Workflow.Models
 {
     /// <summary>
     /// Duration and lookback fields shared by instrumentation records. The record is abstract, so
@@ -80,12 +80,12 @@ namespace Torritix.RENLABEX.Workflow.Models
             // Folds the contract and then each field in declaration order with k = -1521134295: h
             // = (((c*k + d)*k + r)*k + f)*k + s. Null fields contribute 0. Keep the fields and
             // their order in step with Equals.
-            return ((((global::System.Collections.Generic.EqualityComparer<global::System.Type>.Default.GetHashCode(EqualityContract) * -1521134295 + global::System.Collections.Generic.EqualityComparer<global::System.TimeSpan?>.Default.GetHashCode(_WorkflowDuration)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.RENLABEX.Workflow.Polymorfic.PolymorphicValue<Torritix.RENLABEX.Workflow.Models.TelemetryLookbackRelativeKind, global::System.TimeSpan?>?>.Default.GetHashCode(_WorkflowLookbackRelative)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<global::System.DateTimeOffset?>.Default.GetHashCode(_WorkflowLookbackFrom)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.RENLABEX.Workflow.Polymorfic.PolymorphicValue<Torritix.RENLABEX.Workflow.Models.TelemetryLookbackSpanKind, global::System.TimeSpan?>?>.Default.GetHashCode(_WorkflowLookbackSpan));
+            return ((((global::System.Collections.Generic.EqualityComparer<global::System.Type>.Default.GetHashCode(EqualityContract) * -1521134295 + global::System.Collections.Generic.EqualityComparer<global::System.TimeSpan?>.Default.GetHashCode(_WorkflowDuration)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.DTM.Workflow.Polymorfic.PolymorphicValue<Torritix.DTM.Workflow.Models.TelemetryLookbackRelativeKind, global::System.TimeSpan?>?>.Default.GetHashCode(_WorkflowLookbackRelative)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<global::System.DateTimeOffset?>.Default.GetHashCode(_WorkflowLookbackFrom)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.DTM.Workflow.Polymorfic.PolymorphicValue<Torritix.DTM.Workflow.Models.TelemetryLookbackSpanKind, global::System.TimeSpan?>?>.Default.GetHashCode(_WorkflowLookbackSpan));
         }
 
         public virtual bool Equals(TelemetryInstrumentationAndAnalyticsCommon? other)
         {
-            return (object)this == other || ((object)other != null && EqualityContract == other.EqualityContract && global::System.Collections.Generic.EqualityComparer<global::System.TimeSpan?>.Default.Equals(_WorkflowDuration, other._WorkflowDuration) && global::System.Collections.Generic.EqualityComparer<Torritix.RENLABEX.Workflow.Polymorfic.PolymorphicValue<Torritix.RENLABEX.Workflow.Models.TelemetryLookbackRelativeKind, global::System.TimeSpan?>?>.Default.Equals(_WorkflowLookbackRelative, other._WorkflowLookbackRelative) && global::System.Collections.Generic.EqualityComparer<global::System.DateTimeOffset?>.Default.Equals(_WorkflowLookbackFrom, other._WorkflowLookbackFrom) && global::System.Collections.Generic.EqualityComparer<Torritix.RENLABEX.Workflow.Polymorfic.PolymorphicValue<Torritix.RENLABEX.Workflow.Models.TelemetryLookbackSpanKind, global::System.TimeSpan?>?>.Default.Equals(_WorkflowLookbackSpan, other._WorkflowLookbackSpan));
+            return (object)this == other || ((object)other != null && EqualityContract == other.EqualityContract && global::System.Collections.Generic.EqualityComparer<global::System.TimeSpan?>.Default.Equals(_WorkflowDuration, other._WorkflowDuration) && global::System.Collections.Generic.EqualityComparer<Torritix.DTM.Workflow.Polymorfic.PolymorphicValue<Torritix.DTM.Workflow.Models.TelemetryLookbackRelativeKind, global::System.TimeSpan?>?>.Default.Equals(_WorkflowLookbackRelative, other._WorkflowLookbackRelative) && global::System.Collections.Generic.EqualityComparer<global::System.DateTimeOffset?>.Default.Equals(_WorkflowLookbackFrom, other._WorkflowLookbackFrom) && global::System.Collections.Generic.EqualityComparer<Torritix.DTM.Workflow.Polymorfic.PolymorphicValue<Torritix.DTM.Workflow.Models.TelemetryLookbackSpanKind, global::System.TimeSpan?>?>.Default.Equals(_WorkflowLookbackSpan, other._WorkflowLookbackSpan));
         }
 
         /// <summary>

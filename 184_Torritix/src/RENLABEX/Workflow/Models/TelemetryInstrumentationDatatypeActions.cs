@@ -1,4 +1,4 @@
-namespace Torritix.RENLABEX.Workflow.Models
+namespace Torritix.DTM.Workflow.Models
 {
     /// <summary>
     /// Actions for one datatype: how it is collected and how it is retrieved.
@@ -46,14 +46,14 @@ namespace Torritix.RENLABEX.Workflow.Models
 
         public override int GetHashCode()
         {
-            return ((global::System.Collections.Generic.EqualityComparer<global::System.Type>.Default.GetHashCode(EqualityContract) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.RENLABEX.Workflow.Models.TelemetryInstrumentationDatatypeCollectAction>.Default.GetHashCode(_Collect)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.RENLABEX.Workflow.Models.TelemetryInstrumentationDatatypeRetrieveAction>.Default.GetHashCode(_Retrieve));
+            return ((global::System.Collections.Generic.EqualityComparer<global::System.Type>.Default.GetHashCode(EqualityContract) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.DTM.Workflow.Models.TelemetryInstrumentationDatatypeCollectAction>.Default.GetHashCode(_Collect)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.DTM.Workflow.Models.TelemetryInstrumentationDatatypeRetrieveAction>.Default.GetHashCode(_Retrieve));
         }
 
         public virtual bool Equals(TelemetryInstrumentationDatatypeActions? other)
         {
             // Each action is compared with its own record equality, so value comparison reaches
             // into Collect and Retrieve.
-            return (object)this == other || ((object)other != null && EqualityContract == other.EqualityContract && global::System.Collections.Generic.EqualityComparer<global::Torritix.RENLABEX.Workflow.Models.TelemetryInstrumentationDatatypeCollectAction>.Default.Equals(_Collect, other._Collect) && global::System.Collections.Generic.EqualityComparer<global::Torritix.RENLABEX.Workflow.Models.TelemetryInstrumentationDatatypeRetrieveAction>.Default.Equals(_Retrieve, other._Retrieve));
+            return (object)this == other || ((object)other != null && EqualityContract == other.EqualityContract && global::System.Collections.Generic.EqualityComparer<global::Torritix.DTM.Workflow.Models.TelemetryInstrumentationDatatypeCollectAction>.Default.Equals(_Collect, other._Collect) && global::System.Collections.Generic.EqualityComparer<global::Torritix.DTM.Workflow.Models.TelemetryInstrumentationDatatypeRetrieveAction>.Default.Equals(_Retrieve, other._Retrieve));
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-namespace Torritix.RENLABEX.Workflow.Models
+namespace Torritix.DTM.Workflow.Models
 {
     /// <summary>
     /// Collection settings for one datatype: on-demand snapshot kinds, a duration, and an optional
@@ -62,14 +62,14 @@ namespace Torritix.RENLABEX.Workflow.Models
         {
             // HashSet does not override GetHashCode, so the set hashes by identity. Two actions
             // with equal snapshot kinds in separate sets usually hash differently.
-            return (((global::System.Collections.Generic.EqualityComparer<global::System.Type>.Default.GetHashCode(EqualityContract) * -1521134295 + global::System.Collections.Generic.EqualityComparer<global::System.Collections.Generic.HashSet<Torritix.RENLABEX.Workflow.Models.TelemetryInstrumentationCollectOnDemandSnapshotKind>>.Default.GetHashCode(_OnDemandSnapshot)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.RENLABEX.Workflow.Polymorfic.PolymorphicValue<Torritix.RENLABEX.Workflow.Models.TelemetryDurationInheritableKind, global::System.TimeSpan?>?>.Default.GetHashCode(_Duration)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<global::System.TimeSpan?>.Default.GetHashCode(_CustomCollectionInterval));
+            return (((global::System.Collections.Generic.EqualityComparer<global::System.Type>.Default.GetHashCode(EqualityContract) * -1521134295 + global::System.Collections.Generic.EqualityComparer<global::System.Collections.Generic.HashSet<Torritix.DTM.Workflow.Models.TelemetryInstrumentationCollectOnDemandSnapshotKind>>.Default.GetHashCode(_OnDemandSnapshot)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.DTM.Workflow.Polymorfic.PolymorphicValue<Torritix.DTM.Workflow.Models.TelemetryDurationInheritableKind, global::System.TimeSpan?>?>.Default.GetHashCode(_Duration)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<global::System.TimeSpan?>.Default.GetHashCode(_CustomCollectionInterval));
         }
 
         public virtual bool Equals(TelemetryInstrumentationDatatypeCollectAction? other)
         {
             // The snapshot sets match only when they are the same instance. Equal contents in two
             // separate sets make the actions unequal.
-            return (object)this == other || ((object)other != null && EqualityContract == other.EqualityContract && global::System.Collections.Generic.EqualityComparer<global::System.Collections.Generic.HashSet<global::Torritix.RENLABEX.Workflow.Models.TelemetryInstrumentationCollectOnDemandSnapshotKind>>.Default.Equals(_OnDemandSnapshot, other._OnDemandSnapshot) && global::System.Collections.Generic.EqualityComparer<global::Torritix.RENLABEX.Workflow.Polymorfic.PolymorphicValue<global::Torritix.RENLABEX.Workflow.Models.TelemetryDurationInheritableKind, global::System.TimeSpan?>?>.Default.Equals(_Duration, other._Duration) && global::System.Collections.Generic.EqualityComparer<global::System.TimeSpan?>.Default.Equals(_CustomCollectionInterval, other._CustomCollectionInterval));
+            return (object)this == other || ((object)other != null && EqualityContract == other.EqualityContract && global::System.Collections.Generic.EqualityComparer<global::System.Collections.Generic.HashSet<global::Torritix.DTM.Workflow.Models.TelemetryInstrumentationCollectOnDemandSnapshotKind>>.Default.Equals(_OnDemandSnapshot, other._OnDemandSnapshot) && global::System.Collections.Generic.EqualityComparer<global::Torritix.DTM.Workflow.Polymorfic.PolymorphicValue<global::Torritix.DTM.Workflow.Models.TelemetryDurationInheritableKind, global::System.TimeSpan?>?>.Default.Equals(_Duration, other._Duration) && global::System.Collections.Generic.EqualityComparer<global::System.TimeSpan?>.Default.Equals(_CustomCollectionInterval, other._CustomCollectionInterval));
         }
 
         /// <summary>

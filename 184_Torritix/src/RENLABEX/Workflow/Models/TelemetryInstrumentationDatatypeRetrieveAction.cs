@@ -1,4 +1,4 @@
-namespace Torritix.RENLABEX.Workflow.Models
+namespace Torritix.DTM.Workflow.Models
 {
     /// <summary>
     /// Retrieval settings for one datatype: the inherited lookback fields plus a retrieval option.
@@ -48,14 +48,14 @@ namespace Torritix.RENLABEX.Workflow.Models
         {
             // Extends the base hash with one more step: base * -1521134295 + hash(option). A null
             // option adds 0.
-            return base.GetHashCode() * -1521134295 + global::System.Collections.Generic.EqualityComparer<global::Torritix.RENLABEX.Workflow.Models.TelemetryInstrumentationRetrievalOptionInheritableKind?>.Default.GetHashCode(_RetrievalOption);
+            return base.GetHashCode() * -1521134295 + global::System.Collections.Generic.EqualityComparer<global::Torritix.DTM.Workflow.Models.TelemetryInstrumentationRetrievalOptionInheritableKind?>.Default.GetHashCode(_RetrievalOption);
         }
 
         public virtual bool Equals(TelemetryInstrumentationDatatypeRetrieveAction? other)
         {
             // base.Equals handles null and type mismatch first, so other is non-null when its
             // option is read.
-            return (object)this == other || (base.Equals((global::Torritix.RENLABEX.Workflow.Models.TelemetryLookbackInheritableCommon?)other) && global::System.Collections.Generic.EqualityComparer<global::Torritix.RENLABEX.Workflow.Models.TelemetryInstrumentationRetrievalOptionInheritableKind?>.Default.Equals(_RetrievalOption, other._RetrievalOption));
+            return (object)this == other || (base.Equals((global::Torritix.DTM.Workflow.Models.TelemetryLookbackInheritableCommon?)other) && global::System.Collections.Generic.EqualityComparer<global::Torritix.DTM.Workflow.Models.TelemetryInstrumentationRetrievalOptionInheritableKind?>.Default.Equals(_RetrievalOption, other._RetrievalOption));
         }
 
         protected TelemetryInstrumentationDatatypeRetrieveAction(TelemetryInstrumentationDatatypeRetrieveAction original) : base(original)

@@ -1,6 +1,6 @@
-using Torritix.RENLABEX.Workflow.Polymorfic;
+using Torritix.DTM.Workflow.Polymorfic;
 
-namespace Torritix.RENLABEX.Workflow.Models
+namespace Torritix.DTM.Workflow.Models
 {
     /// <summary>
     /// Lookback fields for retrieval, each typed by an inheritable kind. The record is abstract, so
@@ -66,12 +66,12 @@ namespace Torritix.RENLABEX.Workflow.Models
         {
             // h = ((c*k + r)*k + f)*k + s with k = -1521134295. Null fields add 0. Keep this in
             // step with Equals.
-            return (((global::System.Collections.Generic.EqualityComparer<global::System.Type>.Default.GetHashCode(EqualityContract) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.RENLABEX.Workflow.Polymorfic.PolymorphicValue<Torritix.RENLABEX.Workflow.Models.TelemetryLookbackRelativeInheritableKind, global::System.TimeSpan?>?>.Default.GetHashCode(_LookbackRelative)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.RENLABEX.Workflow.Polymorfic.PolymorphicValue<Torritix.RENLABEX.Workflow.Models.TelemetryLookbackFromInheritableKind, global::System.DateTimeOffset?>?>.Default.GetHashCode(_LookbackFrom)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.RENLABEX.Workflow.Polymorfic.PolymorphicValue<Torritix.RENLABEX.Workflow.Models.TelemetryLookbackSpanInheritableKind, global::System.TimeSpan?>?>.Default.GetHashCode(_LookbackSpan));
+            return (((global::System.Collections.Generic.EqualityComparer<global::System.Type>.Default.GetHashCode(EqualityContract) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.DTM.Workflow.Polymorfic.PolymorphicValue<Torritix.DTM.Workflow.Models.TelemetryLookbackRelativeInheritableKind, global::System.TimeSpan?>?>.Default.GetHashCode(_LookbackRelative)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.DTM.Workflow.Polymorfic.PolymorphicValue<Torritix.DTM.Workflow.Models.TelemetryLookbackFromInheritableKind, global::System.DateTimeOffset?>?>.Default.GetHashCode(_LookbackFrom)) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.DTM.Workflow.Polymorfic.PolymorphicValue<Torritix.DTM.Workflow.Models.TelemetryLookbackSpanInheritableKind, global::System.TimeSpan?>?>.Default.GetHashCode(_LookbackSpan));
         }
 
         public virtual bool Equals(TelemetryLookbackInheritableCommon? other)
         {
-            return (object)this == other || ((object)other != null && EqualityContract == other.EqualityContract && global::System.Collections.Generic.EqualityComparer<Torritix.RENLABEX.Workflow.Polymorfic.PolymorphicValue<Torritix.RENLABEX.Workflow.Models.TelemetryLookbackRelativeInheritableKind, global::System.TimeSpan?>?>.Default.Equals(_LookbackRelative, other._LookbackRelative) && global::System.Collections.Generic.EqualityComparer<Torritix.RENLABEX.Workflow.Polymorfic.PolymorphicValue<Torritix.RENLABEX.Workflow.Models.TelemetryLookbackFromInheritableKind, global::System.DateTimeOffset?>?>.Default.Equals(_LookbackFrom, other._LookbackFrom) && global::System.Collections.Generic.EqualityComparer<Torritix.RENLABEX.Workflow.Polymorfic.PolymorphicValue<Torritix.RENLABEX.Workflow.Models.TelemetryLookbackSpanInheritableKind, global::System.TimeSpan?>?>.Default.Equals(_LookbackSpan, other._LookbackSpan));
+            return (object)this == other || ((object)other != null && EqualityContract == other.EqualityContract && global::System.Collections.Generic.EqualityComparer<Torritix.DTM.Workflow.Polymorfic.PolymorphicValue<Torritix.DTM.Workflow.Models.TelemetryLookbackRelativeInheritableKind, global::System.TimeSpan?>?>.Default.Equals(_LookbackRelative, other._LookbackRelative) && global::System.Collections.Generic.EqualityComparer<Torritix.DTM.Workflow.Polymorfic.PolymorphicValue<Torritix.DTM.Workflow.Models.TelemetryLookbackFromInheritableKind, global::System.DateTimeOffset?>?>.Default.Equals(_LookbackFrom, other._LookbackFrom) && global::System.Collections.Generic.EqualityComparer<Torritix.DTM.Workflow.Polymorfic.PolymorphicValue<Torritix.DTM.Workflow.Models.TelemetryLookbackSpanInheritableKind, global::System.TimeSpan?>?>.Default.Equals(_LookbackSpan, other._LookbackSpan));
         }
 
         /// <summary>

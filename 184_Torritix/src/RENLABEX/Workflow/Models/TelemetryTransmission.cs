@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Torritix.RENLABEX.Workflow.Models
+namespace Torritix.DTM.Workflow.Models
 {
     /// <summary>
     /// Transmission settings, held as named schedules.
@@ -43,13 +43,13 @@ namespace Torritix.RENLABEX.Workflow.Models
         {
             // The schedules dictionary hashes by identity, so the same entries in a separate
             // instance usually give a different hash.
-            return global::System.Collections.Generic.EqualityComparer<global::System.Type>.Default.GetHashCode(EqualityContract) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.RENLABEX.Workflow.Models.TelemetryTransmissionSchedules>.Default.GetHashCode(_Schedules);
+            return global::System.Collections.Generic.EqualityComparer<global::System.Type>.Default.GetHashCode(EqualityContract) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.DTM.Workflow.Models.TelemetryTransmissionSchedules>.Default.GetHashCode(_Schedules);
         }
 
         public virtual bool Equals(TelemetryTransmission? other)
         {
             // Schedules match only when both records hold the same dictionary instance.
-            return (object)this == other || ((object)other != null && EqualityContract == other.EqualityContract && global::System.Collections.Generic.EqualityComparer<global::Torritix.RENLABEX.Workflow.Models.TelemetryTransmissionSchedules>.Default.Equals(_Schedules, other._Schedules));
+            return (object)this == other || ((object)other != null && EqualityContract == other.EqualityContract && global::System.Collections.Generic.EqualityComparer<global::Torritix.DTM.Workflow.Models.TelemetryTransmissionSchedules>.Default.Equals(_Schedules, other._Schedules));
         }
 
         /// <summary>

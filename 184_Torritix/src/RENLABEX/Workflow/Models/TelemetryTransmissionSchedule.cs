@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Torritix.RENLABEX.Workflow.Models
+namespace Torritix.DTM.Workflow.Models
 {
     /// <summary>
     /// A plain class, so it compares by reference. Its string sets and metadata keys are

@@ -1,4 +1,4 @@
-namespace Torritix.RENLABEX.Workflow.Models
+namespace Torritix.DTM.Workflow.Models
 {
     /// <summary>
     /// Keyed by string, ordinal and case-sensitive. Add throws on a duplicate key. The indexer

@@ -1,4 +1,4 @@
-namespace Torritix.RENLABEX.Workflow.Models
+namespace Torritix.DTM.Workflow.Models
 {
     /// <summary>
     /// A plain class, so it compares by reference. Telemetry starts non-null.

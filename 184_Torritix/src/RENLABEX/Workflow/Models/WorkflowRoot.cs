@@ -1,4 +1,4 @@
-namespace Torritix.RENLABEX.Workflow.Models
+namespace Torritix.DTM.Workflow.Models
 {
     /// <summary>
     /// Top-level wrapper that holds one Workflow.
@@ -38,14 +38,14 @@ namespace Torritix.RENLABEX.Workflow.Models
 
         public override int GetHashCode()
         {
-            return global::System.Collections.Generic.EqualityComparer<global::System.Type>.Default.GetHashCode(EqualityContract) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.RENLABEX.Workflow.Models.Workflow>.Default.GetHashCode(_Workflow);
+            return global::System.Collections.Generic.EqualityComparer<global::System.Type>.Default.GetHashCode(EqualityContract) * -1521134295 + global::System.Collections.Generic.EqualityComparer<Torritix.DTM.Workflow.Models.Workflow>.Default.GetHashCode(_Workflow);
         }
 
         public virtual bool Equals(WorkflowRoot? other)
         {
             // Workflow does not override Equals, so two roots are equal only when they hold the
             // same Workflow instance.
-            return (object)this == other || ((object)other != null && EqualityContract == other.EqualityContract && global::System.Collections.Generic.EqualityComparer<global::Torritix.RENLABEX.Workflow.Models.Workflow>.Default.Equals(_Workflow, other._Workflow));
+            return (object)this == other || ((object)other != null && EqualityContract == other.EqualityContract && global::System.Collections.Generic.EqualityComparer<global::Torritix.DTM.Workflow.Models.Workflow>.Default.Equals(_Workflow, other._Workflow));
         }
 
         /// <summary>

@@ -1,10 +1,10 @@
 #region using
 
 using System.Collections;
-using Torritix.RENLABEX.Workflow.Helpers;
-using Torritix.RENLABEX.Workflow.Polymorfic;
-using Torritix.RENLABEX.Workflow.TimeRangeComputing;
-using Torritix.RENLABEX.Workflow.Validation;
+using Torritix.DTM.Workflow.Helpers;
+using Torritix.DTM.Workflow.Polymorfic;
+using Torritix.DTM.Workflow.TimeRangeComputing;
+using Torritix.DTM.Workflow.Validation;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Utilities;
 using Torritix.TechHub.Metadata;
@@ -16,7 +16,7 @@ using Torritix.TechHub.Sdk.Metadata;
 
 #endregion
 
-namespace Torritix.RENLABEX.Workflow.Normalizing;
+namespace Torritix.DTM.Workflow.Normalizing;
 
 /// <summary>
 /// API to normalize workflow json model into typed/strongly-typed Workflow C# objects.
@@ -159,7 +159,7 @@ internal class WorkflowNormalizer : IWorkflowNormalizer
         var telemetryHeader = new TelemetryHeader
         {
             SchemaVersion    = sourceTelemetryHeader?.SchemaVersion ?? "1.0.0",
-            ClientWorkflowId = new WorkflowId(sourceTelemetryHeader?.ClientWorkflowId?.ToString() ?? Guid.NewGuid().ToString()),
+            ClientWorkflowId = new WorkflowId(sourceTelemetryHeader?.ClientWorkflowId?.ToString() ?? Guid.NewGuid().ToString()).Value,
             Version          = sourceTelemetryHeader?.Version ?? "1.0.0",
             Name             = sourceTelemetryHeader?.Name    ?? "1.0.0"
         };
