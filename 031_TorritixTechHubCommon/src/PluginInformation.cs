@@ -201,6 +201,17 @@ namespace Torritix.TechHub.Common
         }
 
         /// <summary>
+        /// Holds the plugin version that plugins name in their requirements.
+        /// </summary>
+        public struct Version
+        {
+            /// <summary>
+            /// Version value.
+            /// </summary>
+            public const string Value = "3.5.13.8973";
+        }
+
+        /// <summary>
         /// Holds workflow plugin IDs.
         /// </summary>
         public struct Workflow

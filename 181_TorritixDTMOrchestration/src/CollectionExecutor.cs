@@ -444,7 +444,7 @@ public class CollectionExecutor : ICollectionExecutor
             try
             {
                 var state = await ClientRequestHandler.GetCurrentInitializationStateAsync().ConfigureAwait(false);
-                return state == InitializationState.SuccessfullyInitialized ? IExecutor.ExecutorStatus.Available : IExecutor.ExecutorStatus.Unavailable;
+                return state == InitializationState.Initialized ? IExecutor.ExecutorStatus.Available : IExecutor.ExecutorStatus.Unavailable;
             }
             // If an exception occurs while the initialization state processing, log it.
             catch (Exception ex)
@@ -483,7 +483,7 @@ public class CollectionExecutor : ICollectionExecutor
         {
             var state = ClientRequestHandler.GetCurrentInitializationStateAsync().Result;
             _log?.Trace($"{nameof(CollectionExecutor)}.{nameof(GetStatusAsync)}: the state is {state}");
-            return state == InitializationState.SuccessfullyInitialized ? IExecutor.ExecutorStatus.Available : IExecutor.ExecutorStatus.Unavailable;
+            return state == InitializationState.Initialized ? IExecutor.ExecutorStatus.Available : IExecutor.ExecutorStatus.Unavailable;
         }
     }
 

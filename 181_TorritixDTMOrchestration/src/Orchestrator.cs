@@ -463,7 +463,7 @@ namespace Torritix.DTM.Orchestration
             void _schedulerInvokeAtStandbySleepResume(IDatatypeItem dataItem)
             {
                 var suspendResumeEvent = dataItem?.SerializedBlob.Deserialize<SuspendResumeEvent>();
-                // Suspend and both resume kinds trigger a rerun. Other event types and a null or
+                // Suspend and the resume kinds trigger a rerun. Other event types and a null or
                 // undeserializable item are ignored.
                 if (suspendResumeEvent is not null && suspendResumeEvent.Type is SuspendResumeEventType.Suspend or
                     SuspendResumeEventType.Resume or SuspendResumeEventType.ResumeFromModernStandby or SuspendResumeEventType.ResumeFromHibernate)

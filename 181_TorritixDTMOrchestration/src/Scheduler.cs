@@ -144,6 +144,40 @@ namespace Torritix.DTM.Orchestration
         }
 
         /// <summary>
+        /// Runs now each daily window whose last local occurrence lies between the given event time
+        /// and now, as a missed invocation (the plugin scheduler has no run-now of its own). With
+        /// missedOnly false every daily window runs, each with its last occurrence.
+        /// </summary>
+        public Task InvokeRegularServiceWindows(DateTime eventTimeUtc, bool missedOnly)
+        {
+            if (_disposedValue)
+            {
+                throw new ObjectDisposedException(nameof(Scheduler));
+            }
+
+            var now = DateTime.Now;
+            foreach (var task in _scheduledTasks.Where(t => t.RepeatUnitOfTime is RepeatUnit.Day).ToList())
+            {
+                var lastOccurrence = now.Date + task.LocalTimeOfDay;
+                if (lastOccurrence > now)
+                {
+                    lastOccurrence = lastOccurrence.AddDays(-1);
+                }
+
+                var lastOccurrenceUtc = lastOccurrence.ToUniversalTime();
+                if (missedOnly && lastOccurrenceUtc < eventTimeUtc.ToUniversalTime())
+                {
+                    continue;
+                }
+
+                _log?.Info($"Invoking the window at {task.LocalTimeOfDay} as missed since {eventTimeUtc:u}.");
+                task.TaskAction(new SchedulerInvocationDetails { ExecutionType = ExecutionType.Missed, IntendedExecutionTimeUTC = lastOccurrenceUtc });
+            }
+
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
         /// Builds a task that first runs at startHour:startMinute and then repeats per repeatUnit
         /// and repeatInterval. Each completed invocation is traced by the task's name.
         /// </summary>

@@ -1,6 +1,6 @@
-// Stands in for the telemetry client SDK (Torritix.DTM.Client.Platinum), which is not in the tree: only the
-// interface by which a client finds the SDK's plugin in its agent, with the members its callers use. No
-// plugin here implements it; a client that looks for one finds none, as on a machine without the SDK.
+// Stands in for the telemetry client SDK (Torritix.DTM.Client.Platinum), which is not in the tree: the
+// interface by which a client finds the SDK's plugin in its agent, with the members its callers use, and that
+// plugin (PlatinumClientSdkPlugin.cs).
 using Torritix.DTM.Common;
 using Torritix.DTM.Platinum.ClientRequestHandler.Interfaces;
 using Torritix.TechHub.Common;

@@ -9,6 +9,7 @@ namespace Torritix.Client.Framework.Security
     public sealed class FileLock : IFileLock
     {
         private readonly bool _readOnly;
+        private readonly FileLockOptions _options;
         private FileStream _stream;
 
         /// <summary>
@@ -26,11 +27,17 @@ namespace Torritix.Client.Framework.Security
         /// <param name="pathCheckOption">The checks made on the path before it is opened.</param>
         /// <param name="readOnly">Whether the lock holder only reads the file; else it may also write it.</param>
         public FileLock(string path, PathCheckOption pathCheckOption, bool readOnly)
+            : this(path, pathCheckOption, readOnly, null)
+        {
+        }
+
+        public FileLock(string path, PathCheckOption pathCheckOption, bool readOnly, FileLockOptions options)
         {
             ArgumentException.ThrowIfNullOrEmpty(path);
 
             Path = System.IO.Path.GetFullPath(path);
             _readOnly = readOnly;
+            _options = options;
             Lock();
         }
 
@@ -53,7 +60,7 @@ namespace Torritix.Client.Framework.Security
         {
             if (!Locked)
             {
-                _stream = new FileStream(Path, FileMode.Open, _readOnly ? FileAccess.Read : FileAccess.ReadWrite, FileShare.Read);
+                _stream = new FileStream(Path, FileMode.Open, _options?.Access ?? (_readOnly ? FileAccess.Read : FileAccess.ReadWrite), _options?.Share ?? FileShare.Read);
             }
         }
 

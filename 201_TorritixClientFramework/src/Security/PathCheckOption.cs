@@ -21,5 +21,7 @@ namespace Torritix.Client.Framework.Security
         /// The path must name an existing file, with no link or junction along it.
         /// </summary>
         AllChecks,
+
+        Default = AllChecks,
     }
 }
