@@ -6,15 +6,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.DTM.Workflow;
-using Torritix.TechHub.Analytics.ClientRequestHandler.Interfaces;
-using Torritix.TechHub.Analytics.Common.DatatypeLogic.Interfaces;
 using Torritix.TechHub.Analytics.Interfaces;
 using Torritix.TechHub.Common;
-using Torritix.TechHub.DataManager.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
-using DCF.Interfaces;
-using Torritix.TechHub.Platform.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Common.Utilities.Extensions;
 using Torritix.Client.Framework.Common;
@@ -25,14 +20,19 @@ using Torritix.TechHub.Common.Utilities.Logging;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler;
 using Torritix.TechHub.Sdk.Exceptions;
-using PluginIds = Torritix.TechHub.Sdk.Common.Constants.PluginIds;
 
 namespace Torritix.TechHub.Analytics;
 
+#if CLASHING_VERSION // the kept pieces declare the base class and interfaces
 public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManager>,
 IClientRequestHandler, IAppRegistration, IStreamingSupport, IDataStreaming,
 IInitializationNotificationSupport, ISecureFileStoreClient
+#else
+public partial class ClientRequestHandler
+#endif
 {
+// Left out: these members stand, in the form their callers match, in the other ClientRequestHandler pieces.
+#if CLASHING_VERSION
     /// <inheritdoc />
     public IAsyncEnumerable<IAnalysisDatatypeItem> RetrieveClientAnalysisDataAsync(
         ClientAppId clientAppId, DatatypeId datatypeId, ItemId itemId, DateTimeOffset fromTime, DateTimeOffset toTime, [EnumeratorCancellation] CancellationToken ct)
@@ -228,6 +228,7 @@ IInitializationNotificationSupport, ISecureFileStoreClient
     {
         return RetrieveSavedAnalysisForClientAsync(clientAppId, rowIds, cancellationToken);
     }
+#endif
 
     /// <inheritdoc />
     public async Task<List<long>> RetrieveAnalysisDataRowIdsForClientAsync(ClientAppId clientAppId,
@@ -279,11 +280,14 @@ IInitializationNotificationSupport, ISecureFileStoreClient
         return await DataManager.RetrieveAnalysisDataRowIdsAsync((ClientAppId?)null, datatypeId, itemId, range, retrievalOption, cts.Token).ConfigureAwait(false);
     }
 
+// Left out: these members stand, in the form their callers match, in the other ClientRequestHandler pieces.
+#if CLASHING_VERSION
     /// <inheritdoc />
     public IAsyncEnumerable<(DatatypeId datatypeId, IAlertDatatypeItem? item)> RetrieveSavedAlertDataAsync(ClientAppId clientAppId, IEnumerable<long> rowIds, [EnumeratorCancellation] CancellationToken cancellationToken)
     {
         return RetrieveSavedAlertForClientAsync(clientAppId, rowIds, cancellationToken);
     }
+#endif
 
     /// <inheritdoc />
     public async Task<List<long>> RetrieveAlertDataRowIdsForClientAsync(ClientAppId clientAppId,

@@ -37,6 +37,16 @@ namespace Torritix.TechHub.Common
         /// <summary>
         /// Orchestrator catch up Nightly report is not available yet
         /// </summary>
-        NightlyReportNotAvailable
+        NightlyReportNotAvailable,
+
+        /// <summary>
+        /// The schedule's transmission is not carried out by this path.
+        /// </summary>
+        NotImplemented,
+
+        /// <summary>
+        /// The transmission was attempted and failed.
+        /// </summary>
+        TransmissionFailed
     }
 }

@@ -52,5 +52,12 @@ namespace Torritix.TechHub.Common
 
             return model;
         }
+
+        /// <summary>
+        /// Maps a reason stored by its name (empty when the data was transmitted) to its model; a
+        /// name with no model gives null.
+        /// </summary>
+        public static NonTransmissionReason? FromString(string? reason)
+            => Enum.TryParse<NonTransmissionReasonEnum>(reason, out var value) ? GetNonTransmissionReason(value) : null;
     }
 }

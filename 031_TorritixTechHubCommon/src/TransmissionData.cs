@@ -31,6 +31,16 @@ public class TransmissionData : BaseTransmissionData
 	public Dictionary<string, string> CustomApplicationMetadata { get; private init; }
 
 	/// <summary>
+	/// Gets or sets the id the workflow manager gives this transmission.
+	/// </summary>
+	public TransmissionId Id { get; set; }
+
+	/// <summary>
+	/// Gets or sets the date this transmission's data was created for.
+	/// </summary>
+	public DateTimeOffset CreationTime { get; set; }
+
+	/// <summary>
 	/// Initializes a new instance of the <see cref="TransmissionData"/> class.
 	/// </summary>
 	/// <param name="clientInfo"> The client information. </param>

@@ -5,4 +5,5 @@ namespace Torritix.TechHub.Common;
 /// <summary>
 /// Record value equality: two statuses are equal when name, time and status all match.
 /// </summary>
-public record WorkflowTransmissionStatus(string scheduleName, TransmissionScheduleTime scheduleTime, TransmissionStatus transmissionStatus);
+public record WorkflowTransmissionStatus(string scheduleName, TransmissionScheduleTime scheduleTime, TransmissionStatus transmissionStatus,
+    NonTransmissionReasons.NonTransmissionReason? nonTransmissionReason = null);

@@ -225,6 +225,29 @@ public sealed class WorkflowDataManager :
     }
 
     /// <summary>
+    /// Streams the stored workflow with its row id; an unknown workflow id gives an empty sequence.
+    /// </summary>
+    public async IAsyncEnumerable<WorkflowRecord> GetWorkflowWithAllRowsAsync(WorkflowId workflowId,
+        [EnumeratorCancellation] CancellationToken cancellationToken)
+    {
+        WorkflowRecord? workflow;
+        try
+        {
+            workflow = await GetWorkflowAsync(workflowId, cancellationToken).ConfigureAwait(false);
+        }
+        catch (InvalidOperationException)
+        {
+            // GetWorkflowAsync throws this when no row holds the id.
+            workflow = null;
+        }
+
+        if (workflow != null)
+        {
+            yield return workflow;
+        }
+    }
+
+    /// <summary>
     /// Gets a workflow based on the workflow id provided
     /// </summary>
     /// <param name="workflowId">Workflow identifier to retrieve</param>

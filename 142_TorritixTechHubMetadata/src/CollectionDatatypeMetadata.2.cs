@@ -60,7 +60,17 @@ namespace Torritix.TechHub.Metadata
 		/// <summary>
 		/// Same as <see cref="OnDemandOnly"/>.
 		/// </summary>
-		Demand = OnDemandOnly
+		Demand = OnDemandOnly,
+
+		/// <summary>
+		/// Same as <see cref="OnDemandOnly"/> (the workflow manager's name).
+		/// </summary>
+		OnDemand = OnDemandOnly,
+
+		/// <summary>
+		/// Collected when a report asks for it.
+		/// </summary>
+		Report
 	}
 	/// <summary>
 	/// Describes the nature of a datatype's changeability

@@ -16,6 +16,7 @@ namespace Torritix.DTM.Workflow {
         TimeRange = 2,
         OnDemand = TimeRange,
         Retrieve = 3,
+        Enabled = TimeRange, // the workflow manager's name for a collect action that runs over its time range
     }
 
     public enum TelemetryActionTimeScope {

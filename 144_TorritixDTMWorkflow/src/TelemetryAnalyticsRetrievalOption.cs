@@ -11,6 +11,8 @@ namespace Torritix.DTM.Workflow {
     /// </summary>
     public enum TelemetryAnalyticsRetrievalOption {
         All,
+        None = All, // no retrieval filter: every row
+        RawData = All, // the analytics handler's name for every stored row, unfiltered
         LastSample,
         LastSamplePerDay,
         AllDaily,

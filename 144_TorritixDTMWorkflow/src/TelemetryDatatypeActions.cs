@@ -67,6 +67,8 @@ namespace Torritix.DTM.Workflow {
         Addressable = 4,
         Public = 8,
         All = OnStart | OnStop | Addressable | Public,
+        Baseline = OnStart, // the workflow manager's name for the snapshot taken at the start
+        Current = OnStop, // the workflow manager's name for the snapshot taken at the end
     }
 
     public enum TelemetryInstrumentationRetrievalOption {

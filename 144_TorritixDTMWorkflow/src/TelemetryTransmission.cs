@@ -25,7 +25,9 @@ namespace Torritix.DTM.Workflow {
 
     public enum TelemetryTransmissionOptions {
         Optional, // Delivery is optional, no retry or delivery failure attempted
-        Required // Delivery is required, DELIVERY is attempted at least once, why DELIVERY does not always equal success
+        Required, // Delivery is required, DELIVERY is attempted at least once, why DELIVERY does not always equal success
+        None, // No encryption is asked for (the workflow manager's transmission options)
+        RequireEncryption // The transmission must be encrypted
     }
 
     /// <summary>

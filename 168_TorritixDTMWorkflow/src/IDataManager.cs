@@ -35,6 +35,11 @@ namespace Torritix.DTM.Workflow
         Task<WorkflowRecord> GetWorkflowAsync(WorkflowId workflowId, CancellationToken cancellationToken);
 
         /// <summary>
+        /// Streams the workflow with its row id; an unknown workflow gives an empty sequence.
+        /// </summary>
+        IAsyncEnumerable<WorkflowRecord> GetWorkflowWithAllRowsAsync(WorkflowId workflowId, CancellationToken cancellationToken);
+
+        /// <summary>
         /// Creates a new workflow.
         /// </summary>
         /// <param name="workflow">

@@ -23,5 +23,11 @@ namespace Torritix.DTM.Workflow
         WorkflowId? ClientWorkflowId = null,
         string? Version = null,
         string? ClientAppName = null,
-        string? ClientAppVersion = null);
+        string? ClientAppVersion = null)
+    {
+        /// <summary>
+        /// The workflow loaded from <see cref="Json"/>, when the workflow manager has loaded it.
+        /// </summary>
+        public Workflow? Workflow { get; init; }
+    }
 }

@@ -13,7 +13,8 @@ namespace Torritix.TechHub.Analytics
     /// What the Analytics Client Request Handler plugin publishes to its clients (the DTM analytics
     /// executor among them): alerts run, subscribed to and read back, and saved analyses read back.
     /// </summary>
-    public interface IClientRequestHandler : Torritix.TechHub.Sdk.Common.PluginInterfaces.IInitializationNotificationSupport
+    public interface IClientRequestHandler : Torritix.TechHub.Sdk.Common.PluginInterfaces.IInitializationNotificationSupport,
+        Torritix.TechHub.Sdk.Common.PluginInterfaces.ClientRequestHandler.IAppRegistration
     {
         /// <summary>Runs the daily analysis of one datatype for the given date (the DTM orchestrator's analytics executor calls it).</summary>
         IAsyncEnumerable<IAnalysisDatatypeItem> RunDailyAnalysisAsync(ClientAppId clientAppId, DatatypeId datatypeId, ItemId itemId, DateTimeOffset date, CancellationToken ct);
@@ -57,5 +58,18 @@ namespace Torritix.TechHub.Analytics
         /// The saved analyses of the range that were made for the client.
         /// </summary>
         IAsyncEnumerable<IAnalysisDatatypeItem> RetrieveSavedAnalysisDataForClientAsync(ClientAppId clientAppId, DatatypeId datatypeId, ItemId itemId, TimeRange range, CancellationToken cancellationToken);
+
+        // The members below are the ones the workflow manager calls (as the analytics client request handler holds them).
+
+        IAsyncEnumerable<IAnalysisDatatypeItem> RunCustomAnalysisAsync(ClientAppId clientAppId, DatatypeId datatypeId, ItemId itemId, DateTimeOffset fromTime, DateTimeOffset toTime, CancellationToken ct);
+        Task<IEnumerable<IAlertDatatypeItem>> RunDefaultAlertAsync(ClientAppId clientAppId, DatatypeId datatypeId, ItemId itemId, DateTimeOffset fromTime, DateTimeOffset toTime, CancellationToken ct);
+        Task<DatatypeStateChangeRequestId> MonitorRealtimeAlertAsync(ClientAppId appId, DatatypeId datatypeId, TimeSpan duration, CancellationToken cancellationToken);
+        Task CancelRealtimeAlertMonitoringRequestAsync(ClientAppId appId, DatatypeStateChangeRequestId datatypeStateChangeRequestId, CancellationToken cancellationToken);
+        Task<List<long>> RetrieveAnalysisDataRowIdsForClientAsync(ClientAppId clientAppId, DatatypeId datatypeId, ItemId itemId, TimeRange range, Torritix.DTM.Workflow.TelemetryAnalyticsRetrievalOption retrievalOption, CancellationToken cancellationToken);
+        Task<List<long>> RetrieveAnalysisDataRowIdsAsync(ClientAppId clientAppId, DatatypeId datatypeId, ItemId itemId, TimeRange range, Torritix.DTM.Workflow.TelemetryAnalyticsRetrievalOption retrievalOption, CancellationToken cancellationToken);
+        Task<List<long>> RetrieveAlertDataRowIdsForClientAsync(ClientAppId clientAppId, DatatypeId datatypeId, ItemId itemId, TimeRange range, Torritix.DTM.Workflow.TelemetryAnalyticsRetrievalOption retrievalOption, CancellationToken cancellationToken);
+        Task<List<long>> RetrieveAlertDataRowIdsAsync(ClientAppId clientAppId, DatatypeId datatypeId, ItemId itemId, TimeRange range, Torritix.DTM.Workflow.TelemetryAnalyticsRetrievalOption retrievalOption, CancellationToken cancellationToken);
+        IAsyncEnumerable<(DatatypeId, IAnalysisDatatypeItem)> RetrieveSavedAnalysisDataAsync(ClientAppId clientAppId, IEnumerable<long>? rowIds = null, CancellationToken cancellationToken = default);
+        IAsyncEnumerable<(DatatypeId, IAlertDatatypeItem)> RetrieveSavedAlertDataAsync(ClientAppId clientAppId, IEnumerable<long> rowIds, CancellationToken cancellationToken = default);
     }
 }

@@ -22,6 +22,10 @@ namespace Torritix.TechHub.Metadata.Interfaces
 		/// alert manager saved when a client asks for its alerts.
 		/// </summary>
 		LocalAlert = 3,
+		/// <summary>
+		/// Same as <see cref="RealTime"/> (the workflow manager's name for the alerts it monitors).
+		/// </summary>
+		Event = RealTime,
 	}
 	/// <summary>
 	/// Member interface for alert datatypes, to specify rules necessary for retrievals

@@ -7,5 +7,15 @@ namespace Torritix.DTM.Workflow.Models {
         Normal,
         High,
         Realtime,
+
+        /// <summary>
+        /// Delivery may be dropped; the workflow manager maps it to the low transmission priority.
+        /// </summary>
+        Optional,
+
+        /// <summary>
+        /// The workflow manager's name for <see cref="High"/>.
+        /// </summary>
+        Required = High,
     }
 }

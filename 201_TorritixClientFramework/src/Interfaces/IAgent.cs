@@ -16,6 +16,8 @@ namespace Torritix.Client.Framework.Interfaces
 
         string ProductName { get; }
 
+        string ProductVersion => AgentConfig.ProductVersion;
+
         /// <summary>
         /// Where the agent and its plugins keep their data.
         /// </summary>

@@ -18,7 +18,6 @@ using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Metadata;
-using DCF.Interfaces.PluginInterfaces.Metadata;
 using IObserver = System.IObserver<Torritix.TechHub.Common.PluginInterfaces.Transmission.TransmissionStatus>;
 
 namespace Torritix.DTM.Workflow
@@ -185,8 +184,8 @@ namespace Torritix.DTM.Workflow
                 clientInfo,
                 configuration,
                 totalPayloadUnits!,
-                metadata: customPayloadmetadata,
-                applicationMetadata: customAppMetaData);
+                customPayloadMetadata: customPayloadmetadata,
+                customApplicationMetadata: customAppMetaData);
 
             // A caller-supplied id is kept; otherwise a new one is created. CreationTime is the
             // caller's target date, not the current time.
@@ -244,7 +243,8 @@ namespace Torritix.DTM.Workflow
                 clientInfo,
                 configuration,
                 totalPayloadUnits,
-                applicationMetadata: customAppMetaData);
+                customPayloadMetadata: null,
+                customApplicationMetadata: customAppMetaData);
             return await _requestHandler.TransmitDataAsync(transmissionData, ct).ConfigureAwait(false);
         }
 

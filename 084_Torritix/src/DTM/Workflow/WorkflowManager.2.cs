@@ -14,8 +14,6 @@ using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Torritix.DTM.Workflow.Loading;
-using Willow.Plugin.Telemetry.Analytics;
-using Willow.Workflow.Telemetry.Schema.Json;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Exceptions;
 using DateTimeOffset = System.DateTimeOffset;
@@ -170,7 +168,7 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
 
         // prepare tdu
         var (collectionDatatypeItems, analysisDatatypeItems, alertDatatypeItems) =
-            await GetItemsForTransmissionAsync(clientInformation.ClientAppId, definition, schedule, ct);
+            await GetItemsForTransmissionAsync(clientInformation.ClientAppId, definition with { Workflow = workflow }, schedule, ct);
 
         // Only failures while building the data unit are logged and turned into a null result.
         // Errors from the workflow lookup, the schedule check or GetItemsForTransmissionAsync
@@ -199,8 +197,8 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
     public async IAsyncEnumerable<DatatypeId> GetCollectionDatatypeIdsAsync(ClientAppId clientAppId, WorkflowId workflowId,
         [EnumeratorCancellation] CancellationToken cancellationToken)
     {
-        await foreach (var item in _transmissionHelper
-            .GetCollectionDatatypeIds(clientAppId, cancellationToken).ConfigureAwait(false))
+        await foreach (var item in GetRequestedDatatypeIdsAsync(workflowId, _dataManager.GetRequestedCollectionDatatypesAsync, cancellationToken)
+            .ConfigureAwait(false))
         {
             yield return item;
         }
@@ -209,12 +207,8 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
     public async IAsyncEnumerable<WorkflowResult<ICollectionDatatypeItem>> GetCollectionDatatypeItemsAsync(ClientAppId clientAppId, WorkflowId workflowId, IEnumerable<DatatypeId> ids,
         [EnumeratorCancellation] CancellationToken cancellationToken)
     {
-        // workflowId is not passed on. Items are selected by client and IDs only, as in the
-        // overloads below.
-        LogUnsupportedWorkflowIdUsage(nameof(GetCollectionDatatypeItemsAsync));
-      
-        await foreach (var item in _transmissionHelper
-            .GetCollectionDatatypeItemsAsync(clientAppId, ids, cancellationToken).ConfigureAwait(false))
+        await foreach (var item in GetDatatypeItemsHelperAsync<ICollectionDatatypeItem>(clientAppId, workflowId, ids, _dataManager.GetRequestedCollectionDatatypesAsync,
+            _dataManager.GetRequestedCollectionDatatypesAsync, _instrumentationCRH.RetrieveSavedCollectionDataAsync, cancellationToken).ConfigureAwait(false))
         {
             yield return item;
         }
@@ -222,8 +216,9 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
 
     public async IAsyncEnumerable<WorkflowResult<ICollectionDatatypeItem>> GetCollectionDatatypeItemsAsync(ClientAppId clientAppId, WorkflowId workflowId, [EnumeratorCancellation] CancellationToken cancellationToken)
     {
-        await foreach (var item in _transmissionHelper
-            .GetCollectionDatatypeItemsAsync(clientAppId, cancellationToken).ConfigureAwait(false))
+        var ids = await GetCollectionDatatypeIdsAsync(clientAppId, workflowId, cancellationToken).ToListAsync(cancellationToken)
+            .ConfigureAwait(false);
+        await foreach (var item in GetCollectionDatatypeItemsAsync(clientAppId, workflowId, ids, cancellationToken).ConfigureAwait(false))
         {
             yield return item;
         }
@@ -232,8 +227,8 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
     public async IAsyncEnumerable<DatatypeId> GetAnalysisDatatypeIdsAsync(ClientAppId clientAppId, WorkflowId workflowId,
         [EnumeratorCancellation] CancellationToken cancellationToken)
     {
-        await foreach (var item in _transmissionHelper
-            .GetAnalysisDatatypeIds(clientAppId, cancellationToken).ConfigureAwait(false))
+        await foreach (var item in GetRequestedDatatypeIdsAsync(workflowId, _dataManager.GetRequestedAnalysisDatatypesAsync, cancellationToken)
+            .ConfigureAwait(false))
         {
             yield return item;
         }
@@ -242,10 +237,8 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
     public async IAsyncEnumerable<WorkflowResult<IAnalysisDatatypeItem>> GetAnalysisDatatypeItemsAsync(ClientAppId clientAppId, WorkflowId workflowId, IEnumerable<DatatypeId> ids,
         [EnumeratorCancellation] CancellationToken cancellationToken)
     {
-        LogUnsupportedWorkflowIdUsage(nameof(GetAnalysisDatatypeItemsAsync));
-         
-        await foreach (var item in _transmissionHelper
-            .GetAnalysisDatatypeItemsAsync(clientAppId, ids, cancellationToken).ConfigureAwait(false))
+        await foreach (var item in GetDatatypeItemsHelperAsync<IAnalysisDatatypeItem>(clientAppId, workflowId, ids, _dataManager.GetRequestedAnalysisDatatypesAsync,
+            _dataManager.GetRequestedAnalysisDatatypesAsync, _analyticsCRH.RetrieveSavedAnalysisDataAsync, cancellationToken).ConfigureAwait(false))
         {
             yield return item;
         }
@@ -254,8 +247,9 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
     public async IAsyncEnumerable<WorkflowResult<IAnalysisDatatypeItem>> GetAnalysisDatatypeItemsAsync(ClientAppId clientAppId,
         WorkflowId workflowId, [EnumeratorCancellation] CancellationToken cancellationToken)
     {
-        await foreach (var item in _transmissionHelper
-            .GetAnalysisDatatypeItemsAsync(clientAppId, cancellationToken).ConfigureAwait(false))
+        var ids = await GetAnalysisDatatypeIdsAsync(clientAppId, workflowId, cancellationToken).ToListAsync(cancellationToken)
+            .ConfigureAwait(false);
+        await foreach (var item in GetAnalysisDatatypeItemsAsync(clientAppId, workflowId, ids, cancellationToken).ConfigureAwait(false))
         {
             yield return item;
         }
@@ -264,8 +258,8 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
     public async IAsyncEnumerable<DatatypeId> GetAlertDatatypeIdsAsync(ClientAppId clientAppId, WorkflowId workflowId,
         [EnumeratorCancellation] CancellationToken cancellationToken)
     {
-        await foreach (var item in _transmissionHelper
-            .GetAlertDatatypeIds(clientAppId, cancellationToken).ConfigureAwait(false))
+        await foreach (var item in GetRequestedDatatypeIdsAsync(workflowId, _dataManager.GetRequestedAlertDatatypesAsync, cancellationToken)
+            .ConfigureAwait(false))
         {
             yield return item;
         }
@@ -274,10 +268,8 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
     public async IAsyncEnumerable<WorkflowResult<IAlertDatatypeItem>> GetAlertDatatypeItemsAsync(ClientAppId clientAppId, WorkflowId workflowId, IEnumerable<DatatypeId> ids,
         [EnumeratorCancellation] CancellationToken cancellationToken)
     {
-        LogUnsupportedWorkflowIdUsage(nameof(GetAlertDatatypeItemsAsync));
-         
-        await foreach (var item in _transmissionHelper
-            .GetAlertDatatypeItemsAsync(clientAppId, ids, cancellationToken).ConfigureAwait(false))
+        await foreach (var item in GetDatatypeItemsHelperAsync<IAlertDatatypeItem>(clientAppId, workflowId, ids, _dataManager.GetRequestedAlertDatatypesAsync,
+            _dataManager.GetRequestedAlertDatatypesAsync, _analyticsCRH.RetrieveSavedAlertDataAsync, cancellationToken).ConfigureAwait(false))
         {
             yield return item;
         }
@@ -286,8 +278,9 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
     public async IAsyncEnumerable<WorkflowResult<IAlertDatatypeItem>> GetAlertDatatypeItemsAsync(ClientAppId clientAppId, WorkflowId workflowId,
         [EnumeratorCancellation] CancellationToken cancellationToken)
     {
-        await foreach (var item in _transmissionHelper
-            .GetAlertDatatypeItemsAsync(clientAppId, cancellationToken).ConfigureAwait(false))
+        var ids = await GetAlertDatatypeIdsAsync(clientAppId, workflowId, cancellationToken).ToListAsync(cancellationToken)
+            .ConfigureAwait(false);
+        await foreach (var item in GetAlertDatatypeItemsAsync(clientAppId, workflowId, ids, cancellationToken).ConfigureAwait(false))
         {
             yield return item;
         }
@@ -303,7 +296,7 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
         ct.ThrowIfCancellationRequested();
 
         await foreach (var item in _dataManager
-                .GetWorkflowHistoryAsync(clientAppId, timeRange, ct).ConfigureAwait(false))
+                .GetWorkflowRequestHistoryAsync(clientAppId, timeRange, ct).ConfigureAwait(false))
         {
             yield return item;
         }

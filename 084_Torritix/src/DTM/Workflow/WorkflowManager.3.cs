@@ -33,7 +33,7 @@ public partial class WorkflowManager
         if (!await TryRegisterWorkflowRequestingClientAsync(workflowRecord.ClientAppId, cancellationToken).ConfigureAwait(continueOnCapturedContext: false))
         {
             string failedToRegisterClientMessage = $"Failed to register client {workflowRecord.ClientAppId} for workflow {workflowRecord.WorkflowId} with Instrumentation and Analytics ClientRequestHandlers.";
-            _log?.Error(failedToRegisterClientMessage, callerMemberName: nameof(StartWorkflowExecutionAsync));
+            _log?.Error(failedToRegisterClientMessage, member: nameof(StartWorkflowExecutionAsync));
             await UpdateWorkflowStatusAndNotifyClientAsync(workflowRecord.ClientAppId, workflowRecord.WorkflowId, new WorkflowFailedStatus(failedToRegisterClientMessage), cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
             throw new WorkflowFailedException(failedToRegisterClientMessage);
         }
@@ -49,7 +49,7 @@ public partial class WorkflowManager
             DateTimeOffset analyticsEnd = analyticsStart.Add(workflow.Telemetry.AnalyticsDuration);
             TimeRange collectionTimeRange = new(collectionStart, collectionEnd);
             TimeRange analyticsTimeRange = new(analyticsStart, analyticsEnd);
-            _log?.Info($"Workflow {workflowRecord.WorkflowId} requested by clientAppId {workflowRecord.ClientAppId} has started.. ", callerMemberName: nameof(StartWorkflowExecutionAsync));
+            _log?.Info($"Workflow {workflowRecord.WorkflowId} requested by clientAppId {workflowRecord.ClientAppId} has started.. ", member: nameof(StartWorkflowExecutionAsync));
             _log?.Trace($"{workflowRecord.WorkflowId}: Collection Duration: {workflow.Telemetry.InstrumentationDuration}");
             // Analytics steps run whenever AnalyticsDuration is zero or positive. A zero duration
             // still runs them; only a negative duration skips them. The same test guards alerts,
@@ -238,11 +238,12 @@ public partial class WorkflowManager
                 // Building the payload
                 var clientInformation = new ClientInformation(clientAppId, productName, productVersion);
                 var scheduleRequest = new TransmissionScheduleRequest(
-                    workflowRequestId: workflowRecord.WorkflowId,
-                    scheduleName: schedule.Name,
-                    clientInformation: clientInformation,
-                    metadata: null,
-                    responseId: null);
+                    WorkflowId: workflowRecord.WorkflowId,
+                    ScheduleName: schedule.Name,
+                    ClientInformation: clientInformation,
+                    CustomPayloadMetadata: null,
+                    TargetDate: null,
+                    TransmissionId: null);
 
                 // An empty collection is passed as the second argument.
                 var tdu = await GetTduForTransmissionScheduleAsync(scheduleRequest, [], ct).ConfigureAwait(continueOnCapturedContext: false);

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.Client.Framework.Security.Interfaces;
-using Torritix.DTM.TransmissionData;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Datatypes;
@@ -26,6 +25,9 @@ namespace Torritix.DTM.Workflow
 {
     public partial class WorkflowManager
     {
+        // Left out: this version gathers items through client request handler calls that stand nowhere and awaits
+        // Task.WhenAll of three result types as a tuple; GetItemsForTransmissionAsync in WorkflowManager.9.cs is built instead.
+#if CLASHING_VERSION
         private async Task<(IEnumerable<WorkflowResult<ICollectionDatatypeItem>> PeriodicCollectionResults, IEnumerable<WorkflowResult<IAnalysisDatatypeItem>> EventBasedAnalysisResults, IEnumerable<WorkflowResult<IAlertDatatypeItem>> RealtimeAlertResults)> GetItemsForTransmissionAsync(ClientAppId clientAppId, WorkflowRecord workflowRecord, TelemetryTransmissionSchedule schedule, CancellationToken ct)
         {
             // Early exit if the clientAppId is not registered for both Instrumentation and Analytics
@@ -75,6 +77,7 @@ namespace Torritix.DTM.Workflow
             // swapped here on purpose.
             return (instrumentationResults, analyticsResults, analyticsAlertResults);
         }
+#endif
 
         private async Task<bool> TryRegisterWorkflowRequestingClientAsync(ClientAppId clientAppId, CancellationToken ct)
         {
@@ -112,7 +115,7 @@ namespace Torritix.DTM.Workflow
         /// <param name="realtimeAlertsDatatypeStateChangeRequestIds">Request Ids representing any realtime alerts.</param>
         /// <param name="cancellationToken">Cancellation token to propagate notification of cancellation.</param>
         /// <returns>Task to await.</returns>
-        private async Task CleanupWorkflowAsync(WorkflowRecord workflowRecord, Workflow workflow, IEnumerable<DatatypeStateChangeRequestId> eventBasedDatatypeStateChangeRequestIds, IEnumerable<DatatypeStateChangeRequestId> realtimeAlertsDatatypeStateChangeRequestIds, CancellationToken cancellationToken)
+        private async Task CleanupWorkflowAsync(WorkflowRecord workflowRecord, Workflow workflow, IEnumerable<DatatypeStateChangeRequestId> eventBasedDatatypeStateChangeRequestIds, IEnumerable<DatatypeStateChangeRequestId> realtimeAlertsDatatypeStateChangeRequestIds, CancellationToken cancellationToken = default)
         {
             // These checks run before any request is cancelled, so a bad record leaves everything
             // untouched.

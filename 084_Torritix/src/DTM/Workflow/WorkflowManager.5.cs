@@ -5,8 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.DTM.Workflow.Common;
-using Torritix.DTM.Workflow.Interfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Metadata;
@@ -49,7 +47,7 @@ namespace Torritix.DTM.Workflow
                 {
                     _log?.Trace($"{nameof(CollectOnDemandDatatypeItemsAsync)}({snapShotFlags}): Collecting on demand data for {action.DatatypeMetadata.Name}");
 
-                    List<(long, ICollectionDatatypeItem)> datatypeItems = await _instrumentationCRH.CollectDatatypeAndRowIdsAsync(clientAppId, action.DatatypeMetadata.DatatypeId, instanceId: ItemId.All, cancellationToken).ConfigureAwait(false);
+                    List<(long, ICollectionDatatypeItem)> datatypeItems = await _instrumentationCRH.CollectDatatypeAndRowIdsAsync(clientAppId, action.DatatypeMetadata.DatatypeId, itemId: ItemId.All, cancellationToken).ConfigureAwait(false);
 
                     // An empty or null result saves nothing and records no exception, so the
                     // datatype is left without results for this request.
@@ -109,9 +107,9 @@ namespace Torritix.DTM.Workflow
                     (
                                     clientAppId,
                                     analyzeAction.DatatypeMetadata.DatatypeId,
-                                    instanceId: ItemId.All,
-                                    start: analyzeAction.TimeRange.Start,
-                                    end: analyzeAction.TimeRange.End,
+                                    itemId: ItemId.All,
+                                    fromTime: analyzeAction.TimeRange.Start,
+                                    toTime: analyzeAction.TimeRange.End,
                                     cancellationToken
                         ).ToListAsync(cancellationToken).ConfigureAwait(false);
 
@@ -150,9 +148,9 @@ namespace Torritix.DTM.Workflow
                     var alertDatatypeItems = await _analyticsCRH.RunDefaultAlertAsync(
                                                                   clientAppId,
                                                                   computeAlertActionInstruction.DatatypeMetadata.DatatypeId,
-                                                                  instanceId: ItemId.All,
-                                                                  start: computeAlertActionInstruction.TimeRange.Start,
-                                                                  end: computeAlertActionInstruction.TimeRange.End,
+                                                                  itemId: ItemId.All,
+                                                                  fromTime: computeAlertActionInstruction.TimeRange.Start,
+                                                                  toTime: computeAlertActionInstruction.TimeRange.End,
                                                                   cancellationToken
                                              ).ConfigureAwait(false);
 
@@ -201,7 +199,7 @@ namespace Torritix.DTM.Workflow
                         _log?.Trace($"{nameof(RetrieveInstrumentationDatatypeItemsAsync)}: Retrieving collection datatype for {collectAction.DatatypeMetadata.Name} with Collect action.");
                         // The collect time range is converted to UTC before the query.
                         rowIds.AddRange(await _instrumentationCRH.RetrieveCollectionDataRowIdsForClientAsync(clientAppId, collectAction.DatatypeMetadata.DatatypeId,
-                                                                                                             instanceId: ItemId.All, collectAction.TimeRange.ToUniversalTime(), cancellationToken).ConfigureAwait(false));
+                                                                                                             itemId: ItemId.All, collectAction.TimeRange.ToUniversalTime(), cancellationToken).ConfigureAwait(false));
                     }
                 }
 
@@ -214,7 +212,7 @@ namespace Torritix.DTM.Workflow
                     // Row ids from Retrieve are appended to any from Collect for the same
                     // datatype.
                     rowIds.AddRange(await _instrumentationCRH.RetrieveCollectionDataRowIdsAsync(clientAppId, retrieveAction.DatatypeMetadata.DatatypeId,
-                                                                                              instanceId: ItemId.All,
+                                                                                              itemId: ItemId.All,
                                                                                               retrieveAction.TimeRange.ToUniversalTime(),
                                                                                               retrieveAction.RetrievalOption,
                                                                                               cancellationToken).ConfigureAwait(false));
@@ -254,7 +252,7 @@ namespace Torritix.DTM.Workflow
                     rowIds.AddRange(await _analyticsCRH.RetrieveAnalysisDataRowIdsForClientAsync
                         (   clientAppId, 
                             analyzeAction.DatatypeMetadata.DatatypeId, 
-                            instanceId: ItemId.All,
+                            itemId: ItemId.All,
                             analyzeAction.TimeRange.ToUniversalTime(), 
                             TelemetryAnalyticsRetrievalOption.None, 
                             cancellationToken ).ConfigureAwait(false)
@@ -269,7 +267,7 @@ namespace Torritix.DTM.Workflow
                     rowIds.AddRange(await _analyticsCRH.RetrieveAnalysisDataRowIdsAsync
                         (   clientAppId, 
                             retrieveAction.DatatypeMetadata.DatatypeId, 
-                            instanceId: ItemId.All,
+                            itemId: ItemId.All,
                             retrieveAction.TimeRange.ToUniversalTime(), 
                             retrieveAction.RetrievalOption, 
                             cancellationToken )
@@ -310,7 +308,7 @@ namespace Torritix.DTM.Workflow
                     // Monitor and Compute share one retrieval call with RetrievalOption None,
                     // differing only in the action's datatype and time range.
                     rowIds.AddRange(await _analyticsCRH.RetrieveAlertDataRowIdsForClientAsync(clientAppId, monitorAction.DatatypeMetadata.DatatypeId,
-                                                                                              instanceId: ItemId.All, monitorAction.TimeRange.ToUniversalTime(),
+                                                                                              itemId: ItemId.All, monitorAction.TimeRange.ToUniversalTime(),
                                                                                               TelemetryAnalyticsRetrievalOption.None, cancellationToken).ConfigureAwait(false));
                 }
 
@@ -321,7 +319,7 @@ namespace Torritix.DTM.Workflow
 
                     _log?.Trace($"{nameof(RetrieveAlertsDatatypeItemsAsync)}: Retrieving alert datatype for {datatype.DatatypeMetadata.Name} for compute action");
                     rowIds.AddRange(await _analyticsCRH.RetrieveAlertDataRowIdsForClientAsync(clientAppId, computeAction.DatatypeMetadata.DatatypeId,
-                                                                                              instanceId: ItemId.All, computeAction.TimeRange.ToUniversalTime(),
+                                                                                              itemId: ItemId.All, computeAction.TimeRange.ToUniversalTime(),
                                                                                               TelemetryAnalyticsRetrievalOption.None, cancellationToken).ConfigureAwait(false));
                 }
 
@@ -331,7 +329,7 @@ namespace Torritix.DTM.Workflow
 
                     _log?.Trace($"{nameof(RetrieveAlertsDatatypeItemsAsync)}: Retrieving alert datatype for {retrieveAction.DatatypeMetadata.Name} for retrieve action");
                     rowIds.AddRange(await _analyticsCRH.RetrieveAlertDataRowIdsAsync(clientAppId, retrieveAction.DatatypeMetadata.DatatypeId,
-                                                                                     instanceId: ItemId.All,
+                                                                                     itemId: ItemId.All,
                                                                                      retrieveAction.TimeRange.ToUniversalTime(),
                                                                                      retrieveAction.RetrievalOption,
                                                                                      cancellationToken).ConfigureAwait(false));

@@ -1,31 +1,15 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using Torritix.DTM.TransmissionData;
-using Torritix.DTM.Workflow.Common;
-using Torritix.DTM.Workflow.Interfaces;
-using Torritix.DTM.Workflow.Processing;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Sdk.Common.Enums;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
-using Workflow = Torritix.DTM.Workflow.Common.Workflow;
-using Torritix.TechHub.Transmission.ClientRequestHandler.Interfaces;
 using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Metadata;
-using Torritix.TechHub.Sdk.Common.Metadata;
-using Torritix.TechHub.Instrumentation.ClientRequestHandler.Interfaces;
-using Torritix.TechHub.Analytics.ClientRequestHandler.Interfaces;
-using Torritix.TechHub.Telemetry.Interfaces;
 
 namespace Torritix.DTM.Workflow
 {
-    [DtpPlugin("{689DA439-A15C-4DD5-BB45-5D3732EF6DC0}", "Workflow Manager Plugin", "Provides access to workflow management")]
-    [Client.Framework.Common.PluginRequires(Id = "{8328a7f0-21b0-41cd-85bf-7e019afd273d}", Version = "3.5.13.8973", AllowDynamicResolving = true)]
-    [Client.Framework.Common.PluginRequires(Id = "{e42712de-b325-4513-961f-46d454d00e43}", Version = "3.5.13.8973", AllowDynamicResolving = true)]
-    [Client.Framework.Common.PluginRequires(Id = "{ee7a4e17-f8e0-4e69-b7c3-3ee7f245880a}", Version = "3.5.13.8973", AllowDynamicResolving = true)]
-    [Client.Framework.Common.PluginRequires(Id = "{3C9306B7-CFBE-4936-8B45-B60C8ACA7EDC}", Version = "3.5.13.8973", AllowDynamicResolving = false)]
     public partial class WorkflowManager : Client.Framework.Interfaces.IAgentPlugin, Client.Framework.Common.IFrameworkPlugin, IWorkflowManager, TechHub.Sdk.Common.PluginInterfaces.IInitializationNotificationSupport, IDisposable
     {
         /// <summary>
@@ -65,7 +49,7 @@ namespace Torritix.DTM.Workflow
             // results.
             EnsureWorkflowIsComplete(workflow);
 
-            await using var asyncEnumerator2 = (getDatatypeRowIdAndExceptionWithDatatypesFunc(workflow.RequestId, datatypeIds, cancellationToken)).ConfigureAwait(false).GetAsyncEnumerator();
+            await using var asyncEnumerator2 = (getDatatypeRowIdAndExceptionWithDatatypesFunc(workflow.RowId.Value, datatypeIds, cancellationToken)).ConfigureAwait(false).GetAsyncEnumerator();
 
             while (await asyncEnumerator2.MoveNextAsync())
             {
@@ -74,7 +58,7 @@ namespace Torritix.DTM.Workflow
                 // remaining datatypes are still yielded.
                 if (exception != null || row == null)
                 {
-                    yield return new WorkflowResult<T>(default, datatypeId, [exception]);
+                    yield return new WorkflowResult<T>(datatypeId, default, exception);
                 }
                 else
                 {
@@ -88,7 +72,7 @@ namespace Torritix.DTM.Workflow
                         datatypeItems.Add(dataItem);
                     }
 
-                    yield return new WorkflowResult<T>(datatypeItems.ToArray(), datatypeId, null);
+                    yield return new WorkflowResult<T>(datatypeId, datatypeItems.ToArray(), null);
                 }
             }
         }

@@ -8,79 +8,22 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Linq;
 using Torritix.Client.Framework.Common;
-using Torritix.Client.Framework.Convenience;
 using Torritix.Client.Framework.Interfaces;
-using Torritix.DCF.Interfaces;
-using Torritix.DCF.Impl.Data;
-using Torritix.DCF.Impl.Items;
 using Torritix.DTM.ConfigurationManager.Interfaces;
-using Torritix.DTM.TransmissionData;
-using Torritix.DTM.TransmissionData.Datatypes;
-using Torritix.DTM.TransmissionData.DataInProgress;
-using Torritix.DTM.Workflow.Common;
-using Torritix.DTM.Workflow.Interfaces;
-using Torritix.DTM.Workflow.Processing;
-using Torritix.TechHub.Platform.Common.EventBus;
-using Torritix.TechHub.Sdk.Common.Communication;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
-using Torritix.TechHub.Common.Datatypes.Alerts;
-using Torritix.TechHub.Common.Datatypes.Collections;
-using Torritix.TechHub.Common.Datatypes.Commands;
-using Torritix.TechHub.Common.Datatypes.Enums;
-using Torritix.TechHub.Common.Datatypes.GenericEvents;
-using Torritix.TechHub.Common.Datatypes.Interfaces;
-using Torritix.TechHub.Common.EventArgs;
-using Torritix.TechHub.Common.EventArgs.Security;
 using Torritix.TechHub.Common.Exceptions;
-using Torritix.TechHub.Common.ExtensionMethods;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
-using Torritix.TechHub.Common.PluginInterfaces.EventBusProvider;
-using Torritix.TechHub.Common.PluginInterfaces.Exceptions;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
-using Torritix.TechHub.Common.PluginInterfaces.ReturnTypes;
-using Torritix.TechHub.Common.PluginInterfaces.Security;
-using Torritix.TechHub.Common.PluginInterfaces.Util;
-using Torritix.TechHub.Common.Security.Policy;
-using Torritix.TechHub.Common.Security.Policy.Attributes;
-using Torritix.TechHub.Common.Security.Policy.Enums;
-using Torritix.TechHub.Common.Security.RemoteAction;
-using Torritix.TechHub.Common.Security.RemoteAction.Attributes;
 using Torritix.TechHub.Instrumentation;
-using Torritix.TechHub.Instrumentation.ClientRequestHandler.Interfaces;
-using Torritix.TechHub.Instrumentation.ClientRequestHandler.Common;
-using Torritix.TechHub.Instrumentation.Security.Interfaces;
-using Torritix.TechHub.Instrumentation.Security.Interfaces.TransitFilter;
-using Torritix.TechHub.Logging;
-using Torritix.TechHub.Plugin;
-using Torritix.TechHub.Plugin.Attributes;
-using Torritix.TechHub.Plugin.Interfaces;
 using Torritix.TechHub.Sdk;
-using Torritix.TechHub.Sdk.Attributes;
-using Torritix.TechHub.Sdk.AdHocReport;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.CommonTypes;
-using Torritix.TechHub.Sdk.Communication;
 using Torritix.TechHub.Sdk.Exceptions;
-using Torritix.TechHub.Sdk.ExtensionMethods;
-using Torritix.TechHub.Sdk.Interfaces;
 using Torritix.TechHub.Sdk.Metadata;
-using Torritix.TechHub.Sdk.PluginInterfaces.Instrumentation;
-using Torritix.TechHub.Sdk.QuickTelemetry;
-using Torritix.TechHub.Sdk.Security.ServiceTag;
-using Torritix.TechHub.Sdk.Utilities;
-using Torritix.TechHub.Sdk.Utilities.Security;
-using Torritix.TechHub.Transmission.ClientRequestHandler.Common;
-using Torritix.TechHub.Sdk.Security;
-using Torritix.TechHub.Utilities;
 using System.Net.NetworkInformation;
 using Torritix.Client.Framework.Security.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
-using Torritix.TechHub.Sdk.Common.Pagination;
-using Torritix.DCF.Impl.ObjectSerializer;
-using Torritix.TechHub.Sdk.Common.ExtensionMethods;
-using Torritix.TechHub.Sdk.Common.Pagination.Interfaces;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using System.Threading;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
@@ -92,6 +35,8 @@ namespace Torritix.DTM.Workflow
     {
 
 
+        // Left out: GetWorkflowRequestHistoryAsync stands in WorkflowManager.2.cs, in the form its callers match.
+#if CLASHING_VERSION
         /// <summary>
         /// Nothing here runs until the caller starts enumerating. A token given through
         /// WithCancellation reaches cancellationToken because of EnumeratorCancellation.
@@ -112,6 +57,7 @@ namespace Torritix.DTM.Workflow
                 yield return record;
             }
         }
+#endif
 
         /// <summary>
         /// Returns three lists in the order collection, analysis, alert. They are filled one after

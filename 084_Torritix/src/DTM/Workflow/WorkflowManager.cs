@@ -3,13 +3,11 @@ using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Interfaces;
 using Torritix.DTM.ConfigurationManager.Interfaces;
 using Torritix.DTM.Workflow.Loading;
-using Torritix.DTM.Workflow.Interfaces;
 using Torritix.TechHub.Analytics;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Attributes;
 using Torritix.TechHub.Instrumentation;
 using Torritix.TechHub.Sdk.Common;
-using Torritix.TechHub.Sdk.Common.Exceptions;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
@@ -19,11 +17,6 @@ using DebugEx = Torritix.TechHub.Sdk.Common.Utilities.Helpers.DebugEx;
 using InitializationNotificationSupport = Torritix.TechHub.Sdk.Common.Utilities.Helpers.InitializationNotificationSupport;
 using PluginProxy = Torritix.TechHub.Sdk.Common.Utilities.Helpers.PluginProxy;
 using Torritix.TechHub.Transmission;
-using Torritix.TechHub.Transmission.ClientRequestHandler;
-using Torritix.DTM.TransmissionData;
-using Torritix.DTM.Workflow.Common;
-using Torritix.DTM.Workflow.Processing;
-using Torritix.TechHub.Instrumentation.ClientRequestHandler;
 using Torritix.TechHub.Sdk.Metadata;
 
 namespace Torritix.DTM.Workflow;
@@ -355,7 +348,7 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
         CancellationToken ct = cts.Token;
         ct.ThrowIfCancellationRequested();
         WaitForInitialization(ct);
-        await using var workflowLock = await _workflowLock.DisposableWaitAsync(TimeSpan.FromMinutes(5), ct)
+        using var workflowLock = await _workflowLock.DisposableWaitAsync(TimeSpan.FromMinutes(5), ct)
             .ConfigureAwait(false);
 
         Workflow workflowConfiguration;
@@ -375,7 +368,7 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
 
         // The id is generated before the checks below. If one of them throws, the id is discarded.
         var workflowId = WorkflowId.New();
-        var clientWorkflowId = workflowConfiguration.Telemetry.Header.ClientWorkflowId;
+        var clientWorkflowId = new WorkflowId(workflowConfiguration.Telemetry.Header.ClientWorkflowId.ToString());
         var version = workflowConfiguration.Telemetry.Header.Version;
 
         // Retrieve the workflow history for the client workflow id and determine if the workflow
@@ -442,7 +435,7 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
         CancellationToken ct = cts.Token;
         ct.ThrowIfCancellationRequested();
         WaitForInitialization(ct);
-        await using var workflowLock = await _workflowLock.DisposableWaitAsync(TimeSpan.FromMinutes(5), ct)
+        using var workflowLock = await _workflowLock.DisposableWaitAsync(TimeSpan.FromMinutes(5), ct)
             .ConfigureAwait(false);
         WorkflowRecord? workflow = await _dataManager.GetWorkflowAsync(workflowId, cancellationToken).ConfigureAwait(false) ??
                                    throw new WorkflowException($"Workflow {workflowId} does not exist");

@@ -7,6 +7,7 @@ using Torritix.TechHub.Instrumentation;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
+using Torritix.Client.Framework.Security;
 
 
 namespace Torritix.TechHub.Workflow
