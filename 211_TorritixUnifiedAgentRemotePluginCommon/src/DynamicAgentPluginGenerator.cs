@@ -19,16 +19,24 @@ namespace Torritix.UnifiedAgent.RemotePlugin.Common
             _log = logger;
         }
 
+        /// <summary>
+        /// A dynamic agent plugin that implements the interface by calling the published plugin: the one of
+        /// that id, or the first that exposes the interface where the id is empty; null where none is
+        /// published, it does not expose the interface or its agent is not connected.
+        /// </summary>
         public async Task<object> ResolvePluginAsync(Guid pluginId, Type interfaceType)
         {
             try
             {
-                var info = await _pluginManagement.GetPluginInfoAsync(pluginId).ConfigureAwait(false);
-                return await _pluginManagement.GetInterfaceAsync(interfaceType, info).ConfigureAwait(false);
+                var info = pluginId == Guid.Empty
+                    ? (await _pluginManagement.GetPluginInfoAsync(interfaceType).ConfigureAwait(false)).First()
+                    : await _pluginManagement.GetPluginInfoAsync(pluginId).ConfigureAwait(false);
+                var plugin = await _pluginManagement.GetInterfaceAsync(interfaceType, info).ConfigureAwait(false);
+                return plugin as IFrameworkPlugin ?? DynamicAgentPlugin.Create(interfaceType, plugin, info);
             }
-            catch (PluginGuidNotFoundException)
+            catch (Exception e) when (e is PluginGuidNotFoundException or PluginTypeNotFoundException or DynamicInterfaceProxyException or PeerNotConnectedException)
             {
-                _log?.Trace($"No published plugin {pluginId:B} to resolve");
+                _log?.Trace($"No published plugin {pluginId:B} of {interfaceType.Name} to resolve: {e.Message}");
                 return null;
             }
         }

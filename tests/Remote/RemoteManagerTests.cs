@@ -1,6 +1,8 @@
 using System.IO.Pipes;
 using StreamJsonRpc;
+using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
+using Torritix.Client.Framework.Common.PluginSource;
 using Torritix.Tests.Framework;
 using Torritix.UnifiedAgent.Common;
 using Torritix.UnifiedAgent.RemotePlugin.Common;
@@ -11,20 +13,57 @@ namespace Torritix.Tests.Remote;
 /// <summary>
 /// 114: the remote plugin manager, which the TechHub service loads beside its settings plugin. A sub-agent
 /// connects to its unelevated pipe, registers, and finds over JSON-RPC the plugins that the agent published.
+/// Between two agents, each with its own pipes, a plugin of one gets a plugin that the other published through
+/// the resolver that the remote plugin manager registers.
 /// </summary>
 public class RemoteManagerTests
 {
     private static readonly string[] ServiceWildcards = ["Torritix.TechHub.dll", "Torritix.UnifiedAgent.RemotePlugin.Manager.dll"];
 
+    private const string GreeterId = "{7B0C1A61-0000-4000-8000-000000000011}";
+
     public interface IGreeter
     {
-        string Greet();
+        Task<string> GreetAsync();
     }
 
     [PublishedUnelevatedInterface(typeof(IGreeter))]
-    public sealed class Greeter : IGreeter
+    public sealed class Greeter(string name) : IGreeter
     {
-        public string Greet() => "hello";
+        public Task<string> GreetAsync() => Task.FromResult("hello from " + name);
+    }
+
+    /// <summary>
+    /// Pipe names of each agent's own, so that two agents of one process each serve their own.
+    /// </summary>
+    [Plugin("{7B0C1A61-0000-4000-8000-000000000010}", "Peer settings")]
+    public sealed class PeerSettingsPlugin : TestPlugin, IUnifiedAgentSettings
+    {
+        public Guid ElevatedPipeName { get; } = Guid.NewGuid();
+
+        public Guid UnelevatedPipeName { get; } = Guid.NewGuid();
+
+        public string CertificateStoreName => "Torritix Trust";
+
+        public string DTHRegistryPath => null;
+
+        public string CompanyName => "Torritix";
+
+        public string ProductName => "Tests";
+
+        public string ServiceName => null;
+    }
+
+    [Plugin("{7B0C1A61-0000-4000-8000-000000000012}", "Greeter consumer")]
+    [PluginRequires(Id = GreeterId, AllowDynamicResolving = true)]
+    public sealed class GreeterConsumerPlugin(IGreeter greeter) : TestPlugin
+    {
+        public IGreeter Greeter { get; } = greeter;
+    }
+
+    private sealed class TestsAssembly() : PluginSource<GreeterConsumerPlugin>(null, typeof(GreeterConsumerPlugin))
+    {
+        protected override IEnumerable<FileInfo> GetAssemblies() => [new FileInfo(typeof(GreeterConsumerPlugin).Assembly.Location)];
     }
 
     [Fact]
@@ -37,7 +76,7 @@ public class RemoteManagerTests
             var manager = agent.FindPluginByType<IRemotePluginManager>();
             var settings = agent.FindPluginByType<IUnifiedAgentSettings>();
             var pluginId = Guid.NewGuid();
-            await ((RemoteManagementAccessor)manager).PluginManagement.PublishPluginAsync(new PublishedPluginInfo { PluginId = pluginId, PluginName = "Greeter" }, new Greeter());
+            await ((RemoteManagementAccessor)manager).PluginManagement.PublishPluginAsync(new PublishedPluginInfo { PluginId = pluginId, PluginName = "Greeter" }, new Greeter("the agent"));
 
             using var pipe = new NamedPipeClientStream(".", settings.UnelevatedPipeName.ToString(), PipeDirection.InOut, PipeOptions.Asynchronous);
             await pipe.ConnectAsync(10000);
@@ -63,6 +102,45 @@ public class RemoteManagerTests
         finally
         {
             agent.StopThread();
+        }
+    }
+
+    [Fact]
+    public async Task APluginOfTheSecondAgentGetsThePluginThatTheFirstPublishedThroughTheResolver()
+    {
+        string[] wildcards = ["Torritix.Tests.dll", "Torritix.UnifiedAgent.RemotePlugin.Manager.dll"];
+        var (first, _) = AgentRunner.Run(wildcards, adhoc: true);
+        var (second, _) = AgentRunner.Run(wildcards, adhoc: true);
+        try
+        {
+            var publisher = ((RemoteManagementAccessor)first.FindPluginByType<IRemotePluginManager>()).PluginManagement;
+            await publisher.PublishPluginAsync(new PublishedPluginInfo { PluginId = Guid.Parse(GreeterId), PluginName = "Greeter" }, new Greeter("the first"));
+            var info = await publisher.GetPluginInfoAsync(Guid.Parse(GreeterId));
+
+            // The first agent registers with the second's remote plugin manager as its sub-agent, with the plugin it published.
+            using var pipe = new NamedPipeClientStream(".", second.FindPluginByType<IUnifiedAgentSettings>().ElevatedPipeName.ToString(), PipeDirection.InOut, PipeOptions.Asynchronous);
+            await pipe.ConnectAsync(10000);
+            using var rpc = JsonRpcFactories.CreateManagementRpc(pipe, null, false);
+            rpc.StartListening();
+            await rpc.InvokeAsync("IRemoteManagement:RegisterSubAgentAsync", info.PublishingAgentInformation);
+            await rpc.InvokeAsync("IRemoteManagement:RegisterPluginAsync", info);
+            var manager = second.FindPluginByType<IRemotePluginManager>();
+            manager.RequestConnectToPeer(info.PublishingAgentInformation, CancellationToken.None);
+            for (var until = DateTime.UtcNow.AddSeconds(10); !manager.IsPeerConnected(info.PublishingAgentInformation) && DateTime.UtcNow < until;)
+            {
+                await Task.Delay(50);
+            }
+
+            Assert.Null(second.PluginManager.FindPluginByType<IGreeter>(PluginResolution.LocalOnly));
+            var consumer = Assert.Single(second.PluginManager.LoadPluginsFromSources(new TestsAssembly()));
+            Assert.Equal("hello from the first", await consumer.Greeter.GreetAsync());
+            var found = await second.PluginManager.FindPluginByTypeAsync(typeof(IGreeter), PluginResolution.ActiveOnly);
+            Assert.Equal("hello from the first", await Assert.IsAssignableFrom<IGreeter>(found).GreetAsync());
+        }
+        finally
+        {
+            second.StopThread();
+            first.StopThread();
         }
     }
 }

@@ -104,16 +104,46 @@ namespace Torritix.Client.Framework.Agent
 
         /// <summary>
         /// With <see cref="PluginResolution.ActiveLoadOnly"/> or <see cref="PluginResolution.ActiveOnly"/>
-        /// only a started plugin is found; else any plugin that the agent created.
+        /// only a started plugin is found; else any plugin that the agent created. Where the agent holds
+        /// none, the dynamic resolvers are asked, unless the resolution is <see cref="PluginResolution.LocalOnly"/>.
         /// </summary>
         public T FindPluginByType<T>(PluginResolution resolution) => (T)FindPluginByType(typeof(T), resolution);
 
-        public Task<IFrameworkPlugin> FindPluginByTypeAsync(Type type, PluginResolution resolution) =>
-            Task.FromResult(FindPluginByType(type, resolution) as IFrameworkPlugin);
+        public async Task<IFrameworkPlugin> FindPluginByTypeAsync(Type type, PluginResolution resolution) =>
+            await FindOrResolveAsync(type, resolution).ConfigureAwait(false) as IFrameworkPlugin;
 
-        public Task<T> FindPluginByTypeAsync<T>(PluginResolution resolution) => Task.FromResult(FindPluginByType<T>(resolution));
+        public async Task<T> FindPluginByTypeAsync<T>(PluginResolution resolution) => (T)await FindOrResolveAsync(typeof(T), resolution).ConfigureAwait(false);
 
-        public object FindPluginByType(Type type, PluginResolution resolution)
+        public object FindPluginByType(Type type, PluginResolution resolution) => FindOrResolveAsync(type, resolution).GetAwaiter().GetResult();
+
+        private async Task<object> FindOrResolveAsync(Type type, PluginResolution resolution) =>
+            FindLocalPluginByType(type, resolution) ?? (resolution == PluginResolution.LocalOnly ? null : await ResolveAsync(Guid.Empty, type).ConfigureAwait(false));
+
+        /// <summary>
+        /// Asks each registered resolver, in turn, for the plugin published elsewhere: by its id, or by the
+        /// interface alone where the id is empty.
+        /// </summary>
+        private async Task<object> ResolveAsync(Guid pluginId, Type type)
+        {
+            IDynamicPluginResolver[] resolvers;
+            lock (_sync)
+            {
+                resolvers = DynamicPluginResolvers.ToArray();
+            }
+
+            foreach (var resolver in resolvers)
+            {
+                var plugin = await resolver.ResolvePluginAsync(pluginId, type).ConfigureAwait(false);
+                if (plugin != null)
+                {
+                    return plugin;
+                }
+            }
+
+            return null;
+        }
+
+        private object FindLocalPluginByType(Type type, PluginResolution resolution)
         {
             if (resolution == PluginResolution.LastRegistered)
             {
@@ -352,11 +382,13 @@ namespace Torritix.Client.Framework.Agent
         /// <summary>
         /// Creates the plugin with the constructor of most parameters that can all be handed on: the
         /// agent, a logger, or an interface of a plugin already created. A plugin whose required plugin
-        /// is missing is not created unless it allows dynamic resolving.
+        /// is missing is not created unless it allows dynamic resolving; then an interface that no plugin
+        /// here has is asked of the dynamic resolvers, by the ids of the missing plugins.
         /// </summary>
         internal IFrameworkPlugin Create(Type type)
         {
             var name = PluginAttributeOf(type).Name ?? type.Name;
+            var dynamicIds = new List<Guid>();
             foreach (var requires in type.GetCustomAttributes<PluginRequiresAttribute>(false))
             {
                 bool present;
@@ -370,11 +402,16 @@ namespace Torritix.Client.Framework.Agent
                     _log.Error($"Plugin {name} not created: the plugin {requires.Id} that it requires is not loaded");
                     return null;
                 }
+
+                if (!present && Guid.TryParse(requires.Id, out var dynamicId))
+                {
+                    dynamicIds.Add(dynamicId);
+                }
             }
 
             foreach (var ctor in type.GetConstructors().OrderByDescending(c => c.GetParameters().Length))
             {
-                var args = ctor.GetParameters().Select(p => Argument(p.ParameterType, type)).ToArray();
+                var args = ctor.GetParameters().Select(p => Argument(p.ParameterType, type, dynamicIds)).ToArray();
                 if (args.Any(a => a == null))
                 {
                     continue;
@@ -402,7 +439,7 @@ namespace Torritix.Client.Framework.Agent
             return null;
         }
 
-        private object Argument(Type parameterType, Type pluginType)
+        private object Argument(Type parameterType, Type pluginType, List<Guid> dynamicIds)
         {
             if (parameterType.IsAssignableFrom(typeof(Agent)))
             {
@@ -414,7 +451,9 @@ namespace Torritix.Client.Framework.Agent
                 return _agent.CreateLogger(pluginType.Name, pluginType);
             }
 
-            return parameterType.IsInterface ? FindPluginByType(parameterType) : null;
+            return parameterType.IsInterface
+                ? FindPluginByType(parameterType) ?? dynamicIds.Select(id => ResolveAsync(id, parameterType).GetAwaiter().GetResult()).FirstOrDefault(p => p != null)
+                : null;
         }
 
         private bool Start(IFrameworkPlugin plugin)

@@ -6,7 +6,8 @@ namespace Torritix.Client.Framework.Common
     public interface IDynamicPluginResolver
     {
         /// <summary>
-        /// The plugin with that id, or null where none is published.
+        /// The plugin with that id, or with the interface alone where the id is empty, as it implements
+        /// the interface; null where none is published.
         /// </summary>
         Task<object> ResolvePluginAsync(Guid pluginId, Type interfaceType);
     }

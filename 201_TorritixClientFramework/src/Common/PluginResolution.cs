@@ -50,9 +50,10 @@ namespace Torritix.Client.Framework.Common
         /// </summary>
         LatestVersionOnly = Any,
         /// <summary>
-        /// The plugins of the agent's own process: an agent finds no other, so the same as Any.
+        /// The plugins that the agent itself created, as Any finds them; no dynamic resolver is asked
+        /// for a plugin that another agent published.
         /// </summary>
-        LocalOnly = Any,
+        LocalOnly = 4,
         /// <summary>
         /// The plugin of the type that the agent created first: the same as Any, whose search takes the first.
         /// </summary>

@@ -3,7 +3,7 @@ namespace Torritix.Client.Framework.Common.Annotations
     /// <summary>
     /// Names a plugin, by its GUID, that must be created before this one; its published interfaces are
     /// handed to this plugin's constructor. With AllowDynamicResolving the plugin is created even when
-    /// the required one is not there.
+    /// the required one is not there, and the interfaces of its constructor are asked of the dynamic resolvers.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
     public class PluginRequiresAttribute : Attribute
