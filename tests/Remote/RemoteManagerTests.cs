@@ -66,6 +66,20 @@ public class RemoteManagerTests
         protected override IEnumerable<FileInfo> GetAssemblies() => [new FileInfo(typeof(GreeterConsumerPlugin).Assembly.Location)];
     }
 
+    /// <summary>
+    /// Connects to the remote plugin manager's pipe and registers the sub-agent, as a sub-agent's client does;
+    /// disposing the connection closes the pipe.
+    /// </summary>
+    private static async Task<JsonRpc> RegisterSubAgentAsync(Guid pipeName, AgentDeets subAgent)
+    {
+        var pipe = new NamedPipeClientStream(".", pipeName.ToString(), PipeDirection.InOut, PipeOptions.Asynchronous);
+        await pipe.ConnectAsync(10000);
+        var rpc = JsonRpcFactories.CreateManagementRpc(pipe, null, false);
+        rpc.StartListening();
+        await rpc.InvokeAsync("IRemoteManagement:RegisterSubAgentAsync", subAgent);
+        return rpc;
+    }
+
     [Fact]
     public async Task ARegisteredSubAgentFindsThePluginThatTheAgentPublished()
     {
@@ -78,10 +92,6 @@ public class RemoteManagerTests
             var pluginId = Guid.NewGuid();
             await ((RemoteManagementAccessor)manager).PluginManagement.PublishPluginAsync(new PublishedPluginInfo { PluginId = pluginId, PluginName = "Greeter" }, new Greeter("the agent"));
 
-            using var pipe = new NamedPipeClientStream(".", settings.UnelevatedPipeName.ToString(), PipeDirection.InOut, PipeOptions.Asynchronous);
-            await pipe.ConnectAsync(10000);
-            using var rpc = JsonRpcFactories.CreateManagementRpc(pipe, null, false);
-            rpc.StartListening();
             var me = new AgentDeets
             {
                 Id = Guid.NewGuid(),
@@ -90,7 +100,7 @@ public class RemoteManagerTests
                 SessionId = System.Diagnostics.Process.GetCurrentProcess().SessionId,
                 RPMVersion = "1.0.0.0",
             };
-            await rpc.InvokeAsync("IRemoteManagement:RegisterSubAgentAsync", me);
+            using var rpc = await RegisterSubAgentAsync(settings.UnelevatedPipeName, me);
             await rpc.InvokeAsync("IRemoteManagement:ReadyForEventsAsync");
 
             var info = await rpc.InvokeAsync<PublishedPluginInfo>("IRemoteManagement:GetPluginInfoAsync", pluginId);
@@ -118,11 +128,7 @@ public class RemoteManagerTests
             var info = await publisher.GetPluginInfoAsync(Guid.Parse(GreeterId));
 
             // The first agent registers with the second's remote plugin manager as its sub-agent, with the plugin it published.
-            using var pipe = new NamedPipeClientStream(".", second.FindPluginByType<IUnifiedAgentSettings>().ElevatedPipeName.ToString(), PipeDirection.InOut, PipeOptions.Asynchronous);
-            await pipe.ConnectAsync(10000);
-            using var rpc = JsonRpcFactories.CreateManagementRpc(pipe, null, false);
-            rpc.StartListening();
-            await rpc.InvokeAsync("IRemoteManagement:RegisterSubAgentAsync", info.PublishingAgentInformation);
+            using var rpc = await RegisterSubAgentAsync(second.FindPluginByType<IUnifiedAgentSettings>().ElevatedPipeName, info.PublishingAgentInformation);
             await rpc.InvokeAsync("IRemoteManagement:RegisterPluginAsync", info);
             var manager = second.FindPluginByType<IRemotePluginManager>();
             manager.RequestConnectToPeer(info.PublishingAgentInformation, CancellationToken.None);
