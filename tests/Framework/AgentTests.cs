@@ -1,8 +1,13 @@
 using Torritix.Client.Framework.Agent;
 using Torritix.Client.Framework.Common;
+using Torritix.Tests.TechHubCommon;
 
 namespace Torritix.Tests.Framework;
 
+/// <summary>
+/// The agents here load the tests' client SDK plugins, which make their agent the agent of the process.
+/// </summary>
+[Collection(ProcessAgentCollection.Name)]
 public class AgentTests
 {
     [Fact]

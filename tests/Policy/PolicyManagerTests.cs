@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Configuration.Memory;
 using Torritix.Client.Framework.Agent;
@@ -109,9 +110,11 @@ public class PolicyManagerTests
         readWriteLock.ReleaseWriteLock(second);
         Assert.Throws<InvalidOperationException>(() => readWriteLock.ReleaseWriteLock(second));
 
-        // The read lock releases itself 100 ms after the last read.
+        // The read lock releases itself 100 ms after the last read; a writer gets in before only on a machine that
+        // stalled this test for that long.
+        var read = Stopwatch.StartNew();
         Assert.True(await readWriteLock.TryGetReadLockAsync(100, default));
-        Assert.False(await readWriteLock.TryGetWriteLockAsync(first, 10, default));
+        Assert.True(!await readWriteLock.TryGetWriteLockAsync(first, 10, default) || read.ElapsedMilliseconds >= 100);
         Assert.True(await readWriteLock.TryGetWriteLockAsync(first, 2000, default));
     }
 

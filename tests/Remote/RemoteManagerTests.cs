@@ -4,6 +4,7 @@ using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
 using Torritix.Client.Framework.Common.PluginSource;
 using Torritix.Tests.Framework;
+using Torritix.Tests.TechHubCommon;
 using Torritix.UnifiedAgent.Common;
 using Torritix.UnifiedAgent.RemotePlugin.Common;
 using Torritix.UnifiedAgent.RemotePlugin.Interfaces;
@@ -14,8 +15,10 @@ namespace Torritix.Tests.Remote;
 /// 114: the remote plugin manager, which the TechHub service loads beside its settings plugin. A sub-agent
 /// connects to its unelevated pipe, registers, and finds over JSON-RPC the plugins that the agent published.
 /// Between two agents, each with its own pipes, a plugin of one gets a plugin that the other published through
-/// the resolver that the remote plugin manager registers.
+/// the resolver that the remote plugin manager registers. Those agents load the tests' client SDK plugins, which
+/// make their agent the agent of the process.
 /// </summary>
+[Collection(ProcessAgentCollection.Name)]
 public class RemoteManagerTests
 {
     private static readonly string[] ServiceWildcards = ["Torritix.TechHub.dll", "Torritix.UnifiedAgent.RemotePlugin.Manager.dll"];
