@@ -1,4 +1,8 @@
+using System.Net.Sockets;
+using Torritix.Client.Framework.Common;
+using Torritix.Client.Framework.Common.PluginConditions;
 using Torritix.MMF.BraveLix;
+using Torritix.ModelManagement.Framework.PolicyPlugin.Interfaces;
 using Torritix.Tests.Framework;
 
 namespace Torritix.Tests.BraveLix;
@@ -7,7 +11,9 @@ namespace Torritix.Tests.BraveLix;
 /// 014 (Torritix.MMF.BraveLix.Plugin) with its server (015), behind the plugin validation: an agent with the wildcards of
 /// the BraveLix sub-agent (016) and no schema constructs and starts the plugin, which starts the local REST server as
 /// its policy says. With the mock SDK that appsettings.json can ask for (MMFSdk:MockEnabled), the policy is the mock
-/// policy (web server on, port 8080, every application) and the models are the mock models.
+/// policy (web server on, port 8080, every application) and the models are the mock models. Without it the plugin takes
+/// the policy plugin (087), whose start the agent does not wait on for ever: that plugin runs once the policy manager
+/// (081) has the agent's start.
 /// </summary>
 [Collection("ModelManagement")]
 public class BraveLixPluginTests
@@ -57,6 +63,37 @@ public class BraveLixPluginTests
         {
             agent.StopThread();
             File.Delete(settings);
+        }
+    }
+
+    [Fact]
+    public async Task InRealModeThePluginStartsTheServerOnThePolicysPortOnceThePolicyPluginRuns()
+    {
+        var (agent, _) = AgentRunner.Run(BraveLixWildcards);
+        try
+        {
+            var policy = agent.FindPluginByType<IProAIStudioPolicy>();
+            var connected = false;
+            for (var until = DateTime.UtcNow.AddSeconds(30); !connected && DateTime.UtcNow < until;)
+            {
+                try
+                {
+                    using var client = new TcpClient();
+                    await client.ConnectAsync("localhost", policy.ServerListenerPort);
+                    connected = true;
+                }
+                catch (Exception e) when (e is SocketException or InvalidOperationException)
+                {
+                    await Task.Delay(200);
+                }
+            }
+
+            Assert.IsType<PluginRunningCondition>(await ((IFrameworkPluginConditionNotification)policy).CurrentConditionAsync());
+            Assert.True(connected, AgentRunner.ReadLog(agent));
+        }
+        finally
+        {
+            agent.StopThread();
         }
     }
 }

@@ -16,7 +16,8 @@ namespace Torritix.Tests.InstrumentationSdk;
 
 /// <summary>
 /// 124 (Torritix.TechHub.Instrumentation.Sdk): the instrumentation client SDK, loaded by an agent with the wildcards of the
-/// BraveLix sub-agent (016) and no validation schema, and joined to the request handler when that plugin starts.
+/// BraveLix sub-agent (016) and no validation schema, and joined to the request handler when that plugin starts. The
+/// BraveLix plugin is left out: its start waits for the policy plugin, and its server is tested in tests/BraveLix.
 /// </summary>
 [Collection(ClientSdkAgentCollection.Name)]
 public class InstrumentationClientSdkTests
@@ -24,7 +25,7 @@ public class InstrumentationClientSdkTests
     private static readonly string[] BraveLixWildcards =
     [
         "Torritix.Client.Framework.Plugin.*.dll", "Torritix.UnifiedAgent.*.dll", "Torritix.ModelManagement.Framework.Sdk.dll",
-        "Torritix.MMF.BraveLix.Plugin.dll", "Torritix.TechHub.Instrumentation.Sdk.dll", "Torritix.Policy.Manager.Client.dll",
+        "Torritix.TechHub.Instrumentation.Sdk.dll", "Torritix.Policy.Manager.Client.dll",
         "Torritix.Policy.Adapter.Intune.dll", "Torritix.ModelManagement.Framework.PolicyPlugin.dll",
     ];
 

@@ -171,7 +171,7 @@ namespace Torritix.Client.Framework.Agent
 
             using var sigint = PosixSignalRegistration.Create(PosixSignal.SIGINT, OnShutdownSignal);
             using var sigterm = PosixSignalRegistration.Create(PosixSignal.SIGTERM, OnShutdownSignal);
-            _pluginManager.LoadAndStartPlugins(AppContext.BaseDirectory);
+            _pluginManager.LoadAndStartPlugins(AppContext.BaseDirectory, () => AgentNotificationsEventHandler?.Invoke(this, AgentNotification.PluginsLoaded));
             IsStarted = true;
             AgentNotificationsEventHandler?.Invoke(this, AgentNotification.AgentStarted);
             _log.Info("Agent started");

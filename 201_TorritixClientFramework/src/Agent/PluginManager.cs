@@ -181,9 +181,16 @@ namespace Torritix.Client.Framework.Agent
         }
 
         /// <summary>
-        /// Loads, creates and starts every plugin found beside the program.
+        /// How long the agent waits for a plugin's start before it goes on to the next.
         /// </summary>
-        public void LoadAndStartPlugins(string directory)
+        internal static readonly TimeSpan StartWait = TimeSpan.FromSeconds(10);
+
+        /// <summary>
+        /// Loads and creates every plugin found beside the program, tells the agent that they are loaded,
+        /// then starts them in turn. A start that has not returned within <see cref="StartWait"/> is logged
+        /// and the agent goes on; the plugin counts as started, and is announced, when its start returns.
+        /// </summary>
+        public void LoadAndStartPlugins(string directory, Action pluginsLoaded)
         {
             var validator = new PluginValidator(_config);
             var candidates = new List<Type>();
@@ -199,14 +206,30 @@ namespace Torritix.Client.Framework.Agent
                 candidates.AddRange(PluginTypes(file));
             }
 
+            var created = Order(candidates).Select(Create).Where(p => p != null).ToList();
+            pluginsLoaded();
             var started = new List<IFrameworkPlugin>();
-            foreach (var type in Order(candidates))
+            foreach (var plugin in created)
             {
-                var plugin = Create(type);
-                if (plugin != null && Start(plugin))
+                var start = Task.Run(() => Start(plugin));
+                if (start.Wait(StartWait))
                 {
-                    started.Add(plugin);
+                    if (start.Result)
+                    {
+                        started.Add(plugin);
+                    }
+
+                    continue;
                 }
+
+                _log.Warning($"Plugin {plugin.GetType().FullName} has not started within {StartWait.TotalSeconds} s; the agent goes on");
+                start.ContinueWith(t =>
+                {
+                    if (t.Result)
+                    {
+                        Announce(PluginsStarted, new PluginsStartedEventArgs([plugin]));
+                    }
+                }, TaskScheduler.Default);
             }
 
             Publish();
