@@ -206,31 +206,9 @@ namespace Torritix.Client.Framework.Agent
                 candidates.AddRange(PluginTypes(file));
             }
 
-            var created = Order(candidates).Select(Create).Where(p => p != null).ToList();
+            var created = Order(candidates).Select(Create).OfType<IFrameworkPlugin>().ToList();
             pluginsLoaded();
-            var started = new List<IFrameworkPlugin>();
-            foreach (var plugin in created)
-            {
-                var start = Task.Run(() => Start(plugin));
-                if (start.Wait(StartWait))
-                {
-                    if (start.Result)
-                    {
-                        started.Add(plugin);
-                    }
-
-                    continue;
-                }
-
-                _log.Warning($"Plugin {plugin.GetType().FullName} has not started within {StartWait.TotalSeconds} s; the agent goes on");
-                start.ContinueWith(t =>
-                {
-                    if (t.Result)
-                    {
-                        Announce(PluginsStarted, new PluginsStartedEventArgs([plugin]));
-                    }
-                }, TaskScheduler.Default);
-            }
+            var started = created.Where(StartWithinWait).ToList();
 
             Publish();
             if (started.Count > 0)
@@ -505,6 +483,29 @@ namespace Torritix.Client.Framework.Agent
                 _log.Error(e, $"Plugin {type} failed to start");
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Starts the plugin as <see cref="Start"/> does, but waits for it only <see cref="StartWait"/>: a start
+        /// that takes longer is logged, and the plugin is announced on its own once its start returns.
+        /// </summary>
+        private bool StartWithinWait(IFrameworkPlugin plugin)
+        {
+            var start = Task.Run(() => Start(plugin));
+            if (start.Wait(StartWait))
+            {
+                return start.Result;
+            }
+
+            _log.Warning($"Plugin {plugin.GetType().FullName} has not started within {StartWait.TotalSeconds} s; the agent goes on");
+            start.ContinueWith(t =>
+            {
+                if (t.Result)
+                {
+                    Announce(PluginsStarted, new PluginsStartedEventArgs([plugin]));
+                }
+            }, TaskScheduler.Default);
+            return false;
         }
 
         private void Publish()
