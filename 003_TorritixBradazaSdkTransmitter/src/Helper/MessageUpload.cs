@@ -568,7 +568,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Helper
 
             uploadResult.Success = result.IsSuccess;
             uploadResult.ForceConfigRefresh = result.ForceConfigRefresh;
-            // On failure this method leaves TransmissionAction as it was on the result passed in.
+            // On failure this method marks the result passed in as RetryNeeded.
             if (result.IsSuccess)
             {
                 uploadResult.ApiResponseTime = watch.ElapsedMilliseconds;
@@ -576,6 +576,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Helper
             }
             else
             {
+                uploadResult.TransmissionAction = TransmissionActionResult.RetryNeeded;
                 SDKLogger.Error($"Upload file/large payload failed, TID:{uploadBlobRequest.EventProfile.TelemetryID}," +
                     $"CID:{uploadBlobRequest.CorrelationId}");
             }
