@@ -125,7 +125,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.BlobStorage
         {
             // Blocks on the async call through .Result, so failures arrive wrapped in
             // AggregateException.
-            return UploadLargePayloadToBlobStorageAsync(configuration, policy, data, totalDataLength, fileName, token, proxySettings).Result;
+            return Task.Run(() => UploadLargePayloadToBlobStorageAsync(configuration, policy, data, totalDataLength, fileName, token, proxySettings)).Result;
         }
 
         /// <summary>
