@@ -91,10 +91,9 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.DTO
                 .SetPriority(CacheItemPriority.Normal)
                 .SetAbsoluteExpiration(dt)
                 .AddExpirationToken(cancellationChangeToken);
-            // Only adds when the key is missing, so a live entry is never replaced. The read asks
-            // for a string while the stored value is EndPointInfo, so an existing entry makes
-            // TryGetValue throw rather than return false.
-            if (!MemoryCache.TryGetValue(strKey, out string _))
+            // Only adds when the key is missing, so a live entry is never replaced. The read
+            // accepts any stored value type, so an existing entry is always found.
+            if (!MemoryCache.TryGetValue(strKey, out object _))
             {
                 MemoryCache.Set(strKey, endPointInfo, cacheEntryOptions);
             }
@@ -131,7 +130,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.DTO
                    // the key and the paused entry to the helper.
                    DisableTransmissionCacheHelper.RemoveCacheConfig(key as string, value as EndPointInfo);
                });
-            if (!MemoryCache.TryGetValue(strKey, out string _))
+            if (!MemoryCache.TryGetValue(strKey, out object _))
             {
                 MemoryCache.Set(strKey, endPointInfo, cacheEntryOptions);
             }
@@ -377,9 +376,9 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.DTO
                 .SetPriority(CacheItemPriority.Normal)
                 .SetAbsoluteExpiration(dt)
                 .AddExpirationToken(cancellationChangeToken);
-            // An existing pause is not extended by a later call. The string-typed lookup has the
-            // same type mismatch as the endpoint info add.
-            if (!MemoryCache.TryGetValue("txctrlcnfg", out string _))
+            // An existing pause is not extended by a later call. The lookup accepts any stored
+            // value type, like the endpoint info add.
+            if (!MemoryCache.TryGetValue("txctrlcnfg", out object _))
             {
                 MemoryCache.Set("txctrlcnfg", newTransmissionControlConfig, cacheEntryOptions);
             }
