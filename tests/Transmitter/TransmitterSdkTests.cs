@@ -199,4 +199,22 @@ public class TransmitterSdkTests : IClassFixture<TransmitterSdkFixture>
             File.Delete(path);
         }
     }
+
+    [Fact]
+    public async Task A_configuration_part_that_expired_is_asked_for_with_its_own_rule_key()
+    {
+        var standard = _sdk.Server.TransmissionConfiguration;
+        // The routing part is cached for no time, so the next load asks for it alone.
+        _sdk.Server.TransmissionConfiguration = standard.Replace("\"roucnf\":{\"ctm\":60", "\"roucnf\":{\"ctm\":0");
+        await _sdk.Client.RefreshTransmissionConfigAsync("jwt", App(), Event(), default, forceRefresh: true);
+        var asked = _sdk.Server.ReceivedAt(IntakeServer.ConfigurationPath).Count();
+
+        await _sdk.Client.RefreshTransmissionConfigAsync("jwt", App(), Event(), default);
+        var request = JObject.Parse(Assert.Single(_sdk.Server.ReceivedAt(IntakeServer.ConfigurationPath).Skip(asked)).BodyText);
+        _sdk.Server.TransmissionConfiguration = standard;
+        await _sdk.Client.RefreshTransmissionConfigAsync("jwt", App(), Event(), default, forceRefresh: true);
+
+        Assert.Equal("stand-in", (string)request["cnfGrpKey"]);
+        Assert.Equal("rou", (string)request["cnfRuleKey"]);
+    }
 }

@@ -164,9 +164,8 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.MessageClient
                     else
                     {
                         transmissionConfigRequest.ConfigGroupId = lclCache?.ConfigurationGroupKey;
-                        // The rule key sent here is the serialization one, not an endpoint one,
-                        // unlike the orchestration method, which sends its own.
-                        transmissionConfigRequest.ConfigRuleKey = lclCache?.SerializationConfig?.RuleKey;
+                        // Uses the endpoint rule key from the stored settings.
+                        transmissionConfigRequest.ConfigRuleKey = lclCache?.EndpointConfiguration?.RuleKey;
                     }
                 }
 
