@@ -423,7 +423,7 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
                 return executeResult.Response;
             }
             //It's an error response
-            ResponseError.Description = executeResult.Error["message"] as string;
+            ResponseError.Description = executeResult.Error.TryGetValue("message", out var message) ? message as string : null;
             return executeResult.Error as TResponseData;
         }
 
