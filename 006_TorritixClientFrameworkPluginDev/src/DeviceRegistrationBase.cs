@@ -309,7 +309,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common
             // after ReregistrationRequiredException gets fresh credentials.
             if (AgentID.Equals(Guid.Empty) || forceReregistration)
             {
-                RegisterEndpoint(forceReregistration, webProxy);
+                RegisterEndpoint(TenantInfo ?? CreateGlobalTenantInfo(), forceReregistration, webProxy);
             }
 
             // Checked again because RegisterEndpoint does not throw on failure; it reports through
