@@ -658,9 +658,8 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Discovery
 
         void AddPropertiesToInfo(string[] csproductProp, IDictionary<string, string> propCollection, ManagementBaseObject item)
         {
-            // Only the first requested name is read, so for multi-property requests only that
-            // first property is ever filled.
-            string propertyName = csproductProp?.FirstOrDefault();
+            // Every requested name is read in turn and filled when it has a value.
+            foreach (string propertyName in csproductProp ?? new string[0])
             if (propertyName != null)
             {
                 try
