@@ -188,7 +188,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Token
 
             // Extra claims cannot replace built-in ones. A duplicate key, ignoring case, surfaces
             // as RegistrationTokenException.
-            foreach (var extra in ExtraObjects)
+            foreach (var extra in ExtraObjects ?? Enumerable.Empty<KeyValuePair<string, string>>())
             {
                 try
                 {
@@ -256,11 +256,11 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Token
                 // including toff.
                 if (value.IsNumber())
                 {
-                    payloadBuilder.Append(System.Globalization.CultureInfo.CurrentCulture, $"\"{key}\": {value}");
+                    payloadBuilder.Append(System.Globalization.CultureInfo.CurrentCulture, $"\"{EscapeJson(key)}\": {value}");
                 }
                 else
                 {
-                    payloadBuilder.Append(System.Globalization.CultureInfo.CurrentCulture, $"\"{key}\": \"{value}\"");
+                    payloadBuilder.Append(System.Globalization.CultureInfo.CurrentCulture, $"\"{EscapeJson(key)}\": \"{EscapeJson(Convert.ToString(value, System.Globalization.CultureInfo.CurrentCulture))}\"");
                 }
             }
 
@@ -287,6 +287,24 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Token
         }
 
         private const int MaxCustomClaimBytesLength = 1000;
+
+        private static string EscapeJson(string s)
+        {
+            var sb = new StringBuilder(s.Length);
+            foreach (var c in s)
+            {
+                switch (c)
+                {
+                    case '"': sb.Append("\\\""); break;
+                    case '\\': sb.Append("\\\\"); break;
+                    default:
+                        if (c < ' ') { sb.Append("\\u").Append(((int)c).ToString("x4", CultureInfo.InvariantCulture)); }
+                        else { sb.Append(c); }
+                        break;
+                }
+            }
+            return sb.ToString();
+        }
 
         /// <summary>
         /// The leaf certificate comes first as standard base64. SignerChain entries are copied
