@@ -309,7 +309,6 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Backup
             catch (Exception ex)
             {
                 _Log?.LogException("Error taking back up : {0}", ex);
-                throw;
             }
         }
 
@@ -317,8 +316,8 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Backup
         /// Order matters: cancel pending copies, wait for running ones, drop pooled connections and
         /// dispose the main context so the file is no longer held, then copy. The current database
         /// is first saved to the temp file so RollbackDatabase can put it back. Errors are logged
-        /// and give false; the token source is disposed and not replaced, so copies queued
-        /// afterwards also read the cancelled token.
+        /// and give false; the token source is disposed and replaced by a fresh one, but the shared
+        /// token is not, so copies queued afterwards also read the cancelled token.
         /// </summary>
         public bool RestoreDbFromBackup()
         {
@@ -329,6 +328,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Backup
             {
                 _tokenSource.Cancel();
                 _tokenSource.Dispose();
+                _tokenSource = new CancellationTokenSource();
 
                 //Wait for all Database Backup tasks to get completed.
                 Task.WaitAll(_TaskList.ToArray());
