@@ -237,6 +237,8 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.DataEncryption.DataStor
 			{
 				if (disposing) // dispose managed objects
 				{
+					try
+					{
 					// The transaction is finished before its command and connection are disposed.
 					if (null != _transaction)
 					{
@@ -271,16 +273,25 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.DataEncryption.DataStor
 						}
 						_dbCommand?.Dispose();
 					}
-
-					// Connections borrowed through the sharing constructor are left for their
-					// owner to dispose.
-					if (_disposeConnection)
-					{
-						Connection?.Dispose();
 					}
-					// The lock is released last, so no other context can use the connection while
-					// it is still being committed or closed.
-					this.ContextLock?.Dispose();
+					finally
+					{
+						try
+						{
+							// Connections borrowed through the sharing constructor are left for their
+							// owner to dispose.
+							if (_disposeConnection)
+							{
+								Connection?.Dispose();
+							}
+						}
+						finally
+						{
+							// The lock is released last, so no other context can use the connection while
+							// it is still being committed or closed.
+							this.ContextLock?.Dispose();
+						}
+					}
 				}
 				_disposed = true;
 			}
