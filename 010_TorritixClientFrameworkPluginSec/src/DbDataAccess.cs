@@ -470,10 +470,13 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
                 {
                     // Unsubscripe OnStateChange event
                     _globalContext.Connection.StateChange -= _databaseBackup.OnStateChange;
+                    // Unregister the change notification
+                    raw.sqlite3_update_hook(_globalContext.Connection.Handle, (delegate_update)null, null);
                     // When backup is turned off, the existing backup files are purged before the
-                    // object is disposed. The field still holds the disposed instance afterwards.
+                    // object is disposed. The field is cleared afterwards.
                     _databaseBackup?.PurgeBackup();
                     _databaseBackup?.Dispose();
+                    _databaseBackup = null;
                 }
             }
             catch (Exception e)
