@@ -293,9 +293,11 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
             }
             else if (_databaseBackup != null)
             {
+                raw.sqlite3_update_hook(_globalContext.Connection.Handle, (delegate_update)null, null);
                 _globalContext.Connection.StateChange -= _databaseBackup.OnStateChange;
                 _databaseBackup?.PurgeBackup();
                 _databaseBackup?.Dispose();
+                _databaseBackup = null;
             }
         }
 
