@@ -72,9 +72,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
         {
             if (_AuthorizationValue == null)
             {
-                // Guarded although the constructor either sets the value or throws; the field is
-                // static, so a Dispose from another instance leaves the disposed value behind
-                // rather than null.
+                // Guarded although the constructor either sets the value or throws.
                 throw new InvalidOperationException("TPM authorization value is null");
             }
 
@@ -222,8 +220,8 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
                     // encrypted auth value
                     using (var optionalEntropyBytes = _ProtectedEntropy == null ? null : _ProtectedEntropy.ToDecryptedBytes())
                     {
-                        // Assigned to a static field: every instance shares one auth value, and
-                        // the last one constructed replaces it.
+                        // Assigned to this instance's field; each instance holds its own copy of
+                        // the auth value.
                         _AuthorizationValue = new ProtectedByteArray(ProtectedData.Unprotect(
                             encryptedByteArray,
                             optionalEntropyBytes?.Data,
@@ -322,7 +320,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
         private readonly ProtectedByteArray? _ProtectedEntropy;
 
         // Authorization Value
-        private static ProtectedByteArray? _AuthorizationValue;
+        private ProtectedByteArray? _AuthorizationValue;
 
         private string? _AuthDirectory;
         private bool disposedValue;
@@ -332,8 +330,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
         {
             if (!disposedValue)
             {
-                // Disposes the shared static auth value, which disables ProtectKey and
-                // UnprotectKey on every other instance too.
+                // Disposes this instance's auth value only; other instances keep their own.
                 _AuthorizationValue?.Dispose();
                 _ProtectedEntropy?.Dispose();
                 disposedValue = true;
