@@ -84,7 +84,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
             {
                 // Only a request for the simulator can replace an existing instance; a later
                 // request for the real TPM gets back whatever instance exists, simulator included.
-                if (_instance != null && useSimulator && (_instance.GetType() != typeof(TcpTpmDevice)))
+                if (_instance != null && useSimulator && ((_instance as TpmDevice)?._tcpTpmDevice == null))
                 {
                     _instance.Dispose();
                     _instance = null;
@@ -395,9 +395,9 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
             }
             finally
             {
-                // A new primary that could not be persisted is still a transient object and must
-                // be flushed, or it would take up TPM object slots.
-                if (persisentHandle != null && newPrimaryCreated && !persisted)
+                // A new primary stays a transient object whether or not a persistent copy was made,
+                // and must be flushed, or it would take up TPM object slots.
+                if (persisentHandle != null && newPrimaryCreated)
                 {
                     Tpm.FlushContext(persisentHandle);
                 }
@@ -524,7 +524,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                     Tpm.FlushContext(keyHandle);
                 }
 
-                if ((persisentHandle != null) && loadedNewPrimary && !persisted)
+                if ((persisentHandle != null) && loadedNewPrimary)
                 {
                     Tpm.FlushContext(persisentHandle);
                 }
@@ -679,7 +679,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                     Tpm.FlushContext(key);
                 }
 
-                if (persisentHandle != null && newPrimaryCreated && !persisted)
+                if (persisentHandle != null && newPrimaryCreated)
                 {
                     Tpm.FlushContext(persisentHandle);
                 }
@@ -792,7 +792,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                     Tpm.FlushContext(key);
                 }
 
-                if (persisentHandle != null && loadedNewPrimary && !persisted)
+                if (persisentHandle != null && loadedNewPrimary)
                 {
                     Tpm.FlushContext(persisentHandle);
                 }
