@@ -151,9 +151,13 @@ public class BraveLixPlugin : BaseAgentPlugin
                 // If WebServerEnabled didn't change then there is nothing to do.
                 return;
             }
-            // Relies on ServerStarted, which stays false while RunAsync is pending, so a disable
-            // during that time skips the stop branch and leaves the host running.
-            if (_aiPolicyPlugin.WebServerEnabled && !ServerStarted)
+            // Recorded before starting, since the start below awaits until the host shuts down;
+            // the same value arriving again is treated as no change and nothing is retried.
+            _previousWebServerEnabled = _aiPolicyPlugin.WebServerEnabled;
+
+            // Relies on _host, which is set while the server runs, so a disable during that time
+            // reaches the stop branch.
+            if (_aiPolicyPlugin.WebServerEnabled && _host == null)
             {
                 _log.Info("Policy change detected: WebServerEnabled changed to true. Starting server...");
                 // Start the server and wait for it to get started
@@ -167,16 +171,12 @@ public class BraveLixPlugin : BaseAgentPlugin
                     _log.Fatal("Error starting server after policy change: " + ex.Message, ex);
                 }
             }
-            else if (!_aiPolicyPlugin.WebServerEnabled && ServerStarted)
+            else if (!_aiPolicyPlugin.WebServerEnabled && _host != null)
             {
                 _log.Info("Policy change detected: WebServerEnabled changed to false. Stopping server...");
                 await StopServerAsync().ConfigureAwait(false);
                 ServerStarted = false;
             }
-
-            // Recorded even when the start failed or a branch was skipped, so the same value
-            // arriving again is treated as no change and nothing is retried.
-            _previousWebServerEnabled = _aiPolicyPlugin.WebServerEnabled;
         }
         catch (Exception ex)
         {
@@ -277,8 +277,9 @@ public class BraveLixPlugin : BaseAgentPlugin
         catch (Exception ex)
         {
             // Any failure, including a cancelled or crashed RunAsync, leaves ServerStarted false;
-            // _host is not cleared, so later starts are ignored until StopServerAsync runs.
+            // _host is cleared so a later start can build a fresh host.
             ServerStarted = false;
+            _host = null;
             throw new Exception("Error starting server", ex);
         }
     }
