@@ -30,10 +30,10 @@ namespace Torritix.MMF.BraveLix.Server.Converters
             // only as close to 0.2 as a float can hold.
             var floatInt = (float)request.Temperature;
 
-            // The audio language is always passed as "english" here, whatever the request's
-            // Language field says. Null audio data is loaded as an empty byte array and does not
+            // The audio language comes from the request's Language field, falling back to
+            // "english" when none is given. Null audio data is loaded as an empty byte array and does not
             // throw at this point.
-            return new AudioTranscriptionInput(Audio.Load(request.AudioData ?? Array.Empty<byte>(), "english"), floatInt);
+            return new AudioTranscriptionInput(Audio.Load(request.AudioData ?? Array.Empty<byte>(), string.IsNullOrEmpty(request.Language) ? "english" : request.Language), floatInt);
         }
         /// <summary>
         /// Holds the form fields of a transcription request. Every reference property except the
@@ -131,8 +131,8 @@ namespace Torritix.MMF.BraveLix.Server.Converters
 
             var floatInt = (float)request.Temperature;
 
-            // Unlike transcription, this passes the request's own Language to Audio.Load. Null
-            // audio data becomes an empty byte array.
+            // This passes the request's own Language to Audio.Load, with no "english" fallback.
+            // Null audio data becomes an empty byte array.
             return new AudioTranslationInput(Audio.Load(request.AudioData ?? Array.Empty<byte>(), request.Language), floatInt);
         }
 
