@@ -65,8 +65,8 @@ namespace Torritix.MMF.BraveLix.Server.Factories
                 {
                     Console.WriteLine("Bypassing the Mode SDK Plugin readiness check..");
                     // Despite its name, the bypass polls once a second with no limit until the
-                    // plugin appears; with a null agent this never finishes.
-                    while (mmSDK is null)
+                    // plugin appears; with a null agent it returns null at once.
+                    while (mmSDK is null && _agent is not null)
                     {
                         Console.WriteLine("MMFSdkFactory:Create: waiting for MMF SDK plugin...");
                         _logger?.Info("MMFSdkFactory:Create: waiting for MMF SDK plugin...");
