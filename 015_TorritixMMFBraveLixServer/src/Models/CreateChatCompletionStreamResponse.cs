@@ -37,7 +37,7 @@ namespace Torritix.MMF.BraveLix.Server.Models
         /// <summary>
         /// Gets or Sets ServiceTier
         /// </summary>
-        [DataMember(Name = "service_tier", EmitDefaultValue = true)]
+        [DataMember(Name = "service_tier", EmitDefaultValue = false)]
         public ServiceTierEnum ServiceTier { get; set; }
 
         /// <summary>
