@@ -49,10 +49,10 @@ namespace Torritix.MMF.BraveLix.Server.Models
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Input is typed object, so == compares references, not content. Two instances built
-            // from separate arrays holding the same strings are unequal.
+            // Input is typed object, so object.Equals is used to compare strings by content. Two
+            // instances built from separate arrays holding the same strings are unequal.
             return 
-                Input == other.Input;
+                object.Equals(Input, other.Input);
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace Torritix.MMF.BraveLix.Server.Models
         /// <returns>Hash code</returns>
         public override int GetHashCode()
         {
-            // Instances that are equal hold the same Input reference, so they always get the same
+            // Instances that are equal hold equal Input values, so they always get the same
             // hash here.
             return HashCode.Combine(Input);
         }
