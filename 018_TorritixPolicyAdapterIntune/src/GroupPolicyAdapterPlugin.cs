@@ -14,7 +14,7 @@ namespace Torritix.Policy.Adapter.Intune;
 
 /// <summary>
 /// Exposes the registry-backed policy provider as a global adapter. Initialization starts in the
-/// constructor, and OnStartPlugin blocks until it finishes.
+/// constructor, and OnStartPlugin blocks until it finishes or the initialization timeout elapses.
 /// </summary>
 [SupportedOSPlatform("windows")]
 [Plugin("{7D981299-2BCA-4DF0-9F09-C7267FF8C20B}",
@@ -108,7 +108,8 @@ public class GroupPolicyAdapterPlugin : IAgentPlugin, IPolicyAdapter
         {   // wait for the task
             // The task is always set by the constructor. If it faulted, waiting throws an
             // AggregateException, which moves the plugin into the error condition below.
-            Task.WaitAll(new[] { _initializationTask! });
+            if (!Task.WaitAll(new[] { _initializationTask! }, _InitializationTimeoutInMilliseconds))
+                throw new TimeoutException($"Initialization did not complete within {_InitializationTimeoutInMilliseconds} ms.");
             PluginCondition = new PluginRunningCondition();
             _Log?.Info($"OnStartPlugin - Plugin {PluginName} started.");
         }
