@@ -201,7 +201,7 @@ public class GroupPolicyConfigurationProvider : IGroupPolicyConfigurationProvide
                 if (!_groupPolicyData.ContainsKey(keyToCheck))
                 {
                     _groupPolicyData[keyToCheck] = string.Empty;    // representing only keys
-                    _RegistryWrapper.CreateSubKey(keyToCheck);
+                    _RegistryWrapper.CreateSubKey(Path.Combine(_GroupPolicyRegistryPath, keyToCheck));
                 }
             }
 
@@ -388,7 +388,7 @@ public class GroupPolicyConfigurationProvider : IGroupPolicyConfigurationProvide
 
         _Log?.Info($"Reloading Policy information as information change was detected at: {monitoredRegistryPath}.");
 
-        _resettableTimer!.StartTimer();          // stop and delay if we don't get notified when we didn't stop.
+        _resettableTimer?.StartTimer();          // stop and delay if we don't get notified when we didn't stop.
     }
 
     private void RaiseChanged()
