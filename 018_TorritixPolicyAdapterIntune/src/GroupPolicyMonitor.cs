@@ -15,6 +15,7 @@ namespace Torritix.Policy.Adapter.Intune
         private readonly bool isMachine; // true to monitor machine policy, false to monitor user policy
         private readonly ManualResetEvent eventToWait;
         private readonly INativeMethods nativeMethodsInstance;
+        private int disposed;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="GroupPolicyMonitor"/> class.
@@ -85,9 +86,13 @@ namespace Torritix.Policy.Adapter.Intune
         /// </summary>
         public void Dispose()
         {
+            if (Interlocked.Exchange(ref this.disposed, 1) != 0)
+            {
+                return;
+            }
+
             // Unregistering comes before closing so the system stops signaling the event before
-            // the handle becomes invalid; Dispose has no guard, so a second call repeats both
-            // native calls on the same handle.
+            // the handle becomes invalid; only the first Dispose call releases the handle.
             nativeMethodsInstance.UnregisterGPNotificationWrapper(this.eventHandle);
             this.eventToWait.Dispose();
             // The native handle is closed last, after the managed wrapper that only borrowed it
