@@ -99,8 +99,8 @@ namespace Torritix.Policy.Adapter.RemotePolicy
 
             string cacheFolder = Path.Combine(whereToRoot, CACHE_FOLDER);
 
-            // Any failure is logged and rethrown; this covers a redirection found along the path,
-            // because the create-and-secure step catches its own errors.
+            // Any failure is logged and rethrown; this covers a redirection found along the path
+            // and a folder that cannot be created, because the securing step catches its own errors.
             try
             {
                 CreateFolderWithIntegrity(cacheFolder, runningMode, _Log);
@@ -172,11 +172,11 @@ namespace Torritix.Policy.Adapter.RemotePolicy
                 return;
             }
 
+            // Build the folder
+            Filesystem.Instance.DirectoryCreate(cacheFolder);
+
             try
             {
-                // Build the folder
-                Filesystem.Instance.DirectoryCreate(cacheFolder);
-
                 // Request the ACL for the folder
                 DirectoryInfo windowsDirectory = new DirectoryInfo(cacheFolder);
                 // The ACL that comes back is not used; it is replaced by the one built below.
@@ -191,8 +191,8 @@ namespace Torritix.Policy.Adapter.RemotePolicy
             }
             catch (Exception ex)
             {
-                // Creation or ACL errors are only traced and not rethrown, so the caller still
-                // gets the path even if it was not secured.
+                // ACL errors are only traced and not rethrown, so the caller still gets the
+                // created path even if it was not secured.
                 if (log != null)
                 {
                     log.Trace(ex, "CreateFolderWithIntegrity Exception thrown when cache creating directory.");
