@@ -332,12 +332,13 @@ namespace Torritix.Policy.Adapter.RemotePolicy
                 var configInfo = _configurationCache.GetConfigInfo(key);
                 if (configInfo != null)
                 {
-                    // We need to release the lock to avoid timeout waiting for response
-                    Monitor.Exit(_ConfigInfoWriteLock);
-
                     // If it is found in cache we are just overwriting it
                     configInfo.IsKeyAvailable = true;
                     configInfo.KeyValue = value;
+                    _configurationCache.IsModified = true;
+
+                    // We need to release the lock to avoid timeout waiting for response
+                    Monitor.Exit(_ConfigInfoWriteLock);
                 }
                 else
                 {
@@ -544,18 +545,16 @@ namespace Torritix.Policy.Adapter.RemotePolicy
         /// </summary>
         private void InitializePolicyCapabilityPlugin()
         {
-            // Both the constructor task and PluginsStarted call this. Once a plugin is held, later
-            // calls do nothing.
-            if (_policyCapabilityPlugin != null)
+            // Both the constructor task and PluginsStarted call this. A plugin already held is
+            // kept, and its handlers are attached again.
+            if (_policyCapabilityPlugin == null)
             {
-                return;
+                // Get the first Common Capability Plugin
+                _Log?.Info($"{nameof(InitializePolicyCapabilityPlugin)} - Initializing Policy Capability Plugin.");
+                // The first registered capability plugin is used, unlike the adapter manager, which
+                // takes the last registered one.
+                _policyCapabilityPlugin = _PluginManager.FindPluginByType<IPolicyCapability>(PluginResolution.FirstRegistered);
             }
-
-            // Get the first Common Capability Plugin
-            _Log?.Info($"{nameof(InitializePolicyCapabilityPlugin)} - Initializing Policy Capability Plugin.");
-            // The first registered capability plugin is used, unlike the adapter manager, which
-            // takes the last registered one.
-            _policyCapabilityPlugin = _PluginManager.FindPluginByType<IPolicyCapability>(PluginResolution.FirstRegistered);
 
             if (_policyCapabilityPlugin != null)
             {
@@ -577,6 +576,7 @@ namespace Torritix.Policy.Adapter.RemotePolicy
             var pluginWithConditionNotification = _policyCapabilityPlugin as IFrameworkPluginConditionNotification;
             if (pluginWithConditionNotification != null)
             {
+                pluginWithConditionNotification.PluginConditionChangeHandler -= OnPluginConditionChangeHandler;
                 pluginWithConditionNotification.PluginConditionChangeHandler += OnPluginConditionChangeHandler;
                 CheckPolicyCapabilityPluginCurrentCondition();
             }
