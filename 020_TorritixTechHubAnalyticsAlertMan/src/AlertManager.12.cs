@@ -236,7 +236,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
 
 
             //<remarks>match server alert metadata to metadata we want to inspect</remarks>
-            var joined3 = receivedAlerts!.Join(filteredWithAppIds, o => o!.AlertParameters, f => f.Item2.Value.Parameters, (rcv, tform) => new { rcv, tform });
+            var joined3 = receivedAlerts!.Join(filteredWithAppIds, o => o!.AlertParameters, f => f.Item2.Value.Parameters, (rcv, tform) => new { rcv, tform }).ToList();
             // This join matches received alert metadata to validated items by parameters, where
             // the earlier join matched the items under inspection.
             var joined4 = joined3.Select(j => new DependencySample(DateTimeOffset.UtcNow, j.tform.Item2));
