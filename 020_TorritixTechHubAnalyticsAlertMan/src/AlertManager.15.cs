@@ -46,10 +46,10 @@ namespace Torritix.TechHub.Analytics.AlertManager
                 }));
 
             (Type, DatatypeId) dependencyKey = dependencies.Keys.FirstOrDefault(k => k.Item2 == datatypeId);
-            // The added data is also appended to the samples of its own datatype's dependency
-            // entry, so alerts see the new items next to any stored data gathered above.
+            // Added items not already held there are appended to the samples of its own datatype's
+            // dependency entry, so alerts see the new items next to any stored data gathered above.
             List<long> dataIds = await _instrumentationDm.RetrieveCollectionDataIdsAsync(datatypeId, data, ct).ToListAsync(ct);
-            dependencies[dependencyKey].AddRange(data.Zip(dataIds, (d, id) => (d, id)).Select(s => new DependencySample() { Id = s.id, Data = s.d }));
+            dependencies[dependencyKey].AddRange(data.Zip(dataIds, (d, id) => (d, id)).Where(s => !dependencies[dependencyKey].Any(e => ReferenceEquals(e.Data, s.d))).Select(s => new DependencySample() { Id = s.id, Data = s.d }).ToList());
 
             // need to gather and group by similar parameters so we don't make redundant calculations
             Dictionary<ClientAppId, List<(IAlertParameters, IAlertDatatypeItem)>> alertSet = [];
