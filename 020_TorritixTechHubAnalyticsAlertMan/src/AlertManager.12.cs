@@ -248,7 +248,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                 _results.AddRange(joined4);
 
             // <remarks>No further analysis to perform on alert metadata.</remarks>
-            return (ResponseStatus.Success, _results.Select(r => r.Metadata as IAlertDatatypeMetadata ?? default).ToList());
+            return (ResponseStatus.Success, _results.Select(r => new ItemAndAppIds<IAlertDatatypeMetadata>(r.Metadata as IAlertDatatypeMetadata ?? default, clientAppIds)).ToList());
         }
         else
         {
@@ -310,9 +310,8 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
             {
                 //<remarks>Need to transform alert actions to what the CLI would have done.</remarks>
                 var transformedItem = AlertValidator.TransformAction((item.Item3 as IAlert)!);
-                // The existence check compares the untransformed injected item, while the index
-                // lookup below compares the transformed one. The two can disagree.
-                var existingAlert = aggregated.FirstOrDefault(i => (i.Item as IAlert)!.Equals(item.Item3));
+                // The existence check and the index lookup below both compare the transformed item.
+                var existingAlert = aggregated.FirstOrDefault(i => i.Item!.Equals(transformedItem));
 
                 //<remarks>2. if alert metadata exists for app id, add it to the item app id dependencies.</remarks>
                 var index = aggregated.FindIndex(i => i.Item!.Equals(transformedItem));
@@ -652,13 +651,12 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                                 {
                                     AnalyticsAppId analyticsAppId = new(EnsureValidCategory(clientAppId, category, severity));
 
-                                    // ServiceAlert gets an empty ClientActions rather than the
-                                    // request's actions.
+                                    // ServiceAlert gets the request's actions, passed positionally.
                                     var alert = new ServiceAlert(
                                         severity,
                                         category,
                                         request.Message,
-                                        new ClientActions(),
+                                        request.ClientActions,
                                         threshold: threshold)
 
                                     {

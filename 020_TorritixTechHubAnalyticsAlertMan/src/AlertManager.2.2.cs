@@ -228,7 +228,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
 
 
             //<remarks>match server alert metadata to metadata we want to inspect</remarks>
-            var joined3 = receivedAlerts!.Join(filteredWithAppIds, o => o!.AlertParameters, f => f.Item2.Value.Parameters, (rcv, tform) => new { rcv, tform });
+            var joined3 = receivedAlerts!.Join(filteredWithAppIds, o => o!.AlertParameters, f => f.Item2.Value.Parameters, (rcv, tform) => new { rcv, tform }).ToList();
             // Received metadata is matched to validated items by parameters, unlike the
             // inspected-items join above.
             var joined4 = joined3.Select(j => new DependencySample(DateTimeOffset.UtcNow, j.tform.Item2));
@@ -240,7 +240,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                 _results.AddRange(joined4);
 
             // <remarks>No further analysis to perform on alert metadata.</remarks>
-            return (ResponseStatus.Success, _results.Select(r => r.Metadata as IAlertDatatypeMetadata ?? default).ToList());
+            return (ResponseStatus.Success, _results.Select(r => new ItemAndAppIds<IAlertDatatypeMetadata>(r.Metadata as IAlertDatatypeMetadata ?? default, clientAppIds)).ToList());
         }
         else
         {
@@ -300,9 +300,8 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
             {
                 //<remarks>Need to transform alert actions to what the CLI would have done.</remarks>
                 var transformedItem = AlertValidator.TransformAction((item.Item3 as IAlert)!);
-                // Existence is checked on the raw injected item, while the index below uses the
-                // transformed item.
-                var existingAlert = aggregated.FirstOrDefault(i => (i.Item as IAlert)!.Equals(item.Item3));
+                // Existence and the index below are both checked against the transformed item.
+                var existingAlert = aggregated.FirstOrDefault(i => i.Item!.Equals(transformedItem));
 
                 //<remarks>2. if alert metadata exists for app id, add it to the item app id dependencies.</remarks>
                 var index = aggregated.FindIndex(i => i.Item!.Equals(transformedItem));
@@ -634,13 +633,12 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                                 {
                                     AnalyticsAppId analyticsAppId = new(EnsureValidCategory(clientAppId, category, severity));
 
-                                    // The request's client actions are not passed here; an empty
-                                    // ClientActions is used.
+                                    // The request's client actions are passed positionally here.
                                     var alert = new ServiceAlert(
                                         severity,
                                         category,
                                         request.Message,
-                                        new ClientActions(),
+                                        request.ClientActions,
                                         threshold: threshold)
 
                                     {
