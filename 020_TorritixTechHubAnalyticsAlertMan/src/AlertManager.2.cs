@@ -318,7 +318,8 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                 if (existing != null)
                 {
                     // The request object was already built and its expiry watch started before
-                    // this throw. Once the watch fires, it cancels by client, datatype and item.
+                    // this throw, so the watch is stopped here before the request is rejected.
+                    request.Stop();
                     throw new DuplicateRequestException($"Client {request.ClientAppId} already has custom parameters for {metadata.Name}");
                 }
             }
