@@ -69,8 +69,8 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
             var datatypeId = metadata.DatatypeId;
 
             var observers = Enumerable.Empty<KeyValuePair<ClientAppId, ObserverAndParameters>>();
-            // The observer map is read only while the async lock is held. The matches stay a lazy
-            // query, so they are filtered after the lock is released.
+            // The observer map is read only while the async lock is held. The matches are copied
+            // to a list before the lock is released, and filtered afterwards.
             using (await _observersAccess.DisposableWaitAsync(ct))
             {
                 IEnumerable<KeyValuePair<ClientAppId, ObserverAndParameters>> matches;
@@ -91,7 +91,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                         .SelectMany(kvp => kvp.Value);
                 }
 
-                observers = observers.Concat(matches);
+                observers = observers.Concat(matches).ToList();
             }
 
             // The observer list is filtered to entries whose key equals the requesting client, so
@@ -100,6 +100,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
             var observerCap = observers?
                 .Where(kvp => kvp.Key.Equals(clientAppId))
                 .Select(kvp => kvp.Key)
+                .Distinct()
                 .ToDictionary(k => k, k => alertSet);
 
             if (observerCap?.Any() == true)
