@@ -34,14 +34,20 @@ namespace Torritix.TechHub.Analytics.AlertManager
         private async Task CallbackClientAlertsAsync(DatatypeId datatypeId, Dictionary<ClientAppId, IEnumerable<(IAlertParameters, IAlertDatatypeItem)>> alertSet, CancellationToken ct)
         {
             // Every exception from the removal or from an observer's OnNext is logged, not thrown.
-            // One failing observer therefore ends delivery for the rest of the batch without the
-            // caller knowing.
+            // A failing removal or observer does not stop delivery to the rest of the batch.
             try
             {
                 // Expired subscriptions are removed before any lookups, so an expired subscription
-                // never receives this batch. The null argument is passed as it stands to the
-                // removal call.
-                await RemoveExpiredAlertSubscriptionAsync(null, ct).ConfigureAwait(false);
+                // never receives this batch unless the removal fails. The null argument is passed
+                // as it stands to the removal call.
+                try
+                {
+                    await RemoveExpiredAlertSubscriptionAsync(null, ct).ConfigureAwait(false);
+                }
+                catch (Exception ex) when (ex is not OperationCanceledException)
+                {
+                    _log.Error(ex, "An exception occurred removing expired alert subscriptions in CallbackClientAlertsAsync");
+                }
 
                 foreach (var (clientAppId, items) in alertSet)
                 {
@@ -56,13 +62,27 @@ namespace Torritix.TechHub.Analytics.AlertManager
                         // Check for all versions of this matching datatype
                         if (_observers.TryGetValue(all, out var subscriptions) && subscriptions.TryGetValue(clientAppId, out var subscription) && subscription.Params.Equals(p))
                         {
-                            subscription.Observer.OnNext(d);
+                            try
+                            {
+                                subscription.Observer.OnNext(d);
+                            }
+                            catch (Exception ex)
+                            {
+                                _log.Error(ex, "An exception occurred in an alert observer in CallbackClientAlertsAsync");
+                            }
                         }
 
                         // Check for specific version of this datatype if it exists
                         if (_observers.TryGetValue(specific, out var subscriptions2) && subscriptions2.TryGetValue(clientAppId, out var subscription2) && subscription2.Params.Equals(p))
                         {
-                            subscription2.Observer.OnNext(d);
+                            try
+                            {
+                                subscription2.Observer.OnNext(d);
+                            }
+                            catch (Exception ex)
+                            {
+                                _log.Error(ex, "An exception occurred in an alert observer in CallbackClientAlertsAsync");
+                            }
                         }
                     }
                 }
