@@ -73,9 +73,9 @@ public partial class AlertManager : BaseAnalyticsManager<
         // One identifier is created per call and stamped on every item, which links them as a
         // single alert.
         var alertId = AlertId.New();
-        // The score sees the dependencies keyed by Type only, so two entries with the same Type
-        // but different DatatypeIds make ToDictionary throw.
-        var score = ComputeScore(metadata, fromTime, toTime, dependencies.ToDictionary(static kvp => kvp.Key.Item1, static kvp => kvp.Value));
+        // The score sees the dependencies keyed by Type only, so the samples of entries with the
+        // same Type but different DatatypeIds are merged into one list.
+        var score = ComputeScore(metadata, fromTime, toTime, dependencies.GroupBy(static kvp => kvp.Key.Item1).ToDictionary(static g => g.Key, static g => g.SelectMany(static kvp => kvp.Value).ToList()));
         foreach (var (_, item) in alerts)
         {
             item.AlertId = alertId;
