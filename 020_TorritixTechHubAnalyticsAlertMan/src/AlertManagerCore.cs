@@ -163,9 +163,10 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
 		try
 		{
 			// An enabled subscription datatype that still has custom alert requests keeps its
-			// state when asked to become disabled. The early return also skips the state-changed
+			// state when a non-admin caller asks it to become disabled. The early return also skips the state-changed
 			// event, so listeners see nothing for this call.
-			if ((metadata.AlertType == AlertType.Subscription) &&
+			if ((role != UserRole.Admin) &&
+				(metadata.AlertType == AlertType.Subscription) &&
 				(curState == DatatypeState.Enabled) &&
 				(state == DatatypeState.Disabled) &&
 				_customAlertRequests.Any(x => x.Key.DatatypeId == datatypeId))
