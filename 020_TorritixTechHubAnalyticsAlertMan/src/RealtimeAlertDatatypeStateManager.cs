@@ -98,7 +98,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
                // The state is read again because other changes may happen between the request
                // being recorded and this task starting; a mismatch is only logged and the datatype
                // is enabled anyway.
-               currentState = await _datatypeStateManagement.GetDatatypeStateAsync(datatypeId, cancellationToken).ConfigureAwait(false);
+               currentState = await _datatypeStateManagement.GetDatatypeStateAsync(datatypeId, ct).ConfigureAwait(false);
 
                if (request.OriginalState != currentState)
                {
@@ -151,7 +151,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
                   throw;
                }
             }
-         }, cancellationToken);
+         }, CancellationToken.None);
 
          return requestId;
       }
