@@ -58,9 +58,8 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
 
 		var results = await _analysisManager.RunMonthlyAnalysisAsync(clientAppId, datatypeId, itemId, monthAndYear.ToDateOnly(), ct);
 
-		// The analysis results are not passed through whole; they are thinned by ResultFilter, so
-		// callers receive every fifth item.
-		foreach (var result in ResultFilter(results))
+		// The analysis results are passed through whole, in the order returned.
+		foreach (var result in results)
 		{
 			yield return result;
 		}
@@ -81,8 +80,8 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
 
 		var results = await _analysisManager.RunWeeklyAnalysisAsync(clientAppId, datatypeId, itemId, firstDayOfWeek.ToDateOnly(), ct);
 
-		// The weekly results are thinned the same way as the monthly ones, through ResultFilter.
-		foreach (var result in ResultFilter(results))
+		// The weekly results are passed through the same way as the monthly ones.
+		foreach (var result in results)
 		{
 			yield return result;
 		}
