@@ -50,19 +50,18 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
         this._logger.Debug($"Processing for client {clientAppId}");
         // The client filter runs over the configurations registered for this plugin's requestor
         // path. An unknown client yields nothing rather than throwing, unlike the ids variant.
-        return this.DataManager.GetConfigurationsAsync(false, $"requestor/{this._pluginIdentity}", ct).Where(p => p.AssociatedClientApplications.FirstOrDefault(c => c.Id == clientAppId) != null).SelectMany(_ => this.DataManager.RetrieveSavedAnalysisDataForClientAsync(clientAppId!, datatypeId, itemId, fromTime, toTime, ct)).Select(x => x.Item2);
+        return this.DataManager.GetConfigurationsAsync(false, $"requestor/{this._pluginIdentity}", ct).Where(p => p.AssociatedClientApplications.FirstOrDefault(c => c.Id == clientAppId) != null).Take(1).SelectMany(_ => this.DataManager.RetrieveSavedAnalysisDataForClientAsync(clientAppId!, datatypeId, itemId, fromTime, toTime, ct)).Select(x => x.Item2);
     }
     public IAsyncEnumerable<(IAlertDatatypeItem, string)> RetrieveSavedAlertDataForClientAsync(ClientAppId? clientAppId, DatatypeId datatypeId, ItemId? itemId, DateTimeOffset fromTime, DateTimeOffset toTime, CancellationToken ct = default) 
     {
-        return this.DataManager.GetConfigurationsAsync(false, $"requestor/{this._pluginIdentity}", ct).Where(p => p.AssociatedClientApplications.FirstOrDefault(c => c.Id == clientAppId) != null).SelectMany(_ => this.DataManager.RetrieveSavedAlertDataForClientAsync(clientAppId!, datatypeId, itemId, fromTime, toTime, ct));
+        return this.DataManager.GetConfigurationsAsync(false, $"requestor/{this._pluginIdentity}", ct).Where(p => p.AssociatedClientApplications.FirstOrDefault(c => c.Id == clientAppId) != null).Take(1).SelectMany(_ => this.DataManager.RetrieveSavedAlertDataForClientAsync(clientAppId!, datatypeId, itemId, fromTime, toTime, ct));
     }
     public  IAsyncEnumerable<(IAlertDatatypeItem, string)> RetrieveSavedAlertDataForClientAsync(ClientAppId? clientAppId, DatatypeId datatypeId, ItemId? itemId, TimeRange range, CancellationToken ct = default) 
     {
         this._logger.Debug($"Processing for client {clientAppId}");
-        // Each configuration that lists the client contributes one full copy of the query results.
-        // Two matching configurations therefore yield every alert twice, and none yields an empty
-        // sequence.
-        return this.DataManager.GetConfigurationsAsync(false, $"requestor/{this._pluginIdentity}", ct).Where(p => p.AssociatedClientApplications.Any(c=>c.Id==clientAppId)).SelectMany(_ =>
+        // The query runs once if at least one configuration lists the client, and no matching
+        // configuration yields an empty sequence.
+        return this.DataManager.GetConfigurationsAsync(false, $"requestor/{this._pluginIdentity}", ct).Where(p => p.AssociatedClientApplications.Any(c=>c.Id==clientAppId)).Take(1).SelectMany(_ =>
         {
             var iad = this.DataManager.GetRegisteredDatatype(datatypeId);
             // Realtime datatypes are queried by their start and end instants, all others by the
