@@ -90,7 +90,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
         var conditionParameters = new List<IDbDataParameter>(2)
         {
             await CreateParameterAsync(DatatypeIdFieldName, datatypeId, ct).ConfigureAwait(false),
-            await CreateParameterAsync("parameters", JsonConvert.SerializeObject(parameters), ct).ConfigureAwait(false)
+            await CreateParameterAsync("parameters", parameters is not null ? JsonConvert.SerializeObject(parameters) : string.Empty, ct).ConfigureAwait(false)
         };
         // Leaving out the item filter when the item id is not specific removes the client's
         // subscriptions for every item of this datatype that have the same serialized parameters.
