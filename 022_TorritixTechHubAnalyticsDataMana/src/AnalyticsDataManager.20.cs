@@ -56,10 +56,9 @@ namespace Torritix.TechHub.Analytics.DataManager
         builder.Add((await CreateParameterAsync(ClientAppIdColumnName, clientAppId, ct).ConfigureAwait(false), "="));
         builder.Add((await CreateParameterAsync(DatatypeIdColumnName, datatypeId, ct).ConfigureAwait(false) , "="));
 
-        // The item filter is added only when the datatype is specific. With a non-specific
-        // datatype, every item of that datatype visible to the client app is returned, whatever
-        // itemId holds.
-        if (datatypeId.IsSpecific)
+        // The item filter is added only when the item is specific. With a non-specific
+        // item, every item of that datatype visible to the client app is returned.
+        if (itemId.IsSpecific)
           builder.Add((await CreateParameterAsync(TemplateTypeIdColumnName, itemId, ct).ConfigureAwait(false), "="));
 
         // queryParameters is the same list as builder, not a copy. Extra parameters are appended
@@ -147,8 +146,8 @@ namespace Torritix.TechHub.Analytics.DataManager
         builder.Add((await CreateParameterAsync(DatatypeIdColumnName, datatypeId, ct).ConfigureAwait(false), "="));
 
         // This is the same rule as for template types. The template id filter depends on the
-        // datatype being specific, not on the item.
-        if (datatypeId.IsSpecific)
+        // item being specific.
+        if (itemId.IsSpecific)
           builder.Add((await CreateParameterAsync(AnalysisTemplateIdColumnName, itemId, ct).ConfigureAwait(false), "="));
 
         var queryParameters = builder;
