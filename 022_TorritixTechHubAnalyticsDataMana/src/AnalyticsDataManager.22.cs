@@ -96,6 +96,7 @@ public sealed partial class AnalyticsDataManager :
             : ct = table.CancellationToken.Equals(default) || table.CancellationToken.Equals(CancellationToken.None)
                 ? ct = cancellationToken
                 : ((cts = CancellationTokenSource.CreateLinkedTokenSource(table.CancellationToken, cancellationToken)).Token);
+        using var linkedCts = cts;
 
         foreach (var rowId in rowIds)
         {
@@ -117,8 +118,8 @@ public sealed partial class AnalyticsDataManager :
             }
         }
 
-        // Runs only if the caller enumerates to the end; an early break, cancellation or the throw
-        // above leaves the linked source undisposed.
+        // Runs only if the caller enumerates to the end; on an early break, cancellation or the throw
+        // above the using declaration disposes the linked source.
         cts?.Dispose();
     }
 #endif
