@@ -407,9 +407,9 @@ namespace Torritix.TechHub.Analytics.DataManager
                     if ((subscription.Duration != Timeout.InfiniteTimeSpan) && 
                         ((subscription.Received + subscription.Duration) < DateTime.Now))
                         {
-                        // Removes the subscription for every client, since no client id is passed.
-                        // It is matched by datatype, item and parameters.
-                        await RemoveAlertSubscriptionRequestAsync(null, subscription.DatatypeId, subscription.ItemId, subscription.Parameters, ct).ConfigureAwait(false);
+                        // Removes the subscription for its own client only. It is matched by
+                        // client, datatype, item and parameters.
+                        await RemoveAlertSubscriptionRequestAsync(subscription.ClientAppId, subscription.DatatypeId, subscription.ItemId, subscription.Parameters, ct).ConfigureAwait(false);
                         }
                     }
                 catch (Exception ex)
