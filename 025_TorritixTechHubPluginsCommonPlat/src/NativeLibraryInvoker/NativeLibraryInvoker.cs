@@ -223,8 +223,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.NativeLibraryInvoker
         /// </summary>
         private static readonly ModuleBuilder _moduleBuilder = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("DelegateHelperInternalAssembly"), AssemblyBuilderAccess.Run).DefineDynamicModule("DelegateHelperInternalModule");
         /// <summary>
-        /// The cache is a plain Dictionary with no lock, so concurrent first calls can race on
-        /// TryGetValue and Add.
+        /// The cache is a plain Dictionary, so every lookup, type creation and Add on it is done
+        /// under a lock on the dictionary itself.
         /// </summary>
         private static readonly IDictionary<(DllImportAttribute, Type), Type> _wrapperTypes = new Dictionary<(DllImportAttribute, Type), Type>();
         /// <summary>
@@ -266,12 +266,16 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.NativeLibraryInvoker
             // The key uses DllImportAttribute, which does not override Equals, so two attribute
             // objects with equal settings are separate keys and each one builds a new wrapper
             // type.
-            if (!_wrapperTypes.TryGetValue(key, out Type wrapperType))
+            Type wrapperType;
+            lock (_wrapperTypes)
             {
-                wrapperType = CreateWrapperType(typeof(T), dllImportAttribute, dllImportSearchPath);
-                // Add throws on a duplicate key, which can only happen if another thread inserts
-                // the same key between the lookup and this line.
-                _wrapperTypes.Add(key, wrapperType);
+                if (!_wrapperTypes.TryGetValue(key, out wrapperType))
+                {
+                    wrapperType = CreateWrapperType(typeof(T), dllImportAttribute, dllImportSearchPath);
+                    // The lock keeps the lookup, the type naming and this Add together, so no
+                    // other thread can insert the same key in between.
+                    _wrapperTypes.Add(key, wrapperType);
+                }
             }
             // The delegate binds to the static method named by EntryPoint, so the wrapper method
             // has to carry that exact name; a null EntryPoint makes this lookup fail.
