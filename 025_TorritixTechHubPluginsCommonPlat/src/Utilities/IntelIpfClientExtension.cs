@@ -148,7 +148,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
                         // IntelWmiClient.GetKeys() method.
                         // We chose simple approach to emit a recursion to expand deeper layers of nodes based on the
                         // information from the JSON array.
-                        var childDict = GetProperties(ipfClient, $"{domain}.{ipfProperty.Name}");
+                        var childDict = GetProperties(ipfClient, $"{domain}.{ipfProperty.Name}", noThrow, log);
                         if (childDict is not null)
                         {
                             foreach (var (childName, childType) in childDict)
