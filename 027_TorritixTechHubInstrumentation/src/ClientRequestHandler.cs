@@ -780,7 +780,8 @@ public class ClientRequestHandler : BaseClientRequestHandler<IDataManager>, ICli
         _log.Trace("Entering OnAppUnregistered");
         // This is fire-and-forget, like registration. DisableConfigurationProfileAsync logs every
         // failure itself.
-        _ = DisableConfigurationProfileAsync(e.AppId, _tokenSource!.Token);
+        var tokenSource = _tokenSource;
+        _ = DisableConfigurationProfileAsync(e.AppId, tokenSource?.Token ?? CancellationToken.None);
     }
 
     /// <summary>
@@ -828,10 +829,16 @@ public class ClientRequestHandler : BaseClientRequestHandler<IDataManager>, ICli
 
             var registeredApps = await DataManager.GetRegisteredAppsAsync(cancellationToken).ConfigureAwait(false);
 
-            // #1 Set each non-periodic datatype of the enabled profiles back to dormant.
+            // #1 Set each non-periodic datatype of the enabled profiles back to dormant, unless an
+            // enabled profile of a still registered app watches it.
+            var watchedDatatypeIds = configurationProfiles.Where(p => p.State == ProfileState.Enabled
+                                                                      && p.AssociatedClientApplications.Select(x => x.Id).Intersect(registeredApps ?? Enumerable.Empty<ClientAppId>()).Any())
+                                                          .SelectMany(p => p.DatatypeIds)
+                                                          .ToHashSet();
             foreach (var datatypeId in configurationProfiles.Where(p => p.State == ProfileState.Enabled)
                                                             .SelectMany(p => p.DatatypeIds)
-                                                            .Distinct())
+                                                            .Distinct()
+                                                            .Where(d => !watchedDatatypeIds.Contains(d)))
             {
                 // Each datatype is handled on its own, so one failing metadata lookup or state
                 // change does not stop the rest.
@@ -870,7 +877,7 @@ public class ClientRequestHandler : BaseClientRequestHandler<IDataManager>, ICli
             }
 
             // Removing stale collection requests incase if the client crashes
-            if (registeredApps?.Any() == true)
+            if (registeredApps is not null)
             {
                 foreach (var configProfile in profilesToDisable)
                 {
@@ -881,7 +888,7 @@ public class ClientRequestHandler : BaseClientRequestHandler<IDataManager>, ICli
                         {
                             // Its requests are removed only after the state update reports
                             // success. A false result keeps the requests and logs a warning.
-                            if (await DataManager.UpdateConfigurationProfileStateAsync(configProfile.ProfileId, ProfileState.Disabled, _tokenSource!.Token).ConfigureAwait(false) == true)
+                            if (await DataManager.UpdateConfigurationProfileStateAsync(configProfile.ProfileId, ProfileState.Disabled, cancellationToken).ConfigureAwait(false) == true)
                             {
                                 _log.Info($"Disabled profile {configProfile.ProfileName} as {ApplicationContracts.ApplicationName(clientAppId)} unregistered");
 
@@ -889,7 +896,7 @@ public class ClientRequestHandler : BaseClientRequestHandler<IDataManager>, ICli
                                 await aggregator.ExecuteAsync(async () =>
                                                               {
                                                                   await _collectionManager.RemoveProfileRequestsAsync(configProfile.DatatypeIds,
-                                                                      configProfile.ProfileId, _tokenSource!.Token).ConfigureAwait(false);
+                                                                      configProfile.ProfileId, cancellationToken).ConfigureAwait(false);
                                                               });
                             }
                             else
