@@ -276,7 +276,7 @@ public sealed partial class CollectionManager
                 return;
             }
 
-            this._log.Trace($"{this.Header}in {nameof(this.Dispose)}({disposing})");
+            this._log?.Trace($"{this.Header}in {nameof(this.Dispose)}({disposing})");
 
             if (disposing)
             {
