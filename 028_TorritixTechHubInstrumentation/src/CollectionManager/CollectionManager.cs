@@ -125,11 +125,16 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
                                     .Select(kvp => kvp.Value)
                                     .All(d =>
             {
-                // The inner Dictionary is not thread-safe; a concurrent removal of the same client
-                // makes this return false and ends All().
-                if (!d.Remove(clientAppId, out CollectionRequest? request))
+                // The inner Dictionary is not thread-safe, and its adds hold their datatype's lock
+                // rather than the one held here, so it is changed under its own lock; a concurrent
+                // removal of the same client makes this return false and ends All().
+                CollectionRequest? request;
+                lock (d)
                 {
-                    return false;
+                    if (!d.Remove(clientAppId, out request))
+                    {
+                        return false;
+                    }
                 }
 
                 try
@@ -225,16 +230,19 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
                                                        // A client may hold only one request per
                                                        // datatype/item; a second one throws instead of
                                                        // replacing the first.
-                                                       if (clientRequests.ContainsKey(request.ClientAppId))
+                                                       lock (clientRequests)
                                                        {
-                                                           throw new DuplicateRequestException($"Request exists for {request.DatatypeId} and {request.ItemId}");
-                                                       }
+                                                           if (clientRequests.ContainsKey(request.ClientAppId))
+                                                           {
+                                                               throw new DuplicateRequestException($"Request exists for {request.DatatypeId} and {request.ItemId}");
+                                                           }
 
-                                                       // This mutates the stored inner dictionary in place,
-                                                       // so the returned dictionary is the live one shared
-                                                       // with other callers.
-                                                       clientRequests[request.ClientAppId] =
-                                                           request; // Update scheduler's copy of policy for this client
+                                                           // This mutates the stored inner dictionary in place,
+                                                           // so the returned dictionary is the live one shared
+                                                           // with other callers.
+                                                           clientRequests[request.ClientAppId] =
+                                                               request; // Update scheduler's copy of policy for this client
+                                                       }
 
                                                        _log.Verbose($"{nameof(UpdateCollectionRequests)}: Updating entry for client app {request.ClientAppId} request {request.RequestId} for datatype {request.DatatypeMetadata.Name}.");
 
@@ -252,7 +260,7 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
             IEnumerable<ClientAppId>? requesters = _collectionRequests.TryGetValue(new RequestKey(datatypeId,
                                                                                                   ItemId.All),
                                                                                    out Dictionary<ClientAppId, CollectionRequest>? d)
-                ? d.Keys
+                ? SnapshotKeys(d)
                 : Enumerable.Empty<ClientAppId>();
 
             return requesters;
@@ -267,10 +275,21 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
             // not de-duplicated.
             IEnumerable<ClientAppId> requesters = _collectionRequests.TryGetValue(new RequestKey(datatypeId, itemId),
                                                                                   out Dictionary<ClientAppId, CollectionRequest>? d)
-                                                      ? d.Keys.Concat(GetRequestorsForDatatype(datatypeId))
+                                                      ? SnapshotKeys(d).Concat(GetRequestorsForDatatype(datatypeId))
                                                       : GetRequestorsForDatatype(datatypeId);
 
             return requesters;
+        }
+
+        /// <summary>
+        /// Copies the client app ids of an inner requests dictionary under its lock.
+        /// </summary>
+        private static List<ClientAppId> SnapshotKeys(Dictionary<ClientAppId, CollectionRequest> d)
+        {
+            lock (d)
+            {
+                return d.Keys.ToList();
+            }
         }
     } // Scheduler
 } // CollectionManager
