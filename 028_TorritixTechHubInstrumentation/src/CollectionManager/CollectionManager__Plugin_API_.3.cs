@@ -348,12 +348,12 @@ public sealed partial class CollectionManager :
         // nothing.
         switch (metadata.Trigger)
         {
-            // If passive, schedule a background collection
+            // If passive, apply the requested datatype state
             case CollectionTrigger.Passive:
             // If the trigger is manual, set the persisted datatype state.
             case CollectionTrigger.Manual:
                 // This will cause the datatype state to be persisted and set into the collectors.
-                await SetDatatypeStateInternalAsync(metadata.DatatypeId, DatatypeState.Background,
+                await SetDatatypeStateInternalAsync(metadata.DatatypeId, state,
                     UserRole.Admin, ct);
                 break;
             // If the trigger is Ephemeral, the state was set by an ad hoc collection for a specific item.
