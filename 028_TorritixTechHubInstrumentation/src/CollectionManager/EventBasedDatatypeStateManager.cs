@@ -163,11 +163,25 @@ namespace Torritix.TechHub.Instrumentation.CollectionManager
 
                                     request.Dispose();                                          // Dispose request
 
-                                    // The state is restored only if it is still Enabled. A later
-                                    // request for the same datatype captures Enabled as its
-                                    // original state, so restoring that request leaves the
-                                    // datatype enabled.
-                                    if (request.OriginalState is not null &&                    // State was changed
+                                    // While another request for the same datatype is still active,
+                                    // the original state is handed over to it and restored only
+                                    // when the last request ends.
+                                    bool othersActive = false;
+
+                                    foreach (Request other in _changeRequests.Values.Where(r => r.DatatypeId == datatypeId))
+                                    {
+                                        othersActive = true;
+
+                                        if (other.OriginalState is not null && request.OriginalState is not null)
+                                        {
+                                            other.OriginalState = request.OriginalState;
+                                        }
+                                    }
+
+                                    // The state is restored only if it is still Enabled and no
+                                    // other request for the same datatype is active.
+                                    if (!othersActive &&
+                                        request.OriginalState is not null &&                    // State was changed
                                         await _datatypeStateManagement.GetDatatypeStateAsync(datatypeId, ct).ConfigureAwait(false) == DatatypeState.Enabled)
                                                                                                 // Not changed by another request or role that populated the Original State field to null
                                     {
@@ -219,7 +233,7 @@ namespace Torritix.TechHub.Instrumentation.CollectionManager
                                                                                                 // Get the enabling datatype's metadata
             ICollectionDatatypeMetadata datatypeMetadata = DatatypeMetadataVault.Collection.GetMetadata(datatypeId);
 
-            if (datatypeMetadata.Trigger != CollectionTrigger.Event)
+            if (datatypeMetadata == null || datatypeMetadata.Trigger != CollectionTrigger.Event)
             {
                 return true;                                                                    // Changing the state of a non-Event Based datatype so always allow
             }
