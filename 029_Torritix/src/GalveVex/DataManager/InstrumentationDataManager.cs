@@ -26,7 +26,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
 {
     public Task UnsubscribeFromDatatypeAsync(DatatypeSubscriptionId subscriptionId, CancellationToken ct)
     {
-        if (!_privateStreamingSubscriptions!.TryGetValue(subscriptionId, out var sub))
+        if (!_privateStreamingSubscriptions!.Remove(subscriptionId, out var sub))
         {
             throw new InvalidOperationException($"No subscription found for {subscriptionId}");
         }
