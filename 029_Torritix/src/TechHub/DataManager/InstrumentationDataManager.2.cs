@@ -36,8 +36,6 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
 #if CLASHING_COPY
     public async IAsyncEnumerable<long> RetrieveCollectionDataIdsAsync(DatatypeId datatypeId, IEnumerable<ICollectionDatatypeItem> items, [System.Runtime.CompilerServices.EnumeratorCancellation] CancellationToken cancellationToken)
     {
-        var first = true;
-
         // Materialised once so the items are enumerated a single time and the first item can be
         // indexed for its column names.
         var myItems = items.ToList();
@@ -68,43 +66,32 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
 
         foreach (var row in values)
         {
-            foreach (var value in row)
-            {
-                if (!first)
-                {
-                    break;
-                }
+            var record = new IDbDataParameter[row.Count];
 
-                // IndexOf finds the first equal value, so a row holding the same value twice maps
-                // both to the first column name.
-                var i = row.IndexOf(value);
+            for (var i = 0; i < row.Count; i++)
+            {
+                var value = row[i];
                 var name = names[i];
 
                 _log.Verbose($"Row data: {name}, {value}");
 
-                var param = await CreateParameterAsync(name, value, cancellationToken);
-                IDbDataParameter[] record = [param];
-
-                try
-                {
-                    await _log.TraceAsyncCall(async ct => await _instrumentationResults.CreateRecordAsync(record, ct), $"Saving {row.Count} columns in {datatypeId} Collection data into {_instrumentationResults.Name}...", cancellationToken);
-                }
-                catch (Exception ex)
-                {
-                    _log.Error($"Failed to save {datatypeId} Collection data").Debug(ex);
-                }
-
-                // The id is taken as the record count minus one, which assumes ids run densely
-                // from zero and that no other writer adds a row in between.
-                var id = await _instrumentationResults.GetRecordCountAsync(cancellationToken);
-
-                yield return id - 1;
-
-                // Flipping first to false makes the outer loop break out of every later row, so
-                // only the first value of the first row is ever saved and only one id is yielded.
-                first = !first;
-                break;
+                record[i] = await CreateParameterAsync(name, value, cancellationToken);
             }
+
+            try
+            {
+                await _log.TraceAsyncCall(async ct => await _instrumentationResults.CreateRecordAsync(record, ct), $"Saving {row.Count} columns in {datatypeId} Collection data into {_instrumentationResults.Name}...", cancellationToken);
+            }
+            catch (Exception ex)
+            {
+                _log.Error($"Failed to save {datatypeId} Collection data").Debug(ex);
+            }
+
+            // The id is taken as the record count minus one, which assumes ids run densely
+            // from zero and that no other writer adds a row in between.
+            var id = await _instrumentationResults.GetRecordCountAsync(cancellationToken);
+
+            yield return id - 1;
         }
     }
 #endif
@@ -427,7 +414,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
 
             // The range is half-open: from is inclusive and to is exclusive. For example from
             // 10:00 and to 11:00 keeps 10:00 but drops 11:00.
-            if (DateTime.Compare(rowTimestamp, from.DateTime.ToUniversalTime()) < 0 || DateTime.Compare(rowTimestamp, to.DateTime.ToUniversalTime()) >= 0)
+            if (DateTime.Compare(rowTimestamp, from.UtcDateTime) < 0 || DateTime.Compare(rowTimestamp, to.UtcDateTime) >= 0)
             {
                 continue;
             }
