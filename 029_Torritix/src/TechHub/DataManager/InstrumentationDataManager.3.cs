@@ -324,7 +324,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
         // The built-in list wins only when there is no persisted list or its TimeStamp sorts
         // ordinally after the persisted one. On equal stamps the persisted list is kept. Ordinal
         // order matches time order only while both stamps share a fixed-width format.
-        return policiesArray[1] == null || string.CompareOrdinal(policiesArray[0].TimeStamp, policiesArray[1].TimeStamp) > 0
+        return policiesArray[1] == null || (policiesArray[0] != null && string.CompareOrdinal(policiesArray[0].TimeStamp, policiesArray[1].TimeStamp) > 0)
             ? policiesArray[0] : policiesArray[1];
     }
 
