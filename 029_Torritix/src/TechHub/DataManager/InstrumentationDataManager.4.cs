@@ -77,8 +77,8 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, Torrit
 
 		while (await reader.ReadAsync(linkedSource.Token).ConfigureAwait(false))
 		{
-			// If Create throws ArgumentException, the error is logged and this default value is
-			// still yielded, so consumers can receive it for a malformed row.
+			// If Create throws ArgumentException, the error is logged and the malformed row is
+			// skipped, so consumers never receive this default value.
 			CollectionRequestData request = default!;
 
 			try
@@ -107,6 +107,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, Torrit
 			catch (ArgumentException ex)
 			{
 				_log.Error("Failed to create CollectionRequestData.").Debug(ex);
+				continue;
 			}
 
 			yield return request;
