@@ -87,12 +87,26 @@ namespace Torritix.TechHub.DataManager
                         throw new DataStoreException(error, exception);
                     }
 
-                    // A row id with no matching record yields nothing and moves on to the next id.
-                    while (await dataReader.ReadAsync(scopeToken).ConfigureAwait(false))
+                    try
                     {
-                        var response = await CreateCollectionDatatypeItemAsync(dataReader, scopeToken).ConfigureAwait(false);
+                        // A row id with no matching record yields nothing and moves on to the next id.
+                        while (await dataReader.ReadAsync(scopeToken).ConfigureAwait(false))
+                        {
+                            var response = await CreateCollectionDatatypeItemAsync(dataReader, scopeToken).ConfigureAwait(false);
 
-                        yield return (response.datatypeId, response.item);
+                            yield return (response.datatypeId, response.item);
+                        }
+                    }
+                    finally
+                    {
+                        if (dataReader is IAsyncDisposable asyncDisposable)
+                        {
+                            await asyncDisposable.DisposeAsync().ConfigureAwait(false);
+                        }
+                        else
+                        {
+                            (dataReader as IDisposable)?.Dispose();
+                        }
                     }
 
                     dataReader = null;
