@@ -31,7 +31,7 @@ namespace Torritix.TechHub.DataManager
 
             // A null reader is possible here and is handled below together with a reader that has
             // no rows.
-            var reader = await GetReaderAsync(datatypeId, itemId, from, to, tokenForLinking.Token);
+            using var reader = await GetReaderAsync(datatypeId, itemId, from, to, tokenForLinking.Token);
 
             // make sure we got data
             if (reader is null || !reader.HasRows)
