@@ -344,9 +344,9 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
         var sql =
                 $"""
                 SELECT DISTINCT
-                    schedule.ClientAppId, schedule.DatatypeId, ItemId, datatypes.CollectionType, DataId, ComponentId, schedule.PolicyExecutionCount, 
+                    schedule.Id, schedule.ClientAppId, schedule.DatatypeId, schedule.ItemId, datatypes.CollectionType, schedule.DataId, schedule.ComponentId, schedule.PolicyExecutionCount, 
                     schedule.State, datatypes.State AS DatatypeState, datatypes.SupportsPrivateStreaming, datatypes.SupportsPublicStreaming,
-                    preferences.SmiPolicyId, PolicyState, schedule.Created, schedule.LastModified
+                    preferences.SmiPolicyId, preferences.PolicyState, schedule.Created, schedule.LastModified
                 FROM 
                     {_scheduleRequests!.Name} AS schedule
                 JOIN
@@ -361,7 +361,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
                     AND schedule.DatatypeId = preferences.DatatypeId
                     AND schedule.ItemId = preferences.ItemId
                 ORDER BY
-                    schedule.ClientAppId, schedule.DatatypeId, ItemId;
+                    schedule.ClientAppId, schedule.DatatypeId, schedule.ItemId;
                 """;
 
         var dataSet = await _scheduleRequests!.ExecuteRawQueryAsync(sql, ct);
