@@ -55,10 +55,10 @@ namespace Torritix.TechHub.Instrumentation.UserProcess
             // The Global\ prefix makes the name visible across sessions, and embedding the session
             // id gives one instance per session, e.g. Global\S2-{guid} for session 2.
             var mutexName = $@"Global\S{sessionId}-{UniqueAgentGuid}";
-            // Everyone gets full control so another instance under a different account can still
-            // open and wait on the mutex.
+            // Administrators get full control so another elevated instance under a different account
+            // can still open and wait on the mutex.
             var securityRule = new MutexAccessRule(
-                                identity: new SecurityIdentifier(WellKnownSidType.WorldSid, null),
+                                identity: new SecurityIdentifier(WellKnownSidType.BuiltinAdministratorsSid, null),
                                 eventRights: MutexRights.FullControl,
                                 type: AccessControlType.Allow);
             var securitySettings = new MutexSecurity();
