@@ -51,9 +51,9 @@ public class CustomAlertRequestData :
         get => _duration;
         set
         {
-            if (_duration != Timeout.InfiniteTimeSpan
-                && _duration != TimeSpan.MaxValue
-                && _duration < TimeSpan.Zero)
+            if (value != Timeout.InfiniteTimeSpan
+                && value != TimeSpan.MaxValue
+                && value < TimeSpan.Zero)
             {
                 throw new ArgumentOutOfRangeException(ExMessage());
                 static string ExMessage() => $"{nameof(_duration)} must be positive.";
