@@ -92,7 +92,7 @@ public sealed class DatatypeAndRowIdCache<TDatatype, TKey> : DebugExProperty
 
             // Only pairs whose datatype ItemId equals the requested id are returned.
             List<(long rowId, TDatatype datatype)> items = 
-                element.Items.Where(o => o.datatype.ItemId == itemId).ToList();
+                element.Items.Where(o => o.datatype.ItemId == itemId).Select(CloneRowIdDatatypePair).ToList();
 
             if (items.Count == 0)
                 _log.Trace($"{LogHeader}no matching \"{itemId}\" item found for datatype {key}.");
