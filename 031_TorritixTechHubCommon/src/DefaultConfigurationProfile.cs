@@ -64,7 +64,7 @@ public class DefaultConfigurationProfile : DebugExProperty
     /// Matching is case-insensitive; any other value, including null, yields null so the caller can
     /// skip the entry.
     /// </summary>
-    private static DatatypeState? GetDatatypeState(string name) => name.ToUpper(CultureInfo.InvariantCulture) switch
+    private static DatatypeState? GetDatatypeState(string name) => name?.ToUpper(CultureInfo.InvariantCulture) switch
     {
         "ENABLED" => DatatypeState.Enabled,
         "DISABLED" => DatatypeState.Disabled,
