@@ -152,6 +152,12 @@ namespace Torritix.TechHub.Common
                 && clientAppIdsEquals;
         }
 
+        /// <inheritdoc />
+        public override bool Equals(object? obj) => Equals(obj as PayloadUnit);
+
+        /// <inheritdoc />
+        public override int GetHashCode() => HashCode.Combine(DatatypeId, Content?.Count, _statusName, DataClassificationId);
+
         /// <summary>
         /// Represents a sucessful <see cref="PayloadStatus"/>.
         /// </summary>
