@@ -31,9 +31,10 @@ public class EventValidator : IEventValidator
     /// <inheritdoc/>
     public void Validate(CustomSoftwareTelemetryEvent eventValue)
     {
-        // Only a null event or a null or blank EventType is rejected here.
+        // A null event, a null or blank EventType, or an oversized event is rejected here.
         ArgumentNullException.ThrowIfNull(eventValue, nameof(eventValue));
         ArgumentException.ThrowIfNullOrWhiteSpace(eventValue.EventType);
+        ValidateEventMetadataAndDataSize(eventValue);
     }
 
     /// <inheritdoc/>
