@@ -320,7 +320,8 @@ public abstract class BaseCommoditySupport : ICommoditySupport
 
             // The subscription is recorded only after the handler succeeds. Add throws if a
             // handler returns an id that is already tracked.
-            _currentSubscriptions.Add(subscriptionId, new(interfaceId, eventName));
+            lock (_currentSubscriptions)
+                _currentSubscriptions.Add(subscriptionId, new(interfaceId, eventName));
 
             return subscriptionId;
         }
@@ -358,7 +359,11 @@ public abstract class BaseCommoditySupport : ICommoditySupport
     {
         // The subscription is removed before the remove handler runs. If the handler fails, the id
         // is already forgotten and cannot be unsubscribed again.
-        if (!_currentSubscriptions.Remove(subscriptionId, out var subscription))
+        (CommodityInterfaceId, string) subscription;
+        bool removed;
+        lock (_currentSubscriptions)
+            removed = _currentSubscriptions.Remove(subscriptionId, out subscription);
+        if (!removed)
             throw new ArgumentException("subscriptionId");
 
         // The interface and event come from the stored subscription, not from the interfaceId
