@@ -289,7 +289,7 @@ public class ConfigurationProfileDataManagerHelper
             // a null string throws at Split; both are rethrown as ArgumentException, so
             // LoadConfigurationProfilesAsync logs and skips that row instead of failing the whole
             // load.
-            return Array.ConvertAll(s.Split(','), e => e.ToString())
+            return Array.ConvertAll(s.Split(',', StringSplitOptions.RemoveEmptyEntries), e => e.ToString())
                 .Select(x =>
                 {
                     var parts = x.Split('|');
