@@ -84,6 +84,18 @@ public class PowerManagementAnalyzerTests
             });
             Assert.Equal((2, 105f, 15f), (lid.LidTransitions, MathF.Round(lid.LidHoursOpen!.Value * 60), MathF.Round(lid.LidHoursClosed!.Value * 60)));
 
+            // Open from the boot at 0 to the shutdown at 30, then closed at 200 with no boot on record: the machine came up
+            // closed, so the open time ends at the shutdown and the closed time runs from an hour before 200 to the end.
+            var reboot = Run<LidStateAnalysis>(analyzer, new()
+            {
+                [typeof(OsBootInfo)] = [Sample(new OsBootInfo { LastStartTime = Timestamp.FromDateTimeOffset(From) }, 0)],
+                [typeof(OsRestartShutdownInfo)] = [Sample(new OsRestartShutdownInfo { LastShutdownTime = Timestamp.FromDateTimeOffset(From.AddMinutes(30)) }, 30)],
+                [typeof(ServiceStatus)] = [],
+                [typeof(LidState)] = [Sample(new LidState { State = LidState.Types.StateType.Opened }, 0), Sample(new LidState { State = LidState.Types.StateType.Closed }, 200)],
+                [typeof(LidStateChangeEvent)] = [],
+            });
+            Assert.Equal((1, 30f, 100f), (reboot.LidTransitions, MathF.Round(reboot.LidHoursOpen!.Value * 60), MathF.Round(reboot.LidHoursClosed!.Value * 60)));
+
             SampleData Suspend(SuspendResumeEventType type, int minute) =>
                 Sample(new SuspendResumeEvent { Type = type, Timestamp = Timestamp.FromDateTimeOffset(From.AddMinutes(minute)) }, minute);
             var suspend = Run<SuspendAndShutdownAnalysis>(analyzer, new()

@@ -143,6 +143,7 @@ namespace Torritix.TechHub.Common.Utilities.Helpers
                     timeLength = doubledInterval;
                 }
 
+                DateTimeOffset? implicitStartTime = null;
                 // An event other than StartUp or CloseDown while not alive implies the machine
                 // came up one interval earlier, bounded by fromTime and the previous event.
                 if (!isAlive && ev is not (
@@ -163,6 +164,7 @@ namespace Torritix.TechHub.Common.Utilities.Helpers
                     timeLength = timestamp - startTime;
 
                     isAlive = true;
+                    implicitStartTime = startTime;
                     currentContext.StartSession(StateContext.Reason.ImplicitStart, startTime);
                 }
 
@@ -183,6 +185,17 @@ namespace Torritix.TechHub.Common.Utilities.Helpers
                             // returned as null.
                             noneStateContext = null!;
                             currentContext = stateContexts[state];
+                        }
+                        else if (implicitStartTime is not null)
+                        {
+                            // The machine was down before this event, so the whole implicit start
+                            // belongs to the new state and the old context records nothing.
+                            currentContext.StartSession(StateContext.Reason.NotSpecified, implicitStartTime.Value);
+
+                            currentContext = stateContexts[state];
+                            currentContext.TransitionCount++;
+                            currentContext.StartSession(StateContext.Reason.ImplicitStart, implicitStartTime.Value);
+                            currentContext.AddTimeLength(timeLength);
                         }
                         else
                         {
