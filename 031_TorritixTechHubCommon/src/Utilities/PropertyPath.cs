@@ -131,6 +131,15 @@ public static class PropertyPath
 
                     break;
                 }
+                case BinaryExpression { NodeType: ExpressionType.ArrayIndex } arrayIndex:
+                {
+                    // Array element access: the index is dropped and the array gets [*].
+                    previousIsLinqSelector = true;
+                    current = arrayIndex.Left;
+
+                    firstNode = false;
+                    break;
+                }
                 default:
                     // Parameters, constants and all other nodes end the walk.
                     current = null;
