@@ -412,9 +412,9 @@ public class ApplicationAnalyzer : BaseAnalyzerPlugin
                 // Trace the GPU engine usage time on different process, engine and physicalId AI utilization calculation
                 foreach (var gpuEngine in _sample.GpuEngineInformationSet ?? new RepeatedField<GpuEngineInformation>())
                 {
-                    // Engines without a device id, engine id, physical id or sampling interval
-                    // cannot be placed in a time series and are ignored.
-                    if (string.IsNullOrEmpty(gpuEngine.DeviceInstanceId) || gpuEngine.EngineId == null || gpuEngine.PhysicalId == null || _sample.SamplingIntervalInSeconds == null)
+                    // Engines without a device id, engine id, physical id, elapsed time or sampling
+                    // interval cannot be placed in a time series and are ignored.
+                    if (string.IsNullOrEmpty(gpuEngine.DeviceInstanceId) || gpuEngine.EngineId == null || gpuEngine.PhysicalId == null || gpuEngine.ElapsedTimeInSeconds == null || _sample.SamplingIntervalInSeconds == null)
                         continue;
                     // The series is keyed by process, device and engine, because each engine's
                     // counter is cumulative on its own.

@@ -171,9 +171,9 @@ namespace Torritix.TechHub.Plugins
 
             foreach (var gpuEngine in processInformation.GpuEngineInformationSet ?? new RepeatedField<GpuEngineInformation>())
             {
-                // Samples without a device, engine id, physical id or sampling interval cannot be
-                // placed in a series or turned into a percentage, so they are skipped.
-                if (string.IsNullOrEmpty(gpuEngine.DeviceInstanceId) || !gpuEngine.EngineId.HasValue || !gpuEngine.PhysicalId.HasValue || !processInformation.SamplingIntervalInSeconds.HasValue)
+                // Samples without a device, engine id, physical id, elapsed time or sampling interval
+                // cannot be placed in a series or turned into a percentage, so they are skipped.
+                if (string.IsNullOrEmpty(gpuEngine.DeviceInstanceId) || !gpuEngine.EngineId.HasValue || !gpuEngine.PhysicalId.HasValue || !gpuEngine.ElapsedTimeInSeconds.HasValue || !processInformation.SamplingIntervalInSeconds.HasValue)
                 {
                     continue;
                 }
