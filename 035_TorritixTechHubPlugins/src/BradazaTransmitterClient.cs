@@ -66,8 +66,8 @@ internal class BradazaTransmitterClient
     public void Initialize(NetworkSettings networkSettings, DeviceProfile deviceProfile, string logFilePath)
     {
 
-        // Any failure here is logged and swallowed, so callers cannot tell that _msgTransmitter
-        // may still be null and later sends will throw.
+        // Any failure here is logged and rethrown, so callers can tell that _msgTransmitter
+        // may not be ready.
         try
         {
             _deviceProfile = deviceProfile;
@@ -90,6 +90,7 @@ internal class BradazaTransmitterClient
         catch
         {
             SDKLogger.Error("Failed to initialize transmitter client.", LoggerComponentName.DataTransmission);
+            throw;
         }
 
     }
