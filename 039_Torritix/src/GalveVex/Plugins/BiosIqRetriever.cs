@@ -482,6 +482,7 @@ namespace Torritix.TechHub.Plugins
                     // The buffer is pinned so its address stays fixed while PtrToStructure reads
                     // it as the property type. For nullable properties, the underlying type is
                     // read.
+                    Array.Resize(ref intData, Math.Max(intData.Length, sizeof(long)));
                     var handle = GCHandle.Alloc(intData, GCHandleType.Pinned);
                     try
                     {
