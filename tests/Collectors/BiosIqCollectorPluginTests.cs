@@ -64,4 +64,16 @@ public class BiosIqCollectorPluginTests
         Assert.Equal(boot, events[0].DataMapTimestamp.ToDateTime());
         Assert.Equal(1, source.Deletes);
     }
+
+    [Fact]
+    public void AnEventWithANullLogTimeIsGivenOne()
+    {
+        var source = new Source("""{"EventName":"E1","ScenarioName":"S1","LogTime":null}""");
+        var cps = CableCollectorTests.Fake<ICommonPlatformServices>.Create(m => m.Name == nameof(ICommonPlatformServices.EnumeratePrebootBiosIqSources) ? new List<IPrebootBiosIqSource> { source } : null);
+
+        var events = new BiosIqRetriever(Log.Silent, cps).GetPrebootBiosIq(new DateTime(2024, 1, 1))!;
+
+        Assert.True(((BiosIqGenericEvent)Assert.Single(events).Data).IsLogTimeGenerated);
+        Assert.Equal(1, source.Deletes);
+    }
 }

@@ -29,16 +29,19 @@ namespace Torritix.TechHub.Plugins
             {
                 // The parsed value is stamped as UTC without shifting its clock time, so a local
                 // time string is stored as if it were UTC. Timestamp.FromDateTime rejects any kind
-                // other than Utc, which is why the kind is set first. A null token makes
-                // reader.Value.ToString() throw.
+                // other than Utc, which is why the kind is set first. A null token yields null.
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
                 return Timestamp.FromDateTime(DateTime.SpecifyKind(FlexibleDateTimeParser.Parse(reader.Value.ToString()), DateTimeKind.Utc));
             }
 
             public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
             {
-                // Writes the Timestamp's string form, which is not guaranteed to round-trip
-                // through FlexibleDateTimeParser.
-                writer.WriteValue(((Timestamp)value).ToString());
+                // Writes the Timestamp's UTC clock time as an ISO 8601 string without a zone, which
+                // ReadJson reads back as UTC on any machine.
+                writer.WriteValue(DateTime.SpecifyKind(((Timestamp)value).ToDateTime(), DateTimeKind.Unspecified).ToString("o"));
             }
         }
     }
