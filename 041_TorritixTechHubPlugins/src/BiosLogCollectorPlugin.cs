@@ -89,11 +89,10 @@ namespace Torritix.TechHub.Plugins
                     throw new UnavailablePluginDependencyException($"CollectData is not ready - the CPS cannot be resolved.");
                 }
 
-                // The exception above is not cached as a value, so a later access runs this
-                // factory again only if Lazy's default mode allows it; with the default
-                // thread-safe mode the first exception is cached and rethrown.
+                // The exception above is not cached, since publication-only mode runs this
+                // factory again on a later access until it returns a value.
                 return new BiosLogRetriever(_log, cps);
-            });
+            }, LazyThreadSafetyMode.PublicationOnly);
         }
 
         /// <summary>

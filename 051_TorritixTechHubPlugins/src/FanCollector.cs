@@ -29,8 +29,8 @@ public class FanCollector : BaseCollectorPlugin
     public FanCollector(IAgent agent) : base(LogId)
     {
         // The retriever is built lazily, so plugin lookup and the first fan enumeration happen on
-        // the first collection call rather than at construction. If the lookup throws, Lazy caches
-        // that exception and rethrows it on every later access.
+        // the first collection call rather than at construction. If the lookup throws, the exception
+        // is not cached and the next access tries again.
         _fanRetriever = new Lazy<IFanDataRetriever>(() => {
             var cps = this._agent.PluginManager
            .FindPluginsByType<ICommonPlatformServices>(PluginResolution.LatestVersionOnly).FirstOrDefault();
@@ -43,7 +43,7 @@ public class FanCollector : BaseCollectorPlugin
             }
 
             return new FanDataRetriever(this._log, cps);
-        });
+        }, LazyThreadSafetyMode.PublicationOnly);
     }
 
     /// <summary>

@@ -90,17 +90,17 @@ namespace Torritix.TechHub.Plugins
             #region CommonPlatformServices
             // Resolved on first use, not at construction, because the CPS plug-in may not be
             // running yet when this plug-in is built. If no running plug-in provides it, the first
-            // access throws UnavailablePluginDependencyException, and Lazy caches that exception
-            // for every later access to _cps.Value.
+            // access throws UnavailablePluginDependencyException, which is not cached, so a later
+            // access to _cps.Value tries again.
             _cps = new Lazy<ICommonPlatformServices>(() =>
                 ((IPluginManagerExposer)_agent).PluginManager.FindPluginsByType<ICommonPlatformServices>(PluginResolution.AllRunning)?.FirstOrDefault()
-                ?? throw new UnavailablePluginDependencyException("ICommonPlatformServices is not ready - the CPS cannot be resolved."));
+                ?? throw new UnavailablePluginDependencyException("ICommonPlatformServices is not ready - the CPS cannot be resolved."), LazyThreadSafetyMode.PublicationOnly);
 
             #region SystemboardRetriever
 
             // Depends on _cps, so creating the systemboard retriever also forces the CPS lookup
             // and fails with the same exception when it is unavailable.
-            _systemboardRetriever = new Lazy<ISystemboardRetriever>(() => new SystemboardRetriever(_log, _cps.Value));
+            _systemboardRetriever = new Lazy<ISystemboardRetriever>(() => new SystemboardRetriever(_log, _cps.Value), LazyThreadSafetyMode.PublicationOnly);
 
             #endregion
 
@@ -109,14 +109,14 @@ namespace Torritix.TechHub.Plugins
             // Deferred for the same reason as the systemboard retriever: it needs the resolved
             // CPS.
             _systemInfoRetriever = new Lazy<ISystemInformationRetriever>(() => new SystemInformationRetriever(_log,
-                _cps.Value, new TimerResolutionRetriever()));
+                _cps.Value, new TimerResolutionRetriever()), LazyThreadSafetyMode.PublicationOnly);
 
             #endregion
 
             #region BIOS 
             // Deferred because it needs the resolved CPS; a missing CPS surfaces only when BIOS
             // data is first collected.
-            _biosInfoRetriever = new Lazy<IBiosInfoRetriever>(() => new BiosInfoRetriever(_log, _cps.Value));
+            _biosInfoRetriever = new Lazy<IBiosInfoRetriever>(() => new BiosInfoRetriever(_log, _cps.Value), LazyThreadSafetyMode.PublicationOnly);
             #endregion
 
             #endregion

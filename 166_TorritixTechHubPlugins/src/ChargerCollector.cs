@@ -56,10 +56,10 @@ namespace Torritix.TechHub.Plugins
         #region Constructors
         public ChargerCollector(IAgent agent) : base(LogId)
         {
-            // The factory runs once, on first Value; if GetCps throws there, the exception is not
-            // cached as a value.
-            _chargerStaticInfoRetriever = new(() => new ChargerStaticInfoRetriever(_log, GetCps()));
-            _chargerDynamicInfoRetriever = new(() => new ChargerDynamicInfoRetriever(_log, GetCps()));
+            // The factory runs on first Value; if GetCps throws there, the exception is not cached
+            // and the next Value runs it again.
+            _chargerStaticInfoRetriever = new(() => new ChargerStaticInfoRetriever(_log, GetCps()), LazyThreadSafetyMode.PublicationOnly);
+            _chargerDynamicInfoRetriever = new(() => new ChargerDynamicInfoRetriever(_log, GetCps()), LazyThreadSafetyMode.PublicationOnly);
         }
         #endregion
 

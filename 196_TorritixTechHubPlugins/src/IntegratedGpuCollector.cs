@@ -83,8 +83,8 @@ public class IntegratedGpuCollector : BaseCollectorPlugin
     private void InitializeIgpuRetriever()
     {
         // The factory is deferred so that plugin lookup happens on first collection, after other
-        // plugins have had a chance to load. Lazy caches a thrown exception too, so a failed
-        // lookup fails every later call the same way.
+        // plugins have had a chance to load. A thrown exception is not cached, so a failed
+        // lookup is tried again on the next call.
         _igpuRetriever = new Lazy<IIntegratedGpuDataRetriever>(() =>
         {
             // Only the first CPS plugin found is used, and any others are ignored.
@@ -95,6 +95,6 @@ public class IntegratedGpuCollector : BaseCollectorPlugin
             }
 
             return new IntegratedGpuDataRetriever(_log, cps);
-        });
+        }, LazyThreadSafetyMode.PublicationOnly);
     }
 }

@@ -53,9 +53,8 @@ namespace Torritix.TechHub.Plugins
             _log.Trace("BiosIqCollectorPlugin constructor");
 
             // Creating the retriever is deferred to first use because the platform services plugin
-            // may not be loaded at construction. If creation throws, the Lazy caches that
-            // exception by default, so later collections rethrow it rather than retrying the
-            // lookup.
+            // may not be loaded at construction. If creation throws, the exception is not cached
+            // and a later collection retries the lookup.
             _retriever = new Lazy<IBiosIqRetriever>(
                                               () =>
                                               {
@@ -70,7 +69,7 @@ namespace Torritix.TechHub.Plugins
                                                   }
 
                                                   return new BiosIqRetriever(_log, cps);
-                                              });
+                                              }, LazyThreadSafetyMode.PublicationOnly);
 
             _dateTimePersistentStore = new DateTimePersistentStore(_log, new PersistentStore(_log));  
         }
