@@ -95,12 +95,12 @@ namespace Torritix.TechHub.Plugins
 					if (success == 0)
 					{
 						bthPort64Address = Convert.ToInt64(radioInfo.Address);
-						// Short hex strings get one leading zero, for example "A1B2C3D4E5" (10
-						// digits) becomes "0A1B2C3D4E5" (11 digits). Unlike the static retriever,
-						// this is not padded to 12.
+						// Short hex strings get leading zeros, for example "A1B2C3D4E5" (10
+						// digits) becomes "00A1B2C3D4E5" (12 digits). Like the static retriever,
+						// this is padded to 12.
 						if (bthPort64Address.ToString("X").Length < 12)
 						{
-							length = bthPort64Address.ToString("X").Length + 1;
+							length = 12;
 							address = bthPort64Address.ToString("X" + length.ToString());
 						}
 						else
@@ -131,7 +131,11 @@ namespace Torritix.TechHub.Plugins
 						{
 							radioConnected = false;
 						}
-						// The device search handle is not closed here.
+						else
+						{
+							_ = BluetoothFindDeviceClose(deviceHandle);
+						}
+						// The device search handle is closed here.
 						return Tuple.Create(address, radioInfo.Manufacturer, radioOn, radioConnected, bthPort64Address);
 
 					}
@@ -140,6 +144,9 @@ namespace Torritix.TechHub.Plugins
 				return Tuple.Create(string.Empty, (ushort)0, false, false, (long)0);
 			}
 		}
+
+		[DllImport("bthprops.cpl", SetLastError = true)]
+		internal static extern bool BluetoothFindDeviceClose(IntPtr hFind);
 
 		private BluetoothDynamicDataEx CreateBluetoothDataEx(
 			DeviceInformation driverObj, Tuple<string, ushort, bool, bool, long> bluetoothRadioData)

@@ -111,6 +111,10 @@ namespace Torritix.TechHub.Plugins
 						{
 							radioConnected = false;
 						}
+						else
+						{
+							_ = BluetoothDynamicRetriever.BluetoothFindDeviceClose(deviceHandle);
+						}
 						return Tuple.Create(address, radioInfo.Manufacturer, radioOn, radioConnected, bthPort64Address);
 					}
 				}

@@ -146,6 +146,8 @@ public class ConnectedBluetoothRetriever : DebugExProperty, IConnectedBluetoothR
             // The search asks only for connected devices and issues no inquiry, so it does not
             // wait on a scan.
             nint searchHandler = BluetoothFindFirstDevice(ref btDevSearch, ref deviceInfo);
+            if (searchHandler != nint.Zero)
+                _ = BluetoothDynamicRetriever.BluetoothFindDeviceClose(searchHandler);
 
             return new BluetoothRadioData(macAddress, radioInfo.Manufacturer, true, searchHandler != nint.Zero,
                                           peerMask);
