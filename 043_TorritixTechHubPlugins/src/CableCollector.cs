@@ -41,8 +41,8 @@ namespace Torritix.TechHub.Plugins
         public override void OnStart()
         {
             // Lazy defers resolving ICommonPlatformServices until the first collection, so start
-            // does not fail when that plugin loads later. If the factory throws, Lazy caches the
-            // exception and every later access rethrows it.
+            // does not fail when that plugin loads later. If the factory throws, the exception is
+            // not cached and the next access tries again.
             _retriever = new Lazy<ICableInfoRetriever>(() =>
             {
                 var commonPlatformServices = _agent.PluginManager.FindPluginsByType<ICommonPlatformServices>().FirstOrDefault();
@@ -52,7 +52,7 @@ namespace Torritix.TechHub.Plugins
                 }
 
                 return new CableInfoRetriever(_log, commonPlatformServices);
-            });
+            }, LazyThreadSafetyMode.PublicationOnly);
 
             // A failure to subscribe is only logged. Collection still works on request, but cable
             // data is then not refreshed after resume.
