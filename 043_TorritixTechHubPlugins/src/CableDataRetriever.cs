@@ -239,14 +239,14 @@ public partial class CableDataRetriever : DebugExProperty, ICableDataRetriever
                 return flags.Get((int)match.InstalledMask) ? CableState.SwitchOn : CableState.Disabled;
             }
 
-            // A supported radio whose installed bit is clear maps to Passed, and one that is
-            // installed maps to Blocked or Failed depending on its disabled bit.
+            // A supported radio whose installed bit is clear maps to Failed, and one that is
+            // installed maps to Blocked or Passed depending on its disabled bit.
             if (!flags.Get((int)match.InstalledMask))
             {
-                return CableState.Passed;
+                return CableState.Failed;
             }
 
-            return flags.Get((int)match.DisabledMask) ? CableState.Blocked : CableState.Failed;
+            return flags.Get((int)match.DisabledMask) ? CableState.Blocked : CableState.Passed;
         }
         catch (Exception ex)
         {

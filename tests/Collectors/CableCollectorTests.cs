@@ -71,7 +71,7 @@ public class CableCollectorTests
         {
             [CableName.WirelessSwitch] = (CableState.SwitchOn, CableState.NotSupport),
             [CableName.WirelessLan] = (CableState.Blocked, CableState.NotSupport),
-            [CableName.Bluetooth] = (CableState.Passed, CableState.NotSupport),
+            [CableName.Bluetooth] = (CableState.Failed, CableState.NotSupport),
             [CableName.AmbientLightSensor] = (CableState.Passed, CableState.Failed),
             [CableName.BatteryPowerFailure] = (CableState.Blocked, CableState.Blocked),
             [CableName.CollaborationKit] = (CableState.Failed, CableState.Failed),
