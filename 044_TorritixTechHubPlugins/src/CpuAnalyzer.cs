@@ -441,7 +441,7 @@ public class CpuAnalyzer : BaseAnalyzerPlugin
         if (itemId.IsAll)
         {
             // All-items requests sort each item's samples by time before smoothing. The
-            // single-item branch below passes the samples in their grouped order.
+            // single-item branch below sorts its samples the same way.
             return (from kvp in cpuGroupedByItemId
                     let result = AnalyzePackagePowerByItemId(kvp.Key,
                         kvp.Value.OrderBy(x => x.Timestamp).ToList())
@@ -451,7 +451,8 @@ public class CpuAnalyzer : BaseAnalyzerPlugin
         }
         else if (cpuGroupedByItemId.ContainsKey(itemId))
         {
-            var result = AnalyzePackagePowerByItemId(itemId, cpuGroupedByItemId[itemId]);
+            var result = AnalyzePackagePowerByItemId(itemId,
+                cpuGroupedByItemId[itemId].OrderBy(x => x.Timestamp).ToList());
             return new List<AnalysisDatatypeItem<PackagePowerAnalysis>>
             {
                 new(result, itemId, DateTimeOffset.UtcNow)

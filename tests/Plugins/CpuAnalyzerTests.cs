@@ -67,6 +67,9 @@ public class CpuAnalyzerTests
             Assert.Equal(5f, analysis.N);
             Assert.Equal([10f, 13.333f, 18.889f], analysis.Ewma.Select(e => MathF.Round(e.Value, 3)));
             Assert.Equal([1, 2, 3], analysis.Ewma.Select(e => (int)Math.Round((e.CollectionTime.ToDateTimeOffset() - from).TotalMinutes)));
+            // Asked for the one CPU, the samples are smoothed in the same time order.
+            Assert.Equal(analysis.Ewma, PackagePowerAnalysis.Parser.ParseFrom(analyzer.RunAnalysis(new PackagePowerAnalysis().Metadata.DatatypeId, new ItemId("Cpu_0"), from, from.AddMinutes(40), power, CancellationToken.None)
+                .Single().SerializedBlob).Ewma);
         }
         finally
         {
