@@ -203,8 +203,8 @@ namespace Torritix.TechHub.Plugins
                         Type = eventType,
                         DeviceID = propertyData["DeviceID"]?.Value.ToString(),
                         Description = "DeviceState",
-                        Manufacturer = propertyData["Manufacturer"]?.Value.ToString(),
-                        Caption = propertyData["Caption"]?.Value.ToString(),
+                        Manufacturer = propertyData["Manufacturer"]?.Value?.ToString(),
+                        Caption = propertyData["Caption"]?.Value?.ToString(),
                         PnPClass = propertyData["PnPClass"]?.Value.ToString(),
                         IsPresent = Convert.ToBoolean(propertyData["Present"]?.Value),
                         FunctionType = functionType,
@@ -331,14 +331,13 @@ namespace Torritix.TechHub.Plugins
         {
             var usbRetriever = new UsbRetriever(_log);
             var usbPorts = usbRetriever.GetAllUSBData()
-                .SelectMany(usb => usb.Data.UsbPorts
-                    .Where(p => string.Compare(p.DeviceInstanceId, deviceID, StringComparison.OrdinalIgnoreCase) != 0));
+                .SelectMany(usb => usb.Data.UsbPorts);
 
             // Returns the first port whose DeviceInstanceId equals the device ID, ignoring case;
             // when nothing matches, an empty UsbData is returned so the caller can still read
             // PortNumber and Capability.
             return (from p in usbPorts
-                from port in p.UsbPorts
+                from port in p.UsbPorts.Prepend(p)
                 where string.Compare(port.DeviceInstanceId, deviceID, StringComparison.OrdinalIgnoreCase) == 0
                 select port).FirstOrDefault() ?? new UsbData();
         }
