@@ -35,12 +35,12 @@ namespace Torritix.TechHub.Plugins
         private FormFactor FormFactor { get; set; }
 
         /// <summary>
-        /// Throws for every form factor except Invalid and ModularLandscape, so collection proceeds
-        /// only on those two values.
+        /// Throws only for the Invalid and ModularLandscape form factors, so collection proceeds
+        /// on every other value.
         /// </summary>
         private void CheckFormFactorApplicability()
         {
-            if (FormFactor == FormFactor.Invalid || FormFactor == FormFactor.ModularLandscape)
+            if (FormFactor != FormFactor.Invalid && FormFactor != FormFactor.ModularLandscape)
             {
                 return;
             }

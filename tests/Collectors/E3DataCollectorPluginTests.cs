@@ -29,8 +29,10 @@ public class E3DataCollectorPluginTests
             Assert.Contains("Plugin Torritix.TechHub.Plugins.E3DataCollectorPlugin started", log);
             var id = new EnergyEstimationEngineData().Metadata.DatatypeId;
 
+            var formFactor = typeof(E3DataCollectorPlugin).GetProperty("FormFactor", BindingFlags.NonPublic | BindingFlags.Instance)!;
+            formFactor.SetValue(plugin, FormFactor.Invalid);
             Assert.Throws<DatatypeNotApplicableException>(() => collector.CollectData(id, ItemId.All, CancellationToken.None));
-            typeof(E3DataCollectorPlugin).GetProperty("FormFactor", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(plugin, FormFactor.Invalid);
+            formFactor.SetValue(plugin, FormFactor.Laptop);
             // The power tool is a Windows program, so no report is made and nothing is collected.
             Assert.Empty(collector.CollectData(id, ItemId.All, CancellationToken.None) ?? []);
         }
