@@ -53,7 +53,7 @@ namespace Torritix.GalveVex.Plugins
                     throw new UnavailablePluginDependencyException("ICommonPlatformServices is not ready - the CPS cannot be resolved.");
                 }
                 return new EpsaLogInfoRetriever(_log, cps);
-            });
+            }, LazyThreadSafetyMode.PublicationOnly);
             _dateTimePersistentStore = new DateTimePersistentStore(_log, new PersistentStore(_log));
         }
 
@@ -120,11 +120,11 @@ namespace Torritix.GalveVex.Plugins
                 return new List<CollectionDatatypeItem<EpsaLog>>();
             }
 
-            // The check time moves forward before filtering by item, and even when no record is
-            // new. A single-item request therefore also consumes the records it does not return.
-            _dateTimePersistentStore.SetTimeInfo(EpsaLogKeyName, DateTime.UtcNow);
+            // The check time moves forward only for a full collection, even when no record is
+            // new. A single-item request leaves the new records for the next full collection.
             if (itemId.IsAll)
             {
+                _dateTimePersistentStore.SetTimeInfo(EpsaLogKeyName, DateTime.UtcNow);
                 return allEpsaLogInfo.Select(p => new CollectionDatatypeItem<EpsaLog>(p.Info,
                     new ItemId( p.InstanceId ), p.CollectionTime)).ToList();
             }
