@@ -1032,6 +1032,14 @@ public class BsodRetriever : DebugExProperty, IBsodRetriever
         }
         finally
         {
+            if (DebuggerEngineImportedMethods.DebuggerClient is not null)
+            {
+                Marshal.FinalReleaseComObject(DebuggerEngineImportedMethods.DebuggerClient);
+            }
+
+            DebuggerEngineImportedMethods.DebuggerClient = null;
+            DebuggerEngineImportedMethods.DebuggerControl = null;
+            DebuggerEngineImportedMethods.DebuggerOutput = null;
             autoFreeLibrary?.Dispose();
         }
     }
