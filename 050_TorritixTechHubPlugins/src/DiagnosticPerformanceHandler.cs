@@ -292,9 +292,11 @@ namespace Torritix.TechHub.Plugins
                 }
                 diagnosticPerformanceEvent.DiagnosticsName = eventRecord.Properties[2]?.Value?.ToString();
                 diagnosticPerformanceEvent.DiagnosticsFriendlyName = eventRecord.Properties[4]?.Value?.ToString();
-                // Unlike its neighbours this read has no null-conditional, so a null property
-                // value throws NullReferenceException.
-                diagnosticPerformanceEvent.DiagnosticsVersion = eventRecord.Properties[6].Value.ToString();
+                // Set only when the property value is present.
+                if (GetPropertiesContext(eventRecord.Properties[6]?.Value?.ToString(), out var diagnosticsVersion))
+                {
+                    diagnosticPerformanceEvent.DiagnosticsVersion = diagnosticsVersion;
+                }
                 if (GetPropertiesContext(eventRecord.Properties[7]?.Value?.ToString(), out var totalTimeInMs))
                 {
                     diagnosticPerformanceEvent.TotalTimeInMs = Convert.ToUInt64(totalTimeInMs);
