@@ -85,7 +85,7 @@ namespace Torritix.TechHub.Plugins
 
         /// <summary>
         /// Null until the auditpol.exe query has finished. It becomes false only when the output
-        /// ends in neither accepted phrase.
+        /// ends in none of the accepted phrases.
         /// </summary>
         private bool? _isProcessCreationEnabled;
 
@@ -1038,7 +1038,7 @@ namespace Torritix.TechHub.Plugins
                 //   Process Creation             成功
 
                 _isProcessCreationEnabled =
-                    result.EndsWith("Success and Failure") || result.EndsWith("成功");
+                    result.EndsWith("Success and Failure") || result.EndsWith("Success") || result.EndsWith("成功");
             }
             finally
             {
