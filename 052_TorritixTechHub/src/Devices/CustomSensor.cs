@@ -93,7 +93,8 @@ namespace Torritix.TechHub.Devices
         public static async Task<ICustomSensor> FromIdAsync(string sensorId)
         {
             // Any exception from the WinRT lookup propagates out of the returned task unwrapped.
-            return new CustomSensor(await Windows.Devices.Sensors.Custom.CustomSensor.FromIdAsync(sensorId));
+            var winRtCustomSensor = await Windows.Devices.Sensors.Custom.CustomSensor.FromIdAsync(sensorId);
+            return winRtCustomSensor == null ? null : new CustomSensor(winRtCustomSensor);
         }
 
         /// <summary>
