@@ -103,8 +103,10 @@ namespace Torritix.TechHub.Devices
         /// <returns>The current sensor reading.</returns>
         public ICustomSensorReading GetCurrentReading()
         {
-            // Each call allocates a new wrapper, so two calls never return the same object.
-            return new CustomSensorReading(_winRtCustomSensor.GetCurrentReading());
+            // Each call allocates a new wrapper, so two calls never return the same object; no
+            // reading yet gives null.
+            var winRtReading = _winRtCustomSensor.GetCurrentReading();
+            return winRtReading == null ? null : new CustomSensorReading(winRtReading);
         }
     }
 }

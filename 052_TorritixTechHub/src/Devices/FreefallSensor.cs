@@ -221,7 +221,8 @@ internal class FreefallSensor : DebugExProperty, IDisposable
     /// Retrieves the current reading for the sensor.
     /// </summary>
     /// <returns>The current reading of the sensor as a FreefallReading object.</returns>
-    internal FreefallReading? GetCurrentReading() => CreateFreefallSensorReading(_sensor!.GetCurrentReading()!);
+    internal FreefallReading? GetCurrentReading() =>
+        _sensor!.GetCurrentReading() is { } csr ? CreateFreefallSensorReading(csr) : null;
 
     /// <summary>
     /// Invokes eventHandler with the new sensor reading whenever the ReadingChanged event is called.
