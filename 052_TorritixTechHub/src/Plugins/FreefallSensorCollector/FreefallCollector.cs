@@ -119,8 +119,13 @@ namespace Torritix.TechHub.Plugins.FreefallSensorCollector
         [CollectionMethod]
         private List<CollectionDatatypeItem<FreefallSensorReading>> Collect(ItemId itemId, CancellationToken cancellationToken)
         {
-            // Sensor throws when _sensor is null, so this call throws if creation failed or OnStop
-            // already ran.
+            // Sensor throws when _sensor is null, so nothing is collected if creation failed or
+            // OnStop already ran.
+            if (!SensorIsValid)
+            {
+                return [];
+            }
+
             if (Sensor.IsExceptionCountExceeded)
             {
                 _log.Error("Stopping Freefall collector due to an excessive number of exceptions occurring while reading sensor data.");
