@@ -70,8 +70,8 @@ namespace Torritix.TechHub.Plugins
             var memoryMap = new Dictionary<ItemId, MemoryDataProcessor>();
 
             bool isAllItems = itemId.IsAll;
-            // The last static sample is used for every item, so all devices are measured against
-            // one total capacity. A value of 0 is only logged; free, available and paging
+            // The last static sample is only checked here; each item is measured against the total
+            // capacity of its own latest static sample. A value of 0 is only logged; free, available and paging
             // statistics are still produced.
             var totalSizeInBytes = dependencies?.MemoryStaticInfo?.LastOrDefault()?.Data.TotalCapacityInBytes ?? 0;
             if (totalSizeInBytes == 0)
@@ -92,9 +92,10 @@ namespace Torritix.TechHub.Plugins
             {
                 if (!memoryMap.TryGetValue(sample.ItemId, out var memoryProcessor))
                 {
-                    // One processor is created per item the first time that item appears. All
-                    // processors share the same total capacity.
-                    memoryMap.Add(sample.ItemId, memoryProcessor = new (totalSizeInBytes));
+                    // One processor is created per item the first time that item appears, using
+                    // the total capacity from that item's latest static sample.
+                    memoryMap.Add(sample.ItemId, memoryProcessor = new (
+                        dependencies.MemoryStaticInfo?.LastOrDefault(s => string.Compare(s.ItemId.ToString(), sample.ItemId.ToString(), ignoreCase: true) == 0)?.Data.TotalCapacityInBytes ?? 0));
                 }
 
                 memoryProcessor.Process(sample.Data);
@@ -166,10 +167,13 @@ namespace Torritix.TechHub.Plugins
                     }
 
                     // The inner cast to long truncates toward zero, so 37.9% is stored as 37 and
-                    // falls into the 30-40 bucket. With a zero total the float division gives
-                    // infinity or NaN, not an exception.
-                    this._allAvailablePercentageInPct.Add(
-                        (float)(long)((float)mem.AvailableMemoryInBytes.Value * 100 / (float)this._totalSizeInBytes));
+                    // falls into the 30-40 bucket. With a zero total no percentage sample is
+                    // added.
+                    if (this._totalSizeInBytes > 0)
+                    {
+                        this._allAvailablePercentageInPct.Add(
+                            (float)(long)((float)mem.AvailableMemoryInBytes.Value * 100 / (float)this._totalSizeInBytes));
+                    }
                 }
             }
 

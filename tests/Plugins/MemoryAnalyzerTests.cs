@@ -63,6 +63,11 @@ public class MemoryAnalyzerTests
             Assert.Equal((50f, 25f, 75f), (analysis.UsageInPct.Average, analysis.UsageInPct.Minimum, analysis.UsageInPct.Maximum));
             Assert.Equal([75f, 25f], analysis.UsageInPct.Mode);
 
+            // Without a static sample there is no total: no usage and no available share is given.
+            var noTotal = MemoryAnalysis.Parser.ParseFrom(analyzer.RunAnalysis(new MemoryAnalysis().Metadata.DatatypeId, ItemId.All, from, from.AddMinutes(40),
+                new() { [typeof(MemoryDynamicInfo)] = dependencies[typeof(MemoryDynamicInfo)], [typeof(MemoryStaticInfo)] = [] }, CancellationToken.None).Single().SerializedBlob);
+            Assert.Equal((null, null), (noTotal.UsageInPct, noTotal.AvailablePercentageInPct));
+
             dependencies[typeof(MemoryDynamicInfo)] = [];
             Assert.Throws<InsufficientAnalyticsDependenciesException>(() =>
                 analyzer.RunAnalysis(new MemoryAnalysis().Metadata.DatatypeId, ItemId.All, from, from.AddMinutes(40), dependencies, CancellationToken.None));
