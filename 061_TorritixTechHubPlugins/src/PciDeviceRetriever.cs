@@ -305,7 +305,7 @@ public class PciDeviceRetriever : DebugExProperty, IPciDeviceRetriever
         // Contains all system devices: i.e USB, PCI, ACPI etc
         var allDevices = new Dictionary<string, NonPciDeviceInformation>(StringComparer.OrdinalIgnoreCase);
         // Contains all system drivers
-        var allDrivers = new Dictionary<string, string>();
+        var allDrivers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
         // Get all the pci devices in system
         DeviceEnumeration.GetAllDevInfoForEnumerator("PCI", pciDevice);
@@ -374,7 +374,7 @@ public class PciDeviceRetriever : DebugExProperty, IPciDeviceRetriever
                 DriverVersion = device.DriverVersion,
                 DriverDateTimeStamp = Timestamp.FromDateTime(DateTime.SpecifyKind(device.DriverDate, DateTimeKind.Utc)),
                 DriverProvider = device.DriverProvider,
-                DriverName = string.IsNullOrEmpty(device.Service) ? null : systemDriver[device.Service],
+                DriverName = string.IsNullOrEmpty(device.Service) || !systemDriver.TryGetValue(device.Service, out var driverName) ? null : driverName,
             };
             pciDevInfo.HardwareId.AddRange(device.HardwareIds);
             SetPciDevicInfo(pciDevInfo, device);
