@@ -688,9 +688,13 @@ public class ProcessInformationRetriever : DebugExProperty, IProcessInformationR
             {
                 try
                 {
-                    // A counter that was never created makes the dictionary lookup throw
-                    // KeyNotFoundException, which this Win32Exception catch does not handle.
-                    return procEx.PerfCounters[pcName].ReadValue<float>();
+                    // A counter that was never created is reported as null.
+                    if (!procEx.PerfCounters.TryGetValue(pcName, out var pc))
+                    {
+                        return null;
+                    }
+
+                    return pc.ReadValue<float>();
                 }
                 catch (Win32Exception ex)
                 {
