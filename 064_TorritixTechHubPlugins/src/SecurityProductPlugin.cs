@@ -42,13 +42,13 @@ namespace Torritix.TechHub.Plugins
             IEnumerable<SecurityProductInfoEx>? result = null;
             if (itemId.IsAll)
             {
-                // Any failed query makes the whole collection null, which is returned as an empty
-                // list rather than an error.
+                // Any failed query makes the whole collection null, which is reported as an error
+                // rather than an empty list.
                 result = _securityProductRetriever.GetAllSecurityProductsInfo();
 
                 if (result == null)
                 {
-                    return new List<CollectionDatatypeItem<SecurityProductInfo>>();
+                    throw new InvalidOperationException(ErrorMessage);
                 }
 
                 return result

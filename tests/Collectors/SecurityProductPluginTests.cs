@@ -52,7 +52,7 @@ public class SecurityProductPluginTests
 
             // A product whose time cannot be read fails its type's query, and with it the whole collection.
             Wmi("");
-            Assert.Empty(collector.CollectData(id, ItemId.All, CancellationToken.None));
+            Assert.Throws<InvalidOperationException>(() => collector.CollectData(id, ItemId.All, CancellationToken.None));
             Assert.Throws<ArgumentOutOfRangeException>(() => collector.CollectData(id, new ItemId("Spyware"), CancellationToken.None));
             Assert.Single(collector.CollectData(id, new ItemId("AntiVirus"), CancellationToken.None));
         }
