@@ -169,9 +169,17 @@ public class InstalledApplicationInfoRetriever(IDtpLog log) : IInstalledApplicat
             var rawInstallDate = Convert.ToString(subKey.GetValue("InstallDate"));
             // When no date is stored, the key's last write time is used instead, which may be null
             // if the query fails.
-            var dateInstalled = string.IsNullOrEmpty(rawInstallDate)
-                ? QueryLastWriteTime(subKey)
-                : Timestamp.FromDateTime(DateTime.SpecifyKind(ParseInstallDate(rawInstallDate), DateTimeKind.Utc));
+            Timestamp dateInstalled;
+            try
+            {
+                dateInstalled = string.IsNullOrEmpty(rawInstallDate)
+                    ? QueryLastWriteTime(subKey)
+                    : Timestamp.FromDateTime(DateTime.SpecifyKind(ParseInstallDate(rawInstallDate), DateTimeKind.Utc));
+            }
+            catch (FormatException)
+            {
+                dateInstalled = QueryLastWriteTime(subKey);
+            }
 
             var version = Convert.ToString(subKey.GetValue("DisplayVersion"));
             var publisher = Convert.ToString(subKey.GetValue("Publisher"));
@@ -214,8 +222,8 @@ public class InstalledApplicationInfoRetriever(IDtpLog log) : IInstalledApplicat
         long lastWriteTime;
         var result = Advapi32.RegQueryInfoKey(handle, nint.Zero, nint.Zero, nint.Zero, nint.Zero, nint.Zero, nint.Zero, nint.Zero, nint.Zero, nint.Zero, nint.Zero, out lastWriteTime);
 
-        // The registry returns a FILETIME; FromFileTime converts to local time, and the kind is
-        // then just relabelled as UTC.
-        return result != error_success ? null : Timestamp.FromDateTime(DateTime.SpecifyKind(DateTime.FromFileTime(lastWriteTime), DateTimeKind.Utc));
+        // The registry returns a FILETIME; FromFileTimeUtc converts it to UTC time, and the kind is
+        // marked as UTC.
+        return result != error_success ? null : Timestamp.FromDateTime(DateTime.SpecifyKind(DateTime.FromFileTimeUtc(lastWriteTime), DateTimeKind.Utc));
     }
 }
