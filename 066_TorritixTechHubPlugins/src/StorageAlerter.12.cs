@@ -15,6 +15,6 @@ using System.ComponentModel;
 /// plugin.
 /// </summary>
 [DtpPlugin("{349842b8-0c8f-4bdd-aee7-5c4395a47786}", "Storage Alerter", Description = "Storage Alerter")]
-public class StorageAlerter : BaseAlerterPlugin
+public partial class StorageAlerter : BaseAlerterPlugin
 {
 }
