@@ -26,7 +26,10 @@ namespace Torritix.TechHub.Plugins
             // the warnings are logged again and the timestamps differ between the profile
             // notification and the database send.
             IEnumerable<AlertDatatypeItem<StorageHighReservedBlockCountsAlert>> offendingItems =
-                dependencies.SmartDynamicInfo.ByItemIds.Select(kvp =>
+                dependencies.SmartDynamicInfo.ByItemIds.Where(kvp => ExceedsReservedBlockRatio(
+                    Convert.ToDouble(kvp.Value.First().Data.UsedReservedBlockCountTotal.RawValue),
+                    Convert.ToDouble(kvp.Value.First().Data.UnusedReservedBlockCount.RawValue),
+                    Convert.ToDouble(parameters.UsedReservedBlockCountRatioThreshold))).Select(kvp =>
                 {
                     // A drive with no static entry gets a null Eppid and ModelName; it is still
                     // turned into an alert after the warning.
@@ -71,7 +74,10 @@ namespace Torritix.TechHub.Plugins
                 {
                     var Eppid = dependencies.SmartStaticInfo.FirstOrDefault(ss => ss.ItemId == kvp.Key)?.Data.Eppid;
 
-                    if (!String.IsNullOrWhiteSpace(Eppid))
+                    if (!String.IsNullOrWhiteSpace(Eppid) && ExceedsReservedBlockRatio(
+                        Convert.ToDouble(kvp.Value.First().Data.UsedReservedBlockCountTotal.RawValue),
+                        Convert.ToDouble(kvp.Value.First().Data.UnusedReservedBlockCount.RawValue),
+                        Convert.ToDouble(parameters.UsedReservedBlockCountRatioThreshold)))
                     {
                         // Each drive is sent on its own and every failure is logged and swallowed,
                         // so one bad Eppid does not stop the remaining events.
@@ -96,6 +102,11 @@ namespace Torritix.TechHub.Plugins
                     }
                 }
             }
+        }
+
+        private static bool ExceedsReservedBlockRatio(double used, double unused, double threshold)
+        {
+            return used > 0 && unused > 0 && used / unused >= threshold;
         }
 
         internal async Task<HighReservedBlockCountsAlertDependencies> GetHighReservedBlockCountsAlertDependencies(HighReservedBlockCountsAlertRegistration registration)
