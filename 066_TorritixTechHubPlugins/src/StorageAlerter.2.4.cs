@@ -26,8 +26,12 @@ namespace Torritix.TechHub.Plugins
             // null.
             ReallocatedSectorCountIncreasedAlertParameters? parameters = request.Parameters?.Unpack<ReallocatedSectorCountIncreasedAlertParameters>();
             ReallocatedSectorCountIncreasedDependencies? dependencies = request.Dependencies?.Unpack<ReallocatedSectorCountIncreasedDependencies>();
+            if (parameters == null || dependencies == null)
+            {
+                return Enumerable.Empty<AlertDatatypeItem<StorageReallocatedSectorCountIncreasedAlert>>();
+            }
 
-                IEnumerable<KeyValuePair<Sdk.Common.Identifiers.ItemId, IOrderedEnumerable<CollectionSample<SmartDynamicInfo>>>> dynamicSampleCollection = dependencies.SmartDynamicInfoCollection.SelectMany(collection => collection.Items).DistinctBy(sample => sample.ItemId).GroupBy(sample => sample.ItemId).Where(group => group.Count() > 1).ToDictionary(group => group.Key, group => group.OrderByDescending(sample => sample.Eppid)).Where(kvp => kvp.Key != null && !IsSSD(kvp.Value.First().Data));
+                IEnumerable<KeyValuePair<Sdk.Common.Identifiers.ItemId, IOrderedEnumerable<CollectionSample<SmartDynamicInfo>>>> dynamicSampleCollection = dependencies.SmartDynamicInfoCollection.SelectMany(collection => collection.Items).Distinct().GroupBy(sample => sample.ItemId).Where(group => group.Count() > 1).ToDictionary(group => group.Key, group => group.OrderByDescending(sample => sample.Eppid)).Where(kvp => kvp.Key != null && !IsSSD(kvp.Value.First().Data));
 
            
                 // The projection is lazy, so the warning below is logged each time the caller
