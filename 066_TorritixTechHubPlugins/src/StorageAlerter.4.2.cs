@@ -57,11 +57,11 @@ public partial class StorageAlerter : BaseAlerterPlugin
 
                 // Both Normal and Threshold must be positive. A zero or missing reading never
                 // alerts.
-                if (di != null && isSSD && di.SpinUpTime?.Normal > 0 && di.SpinUpTime.Threshold > 0)
+                if (di != null && isSSD && di.AvailableReservedSpace?.Normal > 0 && di.AvailableReservedSpace.Threshold > 0)
                 {
                     // For a healthy percent alert, value is inverse (low value alert on normal, because 100% is right)
                     // Only if the threshold falls outside the normal range
-                    if (di.SpinUpTime?.Normal <= di.SpinUpTime?.Threshold)
+                    if (di.AvailableReservedSpace?.Normal <= di.AvailableReservedSpace?.Threshold)
                     {
                         return true;
                     }
@@ -81,7 +81,7 @@ public partial class StorageAlerter : BaseAlerterPlugin
                 {
                     Eppid = eppid,
                     CurrentAvailableReservedSpace = kvp.Value.First().Data.AvailableReservedSpace,
-                    AvailableReservedSpaceThreshold = kvp.Value.First().Data.AvailableReservedSpace?.Name
+                    AvailableReservedSpaceThreshold = kvp.Value.First().Data.AvailableReservedSpace?.Threshold
                 }, kvp.Key, DateTimeOffset.UtcNow);
 
             }).ToList().ForEach(alert => _analyticsResult.Add(alert));
