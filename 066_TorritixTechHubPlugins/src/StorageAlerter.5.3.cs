@@ -27,13 +27,13 @@ public partial class StorageAlerter
              SpinUpTimeCrossThresholdAlertDependencies? dependencies = request.Dependencies?.Unpack<SpinUpTimeCrossThresholdAlertDependencies>();
 
                 // Unlike the sector alerts, this keeps single-sample drives and does not exclude
-                // SSDs, so every drive with data is reported.
-                IEnumerable<KeyValuePair<Sdk.Common.Identifiers.ItemId, IOrderedEnumerable<CollectionSample<SmartDynamicInfo>>>> dynamicSampleCollection = dependencies.SmartDynamicInfoCollection.SelectMany(collection => collection.Items).DistinctBy(sample => sample.ItemId).GroupBy(sample => sample.ItemId).Where(group => group.Count() > 0).ToDictionary(group => group.Key, group => group.OrderByDescending(sample => sample.Eppid));
+                // SSDs, so every drive with data is checked.
+                IEnumerable<KeyValuePair<Sdk.Common.Identifiers.ItemId, IOrderedEnumerable<CollectionSample<SmartDynamicInfo>>>> dynamicSampleCollection = dependencies.SmartDynamicInfoCollection.SelectMany(collection => collection.Items).GroupBy(sample => sample.ItemId).Where(group => group.Count() > 0).ToDictionary(group => group.Key, group => group.Reverse().OrderByDescending(sample => sample.Eppid));
             
 
                         // The projection is lazy, so the warning is logged again on each
                         // enumeration.
-                        IEnumerable<AlertDatatypeItem<StorageSpinUpTimeCrossThresholdAlert>> alerts = dynamicSampleCollection.Select(kvp =>
+                        IEnumerable<AlertDatatypeItem<StorageSpinUpTimeCrossThresholdAlert>> alerts = dynamicSampleCollection.Where(kvp => kvp.Value.First().Data.SpinUpTime.Normal <= kvp.Value.First().Data.SpinUpTime.Threshold).Select(kvp =>
                         {
                             // A missing Eppid is only logged; the alert is still built with a null
                             // or blank Eppid.
