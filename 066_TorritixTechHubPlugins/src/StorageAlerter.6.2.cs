@@ -35,6 +35,7 @@ namespace Torritix.TechHub.Plugins
                 // yields that same sample. The null-conditional on Eppid lets ordering tolerate
                 // null entries.
                 IEnumerable<CollectionSample<SmartNvmeInfo>> smartNvmeInfoCollection = dependencies.SmartNvmeInfoCollection.SelectMany(collection => collection.Items)
+                                                                      .Reverse()
                                                                       .DistinctBy(sample => sample.ItemId)
                                                                       .GroupBy(sample => sample.ItemId)
                                                                       .Select(group => group.OrderByDescending(sample => sample?.Eppid)
