@@ -66,9 +66,9 @@ public partial class StorageAlerter : BaseAlerterPlugin
 		// bound is exclusive.
 		return latestDriveTelemetry
 			.Where(drive => (drive.Value.First().Data.ReallocatedSectorCount ?? 0) >=
-				           parameters.MaximumThresholdToAlert &&
+				           parameters.MinimumThresholdToAlert &&
 				           (drive.Value.First().Data.ReallocatedSectorCount ?? 0) <
-				           parameters.MinimumThresholdToAlert)
+				           parameters.MaximumThresholdToAlert)
 			.Select(drive => new AlertDatatypeItem<StorageReallocatedSectorCountTooHighAlert>(new StorageReallocatedSectorCountTooHighAlert()))
 			.ToList();
 	}
