@@ -155,9 +155,9 @@ public partial class StorageAlerter : BaseAlerterPlugin
         // If this is a specific, get the specific examples
         if (itemId.IsSpecific)
         {
-            // For a specific item, only groups whose newest and oldest health info are equal are
+            // For a specific item, only the group belonging to that item is
             // kept.
-            group = group.Where(group => group.First().Data.HealthInfo.Equals(group.Last().Data.HealthInfo));
+            group = group.Where(group => group.First().ItemId.Equals(itemId));
         }
 
         // Before is the oldest sample and After the newest, matching the infoDay1 and infoDay7

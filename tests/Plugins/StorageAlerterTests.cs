@@ -63,6 +63,12 @@ public class StorageAlerterTests
                 [typeof(SmartStaticInfo)] = disks,
             });
             Assert.Equal(("EPPID0", 6ul, 12ul), increased.Select(a => (a.Eppid, a.PreviousReallocSectorCount, a.CurrentReallocSectorCount)).Single());
+
+            // Asked for one drive, the thermal alert looks at that drive alone: both drives run at 87 degrees (360 K).
+            SmartNvmeInfo Hot87() => new() { HealthInfo = new NvmeHealthInfo { CompositeTemperature = 360 } };
+            var thermal = alerter.RunAlert(new StorageThermalHealthStatusAlert().Metadata.DatatypeId, new ItemId("Disk_1"), new() { [client] = new ThermalHealthStatusAlertParameters() },
+                new() { [typeof(SmartNvmeInfo)] = [Collected(Hot87(), "Disk_0"), Collected(Hot87(), "Disk_1")], [typeof(SmartStaticInfo)] = disks }, CancellationToken.None)[client];
+            Assert.Equal(["Disk_1"], thermal.Select(a => a.Item2.ItemId.ToString()));
         }
         finally
         {
