@@ -176,6 +176,12 @@ namespace Torritix.TechHub.Plugins
 		/// LoadConfiguration comes before GetBackupStatus.
 		/// </summary>
 		void LoadConfiguration();
+		void CreateDefaultConfiguration(int overwriteIfExists);
+		void SaveConfiguration();
+		void AddRemoveExcludeRule(int add, int category, [MarshalAs(UnmanagedType.BStr)] string item);
+		void GetIncludeExcludeRules(int include, int category, out IntPtr iterator);
+		void GetLocalPolicy(int localPolicyType, out ulong policyValue);
+		void SetLocalPolicy(int localPolicyType, ulong policyValue);
 		void GetBackupStatus(out FHBackupStatus backupStatus);
 	};
 }
