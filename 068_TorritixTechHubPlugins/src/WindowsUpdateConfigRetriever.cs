@@ -43,10 +43,10 @@ namespace Torritix.TechHub.Plugins
                 var autoUpdateValue = 1;
                 
                 // Manage Automatic Update policy information
-                autoUpdateValue = ReadIntegerRegistryValue(WindowsUpdateRegistryKey, AutoUpdateRegistryKey, 1);
+                autoUpdateValue = ReadIntegerRegistryValue(WindowsUpdateRegistryKey, AutoUpdateRegistryKey, 0);
                 // The NoAutoUpdate policy is inverted here: 0 means auto update is on (1), and any
-                // other value means off (0). A missing value defaults to 1, so auto update is
-                // reported as off.
+                // other value means off (0). A missing value defaults to 0, so auto update is
+                // reported as on.
                 autoUpdateValue = autoUpdateValue == 0 ? 1 : 0;
                 // Manage Windows Update policy information
                 DateTime? windowsUpdateMostRecentCheckDateTime = null;
