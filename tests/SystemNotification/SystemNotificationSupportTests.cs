@@ -54,6 +54,35 @@ public class SystemNotificationSupportTests
     }
 
     [Fact]
+    public async Task StopAndDisposeCalledTogetherBothReturnWhenTheRunningListenerLeaves()
+    {
+        var (agent, _) = AgentRunner.Run(UserProcessWildcard, current: true);
+        try
+        {
+            var sns = agent.FindPluginByType<ISystemNotificationSupport>();
+            using var inCallback = new ManualResetEventSlim();
+            using var gate = new ManualResetEventSlim();
+            var listener = sns.GetEventListener<EventLogChangedEvent>(_ => { inCallback.Set(); gate.Wait(); }, ApplicationLogEntry0);
+            var running = listener.RunAsync();
+            EventLog.WriteEntry("SystemNotificationTests", "an entry", EventLogEntryType.Error);
+            Assert.True(inCallback.Wait(TimeSpan.FromSeconds(10)));
+
+            // Both wait for the loop, which leaves once the callback returns.
+            var stop = Task.Run(listener.Stop);
+            var dispose = Task.Run(listener.Dispose);
+            await Task.Delay(200);
+            gate.Set();
+
+            await Task.WhenAll(stop, dispose).WaitAsync(TimeSpan.FromSeconds(5));
+            await running.WaitAsync(TimeSpan.FromSeconds(5));
+        }
+        finally
+        {
+            agent.StopThread();
+        }
+    }
+
+    [Fact]
     public void RegistrationRefusesUnprovidedEventsMissingArgumentsAndASecondCallbackAndKeepsListenersToDispose()
     {
         var (agent, _) = AgentRunner.Run(UserProcessWildcard, current: true);

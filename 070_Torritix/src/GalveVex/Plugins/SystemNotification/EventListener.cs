@@ -233,10 +233,10 @@ namespace Torritix.TechHub.Plugins.SystemNotification
             lock (_eventQueue)
             {
                 //the first one go on
-                if (_eventQueue.Count == 0)
+                if (_eventQueue.Count == 0 && _sem.CurrentCount == 0)
                 {
-                    // Released only on the empty-to-non-empty transition; a release on every event
-                    // would exceed the semaphore's maximum count of one.
+                    // Released only on the empty-to-non-empty transition while no wake-up is pending;
+                    // otherwise a release would exceed the semaphore's maximum count of one.
                     _sem.Release();
                 }
 
@@ -369,11 +369,15 @@ namespace Torritix.TechHub.Plugins.SystemNotification
 
                     //signal to Cancel() that RunAsync() has left
                     _isLeft.Set();
+                    _isLeft = null;
+                    Monitor.PulseAll(_sem);
                 }
             }
 
             public void Cancel()
             {
+                AutoResetEvent isLeft;
+
                 lock (_sem)
                 {
                     //running context doesn't exist
@@ -389,15 +393,27 @@ namespace Torritix.TechHub.Plugins.SystemNotification
                     }
 
                     //leave the event while protecting _cts so that Cancel() and Dispose() don't compete the resource holding
-                    _isLeft = new AutoResetEvent(false);
+                    if (_isLeft == null)
+                    {
+                        isLeft = _isLeft = new AutoResetEvent(false);
+                    }
+                    else
+                    {
+                        // another Cancel() already waits on the event; wait until the same context has left
+                        var cts = _cts;
+                        while (_cts == cts)
+                        {
+                            Monitor.Wait(_sem);
+                        }
+                        return;
+                    }
                 }
 
 
                 // Blocks until the loop's context is disposed; calling this from inside a callback
                 // on the running thread would deadlock.
-                _isLeft.WaitOne();
-                _isLeft.Dispose();
-                _isLeft = null;
+                isLeft.WaitOne();
+                isLeft.Dispose();
             }
 
             public RunningContext Get()
