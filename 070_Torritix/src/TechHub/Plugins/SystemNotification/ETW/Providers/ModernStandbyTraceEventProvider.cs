@@ -136,10 +136,10 @@ namespace Torritix.TechHub.Plugins.SystemNotification.ETW.Providers
             this._screenOffDuration = TimeSpan.Zero;
             this._dripsResidencyTime = TimeSpan.Zero;
             this._hwDripsResidencyTime = TimeSpan.Zero;
-            // Reasons are reset to empty rather than null, so the non-null part of the pack check
-            // is already true after a reset and only the scenario times gate the next delivery.
-            this._enterReason = string.Empty;
-            this._exitReason = string.Empty;
+            // Reasons are reset to null, so the non-null part of the pack check waits for the
+            // next enter and exit reason events before the next delivery.
+            this._enterReason = null;
+            this._exitReason = null;
             this._energyChange = 0u;
             this._scenarioInstanceIdV2 = 0L;
         }
@@ -288,8 +288,8 @@ namespace Torritix.TechHub.Plugins.SystemNotification.ETW.Providers
                 }
 
                 // Delivery needs both scenario times set. Parsing the payloads with null does not
-                // prevent this; reasons are only null before the first 506 and 507 events after
-                // construction.
+                // prevent this; reasons are null until the 506 and 507 events of the current
+                // cycle arrive.
                 if (_enterReason != null && _exitReason != null && _scenarioStartTime != default(DateTime) && _scenarioStopTime != default(DateTime))
                 {
                     PackAndDeliver();
