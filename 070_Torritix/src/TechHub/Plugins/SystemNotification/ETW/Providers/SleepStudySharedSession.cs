@@ -43,8 +43,10 @@ namespace Torritix.TechHub.Plugins.SystemNotification.ETW.Providers
             {
                 // Each handler may be subscribed only once, so a later Unsubscribe removes exactly
                 // that one registration.
-                if (!_callbackHandlers.Add(handler))
+                var handlers = new HashSet<Action<TraceEvent, bool>>(_callbackHandlers);
+                if (!handlers.Add(handler))
                     throw new ArgumentException($"the handler is already subscribed: {handler}");
+                _callbackHandlers = handlers;
 
                 // Only the first subscriber creates and starts the session; later subscribers just
                 // join the handler set.
@@ -100,7 +102,7 @@ namespace Torritix.TechHub.Plugins.SystemNotification.ETW.Providers
                     }
 
                     // Runs on the processing thread and walks the handler set without taking the
-                    // lock, while Subscribe and Unsubscribe change that set under the lock.
+                    // lock, while Subscribe and Unsubscribe replace that set with a changed copy under the lock.
                     _session.Source.Dynamic.All += (TraceEvent e) => {
                         foreach (var handler in _callbackHandlers)
                         {
@@ -144,8 +146,10 @@ namespace Torritix.TechHub.Plugins.SystemNotification.ETW.Providers
         {
             lock (_lock)
             {
-                if (!_callbackHandlers.Remove(handler))
+                var handlers = new HashSet<Action<TraceEvent, bool>>(_callbackHandlers);
+                if (!handlers.Remove(handler))
                     throw new ArgumentException($"the handler does not exist: {handler}");
+                _callbackHandlers = handlers;
 
                 // Only the last unsubscribe tears the session down; a later Subscribe then builds
                 // a new one.
