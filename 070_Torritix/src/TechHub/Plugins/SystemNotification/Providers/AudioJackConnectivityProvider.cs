@@ -83,8 +83,9 @@ internal class AudioJackConnectivityProvider : BaseEventNotificationProvider<Aud
         // NullReferenceException.
         _enumeratorWrapper!.UnregisterEndpointNotificationCallback(this);
 
-        // The cached event data is kept, so it survives into the next activation, where
-        // InitCachedEventData adds to it rather than rebuilding it.
+        // The cached event data is cleared, so the next activation rebuilds it through
+        // InitCachedEventData.
+        lock (_cachedEventData) { _cachedEventData.Clear(); }
         ReleaseComObject(_deviceEnumerator);
         _deviceEnumerator = null;
 
