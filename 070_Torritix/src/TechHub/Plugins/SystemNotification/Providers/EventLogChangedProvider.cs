@@ -110,8 +110,7 @@ internal class EventLogChangedProvider : BaseEventNotificationProvider<EventLogC
             lock (_lock)
             {
                 _userMap[userId] = ua;
-                // Deregistration removes a user's ids from this shared set even when another user
-                // still wants them.
+                // Deregistration rebuilds this shared set from the users that remain.
                 _eventIds.UnionWith(ua.EventIds);
             }
         }
@@ -132,8 +131,10 @@ internal class EventLogChangedProvider : BaseEventNotificationProvider<EventLogC
         lock(_lock)
         {
             _userMap.Remove(userId);
-            // Assumes args holds the same UserArgument that was given at registration.
-            _eventIds.ExceptWith(((EventLogChangedEvent.UserArgument)args![0]!).EventIds);
+            // Rebuild the union from the remaining users so ids still wanted by others are kept.
+            _eventIds.Clear();
+            foreach (var remaining in _userMap.Values)
+                _eventIds.UnionWith(remaining.EventIds);
         }
     }
 
