@@ -94,9 +94,10 @@ namespace Torritix.TechHub.Plugins.SystemNotification.Providers
 
         void BaseMessageProcessor(object sender, Win32MessageArgument msg)
         {
-            // Other window messages arrive through the same event, so only WM_POWERBROADCAST is
-            // parsed.
-            if (msg.Message != (int)WindowMessages.WM_POWERBROADCAST)
+            // Other window messages arrive through the same event, so only a WM_POWERBROADCAST
+            // power-setting change is parsed.
+            if (msg.Message != (int)WindowMessages.WM_POWERBROADCAST
+                || (int)msg.WParam != (int)Static.User32.WinMassageWParamEventType.PBT_POWERSETTINGCHANGE)
                 return;
 
             Win32EventCore.ExtractPowerSettingData((nint)msg.LParam, out var ps, out var psData);

@@ -128,7 +128,8 @@ internal class LidStateChangedEventProvider : InitialEventProvider<LidStateChang
     /// </summary>
     private void BaseMessageProcessor(object? sender, Win32MessageArgument msg)
     {
-        if (msg.Message != (uint)WindowMessage.WM_POWERBROADCAST)
+        if (msg.Message != (uint)WindowMessage.WM_POWERBROADCAST
+            || msg.WParam != (ulong)PowerSetting.PBT_POWERSETTINGCHANGE)
         {
             return;
         }

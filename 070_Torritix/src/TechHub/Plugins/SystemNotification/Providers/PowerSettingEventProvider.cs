@@ -23,7 +23,8 @@ internal class PowerSettingEventProvider : BaseEventNotificationProvider<PowerSe
 
     private void OnMessageReceived(object? sender, Win32MessageArgument msg)
     {
-        if (msg.Message != (uint)WindowMessage.WM_POWERBROADCAST)
+        if (msg.Message != (uint)WindowMessage.WM_POWERBROADCAST
+            || msg.WParam != (ulong)PowerSetting.PBT_POWERSETTINGCHANGE)
         {
             return;
         }
