@@ -50,7 +50,7 @@ public class UsbRetriever(IDtpLog log) : DebugExProperty(log), IUsbRetriever
             // Keeps the text before the last backslash, upper-cased, so "ab\cd\ef" becomes
             // "AB\CD". This form is the lookup key and also the suffix of the item id.
             var rootHubInstId = rootHub.InstanceID.Substring(0, rootHub.InstanceID.LastIndexOf("\\")).ToUpper();
-            var controllerUsbData = CreateUSBData(usbDevices, systemDriverList, rootHubInstId);
+            var controllerUsbData = CreateUSBData(usbDevices, systemDriverList, rootHubInstId) ?? new UsbData { DeviceInstanceId = rootHubInstId };
             // Hubs and controllers take their VID, PID and revision from the first hardware id.
             // Devices take theirs from descriptors in SetAdditionalUsbDeviceData.
             SetUsbIdentificationData(controllerUsbData);
@@ -119,7 +119,7 @@ public class UsbRetriever(IDtpLog log) : DebugExProperty(log), IUsbRetriever
                 }
 
                 var usbHubInstId = usbHub.InstanceID.Substring(0, usbHub.InstanceID.LastIndexOf("\\")).ToUpper();
-                var usbHubData2 = CreateUSBData(usbDevices, systemDriverList, usbHubInstId);
+                var usbHubData2 = CreateUSBData(usbDevices, systemDriverList, usbHubInstId) ?? new UsbData { DeviceInstanceId = usbHubInstId };
                 SetUsbIdentificationData(usbHubData2);
 
                 usbHubData2.PortCount = usbHub.PortCount;
@@ -149,7 +149,7 @@ public class UsbRetriever(IDtpLog log) : DebugExProperty(log), IUsbRetriever
             return;
         }
 
-        var portData = CreateUSBData(usbDevices, systemDriverList, usbDevice.DevInstanceID);
+        var portData = CreateUSBData(usbDevices, systemDriverList, usbDevice.DevInstanceID) ?? new UsbData { DeviceInstanceId = usbDevice.DevInstanceID };
 
         portData.Status = _connectionStatus.TryGetValue(port.Status, out var status) ? status : UsbData.Types.UsbConnectionStatus.Unknown;
 
@@ -189,7 +189,7 @@ public class UsbRetriever(IDtpLog log) : DebugExProperty(log), IUsbRetriever
             usbData.Description = "Usb";
             usbData.Location = usbDevice.Location;
             usbData.Service = usbDevice.Service;
-            usbData.DriverName = string.IsNullOrEmpty(usbDevice.Service) ? null : systemDriver[usbDevice.Service];
+            usbData.DriverName = !string.IsNullOrEmpty(usbDevice.Service) && systemDriver.TryGetValue(usbDevice.Service, out var driverName) ? driverName : null;
             if (usbDevice.HardwareIds != null)
             {
                 usbData.HardwareIds.AddRange(usbDevice.HardwareIds);
