@@ -12,7 +12,7 @@ public static class WinBio
     [DllImport("winbio.dll", EntryPoint = "WinBioEnumBiometricUnits")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     private static extern WinBioErrorCode WinBioEnumBiometricUnits(WinBioBiometricType factor,
-        out nint unitSchemaArray, out int unitCount);
+        out nint unitSchemaArray, out nuint unitCount);
 
 
     [DllImport("winbio.dll", EntryPoint = "WinBioFree")]
@@ -25,13 +25,13 @@ public static class WinBio
     /// </summary>
     public static WinBioUnitSchema[]? EnumBiometricUnits(WinBioBiometricType factor)
     {
-        if (WinBioEnumBiometricUnits(factor, out nint unitSchemaArray, out int unitCount) != WinBioErrorCode.Ok)
+        if (WinBioEnumBiometricUnits(factor, out nint unitSchemaArray, out nuint unitCount) != WinBioErrorCode.Ok)
         {
             return null;
         }
         // The native array belongs to winbio and is released inside MarshalArray, so the pointer
         // must not be used after this call.
-        return MarshalArray<WinBioUnitSchema>(unitSchemaArray, unitCount);
+        return MarshalArray<WinBioUnitSchema>(unitSchemaArray, (int)unitCount);
     }
     
     /// <summary>
