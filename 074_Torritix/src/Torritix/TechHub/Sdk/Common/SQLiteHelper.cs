@@ -364,10 +364,14 @@ namespace Torritix.TechHub.Sdk.Common
                     // is. The format keeps milliseconds.
                     preparedValue = parsed.ToString(DateTimeOffsetDbFormat, CultureInfo.InvariantCulture);
                 }
+                else if (p.DbType == DbType.DateTimeOffset && p.Value is DateTimeOffset dateTimeOffset)
+                {
+                    preparedValue = dateTimeOffset.ToUniversalTime().ToString(DateTimeOffsetDbFormat, CultureInfo.InvariantCulture);
+                }
                 else
                 {
-                    // ToString here follows the current culture for numbers and dates.
-                    preparedValue = Canonicalize(p.Value?.ToString());
+                    // The invariant culture is used here for numbers and dates.
+                    preparedValue = Canonicalize(Convert.ToString(p.Value, CultureInfo.InvariantCulture));
                 }
 
                 yield return preparedValue;
