@@ -52,6 +52,8 @@ namespace Torritix.TechHub.Sdk.Common.Unmanaged
 
         public int Size { get; private set; }
 
+        protected bool OwnsBuffer => _freeBuffer;
+
         #endregion
 
         #region Private fields
@@ -242,8 +244,8 @@ namespace Torritix.TechHub.Sdk.Common.Unmanaged
         protected override void Dispose(bool disposing)
         {
             // This releases what marshalled fields own before the block itself is freed. It runs
-            // whenever the pointer is non-zero, whether or not the buffer is owned.
-            if (Pointer != IntPtr.Zero)
+            // only when the pointer is non-zero and the buffer is owned.
+            if (Pointer != IntPtr.Zero && OwnsBuffer)
                 Marshal.DestroyStructure(Pointer, typeof(T));
 
             base.Dispose(disposing);
