@@ -25,7 +25,7 @@ public static class ManagementExtensions
         {
             // A missing property throws from the indexer, and a failed conversion throws as well.
             // Both give defaultValue.
-            return obj[key].ChangeType<T>();
+            return obj[key] is { } value ? value.ChangeType<T>() : defaultValue;
         }
         catch (Exception)
         {
