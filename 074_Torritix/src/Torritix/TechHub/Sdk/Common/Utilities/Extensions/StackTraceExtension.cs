@@ -16,12 +16,12 @@ public static class StackTraceExtension
             stackTrace.GetFrame(i).GetMethod()?.DeclaringType?.GetInterfaces().Contains(interfaceType) is true;
 
         var isComingFromLastCall = stackWalkDirection == StackWalkDirection.OldFrameFirst;
-        // OldFrameFirst walks down from frameCount - 1 to 0 without clamping to
-        // stackTrace.FrameCount. NewFrameFirst stops at whichever of frameCount or FrameCount is
+        // OldFrameFirst walks down to 0 from one less than whichever of frameCount or
+        // stackTrace.FrameCount is smaller. NewFrameFirst stops at whichever of frameCount or FrameCount is
         // smaller.
         var halt = stackWalkDirection == StackWalkDirection.OldFrameFirst ? -1 : Math.Min(frameCount, stackTrace.FrameCount);
         var step = isComingFromLastCall ? -1 : 1;
-        var i = isComingFromLastCall ? frameCount - 1 : 0;
+        var i = isComingFromLastCall ? Math.Min(frameCount, stackTrace.FrameCount) - 1 : 0;
 
         while (i != halt)
         {
