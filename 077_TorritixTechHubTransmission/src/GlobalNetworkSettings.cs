@@ -132,6 +132,11 @@ namespace Torritix.TechHub.Transmission
             _userDefinedProxySettingsLock.EnterWriteLock();
             try
             {
+                if (proxySettings is not null)
+                {
+                    ConstructProxyUri(proxySettings.Host, proxySettings.Port);
+                }
+
                 SaveUserDefinedProxyData(proxySettings);
                 InternalRefreshProxy();
             }
@@ -185,8 +190,7 @@ namespace Torritix.TechHub.Transmission
         /// <summary>
         /// Callers must hold the write lock. A null or whitespace host, an unparsable host, or a
         /// port that conflicts with the one in the host throws ArgumentException. When that
-        /// happens, _webProxy keeps its previous target, but the new settings have already been
-        /// stored.
+        /// happens, _webProxy keeps its previous target.
         /// </summary>
         private IWebProxy UpdateProxySettings()
         {
@@ -213,8 +217,8 @@ namespace Torritix.TechHub.Transmission
             // If a username is specified, then we need to set the credential.
             if (!string.IsNullOrEmpty(_userDefinedProxySettings.Username))
             {
-                // When there is no username, no credential is set here. Any credential the wrapper
-                // already holds is neither cleared nor replaced.
+                // When there is no username, no credential is set here. The wrapper forwards
+                // credentials to its inner proxy, and the new WebProxy set above holds none.
                 _webProxy.Credentials = new NetworkCredential(_userDefinedProxySettings.Username, _userDefinedProxySettings.Password, _userDefinedProxySettings.Domain);
             }
 
@@ -275,7 +279,7 @@ namespace Torritix.TechHub.Transmission
             }
 
             // Check if the host is just the host (without scheme and port)
-            if (Uri.TryCreate(proxyHost, UriKind.Absolute, out var uri))
+            if (Uri.TryCreate(proxyHost, UriKind.Absolute, out var uri) || Uri.TryCreate($"{Uri.UriSchemeHttp}://{proxyHost}", UriKind.Absolute, out uri))
             {
                 if (uri.IsDefaultPort && proxyPort.HasValue)
                 {
@@ -290,8 +294,7 @@ namespace Torritix.TechHub.Transmission
                 return uri;
             }
 
-            // A bare host such as "proxy" or "proxy:8080" is not accepted as an absolute URI and
-            // ends up here.
+            // A host that cannot be parsed, even with the http scheme in front, ends up here.
             throw new ArgumentException("Invalid host : " + proxyHost);
         }
 
@@ -341,9 +344,8 @@ namespace Torritix.TechHub.Transmission
         }
 
         /// <summary>
-        /// The new settings are persisted before they are applied. If ConstructProxyUri then
-        /// throws, the invalid data stays saved and will throw again at the next startup when it is
-        /// restored.
+        /// The new settings are persisted before they are applied. The caller checks them with
+        /// ConstructProxyUri before they are saved.
         /// </summary>
         private void SaveUserDefinedProxyData(NetworkProxySettings proxySettings)
         {

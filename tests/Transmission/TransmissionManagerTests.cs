@@ -73,8 +73,17 @@ public class TransmissionManagerTests
         Assert.Equal(HttpClient.DefaultProxy.GetProxy(Destination), settings.WebProxy.GetProxy(Destination));
         Assert.Equal(NetworkTrafficRules.None, settings.AllowedNetworkTraffic);
 
-        Assert.Throws<ArgumentException>(() => settings.SaveAndUpdateProxySettings(new NetworkProxySettings("proxy.test", 3128, null, null, null)));
+        // A plain host takes the port given beside it.
+        settings.SaveAndUpdateProxySettings(new NetworkProxySettings("proxy.test", 3128, null, null, null));
+        Assert.Equal(new Uri("http://proxy.test:3128/"), settings.WebProxy.GetProxy(Destination));
         Assert.Throws<ArgumentException>(() => settings.SaveAndUpdateProxySettings(new NetworkProxySettings("http://proxy.test:8080", 3128, null, null, null)));
+
+        // The refused settings are not stored, so the next start keeps the last good proxy.
+        using (var restarted = await StartAsync(store, new Consent(null)))
+        {
+            Assert.Equal(new Uri("http://proxy.test:3128/"), restarted.WebProxy.GetProxy(Destination));
+        }
+
         store.Remove("UserDefinedProxySettings");
     }
 
