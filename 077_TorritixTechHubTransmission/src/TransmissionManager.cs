@@ -134,6 +134,7 @@ namespace Torritix.TechHub.Transmission
         private readonly ICollectionManager _collectionManager;
         private readonly IDataManager _dataManager;
         private bool _transmittersInitialized;
+        private readonly HashSet<Transmitter> _initializedTransmitters = new();
 
         private bool _initialized;
 
@@ -625,12 +626,15 @@ namespace Torritix.TechHub.Transmission
         public async Task<IEnumerable<TransmissionStatus>> GetCurrentTransmissionStatusAsync(ClientAppId clientAppId, CancellationToken ct)
         {
             await _notificationSupport.WaitForStartAsync(ct).ConfigureAwait(false);
-            return _currentTransmissionState
-                .Where(kvp => kvp.Key.Item1 == clientAppId)
-                .Select(kvp => new TransmissionStatus(kvp.Key.Item2,
-                _transmissionSettings.TransmitterRoutingConfiguration.TryGetValue(clientAppId, out var transmitter) ? transmitter : Transmitter.Bradaza,
-                kvp.Value
-            ));
+            lock (_currentTransmissionState)
+            {
+                return _currentTransmissionState
+                    .Where(kvp => kvp.Key.Item1 == clientAppId)
+                    .Select(kvp => new TransmissionStatus(kvp.Key.Item2,
+                    _transmissionSettings.TransmitterRoutingConfiguration.TryGetValue(clientAppId, out var transmitter) ? transmitter : Transmitter.Bradaza,
+                    kvp.Value
+                )).ToList();
+            }
         }
 
         /// <summary>
@@ -853,7 +857,7 @@ namespace Torritix.TechHub.Transmission
         private async Task TryInitializeTransmittersAsync(CancellationToken ct)
         {
             using var _ = await _initSync.DisposableWaitAsync(ct);
-            if (_transmittersInitialized || !_transmitters.Any() || _collectionManager == null)
+            if (_transmitters.Keys.All(_initializedTransmitters.Contains) || !_transmitters.Any() || _collectionManager == null)
             {
                 return;
             }
@@ -865,6 +869,11 @@ namespace Torritix.TechHub.Transmission
 
             foreach (var (transmitterId, transmitter) in _transmitters)
             { 
+                if (!_initializedTransmitters.Add(transmitterId))
+                {
+                    continue;
+                }
+
                 try
                 {
                     // Any error in metadata collection above throws before this loop runs, so
@@ -956,6 +965,10 @@ namespace Torritix.TechHub.Transmission
                 catch (TransmissionIdNotFoundException te)
                 {
                     _log.Warning(te, $"Transmission state not found for TransmissionId: {tdu.Id}");
+                }
+                catch (InvalidOperationException ie)
+                {
+                    _log.Warning(ie, $"Transmission state not found for TransmissionId: {tdu.Id}");
                 }
 
                 var retryCount = _transmissionSettings.ImmediateMaxRetryCount;
@@ -1196,6 +1209,10 @@ namespace Torritix.TechHub.Transmission
                     if (!_observers.TryGetValue(clientAppId, out var observer))
                     {
                         _log.Trace($"{nameof(NotifyClientAsync)} Observer not found for clientId: {clientAppId}");
+                        notificationTasks.Add(_dataManager.PersistCurrentNotificationStateAsync(
+                            clientAppId,
+                            new TransmissionStatus(item.Id, transmitter, state, message, null),
+                            ct));
                         continue;
                     }
                     notificationTasks.Add(NotifyClientInternalAsync(
@@ -1230,7 +1247,10 @@ namespace Torritix.TechHub.Transmission
             ct.ThrowIfCancellationRequested();
             // The in-memory state is recorded even when no observer is attached;
             // GetCurrentTransmissionStatusAsync reads from it.
-            _currentTransmissionState[(clientId, transmissionStatus.Id)] = transmissionStatus.State;
+            lock (_currentTransmissionState)
+            {
+                _currentTransmissionState[(clientId, transmissionStatus.Id)] = transmissionStatus.State;
+            }
 
             if (!_observers.TryGetValue(clientId, out var observer))
             {
