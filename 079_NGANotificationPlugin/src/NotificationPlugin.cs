@@ -986,7 +986,7 @@ public sealed class NotificationPlugin : IAgentPlugin, INotificationRequest, INo
         }
         finally
         {
-            if (IsFirst)
+            if (IsFirst && IsRunning)
             {
                 IsFirst = false;
             }

@@ -100,7 +100,8 @@ public class NotificationPluginTests
         public IResponseCache ResponseCache { get; }
         public bool IsRunning => false;
         public Func<Guid, INotificationResponse> GetPluginFunc { get; }
-        public Func<ISecureDataStorageAsync> GetStoragePluginFunc => () => new NoStorage();
+        public ISecureDataStorageAsync Storage { get; set; } = new NoStorage();
+        public Func<ISecureDataStorageAsync> GetStoragePluginFunc => () => Storage;
         public Func<IPreference> GetPreferencePluginFunc => () => null!;
         public ISystrayLauncher SystrayLauncher { get; }
         public Func<INotificationProtocolURI> GetNotificationProtocolUriPluginFunc => () => null!;
@@ -116,13 +117,18 @@ public class NotificationPluginTests
         try
         {
             var (sender, senderId, systrayId, user, french) = (new Sender(), Guid.NewGuid(), Guid.NewGuid(), "S-1-5-21-1", new CultureInfo("fr-FR"));
-            var plugin = new NotificationPlugin(agent, new Parameters(agent.CreateLogger("NotiTests", typeof(NotificationPluginTests)), new Stores(), sender, systrayId));
+            var parameters = new Parameters(agent.CreateLogger("NotiTests", typeof(NotificationPluginTests)), new Stores(), sender, systrayId);
+            var plugin = new NotificationPlugin(agent, parameters);
             var body = new LocaleBodyParameters { DefaultParameters = new() { Title = "Update" } };
             body.LocalizedParameters[new CultureInfo("fr")] = new() { Title = "Mise à jour" };
             var duration = new NotificationDuration(TimeSpan.FromHours(1));
 
             // Nothing is taken before the plugin has restored its state.
             await Assert.ThrowsAsync<NotificationPluginException>(() => plugin.NewNotificationAsync(senderId, systrayId, body, duration, user, NotificationPriority.Info, default));
+            // A restore tried before the secure storage is there fails, and the next one restores.
+            parameters.Storage = null;
+            await Assert.ThrowsAsync<NotificationPluginException>(() => plugin.RestoreFromStorageAsyncIfNeeded());
+            parameters.Storage = new NoStorage();
             Assert.True(await plugin.RestoreFromStorageAsyncIfNeeded());
 
             var id = await plugin.NewNotificationAsync(senderId, systrayId, body, duration, user, NotificationPriority.Info, default);
