@@ -213,6 +213,9 @@ namespace Torritix.Policy.Manager.Client
             // initializing at the same time.
             lock (_SyncObject)
             {
+                if (IsDisposed)
+                    return;
+
                 try
                 {
                     var adapterDiscoveryService = _AdapterDiscoveryBuilder.Create();
