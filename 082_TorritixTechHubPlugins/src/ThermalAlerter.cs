@@ -53,13 +53,13 @@ namespace Torritix.TechHub.Plugins
                     .BatterySessionAnalysis
                     .OrderByDescending(x => x.Timestamp)
                     .FirstOrDefault(x => x.Data != null);
-            // Picks the newest sample measured at the SOC location. x.Data is dereferenced here
-            // without a null check, so a sample with null Data throws instead of being skipped.
+            // Picks the newest sample measured at the SOC location. A sample with null Data is
+            // skipped.
             var ThermalData =
                 dependencies
                     .ThermalAnalysis
                     .OrderByDescending(x => x.Timestamp)
-                    .FirstOrDefault(x => x.Data.Location == Torritix.TechHub.Datatypes.ThermalLocation.SOC);
+                    .FirstOrDefault(x => x.Data != null && x.Data.Location == Torritix.TechHub.Datatypes.ThermalLocation.SOC);
 
             // With no usable session or SOC reading there is nothing to compare, so an empty list
             // is returned rather than an exception.
