@@ -72,6 +72,19 @@ namespace Torritix.DTM.Workflow
                 }
             })).ConfigureAwait(false);
 
+            // Cancel realtime alert monitoring
+            await Task.WhenAll(realtimeAlertRequestIds.Select(async s =>
+            {
+                try
+                {
+                    await _analyticsCRH.CancelRealtimeAlertMonitoringRequestAsync(clientAppId, s, ct).ConfigureAwait(false);
+                }
+                catch (Exception ex)
+                {
+                    _log?.Warning($"Failed to undo datatype state change for realtime alert with request id {s} for workflow {workflowRecord.WorkflowId} with exception message: {ex.Message}").Debug(ex);
+                }
+            })).ConfigureAwait(false);
+
             // The deconstruction above follows the Task.WhenAll argument order (collection, alert,
             // analysis), but the declared tuple puts analysis before alerts, so the last two are
             // swapped here on purpose.
