@@ -470,6 +470,12 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
                 "Unable to parse workflow configuration json. See inner exception for more details.", ex);
         }
 
+        if (_workflowIdToTask.ContainsKey(workflowId))
+        {
+            _log?.Info($"Workflow {workflowId} is already running. Skipping... ");
+            return;
+        }
+
         // Execution runs in the background. This method returns once the task is started, not when
         // it finishes. The task is kept by workflow id so CancelWorkflowAsync can stop it.
         CancellableTask task =
