@@ -70,7 +70,7 @@ public partial class NetworkDataUsageInfoRetriever : DebugExProperty, INetworkDa
 
     private readonly AsyncAutoResetEvent _waitQueueSync = new(false);
     private readonly Queue<NetworkTraceEvent> _eventQueue = new();
-    private readonly CancellationTokenSource _cts = new();
+    private CancellationTokenSource _cts = new();
 
     private readonly HashSet<(string, int)> _knownErrorOccurrences = new();
 
@@ -116,6 +116,8 @@ public partial class NetworkDataUsageInfoRetriever : DebugExProperty, INetworkDa
             _log.Debug("NetworkDataUsageInfoRetriever: event handler is added to ETW session");
 
             _activated = true;
+            _cts = new CancellationTokenSource();
+            CancellationToken token = _cts.Token;
 
             // This is a single consumer of the event queue. Handlers only enqueue and signal, so
             // counter updates and module lookups stay off the event-delivery thread.
@@ -143,7 +145,7 @@ public partial class NetworkDataUsageInfoRetriever : DebugExProperty, INetworkDa
 
                     // Deactivate cancels and then sets the event, and this check lets the woken
                     // worker exit without draining the queue.
-                    if (_cts.Token.IsCancellationRequested)
+                    if (token.IsCancellationRequested)
                     {
                         break;
                     }
