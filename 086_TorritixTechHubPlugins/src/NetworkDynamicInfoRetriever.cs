@@ -91,7 +91,7 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
     }
 
     /// <summary>
-    /// Joins WMI Win32_NetworkAdapterConfiguration rows to the interface by description text, then
+    /// Joins WMI Win32_NetworkAdapterConfiguration rows to the interface by its SettingID, then
     /// reads lease lifetime from the interface's own unicast entries.
     /// </summary>
     private static void ParseDHCPData(NetworkDynamicInfo dynamicinfo, System.Net.NetworkInformation.NetworkInterface currentInterface, string deviceName)
@@ -107,9 +107,8 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
 
         foreach (ManagementObject data in adapters)
         {
-            // Substring match, not equality, so one description can match several rows; each match
-            // overwrites the scalars and appends its gateways again.
-            if (deviceName.Contains(data.GetValueOrDefault<string>("Description"), StringComparison.OrdinalIgnoreCase))
+            // The row whose SettingID equals the interface id belongs to this interface.
+            if (string.Equals(data.GetValueOrDefault<string>("SettingID"), currentInterface.Id, StringComparison.OrdinalIgnoreCase))
             {
                 dynamicinfo.DHCPEnabled = data.GetValueOrDefault<bool>("DHCPEnabled");
 
@@ -129,7 +128,7 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
 
                 dynamicinfo.DHCPLeaseObtainedDateTime = dt1;
 
-                dynamicinfo.DHCPServer = data.GetValueOrDefault<string>("DHCPServer");
+                dynamicinfo.DHCPServer = data.GetValueOrDefault<string>("DHCPServer") ?? string.Empty;
 
                 dynamicinfo.HasDHCPServer = string.IsNullOrEmpty(dynamicinfo.DHCPServer) ? false : true;
 
@@ -282,11 +281,12 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
                 // Selecting Cellular if there is more than 1, get first; else select where not null / whitepsace - get first non null mac address
                 if (networkMacAddressGroup.First().AdapterName.StartsWith("Cellular", StringComparison.OrdinalIgnoreCase))
                 {
-                    // Among cellular rows the alphabetically first name with a MAC wins; First
-                    // throws if none of them has a MAC.
+                    // Among cellular rows the alphabetically first name with a MAC wins; if
+                    // none of them has a MAC, the alphabetically first row is used.
                     networkDynamicDataToReturn.Add(networkMacAddressGroup
                                                      .OrderBy(cellular => cellular.AdapterName) // get the first
-                                                     .First(cellular => !String.IsNullOrWhiteSpace(cellular.MacAddress)));          // where Mac address is not null
+                                                     .FirstOrDefault(cellular => !String.IsNullOrWhiteSpace(cellular.MacAddress))          // where Mac address is not null
+                                                   ?? networkMacAddressGroup.OrderBy(cellular => cellular.AdapterName).First());
 
                     continue;
                 }
@@ -339,9 +339,9 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
 
                 foreach (NetworkInterface netInterface in NetworkInterface.GetAllNetworkInterfaces())
                 {
-                    // Matching is by substring of the WMI Name, so the first .NET interface whose
-                    // name is contained in it is used and the loop stops.
-                    if (Nameibut.Contains(netInterface.Name.ToString(), StringComparison.OrdinalIgnoreCase))
+                    // Matching is by equality with the WMI Name, so the first .NET interface whose
+                    // name equals it is used and the loop stops.
+                    if (string.Equals(Nameibut, netInterface.Name.ToString(), StringComparison.OrdinalIgnoreCase))
                     {
                         hasNetNTTAdapter = true;
                         ParseNetworkInterface(dynamicinfo, netInterface);
@@ -364,7 +364,7 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
 
                 // The WLAN interface is matched by description text; Interfaces is null when
                 // enumeration fails, giving no match and leaving RadioOn unset.
-                var wlanInterface = client.Interfaces?.Where(x => deviceName.Contains(x.InterfaceInfo.InterfaceDescription, StringComparison.OrdinalIgnoreCase))?.FirstOrDefault();
+                var wlanInterface = client.Interfaces?.Where(x => string.Equals(deviceName, x.InterfaceInfo.InterfaceDescription, StringComparison.OrdinalIgnoreCase))?.FirstOrDefault();
 
                 if (wlanInterface is not null)
                 {

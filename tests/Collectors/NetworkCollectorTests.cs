@@ -54,6 +54,15 @@ public class NetworkCollectorTests
             Assert.Equal((true, 1000L), (states[ethernet].ConnectionStatus, states[ethernet].SpeedInMbps));
             Assert.False(states[wifi].ConnectionStatus);
 
+            // A cellular adapter whose rows carry no permanent address is still reported.
+            File.WriteAllText(wmi, """
+                { "root\\StandardCimv2": { "MSFT_NetAdapter": [
+                    { "Name": "Cellular", "PnPDeviceID": "USB\\VID_2CB7&PID_0007\\3", "NdisPhysicalMedium:uint32": 8, "Virtual": false,
+                      "MediaConnectState:uint32": 1, "Speed:uint64": 0, "InterfaceDescription": "Mobile Broadband" } ] } }
+                """);
+            Assert.Equal([new ItemId("NetworkAdapter_USB\\VID_2CB7&PID_0007\\3")],
+                collector.CollectData(new NetworkDynamicInfo().Metadata.DatatypeId, ItemId.All, CancellationToken.None).Select(i => i.ItemId));
+
             // The applications' traffic is only collected whole.
             Assert.Throws<UnsupportedItemIdException>(() => collector.CollectData(new NetworkDataUsageInfo().Metadata.DatatypeId, ethernet, CancellationToken.None));
         }
