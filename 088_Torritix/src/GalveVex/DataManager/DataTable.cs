@@ -121,10 +121,11 @@ namespace Torritix.TechHub.DataManager
             try
             {
                 var fields = parameters.Select(p => p.ParameterName.Canonicalize());
-                var indexName = string.Join("_", fields);
-                // The index name is derived from the column list, so the same columns always give
-                // the same name. Combined with "if not exists", this makes repeated calls do
-                // nothing. Example: Name and Age give "name_age".
+                var indexName = $"{TableName}_{string.Join("_", fields)}";
+                // The index name is derived from the table name and the column list, so the same
+                // table and columns always give the same name. Combined with "if not exists", this
+                // makes repeated calls do nothing. Example: table T with Name and Age gives
+                // "t_name_age".
                 indexName = indexName.ToLowerInvariant();
 
                 using var connection = await GetConnectionAsync(ct).ConfigureAwait(false);
@@ -574,13 +575,16 @@ namespace Torritix.TechHub.DataManager
                 if (conditionParameters != null && conditionOperation != null)
                 {
                     var conditionString = string.Join($" {conjunctiveOperator} ", conditionParameters.Select(p => $"{p.ParameterName.Canonicalize()} = @{p.ParameterName.Canonicalize()}"));
-                    // The id condition comes first, and the conditions follow after the same
-                    // conjunctive operator.
-                    commandText = $"delete from \"{TableName}\" where {id.ParameterName} {operation} @{id.ParameterName} {conjunctiveOperator} {conditionString}";
+                    // When an id is given, its condition comes first, and the conditions follow
+                    // after the same conjunctive operator.
+                    commandText = id != null ? $"delete from \"{TableName}\" where {id.ParameterName} {operation} @{id.ParameterName} {conjunctiveOperator} {conditionString}" : $"delete from \"{TableName}\" where {conditionString}";
 
                     using var connection = await GetConnectionAsync(cancellationToken).ConfigureAwait(false);
                     using var command = (SQLiteCommand)CreateCommand(connection, commandText);
-                    command.Parameters.AddWithValue("@" + id.ParameterName, id.Value);
+                    if (id != null)
+                    {
+                        command.Parameters.AddWithValue("@" + id.ParameterName, id.Value);
+                    }
                     FillParameters(command, conditionParameters.Select(p => p.ParameterName.Canonicalize()), conditionParameters.GetDbParametersValues(), conditionParameters.Select(p => p.DbType));
 
                     return await command.ExecuteNonQueryAsync(cancellationToken).ConfigureAwait(false);
@@ -690,7 +694,9 @@ namespace Torritix.TechHub.DataManager
                 if (parameterCount[baseName] > 0)
                 {
                     newName = $"{baseName}_{parameterCount[baseName]}";
-                    command.CommandText = ReplaceNthParameterInSql(command.CommandText, baseName, newName, parameterCount[baseName]);
+                    // Occurrences already renamed no longer match, so the next one still carrying
+                    // the base name is always the second match.
+                    command.CommandText = ReplaceNthParameterInSql(command.CommandText, baseName, newName, 1);
                 }
 
                 names[i] = newName;
