@@ -54,7 +54,7 @@ internal class ModelManagementSdk : IModelManagementSdk
         // generic.
         var realInterfaces = typeof(T).GetInterfaces().Where(i => i.IsInterface && i.IsGenericType).ToArray();
         // This array matches realInterfaces position by position only until the filter drops
-        // entries. Later lookups rely on that order.
+        // entries. Later lookups match by generic type definition instead.
         var genericInterfaces = realInterfaces
             .Select(i => i.GetGenericTypeDefinition())
             .Where(t => t == typeof(IRunModel<,>) || t == typeof(IStreamModel<,>))
@@ -71,8 +71,8 @@ internal class ModelManagementSdk : IModelManagementSdk
         // IStreamModel<C,D> give ModelProxy<A,B,C,D>.
         if (genericInterfaces.Length == 2)
         {
-            var input = realInterfaces[Array.IndexOf(genericInterfaces, typeof(IRunModel<,>))].GetGenericArguments();
-            var output = realInterfaces[Array.IndexOf(genericInterfaces, typeof(IStreamModel<,>))].GetGenericArguments();
+            var input = realInterfaces.First(i => i.GetGenericTypeDefinition() == typeof(IRunModel<,>)).GetGenericArguments();
+            var output = realInterfaces.First(i => i.GetGenericTypeDefinition() == typeof(IStreamModel<,>)).GetGenericArguments();
             
             return GetModelMethod<T>(typeof(ModelProxy<,,,>).MakeGenericType(input[0], input[1], output[0], output[1]), typeof(T));
         }
@@ -81,14 +81,13 @@ internal class ModelManagementSdk : IModelManagementSdk
         {
             if (genericInterfaces[0] == typeof(IRunModel<,>))
             {
-                // Takes the generic arguments from the first generic interface of T. These are the
-                // right ones only if that interface is the matched one.
-                var types = realInterfaces[0].GetGenericArguments();
+                // Takes the generic arguments from the generic interface of T that matched.
+                var types = realInterfaces.First(i => i.GetGenericTypeDefinition() == genericInterfaces[0]).GetGenericArguments();
                 return GetModelMethod<T>(typeof(RunModelProxy<,>).MakeGenericType(types[0], types[1]), typeof(T));
             }
             if (genericInterfaces[0] == typeof(IStreamModel<,>))
             {
-                var types = realInterfaces[0].GetGenericArguments();
+                var types = realInterfaces.First(i => i.GetGenericTypeDefinition() == genericInterfaces[0]).GetGenericArguments();
                 return GetModelMethod<T>(typeof(StreamModelProxy<,>).MakeGenericType(types[0], types[1]), typeof(T));
             }
         }

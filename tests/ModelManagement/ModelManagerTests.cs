@@ -42,6 +42,10 @@ public class ModelManagerTests
     [ModelInterface("{6f1f3a52-0d4e-4c2b-9a57-3b1de2f0c4a1}", "1.2")]
     public interface IEchoModel : IRunModel<EchoInput, EchoOutput>;
 
+    /// <summary>The echo model behind an interface that lists another generic interface first.</summary>
+    [ModelInterface("{6f1f3a52-0d4e-4c2b-9a57-3b1de2f0c4a1}", "1.2")]
+    public interface IComparableEchoModel : IComparable<IComparableEchoModel>, IRunModel<EchoInput, EchoOutput>;
+
     /// <summary>A model plugin that serves the echo model, answering with its name and the input's text.</summary>
     private sealed class EchoPlugin(string name, int memoryGb, string version) : IModelPlugin, IFrameworkPlugin
     {
@@ -103,9 +107,11 @@ public class ModelManagerTests
 
             var model = await sdk.GetModelAsync<IEchoModel>(default);
             var large = await model.RunAsync(new EchoInput("hi"), ConstraintSpec.Builder.AddRequiredConstraint(GreaterThanConstraint.Create<int>(Memory, 8)).Build());
+            var comparable = await sdk.GetModelAsync<IComparableEchoModel>(default);
             var any = await sdk.GetModelAsync<IEchoModel>(VersionResolutionBehavior.MinorVersionAny, default);
 
             Assert.Equal("large: hi", large.Text);
+            Assert.Equal("large: hi", (await comparable.RunAsync(new EchoInput("hi"), ConstraintSpec.Builder.AddRequiredConstraint(GreaterThanConstraint.Create<int>(Memory, 8)).Build())).Text);
             Assert.Equal(InterfaceVersion.Create(1, 2), model.ModelDescriptor.Version);
             Assert.Equal("newer: hi", (await any.RunAsync(new EchoInput("hi"))).Text);
             await Assert.ThrowsAsync<UnsatisfiableConstraintsException>(() =>
