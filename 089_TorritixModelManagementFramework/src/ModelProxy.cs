@@ -191,9 +191,30 @@ internal class ModelProxy<TRunInput, TRunOutput, TStreamInput, TStreamOutput> : 
                 args?[0] as CancellationToken?),
             nameof(IModelInterface.IsLoadedAsync) when args is { Length: 2 } => IsLoadedAsync(
                 args?[0] as ConstraintSpec, args?[1] as CancellationToken?),
+            nameof(IModelInterface.GetSupportedConstraintsByPluginIdAsync) => GetSupportedConstraintsByPluginIdAsync(
+                args?[0], args?[1] as CancellationToken?),
+            nameof(IModelInterface.GetConstraintValueByPluginIdAsync) => GetConstraintValueByPluginIdAsync(
+                args?[0], args?[1] as ConstraintId?, args?[2] as CancellationToken?),
             _ => throw new InvalidOperationException($"The method {targetMethod?.Name} is not supported")
         };
 
+
+        async ValueTask<IReadOnlyList<ConstraintId>> GetSupportedConstraintsByPluginIdAsync(object? pluginId, CancellationToken? ct)
+        {
+            ArgumentNullException.ThrowIfNull(pluginId);
+            ArgumentNullException.ThrowIfNull(ct);
+
+            return await modelImplementation.GetSupportedConstraintsByPluginIdAsync((PluginId)pluginId, ct.Value);
+        }
+
+        async ValueTask<IConstraintValue> GetConstraintValueByPluginIdAsync(object? pluginId, ConstraintId? id, CancellationToken? ct)
+        {
+            ArgumentNullException.ThrowIfNull(pluginId);
+            ArgumentNullException.ThrowIfNull(id);
+            ArgumentNullException.ThrowIfNull(ct);
+
+            return await modelImplementation.GetConstraintValueByPluginIdAsync((PluginId)pluginId, id.Value, ct.Value);
+        }
 
         async ValueTask<IReadOnlyList<ConstraintId>> GetSupportedConstraintsAsync(CancellationToken? ct)
         {

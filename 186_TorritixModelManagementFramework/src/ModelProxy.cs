@@ -220,7 +220,7 @@ public partial class ModelProxy<TRunInput, TRunOutput, TStreamInput, TStreamOutp
             throw new InvalidOperationException("The proxy is in an invalid state");
         }
 
-        // The two constraint lookups are matched by name alone, with no argument count. They must
+        // The constraint lookups are matched by name alone, with no argument count. They must
         // stay free of overloads unless a count guard is added like the ones for LoadModelAsync
         // and IsLoadedAsync.
         object? result = targetMethod!.Name switch
@@ -229,6 +229,13 @@ public partial class ModelProxy<TRunInput, TRunOutput, TStreamInput, TStreamOutp
             "GetConstraintValuesAsync" => InvokeGetConstraintValuesAsync(
                 args?[0] as ConstraintId?,
                 args?[1] as CancellationToken?),
+            "GetSupportedConstraintsByPluginIdAsync" => InvokeGetSupportedConstraintsByPluginIdAsync(
+                args?[0] as PluginId?,
+                args?[1] as CancellationToken?),
+            "GetConstraintValueByPluginIdAsync" => InvokeGetConstraintValueByPluginIdAsync(
+                args?[0] as PluginId?,
+                args?[1] as ConstraintId?,
+                args?[2] as CancellationToken?),
             "LoadModelAsync" when args?.Length == 1 => InvokeLoadModelAsync(
                 null,
                 args?[0] as CancellationToken?),
@@ -275,6 +282,46 @@ public partial class ModelProxy<TRunInput, TRunOutput, TStreamInput, TStreamOutp
             }
 
             return await modelImplementation.GetConstraintValuesAsync(id.Value, ct.Value);
+        }
+
+        async ValueTask<IReadOnlyList<ConstraintId>> InvokeGetSupportedConstraintsByPluginIdAsync(
+            PluginId? pluginId,
+            CancellationToken? ct)
+        {
+            if (pluginId is null)
+            {
+                throw new ArgumentNullException(nameof(pluginId));
+            }
+
+            if (ct is null)
+            {
+                throw new ArgumentNullException(nameof(ct));
+            }
+
+            return await modelImplementation.GetSupportedConstraintsByPluginIdAsync(pluginId.Value, ct.Value);
+        }
+
+        async ValueTask<IConstraintValue> InvokeGetConstraintValueByPluginIdAsync(
+            PluginId? pluginId,
+            ConstraintId? id,
+            CancellationToken? ct)
+        {
+            if (pluginId is null)
+            {
+                throw new ArgumentNullException(nameof(pluginId));
+            }
+
+            if (id is null)
+            {
+                throw new ArgumentNullException(nameof(id));
+            }
+
+            if (ct is null)
+            {
+                throw new ArgumentNullException(nameof(ct));
+            }
+
+            return await modelImplementation.GetConstraintValueByPluginIdAsync(pluginId.Value, id.Value, ct.Value);
         }
 
         async ValueTask InvokeLoadModelAsync(ConstraintSpec? constraintSpec, CancellationToken? ct)
