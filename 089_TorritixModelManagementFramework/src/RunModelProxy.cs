@@ -75,6 +75,8 @@ internal class RunModelProxy<TInput, TOutput> : System.Reflection.DispatchProxy 
         {
             nameof(IModelInterface.GetSupportedConstraintsAsync) => GetSupportedConstraintsAsync(args?[0] as System.Threading.CancellationToken?),
             nameof(IModelInterface.GetConstraintValuesAsync) => GetConstraintValuesAsync(args?[0] as StrongTypes.ConstraintId?, args?[1] as System.Threading.CancellationToken?),
+            nameof(IModelInterface.GetSupportedConstraintsByPluginIdAsync) => GetSupportedConstraintsByPluginIdAsync((StrongTypes.PluginId)args?[0], args?[1] as System.Threading.CancellationToken?),
+            nameof(IModelInterface.GetConstraintValueByPluginIdAsync) => GetConstraintValueByPluginIdAsync((StrongTypes.PluginId)args?[0], args?[1] as StrongTypes.ConstraintId?, args?[2] as System.Threading.CancellationToken?),
             nameof(IModelInterface.LoadModelAsync) when args?.Length == 1 => LoadModelAsync(null, args?[0] as System.Threading.CancellationToken?),
             nameof(IModelInterface.LoadModelAsync) when args?.Length == 2 => LoadModelAsync(args?[0] as ConstraintSpec, args?[1] as System.Threading.CancellationToken?),
             nameof(IModelInterface.IsLoadedAsync) when args?.Length == 1 => IsLoadedAsync(null, args?[0] as System.Threading.CancellationToken?),
@@ -93,6 +95,19 @@ internal class RunModelProxy<TInput, TOutput> : System.Reflection.DispatchProxy 
             System.ArgumentNullException.ThrowIfNull(id);
             System.ArgumentNullException.ThrowIfNull(ct);
             return await modelImplementation.GetConstraintValuesAsync(id.Value, ct.Value);
+        }
+
+        async System.Threading.Tasks.ValueTask<System.Collections.Generic.IReadOnlyList<StrongTypes.ConstraintId>> GetSupportedConstraintsByPluginIdAsync(StrongTypes.PluginId pluginId, System.Threading.CancellationToken? ct)
+        {
+            System.ArgumentNullException.ThrowIfNull(ct);
+            return await modelImplementation.GetSupportedConstraintsByPluginIdAsync(pluginId, ct.Value);
+        }
+
+        async System.Threading.Tasks.ValueTask<IConstraintValue> GetConstraintValueByPluginIdAsync(StrongTypes.PluginId pluginId, StrongTypes.ConstraintId? id, System.Threading.CancellationToken? ct)
+        {
+            System.ArgumentNullException.ThrowIfNull(id);
+            System.ArgumentNullException.ThrowIfNull(ct);
+            return await modelImplementation.GetConstraintValueByPluginIdAsync(pluginId, id.Value, ct.Value);
         }
 
         async System.Threading.Tasks.ValueTask LoadModelAsync(ConstraintSpec? constraintSpec, System.Threading.CancellationToken? ct)
@@ -192,8 +207,8 @@ internal class RunModelProxy<TInput, TOutput> : System.Reflection.DispatchProxy 
         }
 
         /// <summary>
-        /// The proxy's Invoke routes no call to the plugin-id methods, so they are reached only
-        /// through a direct reference to Implementation.
+        /// The proxy's Invoke routes the plugin-id methods here through the model-interface
+        /// dispatch.
         /// </summary>
         public async System.Threading.Tasks.ValueTask<System.Collections.Generic.IReadOnlyList<StrongTypes.ConstraintId>> GetSupportedConstraintsByPluginIdAsync(StrongTypes.PluginId pluginId, System.Threading.CancellationToken ct)
         {

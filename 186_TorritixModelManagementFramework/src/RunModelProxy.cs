@@ -93,6 +93,8 @@ public partial class RunModelProxy<TInput, TOutput> : DispatchProxy where TInput
         {
             "GetSupportedConstraintsAsync" => GetSupportedConstraintsAsync(args?[0] as CancellationToken?),
             "GetConstraintValuesAsync" => GetConstraintValuesAsync(args?[0] as StrongTypes.ConstraintId?, args?[1] as CancellationToken?),
+            "GetSupportedConstraintsByPluginIdAsync" => GetSupportedConstraintsByPluginIdAsync(args?[0] as StrongTypes.PluginId?, args?[1] as CancellationToken?),
+            "GetConstraintValueByPluginIdAsync" => GetConstraintValueByPluginIdAsync(args?[0] as StrongTypes.PluginId?, args?[1] as StrongTypes.ConstraintId?, args?[2] as CancellationToken?),
             "LoadModelAsync" when args is {Length: 1} => LoadModelAsync(null, args[0] as CancellationToken?),
             "LoadModelAsync" when args is {Length: 2} => LoadModelAsync(args[0] as ConstraintSpec, args[1] as CancellationToken?),
             "IsLoadedAsync" when args is {Length: 1} => IsLoadedAsync(null, args[0] as CancellationToken?),
@@ -120,6 +122,33 @@ public partial class RunModelProxy<TInput, TOutput> : DispatchProxy where TInput
                 throw new ArgumentNullException(nameof(ct));
 
             return await modelImplementation!.GetConstraintValuesAsync(constraintId, cancellationToken);
+        }
+        
+        async ValueTask<IReadOnlyList<StrongTypes.ConstraintId>> GetSupportedConstraintsByPluginIdAsync(StrongTypes.PluginId? pluginId,
+            CancellationToken? ct)
+        {
+            if(pluginId is not {} id)
+                throw new ArgumentNullException(nameof(pluginId));
+            
+            if(ct is not {} cancellationToken)
+                throw new ArgumentNullException(nameof(ct));
+
+            return await modelImplementation.GetSupportedConstraintsByPluginIdAsync(id, cancellationToken);
+        }
+        
+        async ValueTask<IConstraintValue> GetConstraintValueByPluginIdAsync(StrongTypes.PluginId? pluginId,
+            StrongTypes.ConstraintId? id, CancellationToken? ct)
+        {
+            if(pluginId is not {} plugin)
+                throw new ArgumentNullException(nameof(pluginId));
+            
+            if(id is not {} constraintId)
+                throw new ArgumentNullException(nameof(id));
+            
+            if(ct is not {} cancellationToken)
+                throw new ArgumentNullException(nameof(ct));
+
+            return await modelImplementation.GetConstraintValueByPluginIdAsync(plugin, constraintId, cancellationToken);
         }
         
         async ValueTask LoadModelAsync(

@@ -113,6 +113,7 @@ public class ModelManagerTests
             Assert.Equal("large: hi", large.Text);
             Assert.Equal("large: hi", (await comparable.RunAsync(new EchoInput("hi"), ConstraintSpec.Builder.AddRequiredConstraint(GreaterThanConstraint.Create<int>(Memory, 8)).Build())).Text);
             Assert.Equal(InterfaceVersion.Create(1, 2), model.ModelDescriptor.Version);
+            Assert.Equal([Memory], await model.GetSupportedConstraintsByPluginIdAsync((await model.GetConstraintValuesAsync(Memory, default))[0].PluginId, default));
             Assert.Equal("newer: hi", (await any.RunAsync(new EchoInput("hi"))).Text);
             await Assert.ThrowsAsync<UnsatisfiableConstraintsException>(() =>
                 model.RunAsync(new EchoInput("hi"), ConstraintSpec.Builder.AddRequiredConstraint(GreaterThanConstraint.Create<int>(Memory, 40)).Build()));
