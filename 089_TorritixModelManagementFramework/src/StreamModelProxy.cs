@@ -122,6 +122,8 @@ namespace Torritix.ModelManagement.Framework.Sdk
             {
                 "GetSupportedConstraintsAsync" => GetSupportedConstraintsAsync(args?[0] as CancellationToken?),
                 "GetConstraintValuesAsync" => GetConstraintValuesAsync(args?[0] as ConstraintId?, args?[1] as CancellationToken?),
+                "GetSupportedConstraintsByPluginIdAsync" => GetSupportedConstraintsByPluginIdAsync(args?[0], args?[1] as CancellationToken?),
+                "GetConstraintValueByPluginIdAsync" => GetConstraintValueByPluginIdAsync(args?[0], args?[1] as ConstraintId?, args?[2] as CancellationToken?),
                 "LoadModelAsync" when args?.Length == 1 => LoadModelAsync(null, args?[0] as CancellationToken?),
                 "LoadModelAsync" when args?.Length == 2 => LoadModelAsync(args?[0] as ConstraintSpec, args?[1] as CancellationToken?),
                 "IsLoadedAsync" when args?.Length == 1 => IsLoadedAsync(null, args?[0] as CancellationToken?),
@@ -140,6 +142,21 @@ namespace Torritix.ModelManagement.Framework.Sdk
                 ArgumentNullException.ThrowIfNull(id, nameof(id));
                 ArgumentNullException.ThrowIfNull(ct, nameof(ct));
                 return await modelImplementation.GetConstraintValuesAsync(id.Value, ct.Value);
+            }
+
+            async ValueTask<IReadOnlyList<ConstraintId>> GetSupportedConstraintsByPluginIdAsync(object? pluginId, CancellationToken? ct)
+            {
+                ArgumentNullException.ThrowIfNull(pluginId, nameof(pluginId));
+                ArgumentNullException.ThrowIfNull(ct, nameof(ct));
+                return await modelImplementation.GetSupportedConstraintsByPluginIdAsync((PluginId)pluginId, ct.Value);
+            }
+
+            async ValueTask<IConstraintValue> GetConstraintValueByPluginIdAsync(object? pluginId, ConstraintId? id, CancellationToken? ct)
+            {
+                ArgumentNullException.ThrowIfNull(pluginId, nameof(pluginId));
+                ArgumentNullException.ThrowIfNull(id, nameof(id));
+                ArgumentNullException.ThrowIfNull(ct, nameof(ct));
+                return await modelImplementation.GetConstraintValueByPluginIdAsync((PluginId)pluginId, id.Value, ct.Value);
             }
 
             // constraintSpec is null only on the one-argument path, so two-argument callers always

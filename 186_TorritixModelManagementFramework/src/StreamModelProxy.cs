@@ -260,6 +260,14 @@ public partial class StreamModelProxy<TInput, TOutput> : DispatchProxy where TIn
                 result = HandleGetConstraintValuesAsync(args?[0] as ConstraintId?, args?[1] as CancellationToken?);
                 break;
 
+            case "GetSupportedConstraintsByPluginIdAsync":
+                result = HandleGetSupportedConstraintsByPluginIdAsync(args?[0] as PluginId?, args?[1] as CancellationToken?);
+                break;
+
+            case "GetConstraintValueByPluginIdAsync":
+                result = HandleGetConstraintValueByPluginIdAsync(args?[0] as PluginId?, args?[1] as ConstraintId?, args?[2] as CancellationToken?);
+                break;
+
             // One argument is the token alone; two are constraints followed by the token.
             case "LoadModelAsync":
                 if (args != null && args.Length == 1)
@@ -309,6 +317,21 @@ public partial class StreamModelProxy<TInput, TOutput> : DispatchProxy where TIn
             if (!id.HasValue) throw new ArgumentNullException(nameof(id));
             if (!ct.HasValue) throw new ArgumentNullException(nameof(ct));
             return await modelImplementation.GetConstraintValuesAsync(id.Value, ct.Value);
+        }
+
+        async ValueTask<IReadOnlyList<ConstraintId>> HandleGetSupportedConstraintsByPluginIdAsync (PluginId? pluginId, CancellationToken? ct)
+        {
+            if (!pluginId.HasValue) throw new ArgumentNullException(nameof(pluginId));
+            if (!ct.HasValue) throw new ArgumentNullException(nameof(ct));
+            return await modelImplementation.GetSupportedConstraintsByPluginIdAsync(pluginId.Value, ct.Value);
+        }
+
+        async ValueTask<IConstraintValue> HandleGetConstraintValueByPluginIdAsync (PluginId? pluginId, ConstraintId? id, CancellationToken? ct)
+        {
+            if (!pluginId.HasValue) throw new ArgumentNullException(nameof(pluginId));
+            if (!id.HasValue) throw new ArgumentNullException(nameof(id));
+            if (!ct.HasValue) throw new ArgumentNullException(nameof(ct));
+            return await modelImplementation.GetConstraintValueByPluginIdAsync(pluginId.Value, id.Value, ct.Value);
         }
 
         async ValueTask HandleLoadModelAsync (ConstraintSpec constraintSpec, CancellationToken? ct)
