@@ -165,7 +165,7 @@ internal class A3CallerMisc : IMisc
 
                 if (regs.W.Ax == 0xFFFF)
                 {
-                    _log.Trace($"{nameof(InstalledItemStatusCheck)} loop terminated : {list.Count} items found.");
+                    _log?.Trace($"{nameof(InstalledItemStatusCheck)} loop terminated : {list.Count} items found.");
                     return list;
                 }
 
