@@ -91,10 +91,16 @@ public class BiosConfigAPI : IBiosConfigAPI
                         methodParms["SecHandle"] = null;
                         methodParms["AttributeName"] = attributeName;
                         methodParms["AttributeValue"] = value.ToString();
-                        // The returned object is disposed straight away and its output parameters
-                        // are never read.
-                        using (iface.InvokeMethod("SetAttribute", methodParms, null))
+                        // The returned status is read before the output object is disposed; a
+                        // non-zero status means the firmware did not apply the value.
+                        using (var result = iface.InvokeMethod("SetAttribute", methodParms, null))
                         {
+                            var status = result?.Properties.Cast<PropertyData>()
+                                .FirstOrDefault(p => p.Name == "Status" || p.Name == "ReturnValue")?.Value;
+                            if (status != null && Convert.ToUInt32(status) != 0)
+                            {
+                                throw new DtpException($"SetAttribute failed with status {status}");
+                            }
                         }
                     }
                 }
