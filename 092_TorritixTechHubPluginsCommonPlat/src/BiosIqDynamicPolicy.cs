@@ -187,8 +187,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                     ManagementBaseObject callMethod;
                     callMethod = managementObj.InvokeMethod("SetBiosIqPolicy", managementBaseObject, null);
 
-                    // A nonzero Status is turned into an exception, but the catch below only logs
-                    // it, so callers are not told that the write failed.
+                    // A nonzero Status is turned into an exception, which the catch below logs
+                    // and passes on to the caller.
                     int wmi = (int)callMethod["Status"];
                     if (wmi != 0)
                     {
@@ -198,6 +198,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                 catch (Exception ex)
                 {
                     _log?.Error("Failure during BiosIqDynamicPolicy.").Debug(ex);
+                    if (ex is DtpException) throw;
+                    throw new DtpException("SetBiosIqDynamicPolicy: Failure writing the policy.", ex);
                 }
             }
         }
