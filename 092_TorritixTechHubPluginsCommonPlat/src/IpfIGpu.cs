@@ -77,13 +77,12 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         public class Residency
         {
             /// <summary>
-            /// These are fields with initializers, not properties; when a Residency object is
-            /// created and the JSON omits a value, the initializer value (1, 2 or 3) is returned
-            /// instead of null.
+            /// These are fields, not properties; when a Residency object is created and the
+            /// JSON omits a value, that value stays null.
             /// </summary>
-            public double? GtEngineBusyResidency = 1;
-            public double? LimitEdpGtResidency = 2;
-            public double? LimitPowerGtResidency = 3;
+            public double? GtEngineBusyResidency;
+            public double? LimitEdpGtResidency;
+            public double? LimitPowerGtResidency;
         }
 
         public class Performance
