@@ -10,9 +10,9 @@ public partial class MsrSocPower : ISocPower
 
     private readonly IDtpLog _log;
 
-    private Lazy<float?> _powerUnit;
+    private Lazy<float?> _powerUnit = new Lazy<float?>((float?)null);
 
-    private Lazy<float?> _energyUnit;
+    private Lazy<float?> _energyUnit = new Lazy<float?>((float?)null);
 
     public uint Id { get; }
 

@@ -25,7 +25,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
 
         /// <summary>
         /// One proxy per socket, with an IPF, a CPU MMIO and an MSR reader for that socket. The
-        /// MSR reader reads its units on construction; when that fails the chain goes on without it.
+        /// MSR reader reads its units on construction; when its construction fails the chain goes on without it.
         /// </summary>
         public SocPowerProxy(uint socketId, IDataRetrieverMethodsSet methodSet, LinkedListNode<BaseDataRetrieveRequestHandler> handlers, IDtpLog log, IGrouping<uint, IProcessorAffinity> processorAffinities) :
             base(new DataRetrieverInstanceSet()
