@@ -33,8 +33,8 @@ public partial class OsApiBattery : IBattery
   private readonly IDtpLog? _log;
   /// <summary>
   /// Every query goes through ?., so a null caller behaves like an unreachable namespace. Most
-  /// getters then throw DtpException. GetCycleCount returns 0, GetDeviceName and
-  /// GetManufacturerName return an empty string, and GetVoltage returns -1.
+  /// getters then throw DtpException. GetCycleCount returns 0, and GetDeviceName and
+  /// GetManufacturerName return an empty string.
   /// </summary>
   private readonly IOsApiCaller? _osApiCaller;
 
@@ -237,7 +237,7 @@ public partial class OsApiBattery : IBattery
         designVoltage = managementObjects2
               .Where(bat => bat["Name"] as string is string caption
                          && string.Equals(battName, caption, StringComparison.OrdinalIgnoreCase))
-                         .Select(bat => (int)(ulong)bat["DesignVoltage"]).FirstOrDefault();
+                         .Select(bat => (int)(ulong)bat["DesignVoltage"]).DefaultIfEmpty(-1).First();
         _log?.Info($"OS API: {nameof(GetDesignVoltage)} : battery design voltage {designVoltage}");
       }
       if (designVoltage == -1)
@@ -445,7 +445,7 @@ public partial class OsApiBattery : IBattery
       chargePercentage = managementObjects2
             .Where(bat => bat["Name"] as string is string caption
                        && string.Equals(battName, caption, StringComparison.OrdinalIgnoreCase))
-                       .Select(bat => (ushort)bat["EstimatedChargeRemaining"]).FirstOrDefault();
+                       .Select(bat => (int)(ushort)bat["EstimatedChargeRemaining"]).DefaultIfEmpty(-1).First();
       _log?.Info($"OS API: {nameof(GetRelativeStateOfCharge)} : battery estimated charge remaining {chargePercentage}");
 
       // Check value of Battery Charge Remain
@@ -632,7 +632,7 @@ public partial class OsApiBattery : IBattery
     catch (Exception ex)
     {
       _log?.Debug("Exception when handling OS API battery voltage " + ex.Message);
-      return voltage;
+      throw;
     }
   }
 
