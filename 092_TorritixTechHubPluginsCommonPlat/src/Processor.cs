@@ -16,8 +16,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
     {
         private readonly IDtpLog _log;
         /// <summary>
-        /// Filled by GetCoreTypes and never cleared, so a second call appends to the results of the
-        /// first.
+        /// Filled by GetCoreTypes, which clears it before each run.
         /// </summary>
         private readonly List<CoreType> _coreTypes;
 
@@ -56,6 +55,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         /// </summary>
         public List<CoreType> GetCoreTypes()
         {
+            IntPtr originalMask = IntPtr.Zero;
+
             // CPUID reports on whichever core runs the thread, so the thread is pinned to one
             // processor before each query.
             void RunCpuIdOnProcessor(int processorId)
@@ -68,11 +69,17 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                     }
 
                     // Set current thread affinity to target core __->__ This will cause the OS to run this thread on that core
-                    if (NativeMethods.SetThreadAffinityMask(NativeMethods.GetCurrentThread(), (UIntPtr)(1UL << processorId)) == IntPtr.Zero)
+                    IntPtr previousMask = NativeMethods.SetThreadAffinityMask(NativeMethods.GetCurrentThread(), (UIntPtr)(1UL << processorId));
+                    if (previousMask == IntPtr.Zero)
                     {
                         _log?.Error($"Failed to set thread affinity mask for ProcessorId = {processorId}");
                         // The processor is skipped and the loop goes on to the next one.
                         return;
+                    }
+
+                    if (originalMask == IntPtr.Zero)
+                    {
+                        originalMask = previousMask;
                     }
 
                     // Takes bits 31..24 of EAX from CPUID leaf 0x1A, subleaf 0.
@@ -118,8 +125,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                     throw new DtpException($"Unable to get number of processors. Number of processors = {numOfProc}");
                 }
 
-                // The thread's affinity is not restored afterwards and stays pinned to the last
-                // processor that was set.
+                // The thread's original affinity is restored afterwards.
+                _coreTypes.Clear();
                 for (int processorId = 0; processorId < numOfProc; processorId++)
                 {
                     RunCpuIdOnProcessor(processorId);
@@ -130,8 +137,15 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                 // Rethrown with only the message, so the inner stack trace is lost.
                 throw new DtpException("Failed to get core types: " + e.Message);
             }
+            finally
+            {
+                if (originalMask != IntPtr.Zero)
+                {
+                    NativeMethods.SetThreadAffinityMask(NativeMethods.GetCurrentThread(), unchecked((UIntPtr)(ulong)originalMask.ToInt64()));
+                }
+            }
 
-            return _coreTypes;
+            return _coreTypes.ToList();
         }
 
         private bool IsIntelProcessor()
