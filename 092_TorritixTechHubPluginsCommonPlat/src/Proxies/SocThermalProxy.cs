@@ -52,9 +52,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Proxies
 
             try
             {
-                // Passes the cached field as it stands, so if GetTjMax has not run yet the
-                // handlers get a null TjMax.
-                result = GetCoreTemperaturesByOffset(_tjMax);
+                // Reads TjMax through GetTjMax, so the cached value is filled on first use.
+                result = GetCoreTemperaturesByOffset(GetTjMax());
             }
             catch (NotImplementedException)
             {
