@@ -42,9 +42,9 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
                 buff = Marshal.AllocHGlobal(expectedStructSize);
                 using (new Disposable(() => Marshal.FreeHGlobal(buff)))
                 {
-                    // Passing true frees any old contents at the target, but freshly allocated
+                    // Passing false skips freeing old contents at the target, as freshly allocated
                     // memory has none to free.
-                    Marshal.StructureToPtr(msg, buff, true);
+                    Marshal.StructureToPtr(msg, buff, false);
                     Marshal.Copy(buff, bytes, 0, expectedStructSize);
 
                     return bytes;
