@@ -177,7 +177,16 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
                 return;
             }
 
-            var cvFirmwareVersion = GetControlVaultFirmwareVersionInternal();
+            Version? cvFirmwareVersion;
+            try
+            {
+                cvFirmwareVersion = GetControlVaultFirmwareVersionInternal();
+            }
+            catch (DtpException e)
+            {
+                _log.Error(e, "failed to read the firmware version");
+                return;
+            }
             if (cvFirmwareVersion == null)
             {
                 _log.Error("failed to read the firmware version");
