@@ -135,9 +135,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
         /// </summary>
         public static ushort GetDeviceChemistry(byte[] data)
         {
-            // DeviceChemistry is a single byte, so this 16-bit read also takes the low byte of
-            // MaximumPowerDPTF.
-            return EcMmioCommon.GetUInt16FromOffset(data, GetNumericDataOffset("DeviceChemistry"));
+            // DeviceChemistry is a single byte, so only that byte is read.
+            return data[GetNumericDataOffset("DeviceChemistry")];
         }
 
         /// <summary>
