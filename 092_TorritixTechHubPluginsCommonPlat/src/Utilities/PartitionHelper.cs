@@ -345,6 +345,7 @@ public static class WinAPI
 
   [DllImport("kernel32.dll")]
   [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
+  [return: MarshalAs(UnmanagedType.I1)]
   public static extern bool CreateSymbolicLink(
    string lpSymlinkFileName, // 新建的链接名或者快捷方式
    string lpTargetFileName, // 链接指向的目标。它可以是一个文件或目录路径
