@@ -93,7 +93,10 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
                 // falls through to running the analyzer.
                 if (dbResultMap.TryGetValue(date, out var dbData) && dbData.Count > 0)
                 {
-                    allResults.AddRange(dbData);
+                    // The DB rows cover every item of the datatype; only the requested item's
+                    // rows are returned.
+                    var itemData = dbData.Where(x => itemId.IsAll || x.ItemId == itemId).ToList();
+                    allResults.AddRange(itemData);
                     // populate the cache for future requests
                     if (itemId.IsAll)
                     {
@@ -102,7 +105,7 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
                         // requests.
                         _datatypeCache.Update(cacheKey, dbData.ToList());
                     }
-                    await UpdateAnalysisWithClientAppIdAsync(dbData, clientAppId, ct);
+                    await UpdateAnalysisWithClientAppIdAsync(itemData, clientAppId, ct);
                     continue;
                 }
             }

@@ -69,8 +69,29 @@ public class AnalysisManagerTests
         manager.OnStopPlugin();
     }
 
-    private static IAnalysisDatatypeItem Item(AnalysisId analysisId, DateTimeOffset timestamp) =>
-        new AnalysisDatatypeItem<CpuAnalysis>(new CpuAnalysis(), new ItemId("item-1"), timestamp) { AnalysisId = analysisId };
+    [Fact]
+    public async Task AWeeksAnalysisForOneItemGivesOnlyThatItemsStoredRows()
+    {
+        using var process = new ProcessAgent();
+        var (manager, store, datatypeId, _) = StartedManager(process);
+        using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+        var firstDay = DateOnly.FromDateTime(DateTime.Now).AddDays(-10);
+        var noon = new DateTimeOffset(firstDay.AddDays(1).ToDateTime(new TimeOnly(12, 0)));
+        var session = AnalysisId.New();
+        foreach (var item in new[] { Item(session, noon), Item(session, noon, "item-2") })
+        {
+            item.FromTime = noon.AddHours(-12);
+            ((StateStore)(object)store).Analyses.Add(item);
+        }
+
+        var result = (await manager.RunWeeklyAnalysisAsync(ClientAppId.New(), datatypeId, new ItemId("item-1"), firstDay, cts.Token)).ToList();
+
+        Assert.Equal(new ItemId("item-1"), Assert.Single(result).ItemId);
+        manager.OnStopPlugin();
+    }
+
+    private static IAnalysisDatatypeItem Item(AnalysisId analysisId, DateTimeOffset timestamp, string itemId = "item-1") =>
+        new AnalysisDatatypeItem<CpuAnalysis>(new CpuAnalysis(), new ItemId(itemId), timestamp) { AnalysisId = analysisId };
 
     /// <summary>
     /// An Analysis Manager on an in-memory analytics data manager, started as its agent starts it: the agent
