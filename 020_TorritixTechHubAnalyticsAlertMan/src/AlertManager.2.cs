@@ -63,12 +63,11 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
 
         // We need to make sure that all datatypes have consistent results.
 
-        var offset = DateTimeOffset.Now.GetLocalUtcOffset();
-        // From and to are both midnights at the current local offset, so the window is exactly one
-        // calendar day. For example, a date of 2 May at offset +02:00 gives 2 May 00:00+02:00 up
-        // to, but not including, 3 May 00:00+02:00.
-        var from = alertDate.ToLocalMidnight(offset);
-        var to = alertDate.AddDays(1).ToLocalMidnight(offset); // Note: End time is exclusive
+        // From and to are both local midnights, each with the offset of its own day, so the window
+        // is exactly one calendar day, 23 or 25 hours long on a daylight-saving change. For
+        // example, a date of 2 May gives 2 May 00:00 up to, but not including, 3 May 00:00.
+        var from = new DateTimeOffset(alertDate.ToDateTime(TimeOnly.MinValue));
+        var to = new DateTimeOffset(alertDate.AddDays(1).ToDateTime(TimeOnly.MinValue)); // Note: End time is exclusive
 
         ValidateTimeParameters(from, to, _log);
 

@@ -61,13 +61,13 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
 
     internal static (DateTimeOffset start, DateTimeOffset end) GetDayBoundaries(DateOnly date, IDtpLog log)
     {
-        // The offset is taken from the current moment, not from the requested date. For a date on
-        // the other side of a daylight-saving change, the window can start an hour off local
-        // midnight.
-        var start = date.ToLocalMidnight(DateTimeOffset.Now.GetLocalUtcOffset());
-        // AddDays keeps the start offset, so the window is always exactly 24 hours long. For
-        // example, 00:00+02:00 runs to the next day's 00:00+02:00.
-        var end = start.AddDays(1);
+        // The offset is taken from the requested date itself, so a date on the other side of a
+        // daylight-saving change still starts at its own local midnight.
+        var start = date.ToLocalMidnight(new DateTimeOffset(date.ToDateTime(TimeOnly.MinValue)).GetLocalUtcOffset());
+        // The end is the next day's local midnight with that day's own offset, so a transition
+        // day spans 23 or 25 hours.
+        var nextDate = date.AddDays(1);
+        var end = nextDate.ToLocalMidnight(new DateTimeOffset(nextDate.ToDateTime(TimeOnly.MinValue)).GetLocalUtcOffset());
         ValidateTimeParameters(start, end, log);
         return (start, end);
     }

@@ -243,11 +243,10 @@ namespace Torritix.TechHub.Analytics.AnalysisManager
             using var linkedToken = LinkToken(ct);
 
             await ThrowIfDisabledDatatypeAsync(datatypeId, linkedToken.Token);
-            // The offset in effect now is applied to the first day. Across a daylight-saving
-            // change, the range is therefore measured with the current offset rather than the
-            // offset that applied on that day.
-            var fromTime = firstDayOfWeek.ToLocalMidnight(DateTimeOffset.Now.GetLocalUtcOffset());
-            var toTime = fromTime.AddDays(7);
+            // The range runs from the first day's local midnight to the local midnight seven days
+            // later, each with the offset of its own day.
+            var fromTime = GetDayBoundaries(firstDayOfWeek, _log!).start;
+            var toTime = GetDayBoundaries(firstDayOfWeek.AddDays(6), _log!).end;
             LogAction("Weekly Analysis", datatypeId, itemId, fromTime, toTime);
             ValidateTimeParameters(fromTime, toTime, _log!);
 
@@ -289,11 +288,11 @@ namespace Torritix.TechHub.Analytics.AnalysisManager
             // Any day of the month is accepted and rounded to the 1st, so the lock key and range
             // depend only on year and month.
             monthAndYear = new DateOnly(monthAndYear.Year, monthAndYear.Month, 1);
-            var fromTime = new DateTimeOffset(monthAndYear.Year, monthAndYear.Month, 1, 0, 0, 0, TimeZoneInfo.Local.GetUtcOffset(DateTime.Now));
+            var fromTime = GetDayBoundaries(monthAndYear, _log!).start;
             // For February 2024 this is 29, giving a range from 02-01 00:00 to 03-01 00:00 and 29
             // daily dates.
             int numOfDaysThisMonth = DateTime.DaysInMonth(monthAndYear.Year, monthAndYear.Month);
-            var toTime = fromTime.AddDays(numOfDaysThisMonth);
+            var toTime = GetDayBoundaries(monthAndYear.AddDays(numOfDaysThisMonth - 1), _log!).end;
             LogAction("Monthly Analysis", datatypeId, itemId, fromTime, toTime);
             ValidateTimeParameters(fromTime, toTime, _log!);
 

@@ -270,11 +270,9 @@ public class AnalyticsExecutor : IAnalyticsExecutor
 
             // Both ends of the range are cut to local midnight of their date, so a query from
             // 14:30 to 09:15 the next day becomes midnight to midnight and the time of day is
-            // ignored. The offset is the current local one, not the offset the caller passed in.
-            fromTime = new DateTimeOffset(fromTime.ToDateOnly().ToDateTime(TimeOnly.MinValue),
-                DateTimeOffset.Now.GetLocalUtcOffset());
-            toTime = new DateTimeOffset(toTime.ToDateOnly().ToDateTime(TimeOnly.MinValue),
-                DateTimeOffset.Now.GetLocalUtcOffset());
+            // ignored. The offset is the local one on that date, not the one the caller passed in.
+            fromTime = new DateTimeOffset(fromTime.ToDateOnly().ToDateTime(TimeOnly.MinValue));
+            toTime = new DateTimeOffset(toTime.ToDateOnly().ToDateTime(TimeOnly.MinValue));
             // The orchestrator's own id reads saved data together with its ids and output file
             // paths; any other client gets only the data it saved for itself, paired with its
             // path.
@@ -519,10 +517,8 @@ public class AnalyticsExecutor : IAnalyticsExecutor
             _log?.Debug(
                 $"{nameof(RetrieveAnalysisDataAsync)}: running {nameof(RequestHandler.RetrieveSavedAnalysisDataForClientAsync)} {datatypeId}.");
 
-            fromTime = new DateTimeOffset(fromTime.ToDateOnly().ToDateTime(TimeOnly.MinValue),
-                DateTimeOffset.Now.GetLocalUtcOffset());
-            toTime = new DateTimeOffset(toTime.ToDateOnly().ToDateTime(TimeOnly.MinValue),
-                DateTimeOffset.Now.GetLocalUtcOffset());
+            fromTime = new DateTimeOffset(fromTime.ToDateOnly().ToDateTime(TimeOnly.MinValue));
+            toTime = new DateTimeOffset(toTime.ToDateOnly().ToDateTime(TimeOnly.MinValue));
 
 
             // As with alerts, the orchestrator id reads through the daily saved store with ids,
