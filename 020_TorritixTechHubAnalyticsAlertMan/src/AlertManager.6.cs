@@ -285,7 +285,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
     {
         var result = StartedPlugins
             .FirstOrDefault(p => p.GetDatatypeMetadata().Any(m => m.DatatypeId == metadata.DatatypeId))
-            ?.RunAlert(metadata.DatatypeId, itemId, parameters, dependencies.ToDictionary(kvp => kvp.Key.PersistenceProvider, kvp => kvp.Value.Select(x => x.ToSampleData())), ct);
+            ?.RunAlert(metadata.DatatypeId, itemId, parameters, dependencies.GroupBy(kvp => kvp.Key.PersistenceProvider).ToDictionary(g => g.Key, g => g.SelectMany(kvp => kvp.Value).Select(x => x.ToSampleData())), ct);
 
         // AlertParameterType is more reliable on the server, so explicitly set it now
         if (result != null)

@@ -56,9 +56,9 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
         List<(DatatypeId datatypeId, CollectionInfo count)> collectionDetails = samples.Select(kvp => (kvp.Key.datatypeId, collectedData: kvp.Value.Select(i => i.Data).OfType<ICollectionDatatypeItem>().DistinctBy(i => i.CollectionId).ToList()))
             .Select(o => (datatypeId: o.datatypeId, count: new CollectionInfo(o.collectedData.Count, TimeSpan.FromMilliseconds(o.collectedData.Sum(x => x.Interval?.TotalMilliseconds ?? 0))))).ToList();
 
-        // The score is keyed by dependency type only. Two dependencies of the same type with
-        // different datatype ids make ToDictionary throw.
-        double inputQuality = ComputeScore(metadata, fromTime, toTime, samples.ToDictionary(kvp => kvp.Key.type, kvp => kvp.Value));
+        // The score is keyed by dependency type only. Samples of dependencies sharing a type
+        // with different datatype ids are combined under that type.
+        double inputQuality = ComputeScore(metadata, fromTime, toTime, samples.GroupBy(kvp => kvp.Key.type).ToDictionary(g => g.Key, g => g.SelectMany(kvp => kvp.Value).ToList()));
 
         // One id is shared by every item stamped in this call, grouping them as a single fragment.
         AnalysisId fragmentId = AnalysisId.New();
@@ -97,7 +97,7 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
         Dictionary<(Type type, DatatypeId datatypeId), List<DependencySample>> samples = await GetDependentDataAsync(datatypeId, itemId, fromTime, toTime, dependencies, ct);
         // Plugin input is keyed by type only, like the score. ToList materializes the results so
         // the properties set by SetupAnalysis stay on the returned items.
-        List<IAnalysisDatatypeItem> analysis = plugin.RunAnalysis(datatypeId, itemId, fromTime, toTime, samples.ToDictionary(kvp => kvp.Key.type, kvp => kvp.Value.Select(x => x.ToSampleData()).AsEnumerable()), ct).ToList();
+        List<IAnalysisDatatypeItem> analysis = plugin.RunAnalysis(datatypeId, itemId, fromTime, toTime, samples.GroupBy(kvp => kvp.Key.type).ToDictionary(g => g.Key, g => g.SelectMany(kvp => kvp.Value).Select(x => x.ToSampleData()).AsEnumerable()), ct).ToList();
         SetupAnalysis(analysis, metadata, samples, fromTime, toTime, analysisType);
 
         return analysis;

@@ -94,7 +94,7 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, Torritix.
                 // materialized with ToList, so the plug-in runs once inside the timed block and the
                 // later Any checks do not rerun it.
                 return plugin.RunAnalysis(datatypeId, itemId, fromTime, toTime,
-                    samples.ToDictionary(kvp => kvp.Key.type, kvp => kvp.Value.Select(x => x.ToSampleData())), ct).ToList();
+                    samples.GroupBy(kvp => kvp.Key.type).ToDictionary(g => g.Key, g => g.SelectMany(kvp => kvp.Value).Select(x => x.ToSampleData())), ct).ToList();
             }).AsEnumerable();
 
             // if result is empty, try to add a empty record to the base sample time boundary by DatatypeItem.Empty
