@@ -30,6 +30,8 @@ public sealed class CommodityDataManager : BaseDataManager, IDataManager
 
     private bool _baseInitialized;
 
+    private int _baseHandled;
+
     private bool _disposed;
     private bool _initialized;
 
@@ -71,16 +73,15 @@ public sealed class CommodityDataManager : BaseDataManager, IDataManager
         };
 
         // The base check runs off the constructor thread; if the base is already initialized no
-        // event will come, so the state is read first and the handler is attached only otherwise.
+        // event will come, so the handler is attached first and the state is read afterwards.
         _ = Task.Run(async () =>
         {
+            base.InitializationStateNotification += (s, e) =>
+            {
+                OnBaseInitialized(e.CurrentState);
+            };
             if (await base.GetCurrentInitializationStateAsync() == InitializationState.Initialized)
                 OnBaseInitialized(InitializationState.Initialized);
-            else
-                base.InitializationStateNotification += (s, e) =>
-                {
-                    OnBaseInitialized(e.CurrentState);
-                };
         });
     }
 
@@ -137,6 +138,7 @@ public sealed class CommodityDataManager : BaseDataManager, IDataManager
         // Any state other than Initialized is ignored, so a later base notification can still
         // complete initialization.
         if (state != InitializationState.Initialized) return;
+        if (Interlocked.Exchange(ref _baseHandled, 1) == 1) return;
 
         _baseInitialized = state == InitializationState.Initialized;
         try
