@@ -136,8 +136,8 @@ namespace Torritix.TechHub.Plugins
                 List<(DateTimeOffset, SuspendState)> timeline = [];
 
                 // Filtering once to a list avoids enumerating the source twice; a null stream
-                // leaves this null, which the AddRange below does not guard against.
-                var suspendResumeEvents = _dependencies.SuspendResumeEvent?.Where(x => IsTimestampInRange(x.Data.Timestamp)).ToList();
+                // yields an empty list, so the AddRange below adds nothing for it.
+                var suspendResumeEvents = _dependencies.SuspendResumeEvent?.Where(x => IsTimestampInRange(x.Data.Timestamp)).ToList() ?? [];
                 timeline.AddRange(suspendResumeEvents
                     .Where(x => x.Data.Type is SuspendResumeEventType.Suspend
                         or SuspendResumeEventType.ModernStandby
@@ -149,11 +149,11 @@ namespace Torritix.TechHub.Plugins
                         or SuspendResumeEventType.ResumeFromHibernate)
                     .Select(x => (x.Data.Timestamp.ToDateTimeOffset(), SuspendState.Resume)));
 
-                var bootInfo = _dependencies.OsBootInfo?.Where(x => IsTimestampInRange(x.Data.LastStartTime)).ToList();
+                var bootInfo = _dependencies.OsBootInfo?.Where(x => IsTimestampInRange(x.Data.LastStartTime)).ToList() ?? [];
                 timeline.AddRange(bootInfo
                     .Select(x => (x.Data.LastStartTime.ToDateTimeOffset(), SuspendState.SystemOn)));
 
-                var shutdownInfo = _dependencies.OsRestartShutdownInfo?.Where(x => IsTimestampInRange(x.Data.LastShutdownTime)).ToList();
+                var shutdownInfo = _dependencies.OsRestartShutdownInfo?.Where(x => IsTimestampInRange(x.Data.LastShutdownTime)).ToList() ?? [];
                 timeline.AddRange(shutdownInfo
                     .Select(x => (x.Data.LastShutdownTime.ToDateTimeOffset(), SuspendState.SystemOff)));
 
