@@ -166,7 +166,17 @@ public sealed record Image
 
   public override int GetHashCode()
   {
-    return (_data, Width, Height).GetHashCode();
+    var hash = new HashCode();
+    foreach (var pixel in _data)
+    {
+      hash.Add(pixel.R);
+      hash.Add(pixel.G);
+      hash.Add(pixel.B);
+    }
+
+    hash.Add(Width);
+    hash.Add(Height);
+    return hash.ToHashCode();
   }
 
   #endregion
