@@ -13,9 +13,9 @@ namespace NGA.Storage
         {
             // Auto writes a $type entry only where the runtime type differs from the declared one,
             // so objects stored as object keep their concrete type for Decode.
-            var settings = new JsonSerializerSettings() { TypeNameHandling = TypeNameHandling.Auto };
-            // ASCII replaces any non-ASCII character with '?', so such text does not survive a
-            // round trip.
+            var settings = new JsonSerializerSettings() { TypeNameHandling = TypeNameHandling.Auto, StringEscapeHandling = StringEscapeHandling.EscapeNonAscii };
+            // Non-ASCII characters are written as \u escapes, so the JSON text is pure ASCII and
+            // such text survives a round trip.
             return Encoding.ASCII.GetBytes(JsonConvert.SerializeObject(obj, settings));
         }
 

@@ -70,4 +70,14 @@ public class PreferencesPluginTests
             agent.StopThread();
         }
     }
+
+    /// <summary>
+    /// The storage wrapper's encoding of a stored value gives back its text unchanged, non-ASCII characters included.
+    /// </summary>
+    [Fact]
+    public void AStoredValueKeepsItsNonAsciiCharacters()
+    {
+        const string value = "Zo\u00EB M\u00FCller, \u6771\u4EAC";
+        Assert.Equal(value, StorageHelper.Decode<string>(StorageHelper.Encode(value)));
+    }
 }
