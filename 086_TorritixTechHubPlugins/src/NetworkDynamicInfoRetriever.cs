@@ -94,7 +94,7 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
     /// Joins WMI Win32_NetworkAdapterConfiguration rows to the interface by its SettingID, then
     /// reads lease lifetime from the interface's own unicast entries.
     /// </summary>
-    private static void ParseDHCPData(NetworkDynamicInfo dynamicinfo, System.Net.NetworkInformation.NetworkInterface currentInterface, string deviceName)
+    private static void ParseDHCPData(NetworkDynamicInfo dynamicinfo, System.Net.NetworkInformation.NetworkInterface currentInterface)
     {
         var helper = new SmarterWmiHelper("Win32_NetworkAdapterConfiguration");
 
@@ -283,10 +283,9 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
                 {
                     // Among cellular rows the alphabetically first name with a MAC wins; if
                     // none of them has a MAC, the alphabetically first row is used.
-                    networkDynamicDataToReturn.Add(networkMacAddressGroup
-                                                     .OrderBy(cellular => cellular.AdapterName) // get the first
-                                                     .FirstOrDefault(cellular => !String.IsNullOrWhiteSpace(cellular.MacAddress))          // where Mac address is not null
-                                                   ?? networkMacAddressGroup.OrderBy(cellular => cellular.AdapterName).First());
+                    var cellulars = networkMacAddressGroup.OrderBy(cellular => cellular.AdapterName); // get the first
+                    networkDynamicDataToReturn.Add(cellulars.FirstOrDefault(cellular => !String.IsNullOrWhiteSpace(cellular.MacAddress))          // where Mac address is not null
+                                                   ?? cellulars.First());
 
                     continue;
                 }
@@ -346,7 +345,7 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
                         hasNetNTTAdapter = true;
                         ParseNetworkInterface(dynamicinfo, netInterface);
                         ParseInterface(dynamicinfo, netInterface);
-                        ParseDHCPData(dynamicinfo, netInterface, netInterface.Description.ToString());
+                        ParseDHCPData(dynamicinfo, netInterface);
                         break;
                     }
                 }

@@ -99,14 +99,7 @@ namespace Torritix.TechHub.DataManager
                     }
                     finally
                     {
-                        if (dataReader is IAsyncDisposable asyncDisposable)
-                        {
-                            await asyncDisposable.DisposeAsync().ConfigureAwait(false);
-                        }
-                        else
-                        {
-                            (dataReader as IDisposable)?.Dispose();
-                        }
+                        dataReader.Dispose();
                     }
 
                     dataReader = null;
