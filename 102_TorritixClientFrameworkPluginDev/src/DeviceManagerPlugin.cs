@@ -349,8 +349,8 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
         /// <returns>A device manager context.</returns>
         internal IDeviceManagerContext StartContext(ICommunicationProvider communicationProvider, ITenantInfo tenantInfo, IDeviceRegistrationBuilder builder)
         {
-            // The device properties and registration are captured inside the lock, but the slow
-            // builder runs after it is released, so another caller can find the new context in
+            // The device properties and registration are captured inside the lock, and the slow
+            // builder also runs under it, so no other caller can find the new context in
             // DeviceManagers before its registration is set.
             IDeviceManagerContext deviceManagerContext;
             IDeviceProperties deviceProperties;
@@ -383,16 +383,24 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
                 // same server and tenant is found by StartContextValidation and gets this context
                 // back instead of building another one.
                 DeviceManagers.Add(deviceManagerContext, deviceContextManager);
+
+                try
+                {
+                    // set device properties in device context manager
+                    SetDeviceProperties(deviceManagerContext, deviceProperties);
+
+                    // Build device registration object and add device registration to context dictionary
+                    // This happens inside the lock so the context is never seen without its registration.
+                    deviceRegistration = builder.Build(ServiceTag, _secureStorage, _certificateStore, GetDeviceProperties(deviceManagerContext), communicationProvider, _Agent, _Log);
+                    deviceRegistration.RegistrationResponse += (sender, args) => RegistrationResponse?.Invoke(sender, args);
+                    SetDeviceRegistration(deviceManagerContext, deviceRegistration);
+                }
+                catch
+                {
+                    DeviceManagers.Remove(deviceManagerContext);
+                    throw;
+                }
             }
-
-            // set device properties in device context manager
-            SetDeviceProperties(deviceManagerContext, deviceProperties);
-
-            // Build device registration object and add device registration to context dictionary
-            // This happens outside the lock because the build operation can take a long time to execute.
-            deviceRegistration = builder.Build(ServiceTag, _secureStorage, _certificateStore, GetDeviceProperties(deviceManagerContext), communicationProvider, _Agent, _Log);
-            deviceRegistration.RegistrationResponse += (sender, args) => RegistrationResponse?.Invoke(sender, args);
-            SetDeviceRegistration(deviceManagerContext, deviceRegistration);
 
             return deviceManagerContext;
         }
@@ -828,9 +836,12 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
         /// <inheritdoc/>
         public Task<string> GetAgentId(string server, EnhancedRegistrationResourcePaths resourcePaths, List<string> certPinList)
         {
-            // The context is not checked for null here, unlike GetTenantId, so a failed TPM
-            // connection or refused context surfaces through FindDeviceMangerContext.
+            // As in GetTenantId, a failed TPM connection or refused context yields an empty id.
             var context = GetCustomDeviceManagerContext(server, resourcePaths, certPinList);
+            if (context == null)
+            {
+                return Task.FromResult(string.Empty);
+            }
             return Task.FromResult(FindDeviceMangerContext(context).DeviceRegistration.AgentID.ToString());
         }
 
@@ -849,6 +860,10 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
         public Task<System.Collections.Generic.IEnumerable<string>> GetTenantCertChain(string server, EnhancedRegistrationResourcePaths resourcePaths, List<string> certPinList)
         {
             var context = GetCustomDeviceManagerContext(server, resourcePaths, certPinList);
+            if (context == null)
+            {
+                return Task.FromResult(Enumerable.Empty<string>());
+            }
             return Task.FromResult(FindDeviceMangerContext(context).DeviceRegistration.GetTenantCertificate());
         }
 
@@ -856,6 +871,10 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
         public Task<DeviceValidations> GetDeviceValidationFlags(string server, EnhancedRegistrationResourcePaths resourcePaths, List<string> certPinList)
         {
             var context = GetCustomDeviceManagerContext(server, resourcePaths, certPinList);
+            if (context == null)
+            {
+                return Task.FromResult<DeviceValidations>(default);
+            }
             return Task.FromResult(FindDeviceMangerContext(context).DeviceRegistration.DeviceValidations);
         }
         #endregion
@@ -871,6 +890,10 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
             // This always uses a fixed service URL to obtain a context before reading the EK
             // certificate from the TPM.
             var context = GetDorranixDeviceManagerContext("https://devicesvcs-preprod.example");
+            if (context == null)
+            {
+                return Task.FromResult<System.Security.Cryptography.X509Certificates.X509Certificate2>(null);
+            }
             return Task.FromResult(((IEnhancedDeviceRegistration)FindDeviceMangerContext(context).DeviceRegistration).GetEkRsaCert());
         }
         #endregion

@@ -43,4 +43,19 @@ public class DeviceManagerPluginTests
         Assert.Equal(DeviceManagerError.FailedTpmConnection, failure.Error);
         Assert.Equal("https://devicesvcs.example", failure.Server);
     }
+
+    [Fact]
+    public async Task AnAgentIdWithoutATpmIsEmpty()
+    {
+        var (agent, _) = AgentRunner.Run(["Torritix.Client.Framework.Plugin.DeviceManager.dll"]);
+        try
+        {
+            var manager = agent.FindPluginByType<IEnhancedDeviceManagerCustom>();
+            Assert.Equal("", await manager.GetAgentId("https://devicesvcs.example", new EnhancedRegistrationResourcePaths(), null));
+        }
+        finally
+        {
+            agent.StopThread();
+        }
+    }
 }
