@@ -1423,7 +1423,15 @@ public sealed class WorkflowDataManager :
             // Get the unique identifiers
             var id = workflow.GetIntegerField(DataNames.Column.Id);
             WorkflowId workflowId = new WorkflowId(workflow.Field<string>(DataNames.Column.WorkflowId)!);
-            DateTimeOffset timestamp = DateTimeOffset.Parse(workflow.Field<string>(DataNames.Column.CompletionTime)!);
+            DateTimeOffset timestamp = await _dataStore
+                                             .ParseDateTimeDbFormatAsync(workflow.Field<string>(DataNames.Column.CompletionTime)!, ct)
+                                             .ConfigureAwait(false);
+
+            // Workflows that have not completed still hold the creation default and are kept
+            if (timestamp == DateTimeOffset.MinValue)
+            {
+                continue;
+            }
 
             try
             {
@@ -1486,6 +1494,8 @@ public sealed class WorkflowDataManager :
             {
                 await CreateParameterAsync(DataNames.Column.Status,
                     new WorkflowFailedStatus("Process restarted before finishing.").ToJson(), ct).ConfigureAwait(false),
+                await CreateParameterAsync(DataNames.Column.CompletionTime,
+                    DateTimeOffset.UtcNow, ct).ConfigureAwait(false),
             };
 
             int failedCount = 0; 
