@@ -155,9 +155,8 @@ namespace Torritix.Policy.Manager.Common
                     return;
                 }
 
-                // GetRequiredSection throws when the key is absent, so this only builds info for
-                // keys that exist.
-                var configuration = GetRequiredSection(key);
+                // An absent key yields info marked as not existing rather than an exception.
+                var configuration = GetSection(key);
                 configInfo = new ConfigurationInfo(configuration.Exists(), configuration.Value);
             }, cancellationToken);
 

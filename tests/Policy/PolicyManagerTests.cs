@@ -99,6 +99,16 @@ public class PolicyManagerTests
     }
 
     [Fact]
+    public async Task AKeyThatNoProviderHoldsIsReportedAsNotAvailable()
+    {
+        var adapters = new List<IPolicyAdapter> { new Adapter(Guid.NewGuid(), AdapterCategory.Global, Memory(("Updates:Enabled", "true"))) };
+        using var management = new PolicyManagement(new Discovery(adapters), new TimedReaderWriterLock(null), null);
+        management.Initialize();
+
+        Assert.False((await management.GetConfigValueAsync("Updates:Channel", default)).IsKeyAvailable);
+    }
+
+    [Fact]
     public async Task WritersHoldOffReadsUntilTheLastReleasesAndAReadHoldsOffWritersForAMoment()
     {
         var readWriteLock = new TimedReaderWriterLock(null);
