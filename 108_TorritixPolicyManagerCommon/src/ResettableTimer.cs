@@ -14,6 +14,7 @@ namespace Torritix.Policy.Manager.Common
         private readonly ILog _Log;
         private readonly Action _Action;
         private readonly object _TimerLock = new object();
+        private DateTime _dueTimeUtc;
 
         /// <summary>
         /// Base constructor that takes in a callback (<see cref="Action"/>) and specifies a time
@@ -72,15 +73,33 @@ namespace Torritix.Policy.Manager.Common
 
         public void TimerElapsed(object state)
         {
-            // Stopped before the action runs, so IsRunning is false inside the action and the
-            // action may restart the timer.
-            StopTimer();
+            lock (_TimerLock)
+            {
+                // The timer passes itself as state; a callback from an earlier timer is ignored.
+                if (state != _timer)
+                {
+                    return;
+                }
+
+                // A callback queued before the delay was restarted waits for the current deadline.
+                var remaining = _dueTimeUtc - DateTime.UtcNow;
+                if (remaining > TimeSpan.Zero)
+                {
+                    _timer.Change(remaining, Timeout.InfiniteTimeSpan);
+                    return;
+                }
+
+                // Stopped before the action runs, so IsRunning is false inside the action and the
+                // action may restart the timer.
+                StopTimer();
+            }
             _Action.Invoke();
         }
 
         private void ResetTimer()
         {
             // A period of Timeout.Infinite makes each start fire at most once.
+            _dueTimeUtc = DateTime.UtcNow.AddMilliseconds(_TimeElapsedInMilliseconds);
             _timer?.Change(_TimeElapsedInMilliseconds, Timeout.Infinite);
             _Log?.Debug($"{nameof(ResetTimer)} - Timer set to {_TimeElapsedInMilliseconds}.");
         }
