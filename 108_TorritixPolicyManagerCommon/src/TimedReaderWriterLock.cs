@@ -110,7 +110,10 @@ namespace Torritix.Policy.Manager.Common
                     {
                         _Log?.Trace($"{nameof(TryGetLockAsync)} - Requested '{lockName}' lock was acquired.");
                     }
-                    cancellationToken.ThrowIfCancellationRequested();
+                    if (!acquireLock)
+                    {
+                        cancellationToken.ThrowIfCancellationRequested();
+                    }
 
                 } while (timeout > 0 && !acquireLock);
 
