@@ -274,6 +274,7 @@ public record StringNotEqualToConstraint : NotEqualToConstraint
 {
     public StringComparison ComparisonType { get; }
     
+    [JsonConstructor]
     protected internal StringNotEqualToConstraint(StrongTypes.ConstraintId constraintId, string value, StringComparison comparisonType) : base(
         constraintId, value)
     {
