@@ -53,7 +53,7 @@ namespace Torritix.ModelManagement.Framework.Interfaces
             return this.Name == other.Name &&
             this.ModelId == other.ModelId &&
             this.Version == other.Version &&
-            SupportedModelKind.SequenceEqual(other.SupportedModelKind);
+            (SupportedModelKind ?? Array.Empty<ModelKind>()).SequenceEqual(other.SupportedModelKind ?? Array.Empty<ModelKind>());
         }
 
         /// <inheritdoc />
