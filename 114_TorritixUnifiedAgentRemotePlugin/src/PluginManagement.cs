@@ -606,7 +606,7 @@ namespace Torritix.UnifiedAgent.RemotePlugin.Manager
 
             // When this condition holds, interfaces declared for elevated access also count as
             // allowed for unelevated access.
-            if (registeredExportedType.GetCustomAttributesConstructorValues<UnelevatedAccessAttribute>() != null || !publishedPluginInfo.PublishingAgentInformation.Elevated)
+            if (registeredExportedType.GetCustomAttributesData().Any(a => a.AttributeType.FullName == typeof(UnelevatedAccessAttribute).FullName))
             {
                 // The attribute is present at Class level, hence all interfaces exposed by the underlying Type 
                 // of this PublishedInterfaceInfo can be exposed as Published.

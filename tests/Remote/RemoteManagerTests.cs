@@ -1,4 +1,6 @@
 using System.IO.Pipes;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using StreamJsonRpc;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
@@ -8,6 +10,7 @@ using Torritix.Tests.TechHubCommon;
 using Torritix.UnifiedAgent.Common;
 using Torritix.UnifiedAgent.RemotePlugin.Common;
 using Torritix.UnifiedAgent.RemotePlugin.Interfaces;
+using Torritix.UnifiedAgent.RemotePlugin.Manager;
 
 namespace Torritix.Tests.Remote;
 
@@ -34,6 +37,19 @@ public class RemoteManagerTests
     public sealed class Greeter(string name) : IGreeter
     {
         public Task<string> GreetAsync() => Task.FromResult("hello from " + name);
+    }
+
+    [PublishedInterface(typeof(IGreeter))]
+    public sealed class ElevatedGreeter : IGreeter
+    {
+        public Task<string> GreetAsync() => Task.FromResult("hello");
+    }
+
+    [UnelevatedAccess]
+    [PublishedInterface(typeof(IGreeter))]
+    public sealed class OpenGreeter : IGreeter
+    {
+        public Task<string> GreetAsync() => Task.FromResult("hello");
     }
 
     /// <summary>
@@ -151,5 +167,29 @@ public class RemoteManagerTests
             second.StopThread();
             first.StopThread();
         }
+    }
+
+    /// <summary>
+    /// An unelevated agent's plugin may offer an interface published for elevated use to unelevated callers only
+    /// where its class has the UnelevatedAccess attribute.
+    /// </summary>
+    [Fact]
+    public void AnUnelevatedAgentMayOfferAnElevatedInterfaceUnelevatedOnlyWithTheUnelevatedAccessAttribute()
+    {
+        var info = new PublishedPluginInfo
+        {
+            PluginId = Guid.NewGuid(),
+            PluginName = "Greeter",
+            PublishingAgentInformation = new AgentDeets { Elevated = false },
+            ExposedTypesInfo = [new ExposedTypeInfo { ExposedType = typeof(IGreeter).FullName, AllowUnelevated = true }],
+        };
+        using var agent = new ProcessAgent();
+        var log = agent.Agent.CreateLogger("RemoteTests", typeof(RemoteManagerTests));
+        var management = RuntimeHelpers.GetUninitializedObject(typeof(PluginManagement));
+        var isValid = typeof(PluginManagement).GetMethod("IsPublishedPluginValid", BindingFlags.Instance | BindingFlags.NonPublic)!;
+        bool Valid(Type plugin) => (bool)isValid.Invoke(management, [info, plugin, log])!;
+
+        Assert.False(Valid(typeof(ElevatedGreeter)));
+        Assert.True(Valid(typeof(OpenGreeter)));
     }
 }
