@@ -362,6 +362,7 @@ public class RemoteManagerPlugin
     /// <param name="e">event arguments.</param>
     private void OnRpcSystemAvailableEvent(object? sender, EventArgs e)
     {
+        this.RpcSystemAvailable = true;
         this.RpcSystemAvailableEvent?.Invoke(this, e);
     }
 
@@ -372,6 +373,7 @@ public class RemoteManagerPlugin
     /// <param name="e">event arguments.</param>
     private void OnRpcSystemUnavailableEvent(object? sender, EventArgs e)
     {
+        this.RpcSystemAvailable = false;
         this.RpcSystemUnavailableEvent?.Invoke(this, e);
     }
 
