@@ -97,24 +97,28 @@ namespace Torritix.TechHub.Plugins
                 throw new InsufficientAnalyticsDependenciesException(nameof(dependencies.MemoryStaticInfo));
             }
 
-            // Sort the sample, by timestamp.
-            var orderedSample = dependencies.MemoryStaticInfo.OrderBy(x => x.Timestamp)
-                 .Select(x => x.Data.TotalCapacityInBytes)
-                .ToArray();
+            // Group by itemId
+            return GroupSamplesByItemId(dependencies.MemoryStaticInfo.ToList()).SelectMany(sample =>
+            {
+                // Sort the sample, by timestamp.
+                var orderedSample = sample.Value.OrderBy(x => x.Timestamp)
+                     .Select(x => x.Data.TotalCapacityInBytes)
+                    .ToArray();
 
-            // Consecutive comparison as in the DIMM check, but across all samples together,
-            // without grouping by item. Capacities 8G, 8G, 16G raise one alert, 8G→16G; one sample
-            // raises none.
-            return Enumerable.Range(1, orderedSample.Length - 1).Where(i =>
-                    orderedSample[i - 1] != orderedSample[i])
-                .Select(i => new AlertDatatypeItem<MemorySizeChangeAlert>(
-                new MemorySizeChangeAlert
-                {
-                    PreviousTotalCapacityInBytes = orderedSample[i - 1],
-                    CurrentTotalCapacityInBytes = orderedSample[i]
-                },
+                // Consecutive comparison as in the DIMM check, within each item's samples.
+                // Capacities 8G, 8G, 16G raise one alert, 8G→16G; one sample
+                // raises none.
+                return Enumerable.Range(1, orderedSample.Length - 1).Where(i =>
+                        orderedSample[i - 1] != orderedSample[i])
+                    .Select(i => new AlertDatatypeItem<MemorySizeChangeAlert>(
+                    new MemorySizeChangeAlert
+                    {
+                        PreviousTotalCapacityInBytes = orderedSample[i - 1],
+                        CurrentTotalCapacityInBytes = orderedSample[i]
+                    },
 
-                dependencies.MemoryStaticInfo.FirstOrDefault().ItemId, DateTimeOffset.UtcNow)).ToList();
+                    sample.Key, DateTimeOffset.UtcNow));
+            }).ToList();
         }
         #endregion
 
