@@ -171,9 +171,9 @@ namespace Torritix.ModelManagement.Framework.Utilities.Repository
                 {
                     if (errorDataDictionary.TryGetValue(pluginKey, out var errorDataList))
                     {
-                        // For a single key, the stored list order is kept, so Take returns the
-                        // earliest-added entries, not the newest.
-                        retList = errorDataList;
+                        // For a single key, entries are also ordered newest first, so Take returns
+                        // the most recent entries.
+                        retList = errorDataList.OrderByDescending(x => x.LastTime);
                     }
                 }
                 if (mostRecent > 0)
