@@ -272,7 +272,7 @@ namespace Torritix.TechHub.Plugins
         /// <returns></returns>
         public IEnumerable<(ItemId ItemId, CpuDynamicPowerData Data)> GetCpuDynamicPowerData(ItemId itemId)
         {
-            var port = _socPower;
+            var port = _socPower ?? new List<ISocPower>();
 
             // The item id uses the socket Id, for example "Cpu_0". The list is built eagerly, so
             // every value is read during this call.
@@ -340,7 +340,7 @@ namespace Torritix.TechHub.Plugins
         /// </summary>
         public IEnumerable<(ItemId ItemId, CpuDynamicPowerDataLite Data)> GetCpuDynamicPowerDataLite(ItemId itemId)
         {
-            return _socPower.Select(socket => (new ItemId($"Cpu_{(socket.Id)}"), socket))
+            return (_socPower ?? new List<ISocPower>()).Select(socket => (new ItemId($"Cpu_{(socket.Id)}"), socket))
                 .Where(socket => itemId.IsAll || itemId == socket.Item1)
                 .Select(socket =>
                 {
@@ -358,7 +358,7 @@ namespace Torritix.TechHub.Plugins
         /// </summary>
         public IEnumerable<(ItemId ItemId, CpuStaticPowerData Data)> GetCpuStaticPowerData(ItemId itemId)
         {
-            return _socPower.Select(socket => (new ItemId($"Cpu_{(socket.Id)}"), socket))
+            return (_socPower ?? new List<ISocPower>()).Select(socket => (new ItemId($"Cpu_{(socket.Id)}"), socket))
                 .Where(socket => itemId.IsAll || itemId == socket.Item1)
                 .Select(socket =>
                 {

@@ -78,6 +78,9 @@ public class CpuCollectorTests
             Assert.Empty(collector.CollectData(new CpuDynamicData().Metadata.DatatypeId, ItemId.All, CancellationToken.None));
             Assert.Empty(collector.CollectData(new CpuDynamicPowerDataLite().Metadata.DatatypeId, ItemId.All, CancellationToken.None));
             Assert.Throws<ArgumentOutOfRangeException>(() => collector.CollectData(new CpuDynamicPowerDataLite().Metadata.DatatypeId, new ItemId("Cpu_0"), CancellationToken.None));
+            // A start whose platform services step failed leaves the SoC list unset: then there are no power figures either.
+            typeof(CpuCollector).GetField("_socPower", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(plugin, null);
+            Assert.Empty(collector.CollectData(new CpuStaticPowerData().Metadata.DatatypeId, ItemId.All, CancellationToken.None));
             Assert.Throws<DtpException>(() => collector.CollectData(new OSSystemPerf().Metadata.DatatypeId, ItemId.All, CancellationToken.None));
         }
         finally
