@@ -274,10 +274,12 @@ public sealed class CpuStaticInfoRetriever:DebugExProperty, ICpuStaticInfoRetrie
         {
             try
             {
-                // Zero bytes are trimmed from both ends before packing. Example: [0, 0x2C, 0x01,
-                // 0, 0, 0, 0, 0] trims to [0x2C, 0x01] and is read little-endian on Windows as
-                // 0x012C = 300. A leading zero byte inside the value is lost too.
-                byte[] sanitizedArray = [.. new ReadOnlySpan<byte>(byteArray).Trim((byte)0)];
+                // Leading zero bytes are dropped only in whole four-byte groups, and trailing zero
+                // bytes are trimmed, before packing. Example: [0, 0, 0, 0, 0, 0x01, 0, 0] becomes
+                // [0, 0x01] and is read little-endian on Windows as 0x0100 = 256.
+                var byteSpan = new ReadOnlySpan<byte>(byteArray);
+                int leadingZeroGroups = (byteSpan.Length - byteSpan.TrimStart((byte)0).Length) / 4 * 4;
+                byte[] sanitizedArray = [.. byteSpan.Slice(leadingZeroGroups).TrimEnd((byte)0)];
                 _log.Debug($"after trimmed: [{string.Join(", ", sanitizedArray)}]");
 
                 // After trimming, more than four bytes cannot fit in a uint; the exception is

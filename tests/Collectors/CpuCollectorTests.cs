@@ -65,12 +65,12 @@ public class CpuCollectorTests
             var item = Assert.Single(collector.CollectData(staticId, ItemId.All, CancellationToken.None));
             Assert.Equal(new ItemId("Cpu_0"), item.ItemId);
             var cpu = CpuStaticInfo.Parser.ParseFrom(item.SerializedBlob);
-            // "i7-8650U" is of the 8th generation; the trimmed revision bytes 2C 01 read as 300; nothing reads a previous revision.
+            // "i7-8650U" is of the 8th generation; the revision bytes 00 2C 01 read little-endian as 0x012C00 = 76800; nothing reads a previous revision.
             Assert.Equal(new CpuStaticInfo
             {
                 Description = "CPU", Name = "Intel(R) Core(TM) i7-8650U CPU @ 1.90GHz", Manufacturer = "GenuineIntel", SocketDesignation = "U3E1", ProcessorId = "BFEBFBFF000806EA",
                 Generation = 8, MaxClockSpeedMHz = 2112, NumberOfCores = 4, NumberOfEnabledCores = 4, NumberOfLogicalProcessors = 8, CPUVProSupport = false,
-                Capability = { "PF_SSE3_INSTRUCTIONS_AVAILABLE" }, Level1CacheSizeInKb = { 32, 32 }, Level2CacheSizeInKb = 256, Level3CacheSizeInKb = 8192, CurrentMicrocodeRevision = 300,
+                Capability = { "PF_SSE3_INSTRUCTIONS_AVAILABLE" }, Level1CacheSizeInKb = { 32, 32 }, Level2CacheSizeInKb = 256, Level3CacheSizeInKb = 8192, CurrentMicrocodeRevision = 76800,
             }, cpu);
             Assert.Throws<ArgumentOutOfRangeException>(() => collector.CollectData(staticId, new ItemId("Cpu_1"), CancellationToken.None));
 
