@@ -84,7 +84,7 @@ namespace Torritix.TechHub.Plugins
                 if (wwanDynamicDataEx == null)
                 {
                     _log.Error(WWANPlugin.ErrorMessage)
-                        .Debug("GetAllWWANDynamicData: Fail to get WWAN dynamic data, skip " + connection.InterfaceID + " to next.");
+                        .Debug("GetAllWWANDynamicData: Fail to get WWAN dynamic data, skip " + connection?.InterfaceID + " to next.");
                     continue;
                 }
 

@@ -84,7 +84,7 @@ namespace Torritix.TechHub.Plugins
                 if (temp == null)
                 {
                     _log.Error(WWANPlugin.ErrorMessage)
-                            .Debug("GetAllWWANData: Fail to get WWAN info, skip " + connection.InterfaceID + " to next.");
+                            .Debug("GetAllWWANData: Fail to get WWAN info, skip " + connection?.InterfaceID + " to next.");
                     continue;
                 }
 

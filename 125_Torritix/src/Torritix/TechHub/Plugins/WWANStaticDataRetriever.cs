@@ -182,7 +182,7 @@ public class WWANStaticDataRetriever : DebugExProperty, IWWANStaticDataRetriever
             {
                 // The failure is logged per connection and the loop goes on, so one bad modem
                 // never stops the others from being collected.
-                _log.Error("Failure during the collection of Wireless Wide Area Network information.").Debug($"GetAllWWANStaticData: Fail to get WWAN static data, skip {connection.InterfaceID} to next.");
+                _log.Error("Failure during the collection of Wireless Wide Area Network information.").Debug($"GetAllWWANStaticData: Fail to get WWAN static data, skip {connection?.InterfaceID} to next.");
                 continue;
             }
 
