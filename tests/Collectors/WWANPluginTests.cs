@@ -9,7 +9,7 @@ namespace Torritix.Tests.Collectors;
 
 /// <summary>
 /// 125: the WWAN collector plugin, loaded by the collection manager's wildcard. It reads the modems through the mobile
-/// broadband COM classes of Windows, which this machine lacks: their class ids give no type here.
+/// broadband COM classes of Windows, which this machine lacks: their class ids give no type here, so it finds no modem.
 /// </summary>
 [Collection(ProcessAgentCollection.Name)]
 public class WWANPluginTests
@@ -29,7 +29,7 @@ public class WWANPluginTests
                 collector.GetDatatypeMetadata().Select(m => m.DatatypeId));
             foreach (var id in collector.GetDatatypeMetadata().Select(m => m.DatatypeId))
             {
-                Assert.Throws<ArgumentNullException>(() => collector.CollectData(id, ItemId.All, CancellationToken.None));
+                Assert.Empty(collector.CollectData(id, ItemId.All, CancellationToken.None));
             }
         }
         finally

@@ -82,9 +82,17 @@ public class WWANUtility : DebugExProperty, IWWANUtility
     public IMbnConnection[]? GetImbInterfaceData()
     {
         // The MBN connection manager is created by CLSID through COM. If the class cannot be
-        // resolved, the null-forgiving operator lets CreateInstance throw here, outside the try
-        // block below.
-        var netManObj = Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("BDFEE05C-4418-11DD-90ED-001C257CCFF1"))!);
+        // resolved, creation throws, the error is logged and null is returned.
+        object? netManObj;
+        try
+        {
+            netManObj = Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("BDFEE05C-4418-11DD-90ED-001C257CCFF1"))!);
+        }
+        catch (Exception ex)
+        {
+            _log.Verbose($"GetImbInterfaceData: An exception occurred as create connection manager: {ex.Message} ");
+            return null;
+        }
 
         if (netManObj == null)
         {
