@@ -54,14 +54,18 @@ namespace Torritix.TechHub.Plugins
                 // DriverName stays null.
                 string driverName = string.IsNullOrEmpty(di.Service) ? null : WmiQueryHelper.QuerySystemDriverProperty(di.Service);
 
-                string tempName = di.FriendlyName;
+                string tempName = di.FriendlyName ?? string.Empty;
                 // The number is taken from the last parenthesised part of the friendly name,
                 // skipping three letters after the bracket. For "Communications Port (COM3)" this
-                // gives "3", so PortNumber is 3. A friendly name without that pattern makes
-                // int.Parse throw.
+                // gives "3", so PortNumber is 3. A friendly name without that pattern leaves
+                // PortNumber unset.
                 var startIndex = tempName.LastIndexOf("(") + 4;//skip 'COM'
                 var endIndex = tempName.LastIndexOf(")");
-                int portNumber = int.Parse(tempName[startIndex..endIndex]);
+                int? portNumber = null;
+                if (startIndex > 3 && endIndex >= startIndex && int.TryParse(tempName[startIndex..endIndex], out var parsedPortNumber))
+                {
+                    portNumber = parsedPortNumber;
+                }
 
                 string name = di.Name ?? di.FriendlyName;
 
