@@ -14,6 +14,9 @@ public class SessionUtilities
     [SuppressMessage("Microsoft.Security", "CA2101: SpecifyMarshalingForPInvokeStringArguments", Justification = "This is a Win32 API call and argument checking will be performed by the API itself.")]
     private static extern uint WTSQuerySessionInformation(IntPtr hServer, uint sessionId, WtsInfoClass wtsInfoClass, out IntPtr ppBuffer, out uint pBytesReturned);
 
+    [DllImport("Wtsapi32.dll")]
+    private static extern void WTSFreeMemory(IntPtr pMemory);
+
     /// <summary>
     /// Determines whether [is session active] [the specified session identifier].
     /// </summary>
@@ -44,7 +47,7 @@ public class SessionUtilities
 
         // The value is read before the buffer is released, since it cannot be read afterwards.
         var state = (WtsConnectStateClass)Marshal.ReadInt32(buffer);
-        Marshal.FreeHGlobal(buffer);
+        WTSFreeMemory(buffer);
         return state == WtsConnectStateClass.WtsActive;
     }
 
