@@ -8,7 +8,7 @@ namespace Torritix.TechHub.Commodity.Audio
     /// </summary>
     public class ValueChangedArgs<T> : EventArgs
     {
-        public ChangeSource Source { get; }
+        public ChangeSource Source { get; set; }
 
         public T ValueChangedFrom { get; set; }
 
