@@ -50,23 +50,34 @@ namespace Torritix.TechHub.Plugins.UserProcessProxy
             cmdRequest.RequestId = Guid.NewGuid();
             _log.Info($"{nameof(HostCommander)}: proceed command '{cmdRequest.Name}', request id: {cmdRequest.RequestId}");
 
-            if (!_commandSender(cmdRequest))
-                throw new InvalidOperationException("unable to send out command");
-
-            // The command is sent before the response slot is registered. A reply that arrives
-            // first is logged as expired and dropped.
-            if (!cmdRequest.IsResponseRequired)
-                return default(TResp);
-
             // With waitTime at its default of zero, this waits zero time and times out unless a
             // reply has already been released.
             var dueTime = DateTime.Now + waitTime;
             var rsp = new Response() { DueTime = dueTime };
 
-            lock(_commandRequestResponses)
+            // The response slot is registered before the command is sent, so a quick reply finds it.
+            if (cmdRequest.IsResponseRequired)
             {
-                _commandRequestResponses.Add(cmdRequest.RequestId, rsp);
+                lock(_commandRequestResponses)
+                {
+                    _commandRequestResponses.Add(cmdRequest.RequestId, rsp);
+                }
             }
+
+            if (!_commandSender(cmdRequest))
+            {
+                if (cmdRequest.IsResponseRequired)
+                {
+                    lock (_commandRequestResponses)
+                    {
+                        _commandRequestResponses.Remove(cmdRequest.RequestId);
+                    }
+                }
+                throw new InvalidOperationException("unable to send out command");
+            }
+
+            if (!cmdRequest.IsResponseRequired)
+                return default(TResp);
 
             try
             {

@@ -58,4 +58,25 @@ public class UserProcessProxyTests
             agent.StopThread();
         }
     }
+
+    [Fact]
+    public void AReplyPushedWhileTheCommandIsStillBeingSentIsNotDropped()
+    {
+        var (agent, _) = AgentRunner.Run(["Torritix.GalveVex.Plugins.UserProcessProxy.dll"], current: true);
+        try
+        {
+            var proxy = agent.FindPluginByType<IUserProcessProxy>();
+            var host = (IUserProcessHost)proxy;
+            var items = new List<ICollectionDatatypeItem>();
+            // The user process answers at once, before the command's send has returned.
+            host.HostCommandRequested += (_, cmd) => host.PushCollectionItemsAsync(cmd.RequestId, items).GetAwaiter().GetResult();
+
+            using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(5));
+            Assert.Same(items, proxy.CollectData(new DatatypeId(Guid.NewGuid()), ItemId.All, UserSessionAttribute.UserIdentity.CurrentUser, cts.Token));
+        }
+        finally
+        {
+            agent.StopThread();
+        }
+    }
 }
