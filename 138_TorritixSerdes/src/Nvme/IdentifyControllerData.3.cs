@@ -197,7 +197,7 @@ namespace Torritix.Serdes.Nvme {
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("protoc", null)]
         public static pbr::MessageDescriptor Descriptor {
-          get { return global::Torritix.Serdes.Nvme.IdentifyControllerData.Descriptor.NestedTypes[ControllerAttributesFieldNumber]; }
+          get { return global::Torritix.Serdes.Nvme.IdentifyControllerData.Descriptor.NestedTypes[15]; }
         }
 
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
