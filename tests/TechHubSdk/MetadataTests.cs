@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Metadata.Interfaces;
 
@@ -28,6 +29,20 @@ public class MetadataTests
         // The sample count means only what the retrieval option says.
         Assert.Throws<InvalidOperationException>(() => general.DaysRequested);
         Assert.Throws<InvalidOperationException>(() => general.MinimumRequiredSamples);
+    }
+
+    [Fact]
+    public void AnAnalysisRuleKeepsItsDayCountWhenMadeNonGeneric()
+    {
+        var rule = new AnalysisDependencyRule<SmiDurationAnalysis>(AnalysisType.Daily, RetrievalOptions.LastSampleLastNDays, 14);
+        Assert.Equal(14, rule.AsNonGeneric().DaysRequested);
+    }
+
+    [Fact]
+    public void ARuleCanBeWrittenToTheLog()
+    {
+        var rule = new CollectionDependencyRule<AudioJackConnectivity>(RetrievalOptions.Current, 1);
+        Assert.Contains("RetrievalOptions = Current", rule.ToString());
     }
 
     [Fact]

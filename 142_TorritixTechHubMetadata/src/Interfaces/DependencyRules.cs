@@ -6,6 +6,7 @@ namespace Torritix.TechHub.Metadata.Interfaces
 	using Newtonsoft.Json;
 	using Torritix.TechHub.Sdk.Common;
 	using System.Runtime.Serialization;
+	using System.Text;
 
 	/// <summary>
 	/// Specifies how the data of a dependency is retrieved
@@ -229,7 +230,7 @@ namespace Torritix.TechHub.Metadata.Interfaces
 
 		}
 		/// <inheritdoc/>
-		public override AnalysisDependencyRule AsNonGeneric() => new AnalysisDependencyRule(this.DatatypeType, this.AnalysisType, this.RetrievalOptions);
+		public override AnalysisDependencyRule AsNonGeneric() => new AnalysisDependencyRule(this.DatatypeType, this.AnalysisType, this.RetrievalOptions, this.SampleCount);
 		public override void GetObjectData(SerializationInfo info, StreamingContext context) {
 			// AnalysisType is written as an int and read back with GetInt32; keep both sides in
 			// step.
@@ -259,8 +260,10 @@ namespace Torritix.TechHub.Metadata.Interfaces
 		/// <param name="analysisType">Analysis type is used when getting analysis as an alert for this analysis.</param>
 		/// <param name="retrievalOptions">The <see cref="RetrievalOptions"/> that dictates how to retrieve the data</param>
 		public AnalysisDependencyRule(Type datatypeType, AnalysisType analysisType, RetrievalOptions retrievalOptions) : base(datatypeType, retrievalOptions, 1) {
-			// The non-generic form always stores a count of 1. After AsNonGeneric, DaysRequested
-			// returns 1 whether the generic rule held -1 or 7.
+			// This constructor always stores a count of 1.
+			this.AnalysisType = analysisType;
+		}
+		internal AnalysisDependencyRule(Type datatypeType, AnalysisType analysisType, RetrievalOptions retrievalOptions, int sampleCount) : base(datatypeType, retrievalOptions, sampleCount) {
 			this.AnalysisType = analysisType;
 		}
 		/// <inheritdoc/>
@@ -305,6 +308,11 @@ namespace Torritix.TechHub.Metadata.Interfaces
 		/// Sample count used when retrieving data
 		/// </summary>
 		protected int SampleCount { get; init; } = -1;
+		protected virtual bool PrintMembers(StringBuilder builder) {
+			builder.Append(nameof(DatatypeType)).Append(" = ").Append(DatatypeType);
+			builder.Append(", ").Append(nameof(RetrievalOptions)).Append(" = ").Append(RetrievalOptions);
+			return true;
+		}
 		/// <param name="datatypeType">Type of the datatype</param>
 		/// <param name="retrievalOptions">The <see cref="RetrievalOptions"/> that dictates how to retrieve the data</param>
 		/// <param name="sampleCount">Sample count used when retrieving data</param>
