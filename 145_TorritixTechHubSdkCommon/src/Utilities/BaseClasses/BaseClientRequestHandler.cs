@@ -326,6 +326,7 @@ public abstract class BaseClientRequestHandler<TDataManager> :
 
         ct = linkedTokenSource.Token;
         await WaitForStartAsync(ct).ConfigureAwait(false);
+        await ValidateClientRegisteredAsync(appId, ct).ConfigureAwait(false);
         await SecureFileStorePlugin.RemoveFileAsync(fileId, ct).ConfigureAwait(false);
     }
 
