@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Sdk.Common.Utilities.Concurrency;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
@@ -98,6 +99,12 @@ public class SdkCommonTests
     }
 
     [Fact]
+    public async Task StreamingStillReachesAClientAfterAnotherClientUnsubscribesFromTheSameItem()
+    {
+        Assert.Equal(1, await Streams.DeliveriesToSecondAfterFirstUnsubscribesAsync());
+    }
+
+    [Fact]
     public async Task ExceptionAggregatorRunsEveryOperationAndThrowsTheirFailuresTogether()
     {
         var aggregator = new ExceptionAggregator();
@@ -134,6 +141,32 @@ public class SdkCommonTests
         await Assert.ThrowsAsync<ArgumentException>(() => table.GetObjectAsync(returned.Ref, CancellationToken.None));
         Assert.False((await table.TryGetObjectAsync(returned.Ref, CancellationToken.None)).success);
         Assert.NotEqual(returned.Ref, await table.RegisterAsync(connection, CancellationToken.None));
+    }
+
+    private abstract class Streams : BaseDataManager
+    {
+        private Streams() : base(nameof(Streams))
+        {
+        }
+
+        public static async Task<int> DeliveriesToSecondAfterFirstUnsubscribesAsync()
+        {
+            var streaming = new StreamingSupport(PluginInitializationTests.SilentLog.Create());
+            var (datatype, item, received) = (DatatypeId.New(), new ItemId("Jack_Rear"), 0);
+            var first = await streaming.SubscribeToDatatypeAsync(ClientAppId.New(), datatype, item, new Observer(() => { }), CancellationToken.None);
+            await streaming.SubscribeToDatatypeAsync(ClientAppId.New(), datatype, item, new Observer(() => received++), CancellationToken.None);
+
+            first.Dispose();
+            await streaming.StreamDataAsync(datatype, [(item, [new JackItem(new AudioJackConnectivity(), item, DateTimeOffset.UtcNow)])], CancellationToken.None);
+            return received;
+        }
+    }
+
+    private sealed class Observer(Action onNext) : IObserver<DatatypeStreamingArg>
+    {
+        public void OnNext(DatatypeStreamingArg value) => onNext();
+        public void OnError(Exception error) { }
+        public void OnCompleted() { }
     }
 
     private sealed class JackItem : DatatypeItem<AudioJackConnectivity>

@@ -154,7 +154,7 @@ public abstract class BaseDataManager : IStreamingSupport, IRegistrationSupport,
                 try
                 {
                     InitializeAsync(_tokenSource.Token).ConfigureAwait(false).GetAwaiter().GetResult();
-                    return true;
+                    return _initialized;
                 } catch (Exception ex)
                 {
                     _log.Error(ex, $"{nameof(BaseDataManager)} failed to initialize.");
@@ -835,11 +835,16 @@ public abstract class BaseDataManager : IStreamingSupport, IRegistrationSupport,
                 // token is cancelled depends on the spin lock's handling of cancellation.
                 using var accessLock = SubscriptionsAccess.Spin(TimeSpan.FromSeconds(30), cancellationToken);
                 var key = new SubscriptionsKey(datatypeId, itemId);
-                // Removes the entry for the whole key, including any other clients' observers
-                // under the same datatype and item.
-                if (!Subscriptions.ContainsKey(key) || !Subscriptions.Remove(key))
+                // Removes only this client's observer, and the key once no observers remain under
+                // the same datatype and item.
+                if (!Subscriptions.TryGetValue(key, out var clients) || !clients.Remove(clientAppId))
                 {
                     throw new NotSubscribedException(key.ToString());
+                }
+
+                if (clients.Count == 0)
+                {
+                    Subscriptions.Remove(key);
                 }
             };
 
@@ -866,15 +871,21 @@ public abstract class BaseDataManager : IStreamingSupport, IRegistrationSupport,
 
         private async Task SendDataAsync(DatatypeId datatypeId, ItemId itemId, IEnumerable<IDatatypeItem> items, CancellationToken ct)
         {
-            // A key with no subscribers is skipped without creating any tasks.
-            if (!Subscriptions.TryGetValue(new SubscriptionsKey(datatypeId, itemId), out var value))
+            List<KeyValuePair<ClientAppId, IObserver<DatatypeStreamingArg>>> observers;
+            using (await SubscriptionsAccess.SpinAsync(TimeSpan.FromSeconds(30), ct).ConfigureAwait(false))
             {
-                return;
+                // A key with no subscribers is skipped without creating any tasks.
+                if (!Subscriptions.TryGetValue(new SubscriptionsKey(datatypeId, itemId), out var value))
+                {
+                    return;
+                }
+
+                observers = value.ToList();
             }
 
             var allTasks = new List<Task>();
             var datatypeStreamingArg = new DatatypeStreamingArg(datatypeId, itemId, items);
-            foreach (var (client, observer) in value)
+            foreach (var (client, observer) in observers)
             {
                 // Observers run in parallel on the thread pool. A cancelled token stops observers
                 // that have not started yet, and WhenAll then throws.
