@@ -105,6 +105,12 @@ public class SdkCommonTests
     }
 
     [Fact]
+    public void ByteArrayShorterThanTheStructureIsRefused()
+    {
+        Assert.Throws<ArgumentException>(() => new byte[] { 1, 2 }.ByteArrayToStructure<long>());
+    }
+
+    [Fact]
     public async Task ExceptionAggregatorRunsEveryOperationAndThrowsTheirFailuresTogether()
     {
         var aggregator = new ExceptionAggregator();

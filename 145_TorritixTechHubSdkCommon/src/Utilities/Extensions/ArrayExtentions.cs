@@ -11,11 +11,11 @@ public static class ArrayExtentions
     /// <exception cref='System.ArgumentException'>
     /// Thrown when:
     /// <paramref name='bytes'/> is null, <br/>
-    /// <paramref name='bytes'/> length is larger than Marshal.SizeOf(typeof (T))
+    /// <paramref name='bytes'/> length differs from Marshal.SizeOf(typeof (T))
     /// </exception>
     public static T ByteArrayToStructure<T>(this byte[] bytes) where T : struct
     {
-        if (bytes == null || bytes.Length > Marshal.SizeOf(typeof(T)))
+        if (bytes == null || bytes.Length != Marshal.SizeOf(typeof(T)))
             throw new ArgumentException("Invalid byte array");
             
         // Pinned so the GC cannot move the array while PtrToStructure reads from its address.
