@@ -111,6 +111,21 @@ public class SdkCommonTests
     }
 
     [Fact]
+    public void PlainEventHandlerRunsEverySubscriberPastOneThatThrows()
+    {
+        var ran = new List<string>();
+        EventHandler handler = (_, _) => throw new IOException("first");
+        handler += (_, _) => throw new TimeoutException("second");
+        handler += (_, _) => ran.Add("last");
+
+        handler.SafeInvoke(this, EventArgs.Empty);
+        Assert.Equal(["last"], ran);
+        var all = Assert.Throws<AggregateException>(() => handler.SafeInvokeAndThrow(this, EventArgs.Empty));
+        Assert.Equal([typeof(IOException), typeof(TimeoutException)], all.InnerExceptions.Select(e => e.GetType()));
+        Assert.Equal(2, ran.Count);
+    }
+
+    [Fact]
     public async Task ExceptionAggregatorRunsEveryOperationAndThrowsTheirFailuresTogether()
     {
         var aggregator = new ExceptionAggregator();

@@ -193,9 +193,9 @@ public static class EventExtensions
             return;
         }
 
-        // For an EventHandler, the invocation list holds one Invoke delegate, so the first failing
-        // subscriber stops the rest; only that one exception is caught and logged.
-        SafeInvoke<EventArgs>(handler.Invoke, sender, e, log);
+        // Each subscriber of the EventHandler is converted on its own, so a failing subscriber
+        // does not stop the rest; every exception is caught and logged.
+        SafeInvoke<EventArgs>(ToGenericHandler(handler), sender, e, log);
     }
 
     public static async Task SafeInvokeWithTrackerAsync<TEventArgs>(this EventHandler<TEventArgs>? handler,
@@ -366,9 +366,9 @@ public static class EventExtensions
             return;
         }
 
-        // For an EventHandler the whole chain runs as one Invoke delegate, so the
-        // AggregateException holds at most the first exception.
-        SafeInvokeAndThrow<EventArgs>(handler.Invoke, sender, e, log);
+        // Each subscriber of the EventHandler is converted on its own, so the
+        // AggregateException holds every exception thrown.
+        SafeInvokeAndThrow<EventArgs>(ToGenericHandler(handler), sender, e, log);
     }
 
     /// <summary>
@@ -386,6 +386,17 @@ public static class EventExtensions
         }
 
         // Same as the logging overload above, but failures are only collected, not logged.
-        SafeInvokeAndThrow<EventArgs>(handler.Invoke, sender, e, null);
+        SafeInvokeAndThrow<EventArgs>(ToGenericHandler(handler), sender, e, null);
+    }
+
+    private static EventHandler<EventArgs>? ToGenericHandler(EventHandler handler)
+    {
+        EventHandler<EventArgs>? result = null;
+        foreach (var subscriber in handler.GetInvocationList().Cast<EventHandler>())
+        {
+            result += subscriber.Invoke;
+        }
+
+        return result;
     }
 }
