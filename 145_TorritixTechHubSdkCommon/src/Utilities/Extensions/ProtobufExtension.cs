@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Dynamic;
+using System.Globalization;
 using Google.Protobuf;
 using Google.Protobuf.Reflection;
 using Newtonsoft.Json;
@@ -74,6 +75,11 @@ public static class ProtobufExtension
             );
     }
 
+    private static string? MapKeyText(object key)
+    {
+        return key is bool b ? (b ? "true" : "false") : Convert.ToString(key, CultureInfo.InvariantCulture);
+    }
+
     internal static dynamic? MergeExpandoProperty(this FieldDescriptor field, dynamic? refValue, dynamic? realValue)
     {
         
@@ -87,9 +93,9 @@ public static class ProtobufExtension
                 return new Dictionary<object, object?>();
             }
             
-            // Map keys come from the JSON text, so they are strings; the real map is indexed with
-            // that string key.
-            return refDict.ToDictionary(i => i.Key, i => MergeExpandoProperty(i.Value, realKvMap?[i.Key]));
+            // Map keys come from the JSON text, so they are strings; the real entry is found by
+            // matching the text form of its key.
+            return refDict.ToDictionary(i => i.Key, i => MergeExpandoProperty(i.Value, realKvMap?.Keys.Cast<object>().Where(k => MapKeyText(k) == i.Key).Select(k => realKvMap[k]).FirstOrDefault()));
         
         }
         if (field.IsRepeated)
