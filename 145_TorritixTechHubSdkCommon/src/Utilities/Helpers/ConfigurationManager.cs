@@ -236,7 +236,17 @@ public class ConfigurationManager : IConfigurationManager
             }
             else 
             {
-                foreach (var callback in _callbacks[ctx])
+                List<ConfigurationWatchCallback> callbacks;
+                using (_registeredKeyValueAccess.DisposableWait())
+                {
+                    if (!_callbacks.TryGetValue(ctx, out var list))
+                    {
+                        return;
+                    }
+                    callbacks = list.ToList();
+                }
+
+                foreach (var callback in callbacks)
                 {
                     // The key is reopened on each event so every callback reads the value as it is
                     // at that moment; a key that is gone gives a null value.
@@ -254,7 +264,8 @@ public class ConfigurationManager : IConfigurationManager
                 throw new NotImplementedException();
             }
 
-            using var _ = _watchedKeysAccess.DisposableWait();
+            using var _ = _registeredKeyValueAccess.DisposableWait();
+            using var _2 = _watchedKeysAccess.DisposableWait();
 
             using var key = hive.OpenSubKey(keyPath);
             
@@ -266,11 +277,10 @@ public class ConfigurationManager : IConfigurationManager
                 
                 _watchedKeys.Remove(keyName);
 
-                // This waits for _registeredKeyValueAccess while already holding
-                // _watchedKeysAccess, the reverse of the order used in WatchInternal and in the
-                // disposable.
-                using var _2 = _registeredKeyValueAccess.DisposableWait();
+                // _registeredKeyValueAccess is held from the start of this method, taken before
+                // _watchedKeysAccess as in WatchInternal and in the disposable.
                 _callbacks.Remove(ctx);
+                _registeredKeysAndValues.Remove((keyName, valueName));
                 
                 var watcher = _watchers.GetObject<ManagementEventWatcher>(ctx);
                 StopWatcher(watcher, CreateEventHandler(ctx));
