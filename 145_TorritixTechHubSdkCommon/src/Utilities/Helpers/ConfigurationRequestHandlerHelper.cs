@@ -14,8 +14,7 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 public class ConfigurationRequestHandlerHelper : DebugExProperty
 {
     /// <summary>
-    /// One builder per application. The dictionary has no locking, so concurrent calls for
-    /// different applications can corrupt it.
+    /// One builder per application. Access to the dictionary is guarded by locking on it.
     /// </summary>
     private readonly Dictionary<ClientAppId, IConfigurationBuilder> _configurationBuilders = new();
 
@@ -29,13 +28,16 @@ public class ConfigurationRequestHandlerHelper : DebugExProperty
     {
         // A builder is created on first use, so reading an application that never had a
         // configuration added gives an empty configuration.
-        if (_configurationBuilders.GetValueOrDefault(appId) is not { } builder)
+        lock (_configurationBuilders)
         {
-            builder = new ConfigurationBuilder();
-            _configurationBuilders[appId] = builder;
-        }
+            if (_configurationBuilders.GetValueOrDefault(appId) is not { } builder)
+            {
+                builder = new ConfigurationBuilder();
+                _configurationBuilders[appId] = builder;
+            }
 
-        return builder;
+            return builder;
+        }
     }
 
     /// <summary>
@@ -89,7 +91,10 @@ public class ConfigurationRequestHandlerHelper : DebugExProperty
 
         // Removing an application with no configuration does nothing, and a later Get starts from
         // empty.
-        _configurationBuilders.Remove(appId);
+        lock (_configurationBuilders)
+        {
+            _configurationBuilders.Remove(appId);
+        }
             
         await ValueTask.CompletedTask.ConfigureAwait(false);
     }
