@@ -111,6 +111,24 @@ public class PluginInitializationTests
         Assert.Null(helper.GetPlugin<IProvider>());
     }
 
+    [Fact]
+    public async Task ProxyCallWaitingForAnAbsentPluginEndsWhenTheProxyIsDisposed()
+    {
+        var (agent, _) = AgentRunner.Run(["none.dll"]);
+        try
+        {
+            var proxy = (PluginProxy)(object)PluginProxy.Create<IAbsentService>(agent, SilentLog.Create());
+            var ready = proxy.IsReadyAsync();
+
+            proxy.Dispose();
+            Assert.False(await ready.WaitAsync(Patience));
+        }
+        finally
+        {
+            agent.StopThread();
+        }
+    }
+
     /// <summary>
     /// A log that drops every line. The SDK's own log cannot be made here: <see cref="DtpLog"/> builds a configuration
     /// manager that throws off Windows.

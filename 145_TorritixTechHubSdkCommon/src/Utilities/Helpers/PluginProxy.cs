@@ -145,7 +145,17 @@ public class PluginProxy : DispatchProxy, IFrameworkPluginConditionNotification
 
         // Create returns without waiting. Calls made before discovery finishes wait for _service
         // in ValidateAsync.
-        _ = Task.Run(async () => await methodProxy.InitializeAsync(methodProxy._cancellationTokenSource.Token).ConfigureAwait(false));
+        _ = Task.Run(async () =>
+        {
+            try
+            {
+                await methodProxy.InitializeAsync(methodProxy._cancellationTokenSource.Token).ConfigureAwait(false);
+            }
+            catch (Exception ex)
+            {
+                methodProxy._log.Error(ex, null);
+            }
+        });
 
         return proxy;
     }
@@ -238,7 +248,14 @@ public class PluginProxy : DispatchProxy, IFrameworkPluginConditionNotification
         }
         finally
         {
-            _initializationSemaphore.Release();
+            try
+            {
+                _initializationSemaphore.Release();
+            }
+            catch (ObjectDisposedException)
+            {
+                // Dispose may have run while this initializer was still in progress.
+            }
         }
     }
 
@@ -262,6 +279,7 @@ public class PluginProxy : DispatchProxy, IFrameworkPluginConditionNotification
             _condition.PluginConditionChangeHandler -= ConditionPluginConditionChangeHandler;
         }
 
+        _cancellationTokenSource.Cancel();
         _initializationSemaphore.Dispose();
         _cancellationTokenSource.Dispose();
         _disposed = true;
