@@ -126,6 +126,15 @@ public class SdkCommonTests
     }
 
     [Fact]
+    public void TrackerCountsAHandlerSubscribedTwiceAsOne()
+    {
+        EventHandler<EventArgs> bad = (_, _) => throw new IOException("broken");
+        var tracker = new ThresholdTracker<EventArgs>(bad + bad, 1);
+
+        Assert.True(tracker.TrackRemove(bad));
+    }
+
+    [Fact]
     public async Task ExceptionAggregatorRunsEveryOperationAndThrowsTheirFailuresTogether()
     {
         var aggregator = new ExceptionAggregator();

@@ -20,7 +20,7 @@ public sealed class ThresholdTracker<TEventArgs> where TEventArgs: EventArgs
 
         Maximum = maxCount;
 
-        hostHandler.GetInvocationList().ForEach(h => _counters.Add((EventHandler<TEventArgs>)h, 0) );
+        hostHandler.GetInvocationList().ForEach(h => _counters.TryAdd((EventHandler<TEventArgs>)h, 0) );
     }
 
 
