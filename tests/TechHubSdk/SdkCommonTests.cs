@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using Newtonsoft.Json;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Sdk.Common;
@@ -132,6 +133,14 @@ public class SdkCommonTests
         var tracker = new ThresholdTracker<EventArgs>(bad + bad, 1);
 
         Assert.True(tracker.TrackRemove(bad));
+    }
+
+    [Fact]
+    public void TraceDataWithANullElementIsLogged()
+    {
+        var source = new TraceSourceWrapper("sdk", SourceLevels.All, null);
+
+        source.TraceData(TraceEventType.Information, 1, "first", null, "last");
     }
 
     [Fact]

@@ -83,6 +83,6 @@ public class TraceSourceWrapper: TraceSource
             MessageToLog(ToLogMsgType(eventType), $"{source}: {data}");
             
         public override void TraceData(TraceEventCache eventCache, string source, TraceEventType eventType, int id, params object[] data) =>
-            MessageToLog(ToLogMsgType(eventType), source + ": " + string.Join(", ", data.Select(i => i.ToString())));
+            MessageToLog(ToLogMsgType(eventType), source + ": " + string.Join(", ", data.Select(i => i?.ToString())));
     }
 }
