@@ -182,6 +182,14 @@ public class SdkCommonTests
         Assert.NotEqual(returned.Ref, await table.RegisterAsync(connection, CancellationToken.None));
     }
 
+    [Fact]
+    public void NullTransactionCrossesJson()
+    {
+        var returned = JsonConvert.DeserializeObject<Transaction[]>(JsonConvert.SerializeObject(new Transaction[] { null }));
+
+        Assert.Null(Assert.Single(returned));
+    }
+
     private abstract class Streams : BaseDataManager
     {
         private Streams() : base(nameof(Streams))

@@ -18,6 +18,9 @@ public class TransactionConverter: JsonConverter<Transaction>
     {
         //  Load the JSON object and handle the "Value" property
         //
+        if (reader.TokenType == JsonToken.Null)
+            return null;
+
         var jsonObject  = JObject.Load(reader);
         var refObject   = jsonObject["Ref"]?.ToObject<RegisteredObject>(serializer);
 
