@@ -329,9 +329,9 @@ namespace Torritix.TechHub.Plugins
                     _log.Debug("SCardConnect successful");
                 }
 
-            // Success is judged by the handle, not retval, so a failure that leaves a handle from
-            // an earlier connect would still count as connected.
-            if (_handleCard == nint.Zero)
+            // Success requires both a zero retval and a non-zero handle, so a handle left from an
+            // earlier connect does not count as connected.
+            if (retval != NoError || _handleCard == nint.Zero)
             {
                 return false;
             }
@@ -373,9 +373,9 @@ namespace Torritix.TechHub.Plugins
 
             if (retval == NoError)
             {
-                // The whole buffer is decoded, so a trailing NUL returned by the driver stays in
-                // the string and can affect the model comparison.
-                attributeVal = Encoding.UTF8.GetString(retBuffer);
+                // The returned bytes are decoded and trailing NULs from the driver are removed,
+                // so they do not affect the model comparison.
+                attributeVal = Encoding.UTF8.GetString(retBuffer, 0, bufferLen).TrimEnd('\0');
             }
             else
             {
