@@ -116,8 +116,8 @@ namespace Torritix.TechHub.Plugins
                 ushort? size_val = _smBios.GetU16ByOffset(_entry, 0xC);
                 uint? size_ext = _smBios.GetU32ByOffset(_entry, 0x1C);
 
-                if (size_val == 0xFFFF)
-                    return null; // unknown
+                if (size_val == 0 || size_val == 0xFFFF)
+                    return null; // not installed or unknown
 
                 // Bit 15 picks the unit: clear means megabytes, set means kilobytes. 0x0800 gives
                 // 2048 MB = 2147483648 bytes; 0x8400 gives 1024 KB.
