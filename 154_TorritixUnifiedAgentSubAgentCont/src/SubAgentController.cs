@@ -420,11 +420,10 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
 								{
 									_Logger?.Error("Found multiple processes with " + registrationInfo.ExecutablePath + $" in one session.");
 									_Logger?.Error($"SubAgent \"{registrationInfo.RegistrationId}\" will not be managed.");
-									// Returning here ends handling of the whole session change,
-									// not just this registration, so later current-user
-									// registrations in the loop are neither created nor started
+									// Only this registration is skipped; later current-user
+									// registrations in the loop are still created and started
 									// for this logon.
-									return;
+									continue;
 
 								}
 
