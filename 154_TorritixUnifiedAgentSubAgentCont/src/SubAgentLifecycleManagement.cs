@@ -243,6 +243,7 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
         /// </summary>
         public void ExtStop()
         {
+            _externalRestartRequested = false;
             QueueTrigger(Trigger.ExtStop);
         }
 
@@ -255,7 +256,10 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
             _recoveredCount = 0;
             // A restart goes through the normal stop path. ExtStoppedEntry sees this flag and
             // schedules StartProcess 5 s after the process has died.
-            _externalRestartRequested = true;
+            if (_StateMachine.PermittedTriggers.Contains(Trigger.ExtStop))
+            {
+                _externalRestartRequested = true;
+            }
             QueueTrigger(Trigger.ExtStop);
         }
         #endregion
@@ -688,17 +692,17 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
 
         private void CreateAndMonitorProcessEntry()
         {
-            // The companion assembly is expected beside the executable with the same base name,
-            // for example a path ending in Agent.exe pairs with Agent.dll.
-            string baseExe = Path.GetFileNameWithoutExtension(RegistrationInfo.ExecutablePath);
-            string bootstrapAssemblyPath = Path.Combine(Path.GetDirectoryName(RegistrationInfo.ExecutablePath), baseExe + ".dll");
-
             try
             {
                 // Throws InvalidOperationException when the registration no longer exists. The
                 // outer catch turns this into RegistrationKeyNotFound. Exceptions from path
                 // validation are caught by the inner handler and lead to Error instead.
                 UpdateRegistration();
+
+                // The companion assembly is expected beside the executable with the same base name,
+                // for example a path ending in Agent.exe pairs with Agent.dll.
+                string baseExe = Path.GetFileNameWithoutExtension(RegistrationInfo.ExecutablePath);
+                string bootstrapAssemblyPath = Path.Combine(Path.GetDirectoryName(RegistrationInfo.ExecutablePath), baseExe + ".dll");
 
                 //Extra check to verify the sub agent path is protected with the appropriate ACLs,
                 //In addition to this verification, the corresponding sub agent mangement dll is also 
@@ -711,9 +715,9 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
                         QueueTrigger(Trigger.Error);
                         return;
                     }
-                    // The assembly is only validated when the executable has exactly the extension
-                    // ".exe" and the assembly file is present.
-                    if ((Path.GetExtension(RegistrationInfo.ExecutablePath) == ".exe")
+                    // The assembly is only validated when the executable has the extension
+                    // ".exe", in any letter case, and the assembly file is present.
+                    if (string.Equals(Path.GetExtension(RegistrationInfo.ExecutablePath), ".exe", StringComparison.OrdinalIgnoreCase)
                         && File.Exists(bootstrapAssemblyPath))
                     {
                         if (!_ProcessValidationHelper.IsValidFilePath(bootstrapAssemblyPath, PathCheckOption.AllChecks))
@@ -817,13 +821,10 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
                             _Logger.Info($"{nameof(SubAgentLifecycleManagement)}: {RegistrationInfo.RegistrationId} - started process id {_saProcessWrapper.Id}");
                         }
 
-                        // If the process has already exited, no handler is attached and no trigger
-                        // is queued, so the machine stays in CreateAndMonitorProcess.
-                        if (!_saProcessWrapper.HasExited)
-                        {
-                            _saProcessWrapper.Exited += ProcessExited;
-                            QueueTrigger(Trigger.ProcessManaged);
-                        }
+                        // The handler is attached before ProcessManaged is queued. A process that
+                        // exits before Running is reached is handled in RunningEntry.
+                        _saProcessWrapper.Exited += ProcessExited;
+                        QueueTrigger(Trigger.ProcessManaged);
                     }
                     catch (Exception ex)
                     {
@@ -863,9 +864,26 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
 
         private void RunningEntry()
         {
+            var process = _saProcessWrapper;
+            if (process == null || process.HasExited)
+            {
+                if (process != null)
+                {
+                    try
+                    {
+                        _exitCode = process.ExitCode;
+                    }
+                    catch (Exception ex)
+                    {
+                        _Logger.Error(ex, "Exception thrown while retrieving process exit code");
+                    }
+                }
+                QueueTrigger(Trigger.ProcessDied);
+                return;
+            }
             // The session is taken from the live process, which matters for an adopted process
             // whose session was not known beforehand.
-            _targetSession = _saProcessWrapper.SessionId;
+            _targetSession = process.SessionId;
             _saManagement.SubAgentStarted(this);
         }
 

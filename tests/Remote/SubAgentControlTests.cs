@@ -22,6 +22,52 @@ public class SubAgentControlTests
         Assert.Throws<MultipleSubAgentLifeCycleManagementException>(() => ImmutableList.Create(system, system).FindSubAgentByGuid(id));
     }
 
+    [Fact]
+    public void AnAdoptedProcessThatExitsBeforeItIsManagedIsHandledAsDead()
+    {
+        var log = new Log(new LogFile(Path.Combine(Path.GetTempPath(), "sacm-" + Guid.NewGuid()), "tests", LogFile.RolloverScheme.UniqueFile), "SaCM");
+        using var salm = new SubAgentLifecycleManagement(new Management(), new Registration(Guid.NewGuid(), ExecutionContext.LocalSystem), new ExitingProcess(), log);
+
+        salm.Start();
+
+        SpinWait.SpinUntil(() => salm.CurrentState == StateMachine.State.Error, 5000);
+        Assert.Equal(StateMachine.State.Error, salm.CurrentState);
+    }
+
+    /// <summary>
+    /// A running process that exits as soon as its exit handler is attached, with exit code 1.
+    /// </summary>
+    private sealed class ExitingProcess : IProcessWrapper
+    {
+        private bool _exited;
+
+        public int Id => 4242;
+
+        public int SessionId => 0;
+
+        public bool HasExited => _exited;
+
+        public int ExitCode => 1;
+
+        public event EventHandler Exited
+        {
+            add
+            {
+                _exited = true;
+                value(this, EventArgs.Empty);
+            }
+            remove { }
+        }
+
+        public bool Start() => false;
+
+        public void Kill() => _exited = true;
+
+        public bool WaitForExit(int milliseconds) => _exited;
+
+        public string GetProcessName(CancellationToken cancellationToken, ILog log) => null;
+    }
+
     private sealed class Registration(Guid registrationId, ExecutionContext executionContext) : ISubAgentRegistrationInfo
     {
         public Guid RegistrationId => registrationId;
