@@ -65,6 +65,7 @@ public class PrinterRetriever:DebugExProperty, IPrinterRetriever
         }
 
         // The version map must be filled before the loop, since CreatePrinterDataEx only reads it.
+        _printerDriverVersionList.Clear();
         GetAllPrinterDriverVersion();
 
         List<PrinterDataEx> list = new(printerResults.Count());
