@@ -454,7 +454,9 @@ namespace Torritix.DCF.UA.Bradbury.API.Plugin.Proxy
                         // stop.
                         CancellationTokenSource = tokenSource;
                         // Configuration change and complete notification.
+                        WeakEventManager<ServiceStateMonitor, Obviria.Configuration.NotificationEventArgs>.RemoveHandler(_monitor, "NotificationEvent", new EventHandler<Obviria.Configuration.NotificationEventArgs>(SSMNotificationEventHandler));
                         _monitor = StateMonitorFactory.CreateClientInstance();
+                        WeakEventManager<ServiceStateMonitor, Obviria.Configuration.NotificationEventArgs>.AddHandler(_monitor, "NotificationEvent", new EventHandler<Obviria.Configuration.NotificationEventArgs>(SSMNotificationEventHandler));
                         _monitor.StateChangedEvent += MonitorStateChangedEvent;
                         _monitor.ProgressChangedEvent += x;
                         System.IProgress<Obviria.Update.OperationProgress> progress = new System.Progress<Obviria.Update.OperationProgress>();
