@@ -57,8 +57,9 @@ public class SmiAnalyzer : BaseAnalyzerPlugin
 		if (!dependencies.Occurrences.Any())
 			throw new InsufficientAnalyticsDependenciesException("Lack of SmiOccurrence data");
 
-		/* Base data group all samples, by key and trigger, to be analyzed against each other later */
-		var groups = dependencies.Occurrences.GroupBy(x => new SmiGrouping(x.Data.Key.Value, x.Data.Trigger));
+		/* Base data group all samples, by device, key and trigger, to be analyzed against each other later */
+		var groups = dependencies.Occurrences.GroupBy(x => x.ItemId)
+			.SelectMany(d => d.GroupBy(x => new SmiGrouping(x.Data.Key.Value, x.Data.Trigger))).ToList();
 
 		/* Prepare the records to be returned */
 		var resultList = new List<AnalysisDatatypeItem<SmiDurationAnalysis>>();
@@ -107,19 +108,16 @@ public class SmiAnalyzer : BaseAnalyzerPlugin
 		{
 			try
 			{
-				// Groups are keyed by interrupt key and trigger only, not by device, so this picks
-				// the first group whose first sample belongs to the requested device and reports
-				// only that group's statistics.
-				var relevantPair = groups.FirstOrDefault(x => x.FirstOrDefault() is { } first && Equals(first.ItemId, itemId));
+				// Groups are keyed by device, interrupt key and trigger, so this picks every group
+				// belonging to the requested device and reports statistics for each of them.
+				var relevantPair = groups.Where(x => x.FirstOrDefault() is { } first && Equals(first.ItemId, itemId)).ToList();
 				if (relevantPair is not { } || !relevantPair.Any())
 				{
 					/* No value to this device */
 					return Enumerable.Empty<AnalysisDatatypeItem<SmiDurationAnalysis>>().ToList();
 				}
 
-				var itemIdPair = relevantPair.First();
-				var stats = GetStatistics(relevantPair);
-				return [new AnalysisDatatypeItem<SmiDurationAnalysis>(stats, itemIdPair.ItemId, DateTimeOffset.UtcNow)];
+				return relevantPair.Select(g => new AnalysisDatatypeItem<SmiDurationAnalysis>(GetStatistics(g), g.First().ItemId, DateTimeOffset.UtcNow)).ToList();
 			}
 			catch (Exception e)
 			{

@@ -51,6 +51,8 @@ public class SmiAnalyzerTests
             var first = analyses[0];
             Assert.Equal((3.0, 6.0, 1.0, 2.0), (first.AverageDuration.ToTimeSpan().TotalMilliseconds, first.MaximumDuration.ToTimeSpan().TotalMilliseconds,
                 first.MinimumDuration.ToTimeSpan().TotalMilliseconds, first.Median.ToTimeSpan().TotalMilliseconds));
+            // Each device is summed up on its own, even for the same key and trigger.
+            Assert.Equal([1ul, 1ul], Run(Occurrence(7, 1), Occurrence(7, 9, item: "Smi_1")).Select(a => a.Count!.Value));
             Assert.Throws<InsufficientAnalyticsDependenciesException>(() => Run());
         }
         finally
