@@ -59,7 +59,7 @@ namespace Torritix.TechHub.Plugins
             // call can carry slightly different times.
             return dependencies
                 .ModernStandbyAnalysis
-                .Where(x => x.Data?.AlertType != MsbAlertType.Unknown && x.Data?.AlertType != MsbAlertType.NotSuspended)
+                .Where(x => x.Data != null && x.Data.AlertType != MsbAlertType.Unknown && x.Data.AlertType != MsbAlertType.NotSuspended)
                 .OrderBy(x => x.Timestamp)
                 .Select(x => new AlertDatatypeItem<ModernStandbyAlert>(new()
                 {
