@@ -59,6 +59,12 @@ internal class DataMigration
         value = null;
         try
         {
+            if (id == null)
+            {
+                _logger.Error("Failed to load the data. An id is required for the v1 schema.");
+                return false;
+            }
+
             var parts = data.Split(['\n', '\r'], StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length < 4)
             {
