@@ -202,6 +202,8 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
 
         // The row is removed first; if the file cannot be removed afterwards, the row is put back
         // so the queue and the file store stay in step.
+        // The original action time is read before the row is deleted, so it can be restored below.
+        var actionTime = await GetActionTimeByIdAsync(id, ct);
         var (itemRemoved, removeItemEx) = await RemoveItemFromTableAsync(id, ct);
         if (itemRemoved == false)
         {
@@ -229,10 +231,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
             return;
         }
 
-        // The original action time is read back to restore the row. The row was already deleted
-        // above, so this lookup finds nothing and throws a DataStoreException, which escapes
-        // instead of the aggregate below.
-        var actionTime = await GetActionTimeByIdAsync(id, ct);
+        // The row is restored with the action time read before it was deleted.
         var (itemAdded, tryAddItemEx) = await AddQueueItemToTableAsync(id, actionTime, ct);
         if (itemAdded == false)
         {
@@ -931,7 +930,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
         ColumnInfo[] columnInfo =
         [
             new("TransmissionId", typeof(Guid), ColumnConstraint.NotNull),
-            new(nameof(ClientAppId), typeof(Guid), ColumnConstraint.Unique),
+            new(nameof(ClientAppId), typeof(Guid), ColumnConstraint.None),
             new("NotifiedState", typeof(int), ColumnConstraint.None),
             new("NotifiedTime", typeof(DateTime), ColumnConstraint.None),
             new("Subscribed", typeof(bool), ColumnConstraint.None)
@@ -965,9 +964,9 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
         ColumnInfo[] columnInfo =
         [
             new("TransmissionId", typeof(Guid), ColumnConstraint.NotNull),
-            new(nameof(ClientAppId), typeof(Guid), ColumnConstraint.Unique),
+            new(nameof(ClientAppId), typeof(Guid), ColumnConstraint.None),
             new("CurrentState", typeof(int), ColumnConstraint.None),
-            new("Transmitter", typeof(string), ColumnConstraint.Unique),
+            new("Transmitter", typeof(string), ColumnConstraint.None),
             new("UpdatedTime", typeof(DateTime), ColumnConstraint.None),
             new("StatusMessage", typeof(string), ColumnConstraint.None)
         ];
