@@ -165,9 +165,18 @@ namespace Torritix.ModelManagement.Framework.AudioProcessing
             // 1.00001 s gives 16001.
             float[] newSource = new float[arrCapacity];
 
-            // Samples are read in one call into the whole array; any slots the provider does not
-            // fill stay zero, so Data always has the length computed from TotalTime.
-            providerOfSameChannelCount.Read(newSource, 0, arrCapacity);
+            // Samples are read until the array is full or the provider runs out; any slots the
+            // provider does not fill stay zero, so Data always has the length computed from TotalTime.
+            int offset = 0;
+            while (offset < arrCapacity)
+            {
+                int read = providerOfSameChannelCount.Read(newSource, offset, arrCapacity - offset);
+                if (read <= 0)
+                {
+                    break;
+                }
+                offset += read;
+            }
 
             return new Audio(newSource, language);
         }
