@@ -83,7 +83,7 @@ namespace DCUClient
                         }
 
                         // Make a call to ApplyUpdatesAsync to install the selected packages
-                        Task.Run<ExtendedUpdatesApplyResult>
+                        bool completed = Task.Run<ExtendedUpdatesApplyResult>
                           (() => {
 
                               {
@@ -102,6 +102,13 @@ namespace DCUClient
 
                           }
                               ).Wait(900000);
+
+                        if (!completed)
+                        {
+                            Console.Out.WriteLine("Installation did not complete within the allotted time");
+                            tokenSource.Cancel();
+                            failedcount++;
+                        }
 
                         if (result != null)
                         {
@@ -134,9 +141,11 @@ namespace DCUClient
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                failedcount++;
             }
-            // Returns -1 if at least one package failed and 0 otherwise, including when nothing
-            // was selected or installed.
+            // Returns -1 if at least one package failed, the installation did not complete in time
+            // or an exception occurred, and 0 otherwise, including when nothing was selected or
+            // installed.
             if (failedcount > 0)
             {
                 return(-1);

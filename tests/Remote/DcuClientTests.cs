@@ -35,6 +35,20 @@ public class DcuClientTests
         Assert.Equal(255, client.ExitCode);
     }
 
+    [Fact]
+    public void ClientFailsWhenTheUpdateServiceCannotBeReached()
+    {
+        var configuration = AppContext.BaseDirectory.Contains($"{Path.DirectorySeparatorChar}Release{Path.DirectorySeparatorChar}") ? "Release" : "Debug";
+        var dll = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "171_DCUClient", "bin", configuration, "net10.0", "DCUClient.dll"));
+        var start = new ProcessStartInfo("dotnet", $"\"{dll}\"") { RedirectStandardOutput = true };
+        start.Environment.Remove("TORRITIX_UPDATE_CATALOG");
+        using var client = Process.Start(start)!;
+        client.StandardOutput.ReadToEnd();
+        client.WaitForExit(60000);
+
+        Assert.Equal(255, client.ExitCode);
+    }
+
     private static void Script(string path, string body)
     {
         File.WriteAllText(path, "#!/bin/sh\n" + body + "\n");
