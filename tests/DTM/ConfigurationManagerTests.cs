@@ -67,6 +67,22 @@ public class ConfigurationManagerTests
         await Assert.ThrowsAsync<AppConfigProfileException>(() => manager.ClearAppConfigProfileAsync(client));
     }
 
+    [Fact]
+    public async Task AMalformedIndexKeepsTheProfilesAlreadyListed()
+    {
+        using var process = new ProcessAgent();
+        var manager = AppConfigProfileManagerFactory.CreateManager(Store);
+        var (first, second) = (ClientAppId.New(), ClientAppId.New());
+        await manager.ApplyAppConfigProfileAsync(first, Profile(first, ConfigProfileType.AppConfigProfile));
+
+        Store.SetValue("app-config-profile#index", "{");
+        await manager.ApplyAppConfigProfileAsync(second, Profile(second, ConfigProfileType.AppConfigProfile));
+
+        var listed = await manager.GetClientsWithCustomAppConfigProfiles();
+        Assert.Contains(first, listed);
+        Assert.Contains(second, listed);
+    }
+
     private static string Profile(ClientAppId client, ConfigProfileType type) =>
         "{\"TelemetryConfigProfile\":{\"Header\":{\"ConfigProfileType\":\"" + type + "\",\"ClientInformation\":{\"ClientAppId\":\"" + client +
         "\",\"ApplicationName\":\"Tests\",\"ApplicationVersion\":\"1.0\"}}}}";

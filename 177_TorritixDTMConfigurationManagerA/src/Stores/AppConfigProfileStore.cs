@@ -64,11 +64,11 @@ namespace Torritix.DTM.ConfigurationManager.AppProfiles.Stores
         /// <exception cref="AppConfigProfileStoreException"></exception>
         public IEnumerable<AppConfigProfile> GetAll(params ConfigProfileType[] configProfileTypes)
         {
-            s_lock.EnterReadLock();
+            s_lock.EnterWriteLock();
             try
             {
-                // The index is reloaded from the store on every call, even while only the read
-                // lock is held, so outside edits to the store become visible.
+                // The index is reloaded from the store on every call, under the write lock, so
+                // outside edits to the store become visible.
                 LoadIndexes(useLock: false);
 
                 // A null or empty filter gives an empty set, which means "no filter" below.
@@ -113,7 +113,7 @@ namespace Torritix.DTM.ConfigurationManager.AppProfiles.Stores
             }
             finally
             {
-                s_lock.ExitReadLock();
+                s_lock.ExitWriteLock();
             }
         }
 
@@ -137,7 +137,7 @@ namespace Torritix.DTM.ConfigurationManager.AppProfiles.Stores
         /// <exception cref="AppConfigProfileStoreException"></exception>
         public AppConfigProfile GetDefault()
         {
-            s_lock.EnterReadLock();
+            s_lock.EnterWriteLock();
             try
             {
                 LoadIndexes(useLock: false);
@@ -177,7 +177,7 @@ namespace Torritix.DTM.ConfigurationManager.AppProfiles.Stores
             }
             finally
             {
-                s_lock.ExitReadLock();
+                s_lock.ExitWriteLock();
             }
         }
 
@@ -388,11 +388,11 @@ namespace Torritix.DTM.ConfigurationManager.AppProfiles.Stores
 
                     const string failureMessage = "An exception has been encountered while trying to deserialize stored indexes.";
                     _logger.Error(ex, failureMessage);
+                    return;
                 }
 
                 // The cache is cleared only after parsing, so a load that fails before this point
-                // keeps the old cache. Malformed JSON is caught above, though, and still clears
-                // it.
+                // keeps the old cache. Malformed JSON is caught above and also keeps it.
                 s_indexes.Clear();
                 foreach (var kv in indexes)
                 {
