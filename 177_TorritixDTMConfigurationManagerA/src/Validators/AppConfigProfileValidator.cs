@@ -44,6 +44,7 @@ internal class AppConfigProfileValidator : IAppConfigProfileValidator
         // The conditional accesses after the first check keep a null ClientInformation from
         // throwing NullReferenceException; the first check already reports it, so they only guard
         // the later arguments.
+        ArgumentNullException.ThrowIfNull(header, rootPropertyPath);
         ArgumentNullException.ThrowIfNull(header.ClientInformation, PropertyPath.Of<TelemetryConfigProfileHeader>(rootPropertyPath, header, x => x.ClientInformation, nameof(header)));
         ArgumentNullException.ThrowIfNull(header.ClientInformation?.ClientAppId, PropertyPath.Of<TelemetryConfigProfileHeader>(rootPropertyPath, header, x => x.ClientInformation.ClientAppId, nameof(header)));
         ArgumentNullException.ThrowIfNull(header.ClientInformation?.ApplicationName, PropertyPath.Of<TelemetryConfigProfileHeader>(rootPropertyPath, header, x => x.ClientInformation.ApplicationName, nameof(header)));
