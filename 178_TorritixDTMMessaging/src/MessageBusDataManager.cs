@@ -420,8 +420,8 @@ public class MessageBusDataManager :
          return;
       }
 
-      // This selects messages that appear exactly once among the associations of the given ids.
-      // These are the candidates whose file and row are removed.
+      // This selects messages that appear exactly once among the associations of the given ids
+      // and are linked to no other subscription. These are the candidates whose file and row are removed.
       sql = @"
 SELECT m.MessageId, m.SecureFileId
 FROM BusMessages m
@@ -429,6 +429,12 @@ JOIN (
     SELECT bm.MessageId
     FROM BusSubscriptions_BusMessages bm
     WHERE bm.SubscriptionId IN (" + string.Join(", ", subscriptionIdParameterNames) + @")
+      AND NOT EXISTS (
+          SELECT 1
+          FROM BusSubscriptions_BusMessages other
+          WHERE other.MessageId = bm.MessageId
+            AND other.SubscriptionId NOT IN (" + string.Join(", ", subscriptionIdParameterNames) + @")
+      )
     GROUP BY bm.MessageId
     HAVING COUNT(*) = 1
 ) single_refs
@@ -476,6 +482,12 @@ WHERE MessageId IN (
     SELECT bm.MessageId
     FROM BusSubscriptions_BusMessages bm
     WHERE bm.SubscriptionId IN (" + string.Join(", ", subscriptionIdParameterNames) + @")
+      AND NOT EXISTS (
+          SELECT 1
+          FROM BusSubscriptions_BusMessages other
+          WHERE other.MessageId = bm.MessageId
+            AND other.SubscriptionId NOT IN (" + string.Join(", ", subscriptionIdParameterNames) + @")
+      )
     GROUP BY bm.MessageId
     HAVING COUNT(*) = 1
 )
