@@ -23,6 +23,7 @@ public class MessageBusService(ILog logger, IMessageBusDataManager dataManager, 
     private static readonly ClientAppId s_busAppId = new("{70222325-03ff-43b7-b0b0-13cc48de735f}");
     private readonly ConcurrentDictionary<Guid, Channel<MessageContext>> _subscriptionChannels = new();
     private readonly HashSet<MessageSubscription> _subscriptions = [];
+    private readonly object _subscriptionsLock = new();
     private readonly ILog _logger = logger;
     private readonly IMessageBusDataManager _dataManager = dataManager;
     private readonly ISecureFileStorePlugin _secureFileStorePlugin = secureFileStorePlugin;
@@ -164,9 +165,12 @@ public class MessageBusService(ILog logger, IMessageBusDataManager dataManager, 
 
         await _dataManager.RemoveSubscriptionsByIdAsync(subscriptionIds, cancellationToken).ConfigureAwait(false);
 
-        foreach (var subscription in _subscriptions.Where(x => subscriptionIds.Any(id => id == x.Id)).ToList())
+        lock (_subscriptionsLock)
         {
-            _subscriptions.Remove(subscription);
+            foreach (var subscription in _subscriptions.Where(x => subscriptionIds.Any(id => id == x.Id)).ToList())
+            {
+                _subscriptions.Remove(subscription);
+            }
         }
     }
 
@@ -253,7 +257,13 @@ public class MessageBusService(ILog logger, IMessageBusDataManager dataManager, 
 
         var subscription = new MessageSubscription(clientId, messageType, filterExpressionJson, requestId, userState);
 
-        if (!_subscriptions.Contains(subscription))
+        bool isCached;
+        lock (_subscriptionsLock)
+        {
+            isCached = _subscriptions.Contains(subscription);
+        }
+
+        if (!isCached)
         {
             await _dataManager.AddSubscriptionAsync(subscription, cancellationToken).ConfigureAwait(false);
         }
@@ -272,10 +282,28 @@ public class MessageBusService(ILog logger, IMessageBusDataManager dataManager, 
     {
         cancellationToken.ThrowIfCancellationRequested();
 
-        var sub = _subscriptions.First(x => x.Id == subscriptionId);
+        MessageSubscription? sub;
+        lock (_subscriptionsLock)
+        {
+            sub = _subscriptions.FirstOrDefault(x => x.Id == subscriptionId);
+        }
+
+        if (sub == null && message.Data != null)
+        {
+            var dataType = message.Data.GetType();
+            sub = (await _dataManager.GetSubscriptionsByTypesAsync(GetAllTypeChain(dataType).Union([dataType]), cancellationToken).ConfigureAwait(false)).FirstOrDefault(x => x.Id == subscriptionId);
+        }
+
+        if (sub == null)
+        {
+            throw new InvalidOperationException($"Subscription {subscriptionId} was not found.");
+        }
 
         await _dataManager.AddMessageAsync([sub], message, cancellationToken).ConfigureAwait(false);
-        await _subscriptionChannels[subscriptionId].Writer.WriteAsync(message, cancellationToken).ConfigureAwait(false);
+        if (_subscriptionChannels.TryGetValue(subscriptionId, out var channel))
+        {
+            await channel.Writer.WriteAsync(message, cancellationToken).ConfigureAwait(false);
+        }
     }
 
     public void Dispose()
@@ -320,15 +348,24 @@ public class MessageBusService(ILog logger, IMessageBusDataManager dataManager, 
     {
         cancellationToken.ThrowIfCancellationRequested();
 
-        var cachedSubs = _subscriptions.Where(cached => messageTypes.Any(messageType => messageType == cached.MessageType)).ToList();
+        List<MessageSubscription> cachedSubs;
+        lock (_subscriptionsLock)
+        {
+            cachedSubs = _subscriptions.Where(cached => messageTypes.Any(messageType => messageType == cached.MessageType)).ToList();
+        }
 
         var unknownSubs = messageTypes.Except(cachedSubs.Select(x => x.MessageType));
 
-        foreach (var sub in await _dataManager.GetSubscriptionsByTypesAsync(unknownSubs, cancellationToken).ConfigureAwait(false))
-        {
-            _subscriptions.Add(sub);
-        }
+        var loadedSubs = await _dataManager.GetSubscriptionsByTypesAsync(unknownSubs, cancellationToken).ConfigureAwait(false);
 
-        return _subscriptions.Where(x => messageTypes.Any(y => y == x.MessageType)).ToList();
+        lock (_subscriptionsLock)
+        {
+            foreach (var sub in loadedSubs)
+            {
+                _subscriptions.Add(sub);
+            }
+
+            return _subscriptions.Where(x => messageTypes.Any(y => y == x.MessageType)).ToList();
+        }
     }
 }

@@ -45,6 +45,19 @@ public class MessageBusTests
         Assert.Empty(await LevelsAsync(bus.ConsumeAsync<Reading>(Client, high.FilterExpressionJson, null, null, false)));
     }
 
+    [Fact]
+    public async Task AMessageRequeuedBeforeAnyPublishIsConsumedAgain()
+    {
+        using var process = new ProcessAgent();
+        var bus = new MessageBus(new MessageBusService(process.Agent.CreateLogger("MessageBus", typeof(MessageBusService)), new MemoryDataManager(), null));
+        var subscription = await bus.SubscribeAsync<Reading>(Client, null, null, null);
+        Assert.Empty(await LevelsAsync(bus.ConsumeAsync<Reading>(Client, null, null, null, false)));
+
+        await bus.RequeueMessageAsync(subscription.Id, new MessageContext(Guid.NewGuid(), new Reading(2), DateTimeOffset.Now, null), CancellationToken.None);
+
+        Assert.Equal([2], await LevelsAsync(bus.ConsumeAsync<Reading>(Client, null, null, null, false)));
+    }
+
     private static async Task<List<int>> LevelsAsync<T>(IAsyncEnumerable<IReadOnlyList<MessageContext<T>>> batches)
     {
         var levels = new List<int>();
