@@ -636,7 +636,22 @@ public class AnalyticsExecutor : IAnalyticsExecutor
         // The id is added to the local set before the request handler is called, so a concurrent
         // second RegisterAsync for the same id returns false even if this registration then fails.
         // The request handler must implement IAppRegistration or the cast throws.
-        return await ((IAppRegistration)RequestHandler).RegisterAsync(clientAppId, ct).ConfigureAwait(false);
+        bool registered = false;
+        try
+        {
+            registered = await ((IAppRegistration)RequestHandler).RegisterAsync(clientAppId, ct).ConfigureAwait(false);
+            return registered;
+        }
+        finally
+        {
+            if (!registered)
+            {
+                lock (RegisteredAppIds)
+                {
+                    RegisteredAppIds.Remove(clientAppId);
+                }
+            }
+        }
     }
 
     /// <inheritdoc />
