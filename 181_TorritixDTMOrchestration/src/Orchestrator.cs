@@ -193,8 +193,8 @@ namespace Torritix.DTM.Orchestration
         }
 
         /// <summary>
-        /// Readiness is re-checked only when one of the request handlers raises a notification.
-        /// Later changes to the scheduler or flags provider condition do not trigger a re-check.
+        /// Readiness is checked when one of the request handlers raises a notification, and again
+        /// whenever the scheduler or flags provider condition is read.
         /// </summary>
         private async void InitializationStateNotificationRaised(object sender, InitializationStateEventArgs e)
         {
@@ -244,11 +244,24 @@ namespace Torritix.DTM.Orchestration
                         _isSchedulerRunning = currentCondition is PluginRunningCondition;
                     else if (frameworkPluginCondition is ISupportAssistTransmissionFlagsProvider)
                         _isFlagsProviderRunning = currentCondition is PluginRunningCondition;
+
+                    await SignalInitializationIfReadyAsync().ConfigureAwait(false);
                 }
                 catch (Exception ex)
                 {
                     _log?.Error(ex, $"Error checking for condition.");
                 }
+            }
+        }
+
+        private async Task SignalInitializationIfReadyAsync()
+        {
+            if (await _executor.IsTransmissionExecutorAvailableAsync().ConfigureAwait(false) &&
+                await _executor.IsAvailableAsync().ConfigureAwait(false) &&
+                _isSchedulerRunning &&
+                _isFlagsProviderRunning)
+            {
+                _notificationSupport.SignalInitialization();
             }
         }
 
@@ -355,7 +368,7 @@ namespace Torritix.DTM.Orchestration
             using var cts = _tokenSource.LinkToken(cancellationToken);
             var linkedCt = cts.Token;
 
-            ScheduleJobsAsync(linkedCt).ConfigureAwait(false);
+            await ScheduleJobsAsync(linkedCt).ConfigureAwait(false);
 
             await Task.CompletedTask.ConfigureAwait(false);
         }
@@ -384,6 +397,7 @@ namespace Torritix.DTM.Orchestration
                 // A flags provider found by lookup counts as running at once, with no condition
                 // check.
                 _isFlagsProviderRunning = _flagsProvider is not null;
+                await SignalInitializationIfReadyAsync().ConfigureAwait(false);
             }
 
             // Jobs are not created until the first initialization notification arrives, or until
