@@ -76,6 +76,8 @@ namespace Torritix.TechHub.Workflow
         {
             try
             {
+                if (string.IsNullOrWhiteSpace(_serviceTag))
+                    throw new InvalidOperationException("The service tag could not be retrieved.");
 
                 // Time of day is dropped, so 08:00 and 23:00 on one day give the same ID; the day
                 // boundary follows the caller's DateTime Kind.

@@ -33,7 +33,12 @@ namespace Torritix.TechHub.Orchestration
             // is requested again on the next call.
             if (string.IsNullOrWhiteSpace(_serviceTag))
             {
-                _serviceTag = (await _clientRequestHandler.CollectSingleAsync<SystemInformation>(_appId, cancellationToken).ConfigureAwait(false)).ServiceTag;
+                _serviceTag = (await _clientRequestHandler.CollectSingleAsync<SystemInformation>(_appId, cancellationToken).ConfigureAwait(false))?.ServiceTag;
+            }
+
+            if (string.IsNullOrWhiteSpace(_serviceTag))
+            {
+                throw new InvalidOperationException("The service tag could not be retrieved.");
             }
 
             // Only the date part is used, so any two times on the same day give the same input,
