@@ -305,9 +305,8 @@ public class TransmissionExecutor : ITransmissionExecutor, IExecutor, IBundleTra
         {
             return false;
         }
-        // The id is stored before the request handler is called and stays stored when registration
-        // returns false, so later RegisterAsync calls also return false until UnregisterAsync
-        // runs.
+        // The id is stored before the request handler is called and is cleared again when
+        // registration returns false.
         RegisteredAppId = clientAppId;
         if (await RequestHandler.RegisterAsync(clientAppId, ct).ConfigureAwait(false))
         {
@@ -318,6 +317,7 @@ public class TransmissionExecutor : ITransmissionExecutor, IExecutor, IBundleTra
             return true;
         }
 
+        RegisteredAppId = default;
         return false;
     }
 
