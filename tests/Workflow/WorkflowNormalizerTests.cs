@@ -2,10 +2,12 @@ using Torritix.DTM.Workflow;
 using Torritix.DTM.Workflow.Helpers;
 using Torritix.DTM.Workflow.Normalizing;
 using Torritix.DTM.Workflow.Parsing;
+using Torritix.DTM.Workflow.Polymorfic;
 using Torritix.DTM.Workflow.TimeRangeComputing;
 using Torritix.DTM.Workflow.Validation;
 using Torritix.TechHub.Common;
 using Torritix.Tests.TechHubSdk;
+using Kind = Torritix.DTM.Workflow.Models.TelemetryLookbackRelativeInheritableKind;
 
 namespace Torritix.Tests.Workflow;
 
@@ -67,6 +69,16 @@ public class WorkflowNormalizerTests
     public void InvalidWorkflowIsRefused(string json)
     {
         Assert.Throws<WorkflowValidationException>(() => Normalize(json));
+    }
+
+    [Fact]
+    public void MappedOptionAndEqualPlainValueAreOneHashKey()
+    {
+        var option = new PolymorphicValue<Kind, TimeSpan?>(Kind.Midnight);
+        option.RegisterEnumValue(Kind.Midnight, TimeSpan.FromHours(1));
+        var plain = new PolymorphicValue<Kind, TimeSpan?>(TimeSpan.FromHours(1));
+
+        Assert.Single(new HashSet<object> { option, plain });
     }
 
     [Fact]

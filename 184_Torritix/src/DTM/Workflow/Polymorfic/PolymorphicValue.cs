@@ -231,7 +231,7 @@ namespace Torritix.DTM.Workflow.Polymorfic
 		{
 			if (IsEnum && _enumStored != null)
 			{
-				return _enumStored.GetHashCode();
+				return Value!.GetHashCode();
 			}
 
 			if (IsValue && _valueStored != null)
