@@ -59,6 +59,20 @@ public class WorkflowNormalizerTests
         Assert.Equal((Timestamp.AddDays(-1), Timestamp), (actions.Retrieve.TimeRange.Start, actions.Retrieve.TimeRange.End));
     }
 
+    [Fact]
+    public void AnalyticsActionKeepsItsOwnDurationOverTheWorkflowDuration()
+    {
+        var workflow = Normalize("""
+            { "Workflow": { "Telemetry": { "Analytics": {
+                "WorkflowDuration": "01:00:00",
+                "Datatypes": { "CpuAnalysis": { "Analyze": { "Duration": "00:30:00" }, "Compute": { "Duration": "00:20:00" } } } } } } }
+            """);
+
+        var actions = Assert.Single(workflow.Telemetry.Analytics.Datatypes).Value;
+        Assert.Equal(TimeSpan.FromMinutes(30), actions.Analyze.Duration);
+        Assert.Equal(TimeSpan.FromMinutes(20), actions.Compute.Duration);
+    }
+
     [Theory]
     // An unknown datatype name.
     [InlineData("""{ "Workflow": { "Telemetry": { "Instrumentation": { "Datatypes": { "NoSuchDatatype": { "Collect": { "Duration": "00:30:00" } } } } } } }""")]

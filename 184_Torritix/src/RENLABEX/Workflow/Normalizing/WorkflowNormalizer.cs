@@ -540,7 +540,7 @@ internal class WorkflowNormalizer : IWorkflowNormalizer
                 sourceAnalyzeAction.LookbackFrom = new PolymorphicValue<Models.TelemetryLookbackFromInheritableKind, DateTimeOffset?>(Models.TelemetryLookbackFromInheritableKind.Workflow);
             }
         }
-        else if(sourceAnalyzeAction.OnDemandAnalysis is null)
+        else if(sourceAnalyzeAction.OnDemandAnalysis is null && sourceAnalyzeAction.Duration is null)
         {
             sourceAnalyzeAction.Duration = new PolymorphicValue<Models.TelemetryDurationInheritableKind, TimeSpan?>(Models.TelemetryDurationInheritableKind.Workflow);
         }
@@ -623,7 +623,7 @@ internal class WorkflowNormalizer : IWorkflowNormalizer
                 sourceComputeAction.LookbackFrom = new PolymorphicValue<Models.TelemetryLookbackFromInheritableKind, DateTimeOffset?>(Models.TelemetryLookbackFromInheritableKind.Workflow);
             }
         }
-        else if(sourceComputeAction.OnDemandComputation is null)
+        else if(sourceComputeAction.OnDemandComputation is null && sourceComputeAction.Duration is null)
         {
             sourceComputeAction.Duration = new PolymorphicValue<Models.TelemetryDurationInheritableKind, TimeSpan?>(Models.TelemetryDurationInheritableKind.Workflow);
         }
