@@ -36,7 +36,7 @@ public record TextEmbeddingInput(
     /// <summary>
     /// Gets the hash code for this input tuple
     /// </summary>
-    public override int GetHashCode() => (Texts, Language).GetHashCode();
+    public override int GetHashCode() => (StructuralComparisons.StructuralEqualityComparer.GetHashCode(Texts), Language).GetHashCode();
 }
 
 /// <summary>
@@ -65,5 +65,5 @@ public record TextEmbeddingOutput(
     /// <summary>
     /// Gets the hash code for this output
     /// </summary>
-    public override int GetHashCode() => Embeddings.GetHashCode();
+    public override int GetHashCode() => StructuralComparisons.StructuralEqualityComparer.GetHashCode(Embeddings);
 }
