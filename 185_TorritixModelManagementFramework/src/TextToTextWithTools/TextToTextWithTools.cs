@@ -42,7 +42,7 @@ namespace Torritix.ModelManagement.Framework.CapabilityContracts.TextToTextWithT
         /// <summary>
         /// Gets the hash code for this input tuple
         /// </summary>
-        public override int GetHashCode() => (History, GenerationParams).GetHashCode();
+        public override int GetHashCode() => History.Aggregate(GenerationParams?.GetHashCode() ?? 0, (hash, chat) => HashCode.Combine(hash, chat));
 
         /// <summary>
         /// Convert the Input request into a IPromptable input
