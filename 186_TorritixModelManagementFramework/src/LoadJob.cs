@@ -78,6 +78,7 @@ public class LoadJob : Job
         catch (Exception ex)
         {
             Log?.Error(ex, "An exception occurred while running OnCompletedAsync");
+            throw;
         }
     }
 }

@@ -123,4 +123,15 @@ public class ModelManagerTests
             agent.StopThread();
         }
     }
+
+    [Fact]
+    public async Task ALoadWhoseJobFailsThrowsToTheCaller()
+    {
+        var job = LoadJob.CreateJob(new JobDetails(JobTemperature.Cold, ModelIdentifier.FromInterface<IEchoModel>().ModelId,
+            InterfaceVersion.Create(1, 2), VersionResolutionBehavior.MinorVersionAny, null));
+        await job.OnErrorAsync(new InvalidOperationException("out of memory"));
+        await job.OnCompletedAsync();
+
+        await Assert.ThrowsAsync<InvalidOperationException>(() => job.WaitForLoadAsync(default));
+    }
 }
