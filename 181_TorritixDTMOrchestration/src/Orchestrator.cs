@@ -202,13 +202,9 @@ namespace Torritix.DTM.Orchestration
             // to a caller.
             try
             {
-                if (e.CurrentState == InitializationState.Initialized &&
-                    await _executor.IsTransmissionExecutorAvailableAsync().ConfigureAwait(false) &&
-                    await _executor.IsAvailableAsync().ConfigureAwait(false) &&
-                    _isSchedulerRunning &&
-                    _isFlagsProviderRunning)
+                if (e.CurrentState == InitializationState.Initialized)
                 {
-                    _notificationSupport.SignalInitialization();
+                    await SignalInitializationIfReadyAsync().ConfigureAwait(false);
                 }
             }
             catch (Exception ex)
