@@ -49,7 +49,7 @@ public partial class AlertManager
     #endregion
 
 
-    // Left out of the build: a second version of BuildDatatypeToStateCollectionAsync (AlertManager.10.cs),
+    // Left out of the build: a second version of BuildDatatypeToStateCollectionAsync (AlertManager.ProfilesAndKeys.cs),
     // which ApplyConfigurationProfiles(CancellationToken) calls; this one needs an alert rules manager that
     // is not in the tree, and nothing calls it.
 #if ALERT_RULES_MANAGER
