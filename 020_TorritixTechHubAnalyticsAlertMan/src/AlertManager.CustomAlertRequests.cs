@@ -91,7 +91,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                 // wait gets its result from that run; if it comes back empty we fall through and
                 // try the other sources ourselves.
                 var result = await WaitForRunningAlertAsync(clientAppId, datatypeId, itemId, from, to,
-                        cacheKey, itemAlertKey, __get_date(alertDate), ct);
+                        cacheKey, itemAlertKey, IsNotOnDate(alertDate), ct);
 
                 if (result.Any())
                 {
@@ -110,7 +110,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
             if (itemId.IsSpecific && !_runningAlertsAccess.TryAcquire(allItemsKey, out lockedAll))
             {
                 ranAllResult = await WaitForRunningAlertAsync(clientAppId, datatypeId, itemId, from, to,
-                        cacheKey, allItemsKey, __get_date(alertDate), ct);
+                        cacheKey, allItemsKey, IsNotOnDate(alertDate), ct);
 
                 if (ranAllResult.Any())
                 {
@@ -122,7 +122,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
 
             // Check to see if an alert was recently ran and ended up in the cache
             var cachedResult = await CheckForCachedDataAsync(clientAppId, datatypeId, itemId,
-                from, to, cacheKey, __get_date(alertDate), ct);
+                from, to, cacheKey, IsNotOnDate(alertDate), ct);
 
             if (cachedResult.Any())
             {

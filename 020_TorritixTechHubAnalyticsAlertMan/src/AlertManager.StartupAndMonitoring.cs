@@ -539,7 +539,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
 		/// Builds a predicate that is true for timestamps not on the given calendar date, e.g. for
 		/// 2024-03-05 every offset falling on that day gives false.
 		/// </summary>
-		internal static Func<DateTimeOffset, bool> __get_date(DateOnly date) => d => d.ToDateOnly() != date;
+		internal static Func<DateTimeOffset, bool> IsNotOnDate(DateOnly date) => d => d.ToDateOnly() != date;
 
 		internal static string GetDatatypeItemTypeName(IDatatypeItem item)
 			=> item is ICollectionDatatypeItem ? "ICollectionDatatypeItem" : "IAnalysisDatatypeItem";
