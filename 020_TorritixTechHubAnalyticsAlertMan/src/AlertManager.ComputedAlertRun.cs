@@ -31,15 +31,15 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
         ComputedAlertType computedAlertType,
         CancellationToken ct)
     {
-        var measureOne = new Performance();
-        var measureTwo = new Performance();
+        var dependencyPerformance = new Performance();
+        var alertPerformance = new Performance();
         try
         {
-            var dependencies = await measureOne
+            var dependencies = await dependencyPerformance
                 .MeasureExecutionAsync(() => GetDependencyDataAsync(clientAppId, metadata, itemId, fromTime, toTime, parameters,
                     ct));
 
-            var alertSet = measureTwo
+            var alertSet = alertPerformance
                 .MeasureExecution(() => GetAlert(clientAppId, metadata, itemId, fromTime, toTime, parameters, alertParameterType,
                     dependencies))
                 .AsEnumerable();
@@ -97,15 +97,15 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
             // The observer list is filtered to entries whose key equals the requesting client, so
             // only that client can be called back, and only if it is subscribed to this datatype
             // and item.
-            var observerCap = observers?
+            var alertSetByClient = observers?
                 .Where(kvp => kvp.Key.Equals(clientAppId))
                 .Select(kvp => kvp.Key)
                 .Distinct()
                 .ToDictionary(k => k, k => alertSet);
 
-            if (observerCap?.Any() == true)
+            if (alertSetByClient?.Any() == true)
             {
-                await CallbackClientAlertsAsync(datatypeId, observerCap, ct)
+                await CallbackClientAlertsAsync(datatypeId, alertSetByClient, ct)
                     .ConfigureAwait(false);
             }
 
@@ -131,19 +131,19 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
             if (clientAppId != _orchestratorAppId)
             {
                 var clientAppIds = new List<ClientAppId> { clientAppId }.AsEnumerable();
-                var updateSamplesCap = dependencies.Values.SelectMany(x => x.Where(x => x.Data is ICollectionDatatypeItem)).Select(x => (x.Id, clientAppIds))
+                var samplesToUpdate = dependencies.Values.SelectMany(x => x.Where(x => x.Data is ICollectionDatatypeItem)).Select(x => (x.Id, clientAppIds))
                     .ToList();
-                if (updateSamplesCap.Any())
+                if (samplesToUpdate.Any())
                 {
-                    await _instrumentationDm.UpdateCollectionWithClientAppIdAsync(updateSamplesCap, ct);
+                    await _instrumentationDm.UpdateCollectionWithClientAppIdAsync(samplesToUpdate, ct);
                 }
-                var updateAnalysiaCap = dependencies.Values.SelectMany(x =>
+                var analysisItemsToUpdate = dependencies.Values.SelectMany(x =>
                         x.Where(x => x.Data is IAnalysisDatatypeItem).Select(x => x.Data as IAnalysisDatatypeItem));
 
-                if (updateAnalysiaCap.Any())
+                if (analysisItemsToUpdate.Any())
                 {
                     await _analyticsDm.UpdateAnalysisWithClientAppIdAsync(
-                        updateAnalysiaCap.Select(x => new ItemAndAppIds<IAnalysisDatatypeItem>(x, clientAppIds)),
+                        analysisItemsToUpdate.Select(x => new ItemAndAppIds<IAnalysisDatatypeItem>(x, clientAppIds)),
                         ct);
                 }
             }
@@ -152,8 +152,8 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
         }
         finally
         {
-            Log(measureOne, "Computed Alert Internal Dependency Samples");
-            Log(measureTwo, "Run Alert");
+            Log(dependencyPerformance, "Computed Alert Internal Dependency Samples");
+            Log(alertPerformance, "Run Alert");
         }
     }
 }
