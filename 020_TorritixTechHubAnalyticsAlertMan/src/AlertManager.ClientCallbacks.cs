@@ -73,11 +73,11 @@ namespace Torritix.TechHub.Analytics.AlertManager
                         }
 
                         // Check for specific version of this datatype if it exists
-                        if (_observers.TryGetValue(specific, out var subscriptions2) && subscriptions2.TryGetValue(clientAppId, out var subscription2) && subscription2.Params.Equals(p))
+                        if (_observers.TryGetValue(specific, out var specificSubscriptions) && specificSubscriptions.TryGetValue(clientAppId, out var specificSubscription) && specificSubscription.Params.Equals(p))
                         {
                             try
                             {
-                                subscription2.Observer.OnNext(d);
+                                specificSubscription.Observer.OnNext(d);
                             }
                             catch (Exception ex)
                             {
