@@ -40,15 +40,15 @@ public partial class AlertManager
 
         /* Remove this subscription */
         CustomAlertRequest? request = null;
-        var sk = new SubscriptionKey(datatypeId, itemId);
+        var subscriptionKey = new SubscriptionKey(datatypeId, itemId);
         try
         {
             // Requests are locked per datatype and item key, so two cancels for the same key
             // cannot both find and remove the same request while a cancel for another item runs in
             // parallel.
-            using (await _customAlertRequestsAccess.AcquireAsync(sk, ct))
+            using (await _customAlertRequestsAccess.AcquireAsync(subscriptionKey, ct))
             {
-                if (!_customAlertRequests.TryGetValue(sk, out var subscriptions))
+                if (!_customAlertRequests.TryGetValue(subscriptionKey, out var subscriptions))
                 {
                     throw new KeyNotFoundException(
                         $"Cannot unsubscribe client {clientAppId} from datatype {datatypeId} with no requests");
@@ -66,7 +66,7 @@ public partial class AlertManager
                 await _analyticsDm.RemoveCustomAlertRequestAsync(request.RequestId, ct);
                 // Every entry with this request id is removed, not only the first, so the list
                 // holds no duplicates of a cancelled request.
-                _customAlertRequests[sk].RemoveAll(
+                _customAlertRequests[subscriptionKey].RemoveAll(
                     r => r.RequestId == request.RequestId);
             }
         }
@@ -80,12 +80,12 @@ public partial class AlertManager
                 $"{clientAppId} was found in the database");
 
             /* The request didn't exist in the database, perhaps someone did a delete... no worries */
-            using (await _customAlertRequestsAccess.AcquireAsync(sk, ct))
+            using (await _customAlertRequestsAccess.AcquireAsync(subscriptionKey, ct))
             {
                 // The lock is taken again because the first scope ended when the exception left
                 // it. The in-memory entry is dropped so memory matches the database, where the row
                 // is already absent.
-                _customAlertRequests[sk].RemoveAll(r => r.RequestId == request.RequestId);
+                _customAlertRequests[subscriptionKey].RemoveAll(r => r.RequestId == request.RequestId);
             }
         }
         catch (Exception e)
@@ -102,16 +102,16 @@ public partial class AlertManager
         /* If there are no more requests, the datatype returns to being enabled */
         try
         {
-            using (await _customAlertRequestsAccess.AcquireAsync(sk, ct))
+            using (await _customAlertRequestsAccess.AcquireAsync(subscriptionKey, ct))
             {
                 // This scans every key for the datatype, not only the item key held by the lock,
                 // so any pending request on another item keeps the datatype in its current state.
-                if (!_customAlertRequests.Any(kvp => kvp.Key.DatatypeId == sk.DatatypeId &&
+                if (!_customAlertRequests.Any(kvp => kvp.Key.DatatypeId == subscriptionKey.DatatypeId &&
                                                     kvp.Value.Any()))
                 {
                     // The state change runs as UserRole.NonAdmin. It is refused if the datatype is
                     // Disabled, since only Admin may leave that state.
-                    await SetDatatypeStateInternalAsync(sk.DatatypeId, DatatypeState.Enabled,
+                    await SetDatatypeStateInternalAsync(subscriptionKey.DatatypeId, DatatypeState.Enabled,
                         UserRole.NonAdmin, ct);
                 }
             }
