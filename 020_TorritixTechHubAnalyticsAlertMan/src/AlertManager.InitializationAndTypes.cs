@@ -235,8 +235,7 @@ public partial class AlertManager
             // A new instance of the datatype type is built on every Equals and GetHashCode call
             // just to read its metadata, so the type needs a public parameterless constructor and
             // must implement IMetadataProvider<IDatatypeMetadata>, or the cast throws.
-            IMetadataProvider<IDatatypeMetadata> temp = (IMetadataProvider<IDatatypeMetadata>)Activator.CreateInstance(datatypeType)!;
-            return temp.Metadata.DatatypeId;
+            return ((IMetadataProvider<IDatatypeMetadata>)Activator.CreateInstance(datatypeType)!).Metadata.DatatypeId;
         }
     }
 }

@@ -150,8 +150,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
 						// The dependency type is built only to read its metadata's datatype id, so
 						// it must have a public parameterless constructor; if it doesn't, this
 						// rule is logged and skipped.
-						var instance = (IMetadataProvider<IDatatypeMetadata>)Activator.CreateInstance(rule.DatatypeType);
-						var datatypeId = instance.Metadata.DatatypeId;
+						var datatypeId = ((IMetadataProvider<IDatatypeMetadata>)Activator.CreateInstance(rule.DatatypeType)).Metadata.DatatypeId;
 						_log.Info($"Subscribing for {rule.DatatypeType.Name} data notifications...");
 
 						var subId = await _streaming.SubscribeToDatatypeAsync(datatypeId,
