@@ -204,13 +204,13 @@ namespace Torritix.TechHub.Analytics.AlertManager
             _cleanupAlertSubscriptionTable = true;
             try
             {
-                var value = await RetrieveSubscriptionsRequestsForClientAsync(clientAppId, token).ConfigureAwait(false);
+                var subscriptions = await RetrieveSubscriptionsRequestsForClientAsync(clientAppId, token).ConfigureAwait(false);
 
                 var now = DateTime.UtcNow;
                 // Subscriptions with an infinite duration never expire; the rest expire once
                 // Received plus Duration is before now in UTC. For example, received at 10:00 with
                 // a 30 minute duration, it is removed from 10:30 on.
-                foreach (var subscription in value.Where(x => x.Duration != Timeout.InfiniteTimeSpan && x.Received + x.Duration < now))
+                foreach (var subscription in subscriptions.Where(x => x.Duration != Timeout.InfiniteTimeSpan && x.Received + x.Duration < now))
                 {
                     // A null client id is passed through from the availability callback, so the
                     // same null reaches both the lookup and each unsubscribe.
