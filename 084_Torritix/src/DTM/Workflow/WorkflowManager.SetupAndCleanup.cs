@@ -26,7 +26,7 @@ namespace Torritix.DTM.Workflow
     public partial class WorkflowManager
     {
         // Left out: this version gathers items through client request handler calls that stand nowhere and awaits
-        // Task.WhenAll of three result types as a tuple; GetItemsForTransmissionAsync in WorkflowManager.9.cs is built instead.
+        // Task.WhenAll of three result types as a tuple; GetItemsForTransmissionAsync in WorkflowManager.TransmissionItems.cs is built instead.
 #if CLASHING_VERSION
         private async Task<(IEnumerable<WorkflowResult<ICollectionDatatypeItem>> PeriodicCollectionResults, IEnumerable<WorkflowResult<IAnalysisDatatypeItem>> EventBasedAnalysisResults, IEnumerable<WorkflowResult<IAlertDatatypeItem>> RealtimeAlertResults)> GetItemsForTransmissionAsync(ClientAppId clientAppId, WorkflowRecord workflowRecord, TelemetryTransmissionSchedule schedule, CancellationToken ct)
         {

@@ -35,7 +35,7 @@ namespace Torritix.DTM.Workflow
     {
 
 
-        // Left out: GetWorkflowRequestHistoryAsync stands in WorkflowManager.2.cs, in the form its callers match.
+        // Left out: GetWorkflowRequestHistoryAsync stands in WorkflowManager.Queries.cs, in the form its callers match.
 #if CLASHING_VERSION
         /// <summary>
         /// Nothing here runs until the caller starts enumerating. A token given through
