@@ -175,7 +175,7 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
         // above still propagate to the caller.
         try
         {
-            var tdu = await _transmissionHelper.PrepareTransmissionDataUnitAsync(clientInformation, supplementalClientAppIds,
+            return await _transmissionHelper.PrepareTransmissionDataUnitAsync(clientInformation, supplementalClientAppIds,
                 TransmissionHelper.CreateTduConfiguration(
                     schedule.SchemaId,
                     TransmissionEnumMapper.ToPriority(schedule.Priority),
@@ -183,8 +183,6 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
                 collectionDatatypeItems, analysisDatatypeItems, alertDatatypeItems,
                 requestTime, schedule.AppMetadata.ToDictionary(x => x.Key, x => x.Value), customPayloadMetadata,
                 transmissionScheduleRequest.TransmissionId, ct).ConfigureAwait(false);
-
-            return tdu;
         }
         catch (Exception ex)
         {
