@@ -27,7 +27,7 @@ public partial class WorkflowManager
         // stay null if configuration fails before they are assigned.
         IEnumerable<DatatypeStateChangeRequestId> eventBasedDatatypeStateChangeRequestIds = null;
         IEnumerable<DatatypeStateChangeRequestId> realtimeAlertsDatatypeStateChangeRequestIds = null;
-        IEnumerable<CollectionRequestId> cumulativeDatatypeStateChangeRequestIds = null;
+        IEnumerable<CollectionRequestId> periodicCollectionRequestIds = null;
 
         // Attempt to register the client with the InstrumentationClientRequestHandler and AnalyticsClientRequestHandler.
         if (!await TryRegisterWorkflowRequestingClientAsync(workflowRecord.ClientAppId, cancellationToken).ConfigureAwait(continueOnCapturedContext: false))
@@ -62,7 +62,7 @@ public partial class WorkflowManager
             await UpdateWorkflowStatusAndNotifyClientAsync(workflowRecord.ClientAppId, workflowRecord.WorkflowId, new WorkflowConfiguringStatus(), cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
 
             // Create the periodic collection requests for the workflow
-            (cumulativeDatatypeStateChangeRequestIds, var periodicDatatypesFailedToConfigure) = await ConfigurePeriodicDatatypeCollectionAsync(workflowRecord.ClientAppId, workflow, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+            (periodicCollectionRequestIds, var periodicDatatypesFailedToConfigure) = await ConfigurePeriodicDatatypeCollectionAsync(workflowRecord.ClientAppId, workflow, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
             // Any datatype that fails to configure aborts the whole workflow. The general catch
             // reports it as failed and rethrows, and the finally block cleans up.
             if (periodicDatatypesFailedToConfigure.Any())
@@ -71,7 +71,7 @@ public partial class WorkflowManager
             }
 
             // Count() enumerates the ids again. The ?. only guards against a null sequence.
-            _log?.Trace($"{workflowRecord.WorkflowId}: Periodic datatype configuration completed for workflow with {cumulativeDatatypeStateChangeRequestIds?.Count()} requests");
+            _log?.Trace($"{workflowRecord.WorkflowId}: Periodic datatype configuration completed for workflow with {periodicCollectionRequestIds?.Count()} requests");
 
             // Create the event based collection requests for the workflow.
             (eventBasedDatatypeStateChangeRequestIds, var eventBasedDatatypesFailedToConfigure) = await ConfigureEventBasedDatatypeCollectionAsync(workflowRecord.ClientAppId, workflow, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);

@@ -38,22 +38,22 @@ namespace Torritix.DTM.Workflow
             ArgumentNullException.ThrowIfNull(retrieveSavedDataFunc);
             cancellationToken.ThrowIfCancellationRequested();
 
-            await using var asyncEnumerator = (_dataManager.GetWorkflowWithAllRowsAsync(workflowId, cancellationToken)).ConfigureAwait(false).GetAsyncEnumerator();
+            await using var workflowEnumerator = (_dataManager.GetWorkflowWithAllRowsAsync(workflowId, cancellationToken)).ConfigureAwait(false).GetAsyncEnumerator();
 
             // An unknown workflow id gives an empty sequence, not an error.
-            if (!await asyncEnumerator.MoveNextAsync())
+            if (!await workflowEnumerator.MoveNextAsync())
                 yield break;
 
-            var workflow = asyncEnumerator.Current;
+            var workflow = workflowEnumerator.Current;
             // Runs before any row lookup, so a workflow that is still running never yields partial
             // results.
             EnsureWorkflowIsComplete(workflow);
 
-            await using var asyncEnumerator2 = (getDatatypeRowIdAndExceptionWithDatatypesFunc(workflow.RowId.Value, datatypeIds, cancellationToken)).ConfigureAwait(false).GetAsyncEnumerator();
+            await using var rowEnumerator = (getDatatypeRowIdAndExceptionWithDatatypesFunc(workflow.RowId.Value, datatypeIds, cancellationToken)).ConfigureAwait(false).GetAsyncEnumerator();
 
-            while (await asyncEnumerator2.MoveNextAsync())
+            while (await rowEnumerator.MoveNextAsync())
             {
-                var (datatypeId, row, exception) = asyncEnumerator2.Current;
+                var (datatypeId, row, exception) = rowEnumerator.Current;
                 // A failed or missing row becomes an error entry for that datatype only. The
                 // remaining datatypes are still yielded.
                 if (exception != null || row == null)
@@ -64,11 +64,11 @@ namespace Torritix.DTM.Workflow
                 {
                     // Each row is read on its own, and all of its items are buffered. One result
                     // then carries every item of its datatype.
-                    await using var asyncEnumerator3 = (retrieveSavedDataFunc(clientAppId, [row.Value], cancellationToken)).ConfigureAwait(false).GetAsyncEnumerator();
+                    await using var itemEnumerator = (retrieveSavedDataFunc(clientAppId, [row.Value], cancellationToken)).ConfigureAwait(false).GetAsyncEnumerator();
                     var datatypeItems = new List<T>();
-                    while (await asyncEnumerator3.MoveNextAsync())
+                    while (await itemEnumerator.MoveNextAsync())
                     {
-                        var (_, dataItem) = asyncEnumerator3.Current;
+                        var (_, dataItem) = itemEnumerator.Current;
                         datatypeItems.Add(dataItem);
                     }
 
@@ -231,13 +231,13 @@ namespace Torritix.DTM.Workflow
                     return;
                 }
 
-                var collectionDatatypeTypes = DatatypeIdMapper.GetAlertDatatypes();
-                foreach (var collectionDatatypeType in collectionDatatypeTypes)
+                var alertDatatypeTypes = DatatypeIdMapper.GetAlertDatatypes();
+                foreach (var alertDatatypeType in alertDatatypeTypes)
                 {
-                    var datatypeId = DatatypeIdMapper.GetDatatypeId(collectionDatatypeType);
-                    if (!_alertDatatypeIdToTypeMap.TryAdd(datatypeId, collectionDatatypeType))
+                    var datatypeId = DatatypeIdMapper.GetDatatypeId(alertDatatypeType);
+                    if (!_alertDatatypeIdToTypeMap.TryAdd(datatypeId, alertDatatypeType))
                     {
-                        throw new TechHub.Sdk.Exceptions.DtpException($"Datatype id [{datatypeId}] of {collectionDatatypeType.Name} is duplicated");
+                        throw new TechHub.Sdk.Exceptions.DtpException($"Datatype id [{datatypeId}] of {alertDatatypeType.Name} is duplicated");
                     }
                 }
             }

@@ -96,11 +96,11 @@ namespace Torritix.DTM.Workflow
         {
             // Both registrations are always attempted, even when the first one fails. An exception
             // counts as a failed registration.
-            bool initializedCrh = false;
-            bool analyticsCrh = false;
+            bool instrumentationRegistered = false;
+            bool analyticsRegistered = false;
             try
             {
-                initializedCrh = await _instrumentationCRH.RegisterAsync(clientAppId, ct).ConfigureAwait(false);
+                instrumentationRegistered = await _instrumentationCRH.RegisterAsync(clientAppId, ct).ConfigureAwait(false);
             }
             catch (Exception e)
             {
@@ -109,14 +109,14 @@ namespace Torritix.DTM.Workflow
 
             try
             {
-                analyticsCrh = await _analyticsCRH.RegisterAsync(clientAppId, ct).ConfigureAwait(false);
+                analyticsRegistered = await _analyticsCRH.RegisterAsync(clientAppId, ct).ConfigureAwait(false);
             }
             catch (Exception e)
             {
                 _log?.Error($"Failed to register client {clientAppId} with exception message: {e.Message} with Analytics CRH").Debug(e);
             }
             // This is true only when both the instrumentation and analytics registrations succeed.
-            return initializedCrh && analyticsCrh;
+            return instrumentationRegistered && analyticsRegistered;
         }
 
         /// <summary>

@@ -110,9 +110,9 @@ namespace Torritix.DTM.Workflow
                 {
                     try
                     {
-                        await foreach (var collectionDataTypeItemResult in GetAnalysisDatatypeItemsAsync(clientAppId, workflowRecord.WorkflowId, analysisDatatypeIds, ct).ConfigureAwait(false))
+                        await foreach (var analysisDataTypeItemResult in GetAnalysisDatatypeItemsAsync(clientAppId, workflowRecord.WorkflowId, analysisDatatypeIds, ct).ConfigureAwait(false))
                         {
-                            analysisDatatypeItems.Add(collectionDataTypeItemResult);
+                            analysisDatatypeItems.Add(analysisDataTypeItemResult);
                         }
                     }
                     catch (Exception ex)
@@ -131,9 +131,9 @@ namespace Torritix.DTM.Workflow
                 {
                     try
                     {
-                        await foreach (var collectionDataTypeItemResult in GetAlertDatatypeItemsAsync(clientAppId, workflowRecord.WorkflowId, alertDatatypeIds, ct).ConfigureAwait(false))
+                        await foreach (var alertDataTypeItemResult in GetAlertDatatypeItemsAsync(clientAppId, workflowRecord.WorkflowId, alertDatatypeIds, ct).ConfigureAwait(false))
                         {
-                            alertDatatypeItems.Add(collectionDataTypeItemResult);
+                            alertDatatypeItems.Add(alertDataTypeItemResult);
                         }
                     }
                     catch (Exception ex)
