@@ -1,7 +1,7 @@
 using Torritix.DTM.Workflow.Models;
 using Torritix.DTM.Workflow.TimeRangeComputing;
 using Torritix.TechHub.Sdk.Metadata;
-using DataType = Torritix.TechHub.Common.DatatypeFlavor;
+using DatatypeFlavor = Torritix.TechHub.Common.DatatypeFlavor;
 
 namespace Torritix.DTM.Workflow
 {
@@ -11,7 +11,7 @@ namespace Torritix.DTM.Workflow
     /// <param name="datatypeMetadata">The datatype metadata.</param>
     /// <param name="datatypeFlavor">The datatype flavor.</param>
     /// <param name="timeRangeComputer">The time range computer.</param>
-    public class TelemetryAnalyticsDatatypeAnalyzeAction(IDatatypeMetadata datatypeMetadata, DataType datatypeFlavor, IDatatypeActionTimeRangeComputer<TelemetryAnalyticsDatatypeAnalyzeAction, TelemetryAnalytics> timeRangeComputer) :
+    public class TelemetryAnalyticsDatatypeAnalyzeAction(IDatatypeMetadata datatypeMetadata, DatatypeFlavor datatypeFlavor, IDatatypeActionTimeRangeComputer<TelemetryAnalyticsDatatypeAnalyzeAction, TelemetryAnalytics> timeRangeComputer) :
         TelemetryLookbackInheritableCommon<TelemetryAnalyticsDatatypeAnalyzeAction, TelemetryAnalytics>(datatypeMetadata, datatypeFlavor, timeRangeComputer)
     {
         /// <summary>

@@ -1,6 +1,6 @@
 using Torritix.DTM.Workflow.TimeRangeComputing;
 using Torritix.TechHub.Sdk.Metadata;
-using DataType = Torritix.TechHub.Common.DatatypeFlavor;
+using DatatypeFlavor = Torritix.TechHub.Common.DatatypeFlavor;
 
 namespace Torritix.DTM.Workflow
 {
@@ -10,7 +10,7 @@ namespace Torritix.DTM.Workflow
     /// <param name="datatypeMetadata">The datatype metadata.</param>
     /// <param name="datatypeFlavor">The datatype flavor.</param>
     /// <param name="timeRangeComputer">The time range computer.</param>
-    public class TelemetryAnalyticsDatatypeComputeAction(IDatatypeMetadata datatypeMetadata, DataType datatypeFlavor, IDatatypeActionTimeRangeComputer<TelemetryAnalyticsDatatypeComputeAction, TelemetryAnalytics> timeRangeComputer) :
+    public class TelemetryAnalyticsDatatypeComputeAction(IDatatypeMetadata datatypeMetadata, DatatypeFlavor datatypeFlavor, IDatatypeActionTimeRangeComputer<TelemetryAnalyticsDatatypeComputeAction, TelemetryAnalytics> timeRangeComputer) :
         TelemetryLookbackInheritableCommon<TelemetryAnalyticsDatatypeComputeAction, TelemetryAnalytics>(datatypeMetadata, datatypeFlavor, timeRangeComputer)
     {
         /// <summary>

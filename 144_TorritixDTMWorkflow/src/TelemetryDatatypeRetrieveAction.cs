@@ -1,6 +1,6 @@
 using Torritix.DTM.Workflow.TimeRangeComputing;
 using Torritix.TechHub.Sdk.Metadata;
-using DataType = Torritix.TechHub.Common.DatatypeFlavor;
+using DatatypeFlavor = Torritix.TechHub.Common.DatatypeFlavor;
 
 namespace Torritix.DTM.Workflow
 {
@@ -19,7 +19,7 @@ namespace Torritix.DTM.Workflow
         /// <param name="datatypeMetadata">The datatype metadata.</param>
         /// <param name="datatypeFlavor">The datatype flavor.</param>
         /// <param name="timeRangeComputer">The time range computer.</param>
-        protected TelemetryDatatypeRetrieveAction(IDatatypeMetadata datatypeMetadata, DataType datatypeFlavor, IDatatypeActionTimeRangeComputer<TDatatypeActionType, TParentType> timeRangeComputer)
+        protected TelemetryDatatypeRetrieveAction(IDatatypeMetadata datatypeMetadata, DatatypeFlavor datatypeFlavor, IDatatypeActionTimeRangeComputer<TDatatypeActionType, TParentType> timeRangeComputer)
             : base(datatypeMetadata, datatypeFlavor, timeRangeComputer)
         {
         }
