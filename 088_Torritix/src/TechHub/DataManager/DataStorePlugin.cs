@@ -42,7 +42,7 @@ public sealed partial class DataStorePlugin :
 
     private readonly IAgent _agent = AgentInstance.Current;
     private readonly IDtpLog _log;
-    private readonly DebugEx DebugEx;
+    private readonly DebugEx _debugEx;
 
     private IDataStore? _dataStore;
     private bool _datastoreCreated;
@@ -76,7 +76,7 @@ public sealed partial class DataStorePlugin :
     public DataStorePlugin(IAgent agent)
     {
         _log = DtpLog.Create(LogId);
-        DebugEx = new DebugEx(_log);
+        _debugEx = new DebugEx(_log);
         _tableCache = new TableRefCache(_log);
 
         _notificationSupport = new InitializationNotificationSupport(this, _log, new[] { new InitializationNotificationCondition("DataStore assigned", () => _dataStore is not null) }, Timeout.InfiniteTimeSpan);
@@ -451,7 +451,7 @@ public sealed partial class DataStorePlugin :
     /// </summary>
     public void OnStartPlugin()
     {
-        using var entryExit = DebugEx.TraceEntryAndExit();
+        using var entryExit = _debugEx.TraceEntryAndExit();
         try
         {
             // we create the data store if:
@@ -507,7 +507,7 @@ public sealed partial class DataStorePlugin :
     /// </summary>
     public void OnStopPlugin()
     {
-        using var entryExit = DebugEx.TraceEntryAndExit();
+        using var entryExit = _debugEx.TraceEntryAndExit();
         _dataStore!.Dispose();
     }
 
