@@ -566,7 +566,7 @@ namespace Torritix.TechHub.Analytics.DataManager
 
         #region RetrieveAnalysisDataIdsAsync methods
 
-        // Left out: clashes with RetrieveAnalysisDataIdsAsync in AnalyticsDataManager.11.cs, whose copy reads the rows of the items by the columns that the save writes.
+        // Left out: clashes with RetrieveAnalysisDataIdsAsync in AnalyticsDataManager.SubscriptionsAndIds.cs, whose copy reads the rows of the items by the columns that the save writes.
 #if CLASHING_COPY
         /// <summary>
         /// Retrieves analysis data row IDs that match the specified collection of items, if all data is present.

@@ -77,7 +77,7 @@ public sealed partial class AnalyticsDataManager :
 
     #region GetAllById
 
-    // Left out: nothing calls it, and it reads a table token, a foreign datatype lookup and a data store read by row id alone that stand nowhere; RetrieveSavedDataAsync in AnalyticsDataManager.4.cs reads rows by id.
+    // Left out: nothing calls it, and it reads a table token, a foreign datatype lookup and a data store read by row id alone that stand nowhere; RetrieveSavedDataAsync in AnalyticsDataManager.RangeRetrievals.cs reads rows by id.
 #if NOT_IN_TREE
     /// <summary>
     /// Yields each row id's datatype with the item built from its record, in the order the ids are

@@ -145,7 +145,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
         return item;
     }
 
-    // Left out: clashes with the public LoadCustomAlertRequestsAsync in AnalyticsDataManager.2.cs, which IDataManager names; this copy reads an AlertParameterType column that the CustomAlerts table lacks.
+    // Left out: clashes with the public LoadCustomAlertRequestsAsync in AnalyticsDataManager.Alerts.cs, which IDataManager names; this copy reads an AlertParameterType column that the CustomAlerts table lacks.
 #if CLASHING_COPY
     private async Task<IEnumerable<CustomAlertRequestData>> LoadCustomAlertRequestsAsync(
         CancellationToken cancellationToken)

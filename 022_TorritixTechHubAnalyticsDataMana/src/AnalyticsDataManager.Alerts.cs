@@ -245,7 +245,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
         return allRequests;
     }
 
-    // Left out: clashes with RetrieveAlertSubscriptionRequestsForClientAsync in AnalyticsDataManager.11.cs, whose copy reads the subscriptions of every client for a null client id, as RemoveExpiredAlertSubscriptionAsync asks.
+    // Left out: clashes with RetrieveAlertSubscriptionRequestsForClientAsync in AnalyticsDataManager.SubscriptionsAndIds.cs, whose copy reads the subscriptions of every client for a null client id, as RemoveExpiredAlertSubscriptionAsync asks.
 #if CLASHING_COPY
     /// <summary>
     /// Retrieve all the AlertSubscription for a client

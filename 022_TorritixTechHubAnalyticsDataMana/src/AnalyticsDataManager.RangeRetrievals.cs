@@ -451,7 +451,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
         /// </summary>
         private Task<IAlertDatatypeItem> CreateAlertDatatypeItemAsync(DataRow row, CancellationToken ct) => CreateAlert(row, ct);
 
-        // Left out: reads a tag table, columns and an AlertDatatypeItem constructor that stand nowhere; the AlertResults row is read by CreateAlert in AnalyticsDataManager.8.cs.
+        // Left out: reads a tag table, columns and an AlertDatatypeItem constructor that stand nowhere; the AlertResults row is read by CreateAlert in AnalyticsDataManager.AlertRecords.cs.
 #if OTHER_SCHEMA
         /// <summary>
         /// Converts a DataRow from the Database into a IAlertDatatypeItem for Alert.
@@ -490,7 +490,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
 
 #endif
 
-        // Left out: clashes with CreateAnalysisDatatypeItemAsync in AnalyticsDataManager.9.cs, whose copy reads the columns of the AnalysisResults table.
+        // Left out: clashes with CreateAnalysisDatatypeItemAsync in AnalyticsDataManager.RowReaders.cs, whose copy reads the columns of the AnalysisResults table.
 #if CLASHING_COPY
         /// <summary>
         /// Converts a DataRow from the Database into a IAnalysisDatatypeItem.
