@@ -42,7 +42,7 @@ public sealed partial class AnalyticsDataManager
 	/// one item and to the extra conditions. All conditions are joined with AND. If no rows come
 	/// back, nothing is yielded.
 	/// </summary>
-	private async IAsyncEnumerable<(long Id, IAlertDatatypeItem Result, string? Parameters)> _getItemsForDataTypeAndItemId([EnumeratorCancellation] CancellationToken ct, DatatypeId datatypeId, ItemId itemId, IEnumerable<(IDbDataParameter Parameter, string Operator)>? additionalQueryParameters)
+	private async IAsyncEnumerable<(long Id, IAlertDatatypeItem Result, string? Parameters)> GetItemsForDatatypeAndItemIdAsync([EnumeratorCancellation] CancellationToken ct, DatatypeId datatypeId, ItemId itemId, IEnumerable<(IDbDataParameter Parameter, string Operator)>? additionalQueryParameters)
 	{
 		ct.ThrowIfCancellationRequested();
 		List<(IDbDataParameter Parameter, string Operator)> queryParameters = [];

@@ -37,7 +37,7 @@ namespace Torritix.TechHub.Analytics.DataManager
         /// lies in the inclusive window from..to. Both bounds are converted to UTC before they
         /// become query parameters, so offsets in the inputs do not shift the window.
         /// </summary>
-        private async IAsyncEnumerable<(long dateTime, IAlertDatatypeItem item, string statusFlag)> GetAlertDatatypeItemsHelperAsync(DatatypeId datatypeId, ItemId? itemId, DateTimeOffset from, DateTimeOffset to, [EnumeratorCancellation] CancellationToken cancellationToken)
+        private async IAsyncEnumerable<(long rowId, IAlertDatatypeItem item, string alertParameters)> GetAlertDatatypeItemsHelperAsync(DatatypeId datatypeId, ItemId? itemId, DateTimeOffset from, DateTimeOffset to, [EnumeratorCancellation] CancellationToken cancellationToken)
         {
             using var linkedTokenSource = LinkToken(cancellationToken);
             // From here on the linked token is used, so cancellation from either the caller or the
@@ -73,7 +73,7 @@ namespace Torritix.TechHub.Analytics.DataManager
         /// Same as the overload above, but the window is taken from a TimeRange, and both of its
         /// ends are inclusive.
         /// </summary>
-        private async IAsyncEnumerable<(long dateTime, IAlertDatatypeItem item, string statusFlag)> GetAlertDatatypeItemsHelperAsync(DatatypeId datatypeId, ItemId? itemId, TimeRange range, [EnumeratorCancellation] CancellationToken cancellationToken)
+        private async IAsyncEnumerable<(long rowId, IAlertDatatypeItem item, string alertParameters)> GetAlertDatatypeItemsHelperAsync(DatatypeId datatypeId, ItemId? itemId, TimeRange range, [EnumeratorCancellation] CancellationToken cancellationToken)
         {
             using var linkedTokenSource = LinkToken(cancellationToken);
             // The wait uses the linked token directly because the reassignment of

@@ -38,14 +38,14 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
         /// <returns>a List of unique IDs</returns>
         private async Task<List<long>> RetrieveDataRowIdsHelperAsync(ClientAppId? clientAppId, DatatypeId datatypeId, ItemId itemId, bool useAnalysisTables, IEnumerable<(IDbDataParameter DBParam, string Comparator)>? additionalQueryParameters, Torritix.DTM.Workflow.TelemetryAnalyticsRetrievalOption retrievalOption, CancellationToken ct)
         {
-            var paramDataTypeId = await CreateParameterAsync("Id", null, DbType.AnsiString, ct)
+            var paramResultId = await CreateParameterAsync("Id", null, DbType.AnsiString, ct)
                 .ConfigureAwait(false);
-            var paramAnalysisAlertId = await CreateParameterAsync(useAnalysisTables ? "AnalysisResultsRowId" : "AlertResultsRowId", null, DbType.AnsiString, ct).ConfigureAwait(false);
+            var paramResultsRowId = await CreateParameterAsync(useAnalysisTables ? "AnalysisResultsRowId" : "AlertResultsRowId", null, DbType.AnsiString, ct).ConfigureAwait(false);
             // The join pairs the results table's Id column with the row-id column of the
             // requesting-app table, so a result appears once per requesting app and the returned
             // list can hold the same id more than once under GetAllAnalysis.
-            var joinparms = (new (IDbDataParameter, IDbDataParameter)[]{
-                (paramDataTypeId, paramAnalysisAlertId)
+            var joinParams = (new (IDbDataParameter, IDbDataParameter)[]{
+                (paramResultId, paramResultsRowId)
             });
             //setup DatatypeId & ItemId in Condition Param Values.
             var conditionParams = new List<(IDbDataParameter DBParam, string Comparator)>();
@@ -84,11 +84,11 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
             // chosen above.
             var table = useAnalysisTables == false ? AlertResults() : AnalysisResults();
             var appTable = (useAnalysisTables == false ? AlertRequestingAppIds() : AnalysisRequestingAppIds());
-            var filedName = useAnalysisTables ? "AnalysisType" : "ComputedAlertType";
+            var typeFieldName = useAnalysisTables ? "AnalysisType" : "ComputedAlertType";
             // Both branches give the same value, so the "ByAnalysisValue" options always keep only
             // rows whose type column equals 2.
             var analysisType = useAnalysisTables ? 2L : 2L;
-            using var data = await _dataStore.ReadRecordInnerJoinByReferenceAsync(table, appTable, joinparms, conditionParams, "AND", ct).ConfigureAwait(false);
+            using var data = await _dataStore.ReadRecordInnerJoinByReferenceAsync(table, appTable, joinParams, conditionParams, "AND", ct).ConfigureAwait(false);
 
             // An empty or missing result set is treated as "no rows" rather than an error.
             if (data is null || (data.Tables?.Count ?? 0) == 0 || data.Tables[0] is null)
@@ -106,10 +106,10 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
                     .OrderByDescending(r => DateTime.Parse(r.Field<string>("Timestamp")!, CultureInfo.InvariantCulture)).Take(1).Select(r => r.Field<long>("Id")).ToList(),
                 TelemetryAnalyticsRetrievalOption.LastSamplePerDay => dt
                     .GroupBy(r => DateTime.Parse(r.Field<string>("Timestamp")!, CultureInfo.InvariantCulture).Date).Select(g => g.OrderByDescending(r => DateTime.Parse(r.Field<string>("Timestamp")!, CultureInfo.InvariantCulture)).First()).Select(r => r.Field<long>("Id")).ToList(),
-                TelemetryAnalyticsRetrievalOption.AllDaily => dt.Where(r => r.Field<long>(filedName) == analysisType).Select(r => r.Field<long>("Id")).ToList(),
-                TelemetryAnalyticsRetrievalOption.LastDailySample => dt.Where(r => r.Field<long>(filedName) == analysisType)
+                TelemetryAnalyticsRetrievalOption.AllDaily => dt.Where(r => r.Field<long>(typeFieldName) == analysisType).Select(r => r.Field<long>("Id")).ToList(),
+                TelemetryAnalyticsRetrievalOption.LastDailySample => dt.Where(r => r.Field<long>(typeFieldName) == analysisType)
                     .OrderByDescending(r => DateTime.Parse(r.Field<string>("Timestamp")!, CultureInfo.InvariantCulture)).Take(1).Select(r => r.Field<long>("Id")).ToList(),
-                TelemetryAnalyticsRetrievalOption.LastDailySamplePerDay => dt.Where(r => r.Field<long>(filedName) == analysisType)
+                TelemetryAnalyticsRetrievalOption.LastDailySamplePerDay => dt.Where(r => r.Field<long>(typeFieldName) == analysisType)
                     .GroupBy(r => DateTime.Parse(r.Field<string>("Timestamp")!, CultureInfo.InvariantCulture).Date).Select(g => g.OrderByDescending(r => DateTime.Parse(r.Field<string>("Timestamp")!, CultureInfo.InvariantCulture)).First()).Select(r => r.Field<long>("Id")).ToList(),
                 _ => new List<long> { }
             };

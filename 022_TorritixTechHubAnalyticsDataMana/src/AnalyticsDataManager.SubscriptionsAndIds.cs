@@ -37,7 +37,7 @@ namespace Torritix.TechHub.Analytics.DataManager
 
 			// A null filter list means no WHERE conditions, so a null clientAppId reads the
 			// subscriptions of every client.
-			IEnumerable<(IDbDataParameter Value, string Operator)>? clientAppId_Params = null;
+			IEnumerable<(IDbDataParameter Value, string Operator)>? clientAppIdParams = null;
 			if(clientAppId is null)
 			{
 				_log.Trace(nameof(RetrieveAlertSubscriptionRequestsForClientAsync) + ": Retrieving alert subscriptions requests for all clients...");
@@ -45,38 +45,38 @@ namespace Torritix.TechHub.Analytics.DataManager
 			else
 			{
 				_log.Trace(nameof(RetrieveAlertSubscriptionRequestsForClientAsync) + $": Retrieving alert subscriptions requests by client {clientAppId}...");
-				clientAppId_Params =
+				clientAppIdParams =
 				[
 					(await CreateParameterAsync("ClientAppId", clientAppId, linkedToken).ConfigureAwait(false), "=")
 				];
 			}
 
-			using var sub_data = await _dataStore.ReadRecordByReferenceAsync(AlertSubscriptions(), clientAppId_Params, "AND", linkedToken).ConfigureAwait(false);
+			using var subscriptionData = await _dataStore.ReadRecordByReferenceAsync(AlertSubscriptions(), clientAppIdParams, "AND", linkedToken).ConfigureAwait(false);
 
 			// A missing data set or table ends the stream quietly with no items instead of
 			// throwing.
-			DataTable? sub_table = sub_data?.Tables?[0];
-			if (sub_table is null || !sub_table.AsEnumerable().Any())
+			DataTable? subscriptionTable = subscriptionData?.Tables?[0];
+			if (subscriptionTable is null || !subscriptionTable.AsEnumerable().Any())
 			{
 				// No subscriptions found.
 				yield break;
 			}
 
-			foreach (DataRow data_row in sub_table.AsEnumerable())
+			foreach (DataRow dataRow in subscriptionTable.AsEnumerable())
 			{
 				// Cancellation is checked between rows, so a consumer that stops mid-stream sees
 				// OperationCanceledException on the next item.
 				linkedToken.ThrowIfCancellationRequested();
 
-				ClientAppId clientAppId_str = new(data_row.Field<string>("ClientAppId")!);
-				DatatypeId datatypeId_str = new(data_row.Field<string>("DatatypeId")!);
-				ItemId? itemId_str = ItemIdFromString(data_row.Field<string>("ItemId")!);
-				string? parameters = data_row.Field<string>("Parameters")!;
-				DateTimeOffset received = await _dataStore.ParseDateTimeDbFormatAsync(data_row.Field<string>("Received")!, linkedToken).ConfigureAwait(continueOnCapturedContext: false);
+				ClientAppId rowClientAppId = new(dataRow.Field<string>("ClientAppId")!);
+				DatatypeId rowDatatypeId = new(dataRow.Field<string>("DatatypeId")!);
+				ItemId? rowItemId = ItemIdFromString(dataRow.Field<string>("ItemId")!);
+				string? parameters = dataRow.Field<string>("Parameters")!;
+				DateTimeOffset received = await _dataStore.ParseDateTimeDbFormatAsync(dataRow.Field<string>("Received")!, linkedToken).ConfigureAwait(continueOnCapturedContext: false);
 
 				// Duration is stored as text and must parse as a TimeSpan; one bad row throws and
 				// ends the whole stream, after the earlier rows have already been yielded.
-				if (!TimeSpan.TryParse(data_row.Field<string>("Duration")!, out TimeSpan duration))
+				if (!TimeSpan.TryParse(dataRow.Field<string>("Duration")!, out TimeSpan duration))
 				{
 					throw new ArgumentException("Failed to parse column \"Duration\" while loading alert subscription request");
 				}
@@ -84,9 +84,9 @@ namespace Torritix.TechHub.Analytics.DataManager
 				// Every column except ItemId is read with a null-forgiving cast, so a NULL
 				// ClientAppId, DatatypeId or Received fails on this row rather than being skipped.
 				var details = new AlertSubscription(
-					ClientAppId: clientAppId_str,
-					DatatypeId: datatypeId_str,
-					ItemId: itemId_str,
+					ClientAppId: rowClientAppId,
+					DatatypeId: rowDatatypeId,
+					ItemId: rowItemId,
 					Parameters: parameters,
 					Received: received,
 					Duration: duration
@@ -119,7 +119,7 @@ namespace Torritix.TechHub.Analytics.DataManager
 
 				_log.Trace($"Finding the row id for {datatypeId}, {item.ItemId}, {item.Timestamp}");
 
-				var _params = new List<(IDbDataParameter Value, string Operator)>
+				var queryParams = new List<(IDbDataParameter Value, string Operator)>
 				{
 					( await CreateParameterAsync("DatatypeId", datatypeId, linkedToken), "=" ),
 					( await CreateParameterAsync("ItemId", item.ItemId, linkedToken), "=" ),
@@ -127,7 +127,7 @@ namespace Torritix.TechHub.Analytics.DataManager
 				}
 				.Where(p => !(p is { Value: null, Operator: null }));
 
-				using var data = await _dataStore.ReadRecordByReferenceAsync(AnalysisResults(), _params, "AND", linkedToken);
+				using var data = await _dataStore.ReadRecordByReferenceAsync(AnalysisResults(), queryParams, "AND", linkedToken);
 
 				// Unlike the subscription reader, a missing table here is treated as a store
 				// failure and throws.
