@@ -42,7 +42,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager,
     {
         // Rebuilds an alert from a row written by AddRecordsAsync, so the column names and
         // encodings here must match the ones used there.
-        var alert = new AlertDatatypeItem
+        return new AlertDatatypeItem
                     {
                         ItemId = new ItemId(row.Field<string>("ItemId")),
                         Timestamp = await GetTimestampWithOffsetAsync(row, ct),
@@ -60,8 +60,6 @@ public sealed partial class AnalyticsDataManager : BaseDataManager,
                         PluginId = Guid.TryParse(row.Field<string>("PluginId"), out var tempPluginId) ? tempPluginId : throw new DataStoreException("Failed to parse plugin id field"),
                         PluginVersion = new Version(row.Field<string>("PluginVersion") !)
                     };
-
-        return alert;
     }
 
     /// <summary>

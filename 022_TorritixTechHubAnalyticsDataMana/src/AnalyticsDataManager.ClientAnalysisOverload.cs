@@ -39,10 +39,6 @@ public sealed partial class AnalyticsDataManager : TechHub.Sdk.Common.Utilities.
         // cancellation.
         await this._notificationSupport.WaitForStartAsync(token).ConfigureAwait(false);
 
-        ClientAppId clientAppIdValue = clientAppId;
-        DatatypeId datatypeIdValue = dataTypeId;
-        ItemId itemIdValue = itemId;
-
         // Both bounds are converted to UTC before becoming parameters, so a local-time range
         // matches the stored values.
         var fromTimeParam = await this.CreateParameterAsync("FromTime", range.Start.ToUniversalTime(), token).ConfigureAwait(false);
@@ -52,9 +48,9 @@ public sealed partial class AnalyticsDataManager : TechHub.Sdk.Common.Utilities.
         // Both bounds are inclusive, so a row stamped exactly at the start or end of the range is
         // returned.
         await foreach (var rowItem in this.RetrieveSavedAnalysisDataForClientHelperAsync(
-            clientAppIdValue, 
-            datatypeIdValue, 
-            itemIdValue, 
+            clientAppId, 
+            dataTypeId, 
+            itemId, 
             [(fromTimeParam, ">="), (toTimeParam, "<=")], 
             token).ConfigureAwait(false))
         {

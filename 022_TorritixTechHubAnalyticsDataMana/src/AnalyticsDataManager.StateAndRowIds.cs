@@ -284,13 +284,11 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
          * As a result when TimeRangeBasedRetrieval is set to InsertedOn, we want the analysis rows according to their analysis timestamp column,
          * but we want to make sure they were saved to TH in this Timespan
          */
-        var rowIds = await RetrieveDataRowIdsHelperAsync(clientAppId, datatypeId, itemId, true, [
+        return await RetrieveDataRowIdsHelperAsync(clientAppId, datatypeId, itemId, true, [
                 (await CreateParameterAsync("Timestamp", range.Start, ct).ConfigureAwait(false), ">="),
                 (await CreateParameterAsync("Timestamp", range.End, ct).ConfigureAwait(false), "<=") ],
                 retrievalOption,
                 ct).ConfigureAwait(false);
-
-        return rowIds;
     }
 
     /// <summary>
@@ -355,8 +353,6 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
         _log.Trace($"{nameof(RetrieveAlertDataRowIdsAsync)} {moreDdpAlerts.Count} rows using the Timestamp column: {string.Join(',', moreDdpAlerts)}");
 
         // Merge and return the results.
-        List<long> finalResult = [.. rowIds, .. moreDdpAlerts];
-
-        return finalResult;
+        return [.. rowIds, .. moreDdpAlerts];
     }
 };

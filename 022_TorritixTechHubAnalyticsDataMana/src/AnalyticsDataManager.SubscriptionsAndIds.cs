@@ -136,8 +136,7 @@ namespace Torritix.TechHub.Analytics.DataManager
 				{
 					linkedToken.ThrowIfCancellationRequested();
 
-					long analysisDataId = datarow.Field<long>("Id");
-					yield return analysisDataId;
+					yield return datarow.Field<long>("Id");
 				}
 			}
 		}
