@@ -90,7 +90,7 @@ namespace Torritix.TechHub.Plugins
 
 #if CLASHING_COPY
         // Left out: a second copy of the program erase cycle count alert. It reads a Threshold parameter and an
-        // Analytic.PercentageUsed that stand nowhere; the copy in StorageAlerter.16.cs matches the datatypes and is built.
+        // Analytic.PercentageUsed that stand nowhere; the copy in StorageAlerter.WearAndReadActivity.cs matches the datatypes and is built.
         [AlertMethod]
         List<AlertDatatypeItem<StorageHighProgramEraseCycleCountAlert>> EvaluateHighProgramEraseCycleCountAlert(ItemId s, HighProgramEraseCycleCountAlertParameters parameters, HighProgramEraseCycleCountAlertDependencies dependencies, CancellationToken ct)
         {

@@ -17,7 +17,7 @@ public partial class StorageAlerter : BaseAlerterPlugin
 #if CLASHING_COPY
     // Left out: a second copy of the thermal health status alert. It reads NvmeHealthInfo and
     // PreviousDayNvmeHealthInfo dependencies and JoinPreviousDay/AlertIfAnyExcept that stand nowhere;
-    // the copy in StorageAlerter.8.cs is the one the alerter base calls, and is built.
+    // the copy in StorageAlerter.ThermalHealth.cs is the one the alerter base calls, and is built.
     [AnalyticsFunction("{22B42B53-C9F6-49A0-9048-E11EC188484D}", "Thermal Health Status Alert")]
     private List<AlertDatatypeItem<StorageThermalHealthStatusAlert>> EvaluateThermalHealthStatusAlert(ThermalHealthStatusAlertDependencies dependencies) =>
         dependencies.NvmeHealthInfo

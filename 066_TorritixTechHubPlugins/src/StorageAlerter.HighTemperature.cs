@@ -58,7 +58,7 @@ namespace Torritix.TechHub.Plugins {
         }
 #if CLASHING_COPY
         // Left out: a second copy of the wear leveling alert, whose IsHighWearLevelingCount and
-        // CreateHighWearLevelingCountAlert stand nowhere; EvaluateHighWearLevelingCountAlert (StorageAlerter.13.cs) is built.
+        // CreateHighWearLevelingCountAlert stand nowhere; EvaluateHighWearLevelingCountAlert (StorageAlerter.HighWearLeveling.cs) is built.
         [BaseAlerter.AlertMethodAttribute]
         private List<AlertDatatypeItem<StorageHighWearLevelingCountAlert>> EvaluateHighProgramEraseCycleCountAlert(ItemId s, HighWearLevelingCountAlertParameters parameters, HighWearLevelingCountAlertDependencies dependencies, System.Threading.CancellationToken ct) {
             if (!dependencies.SmartDynamicInfo.Any()) {

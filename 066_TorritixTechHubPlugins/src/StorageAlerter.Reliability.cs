@@ -15,7 +15,7 @@ public partial class StorageAlerter : BaseAlerterPlugin
 #if CLASHING_COPY
 	// Left out: second copies of the reallocated sector count increased and too high alerts. They read
 	// a SmartDynamicInfo.ReallocatedSectorCount and parameters (MinimumThresholdToAlert, ...) that stand
-	// nowhere; the copies in StorageAlerter.4.3.cs and StorageAlerter.3.4.cs match the datatypes and are built.
+	// nowhere; the copies in StorageAlerter.SectorCountIncrease.cs and StorageAlerter.HighSectorCount.cs match the datatypes and are built.
 	[AlertMethod]
 	private List<AlertDatatypeItem<StorageReallocatedSectorCountIncreasedAlert>> EvaluateReallocatedSectorCountIncreasedAlert(
 		ItemId itemId,
