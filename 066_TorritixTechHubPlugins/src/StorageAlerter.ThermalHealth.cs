@@ -49,7 +49,7 @@ public partial class StorageAlerter : BaseAlerterPlugin
     /// Constructor
     /// </summary>
     /// <param name="agent"></param>
-    public StorageAlerter(IAgent agent) : base("StorAlrt")
+    public StorageAlerter(IAgent agent) : base(LogId)
     {
     }
 
