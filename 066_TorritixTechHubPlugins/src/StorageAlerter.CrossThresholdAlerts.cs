@@ -19,7 +19,7 @@ namespace Torritix.TechHub.Plugins
         /// normalised value at or below its threshold; one alert per drive that qualifies.
         /// </summary>
         [AlertMethod]
-        private List<AlertDatatypeItem<StorageRawReadErrorRateCrossThresholdAlert>> EvaluateRawReadErrorRateCrossThresholdAlert(ItemId s, RawReadErrorRateCrossThresholdAlertParameters parameters, RawReadErrorRateCrossThresholdAlertDependencies dependencies, CancellationToken ct)
+        private List<AlertDatatypeItem<StorageRawReadErrorRateCrossThresholdAlert>> EvaluateRawReadErrorRateCrossThresholdAlert(ItemId itemId, RawReadErrorRateCrossThresholdAlertParameters parameters, RawReadErrorRateCrossThresholdAlertDependencies dependencies, CancellationToken ct)
         {
             // An empty dependency set throws rather than returning no alerts, so "no data" stays
             // distinct from "no problem".
@@ -59,7 +59,7 @@ namespace Torritix.TechHub.Plugins
         /// Same rule as the read error alert, applied to the reallocated sector count.
         /// </summary>
         [AlertMethod]
-        private List<AlertDatatypeItem<StorageReallocatedSectorCountCrossThresholdAlert>> EvaluateReallocatedSectorCountCrossThresholdAlert(ItemId s, ReallocatedSectorCountCrossThresholdAlertParameters parameters, ReallocatedSectorCountCrossThresholdAlertDependencies dependencies, CancellationToken ct)
+        private List<AlertDatatypeItem<StorageReallocatedSectorCountCrossThresholdAlert>> EvaluateReallocatedSectorCountCrossThresholdAlert(ItemId itemId, ReallocatedSectorCountCrossThresholdAlertParameters parameters, ReallocatedSectorCountCrossThresholdAlertDependencies dependencies, CancellationToken ct)
         {
             if (!dependencies.SmartDynamicInfo.Any())
             {

@@ -14,7 +14,7 @@ namespace Torritix.TechHub.Plugins
     public partial class StorageAlerter : BaseAlerterPlugin
     {
         [AlertMethod]
-        List<AlertDatatypeItem<StorageDiskChangeDetectAlert>> EvaluateDiskChangeDetectAlert(ItemId s, DiskChangeDetectAlertParameters parameters, DiskChangeDectectAlertDependencies dependencies, CancellationToken ct)
+        List<AlertDatatypeItem<StorageDiskChangeDetectAlert>> EvaluateDiskChangeDetectAlert(ItemId itemId, DiskChangeDetectAlertParameters parameters, DiskChangeDectectAlertDependencies dependencies, CancellationToken ct)
         {
             //Check if we have all the data needed, if not, throw exception
             if (!dependencies.SmartStaticInfo.Any())
@@ -27,10 +27,10 @@ namespace Torritix.TechHub.Plugins
             // first collection snap will be the first element in the list, last collection snap will be the last element in the list
             Dictionary<CollectionId, List<CollectionSample<SmartStaticInfo>>> groupedByCollectionDiskChangeDetect = dependencies.SmartStaticInfo
                 .GroupBy(sample => sample.CollectionId)
-                .ToDictionary(ke => ke.Key, kf => kf.ToList());
+                .ToDictionary(group => group.Key, group => group.ToList());
 
             //Order the collection snaps by timestamp and Reverse the order of the collection snaps so that the latest collection snap is the first element in the list
-            IEnumerable<CollectionId> collectionsById = groupedByCollectionDiskChangeDetect.OrderByDescending(kg => kg.Value.First().Timestamp).Select(kh => kh.Key);
+            IEnumerable<CollectionId> collectionsById = groupedByCollectionDiskChangeDetect.OrderByDescending(collection => collection.Value.First().Timestamp).Select(collection => collection.Key);
 
             //Create a list of lists of CollectionSample<SmartStaticInfo> based off the groupedByCollection for each collection snap (collectionsById order is now establish)
             List<List<CollectionSample<SmartStaticInfo>>> collectionsByIdList = new List<List<CollectionSample<SmartStaticInfo>>>();
@@ -65,7 +65,7 @@ namespace Torritix.TechHub.Plugins
                 FindDiskChangesBetweenCollection(collectionsToEvaluate);
 
             // Create alerts
-            var alert = new List<AlertDatatypeItem<StorageDiskChangeDetectAlert>>();
+            var alerts = new List<AlertDatatypeItem<StorageDiskChangeDetectAlert>>();
 
             foreach ((IEnumerable<CollectionSample<SmartStaticInfo>> drivePrevious, IEnumerable<CollectionSample<SmartStaticInfo>> driveCurrent) change in diskChanges)
             {
@@ -82,17 +82,17 @@ namespace Torritix.TechHub.Plugins
                 // The alert is keyed to the first currently installed disk, falling back to the
                 // first removed disk when nothing new was installed; the id may be null if both
                 // sides are empty.
-                alert.Add(new AlertDatatypeItem<StorageDiskChangeDetectAlert>(driveAlert, driveCurrent.FirstOrDefault()?.ItemId ?? drivePrevious.FirstOrDefault()?.ItemId, DateTimeOffset.UtcNow));
+                alerts.Add(new AlertDatatypeItem<StorageDiskChangeDetectAlert>(driveAlert, driveCurrent.FirstOrDefault()?.ItemId ?? drivePrevious.FirstOrDefault()?.ItemId, DateTimeOffset.UtcNow));
             }
 
-            return alert;
+            return alerts;
         }
 
 #if CLASHING_COPY
         // Left out: a second copy of the program erase cycle count alert. It reads a Threshold parameter and an
         // Analytic.PercentageUsed that stand nowhere; the copy in StorageAlerter.WearAndReadActivity.cs matches the datatypes and is built.
         [AlertMethod]
-        List<AlertDatatypeItem<StorageHighProgramEraseCycleCountAlert>> EvaluateHighProgramEraseCycleCountAlert(ItemId s, HighProgramEraseCycleCountAlertParameters parameters, HighProgramEraseCycleCountAlertDependencies dependencies, CancellationToken ct)
+        List<AlertDatatypeItem<StorageHighProgramEraseCycleCountAlert>> EvaluateHighProgramEraseCycleCountAlert(ItemId itemId, HighProgramEraseCycleCountAlertParameters parameters, HighProgramEraseCycleCountAlertDependencies dependencies, CancellationToken ct)
         {
             // A missing threshold defaults to 10, compared against PercentageUsed as a percentage.
             double threshold = parameters.Threshold ?? 10;

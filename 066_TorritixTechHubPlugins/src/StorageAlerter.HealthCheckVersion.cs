@@ -23,7 +23,7 @@ public partial class StorageAlerter : BaseAlerterPlugin
     /// disk.
     /// </summary>
     [AlertMethod]
-    private List<AlertDatatypeItem<StorageHighReadActivityAlert>> EvaluateHighReadActivityAlert(ItemId s, HighReadActivityAlertParameters parameters, HighReadActivityAlertDependencies dependencies, CancellationToken ct)
+    private List<AlertDatatypeItem<StorageHighReadActivityAlert>> EvaluateHighReadActivityAlert(ItemId itemId, HighReadActivityAlertParameters parameters, HighReadActivityAlertDependencies dependencies, CancellationToken ct)
     {
         // An empty sample set throws instead of returning no alerts, so a missing dependency is
         // never reported as a healthy disk.
@@ -63,7 +63,7 @@ public partial class StorageAlerter : BaseAlerterPlugin
     /// newest ReservedBlockCount of that disk, cast to int for AlertValue.
     /// </summary>
     [AlertMethod]
-    private List<AlertDatatypeItem<StorageHighReservedBlockCountsAlert>> EvaluateHighReservedBlockCountsAlert(ItemId s, HighReservedBlockCountsAlertParameters parameters, HighReservedBlockCountsAlertDependencies dependencies, CancellationToken ct)
+    private List<AlertDatatypeItem<StorageHighReservedBlockCountsAlert>> EvaluateHighReservedBlockCountsAlert(ItemId itemId, HighReservedBlockCountsAlertParameters parameters, HighReservedBlockCountsAlertDependencies dependencies, CancellationToken ct)
     {
         // As with read activity, an empty sample set throws rather than yielding an empty list.
         if (!dependencies.SmartDynamicInfo.Any())

@@ -12,7 +12,7 @@ using Torritix.TechHub.Sdk.Common.Identifiers;
 namespace Torritix.TechHub.Plugins {
     public partial class StorageAlerter : BaseAlerterPlugin {
         [BaseAlerter.AlertMethodAttribute]
-        private System.Collections.Generic.List<Torritix.TechHub.Common.AlertDatatypeItem<Torritix.TechHub.AnalyticsDatatypes.StorageHighTemperatureAlert>> EvaluateStorageHighTemperatureAlert(Torritix.TechHub.Sdk.Common.Identifiers.ItemId s, Torritix.TechHub.AnalyticsDatatypes.HighTemperatureAlertParameters parameters, HighTemperatureAlertDependencies dependencies, System.Threading.CancellationToken ct) {
+        private System.Collections.Generic.List<Torritix.TechHub.Common.AlertDatatypeItem<Torritix.TechHub.AnalyticsDatatypes.StorageHighTemperatureAlert>> EvaluateStorageHighTemperatureAlert(Torritix.TechHub.Sdk.Common.Identifiers.ItemId itemId, Torritix.TechHub.AnalyticsDatatypes.HighTemperatureAlertParameters parameters, HighTemperatureAlertDependencies dependencies, System.Threading.CancellationToken ct) {
             // Both dependency sets are required, so missing data throws instead of yielding an
             // empty result.
             if (!System.Linq.Enumerable.Any(dependencies.SmartAnalysis)) {
@@ -60,7 +60,7 @@ namespace Torritix.TechHub.Plugins {
         // Left out: a second copy of the wear leveling alert, whose IsHighWearLevelingCount and
         // CreateHighWearLevelingCountAlert stand nowhere; EvaluateHighWearLevelingCountAlert (StorageAlerter.HighWearLeveling.cs) is built.
         [BaseAlerter.AlertMethodAttribute]
-        private List<AlertDatatypeItem<StorageHighWearLevelingCountAlert>> EvaluateHighProgramEraseCycleCountAlert(ItemId s, HighWearLevelingCountAlertParameters parameters, HighWearLevelingCountAlertDependencies dependencies, System.Threading.CancellationToken ct) {
+        private List<AlertDatatypeItem<StorageHighWearLevelingCountAlert>> EvaluateHighProgramEraseCycleCountAlert(ItemId itemId, HighWearLevelingCountAlertParameters parameters, HighWearLevelingCountAlertDependencies dependencies, System.Threading.CancellationToken ct) {
             if (!dependencies.SmartDynamicInfo.Any()) {
                 throw new InsufficientAnalyticsDependenciesException("SmartDynamicInfo");
             }

@@ -17,7 +17,7 @@ public partial class StorageAlerter
     /// and whose model name matches one of the configured substrings.
     /// </summary>
     [AlertMethod]
-    private List<AlertDatatypeItem<StorageHighWearLevelingCountAlert>> EvaluateHighWearLevelingCountAlert(ItemId s, HighWearLevelingCountAlertParameters parameters,
+    private List<AlertDatatypeItem<StorageHighWearLevelingCountAlert>> EvaluateHighWearLevelingCountAlert(ItemId itemId, HighWearLevelingCountAlertParameters parameters,
         HighWearLevelingCountAlertDependencies dependencies, CancellationToken ct)
     {
         return dependencies.SmartDynamicInfo
@@ -26,8 +26,8 @@ public partial class StorageAlerter
             {
                 // Only the first sample is read, and First() throws if a disk has no samples, so
                 // every entry needs at least one.
-                var kvp2 = kvp.Value.First();
-                SmartDynamicInfo di = kvp2.Data;
+                var newestSample = kvp.Value.First();
+                SmartDynamicInfo di = newestSample.Data;
                 bool isSSD = di != null && IsSSD(di);
 
                 // A disk counts as an SSD if any SSD-only SMART field is set (see IsSSD). Anything
@@ -65,7 +65,7 @@ public partial class StorageAlerter
             {
                 // This reads the same first sample the filter tested, so the reported count equals
                 // the one that passed.
-                var kvp2 = kvp.Value.First();
+                var newestSample = kvp.Value.First();
                 // Find the EPPID for this item
                 string? eppid = dependencies.SmartStaticInfo.FirstOrDefault(ss => ss.ItemId == kvp.Key)?.Data.Eppid;
                 // A missing EPPID is only logged. The alert is still raised with a null or blank
@@ -80,7 +80,7 @@ public partial class StorageAlerter
                     ModelName = dependencies.SmartStaticInfo.FirstOrDefault(ss => ss.ItemId == kvp.Key)?.Data.ModelName,
                     HighWearLevelingCountThreshold = parameters.HighWearLevelingCountThreshold,
                     HighWearLevelingCountCeiling = parameters.HighWearLevelingCountCeiling,
-                    CurrentHighWearLevelingCount = kvp2.Data.WearLevelingCount?.RawValue
+                    CurrentHighWearLevelingCount = newestSample.Data.WearLevelingCount?.RawValue
                 }, kvp.Key, DateTimeOffset.UtcNow);
 
             }).ToList();

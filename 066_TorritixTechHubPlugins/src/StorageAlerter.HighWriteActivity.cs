@@ -13,7 +13,7 @@ namespace Torritix.TechHub.Plugins;
 public partial class StorageAlerter 
 {
     [AlertMethod]
-    private List<AlertDatatypeItem<StorageHighWriteActivityAlert>> EvaluateHighWriteActivityAlert(ItemId s, HighWriteActivityAlertParameters parameters,
+    private List<AlertDatatypeItem<StorageHighWriteActivityAlert>> EvaluateHighWriteActivityAlert(ItemId itemId, HighWriteActivityAlertParameters parameters,
         HighWriteActivityAlertDependencies dependencies, CancellationToken ct)
     {
 

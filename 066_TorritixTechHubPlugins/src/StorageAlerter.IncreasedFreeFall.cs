@@ -10,7 +10,7 @@ namespace Torritix.TechHub.Plugins;
 public partial class StorageAlerter
 {
     [AlertMethod]
-    private List<AlertDatatypeItem<StorageIncreasedFreeFallAlert>> EvaluateIncreasedFreeFallAlert(ItemId s, IncreasedFreeFallAlertParameters parameters,
+    private List<AlertDatatypeItem<StorageIncreasedFreeFallAlert>> EvaluateIncreasedFreeFallAlert(ItemId itemId, IncreasedFreeFallAlertParameters parameters,
         IncreasedFreeFallAlertDependencies dependencies, CancellationToken ct)
     {
         return dependencies.SmartDynamicInfo

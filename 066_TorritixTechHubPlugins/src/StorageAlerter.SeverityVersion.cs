@@ -25,7 +25,7 @@ public partial class StorageAlerter : BaseAlerterPlugin
     /// </summary>
     [AlertMethod]
     private List<AlertDatatypeItem<StorageHighWriteActivityAlert>> EvaluateHighWriteActivityAlert(
-        ItemId s,
+        ItemId itemId,
         HighWriteActivityAlertParameters parameters,
         HighWriteActivityAlertDependencies dependencies,
         CancellationToken ct)
@@ -63,7 +63,7 @@ public partial class StorageAlerter : BaseAlerterPlugin
     /// </summary>
     [AlertMethod]
     private List<AlertDatatypeItem<StorageIncreasedFreeFallAlert>> EvaluateStorageIncreasedFreeFallAlert(
-        ItemId s,
+        ItemId itemId,
         IncreasedFreeFallAlertParameters parameters,
         IncreasedFreeFallAlertDependencies dependencies,
         CancellationToken ct)

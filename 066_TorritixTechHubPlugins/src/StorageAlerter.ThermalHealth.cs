@@ -24,7 +24,7 @@ namespace Torritix.TechHub.Plugins;
 public partial class StorageAlerter : BaseAlerterPlugin
 {
     [AlertMethod]
-    private List<AlertDatatypeItem<StorageSpinUpTimeCrossThresholdAlert>> EvaluateSpinUpTimeCrossThresholdAler(ItemId s,
+    private List<AlertDatatypeItem<StorageSpinUpTimeCrossThresholdAlert>> EvaluateSpinUpTimeCrossThresholdAlert(ItemId itemId,
         SpinUpTimeCrossThresholdParameters parameters, SpinUpTimeCrossThresholdAlertDependencies dependencies,
         CancellationToken ct)
     {
@@ -148,7 +148,7 @@ public partial class StorageAlerter : BaseAlerterPlugin
 
 
         // Each group is ordered newest first, so First is the latest sample and Last the oldest.
-        IEnumerable<IOrderedEnumerable<CollectionSample<SmartNvmeInfo>>> group = dependencies.SmartNvmeInfo
+        IEnumerable<IOrderedEnumerable<CollectionSample<SmartNvmeInfo>>> groups = dependencies.SmartNvmeInfo
             .GroupBy(s => s.ItemId)
             .Select(group => group.OrderByDescending(smart => smart.Timestamp));
 
@@ -157,12 +157,12 @@ public partial class StorageAlerter : BaseAlerterPlugin
         {
             // For a specific item, only the group belonging to that item is
             // kept.
-            group = group.Where(group => group.First().ItemId.Equals(itemId));
+            groups = groups.Where(group => group.First().ItemId.Equals(itemId));
         }
 
         // Before is the oldest sample and After the newest, matching the infoDay1 and infoDay7
         // parameters of the threshold check.
-        return group.Select(group => new
+        return groups.Select(group => new
         {
             After = group.First().Data.HealthInfo,
             Before = group.Last().Data.HealthInfo,

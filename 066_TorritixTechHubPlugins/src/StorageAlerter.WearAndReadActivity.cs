@@ -49,7 +49,7 @@ public partial class StorageAlerter : BaseAlerterPlugin
 #endif
 
     [AlertMethod]
-    private List<AlertDatatypeItem<StorageHighProgramEraseCycleCountAlert>> EvaluateHighProgramEraseCycleCountAlert(ItemId s, HighProgramEraseCycleCountAlertParameters parameters, HighProgramEraseCycleCountAlertDependencies dependencies, CancellationToken ct) =>
+    private List<AlertDatatypeItem<StorageHighProgramEraseCycleCountAlert>> EvaluateHighProgramEraseCycleCountAlert(ItemId itemId, HighProgramEraseCycleCountAlertParameters parameters, HighProgramEraseCycleCountAlertDependencies dependencies, CancellationToken ct) =>
         dependencies.SmartDynamicInfo
         .GroupBy(ss => ss.ItemId)
         .ToDictionary(ss => ss.Key, ss => ss.OrderBy(s => s.Timestamp.Date))
@@ -75,7 +75,7 @@ public partial class StorageAlerter : BaseAlerterPlugin
         .ToList();
 
     [AlertMethod]
-    private List<AlertDatatypeItem<StorageHighReadActivityAlert>> EvaluateHighReadActivityAlert(ItemId s, HighReadActivityAlertParameters parameters, HighReadActivityAlertDependencies dependencies, CancellationToken ct) =>
+    private List<AlertDatatypeItem<StorageHighReadActivityAlert>> EvaluateHighReadActivityAlert(ItemId itemId, HighReadActivityAlertParameters parameters, HighReadActivityAlertDependencies dependencies, CancellationToken ct) =>
         dependencies.PhysicalDiskDynamicInfo
         .GroupBy(ss => ss.ItemId)
         .ToDictionary(ss => ss.Key, ss => ss.OrderByDescending(s => s.Timestamp.Date))
@@ -104,7 +104,7 @@ public partial class StorageAlerter : BaseAlerterPlugin
         .ToList();
 
     [AlertMethod]
-    private List<AlertDatatypeItem<StorageHighReservedBlockCountsAlert>> EvaluateHighReservedBlockCountsAlert(ItemId s, HighReservedBlockCountsAlertParameters parameters, HighReservedBlockCountsAlertDependencies dependencies, CancellationToken ct) =>
+    private List<AlertDatatypeItem<StorageHighReservedBlockCountsAlert>> EvaluateHighReservedBlockCountsAlert(ItemId itemId, HighReservedBlockCountsAlertParameters parameters, HighReservedBlockCountsAlertDependencies dependencies, CancellationToken ct) =>
         dependencies.SmartDynamicInfo
         .GroupBy(ss => ss.ItemId)
         .ToDictionary(ss => ss.Key, ss => ss.OrderBy(s => s.Timestamp.Date))

@@ -30,23 +30,23 @@ namespace Torritix.TechHub.Plugins
         /// </summary>
         private IEnumerable<(IEnumerable<DiskSample>, IEnumerable<DiskSample>)> FindDiskChangesBetweenCollection(IEnumerable<IEnumerable<DiskSample>> diskGroupedByCollectionIdAndSortedByTime)
         {
-            var disk = diskGroupedByCollectionIdAndSortedByTime.ToArray();
+            var diskGroups = diskGroupedByCollectionIdAndSortedByTime.ToArray();
             var output = new List<(IEnumerable<DiskSample>, IEnumerable<DiskSample>)>();
 
-            for (int i = 1; i < disk.Length; i++)
+            for (int i = 1; i < diskGroups.Length; i++)
             {
                 // Index i - 1 is taken as the current snapshot and i as the prior one, so the
                 // input order must put the newer group first.
-                var currentDisk = disk[i - 1];
-                var priorDisk = disk[i];
+                var currentDisk = diskGroups[i - 1];
+                var priorDisk = diskGroups[i];
 
                 // Blank or whitespace identifiers never count as a change; Except also drops
                 // duplicates, so a part identifier is reported once per pair.
                 var removedDisks = priorDisk.Select(s => s.Data.Eppid).Where(s => !string.IsNullOrWhiteSpace(s)).Except(currentDisk.Select(s => s.Data.Eppid));
                 // Example: prior {A, B}, current {B, C} gives removed {A} and installed {C}.
-                var installedDisk = currentDisk.Select(s => s.Data.Eppid).Where(s => !string.IsNullOrWhiteSpace(s)).Except(priorDisk.Select(s => s.Data.Eppid));
+                var installedDisks = currentDisk.Select(s => s.Data.Eppid).Where(s => !string.IsNullOrWhiteSpace(s)).Except(priorDisk.Select(s => s.Data.Eppid));
 
-                if (removedDisks.Any() || installedDisk.Any())
+                if (removedDisks.Any() || installedDisks.Any())
                 {
                     var removedDiskData = new List<DiskSample>();
                     List<DiskSample> installedDiskData;
@@ -62,9 +62,9 @@ namespace Torritix.TechHub.Plugins
                     }
 
                     installedDiskData = new List<DiskSample>();
-                    if (installedDisk.Any())
+                    if (installedDisks.Any())
                     {
-                        foreach (var installedDiskEppid in installedDisk)
+                        foreach (var installedDiskEppid in installedDisks)
                         {
                             installedDiskData.Add(currentDisk.FirstOrDefault(s => s.Data.Eppid == installedDiskEppid));
                         }
