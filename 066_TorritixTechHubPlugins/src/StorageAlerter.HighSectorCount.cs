@@ -32,8 +32,8 @@ public partial class StorageAlerter
                         && (ssdi.ReallocSectorCount?.RawValue < parameters.ReallocatedSectorCountCeiling);
             });
 
-            // The projection is lazy, so the warning is logged on each enumeration by the caller.
-            IEnumerable<AlertDatatypeItem<StorageReallocatedSectorCountTooHighAlert>> alerts = dynamicSampleCollection.Select(kvp =>
+            // The warning is logged once per alerting disk, when ToList below runs the projection.
+            return dynamicSampleCollection.Select(kvp =>
             {
                 // A blank or missing Eppid is logged but does not stop the alert; the Eppid field
                 // is then null or blank.
@@ -50,8 +50,6 @@ public partial class StorageAlerter
                         ReallocatedSectorCountTooHighThreshold = parameters.ReallocatedSectorCountTooHighThreshold
                     },
                     kvp.Key, DateTimeOffset.UtcNow);
-            });
-
-              return alerts.ToList();
+            }).ToList();
     }
 }

@@ -30,7 +30,7 @@ public partial class StorageAlerter
                 SmartDynamicInfo di = newestSample.Data;
                 bool isSSD = di != null && IsSSD(di);
 
-                // A disk counts as an SSD if any SSD-only SMART field is set (see IsSSD). Anything
+                // A disk counts as an SSD when its Name is "SSD", in any case (see IsSSD). Anything
                 // else never alerts.
                 if (di != null && isSSD)
                 {

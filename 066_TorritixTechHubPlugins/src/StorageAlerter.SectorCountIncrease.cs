@@ -30,8 +30,8 @@ public partial class StorageAlerter
             // hard disks are compared.
             if (String.IsNullOrEmpty(lastSampleOfCollection?.Name)
             || String.IsNullOrEmpty(firstSampleOfCollection?.Name)
-            || IsSSD((SmartDynamicInfo)lastSampleOfCollection!)
-            || IsSSD((SmartDynamicInfo)firstSampleOfCollection!))
+            || IsSSD(lastSampleOfCollection)
+            || IsSSD(firstSampleOfCollection))
             {
                 return false;
             }
