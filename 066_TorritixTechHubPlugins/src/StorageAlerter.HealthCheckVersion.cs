@@ -36,18 +36,18 @@ public partial class StorageAlerter : BaseAlerterPlugin
 
         // This one requires the use of the analytics dependency physicalDiskDynamicInfo.
         return dependencies.PhysicalDiskDynamicInfo
-                        .GroupBy(@do => @do.ItemId)
-                        .ToDictionary(ds => ds.Key, ds => ds.ToList().OrderByDescending(@as => @as.Timestamp))
-                        .Where(a => HighReadActivityAlert(a, parameters))
-                        .Select(ds => new AlertDatatypeItem<StorageHighReadActivityAlert>(new StorageHighReadActivityAlert
+                        .GroupBy(sample => sample.ItemId)
+                        .ToDictionary(group => group.Key, group => group.ToList().OrderByDescending(sample => sample.Timestamp))
+                        .Where(kvp => HighReadActivityAlert(kvp, parameters))
+                        .Select(kvp => new AlertDatatypeItem<StorageHighReadActivityAlert>(new StorageHighReadActivityAlert
                         {
                             AlertTitle = "High Read Activity Alert",
                             AlertCause = $"Disk Activity is high when compared to other disks in this chassis",
                             // This array holds the IDs on which the thresholds were computed and the evaluation was carried out
-                            AlertCauseIDs = [ds.Key],
+                            AlertCauseIDs = [kvp.Key],
 
                             // The value that exceeded the threshold, making the alert
-                            AlertValue = ds.Value.First().ReadActivity,
+                            AlertValue = kvp.Value.First().ReadActivity,
 
                             HealthCheckServiceUrl = Constants.HealthCheckService.getCheckUrl(serviceTag: parameters.HealthCheckServiceTag,
                                                                                      diskablePercentage: Convert.ToInt32(parameters.WarningThreshold * 100),
@@ -74,18 +74,18 @@ public partial class StorageAlerter : BaseAlerterPlugin
 
         // This one requires the use of the analytics dependency SmartDynamicInfo.
         return dependencies.SmartDynamicInfo
-                        .GroupBy(@do => @do.ItemId)
-                        .ToDictionary(ds => ds.Key, ds => ds.ToList().OrderByDescending(@as => @as.Timestamp))
-                        .Where(a => HighReservedBlockCountsAlert(a, parameters))
-                        .Select(ds => new AlertDatatypeItem<StorageHighReservedBlockCountsAlert>(new StorageHighReservedBlockCountsAlert
+                        .GroupBy(sample => sample.ItemId)
+                        .ToDictionary(group => group.Key, group => group.ToList().OrderByDescending(sample => sample.Timestamp))
+                        .Where(kvp => HighReservedBlockCountsAlert(kvp, parameters))
+                        .Select(kvp => new AlertDatatypeItem<StorageHighReservedBlockCountsAlert>(new StorageHighReservedBlockCountsAlert
                         {
                             AlertTitle = "High Reserved Block Counts Alert",
                             AlertCause = $"Predicted least remaining life in this chassis is exceeding configured threashold",
                             // This array holds the IDs on which the thresholds were computed and the evaluation was carried out
-                            AlertCauseIDs = [ds.Key],
+                            AlertCauseIDs = [kvp.Key],
                             
                             // The value that exceeded the threshold, making the alert
-                            AlertValue = (int) ds.Value.First().ReservedBlockCount,
+                            AlertValue = (int) kvp.Value.First().ReservedBlockCount,
 
                             HealthCheckServiceUrl = Constants.HealthCheckService.getCheckUrl(serviceTag: parameters.HealthCheckServiceTag,
                                                                                      diskablePercentage: Convert.ToInt32(parameters.WarningThreshold * 100),

@@ -43,8 +43,8 @@ public partial class StorageAlerter : BaseAlerterPlugin
         // timestamp.
         return
             dependencies.PhysicalDiskDynamicInfo
-                .GroupBy(@do=>@do.ItemId)
-                .ToDictionary(ds => ds.Key, ds => ds.ToList().OrderByDescending( @as => @as.Timestamp))
+                .GroupBy(sample=>sample.ItemId)
+                .ToDictionary(group => group.Key, group => group.ToList().OrderByDescending( sample => sample.Timestamp))
                 .Where(kvp => kvp.Value.First().Field == HighWriteActivityAlertFieldsLabels.VALUE)
                 .Select(kvp => new AlertDatatypeItem<StorageHighWriteActivityAlert>
                 {
@@ -80,8 +80,8 @@ public partial class StorageAlerter : BaseAlerterPlugin
         // here.
         return
             dependencies.SmartDynamicInfo
-                .GroupBy(@do=>@do.ItemId)
-                .ToDictionary(ds => ds.Key, ds => ds.ToList().OrderByDescending( @as => @as.Timestamp))
+                .GroupBy(sample=>sample.ItemId)
+                .ToDictionary(group => group.Key, group => group.ToList().OrderByDescending( sample => sample.Timestamp))
                 .Where(kvp => kvp.Value.Count() >= 2)
                 .Select(kvp => new AlertDatatypeItem<StorageIncreasedFreeFallAlert>
                 {
