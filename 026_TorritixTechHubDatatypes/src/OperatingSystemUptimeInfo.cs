@@ -63,7 +63,7 @@ namespace Torritix.TechHub.Datatypes {
     #endregion
 
   }
-  // OsUptimeErrorCode, the enum of this file, is the C# enum that stands in TechHub.Datatypes.2.cs.
+  // OsUptimeErrorCode, the enum of this file, is the C# enum that stands in TechHub.Datatypes.MoreEnums.cs.
 
   #region Messages
   /// <summary>

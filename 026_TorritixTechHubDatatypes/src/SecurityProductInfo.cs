@@ -47,7 +47,7 @@ namespace Torritix.TechHub.Datatypes {
     #endregion
 
   }
-  // SecurityProductType, the enum of this file, is the C# enum that stands in TechHub.Datatypes.2.cs.
+  // SecurityProductType, the enum of this file, is the C# enum that stands in TechHub.Datatypes.MoreEnums.cs.
 
   #region Messages
   /// <summary>

@@ -54,7 +54,7 @@ namespace Torritix.TechHub.Datatypes {
 
   }
   // The enums RestoreEventType and RestorePointType that this file's descriptor declares are those
-  // of TechHub.Datatypes.2.cs, which stand in the tree already.
+  // of TechHub.Datatypes.MoreEnums.cs, which stand in the tree already.
 
   #region Messages
   [global::System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
