@@ -34,13 +34,13 @@ namespace Torritix.TechHub.Analytics
             await ValidateClientRegisteredAsync(clientAppId, cancellationToken).ConfigureAwait(false);
             // The source is disposed when enumeration ends or the enumerator is disposed, so its
             // token stays valid for the whole stream, not just this call.
-            using var takeTokenSource = await PublicMethodCommonInitialCode(cancellationToken).ConfigureAwait(false);
+            using var linkedTokenSource = await PublicMethodCommonInitialCode(cancellationToken).ConfigureAwait(false);
 
             // The inner query is driven by the token from PublicMethodCommonInitialCode rather
             // than the caller's token directly, and await using disposes the inner enumerator even
             // if the caller stops early.
             await using var e = DataManager.RetrieveDailySavedAnalysisDataWithIdsAsync(datatypeId, itemId,
-                range, takeTokenSource.Token).ConfigureAwait(false).GetAsyncEnumerator();
+                range, linkedTokenSource.Token).ConfigureAwait(false).GetAsyncEnumerator();
             while (await e.MoveNextAsync())
             {
                 var rec = e.Current;
@@ -58,9 +58,9 @@ namespace Torritix.TechHub.Analytics
             [System.Runtime.CompilerServices.EnumeratorCancellation] CancellationToken cancellationToken = default)
         {
             await ValidateClientRegisteredAsync(clientAppId, cancellationToken).ConfigureAwait(false);
-            using var takeTokenSource = await PublicMethodCommonInitialCode(clientAppId, cancellationToken).ConfigureAwait(false);
+            using var linkedTokenSource = await PublicMethodCommonInitialCode(clientAppId, cancellationToken).ConfigureAwait(false);
 
-            await foreach (var rec in DataManager.RetrieveSavedAlertDataForClientAsync(clientAppId, datatypeId, itemId, range, takeTokenSource.Token).ConfigureAwait(false))
+            await foreach (var rec in DataManager.RetrieveSavedAlertDataForClientAsync(clientAppId, datatypeId, itemId, range, linkedTokenSource.Token).ConfigureAwait(false))
             {
                 yield return rec;
             }
@@ -71,11 +71,11 @@ namespace Torritix.TechHub.Analytics
         {
             await ValidateClientRegisteredAsync(clientAppId, cancellationToken).ConfigureAwait(false);
             // This overload also receives the client id, unlike the daily-analysis path.
-            using var takeTokenSource = await PublicMethodCommonInitialCode(clientAppId, cancellationToken).ConfigureAwait(false);
+            using var linkedTokenSource = await PublicMethodCommonInitialCode(clientAppId, cancellationToken).ConfigureAwait(false);
 
             // rowIds goes straight to the data manager, so empty, duplicate or unknown ids get
             // whatever handling it gives them.
-            await using var e = DataManager.RetrieveSavedAlertDataAsync(rowIds, takeTokenSource.Token).ConfigureAwait(false).GetAsyncEnumerator();
+            await using var e = DataManager.RetrieveSavedAlertDataAsync(rowIds, linkedTokenSource.Token).ConfigureAwait(false).GetAsyncEnumerator();
             while (await e.MoveNextAsync())
             {
                 var rec = e.Current;
