@@ -43,10 +43,9 @@ namespace Torritix.TechHub.Analytics
                 range, linkedTokenSource.Token).ConfigureAwait(false).GetAsyncEnumerator();
             while (await e.MoveNextAsync())
             {
-                var rec = e.Current;
                 // Records pass through unchanged and one at a time, so the stream is never
                 // buffered here.
-                yield return rec;
+                yield return e.Current;
             }
         }
 
@@ -78,8 +77,7 @@ namespace Torritix.TechHub.Analytics
             await using var e = DataManager.RetrieveSavedAlertDataAsync(rowIds, linkedTokenSource.Token).ConfigureAwait(false).GetAsyncEnumerator();
             while (await e.MoveNextAsync())
             {
-                var rec = e.Current;
-                yield return rec;
+                yield return e.Current;
             }
         }
     }
