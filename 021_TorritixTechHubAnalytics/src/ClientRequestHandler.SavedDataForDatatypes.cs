@@ -44,13 +44,13 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
         await foreach (var datatypeItem in datatypes.AsAsyncEnumerable())
         {
             var datatypeMetadata = DatatypeMetadataVault.Alert.GetMetadata(datatypeItem.Datatype);
-            var isMostRecent = datatypeMetadata.AlertType == Metadata.Interfaces.AlertType.RealTime;
+            var isRealTime = datatypeMetadata.AlertType == Metadata.Interfaces.AlertType.RealTime;
 
             // RealTime types pass the range bounds as two values, while other types pass the
             // TimeRange. Either way, only the second and third tuple fields go through
             // ResultFilterAsync.
             await foreach (var item in ResultFilterAsync(
-                (isMostRecent
+                (isRealTime
                     ? DataManager.RetrieveSavedAlertDataWithIdsAsync(datatypeMetadata.DatatypeId, datatypeItem.ItemId, range.Start, range.End, ct)
                     : DataManager.RetrieveSavedAlertDataWithIdsAsync(datatypeMetadata.DatatypeId, datatypeItem.ItemId, range, ct))
                     .Select(x => (x.Item2, x.Item3))))
