@@ -420,10 +420,6 @@ public partial class ClientRequestHandler :
     }
 
     /// <summary>
-    /// Managers that are not PluginProxy instances count as ready; only proxies report their actual
-    /// readiness.
-    /// </summary>
-    /// <summary>
     /// The alert parameters of a subscription, which holds them serialized, read as the parameters
     /// type of the subscription's alert datatype; null when it has none.
     /// </summary>
@@ -433,6 +429,10 @@ public partial class ClientRequestHandler :
             : (IAlertParameters)Newtonsoft.Json.JsonConvert.DeserializeObject(subscription.Parameters,
                 (await _alertManager.GetDatatypeMetadataAsync(subscription.DatatypeId, ct).ConfigureAwait(false)).AlertParametersType);
 
+    /// <summary>
+    /// Managers that are not PluginProxy instances count as ready; only proxies report their actual
+    /// readiness.
+    /// </summary>
     private bool IsAnalysisReady() => (_analysisManager as PluginProxy)?.IsReady() ?? true;
     private bool IsAlertReady() => (_alertManager as PluginProxy)?.IsReady() ?? true;
     private void OnBaseInitializedState(object s, InitializationStateEventArgs e) => OnBaseInitialized(e.CurrentState);
