@@ -28,9 +28,9 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
         await ValidateClientRegisteredAsync(clientAppId, cancellationToken).ConfigureAwait(false);
 
         //Setup cancellation
-        using var cancellationRegistration = await PublicMethodCommonInitialCode(clientAppId, cancellationToken).ConfigureAwait(false);
+        using var linkedTokenSource = await PublicMethodCommonInitialCode(clientAppId, cancellationToken).ConfigureAwait(false);
 
-        await foreach(var alertData in DataManager.StreamSavedAlertDataForClientAsync(clientAppId, datatypeId, itemId, range, cancellationRegistration.Token).ConfigureAwait(false))
+        await foreach(var alertData in DataManager.StreamSavedAlertDataForClientAsync(clientAppId, datatypeId, itemId, range, linkedTokenSource.Token).ConfigureAwait(false))
         {
             yield return alertData;
         }
@@ -43,25 +43,25 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
             await ValidateClientRegisteredAsync(clientAppId, cancellationToken).ConfigureAwait(false);
 
             //Setup cancellation
-            using var cancellationRegistration = await PublicMethodCommonInitialCode(clientAppId, cancellationToken).ConfigureAwait(false);
+            using var linkedTokenSource = await PublicMethodCommonInitialCode(clientAppId, cancellationToken).ConfigureAwait(false);
 
-            await foreach(var (result, alJson) in DataManager.StreamSavedAlertDataByRowIdAsync(clientAppId, rowIds, cancellationRegistration.Token).ConfigureAwait(false))
+            await foreach(var (result, alertJson) in DataManager.StreamSavedAlertDataByRowIdAsync(clientAppId, rowIds, linkedTokenSource.Token).ConfigureAwait(false))
             {
                 switch (result)
                 {
                     case IStreamAlertResult.Success:
                         {
-                            yield return (alJson.AlertDatatypeId, new IAlertDatatypeItem(alJson.Id, alJson.AlertDatatypeId, alJson.ClientDeviceId, AlertTypeHelpers.ToAlertType(alJson.ItemType), alJson.Component, alJson.SerialNumber, alJson.State, alJson.Message.JSONFromString(nameof(IAlertDatatypeItem.Message), alJson.Message) ?? default, alJson.LastOccurredTime, alJson.CreatedTime, alJson.ModifiedTime));
+                            yield return (alertJson.AlertDatatypeId, new IAlertDatatypeItem(alertJson.Id, alertJson.AlertDatatypeId, alertJson.ClientDeviceId, AlertTypeHelpers.ToAlertType(alertJson.ItemType), alertJson.Component, alertJson.SerialNumber, alertJson.State, alertJson.Message.JSONFromString(nameof(IAlertDatatypeItem.Message), alertJson.Message) ?? default, alertJson.LastOccurredTime, alertJson.CreatedTime, alertJson.ModifiedTime));
                             break;
                         }
-                    case IStreamAlertResult.NotFound result_not_found:
+                    case IStreamAlertResult.NotFound notFound:
                         {
-                            Warning($"Stream alert datatype item for row id: {result_not_found.RowId} was not found");
+                            Warning($"Stream alert datatype item for row id: {notFound.RowId} was not found");
                             break;
                         }
-                    case IStreamAlertResult.Failure result_failure:
+                    case IStreamAlertResult.Failure failure:
                         {
-                            Warning($"Failed to stream alert datatype item for row id: {result_failure.RowId}");
+                            Warning($"Failed to stream alert datatype item for row id: {failure.RowId}");
                             break;
                         }
                     default:
@@ -82,9 +82,9 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
         await ValidateClientRegisteredAsync(clientAppId, cancellationToken).ConfigureAwait(false);
 
         //Setup cancellation
-        using var cancellationRegistration = await PublicMethodCommonInitialCode(clientAppId, cancellationToken).ConfigureAwait(false);
+        using var linkedTokenSource = await PublicMethodCommonInitialCode(clientAppId, cancellationToken).ConfigureAwait(false);
 
-        await foreach(var alertData in DataManager.RetrieveSavedAlertDataForClientAsync(clientAppId, datatypeId, itemId, range, cancellationRegistration.Token).ConfigureAwait(false))
+        await foreach(var alertData in DataManager.RetrieveSavedAlertDataForClientAsync(clientAppId, datatypeId, itemId, range, linkedTokenSource.Token).ConfigureAwait(false))
         {
             yield return alertData;
         }
