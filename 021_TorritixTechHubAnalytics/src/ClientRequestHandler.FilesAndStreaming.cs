@@ -95,11 +95,11 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
 		// error even while a stream is active.
 		await base.ValidateIsNotStreamingAsync().ConfigureAwait(false);
 
-		var getSelectorMetadata = await _dataManager.GetSelectorMetadataAsync(datatypeSelector, ct).ConfigureAwait(false);
+		var selectorMetadata = await _dataManager.GetSelectorMetadataAsync(datatypeSelector, ct).ConfigureAwait(false);
 
 		// The selector metadata sent with the request comes from the data manager, not from the
 		// caller.
-		var httpResponse = await _dataTransferServer.SendRequestAndDataToClientAsync(clientAppId, datatypeSelector, ClientRequestType.DatatypeItems.FullRetrieval, getSelectorMetadata.DatatypeItemMetadataList, ct).ConfigureAwait(false);
+		var httpResponse = await _dataTransferServer.SendRequestAndDataToClientAsync(clientAppId, datatypeSelector, ClientRequestType.DatatypeItems.FullRetrieval, selectorMetadata.DatatypeItemMetadataList, ct).ConfigureAwait(false);
 
 		var itemsJson = await httpResponse.Content.ReadAsStringAsync(ct).ConfigureAwait(false);
 
@@ -112,8 +112,7 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
 		{
 			// Each element is converted only when the consumer asks for the next item, so a
 			// malformed element surfaces partway through enumeration.
-			var item = JsonSerializationHelper.FromJsonElement<DatatypeItem>(jsonElement);
-			yield return item;
+			yield return JsonSerializationHelper.FromJsonElement<DatatypeItem>(jsonElement);
 		}
 	}
 
@@ -249,10 +248,10 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
 
 		// The alert manager returns metadata, which the data manager then turns into the typed
 		// configuration object.
-		var m = await _alertManager.GetAlertConfigurationAsync(clientAppId, datatypeId, ct)
+		var metadata = await _alertManager.GetAlertConfigurationAsync(clientAppId, datatypeId, ct)
 			.ConfigureAwait(false);
 
-		return await _dataManager.ConvertMetadataToDatatypeItemAsync<IAlertDatatypeConfigurationData>(m, ct);
+		return await _dataManager.ConvertMetadataToDatatypeItemAsync<IAlertDatatypeConfigurationData>(metadata, ct);
 	}
 
 	#region Data Streaming
@@ -275,8 +274,7 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
 
 	public async Task<bool> EndStreamingDataAsync(DataLimits writeLimits, Guid? deviceGuid, bool crashClient, CancellationToken ct)
 	{
-		var writeSuccessful = await _dataReporting.EndStreamingDataAsync(writeLimits, deviceGuid, crashClient, ct).ConfigureAwait(false);
-		return writeSuccessful;
+		return await _dataReporting.EndStreamingDataAsync(writeLimits, deviceGuid, crashClient, ct).ConfigureAwait(false);
 	}
 
 	public async Task SendStreamItemsAsync(Guid streamId, IEnumerable<DatatypeItem> items, Sif sif, CancellationToken ct)
