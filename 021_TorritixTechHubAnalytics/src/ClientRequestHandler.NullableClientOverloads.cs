@@ -63,10 +63,10 @@ public partial class ClientRequestHandler : BaseClientRequestHandler<IDataManage
         // configuration yields an empty sequence.
         return this.DataManager.GetConfigurationsAsync(false, $"requestor/{this._pluginIdentity}", ct).Where(p => p.AssociatedClientApplications.Any(c=>c.Id==clientAppId)).Take(1).SelectMany(_ =>
         {
-            var iad = this.DataManager.GetRegisteredDatatype(datatypeId);
+            var registeredDatatype = this.DataManager.GetRegisteredDatatype(datatypeId);
             // Realtime datatypes are queried by their start and end instants, all others by the
             // range object itself.
-            return ResultFilterAsync(iad.IsRealtime ? this.DataManager.RetrieveSavedAlertDataForClientAsync(clientAppId!, iad.DatatypeId, itemId, range.Start, range.End, ct) : this.DataManager.RetrieveSavedAlertDataForClientAsync(clientAppId!, iad.DatatypeId, itemId, range, ct));
+            return ResultFilterAsync(registeredDatatype.IsRealtime ? this.DataManager.RetrieveSavedAlertDataForClientAsync(clientAppId!, registeredDatatype.DatatypeId, itemId, range.Start, range.End, ct) : this.DataManager.RetrieveSavedAlertDataForClientAsync(clientAppId!, registeredDatatype.DatatypeId, itemId, range, ct));
         });
     }
 #endregion
