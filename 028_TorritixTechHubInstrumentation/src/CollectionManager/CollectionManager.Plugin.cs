@@ -75,7 +75,7 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
     }
   }
 
-#if CLASHING_COPY // A second copy of CollectDatatypeHelperAsync; its callers match the one in CollectionManager__Plugin_API_.cs.
+#if CLASHING_COPY // A second copy of CollectDatatypeHelperAsync; its callers match the one in CollectionManager.PluginApi.cs.
   // Returns cached data when fresh enough, otherwise runs one on-demand collection. Returns null
   // when nothing could be obtained.
   private async Task<List<(Int64, ICollectionDatatypeItem)>?> CollectDatatypeHelperAsync(DatatypeId datatypeId, ItemId itemId, TimeSpan maximumAge, ClientAppId clientAppId, CancellationToken ct)
