@@ -327,7 +327,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
         }
     }
 
-    // Left out: clashes with the copy in InstrumentationDataManager.4.cs, which CollectionRequestData and the ScheduleRequests columns match.
+    // Left out: clashes with the copy in InstrumentationDataManager.RequestLoading.cs, which CollectionRequestData and the ScheduleRequests columns match.
 #if CLASHING_COPY
     /// <inheritdoc/>
     public async IAsyncEnumerable<CollectionRequestData> LoadCollectionRequestsAsync([EnumeratorCancellation] CancellationToken cancellationToken)
@@ -512,7 +512,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
         }
     }
 
-    // Left out: clashes with the copy in InstrumentationDataManager.5.cs, which CollectionRequestData and the ScheduleRequests columns match.
+    // Left out: clashes with the copy in InstrumentationDataManager.Retrievals.cs, which CollectionRequestData and the ScheduleRequests columns match.
 #if CLASHING_COPY
     /// <inheritdoc/>
     public async IAsyncEnumerable<CollectionRequestData> RetrieveCollectionRequestAsync(
@@ -600,7 +600,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
         => RetrieveSavedCollectionDataWithIdsAsync(datatypeId, itemId, from, to, cancellationToken)
             .Select(x => x.Item2);
 
-    // Left out: clashes with the copy in InstrumentationDataManager.8.cs, which reads the InstrumentationResults columns that the tables hold.
+    // Left out: clashes with the copy in InstrumentationDataManager.SavedDataWithIds.cs, which reads the InstrumentationResults columns that the tables hold.
 #if CLASHING_COPY
     /// <inheritdoc/>
     public async IAsyncEnumerable<(long rowId, ICollectionDatatypeItem item)> RetrieveSavedCollectionDataWithIdsAsync(

@@ -32,7 +32,7 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
 {
     #region Collection
 
-    // Left out: clashes with the copy in InstrumentationDataManager.5.cs, which gives one row id per item in their order, as the callers zip them.
+    // Left out: clashes with the copy in InstrumentationDataManager.Retrievals.cs, which gives one row id per item in their order, as the callers zip them.
 #if CLASHING_COPY
     public async IAsyncEnumerable<long> RetrieveCollectionDataIdsAsync(DatatypeId datatypeId, IEnumerable<ICollectionDatatypeItem> items, [System.Runtime.CompilerServices.EnumeratorCancellation] CancellationToken cancellationToken)
     {
