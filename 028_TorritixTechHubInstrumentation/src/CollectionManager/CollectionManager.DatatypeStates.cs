@@ -100,7 +100,7 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
         {
             try
             {
-                if ((await ((IDatatypeStatePersistence)_instrumentationDm)
+                if ((await _instrumentationDm
                         .UpdateDatatypeStateAsync(datatypeId, state, cancellationToken)) == false)
                 {
                     throw new DtpException("The admin state change was not persisted to the DB");
@@ -354,14 +354,14 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
             try
             {
                 // Get the state from the database.  If a state is not found, save it to the database
-                var state = await ((IDatatypeStatePersistence)_instrumentationDm)
+                var state = await _instrumentationDm
                     .LoadDatatypeStateAsync(metadata.DatatypeId, cancellationToken);
 
                 // A missing or invalid stored state is written once with the metadata default and
                 // that default is used from here on.
                 if (!state.IsValid())
                 {
-                    await ((IDatatypeStatePersistence)_instrumentationDm).SaveIfNotFoundDatatypeStateAsync(
+                    await _instrumentationDm.SaveIfNotFoundDatatypeStateAsync(
                         metadata.DatatypeId, metadata.Name, metadata.Version, metadata.DefaultState, cancellationToken);
 
                     state = metadata.DefaultState;
@@ -521,18 +521,16 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
     {
         // The retention duration must be read before plugins start, since everything after this
         // depends on the data manager being ready.
-        var retentionDuration =
-            await ((IDataManagement)_instrumentationDm)
+        _retentionDuration =
+            await _instrumentationDm
                 .GetRetentionDurationAsync();
 
-        _retentionDuration = retentionDuration;
-
         // Scan and Start plugins
-        var plugin = StartPlugins();
+        var plugins = StartPlugins();
 
         // Plugins are registered for metadata aggregation before restrictions and the scheduler
         // are initialized, so those steps can see the available datatypes.
-        InitializePluginState(plugin);
+        InitializePluginState(plugins);
 
         await InitializeDatatypeCollectionRestrictionsAsync().ConfigureAwait(false);
 
@@ -573,13 +571,13 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
     private List<ICollector> StartPlugins()
     {
         // Plugins are found by file name pattern, so only assemblies named like these are loaded.
-        var agentPluginSourceHelper = new AgentPluginSourceHelper(_log, "Torritix.TechHub.Plugins.*Collector.dll");
-        var agentPluginSourceHelper1 = new AgentPluginSourceHelper(_log, "Torritix.TechHub.Plugins.*Plugin.dll");
+        var collectorSourceHelper = new AgentPluginSourceHelper(_log, "Torritix.TechHub.Plugins.*Collector.dll");
+        var pluginSourceHelper = new AgentPluginSourceHelper(_log, "Torritix.TechHub.Plugins.*Plugin.dll");
 
         var frameworkPluginManager = ((IPluginManagerExposer)AgentInstance.Current).PluginManager;
         var plugins = frameworkPluginManager.LoadPluginsFromSources<IAgentPlugin>(
-            agentPluginSourceHelper,
-            agentPluginSourceHelper1).Cast<IFrameworkPlugin>().ToList();
+            collectorSourceHelper,
+            pluginSourceHelper).Cast<IFrameworkPlugin>().ToList();
 
         foreach (var plugin in plugins.Cast<IAgentPlugin>())
         {

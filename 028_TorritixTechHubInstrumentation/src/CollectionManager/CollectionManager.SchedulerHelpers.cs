@@ -410,11 +410,11 @@ namespace Torritix.TechHub.Instrumentation.CollectionManager
                 }
             }
 
-            private bool ForceRemove(RequestKey k)
+            private bool ForceRemove(RequestKey key)
             {
                 // False only when another caller already removed the key; a failure while stopping
                 // the removed request is logged and still counts as removed.
-                if (!_activeCollectionRequests.TryRemove(k, out CollectionRequest? removedRequest))
+                if (!_activeCollectionRequests.TryRemove(key, out CollectionRequest? removedRequest))
                 {
                     return false;
                 }

@@ -257,13 +257,11 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
         {
             // Only requests stored under ItemId.All count here; a request for a specific item is
             // not returned.
-            IEnumerable<ClientAppId>? requesters = _collectionRequests.TryGetValue(new RequestKey(datatypeId,
-                                                                                                  ItemId.All),
-                                                                                   out Dictionary<ClientAppId, CollectionRequest>? d)
-                ? SnapshotKeys(d)
+            return _collectionRequests.TryGetValue(new RequestKey(datatypeId,
+                                                                  ItemId.All),
+                                                   out Dictionary<ClientAppId, CollectionRequest>? requests)
+                ? SnapshotKeys(requests)
                 : Enumerable.Empty<ClientAppId>();
-
-            return requesters;
         }
 
         /// <summary>
@@ -273,22 +271,20 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
         {
             // A client that requested both the item and ItemId.All appears twice; the result is
             // not de-duplicated.
-            IEnumerable<ClientAppId> requesters = _collectionRequests.TryGetValue(new RequestKey(datatypeId, itemId),
-                                                                                  out Dictionary<ClientAppId, CollectionRequest>? d)
-                                                      ? SnapshotKeys(d).Concat(GetRequestorsForDatatype(datatypeId))
-                                                      : GetRequestorsForDatatype(datatypeId);
-
-            return requesters;
+            return _collectionRequests.TryGetValue(new RequestKey(datatypeId, itemId),
+                                                   out Dictionary<ClientAppId, CollectionRequest>? requests)
+                       ? SnapshotKeys(requests).Concat(GetRequestorsForDatatype(datatypeId))
+                       : GetRequestorsForDatatype(datatypeId);
         }
 
         /// <summary>
         /// Copies the client app ids of an inner requests dictionary under its lock.
         /// </summary>
-        private static List<ClientAppId> SnapshotKeys(Dictionary<ClientAppId, CollectionRequest> d)
+        private static List<ClientAppId> SnapshotKeys(Dictionary<ClientAppId, CollectionRequest> requests)
         {
-            lock (d)
+            lock (requests)
             {
-                return d.Keys.ToList();
+                return requests.Keys.ToList();
             }
         }
     } // Scheduler
