@@ -86,11 +86,11 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
 
             // Parameters are rebuilt per item because each query binds that item's own ItemId and
             // Timestamp alongside the shared datatype.
-            var param1 = await CreateParameterAsync("DatatypeId", datatypeId, token);
-            var param2 = await CreateParameterAsync("ItemId", item.ItemId, token);
-            var param3 = await CreateParameterAsync("Timestamp", item.Timestamp, token);
+            var datatypeParam = await CreateParameterAsync("DatatypeId", datatypeId, token);
+            var itemParam = await CreateParameterAsync("ItemId", item.ItemId, token);
+            var timestampParam = await CreateParameterAsync("Timestamp", item.Timestamp, token);
 
-            var parameters = new (IDbDataParameter? Param, string Operator)[] { (param1, "="), (param2, "="), (param3, "=") }
+            var parameters = new (IDbDataParameter? Param, string Operator)[] { (datatypeParam, "="), (itemParam, "="), (timestampParam, "=") }
             .Where(p => p is not { Param: null, Operator: null }).ToArray();
 
             using var record = await _instrumentationResults.ReadRecordStreamAsync(parameters, "AND", token);
