@@ -346,8 +346,7 @@ namespace Torritix.TechHub.Instrumentation.CollectionManager
             {
                 // Each key holds at most one request per client, so this yields at most one
                 // request per key. The list is empty when the client has none.
-                var value = _collectionRequests.Select(kvp => kvp.Value).Where(kvp => kvp.ContainsKey(clientAppId)).Select(kvp => kvp[clientAppId]).ToList();
-                return value;
+                return _collectionRequests.Select(kvp => kvp.Value).Where(requests => requests.ContainsKey(clientAppId)).Select(requests => requests[clientAppId]).ToList();
             }
 
 
