@@ -38,8 +38,7 @@ public class EventDataSerializer
         // receiver tell "no data" apart from serialized data.
         if (eventData != null)
         {
-            var serializedEventData = JsonConvert.SerializeObject(eventData, _jsonSerializerSettings);
-            return serializedEventData;
+            return JsonConvert.SerializeObject(eventData, _jsonSerializerSettings);
         }
 
         return null;
