@@ -42,7 +42,7 @@ public sealed partial class CollectionManager
         /// <summary>
         /// Used by ValidateTemporalParams, which runs only for scheduled requests.
         /// </summary>
-        private readonly TimeSpan MimimumCollectionInterval = TimeSpan.FromSeconds(1f);
+        private readonly TimeSpan MinimumCollectionInterval = TimeSpan.FromSeconds(1f);
         private readonly TimeSpan MimimumCollectionDuration = TimeSpan.FromSeconds(1f);
 
         [JsonIgnore]

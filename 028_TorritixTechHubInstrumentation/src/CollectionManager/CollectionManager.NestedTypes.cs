@@ -68,10 +68,10 @@ namespace Torritix.TechHub.Instrumentation.CollectionManager
                 TimeSpan duration,
                 TimeSpan maximumInterval)
             {
-                if (interval < MimimumCollectionInterval)
+                if (interval < MinimumCollectionInterval)
                 {
                     throw new Configuration.InvalidIntervalException(
-                        $"The specified collection interval {interval} is shorter than {MimimumCollectionInterval} second(s).");
+                        $"The specified collection interval {interval} is shorter than {MinimumCollectionInterval} second(s).");
                 }
 
                 // An interval above the maximum is still accepted; the request then yields a
