@@ -33,13 +33,12 @@ namespace Torritix.TechHub.Plugins
             var samples = ConvertSamples(dependencies, fromTime, toTime);
 
             // The first context holds the "on" (AC) sessions and the second the "off" (battery)
-            // sessions, despite the variable names; teleState covers time seen only through
-            // service heartbeats.
-            var (disconectContext, connectContext, teleState) = StateTimeEstimationHelper.Estimate(fromTime, toTime, samples, interval, TraceEstimation);
+            // sessions; teleState covers time seen only through service heartbeats.
+            var (acContext, batteryContext, teleState) = StateTimeEstimationHelper.Estimate(fromTime, toTime, samples, interval, TraceEstimation);
 
             // Extending the active condition calculation to include the teleState duration
-            var onAcHours = (float)disconectContext.Sessions.Sum(s => s.EstimatedLength.TotalHours);
-            var onBattHours = (float)connectContext.Sessions.Sum(s => s.EstimatedLength.TotalHours);
+            var onAcHours = (float)acContext.Sessions.Sum(s => s.EstimatedLength.TotalHours);
+            var onBattHours = (float)batteryContext.Sessions.Sum(s => s.EstimatedLength.TotalHours);
             var teleHours = (float)(teleState?.Sessions.Sum(s => s.EstimatedLength.TotalHours) ?? 0);
             // Total on-time adds AC, battery and heartbeat-only time, so it is still meaningful
             // when no power samples exist.
@@ -56,7 +55,7 @@ namespace Torritix.TechHub.Plugins
 
             // Only battery sessions are binned, floored to whole minutes; for example a
             // 59.9-minute session lands in the bin from 30 to 59 minutes.
-            var statistics = NumericalMeasureHelper.ComputeStatistics(connectContext.Sessions.Select(s => Math.Floor(s.EstimatedLength.TotalMinutes)));
+            var statistics = NumericalMeasureHelper.ComputeStatistics(batteryContext.Sessions.Select(s => Math.Floor(s.EstimatedLength.TotalMinutes)));
 
             return new BatterySessionAnalysis()
             {
@@ -64,8 +63,8 @@ namespace Torritix.TechHub.Plugins
                 HoursOnAc = onAcHours,
                 HoursOnBattery = onBattHours,
 
-                NumberOfAcInsertion = disconectContext.TransitionCount,
-                NumberOfBatterySession = connectContext.Sessions.Count(),
+                NumberOfAcInsertion = acContext.TransitionCount,
+                NumberOfBatterySession = batteryContext.Sessions.Count(),
                 BatterySession0To30Mins = NumericalMeasureHelper.SumInRange(statistics.Distribution, 0, 30 - 1),
                 BatterySession31MinsTo1Hr = NumericalMeasureHelper.SumInRange(statistics.Distribution, 30, 60 - 1),
                 BatterySession1HrTo2Hrs = NumericalMeasureHelper.SumInRange(statistics.Distribution, 60, 120 - 1),
