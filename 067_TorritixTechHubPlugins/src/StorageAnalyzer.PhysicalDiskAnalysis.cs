@@ -88,7 +88,7 @@ namespace Torritix.TechHub.Plugins
 
             // Averages fall back to 0 when no sample has the field, so here "no data" and a real 0
             // look the same.
-            PhysicalDiskAnalysis result = new PhysicalDiskAnalysis
+            return new PhysicalDiskAnalysis
             {
                 IdleTimePercentageAvg = idleTimeValues != null && idleTimeValues.Any() ? (float)idleTimeValues.Average() : 0,
                 ReadTimePercentageAvg = readTimeValues != null && readTimeValues.Any() ? (float)readTimeValues.Average() : 0,
@@ -98,7 +98,6 @@ namespace Torritix.TechHub.Plugins
                 AvgDiskMSPerRead = samples.OrderByDescending(x => x.Timestamp).First().Data?.AvgDiskMSPerRead,
                 AvgDiskMSPerWrite = samples.OrderByDescending(x => x.Timestamp).First().Data?.AvgDiskMSPerWrite,
             };
-            return result;
         }
     }
 }

@@ -97,7 +97,7 @@ namespace Torritix.TechHub.Plugins
             // temperatures is non-empty here, so sampleCount is at least 1 and the percentage
             // divisions cannot divide by zero.
             int sampleCount = temperatures.Count();
-            SmartAnalysis result = new SmartAnalysis
+            return new SmartAnalysis
             {
                 TemperatureAverage = (float?)tempStats.Average,
 
@@ -115,7 +115,6 @@ namespace Torritix.TechHub.Plugins
                 SataSmartLatestInfo = (smartSamples?.OrderByDescending(x => x.Timestamp).FirstOrDefault())?.Data,
                 NvmeSmartLatestInfo = (nvmeSamples?.OrderByDescending(x => x.Timestamp).FirstOrDefault())?.Data
             };
-            return result;
         }
     }
 }

@@ -77,7 +77,7 @@ namespace Torritix.TechHub.Plugins
             
             // FreePercent is built from PercentIdleTime, not from a free-space field, so this
             // statistic reflects idle time despite its name.
-            IEnumerable<int>? freeSpacePctValues = samples.Where(x => x.Data.PercentIdleTime != null)
+            IEnumerable<int>? idleTimePctValues = samples.Where(x => x.Data.PercentIdleTime != null)
                                                           .Select(x => (int)x.Data.PercentIdleTime!.Value);
             IEnumerable<int>? busyPctValues = samples.Where(x => x.Data.PercentBusyTime != null)
                                                      .Select(x => (int)x.Data.PercentBusyTime!.Value);
@@ -86,13 +86,13 @@ namespace Torritix.TechHub.Plugins
             
             // Each statistic is null rather than zero when no sample carries that field, so
             // consumers can tell "no data" from a real zero.
-            LogicalDriveAnalysis result = new LogicalDriveAnalysis
+            return new LogicalDriveAnalysis
             {
-                FreePercent = freeSpacePctValues != null && freeSpacePctValues.Any() ? new()
+                FreePercent = idleTimePctValues != null && idleTimePctValues.Any() ? new()
                 {
-                    Average = (float)freeSpacePctValues.Average(),
-                    Maximum = (float)freeSpacePctValues.Max(),
-                    Minimum = (float)freeSpacePctValues.Min()
+                    Average = (float)idleTimePctValues.Average(),
+                    Maximum = (float)idleTimePctValues.Max(),
+                    Minimum = (float)idleTimePctValues.Min()
                 }: null,
 
                 BusyPercent = busyPctValues != null && busyPctValues.Any() ? new()
@@ -111,7 +111,6 @@ namespace Torritix.TechHub.Plugins
                                                                   .First().Data?.FreeSpaceInMB
                 }: null
             };
-            return result;
         }
     }
 }
