@@ -221,19 +221,19 @@ namespace Torritix.TechHub.Plugins
                 Processors = { kvp.Value.Processors.Select(p => new ProcessorPerformance
                 {
                     Name = p.Name,
-                    PercentC1Time = ReadCounterValue<ulong>(p.Counters[0]),
-                    PercentC2Time = ReadCounterValue<ulong>(p.Counters[1]),
-                    PercentC3Time = ReadCounterValue<ulong>(p.Counters[2]),
-                    PercentIdleTime = ReadCounterValue<ulong>(p.Counters[3]),
-                    PercentProcessorTime = ReadCounterValue<ulong>(p.Counters[4]),
-                    CurrentClockSpeedMHz = (kvp.Value.CupIndex != 0 ||
+                    PercentC1Time = ReadCounterValue<ulong>(p.Counters[C1TimeCounterIndex]),
+                    PercentC2Time = ReadCounterValue<ulong>(p.Counters[C2TimeCounterIndex]),
+                    PercentC3Time = ReadCounterValue<ulong>(p.Counters[C3TimeCounterIndex]),
+                    PercentIdleTime = ReadCounterValue<ulong>(p.Counters[IdleTimeCounterIndex]),
+                    PercentProcessorTime = ReadCounterValue<ulong>(p.Counters[ProcessorTimeCounterIndex]),
+                    CurrentClockSpeedMHz = (kvp.Value.CpuIndex != 0 ||
                         p.ProcessorIndex < 0 || p.ProcessorIndex >= freqArray?.Length) ? null : freqArray?[p.ProcessorIndex],
-                    CoreParking = ReadCounterValue<ulong>(p.Counters[5]),
-                    PercentInterruptsPerSecond = ReadCounterValue<ulong>(p.Counters[6]),
-                    PercentInterruptTime = ReadCounterValue<ulong>(p.Counters[7]),
-                    PercentUtilization = ReadCounterValue<ulong>(p.Counters[8]),
-                    PercentPerformanceLimit = ReadCounterValue<ulong>(p.Counters[9]),
-                    PercentProcessorPerformance = ReadCounterValue<ulong>(p.Counters[10])
+                    CoreParking = ReadCounterValue<ulong>(p.Counters[CoreParkingCounterIndex]),
+                    PercentInterruptsPerSecond = ReadCounterValue<ulong>(p.Counters[InterruptsPerSecondCounterIndex]),
+                    PercentInterruptTime = ReadCounterValue<ulong>(p.Counters[InterruptTimeCounterIndex]),
+                    PercentUtilization = ReadCounterValue<ulong>(p.Counters[UtilizationCounterIndex]),
+                    PercentPerformanceLimit = ReadCounterValue<ulong>(p.Counters[PerformanceLimitCounterIndex]),
+                    PercentProcessorPerformance = ReadCounterValue<ulong>(p.Counters[ProcessorPerformanceCounterIndex])
                 })}
             });
         }
@@ -272,11 +272,9 @@ namespace Torritix.TechHub.Plugins
         /// <returns></returns>
         public IEnumerable<(ItemId ItemId, CpuDynamicPowerData Data)> GetCpuDynamicPowerData(ItemId itemId)
         {
-            var port = _socPower ?? new List<ISocPower>();
-
             // The item id uses the socket Id, for example "Cpu_0". The list is built eagerly, so
             // every value is read during this call.
-            return port.Select(socket => (new ItemId($"Cpu_{(socket.Id)}"), socket))
+            return (_socPower ?? new List<ISocPower>()).Select(socket => (new ItemId($"Cpu_{(socket.Id)}"), socket))
                 .Where(socket => itemId.IsAll || itemId == socket.Item1)
                 .Select(socket =>
                 {

@@ -55,9 +55,9 @@ namespace Torritix.TechHub.Plugins
             _osPerfQuery.CollectData();
 
             // Widens the uint counter values to the ulong fields and keeps null as null.
-            static ulong? toUint64<T>(T? value) where T : struct => value != null ? (ulong)Convert.ToUInt64(value) : null;
+            static ulong? toUint64<T>(T? value) where T : struct => value != null ? Convert.ToUInt64(value) : null;
 
-            var data = new List<CollectionDatatypeItem<OSSystemPerf>>()
+            return new List<CollectionDatatypeItem<OSSystemPerf>>()
             {
                 new CollectionDatatypeItem<OSSystemPerf>(new()
                 {
@@ -71,8 +71,6 @@ namespace Torritix.TechHub.Plugins
                     FileWriteOperationsPerSec = toUint64(ReadCounterValue<uint>(PerfCounterIndex.FileWriteOperationsPerSec))
                 }, OsPerfItemId, DateTimeOffset.UtcNow)
             };
-
-            return data;
         }
 
 
@@ -106,7 +104,7 @@ namespace Torritix.TechHub.Plugins
         {
             try
             {
-                return (T)_counterMap[index].ReadValue<T>();
+                return _counterMap[index].ReadValue<T>();
             }
             catch (Exception ex)
             {

@@ -284,7 +284,7 @@ namespace Torritix.TechHub.Plugins
         /// <summary>
         /// CurrentClockSpeed comes from WMI at start and is not refreshed later.
         /// </summary>
-        record CpuMisc(int CupIndex, uint? CurrentClockSpeed, List<ProcessorMisc> Processors);
+        record CpuMisc(int CpuIndex, uint? CurrentClockSpeed, List<ProcessorMisc> Processors);
 
         #endregion
     }
