@@ -150,7 +150,7 @@ public partial class GraphicsAnalyzer
             .Where(d => d.HasValue);
         // Each zero share divides by all samples of the device, e.g. 5 of 20 gives 25; the list is
         // never empty because grouping only creates keys that have samples.
-        var result = new NvidiaGraphicsAnalysis()
+        return new NvidiaGraphicsAnalysis()
         {
             GpuUtilization = CreateNumericalStatistics(gpuUtilizationStats),
             GpuUtilization0InPct = dynamicData.Count(d => (d.Data.GpuUtilization ?? 0) == 0) * 100f / dynamicData.Count,
@@ -174,8 +174,6 @@ public partial class GraphicsAnalyzer
                     / fanSpeedValues.Count()
                 ),
         };
-
-        return result;
     }
 
     [AnalysisDependencies]

@@ -141,7 +141,7 @@ public partial class GraphicsAnalyzer
 
         // Zero share is relative to every sample of the device, e.g. 3 zero or missing readings
         // out of 12 gives 25.
-        var result = new AmdGraphicsAnalysis()
+        return new AmdGraphicsAnalysis()
         {
             GpuUtilization = CreateNumericalStatistics(gpuUtilizationStats),
             GpuUtilization0InPct = dynamicData.Count(d => (d.Data.Usage ?? 0) == 0) * 100f / dynamicData.Count,
@@ -157,8 +157,6 @@ public partial class GraphicsAnalyzer
                     / fanSpeedValues.Count()
                 ),
         };
-
-        return result;
     }
 
     [AnalysisDependencies]
