@@ -107,22 +107,22 @@ namespace Torritix.TechHub.Plugins
         {
             public Doable Otherwise;
 
-            internal OtherWise(bool b, string statement, AnalysisTrace trace)
+            internal OtherWise(bool isMet, string statement, AnalysisTrace trace)
             {
-                Otherwise = new Doable(b, statement, trace);
+                Otherwise = new Doable(isMet, statement, trace);
             }
 
             public class Doable
             {
-                private bool _bool;
+                private bool _isMet;
 
                 private string _statement;
 
                 private AnalysisTrace _trace;
 
-                internal Doable(bool b, string statement, AnalysisTrace trace)
+                internal Doable(bool isMet, string statement, AnalysisTrace trace)
                 {
-                    _bool = b;
+                    _isMet = isMet;
                     _statement = statement;
                     _trace = trace;
                 }
@@ -133,7 +133,7 @@ namespace Torritix.TechHub.Plugins
                 /// </summary>
                 public void Do(Action action)
                 {
-                    if (_bool == false)
+                    if (_isMet == false)
                     {
                         return;
                     }
@@ -151,22 +151,22 @@ namespace Torritix.TechHub.Plugins
 
         public class Doable
         {
-            private bool _bool;
+            private bool _isMet;
 
             private string _statement;
 
             private AnalysisTrace _trace;
 
-            internal Doable(bool b, string statement, AnalysisTrace trace)
+            internal Doable(bool isMet, string statement, AnalysisTrace trace)
             {
-                _bool = b;
+                _isMet = isMet;
                 _statement = statement;
                 _trace = trace;
             }
 
             public OtherWise Do(Action action)
             {
-                if (_bool == true)
+                if (_isMet == true)
                 {
                     _trace.Add("When " + _statement + " {");
                     _trace.IncIndent();
@@ -177,7 +177,7 @@ namespace Torritix.TechHub.Plugins
 
                 // The returned object carries the negated condition, so chaining Otherwise runs
                 // the complement branch under the same statement text.
-                return new OtherWise(!_bool, _statement, _trace);
+                return new OtherWise(!_isMet, _statement, _trace);
             }
         }
 
