@@ -66,7 +66,7 @@ namespace Torritix.TechHub.Plugins
 
             // The sum is also kept for average and standard deviation, since both divide it by the
             // count.
-            if (_summerize || _average || _stdDev)
+            if (_summarize || _average || _stdDev)
             {
                 var summationOld = _summation;
                 _summation += value;
@@ -116,9 +116,9 @@ namespace Torritix.TechHub.Plugins
                     StringBuilder equation = new StringBuilder();
                     _samples.ForEach((v) =>
                     {
-                        var tmp = v - _stats.Average.Value;
+                        var diff = v - _stats.Average.Value;
 
-                        diffSquareSum += tmp * tmp;
+                        diffSquareSum += diff * diff;
 
                         equation.Append($"{(equation.Length > 0 ? "+" : "")}({v}-{_stats.Average})^2");
                     });
@@ -141,7 +141,7 @@ namespace Torritix.TechHub.Plugins
                                        bool enableRange = false,
                                        bool enableStdDev = false)
         {
-            _summerize = enableSum;
+            _summarize = enableSum;
             _average = enableAvg;
             _range = enableRange;
             _stdDev = enableStdDev;
@@ -153,7 +153,7 @@ namespace Torritix.TechHub.Plugins
             Reset();
         }
 
-        private bool _summerize = false;
+        private bool _summarize = false;
 
         private bool _average = false;
 
@@ -267,7 +267,7 @@ namespace Torritix.TechHub.Plugins
 
                 // Every percentage bin is recomputed on each sample, because the total count has
                 // grown. For example, after 4 samples with 1 in a bin, that bin reads 25%.
-                bin.Percentage = bin.Count * 100f / (float) _sampleCount;
+                bin.Percentage = bin.Count * 100f / _sampleCount;
             });
 
             _odrList.ForEach((bin) =>

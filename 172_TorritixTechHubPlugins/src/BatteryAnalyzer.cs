@@ -46,9 +46,7 @@ namespace Torritix.TechHub.Plugins
             var dataInRange = dependencies.DynamicData?.Where(sample => sample.Timestamp != default && sample.Timestamp >= fromTime && sample.Timestamp <= toTime && (isAnyItem || sample.ItemId == itemId)).ToList();
 
             // Each sample item gets its own BatteryAnalysisProcess sharing this plugin's log.
-            var result = AnalysisProcessHelper.PerformAnalysis<BatteryDynamicData, BatteryAnalysis>(dataInRange, item => new BatteryAnalysisProcess(item, _log));
-
-            return result;
+            return AnalysisProcessHelper.PerformAnalysis<BatteryDynamicData, BatteryAnalysis>(dataInRange, item => new BatteryAnalysisProcess(item, _log));
         }
 
         [AnalysisDependencies]
