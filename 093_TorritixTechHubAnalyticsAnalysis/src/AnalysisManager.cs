@@ -159,27 +159,27 @@ namespace Torritix.TechHub.Analytics.AnalysisManager
             try
             {
                 RunningAnalysisKey lockIdAll = new(datatypeId, ItemId.All, AnalysisType.Daily, date);
-                RunningAnalysisKey? lockIdSpeciifc = itemId.IsSpecific ? new(datatypeId, itemId, AnalysisType.Daily, date) : null;
+                RunningAnalysisKey? lockIdSpecific = itemId.IsSpecific ? new(datatypeId, itemId, AnalysisType.Daily, date) : null;
                 bool waited = false;
                 // The specific-item lock is taken before the all-items lock, the same order the
                 // weekly and monthly runs use. Keeping one order means two requests for the same
                 // key pair cannot each hold one lock while waiting for the other.
-                using (lockIdSpeciifc is not null ? AcquireRunningAnalysis(lockIdSpeciifc, ct, out waited) : null)
+                using (lockIdSpecific is not null ? AcquireRunningAnalysis(lockIdSpecific, ct, out waited) : null)
                 {
                     // A cached result is only looked at when it can be current: either another
                     // caller held this lock and has just finished (waited), or the day is in the
                     // past and its analysis is final. A first caller for today always runs a fresh
                     // analysis.
-                    if (lockIdSpeciifc is not null && (waited || isNotToday))
+                    if (lockIdSpecific is not null && (waited || isNotToday))
                     {
-                        var re = await GetCachedDailyAnalysisAsync(cacheKey, clientAppId, datatypeId, itemId, fromTime, toTime, ct);
+                        var cached = await GetCachedDailyAnalysisAsync(cacheKey, clientAppId, datatypeId, itemId, fromTime, toTime, ct);
                         // An empty cached result is treated as a miss, so it falls through to the
                         // all-items lock and, if needed, to a fresh run rather than returning
                         // nothing.
-                        if (re.Any())
+                        if (cached.Any())
                         {
                             _log!.Debug(fulfillingWhat + " from a concurrently ran analysis");
-                            return re;
+                            return cached;
                         }
                     }
 
@@ -191,11 +191,11 @@ namespace Torritix.TechHub.Analytics.AnalysisManager
                         // run.
                         if (waited || isNotToday)
                         {
-                            var re = await GetCachedDailyAnalysisAsync(cacheKey, clientAppId, datatypeId, itemId, fromTime, toTime, ct);
-                            if (re.Any())
+                            var cached = await GetCachedDailyAnalysisAsync(cacheKey, clientAppId, datatypeId, itemId, fromTime, toTime, ct);
+                            if (cached.Any())
                             {
                                 _log!.Debug(fulfillingWhat + " from a concurrently ran analysis");
-                                return re;
+                                return cached;
                             }
                         }
 
