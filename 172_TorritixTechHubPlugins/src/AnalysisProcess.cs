@@ -105,7 +105,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         private
-        void OnTraceMessgaeReceived(String message)
+        void OnTraceMessageReceived(String message)
         {
             _trace.Add(message);
         }
@@ -142,7 +142,7 @@ namespace Torritix.TechHub.Plugins
                 {
                     try
                     {
-                        _traceList.Add(new FieldTracer(field, this, OnTraceMessgaeReceived));                        
+                        _traceList.Add(new FieldTracer(field, this, OnTraceMessageReceived));                        
                     }
                     catch (Exception ex)
                     {
