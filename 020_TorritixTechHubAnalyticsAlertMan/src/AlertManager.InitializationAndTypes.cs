@@ -127,7 +127,7 @@ public partial class AlertManager
                     foreach (var datatypeId in profile.DatatypeIds.Where(d => datatypeToStateCollection.ContainsKey(d)))
                     {
                         var metadata = AvailableDatatypeMetadata
-                            .FirstOrDefault(m => (GuidIdentifier<DatatypeId>)m.DatatypeId == datatypeId)!;
+                            .FirstOrDefault(m => m.DatatypeId == datatypeId)!;
 
                         // If several running profiles list the same datatype, the last one
                         // enumerated sets the ClientAppId.
@@ -190,7 +190,7 @@ public partial class AlertManager
             //
             // If this is from one of my datatype, do my processing.
             //
-            if ((GuidIdentifier<DatatypeId>)datatypeId == (GuidIdentifier<DatatypeId>)_datatypeId)
+            if (datatypeId == _datatypeId)
             {
                 //
                 // Without this the tasks data managers will wait for us.
@@ -221,8 +221,8 @@ public partial class AlertManager
             // Two rules count as equal when their datatype types resolve to the same DatatypeId,
             // even if the Type objects differ; GetHashCode hashes that same id, which keeps the
             // two methods consistent.
-            return (GuidIdentifier<DatatypeId>)GetDatatypeId(x.DatatypeType)
-                == (GuidIdentifier<DatatypeId>)GetDatatypeId(y.DatatypeType);
+            return GetDatatypeId(x.DatatypeType)
+                == GetDatatypeId(y.DatatypeType);
         }
 
         public int GetHashCode([DisallowNull] DependencyRulesBase obj)

@@ -63,7 +63,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
 
         // Update the Analytics.NDS
         // Serialize parameters
-        var parametersString = parameters == null ? (string?)null : JsonConvert.SerializeObject(parameters);
+        var parametersString = parameters == null ? null : JsonConvert.SerializeObject(parameters);
         _log.Debug("SubscribeForAlertsInternalAsync ParametersString: " + parametersString);
         // The subscription is stamped with the current UTC time together with the requested
         // duration.

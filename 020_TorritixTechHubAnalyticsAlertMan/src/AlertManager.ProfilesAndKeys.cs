@@ -67,7 +67,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
         {
             ValidateDataManagerDependency();
 
-            foreach (IConfigurationProfile profile in (await ((IConfigurationProfilePersistence)_analyticsDm).LoadConfigurationProfilesAsync(ct).ConfigureAwait(false))
+            foreach (IConfigurationProfile profile in (await _analyticsDm.LoadConfigurationProfilesAsync(ct).ConfigureAwait(false))
                                                                 .Where(p => p.State == ProfileState.Enabled))
             {
                 // A failing profile is logged and skipped, and the remaining profiles are still

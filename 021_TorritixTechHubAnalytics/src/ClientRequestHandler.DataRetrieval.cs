@@ -277,7 +277,7 @@ public partial class ClientRequestHandler
         // Passes a null client id, so the data manager query is not tied to the caller.
         // clientAppId is used only for the registration check above. The cast to ClientAppId?
         // picks the nullable overload.
-        return await DataManager.RetrieveAnalysisDataRowIdsAsync((ClientAppId?)null, datatypeId, itemId, range, retrievalOption, cts.Token).ConfigureAwait(false);
+        return await DataManager.RetrieveAnalysisDataRowIdsAsync(null, datatypeId, itemId, range, retrievalOption, cts.Token).ConfigureAwait(false);
     }
 
 // Left out: these members stand, in the form their callers match, in the other ClientRequestHandler pieces.
@@ -326,6 +326,6 @@ public partial class ClientRequestHandler
         await ValidateClientRegisteredAsync(clientAppId, cancellationToken).ConfigureAwait(false);
         using var cts = await PublicMethodCommonInitialCode(cancellationToken).ConfigureAwait(false);
         // A null client id means the data manager is not given the caller's id for this lookup.
-        return await DataManager.RetrieveAlertDataRowIdsAsync((ClientAppId?)null, datatypeId, itemId, range, retrievalOption, cts.Token).ConfigureAwait(false);
+        return await DataManager.RetrieveAlertDataRowIdsAsync(null, datatypeId, itemId, range, retrievalOption, cts.Token).ConfigureAwait(false);
     }
 }

@@ -53,7 +53,7 @@ namespace Torritix.TechHub.Instrumentation.UserProcess
                     // id to match the event's long.
                     if ((reason == SessionChangeEventType.SessionDisconnect ||
                          reason == SessionChangeEventType.SessionTerminated) &&
-                        sessionId == unchecked((long)Program.SessionId))
+                        sessionId == unchecked(Program.SessionId))
                     {
                         Log.Info($"stop user process due to current session (id: {Program.SessionId}) is "+
                             $"{(reason == SessionChangeEventType.SessionDisconnect ? "disconnected":"destructed")}");

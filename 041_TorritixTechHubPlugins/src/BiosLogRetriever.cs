@@ -230,7 +230,7 @@ namespace Torritix.TechHub.Plugins
                 uint eventCode = DecodeEntry(instance.Type, instance.RawBuffer, out string description);
                 // Passing a null separator to string.Join concatenates the hex pairs with nothing
                 // between them.
-                _log.Trace($"name: {name}, eventCode: {eventCode}, desc: {description}, raw: {string.Join((string?)null, instance.RawBuffer.Select(b => string.Format("{0:x2}", b)))}");
+                _log.Trace($"name: {name}, eventCode: {eventCode}, desc: {description}, raw: {string.Join(null, instance.RawBuffer.Select(b => string.Format("{0:x2}", b)))}");
 
                 var attributes = new Torritix.TechHub.Datatypes.BiosLogAttributes
                 {

@@ -182,7 +182,7 @@ public class CpuAnalyzer : BaseAnalyzerPlugin
                 if (percentProcessorTimeProcessorPerformance.ProcessorPerformance is not null)
                 {
                     logicalCpuAnalysis.UsageStatistics.Latest =
-                        (float?)percentProcessorTimeProcessorPerformance.ProcessorPerformance
+                        percentProcessorTimeProcessorPerformance.ProcessorPerformance
                             .PercentProcessorTime;
                 }
             }
@@ -222,7 +222,7 @@ public class CpuAnalyzer : BaseAnalyzerPlugin
             StandardDeviation = statisticsResult.StandardDeviation is null
                 ? null
                 : (float)statisticsResult.StandardDeviation,
-            Latest = (int?)sample.FirstOrDefault()
+            Latest = sample.FirstOrDefault()
         };
 
         // Each bucket is a share of all throttle samples, and integer throttle values make the
@@ -476,7 +476,7 @@ public class CpuAnalyzer : BaseAnalyzerPlugin
         // Fraction of the maximum clock not reached, truncated toward zero. Example: frac 2400,
         // total 3000 gives 100*600/3000 = 20. 100u * (total - frac) is computed in uint and wraps
         // if the difference exceeds about 42.9 million MHz.
-        return (int)((float)(100u * (total - frac)) / (float)total);
+        return (int)(100u * (total - frac) / (float)total);
     }
 
     #endregion

@@ -658,7 +658,7 @@ public class BsodRetriever : DebugExProperty, IBsodRetriever
             }
 
             // allocate array required for all load addresses
-            long driversLen = (long)bytesNeeded / IntPtr.Size;
+            long driversLen = bytesNeeded / IntPtr.Size;
             nint[] drvAddress = new nint[driversLen];
             uint bytesAllocated = bytesNeeded;
             // Drivers that load between the two calls can make the list larger than the buffer.

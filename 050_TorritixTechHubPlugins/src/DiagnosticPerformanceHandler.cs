@@ -161,7 +161,7 @@ namespace Torritix.TechHub.Plugins
             protected static bool GetPropertiesContext<T>(T input, out T output)
             {
                 output = input;
-                return (object?)output != null;
+                return output != null;
             }
         }
         

@@ -227,7 +227,7 @@ namespace Torritix.TechHub.Plugins
                 ret.Severity = severity;
             }
 
-            ret.OriginalRecordId = (long)sample.System.EventRecordID;
+            ret.OriginalRecordId = sample.System.EventRecordID;
             ret.Name = sample.AppName;
             ret.AppVersion = sample.AppVersion;
             ret.AppTimeStamp = sample.AppTimeStamp;
@@ -382,7 +382,7 @@ namespace Torritix.TechHub.Plugins
                 ret.Severity = severity;
             }
 
-            ret.OriginalRecordId = (long)sample.System.EventRecordID;
+            ret.OriginalRecordId = sample.System.EventRecordID;
             ret.Name = sample.AppName;
             ret.AppVersion = sample.AppVersion;
             ret.ProcessId = $"0x{sample.ProcessId:x}";

@@ -87,7 +87,7 @@ public class LidStateCollector : BaseCollectorPlugin {
     public override void OnStart() {
         using var _ = DebugEx.TraceEntryAndExit();
         try {
-            var pluginManager = ((IPluginManagerExposer)_agent).PluginManager;
+            var pluginManager = _agent.PluginManager;
             var pluginInstance = pluginManager.FindPlugin<ISystemNotificationSupport>();
             // Without the notification plugin no listener is registered, and the collector still
             // answers requests with the last known state and an empty queue.

@@ -163,7 +163,7 @@ namespace Torritix.TechHub.Plugins
                         // zero total (static info missing) or an available value at or above the
                         // total adds no usage sample. Example: total 8 GiB and available 2 GiB
                         // gives (8 - 2) * 100 / 8 = 75%.
-                        this._allUsageInPct.Add((float)(this._totalSizeInBytes - mem.AvailableMemoryInBytes.Value) * 100 / (float)this._totalSizeInBytes);
+                        this._allUsageInPct.Add((float)(this._totalSizeInBytes - mem.AvailableMemoryInBytes.Value) * 100 / _totalSizeInBytes);
                     }
 
                     // The inner cast to long truncates toward zero, so 37.9% is stored as 37 and
@@ -172,7 +172,7 @@ namespace Torritix.TechHub.Plugins
                     if (this._totalSizeInBytes > 0)
                     {
                         this._allAvailablePercentageInPct.Add(
-                            (float)(long)((float)mem.AvailableMemoryInBytes.Value * 100 / (float)this._totalSizeInBytes));
+                            (long)((float)mem.AvailableMemoryInBytes.Value * 100 / _totalSizeInBytes));
                     }
                 }
             }

@@ -68,7 +68,7 @@ namespace Torritix.TechHub.Plugins
                         ? displayBrightness.ACBrightness
                         : displayBrightness.DCBrightness;
 
-                    return (uint?)brightness;
+                    return brightness;
                 }
 
                 // Reached only when DeviceIoControl fails; the error code is taken before logging

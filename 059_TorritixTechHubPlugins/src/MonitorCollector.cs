@@ -33,7 +33,7 @@ namespace Torritix.TechHub.Plugins
         /// Looked up once per instance; OnMonitorInfoChanged uses it to announce that all
         /// MonitorInfo items have changed.
         /// </summary>
-        private readonly DatatypeId _monitorInfoDatatypeId = ((IDatatypeMetadataCollection)DatatypeMetadataVault.Collection).GetDatatypeId("MonitorInfo");
+        private readonly DatatypeId _monitorInfoDatatypeId = DatatypeMetadataVault.Collection.GetDatatypeId("MonitorInfo");
 
         public MonitorCollector(IAgent agent) : base(LogId)
         {

@@ -53,7 +53,7 @@ public partial class StorageAlerter : BaseAlerterPlugin
         dependencies.SmartDynamicInfo
         .GroupBy(ss => ss.ItemId)
         .ToDictionary(ss => ss.Key, ss => ss.OrderBy(s => s.Timestamp.Date))
-        .Where(kvp => kvp.Value.First().Data is SmartDynamicInfo ssInfo && IsSSD(ssInfo) && ssInfo.ProgramEraseCycleCount?.Normal is not null and >= 0 && (ulong?)ssInfo.ProgramEraseCycleCount.Normal <= parameters.HighProgramEraseCycleCountThresholdInNormalizedValue)
+        .Where(kvp => kvp.Value.First().Data is SmartDynamicInfo ssInfo && IsSSD(ssInfo) && ssInfo.ProgramEraseCycleCount?.Normal is not null and >= 0 && ssInfo.ProgramEraseCycleCount.Normal <= parameters.HighProgramEraseCycleCountThresholdInNormalizedValue)
         .Select(kvp =>
         {
             var eppid = dependencies.SmartStaticInfo.FirstOrDefault(ss => ss.ItemId == kvp.Key)?.Data?.Eppid;

@@ -91,23 +91,23 @@ namespace Torritix.TechHub.Plugins
                 FreePercent = idleTimePctValues != null && idleTimePctValues.Any() ? new()
                 {
                     Average = (float)idleTimePctValues.Average(),
-                    Maximum = (float)idleTimePctValues.Max(),
-                    Minimum = (float)idleTimePctValues.Min()
+                    Maximum = idleTimePctValues.Max(),
+                    Minimum = idleTimePctValues.Min()
                 }: null,
 
                 BusyPercent = busyPctValues != null && busyPctValues.Any() ? new()
                 {
                     Average = (float)busyPctValues.Average(),
-                    Maximum = (float)busyPctValues.Max(),
-                    Minimum = (float)busyPctValues.Min()
+                    Maximum = busyPctValues.Max(),
+                    Minimum = busyPctValues.Min()
                 }: null,
 
                 FreeSpaceInMB = freeSpaceMbValues != null && freeSpaceMbValues.Any() ? new()
                 {
                     Average = (float)freeSpaceMbValues.Average(),
-                    Maximum = (float)freeSpaceMbValues.Max(),
-                    Minimum = (float)freeSpaceMbValues.Min(),
-                    Latest = (float?)samples.OrderByDescending(x => x.Timestamp)
+                    Maximum = freeSpaceMbValues.Max(),
+                    Minimum = freeSpaceMbValues.Min(),
+                    Latest = samples.OrderByDescending(x => x.Timestamp)
                                                                   .First().Data?.FreeSpaceInMB
                 }: null
             };

@@ -133,7 +133,7 @@ namespace Torritix.TechHub.Plugins
                         {
                             // Every raw code is recorded, including unknown ones, so
                             // CharacteristicValues can be longer than Characteristics.
-                            info.Info.CharacteristicValues.Add((uint?)key);
+                            info.Info.CharacteristicValues.Add(key);
                             if (_biosCharacteristics.TryGetValue(key, out var biosCharKeyValue))
                             {
                                 info.Info.Characteristics.Add(biosCharKeyValue);

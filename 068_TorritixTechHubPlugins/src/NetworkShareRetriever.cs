@@ -55,7 +55,7 @@ namespace Torritix.TechHub.Plugins
                             Path = share.Path,
                             Description = share.Remark,
                             ActiveConnections = (uint)share.CurrentUsers,
-                            IsAdministrative = (share.ShareType == 0x80000000) || (((uint)share.ShareType & 0xFF) == 3),
+                            IsAdministrative = (share.ShareType == 0x80000000) || ((share.ShareType & 0xFF) == 3),
                             Capability = { capability }
                         }
                     });

@@ -295,7 +295,7 @@ public class OperatingSystemInfoRetriever : DebugExProperty, IOperatingSystemInf
                 Countrycode = RegionInfo.CurrentRegion.TwoLetterISORegionName,
                 CountryName = RegionInfo.CurrentRegion.EnglishName,
                 Platform = Environment.OSVersion.Platform.ToString(),
-                MaximumOsMemoryInGigabytes = (float)(totalPhysicalRamAmountSizeInKB / 1024 / 1024),
+                MaximumOsMemoryInGigabytes = totalPhysicalRamAmountSizeInKB / 1024 / 1024,
                 IsUserAccessControlDisabled = ReadIntegerValueFromRegistry(UacRegistryPath, "enablelua") == 0,
                 IsSystemRestorePointEnabled = restoreSessionInterval == 1,
                 UserLocale = (uint?)CultureInfo.CurrentCulture?.LCID,

@@ -93,7 +93,7 @@ namespace Torritix.TechHub.Plugins
             // access throws UnavailablePluginDependencyException, which is not cached, so a later
             // access to _cps.Value tries again.
             _cps = new Lazy<ICommonPlatformServices>(() =>
-                ((IPluginManagerExposer)_agent).PluginManager.FindPluginsByType<ICommonPlatformServices>(PluginResolution.AllRunning)?.FirstOrDefault()
+                _agent.PluginManager.FindPluginsByType<ICommonPlatformServices>(PluginResolution.AllRunning)?.FirstOrDefault()
                 ?? throw new UnavailablePluginDependencyException("ICommonPlatformServices is not ready - the CPS cannot be resolved."), LazyThreadSafetyMode.PublicationOnly);
 
             #region SystemboardRetriever

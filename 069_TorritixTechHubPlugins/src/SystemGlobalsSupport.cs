@@ -245,8 +245,8 @@ public class SystemGlobalsSupport : IAgentPlugin, ISystemGlobalsProvider, IIniti
                 // That type must have a parameterless constructor and implement
                 // IMetadataProvider<ICollectionDatatypeMetadata>, otherwise this throws and the
                 // catch below ends parser registration.
-                DatatypeId datatypeId = (
-                    (IDatatypeMetadata)(Activator.CreateInstance(attr.DatatypeType) as IMetadataProvider<ICollectionDatatypeMetadata>)!.Metadata).DatatypeId;
+                DatatypeId datatypeId =
+                    (Activator.CreateInstance(attr.DatatypeType) as IMetadataProvider<ICollectionDatatypeMetadata>)!.Metadata.DatatypeId;
 
                 // Add to our dictionary
                 if (!_parserMap.ContainsKey(datatypeId))

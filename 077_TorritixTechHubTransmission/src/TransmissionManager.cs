@@ -442,7 +442,7 @@ namespace Torritix.TechHub.Transmission
 
             // RealTime items keep "now" as their persisted action time because they are not placed
             // in a bucket.
-            var eventCreateTimeDateTimeOffset = (DateTimeOffset)now;
+            var eventCreateTimeDateTimeOffset = now;
             _log.Info($"{(data.Configuration.Priority != Priority.Realtime ? "" : "Not ")}Adding TID \"{dataUnit.Id}\" to local queue as the priority is {data.Configuration.Priority}");
             // RealTime items are not put in the in-memory queue. They are persisted and then
             // transmitted directly below.

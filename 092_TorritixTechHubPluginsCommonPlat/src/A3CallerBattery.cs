@@ -650,7 +650,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
 
             // AX is used as the length. If it exceeds the returned buffer, Substring throws
             // ArgumentOutOfRangeException. NUL bytes inside that length are removed.
-            return Encoding.ASCII.GetString(bufferReturned).Substring(0, (int)buffer.W.Ax).Replace("\0", string.Empty);
+            return Encoding.ASCII.GetString(bufferReturned).Substring(0, buffer.W.Ax).Replace("\0", string.Empty);
         }
 
         /// <summary>

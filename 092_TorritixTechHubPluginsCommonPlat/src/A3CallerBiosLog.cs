@@ -95,8 +95,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                 // Send A3 and assign AX register with result
                 ushort ax = _caller.SendA3CmdRetVal(
                        0x53,
-                       (byte)254,
-                       (byte)0);
+                       254,
+                       0);
 
                 int timeoutCounter = 0;
                 // Retry until Success
@@ -105,8 +105,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                     // Log not cleared. Send A3 again and check AX register
                     ax = _caller.SendA3CmdRetVal(
                        0x53,
-                       (byte)254,
-                       (byte)0);
+                       254,
+                       0);
 
                     timeoutCounter++;
                     Thread.Sleep(1000);
@@ -166,7 +166,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                     // AX = 0 and requesting Power events
                     if (buffer.W.Ax == 0 && pwrEvent)
                     {
-                        progressCodes.Add((UInt16)buffer.H.Cl);
+                        progressCodes.Add(buffer.H.Cl);
                     }
                     else
                     { // AX != 0 or requesting Others
@@ -205,7 +205,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                 var buffer = new Regs();
                 buffer.H.Al = 0xA3;
                 buffer.H.Ah = 0x53;
-                buffer.H.Bl = (byte)0x00;
+                buffer.H.Bl = 0x00;
                 buffer.W.Cx = setCode;
                 buffer.H.Bh = (byte)index;
                 buffer.D.Ecx = 16;

@@ -60,7 +60,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
             var ret = _caller.SendA3CmdRetVal(
                 (byte)InfoSource.ChargerInfo,
                 (byte)RequestedDataCodeCharger.SmartBatteryChargerStatusCommand,
-                (byte)0);
+                0);
             // Only 0xFFFF is checked here, so 0xFFFE would come back as a status bit pattern. The
             // 16-bit value gives a 16-bit BitArray.
             if (ret == 0xFFFF)
@@ -84,7 +84,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             (ushort AxRetVal, ushort BxRetVal) val = _caller.SendA3CmdRetAxBxVal(
                 (byte)InfoSource.AdaptorInfo,
-                (byte)0,
+                0,
                 (byte)request);
 
             ushort ret = val.AxRetVal;

@@ -194,7 +194,7 @@ internal class A3CallerMisc : IMisc
                 // Get the string without the null terminating character
                 string dataString = Encoding.UTF8.GetString(DataTablestring, 0, nullTerminatorIndex);
                 // BL, BH and ECX are read from the registers as firmware left them after the call.
-                InstalledItemStatus item = new InstalledItemStatus((uint)regs.H.Bl, (uint)regs.H.Bh, regs.D.Ecx, dataString);
+                InstalledItemStatus item = new InstalledItemStatus(regs.H.Bl, regs.H.Bh, regs.D.Ecx, dataString);
                 list.Add(item);
             }
 

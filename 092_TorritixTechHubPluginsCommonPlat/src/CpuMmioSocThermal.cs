@@ -39,7 +39,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
             var value = _proc.Run(() => GetValue(() => _cpuMmioCaller.PrimaryPlane0Temperature));
             // The value is cast to int before float. A failed read, which GetValue reports as
             // null, gives null here.
-            return value == null ? null : (float)(int)value;
+            return value == null ? null : (int)value;
         }
 
         public uint? GetGTTemperatureBelowOffset()

@@ -120,7 +120,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                 dockTelemetryJsonDataLength = BitConverter.ToUInt16(buffer, 0);
                 // The length is capped at the buffer size minus the 2-byte header, so a reported
                 // length of 9000 reads only 8190 bytes and never runs past the buffer.
-                return Encoding.UTF8.GetString(buffer, 2, (int)Math.Min((uint)dockTelemetryJsonDataLength, _dockBufferSizeBytes - 2));
+                return Encoding.UTF8.GetString(buffer, 2, (int)Math.Min(dockTelemetryJsonDataLength, _dockBufferSizeBytes - 2));
             }
             catch (Exception ex)
             {

@@ -28,7 +28,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
             _caller = ecMmioCaller;
             // Locations outside the lookup table map to index 255 instead of throwing, so the
             // constructor accepts any location and requests carry 255 as the battery id.
-            _batteryIndex = (uint)(BatteryIndexLUT.ContainsKey(location) ? BatteryIndexLUT[location] : 255);
+            _batteryIndex = BatteryIndexLUT.ContainsKey(location) ? BatteryIndexLUT[location] : 255;
             BatteryLocation = location;
             _log = log;
         }

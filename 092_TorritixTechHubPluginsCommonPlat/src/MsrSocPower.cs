@@ -109,7 +109,7 @@ public partial class MsrSocPower : ISocPower
     {
         // This shares a cache key with GetIAEnergy, so the power and energy queries see the same
         // sample. If the cache hands back an unchanged reading, the rate computed below is 0.
-        var energyStatus = (uint?)CpsCache.CacheGetOrUpdate<uint?>(this, ("Pp0EnergyStatus", this.Id), _ =>
+        var energyStatus = CpsCache.CacheGetOrUpdate<uint?>(this, ("Pp0EnergyStatus", this.Id), _ =>
         {
             return this.GetPp0EnergyStatus();
         });
@@ -185,7 +185,7 @@ public partial class MsrSocPower : ISocPower
 
     public uint? GetPsys()
     {
-        var energyStatus = (uint?)CpsCache.CacheGetOrUpdate<uint?>(this, ("PkgEnergyStatus", this.Id), _ =>
+        var energyStatus = CpsCache.CacheGetOrUpdate<uint?>(this, ("PkgEnergyStatus", this.Id), _ =>
         {
             return this.GetPkgEnergyStatus();
         });
@@ -212,7 +212,7 @@ public partial class MsrSocPower : ISocPower
 
     public uint? IntegratedGfx()
     {
-        var energyStatus = (uint?)CpsCache.CacheGetOrUpdate<uint?>(this, ("Pp1EnergyStatus", this.Id), _ =>
+        var energyStatus = CpsCache.CacheGetOrUpdate<uint?>(this, ("Pp1EnergyStatus", this.Id), _ =>
         {
             return this.GetPp1EnergyStatus();
         });
@@ -259,7 +259,7 @@ public partial class MsrSocPower : ISocPower
 
     public uint? GetPlatform()
     {
-        var energyStatus = (uint?)CpsCache.CacheGetOrUpdate<uint?>(this, ("PlatformEnergy", this.Id), _ =>
+        var energyStatus = CpsCache.CacheGetOrUpdate<uint?>(this, ("PlatformEnergy", this.Id), _ =>
         {
             return this.GetPlatformEnergyCounter();
         });

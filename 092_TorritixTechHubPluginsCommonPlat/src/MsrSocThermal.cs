@@ -55,7 +55,7 @@ public class MsrSocThermal : ISocThermal
     public uint? GetPackageTemperatureBelowOffset()
     {
         byte? result = _proc.Run(() => GetValue(() => _msrTappCaller.PackageThermalStatus.PackageTemperature));
-        return result == null ? null : (uint?)result.Value;
+        return result == null ? null : result.Value;
     }
 
     public int? GetTjMax()

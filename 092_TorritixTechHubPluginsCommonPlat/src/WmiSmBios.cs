@@ -222,7 +222,7 @@ public class WmiSmBios : ISmBios
                     }
                     else if (table.Type == 126)
                     {
-                        var handle = (ushort)table.Handle;
+                        var handle = table.Handle;
                         // If several type 126 structures appear, the last one read decides the
                         // flag.
                         _isPortableBatteryActive = (handle & PortableBatteryHandleMask) == PortableBatteryHandleMask;

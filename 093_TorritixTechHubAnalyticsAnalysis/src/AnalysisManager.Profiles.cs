@@ -114,7 +114,7 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
 
             // The data manager is cast to IConfigurationProfilePersistence. If it does not
             // implement that interface, the cast throws and the outer catch logs it.
-            var legacyProfiles = await ((IConfigurationProfilePersistence)_analyticsDm).LoadConfigurationProfilesAsync(ct).ConfigureAwait(false);
+            var legacyProfiles = await _analyticsDm.LoadConfigurationProfilesAsync(ct).ConfigureAwait(false);
             foreach (var prof in legacyProfiles.Where(p => p.State == ProfileState.Enabled))
             {
                 // A failure in one profile is logged and skipped, so the remaining enabled

@@ -169,12 +169,12 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
                 if (typeof(T) == typeof(uint) || typeof(T) == typeof(int) || typeof(T) == typeof(bool))
                 {
                     // Use DWord for 32-bit integers (uint, int, bool)
-                    _key.SetValue(valueName, value is uint u ? unchecked((int)u) : (object)value, RegistryValueKind.DWord);
+                    _key.SetValue(valueName, value is uint u ? unchecked((int)u) : value, RegistryValueKind.DWord);
                 }
                 else if (typeof(T) == typeof(ulong) || typeof(T) == typeof(long))
                 {
                     // Use QWord for 64-bit integers (ulong, long)
-                    _key.SetValue(valueName, value is ulong ul ? unchecked((long)ul) : (object)value, RegistryValueKind.QWord);
+                    _key.SetValue(valueName, value is ulong ul ? unchecked((long)ul) : value, RegistryValueKind.QWord);
                 }
                 else
                 {

@@ -552,7 +552,7 @@ public sealed class WorkflowDataManager :
                 .ConfigureAwait(false);
 
             // Begin transaction
-            using Transaction transaction = await ((IDataStoreTransactionalSupport)_dataStore).BeginTransactionAsync(cancellationToken)
+            using Transaction transaction = await _dataStore.BeginTransactionAsync(cancellationToken)
                                                                                              .ConfigureAwait(false);
 
             async Task PersistDatatypeResultsAsync(Transaction transaction,
@@ -590,7 +590,7 @@ public sealed class WorkflowDataManager :
                     resultParameter.Value = resultRowId;
                     datatypeParameter.Value = datatypeResults.Key;
 
-                    await ((IDataStoreTransactionalSupport)_dataStore).CreateRecordAsync(transaction, table, values, ct)
+                    await _dataStore.CreateRecordAsync(transaction, table, values, ct)
                                                                       .ConfigureAwait(false);
                 }
             }
@@ -620,7 +620,7 @@ public sealed class WorkflowDataManager :
 
                 List<IDbDataParameter> values = [workflowParameter, resultParameter, datatypeParameter];
 
-                await ((IDataStoreTransactionalSupport)_dataStore).CreateRecordAsync(transaction, table, values, ct).ConfigureAwait(false);
+                await _dataStore.CreateRecordAsync(transaction, table, values, ct).ConfigureAwait(false);
             }
             // Persist all result types
             foreach (KeyValuePair<DatatypeId, HashSet<long>> datatypeResults in workflowResult
@@ -668,7 +668,7 @@ public sealed class WorkflowDataManager :
             }
 
             // Ready to commit all changes to the database
-            await ((IDataStoreTransactionalSupport)_dataStore).CommitAsync(transaction, ct).ConfigureAwait(false);
+            await _dataStore.CommitAsync(transaction, ct).ConfigureAwait(false);
 
             // The buffer entry is removed only after a successful commit. If the commit fails, the
             // entry remains and Persist can be called again.

@@ -90,7 +90,7 @@ namespace Torritix.TechHub.Plugins
                 // should last one week in standby. Example: 50000 mWh / 168 = 297 mWh per hour
                 // after integer truncation. Only the first battery sample is used, and a missing
                 // capacity reads as zero.
-                int acceptablePowerConsumptionPerHour = (int)(dependencies.BatteryStaticData.First().Data.DesignCapacityInmWh.GetValueOrDefault() / 168);
+                int acceptablePowerConsumptionPerHour = dependencies.BatteryStaticData.First().Data.DesignCapacityInmWh.GetValueOrDefault() / 168;
                 // A capacity below 168 mWh, or none at all, truncates to zero; such sessions are
                 // skipped rather than flagged, since every drain would exceed a zero limit.
                 if(acceptablePowerConsumptionPerHour == 0)

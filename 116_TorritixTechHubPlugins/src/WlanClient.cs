@@ -58,7 +58,7 @@ public class WlanClient : IDisposable {
                 long listIterator = ifaceList.ToInt64() + Marshal.SizeOf(header);
 
                 WlanInterface[] interfaceInfoList = new WlanInterface[(int)header.NumberOfItems];
-                for (int i = 0; i < (long)header.NumberOfItems; i++) {
+                for (int i = 0; i < header.NumberOfItems; i++) {
                     PInvoke.WlanApi.WlanInterfaceInfo info = (PInvoke.WlanApi.WlanInterfaceInfo)Marshal.PtrToStructure(new IntPtr(listIterator), typeof(PInvoke.WlanApi.WlanInterfaceInfo));
                     listIterator += Marshal.SizeOf(info);
 

@@ -73,7 +73,7 @@ public class TelemetryPlugin: ITelemetryPlugin
         _telemetryUtility = new TelemetryUtility(_log);
         errorDataRepository = new ErrorDataJsonRepository(_log);
 
-        IPluginManagerExposer pluginManagerExposer = (IPluginManagerExposer)_agent;
+        IPluginManagerExposer pluginManagerExposer = _agent;
         IPluginManager pluginManager = pluginManagerExposer.PluginManager;
         IInstrumentationClientSdk? instrumentationClientSdk = pluginManager.FindPluginByType<IInstrumentationClientSdk>();
         // The constructor fails when the SDK plugin cannot be found. This makes the lazy lookup in
@@ -223,7 +223,7 @@ public class TelemetryPlugin: ITelemetryPlugin
         // Lazy initialize InstrumentationClientSdk if not available
         if (InstrumentationClientSdk == null)
         {
-            IPluginManagerExposer exposer = (IPluginManagerExposer)_agent;
+            IPluginManagerExposer exposer = _agent;
             IPluginManager pluginManager = exposer.PluginManager;
 
             IInstrumentationClientSdk? instrumentationClientSdk = await pluginManager.FindPluginByTypeAsync<IInstrumentationClientSdk>().ConfigureAwait(false);

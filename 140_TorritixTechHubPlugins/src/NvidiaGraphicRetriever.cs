@@ -166,8 +166,8 @@ namespace Torritix.TechHub.Plugins
                         {
                             // Entry 0 is read as the graphics clock and entry 4 as the memory
                             // clock of the requested clock type.
-                            info.BaseGpuFrequencyInKhz = (uint)gpuClockFrequencies.FrequentDomains[0].Frequency;
-                            info.BaseMemoryFrequencyInKhz = (uint)gpuClockFrequencies.FrequentDomains[4].Frequency;
+                            info.BaseGpuFrequencyInKhz = gpuClockFrequencies.FrequentDomains[0].Frequency;
+                            info.BaseMemoryFrequencyInKhz = gpuClockFrequencies.FrequentDomains[4].Frequency;
                         }
 
                         var clocks = new NvClocks()
@@ -192,10 +192,10 @@ namespace Torritix.TechHub.Plugins
                             // Domains 0 to 3 are read as GPU, memory, engine and bus load; a
                             // domain not flagged Present is reported as 0 instead of an undefined
                             // value.
-                            info.GpuUtilization = (uint)(dynamicPstatesInfo.UtilizationDomains[0].Present ? dynamicPstatesInfo.UtilizationDomains[0].Percentage : 0);
-                            info.MemUtilization = (uint)(dynamicPstatesInfo.UtilizationDomains[1].Present ? dynamicPstatesInfo.UtilizationDomains[1].Percentage : 0);
-                            info.EngineUtilization = (uint)(dynamicPstatesInfo.UtilizationDomains[2].Present ? dynamicPstatesInfo.UtilizationDomains[2].Percentage : 0);
-                            info.BusUtilization = (uint)(dynamicPstatesInfo.UtilizationDomains[3].Present ? dynamicPstatesInfo.UtilizationDomains[3].Percentage : 0);
+                            info.GpuUtilization = dynamicPstatesInfo.UtilizationDomains[0].Present ? dynamicPstatesInfo.UtilizationDomains[0].Percentage : 0;
+                            info.MemUtilization = dynamicPstatesInfo.UtilizationDomains[1].Present ? dynamicPstatesInfo.UtilizationDomains[1].Percentage : 0;
+                            info.EngineUtilization = dynamicPstatesInfo.UtilizationDomains[2].Present ? dynamicPstatesInfo.UtilizationDomains[2].Percentage : 0;
+                            info.BusUtilization = dynamicPstatesInfo.UtilizationDomains[3].Present ? dynamicPstatesInfo.UtilizationDomains[3].Percentage : 0;
                         }
                         else if (_nvapi.NvAPI_GPU_GetDynamicPstatesInfo != null)
                         {

@@ -30,7 +30,7 @@ namespace Torritix.TechHub.Sdk.ClientCoreExtensions
         public static T? FindPlugin<T>(this IPluginManager pluginManager)
         {
             // We want to unbox so we can return null
-            return (T?)(object?)pluginManager.FindPluginByType(typeof(T));
+            return (T?)pluginManager.FindPluginByType(typeof(T));
         }
     }
 }

@@ -54,7 +54,7 @@ namespace Torritix.TechHub.Sdk.BaseClientSdk
             => subscription is not null && _id == subscription._id;
 
         public override int GetHashCode()
-            => ( (object)_id ).GetHashCode();
+            => _id.GetHashCode();
 
         /// <summary>
         /// A null left side compares equal only to another null, so no null dereference happens.

@@ -162,9 +162,9 @@ namespace Torritix.TechHub.Plugins
                     throw new InvalidOperationException("The collection of devices should have been initialized!");
                 // A slot counts as populated only when its capacity decodes to a value.
                 int populated_count = _allDevices.Where(dev => dev.Capacity != null).Count();
-                byte? num_ports = (mem_info == null) ? (byte)0 : _smBios.GetByteByOffset(mem_info, 0x6);
+                byte? num_ports = (mem_info == null) ? 0 : _smBios.GetByteByOffset(mem_info, 0x6);
 
-                byte? memory_channel = (mb_info == null) ? (byte)0 : _smBios.GetByteByOffset(mb_info, 14);
+                byte? memory_channel = (mb_info == null) ? 0 : _smBios.GetByteByOffset(mb_info, 14);
 
                 // Needs at least two populated slots plus either two or more ports or a channel
                 // byte of two or more. Four or more in the channel byte reports "Quad".

@@ -142,7 +142,7 @@ internal class MemoryDynamicInfoRetriever : IMemoryDynamicInfoRetriever
         msg.FreeMemoryInKiloBytes = msg.AvailableMemoryInBytes / 1024;
         // The cast to float loses precision for large values. For example, 2^53 + 1 bytes cannot
         // be represented exactly.
-        msg.OBSOLETEAvailableMemoryInBytes = (float?)msg.AvailableMemoryInBytes;
+        msg.OBSOLETEAvailableMemoryInBytes = msg.AvailableMemoryInBytes;
 
         Try(() => { msg.CommittedBytesInBytes = _counterCommittedBytes?.ReadValue<ulong>(); });
         Try(() => { msg.CommittedBytesInPercentage = _counterCommittedBytesRatio?.ReadValue<float>(); });

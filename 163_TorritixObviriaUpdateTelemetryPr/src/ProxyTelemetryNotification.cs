@@ -144,7 +144,7 @@ namespace Torritix.Obviria.UpdateTelemetry.Proxy
                 ProxyTelemetryNotification._monitor.SendNotification(message);
             }
             else
-                ProxyTelemetryNotification._Logger.Error((object) "Failed to trigger ProxyChanged Event");
+                ProxyTelemetryNotification._Logger.Error("Failed to trigger ProxyChanged Event");
         }
 
         /// <summary>
@@ -154,12 +154,12 @@ namespace Torritix.Obviria.UpdateTelemetry.Proxy
         public void CreateProxyInfoFromCachedData(ProxyInfoEventArgs ProxyInfoEventArgs)
         {
             Uri proxyUri;
-            ProxyUriUtility.ReturnCodes returnCodes = ProxyUriUtility.MakeProxyUri(this.Server, this.Port, (ProxyUriUtility.ExceptionReporter) (exc => ProxyTelemetryNotification._Logger.Error((object) exc.Message, exc)), out proxyUri);
+            ProxyUriUtility.ReturnCodes returnCodes = ProxyUriUtility.MakeProxyUri(this.Server, this.Port, exc => ProxyTelemetryNotification._Logger.Error(exc.Message, exc), out proxyUri);
             // Both the null URI and the return code are checked, because either one alone means
             // the address is unusable.
-            if (proxyUri == (Uri) null || returnCodes != ProxyUriUtility.ReturnCodes.SUCCESS)
+            if (proxyUri == null || returnCodes != ProxyUriUtility.ReturnCodes.SUCCESS)
             {
-                ProxyTelemetryNotification._Logger.Error((object) string.Format("Attempting to create a Proxy URI failed with result = {0}", (object) returnCodes));
+                ProxyTelemetryNotification._Logger.Error(string.Format("Attempting to create a Proxy URI failed with result = {0}", returnCodes));
                 ProxyInfoEventArgs.Action = ProxyAction.Error;
             }
             else

@@ -104,7 +104,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
     public ValueTask<TimeSpan> GetRetentionDurationAsync() => new(_retentionDuration);
 
     private ISecureFileStorePlugin SecureFileStorePlugin =>
-        _secureFileStorePlugin ??= ((IPluginManagerExposer)AgentInstance.Current).PluginManager
+        _secureFileStorePlugin ??= AgentInstance.Current.PluginManager
                                    .FindPluginByType(typeof(ISecureFileStorePlugin), default) as ISecureFileStorePlugin ??
                                    throw new UnavailablePluginDependencyException(
                                        $"Failed to find {nameof(ISecureFileStorePlugin)}");

@@ -171,7 +171,7 @@ namespace Torritix.TechHub.Plugins
             CurrentRsoc.Value = data.CurrentChargePercentage;
             // Milliamps times millivolts gives microwatts; dividing by 1,000,000 yields watts,
             // e.g. -1500 mA at 11400 mV gives -17.1 W.
-            var power = (float)data.CurrentInmA!.Value * (float)data.VoltageInmV!.Value / 1_000_000f;
+            var power = data.CurrentInmA!.Value * (float)data.VoltageInmV!.Value / 1_000_000f;
 
             CycleCount.Value = data.CycleCount;
 
@@ -284,8 +284,8 @@ namespace Torritix.TechHub.Plugins
                     // A negative depth, where the level ended higher than it started, is not added
                     // to the depth statistics.
                     When
-                        .GreaterThanOrEqualTo((float?)dischageDepth, 0f)
-                        .Do(() => DischargeDepth.Add((float?)dischageDepth));
+                        .GreaterThanOrEqualTo(dischageDepth, 0f)
+                        .Do(() => DischargeDepth.Add(dischageDepth));
                 });
             });
         }

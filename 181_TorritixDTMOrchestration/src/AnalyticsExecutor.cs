@@ -639,7 +639,7 @@ public class AnalyticsExecutor : IAnalyticsExecutor
         bool registered = false;
         try
         {
-            registered = await ((IAppRegistration)RequestHandler).RegisterAsync(clientAppId, ct).ConfigureAwait(false);
+            registered = await RequestHandler.RegisterAsync(clientAppId, ct).ConfigureAwait(false);
             return registered;
         }
         finally
@@ -671,7 +671,7 @@ public class AnalyticsExecutor : IAnalyticsExecutor
         {
             // The id is removed from the local set only after the request handler succeeds; on
             // failure it stays registered and false is returned.
-            await ((IAppRegistration)RequestHandler).UnregisterAsync(clientAppId, ct).ConfigureAwait(false);
+            await RequestHandler.UnregisterAsync(clientAppId, ct).ConfigureAwait(false);
             lock (RegisteredAppIds)
             {
                 RegisteredAppIds.Remove(clientAppId);
@@ -698,7 +698,7 @@ public class AnalyticsExecutor : IAnalyticsExecutor
         {
             try
             {
-                var state = await ((IInitializationNotificationSupport)requestHandler).GetCurrentInitializationStateAsync() ==
+                var state = await requestHandler.GetCurrentInitializationStateAsync() ==
                             InitializationState.Initialized
                     ? ExecutorStatus.Available
                     : ExecutorStatus.Unavailable;
@@ -765,7 +765,7 @@ public class AnalyticsExecutor : IAnalyticsExecutor
     {
         // This blocks on the async call because the switch arm that calls it cannot await. The
         // request handler must implement IInitializationNotificationSupport.
-        var state = ((IInitializationNotificationSupport)RequestHandler).GetCurrentInitializationStateAsync().Result;
+        var state = RequestHandler.GetCurrentInitializationStateAsync().Result;
         _log?.Trace($"{nameof(AnalyticsExecutor)}.{nameof(GetStatusAsync)}: the state is {state}");
 
         if (state != InitializationState.Initialized)

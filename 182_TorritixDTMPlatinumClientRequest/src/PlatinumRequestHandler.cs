@@ -88,7 +88,7 @@ public class PlatinumRequestHandler : BaseClientRequestHandler<IDataManager>, IA
           return;
         }
 
-        PluginConditionChangeHandler.AsyncFireAndForget(this, EventArgs.Empty, _pluginConditionCancellation.Token, (ILog)null);
+        PluginConditionChangeHandler.AsyncFireAndForget(this, EventArgs.Empty, _pluginConditionCancellation.Token, null);
       }
     }
   }

@@ -19,7 +19,7 @@ public record ModelPluginInfo(PluginId PluginId, Version Version, string Name, I
         return PluginId == other.PluginId
                && Version == other.Version
                && string.Equals(Name, other.Name, StringComparison.Ordinal)
-               && ((IEquatable<IOptimizationTarget>)OptimizationTarget).Equals(other.OptimizationTarget)
+               && OptimizationTarget.Equals(other.OptimizationTarget)
                && ModelDescriptors.Equals(other.ModelDescriptors);
     }
 

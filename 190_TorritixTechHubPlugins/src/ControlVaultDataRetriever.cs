@@ -101,7 +101,7 @@ namespace Torritix.TechHub.Plugins
 
           var newFpEnrollment = new FingerprintEnrollment() {
                                                               EnrollmentSuccess = enrollmentData.EnrollStatus == TELEMETRY_FP_ENROLL_RESULT.TELEMETRY_FP_ENROLL_RESULT_SUCCESS,
-                                                              NumberOfPlacements = (uint)enrollmentData.FingerCountDuringEnrollment,
+                                                              NumberOfPlacements = enrollmentData.FingerCountDuringEnrollment,
                                                               TemplateSize = enrollmentData.TemplateSize
                                                             };
 
@@ -127,7 +127,7 @@ namespace Torritix.TechHub.Plugins
           var perfData = data.GetData<CommonPlatformServices.Interfaces.FingerprintAuthenticationPerformance>();
 
           var authenticationPerformance = new Datatypes.FingerprintAuthenticationPerformance() {
-                                                                                                 NumberOfEnrolledFingerprintCountBeforeMatch = (uint)perfData.NoFingersMatched, 
+                                                                                                 NumberOfEnrolledFingerprintCountBeforeMatch = perfData.NoFingersMatched, 
                                                                                                  TimeToProcessSample = TimeSpan.FromMilliseconds(perfData.TimeToProcessSample).ToDuration(),
                                                                                                  TimeToMatchSampleAgainstAllTemplates = TimeSpan.FromMilliseconds((int)perfData.TimeToMatchSampleAgainstAllTemplates).ToDuration(),
                                                                                                  TimeToReadFingerprint = TimeSpan.FromMilliseconds(perfData.TimeToReadFinger).ToDuration()

@@ -46,7 +46,7 @@ public class IntegratedGpuCollectorTests
         var refreshes = 0;
         var gpu = CableCollectorTests.Fake<IIGpu>.Create(m => m.Name switch
         {
-            nameof(IIGpu.Refresh) => (object?)refreshes++,
+            nameof(IIGpu.Refresh) => refreshes++,
             nameof(IIGpu.GetIGfxInfoGfxEngineUtilization) => 40.0,
             nameof(IIGpu.GetIGfxInfoRenderEngineUtilization) => 12.5,
             nameof(IIGpu.GetIGfxConfigFrequencyGTSlice) => 1300.0,

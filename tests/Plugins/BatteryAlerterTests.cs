@@ -42,7 +42,7 @@ public class BatteryAlerterTests
             var client = ClientAppId.New();
             test((alert, parameters, dependencies) =>
                 alerter.RunAlert(((IMetadataProvider<AlertDatatypeMetadata>)alert).Metadata.DatatypeId, ItemId.All, new() { [client] = parameters }, dependencies, CancellationToken.None)[client]
-                    .Select(a => (IMessage)alert.Descriptor.Parser.ParseFrom(a.Item2.SerializedBlob)).ToList());
+                    .Select(a => alert.Descriptor.Parser.ParseFrom(a.Item2.SerializedBlob)).ToList());
         }
         finally
         {

@@ -48,7 +48,7 @@ public class BiosLogAlerterTests
             List<IMessage> Run(IMessage alert, IAlertParameters parameters, Type type, params SampleData[] samples) =>
                 alerter.RunAlert(((IMetadataProvider<AlertDatatypeMetadata>)alert).Metadata.DatatypeId, ItemId.All, new() { [client] = parameters },
                         new() { [type] = samples }, CancellationToken.None)[client]
-                    .Select(a => (IMessage)alert.Descriptor.Parser.ParseFrom(a.Item2.SerializedBlob)).ToList();
+                    .Select(a => alert.Descriptor.Parser.ParseFrom(a.Item2.SerializedBlob)).ToList();
 
             var leds = new[] { Led(2, RetrievalOptions.Updated), Led(3, RetrievalOptions.LastNDays), Led(5, RetrievalOptions.Updated) };
             Assert.Equal(["Led2", "Led5"], Run(new BiosLedBiosLogAlert(), new BiosLedBiosLogAlertParameters(), typeof(BiosLedBiosLog), leds)

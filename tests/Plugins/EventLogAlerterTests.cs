@@ -41,7 +41,7 @@ public class EventLogAlerterTests
             List<IMessage> Run(IMessage alert, IAlertParameters parameters, Type type, params SampleData[] samples) =>
                 alerter.RunAlert(((IMetadataProvider<AlertDatatypeMetadata>)alert).Metadata.DatatypeId, ItemId.All, new() { [client] = parameters },
                         new() { [type] = samples }, CancellationToken.None)[client]
-                    .Select(a => (IMessage)alert.Descriptor.Parser.ParseFrom(a.Item2.SerializedBlob)).ToList();
+                    .Select(a => alert.Descriptor.Parser.ParseFrom(a.Item2.SerializedBlob)).ToList();
 
             var late = new ApplicationCrashEvent { Name = "Editor", AppVersion = "2" };
             var early = new ApplicationCrashEvent { Name = "Editor", AppVersion = "1" };

@@ -40,7 +40,7 @@ public class HardwareInformationAlerterTests
             List<IMessage> Run(IMessage alert, IAlertParameters parameters, Type type, params SampleData[] samples) =>
                 alerter.RunAlert(((IMetadataProvider<AlertDatatypeMetadata>)alert).Metadata.DatatypeId, ItemId.All, new() { [client] = parameters },
                         new() { [type] = samples }, CancellationToken.None)[client]
-                    .Select(a => (IMessage)alert.Descriptor.Parser.ParseFrom(a.Item2.SerializedBlob)).ToList();
+                    .Select(a => alert.Descriptor.Parser.ParseFrom(a.Item2.SerializedBlob)).ToList();
 
             // Each adapter is compared with its own earlier addresses, and a change back alerts too.
             Assert.Equal([new BluetoothMacChangeAlert { PreviousMacAddress = "A", CurrentMacAddress = "B" }, new BluetoothMacChangeAlert { PreviousMacAddress = "B", CurrentMacAddress = "A" }],

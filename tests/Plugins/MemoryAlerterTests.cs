@@ -47,7 +47,7 @@ public class MemoryAlerterTests
             var client = ClientAppId.New();
             List<(IMessage, ItemId)> Run(IMessage alert, IAlertParameters parameters, Dictionary<Type, IEnumerable<SampleData>> dependencies) =>
                 alerter.RunAlert(((IMetadataProvider<AlertDatatypeMetadata>)alert).Metadata.DatatypeId, ItemId.All, new() { [client] = parameters }, dependencies, CancellationToken.None)[client]
-                    .Select(a => ((IMessage)alert.Descriptor.Parser.ParseFrom(a.Item2.SerializedBlob), a.Item2.ItemId)).ToList();
+                    .Select(a => (alert.Descriptor.Parser.ParseFrom(a.Item2.SerializedBlob), a.Item2.ItemId)).ToList();
 
             // Each DIMM's samples are compared in time order: A, B, A alerts twice; a DIMM seen once alerts never.
             var dimms = new Dictionary<Type, IEnumerable<SampleData>>

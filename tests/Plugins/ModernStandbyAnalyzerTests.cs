@@ -52,7 +52,7 @@ public class ModernStandbyAnalyzerTests
     {
         var (agent, log) = AgentRunner.Run(["Torritix.TechHub.Plugins.ModernStandbyAnalyzer.dll"], current: true);
         Assert.Contains("Plugin Torritix.TechHub.Plugins.ModernStandbyAnalyzer started", log);
-        return ((IAnalyzer)agent.PluginManager.FindPluginByType<ModernStandbyAnalyzer>(), agent);
+        return (agent.PluginManager.FindPluginByType<ModernStandbyAnalyzer>(), agent);
     }
 
     [Fact]

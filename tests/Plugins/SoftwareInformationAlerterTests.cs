@@ -41,7 +41,7 @@ public class SoftwareInformationAlerterTests
                         new() { [type] = samples.Select(s => new SampleData((IDatatypeItem)Activator.CreateInstance(
                             typeof(CollectionDatatypeItem<>).MakeGenericType(type), s.Data, new ItemId(type.Name + "_0"), start.AddHours(s.Hour))!, RetrievalOptions.LastNSamples)).ToList() },
                         CancellationToken.None)[client]
-                    .Select(a => (IMessage)alert.Descriptor.Parser.ParseFrom(a.Item2.SerializedBlob)).ToList();
+                    .Select(a => alert.Descriptor.Parser.ParseFrom(a.Item2.SerializedBlob)).ToList();
 
             // Given out of order: in time the versions run A, A, B, C.
             Assert.Equal([new BiosVersionChangeAlert { PreviousBiosVersion = "A", CurrentBiosVersion = "B" }, new BiosVersionChangeAlert { PreviousBiosVersion = "B", CurrentBiosVersion = "C" }],

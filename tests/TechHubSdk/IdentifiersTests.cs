@@ -20,7 +20,7 @@ public class IdentifiersTests
         Assert.True(id != DatatypeId.New());
         Assert.False(id.Equals(null));
         // An id of another kind never equals it, even over the same GUID.
-        Assert.False(id.Equals((object)new AlertId(id.ToString())));
+        Assert.False(id.Equals(new AlertId(id.ToString())));
 
         Assert.Equal(id, JsonConvert.DeserializeObject<DatatypeId>(JsonConvert.SerializeObject(id)));
         var alert = AlertId.New();

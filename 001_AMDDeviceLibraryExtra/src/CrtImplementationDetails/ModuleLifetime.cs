@@ -108,7 +108,7 @@ namespace CrtImplementationDetails
             nestedException = NestedException;
             // The value is stored as System.Exception, so any derived exception type must itself
             // be serializable.
-            info.AddValue("NestedException", (object?)nestedException, exceptionType);
+            info.AddValue("NestedException", nestedException, exceptionType);
             GC.KeepAlive(this);
         }
     }

@@ -346,7 +346,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.BlobStorage
                     Id = Convert.ToBase64String(BitConverter.GetBytes(blockId))
                 });
                 // Advances by the bytes actually read, so a short read leaves no gap.
-                i = i + (int)bytesRead;
+                i = i + bytesRead;
                 blockId++;
             }
             return fileBlocks;

@@ -33,7 +33,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.Helper
                 return (null, null);
 
             if (apiErrorResponse.Error != null && apiErrorResponse.Error.DisableTransmissionDurationInMinute.HasValue && glbErrorCodes.Contains((int)apiErrorResponse.Error.Code))
-                return ("glb", (int)apiErrorResponse.Error.DisableTransmissionDurationInMinute.Value);
+                return ("glb", apiErrorResponse.Error.DisableTransmissionDurationInMinute.Value);
 
             if (apiErrorResponse.Errors != null)
             {
@@ -45,7 +45,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.Helper
                         continue;
 
                     if (error.DisableTransmissionDurationInMinute.HasValue)
-                        return ("glb", (int)error.DisableTransmissionDurationInMinute.Value);
+                        return ("glb", error.DisableTransmissionDurationInMinute.Value);
                 }
 
                 foreach (var code in schErrorCodes)
@@ -55,7 +55,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.Helper
                         continue;
 
                     if (error.DisableTransmissionDurationInMinute.HasValue)
-                        return (key, (int)error.DisableTransmissionDurationInMinute.Value);
+                        return (key, error.DisableTransmissionDurationInMinute.Value);
                 }
 
                 foreach (var code in AppErrorCodes)
@@ -65,7 +65,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.Helper
                         continue;
 
                     if (error.DisableTransmissionDurationInMinute.HasValue)
-                        return (key + "/" + applicationKey, (int)error.DisableTransmissionDurationInMinute.Value);
+                        return (key + "/" + applicationKey, error.DisableTransmissionDurationInMinute.Value);
                 }
             }
 

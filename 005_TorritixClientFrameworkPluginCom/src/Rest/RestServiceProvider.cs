@@ -343,7 +343,7 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
             if (!response.IsSuccessful())
             {
                 
-                if ((int)response.StatusCode == 0)
+                if (response.StatusCode == 0)
                 {
                     throw new WebException(response.ErrorException?.Message, response.ErrorException);
                 }
@@ -521,7 +521,7 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
                         // Status 0 means the request never got an HTTP reply (DNS, connect,
                         // proxy). Only that case or an exception triggers the retry; an HTTP error
                         // status does not.
-                        if ((int)response.StatusCode == 0)
+                        if (response.StatusCode == 0)
                         {
                             Logger?.Info("Execute Non-Impersonation - got status code of 0");
                             Logger?.Trace(response.ErrorMessage);
@@ -555,7 +555,7 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
 
                 if (!response.IsSuccessful())
                 {
-                    if ((int)response.StatusCode == 0)
+                    if (response.StatusCode == 0)
                     {
                         Logger?.Error("Execute Impersonation - got status code of 0");
                         Logger?.Trace(response.ErrorMessage);
@@ -667,7 +667,7 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
                     {
                         LogFailureResponse(response, "Execute Non-Impersonation");
 
-                        if ((int)response.StatusCode == 0)
+                        if (response.StatusCode == 0)
                         {
                             this.Logger?.Info("Execute Non-Impersonation - in Typed got status code of 0");
                             this.Logger?.Trace(response.ErrorMessage);
@@ -703,7 +703,7 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
                 if (!response.IsSuccessful())
                 {
 
-                    if ((int)response.StatusCode == 0)
+                    if (response.StatusCode == 0)
                     {
                         this.Logger?.Error("Execute Impersonation - Typed got status code of 0");
                         this.Logger?.Trace(response.ErrorMessage);

@@ -101,7 +101,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Helpers
 				IdentityReference fileOwner = existingFileAccess.GetOwner(typeof(SecurityIdentifier));
 				// When the owner already is Administrators, no owner is set on the new descriptor.
 				// Writing it back then leaves the owner section untouched.
-				if (fileOwner != (IdentityReference) localAdminSid)
+				if (fileOwner != localAdminSid)
 				{
 					logger?.LogDebug($@"Replacing file owner {fileOwner} with {localAdminSid}");
 					newFileAccess.SetOwner(localAdminSid);
@@ -211,7 +211,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Helpers
 				IdentityReference fileOwner = existingDirAccess.GetOwner(typeof(SecurityIdentifier));
 				// When the owner is already Administrators, no owner is set, so the owner section
 				// is left as it is.
-				if (fileOwner != (IdentityReference) localAdminSid)
+				if (fileOwner != localAdminSid)
 				{
 					logger?.LogDebug($@"Replacing directory owner {fileOwner} with {localAdminSid}");
 					newDirAccess.SetOwner(localAdminSid);

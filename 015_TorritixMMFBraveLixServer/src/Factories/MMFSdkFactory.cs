@@ -52,7 +52,7 @@ namespace Torritix.MMF.BraveLix.Server.Factories
         {
             try
             {   
-                IModelManagementSdk? mmSDK = _agent is null ? null : (IModelManagementSdk?) await _agent.PluginManager.FindPluginByTypeAsync<IModelManagementSdk>();
+                IModelManagementSdk? mmSDK = _agent is null ? null : await _agent.PluginManager.FindPluginByTypeAsync<IModelManagementSdk>();
 
                 // Have the flexibility to bypass the readiness check of the MMF SDK Plugin,
                 // so that we can run the services' API without the plugin's running state
@@ -71,7 +71,7 @@ namespace Torritix.MMF.BraveLix.Server.Factories
                         Console.WriteLine("MMFSdkFactory:Create: waiting for MMF SDK plugin...");
                         _logger?.Info("MMFSdkFactory:Create: waiting for MMF SDK plugin...");
                         await Task.Delay(TimeSpan.FromSeconds(1));
-                        mmSDK = _agent is null ? null : (IModelManagementSdk?) await _agent.PluginManager.FindPluginByTypeAsync<IModelManagementSdk>();
+                        mmSDK = _agent is null ? null : await _agent.PluginManager.FindPluginByTypeAsync<IModelManagementSdk>();
                     }
                 }
                 else

@@ -117,7 +117,7 @@ namespace Torritix.MMF.BraveLix.Server.Helpers
                     var colorIndex = rowFlatStart + x;
 
                     // Bit shifting is done to address the little endian ordering of the uint array
-                    pixelValues[colorIndex] = (uint)blue + ((uint)green << 8) + ((uint)red << 16)
+                    pixelValues[colorIndex] = blue + ((uint)green << 8) + ((uint)red << 16)
                         + alphaShifted;
                 }
             });

@@ -119,7 +119,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces
         /// </summary>
         public MmioBuffer(byte cmdClass, byte[] subCmds)
         {
-            Header = new((ushort)0, (ushort)(subCmds.Length + 1), MmioHeader.MmioSource.Host, MmioHeader.MmioStatus.Success);
+            Header = new(0, (ushort)(subCmds.Length + 1), MmioHeader.MmioSource.Host, MmioHeader.MmioStatus.Success);
             Data = new(cmdClass, subCmds);
 
             // Calculate Digest

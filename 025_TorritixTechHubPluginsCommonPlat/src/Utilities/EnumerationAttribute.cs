@@ -97,7 +97,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
         {
             // Unlike the setter, this check takes any object and returns false for non-strings
             // instead of throwing.
-            return ((IEnumerable<object>)PossibleValues).Contains(value);
+            return PossibleValues.Contains(value);
         }
 
         // Useful for diag and was in TestHarness version

@@ -12,7 +12,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
 
         public override object CurrentValue
         {
-            get => (List<string>)_currentValue;
+            get => _currentValue;
             set
             {
                 if (value is List<string>)

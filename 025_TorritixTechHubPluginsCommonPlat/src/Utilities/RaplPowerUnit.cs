@@ -19,12 +19,12 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
         /// <summary>
         /// Power Units of Bits: 0-3
         /// </summary>
-        public uint PowerUnits { get { return (uint)(_regValue & 0xF); } }
+        public uint PowerUnits { get { return _regValue & 0xF; } }
 
         /// <summary>
         /// Energy Status Units of Bits: 12-08
         /// </summary>
-        public uint EnergyStatusUnits { get { return (uint)((_regValue >> 8) & 0x1F); } }
+        public uint EnergyStatusUnits { get { return (_regValue >> 8) & 0x1F; } }
 
         public RaplPowerUnit(uint reg32)
         {

@@ -18,7 +18,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
             get
             {
                 // Returns whatever the constructor stored; that value was not length-checked.
-                return (object)_currentValue!;
+                return _currentValue!;
             }
             set
             {

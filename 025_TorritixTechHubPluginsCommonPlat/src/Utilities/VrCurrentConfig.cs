@@ -16,7 +16,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
         /// <summary>
         /// PL4 Limit decoded from input Registry Value as: (Limit (Amps)) = (Limit [12:0] * (1/8)) (in reference to SKL EDS Vol.2 Control register Section Pg.669)
         /// </summary>
-        public uint Pl4Value { get { return (uint)(_regValue & 0x1FFF); } }
+        public uint Pl4Value { get { return _regValue & 0x1FFF; } }
 
         public VrCurrentConfig(uint reg32)
         {

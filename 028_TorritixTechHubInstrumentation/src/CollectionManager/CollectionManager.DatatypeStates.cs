@@ -574,7 +574,7 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
         var collectorSourceHelper = new AgentPluginSourceHelper(_log, "Torritix.TechHub.Plugins.*Collector.dll");
         var pluginSourceHelper = new AgentPluginSourceHelper(_log, "Torritix.TechHub.Plugins.*Plugin.dll");
 
-        var frameworkPluginManager = ((IPluginManagerExposer)AgentInstance.Current).PluginManager;
+        var frameworkPluginManager = AgentInstance.Current.PluginManager;
         var plugins = frameworkPluginManager.LoadPluginsFromSources<IAgentPlugin>(
             collectorSourceHelper,
             pluginSourceHelper).Cast<IFrameworkPlugin>().ToList();
@@ -592,7 +592,7 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
         }
 
         var startedPlugins =
-            ((IPluginManagerExposer)AgentInstance.Current).PluginManager.StartPlugins(plugins);
+            AgentInstance.Current.PluginManager.StartPlugins(plugins);
 
         foreach (var plugin in startedPlugins.Cast<IAgentPlugin>())
         {

@@ -146,7 +146,7 @@ public class PdhCounter : SafeHandleZeroOrMinusOneIsInvalid, IPdhCounter
 			case TypeCode.Int32:
 			case TypeCode.UInt32:
 				rc = PdhGetFormattedCounterValue(handle
-					, (uint)(PDH_FMT_LONG | PDH_FMT_NOCAP100)
+					, PDH_FMT_LONG | PDH_FMT_NOCAP100
 					, out counterType
 					, out counterValue);
 				ThrowOnError(rc);
@@ -155,7 +155,7 @@ public class PdhCounter : SafeHandleZeroOrMinusOneIsInvalid, IPdhCounter
 			case TypeCode.Int64:
 			case TypeCode.UInt64:
 				rc = PdhGetFormattedCounterValue(handle
-					, (uint)(PDH_FMT_LARGE | PDH_FMT_NOCAP100)
+					, PDH_FMT_LARGE | PDH_FMT_NOCAP100
 					, out counterType
 					, out counterValue);
 				ThrowOnError(rc);
@@ -165,7 +165,7 @@ public class PdhCounter : SafeHandleZeroOrMinusOneIsInvalid, IPdhCounter
 			case TypeCode.Single:
 			case TypeCode.Double:
 				rc = PdhGetFormattedCounterValue(handle
-					, (uint)(PDH_FMT_DOUBLE | PDH_FMT_NOCAP100)
+					, PDH_FMT_DOUBLE | PDH_FMT_NOCAP100
 					, out counterType
 					, out counterValue);
 				ThrowOnError(rc);

@@ -77,7 +77,7 @@ namespace AmdCommonLibrary
                 // 1000, e.g. 2600000 gives 2600.
                 if (_lib.OverdriveN_SystemClocksX2_Get(_adapter.adapterIndex, ADLODNControlType.ADL_ODN_CONTROL_TYPE_AUTO, out var sc) != ADLResults.ADL_OK)
                     return null;
-                return (decimal)(sc.levels.Max(p => p.clock) / 1000m);
+                return sc.levels.Max(p => p.clock) / 1000m;
             }
         }
 
@@ -89,7 +89,7 @@ namespace AmdCommonLibrary
                 // MaxFrequency has.
                 if (_lib.OverdriveN_SystemClocksX2_Get(_adapter.adapterIndex, ADLODNControlType.ADL_ODN_CONTROL_TYPE_AUTO, out var sc) != ADLResults.ADL_OK)
                     return null;
-                return (decimal)(sc.levels.Min(p => p.clock) / 1000m);
+                return sc.levels.Min(p => p.clock) / 1000m;
             }
         }
 
@@ -99,7 +99,7 @@ namespace AmdCommonLibrary
             {
                 if (_lib.OverdriveN_PerformanceStatus_Get(_adapter.adapterIndex, out var status) != ADLResults.ADL_OK)
                     return null;
-                return (decimal)(status.coreClock / 1000m);
+                return status.coreClock / 1000m;
             }
         }
 
@@ -110,7 +110,7 @@ namespace AmdCommonLibrary
                 if (_lib.OverdriveN_PerformanceStatus_Get(_adapter.adapterIndex, out var status) != ADLResults.ADL_OK)
                     return null;
                 // vddc is divided by 10000, e.g. 11500 gives 1.15.
-                return (decimal)(status.vddc / 10000m);
+                return status.vddc / 10000m;
             }
         }
 
@@ -122,7 +122,7 @@ namespace AmdCommonLibrary
                 // the fraction.
                 if (_lib.OverdriveN_Temperature_Get(_adapter.adapterIndex, 1, out var temp) != ADLResults.ADL_OK)
                     return null;
-                return (int)temp / 1000;
+                return temp / 1000;
             }
         }
 
@@ -154,7 +154,7 @@ namespace AmdCommonLibrary
             {
                 if (_lib.OverdriveN_PerformanceStatus_Get(_adapter.adapterIndex, out var status) != ADLResults.ADL_OK)
                     return null;
-                return (decimal)(status.memoryClock / 1000m);
+                return status.memoryClock / 1000m;
             }
         }
 
@@ -296,7 +296,7 @@ namespace AmdCommonLibrary
                     return null;
                 // These are the current overdrive limits, not the measured clock; a missing entry
                 // yields 0.
-                return (decimal)cs.od8SettingTable.FirstOrDefault(s => s.id == ADLOD8SettingId.ADL_OD8_GFXCLK_FMAX).currentValue;
+                return cs.od8SettingTable.FirstOrDefault(s => s.id == ADLOD8SettingId.ADL_OD8_GFXCLK_FMAX).currentValue;
             }
         }
 
@@ -306,7 +306,7 @@ namespace AmdCommonLibrary
             {
                 if (_lib.Overdrive8_Current_Setting_Get(_adapter.adapterIndex, out var cs) != ADLResults.ADL_OK)
                     return null;
-                return (decimal)cs.od8SettingTable.FirstOrDefault(s => s.id == ADLOD8SettingId.ADL_OD8_GFXCLK_FMIN).currentValue;
+                return cs.od8SettingTable.FirstOrDefault(s => s.id == ADLOD8SettingId.ADL_OD8_GFXCLK_FMIN).currentValue;
             }
         }
 
@@ -314,7 +314,7 @@ namespace AmdCommonLibrary
         {
             get
             {
-                return (decimal)GetPmLogData(ADLSensorType.PMLOG_CLK_GFXCLK);
+                return GetPmLogData(ADLSensorType.PMLOG_CLK_GFXCLK);
             }
         }
 
@@ -323,7 +323,7 @@ namespace AmdCommonLibrary
             get
             {
                 // Uses the same 10000 divisor as the older interface, e.g. 11500 gives 1.15.
-                return (decimal)GetPmLogData(ADLSensorType.PMLOG_GFX_VOLTAGE) / 10000m;
+                return GetPmLogData(ADLSensorType.PMLOG_GFX_VOLTAGE) / 10000m;
             }
         }
 
@@ -357,7 +357,7 @@ namespace AmdCommonLibrary
         {
             get
             {
-                return (decimal)GetPmLogData(ADLSensorType.PMLOG_CLK_MEMCLK);
+                return GetPmLogData(ADLSensorType.PMLOG_CLK_MEMCLK);
             }
         }
 

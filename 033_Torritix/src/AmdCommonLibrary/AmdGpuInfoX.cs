@@ -162,7 +162,7 @@ namespace AmdCommonLibrary
                 {
                     return null;
                 }
-                return (decimal)maxFreqValue;
+                return maxFreqValue;
             }
         }
 
@@ -177,7 +177,7 @@ namespace AmdCommonLibrary
                 {
                     return null;
                 }
-                return (decimal)minFreqValue;
+                return minFreqValue;
             }
         }
 
@@ -201,7 +201,7 @@ namespace AmdCommonLibrary
                     return null;
                 }
 
-                return (decimal)value;
+                return value;
             }
         }
 
@@ -223,7 +223,7 @@ namespace AmdCommonLibrary
                 }
                 
                 // Uses the same 10000 divisor as the ADL classes.
-                return (decimal)value / 10000m;
+                return value / 10000m;
             }
         }
 
@@ -309,7 +309,7 @@ namespace AmdCommonLibrary
                     return null;
                 }
 
-                return (decimal)value;
+                return value;
             }
         }
 
@@ -325,7 +325,7 @@ namespace AmdCommonLibrary
                 {
                     return null;
                 }
-                return (decimal)minMemoryFreq;
+                return minMemoryFreq;
             }
         }
 

@@ -49,7 +49,7 @@ internal static class AuthHelper
                     return _instanceEnhancedDeviceManager;
                 }
 
-                _instanceEnhancedDeviceManager = ((IPluginManagerExposer)AgentInstance.Current).PluginManager.FindPluginByType<IEnhancedDeviceManagerSimple>();
+                _instanceEnhancedDeviceManager = AgentInstance.Current.PluginManager.FindPluginByType<IEnhancedDeviceManagerSimple>();
                 // Loads the last server that produced a token, so the store is rewritten only when
                 // the server changes.
                 _deviceRegistrationServer = _dataPersistentStore.GetData(DeviceRegistrationServerKey);

@@ -36,7 +36,7 @@ internal static class DeviceReregisterHelper
                     return _instanceEnhancedDeviceManager;
                 }
 
-                _instanceEnhancedDeviceManager = ((IPluginManagerExposer)AgentInstance.Current).PluginManager.FindPluginByType<IEnhancedDeviceManagerSimple>();
+                _instanceEnhancedDeviceManager = AgentInstance.Current.PluginManager.FindPluginByType<IEnhancedDeviceManagerSimple>();
                 
                 return _instanceEnhancedDeviceManager;
             }

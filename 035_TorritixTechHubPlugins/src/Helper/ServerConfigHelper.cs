@@ -46,7 +46,7 @@ internal static class ServerConfigHelper
                 }
 
                 // Assumes the current agent exposes a plugin manager; the cast throws otherwise.
-                _bradazaServerConfig = ((IPluginManagerExposer)AgentInstance.Current).PluginManager.FindPluginByType<IBradazaServerConfig>(PluginResolution.OneByType);
+                _bradazaServerConfig = AgentInstance.Current.PluginManager.FindPluginByType<IBradazaServerConfig>(PluginResolution.OneByType);
 
                 return _bradazaServerConfig;
             }

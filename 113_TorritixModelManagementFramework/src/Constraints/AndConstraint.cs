@@ -36,7 +36,7 @@ public record AndConstraint : IConstraint {
     // Intersect also drops duplicates under comparer.
     return candidateSets
      .Aggregate(
-        (IEnumerable<TItem>)items,
+        items,
         (acc, next) => acc.Intersect(next, comparer))
      .ToList( );
     }

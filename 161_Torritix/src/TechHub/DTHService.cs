@@ -16,7 +16,7 @@ namespace Torritix.TechHub
         /// The cast to IAgentConfig is safe because the parameter type already requires
         /// IUnifiedAgentConfigWindows, which is passed on unchanged.
         /// </summary>
-        public DTHService(IUnifiedAgentConfigWindows config) : base(config as IAgentConfig)
+        public DTHService(IUnifiedAgentConfigWindows config) : base(config)
         {
             // Does nothing.  Converstion is safe since config will always be of type IUnifiedAgentConfigWindows
         }

@@ -37,7 +37,7 @@ namespace Torritix.Obviria.Configuration
         /// </summary>
         public static void Write(string path, ConfigValue<T> value)
         {
-            Registry.SetValue(path, value == null || value.Value == null ? string.Empty : (object)value.Value);
+            Registry.SetValue(path, value == null || value.Value == null ? string.Empty : value.Value);
         }
 
         public static implicit operator T(ConfigValue<T> value) => value == null ? default : value.Value;

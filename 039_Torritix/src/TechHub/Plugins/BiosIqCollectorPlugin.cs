@@ -59,7 +59,7 @@ namespace Torritix.TechHub.Plugins
                                               () =>
                                               {
                                                   // There is no '_retriever' available until the CPS is found and initialized
-                                                  var cps = ((IPluginManagerExposer)_agent).PluginManager.FindPluginsByType<ICommonPlatformServices>(PluginResolution.AllowAll).FirstOrDefault();
+                                                  var cps = _agent.PluginManager.FindPluginsByType<ICommonPlatformServices>(PluginResolution.AllowAll).FirstOrDefault();
                                                   if (cps == null)
                                                   {
                                                       // Thrown from inside the Lazy factory, so it
@@ -87,7 +87,7 @@ namespace Torritix.TechHub.Plugins
                 {
                     // The lookup needs the plugin manager, so it is done here rather than in the
                     // constructor.
-                    var systemNotificationSupport = ((IPluginManagerExposer)_agent).PluginManager.FindPlugin<ISystemNotificationSupport>();
+                    var systemNotificationSupport = _agent.PluginManager.FindPlugin<ISystemNotificationSupport>();
                     if (systemNotificationSupport == null)
                     {
                         // Caught just below, so the plugin still starts without a resume listener

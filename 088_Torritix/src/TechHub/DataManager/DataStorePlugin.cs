@@ -275,7 +275,7 @@ public sealed partial class DataStorePlugin :
         {
             if (connection != null)
             {
-                await ((IAsyncDisposable)connection).DisposeAsync();
+                await connection.DisposeAsync();
             }
         }
     }

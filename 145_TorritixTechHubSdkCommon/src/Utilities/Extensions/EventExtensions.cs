@@ -154,7 +154,7 @@ public static class EventExtensions
     {
         // The cast selects the overload that takes a log rather than the one that takes a
         // CancellationToken.
-        SafeInvoke(handler, sender, e, (IDtpLog?)null);
+        SafeInvoke(handler, sender, e, null);
     }
 
     /// <summary>

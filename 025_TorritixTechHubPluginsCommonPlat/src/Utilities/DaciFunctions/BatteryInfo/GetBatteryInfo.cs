@@ -155,10 +155,10 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities.DaciFunction
         {
             byte[] time = BitConverter.GetBytes(res4);
             // Only the low 16 bits of cbRes4 are used.
-            ushort t = (ushort)((int)time[0] | ((int)time[1] << 8));
-            if (t == BatteryLifeUnknown) return (TimeSpan?)null;
-            BitVector32 bitVector32 = new BitVector32((int)t);
-            double num = (double)(t & (int)short.MaxValue);
+            ushort t = (ushort)(time[0] | (time[1] << 8));
+            if (t == BatteryLifeUnknown) return null;
+            BitVector32 bitVector32 = new BitVector32(t);
+            double num = t & short.MaxValue;
             // Bit 15 chooses the unit and the low 15 bits hold the count: 0x800A is 10 minutes and
             // 0x003C is 60 seconds.
             return !bitVector32[32768] ? TimeSpan.FromSeconds(num) : TimeSpan.FromMinutes(num);
@@ -167,13 +167,13 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities.DaciFunction
         private static short? GetBatteryHealthAsPercentage(byte b)
         {
             // 0xFF becomes null; any other byte, 0–254, is returned as it is.
-            short? nullable = b == byte.MaxValue ? (short?)null : b;
+            short? nullable = b == byte.MaxValue ? null : b;
             return nullable;
         }
 
         private static short? GetBatteryChargeRemaining(byte b)
         {
-            short? nullable1 = b == byte.MaxValue ? (short?)null : b;
+            short? nullable1 = b == byte.MaxValue ? null : b;
             return nullable1;
         }
 

@@ -112,8 +112,8 @@ public class AmdGraphicPerfRetriever : DebugExProperty, IAmdGraphicPerfRetriever
                     {
                         Name = desktopGpu.Name,
                         Index = (uint)adapterIndex,
-                        Temperature = (float?)desktopGpu.Temperature,
-                        FanPercentage = (float?)desktopGpu.FanSpeedPercent,
+                        Temperature = desktopGpu.Temperature,
+                        FanPercentage = desktopGpu.FanSpeedPercent,
                         Usage = (uint?)desktopGpu.Utilization,
                         BaseGpuFrequencyInKhz = MegaToKiloConverter(desktopGpu.MinFrequency),
                         CurrentGpuFrequencyInKhz = MegaToKiloConverter(desktopGpu.Frequency),

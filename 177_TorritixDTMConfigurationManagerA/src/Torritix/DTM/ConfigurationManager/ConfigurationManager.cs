@@ -145,7 +145,7 @@ public class ConfigurationManager : IAgentPlugin, IInitializationNotificationSup
 
         _notificationSupport.InitializationStateNotification += (s, e) => InitializationStateNotification.SafeInvoke(s, e);
 
-        ((IPluginManagerExposer)_agent).PluginManager.PluginsStarted += PluginManager_PluginsStarted;
+        _agent.PluginManager.PluginsStarted += PluginManager_PluginsStarted;
 
         _persistentStore = persistentStore ?? new PersistentStore(_log);
 

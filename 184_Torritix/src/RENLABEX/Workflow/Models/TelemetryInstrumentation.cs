@@ -49,7 +49,7 @@ namespace Torritix.DTM.Workflow.Models
             builder.Append("WorkflowRetrievalOption = ");
             builder.Append(WorkflowRetrievalOption.ToString());
             builder.Append(", Datatypes = ");
-            builder.Append(((object)(Datatypes)));
+            builder.Append(Datatypes);
             return true;
         }
 
@@ -63,7 +63,7 @@ namespace Torritix.DTM.Workflow.Models
             // base.Equals rejects a null or differently typed other before other's fields are read
             // here. Datatypes is a Dictionary, so it matches only when both records hold the same
             // instance.
-            return (object)this == other || (base.Equals((global::Torritix.DTM.Workflow.Models.TelemetryInstrumentationAndAnalyticsCommon?)other) && global::System.Collections.Generic.EqualityComparer<global::Torritix.DTM.Workflow.TelemetryInstrumentationRetrievalOption?>.Default.Equals(_WorkflowRetrievalOption, other._WorkflowRetrievalOption) && global::System.Collections.Generic.EqualityComparer<global::Torritix.DTM.Workflow.Models.TelemetryInstrumentationDatatypes>.Default.Equals(_Datatypes, other._Datatypes));
+            return (object)this == other || (base.Equals(other) && global::System.Collections.Generic.EqualityComparer<global::Torritix.DTM.Workflow.TelemetryInstrumentationRetrievalOption?>.Default.Equals(_WorkflowRetrievalOption, other._WorkflowRetrievalOption) && global::System.Collections.Generic.EqualityComparer<global::Torritix.DTM.Workflow.Models.TelemetryInstrumentationDatatypes>.Default.Equals(_Datatypes, other._Datatypes));
         }
 
         /// <summary>

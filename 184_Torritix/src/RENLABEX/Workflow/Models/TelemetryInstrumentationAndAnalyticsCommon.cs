@@ -66,11 +66,11 @@ namespace Torritix.DTM.Workflow.Models
             builder.Append(", WorkflowLookbackRelative = ");
             // Append(object) with null appends nothing, so unset polymorphic values also print
             // empty.
-            builder.Append(((object)(WorkflowLookbackRelative)));
+            builder.Append(WorkflowLookbackRelative);
             builder.Append(", WorkflowLookbackFrom = ");
             builder.Append(WorkflowLookbackFrom.ToString());
             builder.Append(", WorkflowLookbackSpan = ");
-            builder.Append(((object)(WorkflowLookbackSpan)));
+            builder.Append(WorkflowLookbackSpan);
             // Always true. Derived overrides rely on this to put ", " before their own members.
             return true;
         }

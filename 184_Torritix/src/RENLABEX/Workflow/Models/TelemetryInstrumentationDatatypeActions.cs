@@ -38,9 +38,9 @@ namespace Torritix.DTM.Workflow.Models
         {
             System.Runtime.CompilerServices.RuntimeHelpers.EnsureSufficientExecutionStack();
             builder.Append("Collect = ");
-            builder.Append(((object)(Collect)));
+            builder.Append(Collect);
             builder.Append(", Retrieve = ");
-            builder.Append(((object)(Retrieve)));
+            builder.Append(Retrieve);
             return true;
         }
 

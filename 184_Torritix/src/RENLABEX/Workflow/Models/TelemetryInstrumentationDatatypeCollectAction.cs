@@ -50,9 +50,9 @@ namespace Torritix.DTM.Workflow.Models
             builder.Append("OnDemandSnapshot = ");
             // HashSet does not override ToString, so this prints the set's type name rather than
             // its elements.
-            builder.Append(((object)(OnDemandSnapshot)));
+            builder.Append(OnDemandSnapshot);
             builder.Append(", Duration = ");
-            builder.Append(((object)(Duration)));
+            builder.Append(Duration);
             builder.Append(", CustomCollectionInterval = ");
             builder.Append(CustomCollectionInterval.ToString());
             return true;

@@ -55,7 +55,7 @@ namespace Torritix.DTM.Workflow.Models
         {
             // base.Equals handles null and type mismatch first, so other is non-null when its
             // option is read.
-            return (object)this == other || (base.Equals((global::Torritix.DTM.Workflow.Models.TelemetryLookbackInheritableCommon?)other) && global::System.Collections.Generic.EqualityComparer<global::Torritix.DTM.Workflow.Models.TelemetryInstrumentationRetrievalOptionInheritableKind?>.Default.Equals(_RetrievalOption, other._RetrievalOption));
+            return (object)this == other || (base.Equals(other) && global::System.Collections.Generic.EqualityComparer<global::Torritix.DTM.Workflow.Models.TelemetryInstrumentationRetrievalOptionInheritableKind?>.Default.Equals(_RetrievalOption, other._RetrievalOption));
         }
 
         protected TelemetryInstrumentationDatatypeRetrieveAction(TelemetryInstrumentationDatatypeRetrieveAction original) : base(original)

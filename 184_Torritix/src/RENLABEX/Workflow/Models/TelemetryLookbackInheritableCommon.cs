@@ -53,11 +53,11 @@ namespace Torritix.DTM.Workflow.Models
             // overrides reach it through base.PrintMembers.
             System.Runtime.CompilerServices.RuntimeHelpers.EnsureSufficientExecutionStack();
             builder.Append("LookbackRelative = ");
-            builder.Append(((object)(LookbackRelative)));
+            builder.Append(LookbackRelative);
             builder.Append(", LookbackFrom = ");
-            builder.Append(((object)(LookbackFrom)));
+            builder.Append(LookbackFrom);
             builder.Append(", LookbackSpan = ");
-            builder.Append(((object)(LookbackSpan)));
+            builder.Append(LookbackSpan);
             // Always true, so derived overrides append ", " before their own members.
             return true;
         }

@@ -35,7 +35,7 @@ namespace Torritix.DTM.Workflow.Models
             System.Runtime.CompilerServices.RuntimeHelpers.EnsureSufficientExecutionStack();
             builder.Append("Schedules = ");
             // A Dictionary prints its type name, not its entries.
-            builder.Append(((object)(Schedules)));
+            builder.Append(Schedules);
             return true;
         }
 

@@ -32,7 +32,7 @@ namespace Torritix.DTM.Workflow.Models
         {
             System.Runtime.CompilerServices.RuntimeHelpers.EnsureSufficientExecutionStack();
             builder.Append("Workflow = ");
-            builder.Append(((object)(Workflow)));
+            builder.Append(Workflow);
             return true;
         }
 

@@ -223,7 +223,7 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.Helpers
             // filter and the class GUID is ignored.
             var flags = AllClassesFlag | DeviceInterfaceFlag;
 
-            nint devInfo = SetupDiGetClassDevs(ref guid, deviceId, IntPtr.Zero,  (uint)(flags));
+            nint devInfo = SetupDiGetClassDevs(ref guid, deviceId, IntPtr.Zero, flags);
 
             int invalid = -1;
             // Checks the handle against INVALID_HANDLE_VALUE.
