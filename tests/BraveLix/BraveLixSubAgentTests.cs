@@ -14,7 +14,7 @@ public class BraveLixSubAgentTests
     public void SubAgentRefusesTheUnsignedPluginsOfItsWildcardsAndStarts()
     {
         var offset = File.Exists(Log) ? new FileInfo(Log).Length : 0;
-        using var subAgent = new ProgramRunner("016_TorritixMMF", "Torritix.MMF");
+        using var subAgent = new ProgramRunner("Torritix.MMF", "Torritix.MMF");
 
         var log = "";
         for (var until = DateTime.UtcNow.AddSeconds(30); !log.Contains("Agent started") && DateTime.UtcNow < until; Thread.Sleep(200))

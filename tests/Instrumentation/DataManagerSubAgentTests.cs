@@ -12,7 +12,7 @@ public class DataManagerSubAgentTests
         var logs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Torritix", "DTP", "Logs", "DTP.DataManager.SubAgent");
         var file = Path.Combine(logs, $"DTP.DataManager.SubAgent_{DateTime.Now:yyyyMMdd}.log");
         var offset = File.Exists(file) ? new FileInfo(file).Length : 0;
-        using var subAgent = new ProgramRunner("085_TorritixTechHubDataManagerSubAge", "Torritix.TechHub.DataManager.SubAgent");
+        using var subAgent = new ProgramRunner("Torritix.TechHub.DataManager.SubAgent", "Torritix.TechHub.DataManager.SubAgent");
 
         var log = "";
         for (var until = DateTime.UtcNow.AddSeconds(30); !log.Contains("Agent started") && DateTime.UtcNow < until; Thread.Sleep(200))

@@ -39,7 +39,7 @@ public class ModelManagementSubAgentTests
     public void SubAgentRefusesTheUnsignedPluginsOfItsWildcardsAndStarts()
     {
         var offset = File.Exists(Log) ? new FileInfo(Log).Length : 0;
-        using var subAgent = new ProgramRunner("095_TorritixModelManagementFramework", "Torritix.ModelManagement.Framework");
+        using var subAgent = new ProgramRunner("Torritix.ModelManagement.Framework", "Torritix.ModelManagement.Framework");
 
         var log = "";
         for (var until = DateTime.UtcNow.AddSeconds(30); !log.Contains("Agent started") && DateTime.UtcNow < until; Thread.Sleep(200))

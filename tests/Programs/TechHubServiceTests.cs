@@ -7,7 +7,7 @@ public class TechHubServiceTests
     [Fact]
     public void ServiceStartsTheSettingsPluginAndStopsItOnSigterm()
     {
-        using var service = new ProgramRunner("161_Torritix", "Torritix.TechHub");
+        using var service = new ProgramRunner("Torritix.TechHub", "Torritix.TechHub");
 
         var log = service.WaitForLog(Logs, "Agent started", TimeSpan.FromSeconds(30));
         Assert.Contains("SettingsPlugin - Constructed", log);
@@ -33,7 +33,7 @@ public class TechHubServiceTests
         File.WriteAllText(wmi, """
             { "root\\cimv2": { "Win32_BIOS": [ { "Name": "BIOS", "Manufacturer": "Maker", "SerialNumber": "7XK2Q93", "Version": "1", "SMBIOSBIOSVersion": "1.2.3" } ] } }
             """);
-        using var service = new ProgramRunner("161_Torritix", "Torritix.TechHub", new Dictionary<string, string> { ["TORRITIX_WMI_FILE"] = wmi });
+        using var service = new ProgramRunner("Torritix.TechHub", "Torritix.TechHub", new Dictionary<string, string> { ["TORRITIX_WMI_FILE"] = wmi });
 
         var log = service.WaitForLog(Logs, "setting DeviceManagerPlugin to running condition", TimeSpan.FromSeconds(30));
         Assert.Contains("Service Tag from WMI (7XK2Q93) is valid", log);

@@ -11,7 +11,7 @@ public class CoreServicesClientTests
     {
         Directory.CreateDirectory(Logs);
         var before = Directory.GetFiles(Logs).ToDictionary(f => f, f => new FileInfo(f).Length);
-        using var client = new ProgramRunner("141_TorritixCoreServicesClient", "Torritix.CoreServices.Client");
+        using var client = new ProgramRunner("Torritix.CoreServices.Client", "Torritix.CoreServices.Client");
 
         var log = "";
         for (var until = DateTime.UtcNow.AddSeconds(30); !log.Contains("Agent started") && DateTime.UtcNow < until; Thread.Sleep(200))

@@ -20,7 +20,7 @@ public class DcuClientTests
             """);
 
         var configuration = AppContext.BaseDirectory.Contains($"{Path.DirectorySeparatorChar}Release{Path.DirectorySeparatorChar}") ? "Release" : "Debug";
-        var dll = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "171_DCUClient", "bin", configuration, "net10.0", "DCUClient.dll"));
+        var dll = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "DCUClient", "bin", configuration, "net10.0", "DCUClient.dll"));
         var start = new ProcessStartInfo("dotnet", $"\"{dll}\"") { RedirectStandardOutput = true };
         start.Environment["TORRITIX_UPDATE_CATALOG"] = Path.Combine(folder, "catalog.xml");
         using var client = Process.Start(start)!;
@@ -39,7 +39,7 @@ public class DcuClientTests
     public void ClientFailsWhenTheUpdateServiceCannotBeReached()
     {
         var configuration = AppContext.BaseDirectory.Contains($"{Path.DirectorySeparatorChar}Release{Path.DirectorySeparatorChar}") ? "Release" : "Debug";
-        var dll = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "171_DCUClient", "bin", configuration, "net10.0", "DCUClient.dll"));
+        var dll = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "DCUClient", "bin", configuration, "net10.0", "DCUClient.dll"));
         var start = new ProcessStartInfo("dotnet", $"\"{dll}\"") { RedirectStandardOutput = true };
         start.Environment.Remove("TORRITIX_UPDATE_CATALOG");
         using var client = Process.Start(start)!;
