@@ -120,7 +120,7 @@ public sealed class NotificationPlugin : IAgentPlugin, INotificationRequest, INo
 
     public AgentPluginInfo GetAgentPluginInfo()
     {
-        AgentPluginInfo agentPluginInfo = new AgentPluginInfo
+        return new AgentPluginInfo
         {
             PluginName = PluginName,
             PluginGuid = new Guid(PluginId),
@@ -128,7 +128,6 @@ public sealed class NotificationPlugin : IAgentPlugin, INotificationRequest, INo
             PluginApiVersion = PluginVersion,
             PluginDescription = PluginDescription
         };
-        return agentPluginInfo;
     }
 
     public void OnStartPlugin()

@@ -898,8 +898,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
             try
             {
                 // The result is always DataStore.sqlite inside the given directory.
-                string path = Path.Combine(storageDirectory, _StorageContainerName + "." + _StorageContainerExtension);
-                return path;
+                return Path.Combine(storageDirectory, _StorageContainerName + "." + _StorageContainerExtension);
             }
             catch (Exception e)
             {

@@ -197,9 +197,7 @@ namespace Torritix.DTM.ClientRequestHandler
             // unregistered client reach the manager.
             await _notificationSupport.WaitForStartAsync(cancellationToken).ConfigureAwait(false);
             await ValidateClientRegisteredAsync(clientAppId, cancellationToken).ConfigureAwait(false);
-            var registration =
-                await _workflowManager.RegisterObserverAsync(clientAppId, statusObserver, cancellationToken).ConfigureAwait(false);
-            return registration;
+            return await _workflowManager.RegisterObserverAsync(clientAppId, statusObserver, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -231,8 +229,7 @@ namespace Torritix.DTM.ClientRequestHandler
         {
             await _notificationSupport.WaitForStartAsync(cancellationToken).ConfigureAwait(false);
             await ValidateClientRegisteredAsync(clientAppId, cancellationToken).ConfigureAwait(false);
-            var clientStatus = await _workflowManager.GetStatusAsync(clientAppId, workflowId, cancellationToken).ConfigureAwait(false);
-            return clientStatus;
+            return await _workflowManager.GetStatusAsync(clientAppId, workflowId, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -269,8 +266,7 @@ namespace Torritix.DTM.ClientRequestHandler
         {
             await _notificationSupport.WaitForStartAsync(ct).ConfigureAwait(false);
             await ValidateClientRegisteredAsync(clientAppId, ct).ConfigureAwait(false);
-            var workflowId = await _workflowManager.StartWorkflowAsync(clientAppId, clientInformation, workflowJson, ct).ConfigureAwait(false);
-            return workflowId;
+            return await _workflowManager.StartWorkflowAsync(clientAppId, clientInformation, workflowJson, ct).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -306,8 +302,7 @@ namespace Torritix.DTM.ClientRequestHandler
             ct.ThrowIfCancellationRequested();
             await _notificationSupport.WaitForStartAsync(ct).ConfigureAwait(false);
             await ValidateClientRegisteredAsync(clientAppId, ct).ConfigureAwait(false);
-            var workflowId = await _workflowManager.CreateWorkflowAsync(clientAppId, clientInformation, workflowJson, ct).ConfigureAwait(false);
-            return workflowId;
+            return await _workflowManager.CreateWorkflowAsync(clientAppId, clientInformation, workflowJson, ct).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -329,8 +324,7 @@ namespace Torritix.DTM.ClientRequestHandler
             ct.ThrowIfCancellationRequested();
             await _notificationSupport.WaitForStartAsync(ct).ConfigureAwait(false);
             await ValidateClientRegisteredAsync(clientAppId, ct).ConfigureAwait(false);
-            var workflowId = await _workflowManager.CreateOrGetWorkflowAsync(clientAppId, clientInformation, workflowJson, ct).ConfigureAwait(false);
-            return workflowId;
+            return await _workflowManager.CreateOrGetWorkflowAsync(clientAppId, clientInformation, workflowJson, ct).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -383,8 +377,7 @@ namespace Torritix.DTM.ClientRequestHandler
             ct.ThrowIfCancellationRequested();
             await _notificationSupport.WaitForStartAsync(ct).ConfigureAwait(false);
             await ValidateClientRegisteredAsync(clientAppId, ct).ConfigureAwait(false);
-            var bundleId = await _orchestrator.RetrieveBundleIdAsync(dateTime, ct).ConfigureAwait(false);
-            return bundleId;
+            return await _orchestrator.RetrieveBundleIdAsync(dateTime, ct).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -409,9 +402,7 @@ namespace Torritix.DTM.ClientRequestHandler
             await ValidateClientRegisteredAsync(clientAppId, ct).ConfigureAwait(false);
             // This passes the date on its own; the range version below builds its window from the
             // dates.
-            var statuses =
-                await _orchestrator.RetrieveBundleTransmissionStatusItemsAsync(bundleType, dateTime, ct).ConfigureAwait(false);
-            return statuses;
+            return await _orchestrator.RetrieveBundleTransmissionStatusItemsAsync(bundleType, dateTime, ct).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -434,9 +425,7 @@ namespace Torritix.DTM.ClientRequestHandler
             ct.ThrowIfCancellationRequested();
             await _notificationSupport.WaitForStartAsync(ct).ConfigureAwait(false);
             await ValidateClientRegisteredAsync(clientAppId, ct).ConfigureAwait(false);
-            var statuses =
-                await _orchestrator.RetrieveBundleTransmissionStatusItemsAsync(bundleType, bundleId, ct).ConfigureAwait(false);
-            return statuses;
+            return await _orchestrator.RetrieveBundleTransmissionStatusItemsAsync(bundleType, bundleId, ct).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -458,8 +447,7 @@ namespace Torritix.DTM.ClientRequestHandler
             // toDate. For example, fromDate on the 1st and toDate on the 3rd build a range that
             // ends on the 4th. That is exclusive only if TimeRange treats its end as exclusive.
             var timeRange = new TimeRange(fromDate, toDate.AddDays(1));
-            var transmissions = await _orchestrator.RetrieveBundleTransmissionStatusItemsAsync(timeRange, ct).ConfigureAwait(false);
-            return transmissions;
+            return await _orchestrator.RetrieveBundleTransmissionStatusItemsAsync(timeRange, ct).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -500,8 +488,7 @@ namespace Torritix.DTM.ClientRequestHandler
             await _notificationSupport.WaitForStartAsync(ct).ConfigureAwait(false);
             await ValidateClientRegisteredAsync(clientAppId, ct).ConfigureAwait(false);
             // lookbackDays is passed through without any range check here.
-            var dbt = await _orchestrator.RunEmergencyDataRetrievalAsync(lookbackDays, ct).ConfigureAwait(false);
-            return dbt;
+            return await _orchestrator.RunEmergencyDataRetrievalAsync(lookbackDays, ct).ConfigureAwait(false);
         }
 
         /// <summary>

@@ -125,9 +125,8 @@ public class AnalyticsExecutor : IAnalyticsExecutor
             {
                 _log?.Debug($"{nameof(RunCustomAlertAsync)}: running {nameof(RunCustomAlertAsync)} {datatypeId}.");
 
-                var results = await RequestHandler.RunCustomAlertAsync(clientAppId, datatypeId, itemId, fromTime,
+                return await RequestHandler.RunCustomAlertAsync(clientAppId, datatypeId, itemId, fromTime,
                     toTime, parameter, ct).ConfigureAwait(false);
-                return results;
             }
             catch (Exception ex)
             {
@@ -180,9 +179,8 @@ public class AnalyticsExecutor : IAnalyticsExecutor
             {
                 _log?.Debug($"{nameof(RunDefaultDailyAlertAsync)}: running RunDefaultAlertAsync {datatypeId}.");
 
-                var results = await RequestHandler.RunDefaultDailyAlertAsync(clientAppId, datatypeId, itemId, dto, ct)
+                return await RequestHandler.RunDefaultDailyAlertAsync(clientAppId, datatypeId, itemId, dto, ct)
                     .ConfigureAwait(false);
-                return results;
             }
             catch (Exception ex)
             {
@@ -428,10 +426,9 @@ public class AnalyticsExecutor : IAnalyticsExecutor
 
                 // The stream is fully buffered here so that errors raised while enumerating are
                 // caught by this try block instead of escaping to the caller.
-                var results = await RequestHandler
+                return await RequestHandler
                     .RunDailyAnalysisAsync(clientAppId, datatypeId, itemId, dto, ct).ToListAsync(cancellationToken: ct)
                     .ConfigureAwait(false);
-                return results;
             }
             catch (Exception ex)
             {
@@ -698,11 +695,10 @@ public class AnalyticsExecutor : IAnalyticsExecutor
         {
             try
             {
-                var state = await requestHandler.GetCurrentInitializationStateAsync() ==
+                return await requestHandler.GetCurrentInitializationStateAsync() ==
                             InitializationState.Initialized
                     ? ExecutorStatus.Available
                     : ExecutorStatus.Unavailable;
-                return state;
             }
             catch (Exception ex)
             {

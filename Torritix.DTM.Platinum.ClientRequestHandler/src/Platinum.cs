@@ -564,8 +564,7 @@ namespace Torritix.DTM.Platinum.ClientRequestHandler
             // customPayloadMetadata is always null from the one call site here.
             var data = new TechHub.Common.TransmissionData(platinumConfiguration.ClientInfo, configuration,
                 payloadUnits, customPayloadMetadata);
-            var tId = await _transmissionManager.TransmitDataAsync(data, ct).ConfigureAwait(false);
-            return tId;
+            return await _transmissionManager.TransmitDataAsync(data, ct).ConfigureAwait(false);
         }
     }
 }

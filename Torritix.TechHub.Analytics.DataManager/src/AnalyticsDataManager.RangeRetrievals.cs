@@ -513,10 +513,9 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
             var configProfiles = await _configurationProfiles!.RetrieveConfigProfilesIfPopulated(row, ct).ConfigureAwait(false);
 
             //Create Analysis Datatype Item.
-            var item = new AnalysisDatatypeItem(new DatatypeId((string)row[1]!), (string)row[2]!,
+            return new AnalysisDatatypeItem(new DatatypeId((string)row[1]!), (string)row[2]!,
                 (string)row[3]!, tagNames, configProfiles,
                 DateTime.Parse((string)row[9]!, CultureInfo.InvariantCulture));
-            return item;
         }
 #endif
     }

@@ -332,8 +332,7 @@ public class ClientRequestHandler : BaseClientRequestHandler<IDataManager>, ICli
             CollectionRequestData request = new(clientAppId, datatypeId, itemId, collectionInterval, requestDuration);
             _log.Trace($"{nameof(StartPeriodicCollectionRequestAsync)}: Request is {request}");
 
-            CollectionRequestId reqId = await _collectionManager.RegisterCollectionRequestAsync(request, linkedTokenSource.Token);
-            return reqId;
+            return await _collectionManager.RegisterCollectionRequestAsync(request, linkedTokenSource.Token);
         }
         catch (DtpException ex)
         {
@@ -644,16 +643,14 @@ public class ClientRequestHandler : BaseClientRequestHandler<IDataManager>, ICli
         {
             // Event-based data is stored only under the shared event app id, so neither client
             // filtering nor the clientAppId argument applies here.
-            List<long> rows = result = await DataManager.RetrieveSavedCollectionDataRowIdsAsync(_eventAppId, datatypeId, itemId, timeRange, retrievalOption, ct).ConfigureAwait(false);
-            return rows;
+            return result = await DataManager.RetrieveSavedCollectionDataRowIdsAsync(_eventAppId, datatypeId, itemId, timeRange, retrievalOption, ct).ConfigureAwait(false);
         }
 
         // Any other trigger is logged and yields an empty list instead of an error.
         if (trigger != CollectionTrigger.Periodic && trigger != CollectionTrigger.Temporal)
         {
             _log.Error($"Unexpected {metadata.Name} Collection Trigger: {trigger}");
-            List<long> rows = result = new();
-            return rows;
+            return result = new();
         }
 
         // The data from DataManager is periodic datatype and data from all clients

@@ -168,7 +168,7 @@ namespace Torritix.TechHub.Plugins
 					: WmiQueryHelper.QuerySystemDriverProperty(deviceObj.Service);
 
 				// Collect
-				BluetoothStaticDataEx bluetoothInfoEx = new()
+				return new()
 				{
 					ItemId = new ItemId(@$"Bluetooth_{deviceInstanceId}"),
 					CollectionTime = DateTimeOffset.UtcNow,
@@ -194,7 +194,6 @@ namespace Torritix.TechHub.Plugins
 						MacAddress = bluetoothRadioData.Item1,
 					},
 				};
-				return bluetoothInfoEx;
 			}
 			catch (Exception ex)
 			{

@@ -395,8 +395,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             // Bits 0-3 of the spec info. Example: 0x0031 gives revision 1.
             int revisionMask = 0xF;
-            int revision = (int)GetSpecificationInfo() & revisionMask;
-            return revision;
+            return (int)GetSpecificationInfo() & revisionMask;
         }
 
         /// <summary>
@@ -409,8 +408,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             // Bits 4-7. Example: 0x0031 gives version 3.
             int versionMask = 0xF0;
-            int version = ((int)GetSpecificationInfo() & versionMask) >> 4;
-            return version;
+            return ((int)GetSpecificationInfo() & versionMask) >> 4;
         }
 
         /// <summary>
@@ -423,8 +421,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             // Bits 8-11, shifted down to 0..15.
             int vScaleMask = 0xF00;
-            int vScale = ((int)GetSpecificationInfo() & vScaleMask) >> 8;
-            return vScale;
+            return ((int)GetSpecificationInfo() & vScaleMask) >> 8;
         }
 
         /// <summary>
@@ -437,8 +434,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         {
             // Bits 12-15, shifted down to 0..15.
             int iPScaleMask = 0xF000;
-            int iPScale = ((int)GetSpecificationInfo() & iPScaleMask) >> 12;
-            return iPScale;
+            return ((int)GetSpecificationInfo() & iPScaleMask) >> 12;
         }
 
         /// <summary>

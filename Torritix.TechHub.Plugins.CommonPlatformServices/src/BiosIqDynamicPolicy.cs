@@ -74,8 +74,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
             {
                 byte[] bytes = BitConverter.GetBytes(inQWord);
                 Array.Reverse(bytes);
-                uint flippedValue = BitConverter.ToUInt32(bytes, 0);
-                return flippedValue;
+                return BitConverter.ToUInt32(bytes, 0);
             }
             else
             {

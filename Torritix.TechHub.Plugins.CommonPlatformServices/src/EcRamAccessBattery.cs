@@ -171,8 +171,7 @@ public sealed class EcRamAccessBattery : IBattery
 
         // A month or day of zero, as from an unprogrammed word, makes this constructor throw
         // ArgumentOutOfRangeException.
-        var convertedDate = new DateTime(year, mouth, day);
-        return convertedDate;
+        return new DateTime(year, mouth, day);
 
     }
 

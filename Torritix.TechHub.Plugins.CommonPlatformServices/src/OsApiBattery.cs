@@ -839,8 +839,7 @@ public partial class OsApiBattery : IBattery
           continue;
         // The boxed ChargeRate must be exactly an Int32 for this unboxing. Any other type throws
         // InvalidCastException, which is logged below before the next instance is tried.
-        int chargeRate = (int)batStatusInstance["ChargeRate"];
-        return chargeRate;
+        return (int)batStatusInstance["ChargeRate"];
       }
       catch (Exception ex)
       {
@@ -870,8 +869,7 @@ public partial class OsApiBattery : IBattery
           continue;
         // DischargeRate has the same rule: it unboxes only from an Int32, and a failure moves on
         // to the next instance.
-        int dischargeRate = (int)(batStatusInstance["DischargeRate"]);
-        return dischargeRate;
+        return (int)(batStatusInstance["DischargeRate"]);
       }
       catch (Exception ex)
       {

@@ -105,12 +105,11 @@ namespace Torritix.TechHub.Plugins
                                                               TemplateSize = enrollmentData.TemplateSize
                                                             };
 
-          var fpEnrollmentData = new ControlVaultFingerprintDynamicData() {
+          return new ControlVaultFingerprintDynamicData() {
                                                                             Timestamp = enrollmentData.Timestamp.ToTimestamp(),
                                                                             FingerprintSensorVendor = ConvertToDatatypeVendorName(enrollmentData.FingerprintSensorType),
                                                                             FingerPrintEnrollment = newFpEnrollment
                                                                           };
-          return fpEnrollmentData;
 
         case ControlVaultTelemetryRecordType.AuthenticationResult:
           var authenticationData = data.GetData<CommonPlatformServices.Interfaces.FingerprintAuthenticationResult>();

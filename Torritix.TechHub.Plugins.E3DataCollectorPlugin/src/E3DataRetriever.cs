@@ -32,7 +32,7 @@ namespace Torritix.TechHub.Plugins
                 return null;
             }
 
-            EnergyEstimationEngineData data = new EnergyEstimationEngineData()
+            return new EnergyEstimationEngineData()
             {
                 StartTime= Timestamp.FromDateTime(collectionStartTime.ToUniversalTime()),
                 EndTime= Timestamp.FromDateTime(collectionEndTime.ToUniversalTime()),
@@ -40,7 +40,6 @@ namespace Torritix.TechHub.Plugins
                 FileSizeInKB = result.FileSizeInKB,
                 DataLineCount = result.DataLineCount
             };
-            return data;
         }
     }
 }

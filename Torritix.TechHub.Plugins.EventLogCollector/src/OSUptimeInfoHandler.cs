@@ -113,7 +113,7 @@ internal class OSUptimeInfoHandler : EventLogHandler<OperatingSystemUptimeInfo>
             // before another report.
             _isUpdated = false;
 
-            var operatingSystemsUptimeInfo = new OperatingSystemUptimeInfo()
+            return new OperatingSystemUptimeInfo()
             {
                 FromStartup = _didReboot,
                 LastBiosBootDuration = _lastBiosBootDuration,
@@ -137,7 +137,6 @@ internal class OSUptimeInfoHandler : EventLogHandler<OperatingSystemUptimeInfo>
                     IdleTimestampErrorCode = _idleTimestampErrorCode,
                 },
             };
-            return operatingSystemsUptimeInfo;
         }
     }
 

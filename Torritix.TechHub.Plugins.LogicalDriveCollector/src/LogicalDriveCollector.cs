@@ -51,8 +51,7 @@ namespace Torritix.TechHub.Plugins
             // ask for one drive later with that id.
             if (itemId.IsAll)
             {
-                var allResults = response.Select(p => new CollectionDatatypeItem<LogicalDriveStaticInfo>(p.Drive, new ItemId(p.InstanceId), p.CollectionTime)).ToList();
-                return allResults;
+                return response.Select(p => new CollectionDatatypeItem<LogicalDriveStaticInfo>(p.Drive, new ItemId(p.InstanceId), p.CollectionTime)).ToList();
             }
 
             // Matching compares ItemId values, so the requested id must equal the one built from
@@ -86,8 +85,7 @@ namespace Torritix.TechHub.Plugins
 
             if (itemId.IsAll)
             {
-                var allResults = response.Select(p => new CollectionDatatypeItem<LogicalDriveDynamicInfo>(p.Drive, new ItemId(p.InstanceId), p.CollectionTime)).ToList();
-                return allResults;
+                return response.Select(p => new CollectionDatatypeItem<LogicalDriveDynamicInfo>(p.Drive, new ItemId(p.InstanceId), p.CollectionTime)).ToList();
             }
 
             var instanceResults = response

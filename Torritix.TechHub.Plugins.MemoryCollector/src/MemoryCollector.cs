@@ -74,11 +74,10 @@ public class MemoryCollector : BaseCollectorPlugin
         // Item1 is the payload and Item2 the timestamp passed to the item.
         var memorydynamicInfos = _dynamicRetriever.GetMemoryDynamicInfo();
 
-        var memoryDynamicItems = new List<CollectionDatatypeItem<MemoryDynamicInfo>>()
+        return new List<CollectionDatatypeItem<MemoryDynamicInfo>>()
         {
             new CollectionDatatypeItem<MemoryDynamicInfo>(memorydynamicInfos.Item1, new ItemId($"Memory_0"), memorydynamicInfos.Item2)
         };
-        return memoryDynamicItems;
     }
 
     [CollectionMethod]
@@ -95,11 +94,10 @@ public class MemoryCollector : BaseCollectorPlugin
         {
             return new List<CollectionDatatypeItem<MemoryStaticInfo>>();
         }
-        var memoryStaticItems = new List<CollectionDatatypeItem<MemoryStaticInfo>>()
+        return new List<CollectionDatatypeItem<MemoryStaticInfo>>()
         {
             new CollectionDatatypeItem<MemoryStaticInfo>(memorystaticInfos.Info, new ItemId($"Memory_0"), memorystaticInfos.CollectionTime)
         };
-        return memoryStaticItems;
     }
 
     /// <summary>

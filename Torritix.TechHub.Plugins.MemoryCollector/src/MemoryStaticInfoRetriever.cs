@@ -81,7 +81,7 @@ public class MemoryStaticInfoRetriever : IMemoryStaticInfoRetriever
     {
         try
         {
-            var res = new MemoryStaticInfoEx()
+            return new MemoryStaticInfoEx()
             {
                 CollectionTime = DateTimeOffset.UtcNow,
                 Info = new()
@@ -93,7 +93,6 @@ public class MemoryStaticInfoRetriever : IMemoryStaticInfoRetriever
                     MaxSupportedMemoryInKilobytes = GetMaxSupportedMemory()
                 }
             };
-            return res;
         }
         catch (Exception ex)
         {

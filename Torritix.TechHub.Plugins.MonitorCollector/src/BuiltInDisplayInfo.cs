@@ -120,7 +120,7 @@ namespace Torritix.TechHub.Plugins
         /// </summary>
         public List<BuiltInDisplayInfoEx> GetBuiltInDisplayInfo(PowerStatus knownState)
         {
-            var value = new List<BuiltInDisplayInfoEx>()
+            return new List<BuiltInDisplayInfoEx>()
             {
                 new BuiltInDisplayInfoEx()
                 {
@@ -135,7 +135,6 @@ namespace Torritix.TechHub.Plugins
                     }
                 }
             };
-            return value;
         }
     }
 }

@@ -399,8 +399,7 @@ namespace Torritix.TechHub.Plugins
         private static int ReadIntegerValueFromRegistry(string path, string name)
         {
             using var key = RegistryHelper.OpenRegistryKeyFromFullName(path);
-            var value = RegistryHelper.GetRegKeyInt(key, name, 0);
-            return value;
+            return RegistryHelper.GetRegKeyInt(key, name, 0);
         }
 
         private ScreenResolution GetScreenResolution(string displayDeviceKey)
@@ -425,8 +424,7 @@ namespace Torritix.TechHub.Plugins
                     {
                         if (dd.DeviceKey.Contains(displayDeviceKey, StringComparison.OrdinalIgnoreCase))
                         {
-                            var screenSettings = GetCurrentResolutionSettings(deviceName);
-                            return screenSettings;
+                            return GetCurrentResolutionSettings(deviceName);
                         }
                     }
 

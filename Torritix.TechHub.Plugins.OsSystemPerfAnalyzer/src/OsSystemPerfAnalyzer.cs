@@ -74,11 +74,9 @@ public class OsSystemPerfAnalyzer : BaseAnalyzerPlugin
 		               };
 
 
-		List<AnalysisDatatypeItem<OsSystemPerfAnalysis>> analysisItems =
-		[
+		return [
 			new(analysis, new ItemId(AnalysisResultItemId), DateTimeOffset.UtcNow)
 		];
-		return analysisItems;
 	}
 
 	//calculate pql analysis

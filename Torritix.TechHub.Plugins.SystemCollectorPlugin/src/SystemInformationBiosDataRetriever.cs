@@ -83,8 +83,7 @@ namespace Torritix.TechHub.Plugins
         {
             // For an unlisted manufacturer the default tuple has a null Prefix, which falls back
             // to "MSC". A null manufacturer would throw here.
-            var map = _manufacturerIntialNameToPrefix.FirstOrDefault(item => manufacturer.StartsWith(item.InitialName, StringComparison.OrdinalIgnoreCase)).Prefix ?? "MSC";
-            return map;
+            return _manufacturerIntialNameToPrefix.FirstOrDefault(item => manufacturer.StartsWith(item.InitialName, StringComparison.OrdinalIgnoreCase)).Prefix ?? "MSC";
         }
 
         /// <summary>

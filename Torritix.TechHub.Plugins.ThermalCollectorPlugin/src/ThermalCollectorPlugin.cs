@@ -102,8 +102,7 @@ public class ThermalCollectorPlugin : BaseCollectorPlugin
     [CollectionMethod]
     private List<CollectionDatatypeItem<UserSelectableThermalTablesInfo>>? CollectUSTTInfo(ItemId _, CancellationToken cancellationToken)
     {
-        var collectionDatatype = _usttInfoRetriever.Value?.GetCurrentThermalMode();
-        return collectionDatatype;
+        return _usttInfoRetriever.Value?.GetCurrentThermalMode();
     }
 
     [CollectionMethod]

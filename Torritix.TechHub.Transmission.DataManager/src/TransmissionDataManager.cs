@@ -350,8 +350,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
             var json = await _fileSystemUtility.FileReadAllTextAsync(transmissionFilePath, ct).ConfigureAwait(false);
             // The JSON passes through the migration step so that units stored in older layouts
             // still load.
-            var trunsDataUnit = _dataMigration.Migrate(json, id);
-            return trunsDataUnit;
+            return _dataMigration.Migrate(json, id);
         }
         finally
         {

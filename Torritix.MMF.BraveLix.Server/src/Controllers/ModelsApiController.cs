@@ -71,7 +71,7 @@ namespace Torritix.MMF.BraveLix.Server.Controllers
             // entry per model with all its capabilities joined by commas. For example, {"chat":
             // ["a", "b"], "embed": ["a"]} yields "a" with "chat,embed" and "b" with "chat".
             // Grouping is case-sensitive, so "A" and "a" become separate entries.
-            var response = new ListModelsResponse
+            return new ListModelsResponse
             {
                 Object = ListModelsResponse.ObjectEnum.List,
                 Data = availableModels
@@ -86,7 +86,6 @@ namespace Torritix.MMF.BraveLix.Server.Controllers
                         Capability = string.Join(",", group.Select(x => x.Capability))
                     }).ToList()
             };
-            return response;
         }
 
         /// <summary>

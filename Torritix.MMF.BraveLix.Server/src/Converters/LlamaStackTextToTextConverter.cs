@@ -29,8 +29,7 @@ namespace Torritix.MMF.BraveLix.Server.Converters
             // Request generation settings are not carried over; the builder defaults are always
             // used.
             GenerationParams p = GenerationParams.Builder.Build();
-            TextToTextInput input = new TextToTextInput(hist, p);
-            return input;
+            return new TextToTextInput(hist, p);
         }
 
         public static LlamastackInferenceChatCompletionPost200Response OutputConverter(TextToTextOutput output)

@@ -62,12 +62,11 @@ namespace Torritix.MMF.BraveLix.Server.Converters
                 });
             }
 
-            var response = new CreateEmbeddingResponse
+            return new CreateEmbeddingResponse
             {
                 Data = embeddingList,
                 Model = "N/A",
             };
-            return response;
         }
     }
 }

@@ -258,8 +258,7 @@ namespace Torritix.MMF.BraveLix.Server.Helpers
         {
             try
             {
-                var img = Torritix.ModelManagement.Framework.Imaging.Image.Load(filePath);
-                return img;
+                return Torritix.ModelManagement.Framework.Imaging.Image.Load(filePath);
             }
             catch (Exception ex)
             {
@@ -341,8 +340,7 @@ namespace Torritix.MMF.BraveLix.Server.Helpers
             try
             {
                 filePath = await CreateImageFileAsync(image, cancellationToken);
-                var img = CreateCCImage(filePath, cancellationToken);
-                return img;
+                return CreateCCImage(filePath, cancellationToken);
             }
             finally
             {

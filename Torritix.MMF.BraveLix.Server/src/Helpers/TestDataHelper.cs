@@ -14,13 +14,12 @@ namespace Torritix.MMF.BraveLix.Server.Helpers
             var bytes = Convert.FromBase64String(TestData.BaboonImage);
             // The FormFile wraps the whole stream from offset 0. The name "file" is the form field
             // name the upload would carry.
-            var image = new FormFile(new MemoryStream(bytes),
+            return new FormFile(new MemoryStream(bytes),
                           0, bytes.Length, "file", "image.jpg")
             {
                 Headers = new HeaderDictionary(),
                 ContentType = "image/jpeg"
             };
-            return image;
         }
 
         public string GetBase64Image()

@@ -61,8 +61,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
                 // The 32-bit read is split into its bytes in machine order, which on x86 and Arm64
                 // Windows is little-endian, so the lowest byte comes first.
                 byte[] res = BitConverter.GetBytes(mmioCaller.ReadCpuMmio32(0x59C0));
-                ThermalStatus TStatusGT = new ThermalStatus(res);
-                return TStatusGT;
+                return new ThermalStatus(res);
             }
         }
 
@@ -74,8 +73,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
             get
             {
                 byte[] res = BitConverter.GetBytes(mmioCaller.ReadCpuMmio32(0x599C));
-                TemperatureTarget TempTarget = new TemperatureTarget(res);
-                return TempTarget;
+                return new TemperatureTarget(res);
             }
         }
 
@@ -87,8 +85,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
             get
             {
                 // Only the low byte is kept; bits above bit 7 are dropped.
-                uint res = (uint)(mmioCaller.ReadCpuMmio32(0x597C) & 0xFF);
-                return res;
+                return (uint)(mmioCaller.ReadCpuMmio32(0x597C) & 0xFF);
             }
         }
 

@@ -103,8 +103,7 @@ public sealed class EcRamAccess : IEcRamAccess
             {
                 // The cast needs TQuery to match the property's WMI type exactly (uint, string or
                 // byte[]); a mismatch turns into "Data casting error".
-                var v = (TQuery)mbo[query];
-                return v;
+                return (TQuery)mbo[query];
             }
             catch (ManagementException e)
             {

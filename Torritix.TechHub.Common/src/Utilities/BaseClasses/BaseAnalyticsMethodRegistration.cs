@@ -185,8 +185,7 @@ where TMetadata : IDatatypeMetadata, IDependencyRules
 
             // GetConstructor matches exact parameter types in order, so a constructor declaring
             // the dependencies in a different order yields null here.
-            ConstructorInfo? constructorInfo = parametersType.GetConstructor(dependencies.ToArray());
-            return constructorInfo;
+            return parametersType.GetConstructor(dependencies.ToArray());
         }
 
         void CreateTransformers(TMetadata originalMetadata, MethodInfo collectionTransformerMethod, MethodInfo analysisTransformerMethod)

@@ -658,10 +658,9 @@ namespace Torritix.TechHub.DataManager
             // Each condition pairs a name, its operator and a parameter named after the field,
             // joined by the conjunction. Example: (Name, "="), (Age, ">") with "AND" gives "Name =
             // @Name AND Age > @Age".
-            var result = fieldNameValues.Zip(operationNames, (name, operation) => (name + " " + operation))
+            return fieldNameValues.Zip(operationNames, (name, operation) => (name + " " + operation))
                 .Zip(fieldNameValues, (condition, valueName) => condition + " @" + valueName)
                 .Aggregate((i, j) => i + " " + conjunctionParameter + " " + j);
-            return result;
         }
 
         private IEnumerable<string> HandleDuplicateParameterNames(IEnumerable<string> fields, IEnumerable<object?> values, SQLiteCommand command)

@@ -16,13 +16,12 @@ namespace Torritix.TechHub.Plugins
         /// <param name="result">statistics result</param>
         public static NumericalStatistics ToNumericalStatistics<T>(this StatisticsResult<T> result) where T : struct, IComparable<T>, IConvertible, IEquatable<T>
         {
-            NumericalStatistics statisticsResult = new()
+            return new()
             {
                 Maximum = result.Max.ChangeType<float?>(),
                 Minimum = result.Min.ChangeType<float?>(),
                 Average = result.Average.ChangeType<float?>(),
             };
-            return statisticsResult;
         }
 
         /// <summary>

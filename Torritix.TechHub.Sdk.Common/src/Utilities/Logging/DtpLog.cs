@@ -96,8 +96,7 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.Logging
 				// the agent's product name is used.
 				string? registryKeyName = OperatingSystem.IsWindows() ? AgentInstance.Current.RegKeyAppProduct?.Name : AgentInstance.Current.AgentConfig.ProductName;
 
-				var dtpLog = new DtpLog(dcfLog, registryKeyName);
-				return dtpLog;
+				return new DtpLog(dcfLog, registryKeyName);
 			}
 			catch { }
 

@@ -167,14 +167,12 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities.DaciFunction
         private static short? GetBatteryHealthAsPercentage(byte b)
         {
             // 0xFF becomes null; any other byte, 0–254, is returned as it is.
-            short? nullable = b == byte.MaxValue ? null : b;
-            return nullable;
+            return b == byte.MaxValue ? null : b;
         }
 
         private static short? GetBatteryChargeRemaining(byte b)
         {
-            short? nullable1 = b == byte.MaxValue ? null : b;
-            return nullable1;
+            return b == byte.MaxValue ? null : b;
         }
 
         public override void SetParameters(IBaseDaciParameters parameters)

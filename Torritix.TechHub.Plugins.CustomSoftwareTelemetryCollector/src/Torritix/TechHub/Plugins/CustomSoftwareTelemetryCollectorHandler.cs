@@ -359,14 +359,13 @@ namespace Torritix.TechHub.Plugins
         private CollectionDatatypeItem<CustomSoftwareTelemetryEvent> MapToCollectedItem(ClientAppId clientAppId, 
             CustomSoftwareTelemetryEvent eventValue, DateTimeOffset eventTimestamp)
         {
-            var result = new CollectionDatatypeItem<CustomSoftwareTelemetryEvent>(
+            return new CollectionDatatypeItem<CustomSoftwareTelemetryEvent>(
                 value: eventValue,
                 itemId: new ItemId(nameof(CustomSoftwareTelemetryEvent)),
                 timestamp: eventTimestamp)
             {
                 PublishingClientAppId = clientAppId
             };
-            return result;
         }
 
         protected virtual void Dispose(bool disposing)
