@@ -121,11 +121,11 @@ namespace Torritix.GalveVex.Plugins
                 var timestamp = BitConverter.ToUInt32(readBytes, recordTimestamp);
                 _log.Trace(EpsaLogCollectorPlugin.ErrorMessage).Trace($"diagRecSize: {diagRecordSize}, " +
                            $"\n {nameof(timestamp)}: {DecodeTimestamp(timestamp)}," +
-                           $"\n Flag: {readBytes[recordPosition + 1]}");
+                           $"\n Flag: {readBytes[recordPosition + OffsetOfFlags]}");
 
                 var epsaLogInfo = new EpsaLog
                 {
-                    TestPass = (ushort) (readBytes[recordPosition + 1] & 0x01) == 1,
+                    TestPass = (ushort) (readBytes[recordPosition + OffsetOfFlags] & 0x01) == 1,
                     Timestamp = Timestamp.FromDateTime(DecodeTimestamp(timestamp)),
                 };
 
