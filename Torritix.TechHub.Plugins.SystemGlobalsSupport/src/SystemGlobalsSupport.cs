@@ -50,7 +50,7 @@ public class SystemGlobalsSupport : IAgentPlugin, ISystemGlobalsProvider, IIniti
     /// </summary>
     private const string Name = "System Globals Support Plugin";
 
-    private static readonly AgentPluginInfo AgentPluginInfo = new()
+    private static readonly AgentPluginInfo _agentPluginInfo = new()
     {
         PluginName = Name,
         PluginGuid = SystemGlobalsPluginInfo.Guid,
@@ -75,7 +75,7 @@ public class SystemGlobalsSupport : IAgentPlugin, ISystemGlobalsProvider, IIniti
     #region Member variables
     private readonly IAgent _agent;
     private readonly IDtpLog _log;
-    private readonly DebugEx DebugEx;
+    private readonly DebugEx _debugEx;
     private bool _dataManagerInitialized;
     private IDataManager _dataManager;
     private bool _collectionManagerInitialized;
@@ -175,14 +175,14 @@ public class SystemGlobalsSupport : IAgentPlugin, ISystemGlobalsProvider, IIniti
 
         // The comparison is case-insensitive through ToUpper, and matches by prefix, so "Torritix
         // Inc." maps to Torritix.
-        string manu = systemInfo.Manufacturer.ToUpper();
+        string manufacturer = systemInfo.Manufacturer.ToUpper();
 
-        if (manu.StartsWith("TORRITIX"))
+        if (manufacturer.StartsWith("TORRITIX"))
         {
             return Manufacturer.Torritix;
         }
 
-        if (manu.StartsWith("ALIENWARE"))
+        if (manufacturer.StartsWith("ALIENWARE"))
         {
             return Manufacturer.Alienware;
         }
@@ -212,7 +212,7 @@ public class SystemGlobalsSupport : IAgentPlugin, ISystemGlobalsProvider, IIniti
         _agent = agent;
         _log = DtpLog.Create(LogId);
 
-        DebugEx = new(_log);
+        _debugEx = new(_log);
 
         // register to start and stop events
         _agent.PluginManager.PluginsStarted += (s, e) =>
@@ -273,7 +273,7 @@ public class SystemGlobalsSupport : IAgentPlugin, ISystemGlobalsProvider, IIniti
     /// </summary>
     public AgentPluginInfo GetAgentPluginInfo()
     {
-        return AgentPluginInfo;
+        return _agentPluginInfo;
     }
 
     /// <summary>
@@ -360,10 +360,9 @@ public class SystemGlobalsSupport : IAgentPlugin, ISystemGlobalsProvider, IIniti
                     string serialized = JsonConvert.SerializeObject(value);
                     Type type = value.GetType();
                     
-                    string serialized1 = serialized;
                     PropertyUpdateEvent.SafeInvoke(
                     this, new PropertyUpdateEventArgs(
-                        property, serialized1, type)
+                        property, serialized, type)
                 );
 
                     //Keep the latest value as the initial value of this GlobalProperty
@@ -379,7 +378,7 @@ public class SystemGlobalsSupport : IAgentPlugin, ISystemGlobalsProvider, IIniti
                         // The last value always wins. GetInitialValueAsync returns this exact
                         // pair, so late subscribers see the same JSON text and runtime type that
                         // the event carried.
-                        _initialValues[property] = (serialized1, type);
+                        _initialValues[property] = (serialized, type);
                     }
                 }
                 catch (Exception ex)
