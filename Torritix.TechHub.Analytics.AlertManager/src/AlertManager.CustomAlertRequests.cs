@@ -248,14 +248,14 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                     _customAlertRequests[key].RemoveAll(r => r.RequestId == request.RequestId);
                 }
             }
-            catch (Exception ex1)
+            catch (Exception rollbackException)
             {
                 var message = $"Failed to fully rollback the custom alert request {request.RequestId}";
 
-                _log.Error(message).Debug(request.DatatypeId, ex1, message);
+                _log.Error(message).Debug(request.DatatypeId, rollbackException, message);
 
                 // We really don't know what happened at this point, so we need to throw up
-                throw new AggregateException(ex, ex1);
+                throw new AggregateException(ex, rollbackException);
             }
             // Reached only after a successful rollback; the original save exception is rethrown
             // unchanged.

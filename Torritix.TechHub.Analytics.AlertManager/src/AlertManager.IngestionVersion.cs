@@ -218,26 +218,26 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
 
             //<remarks>correlate the metadata items with the original items - alert output, custom agent comland, etc..</remarks>
             //<remarks>match server alerts to metadata that we want to inspect</remarks>
-            var joined = itemsToInspect.Join(filteredWithAppIds, o => o.Parameters, f => f.Item1, (item, rtn) => new { item, rtn }).ToList();
+            var inspectedMatches = itemsToInspect.Join(filteredWithAppIds, o => o.Parameters, f => f.Item1, (item, validated) => new { item, validated }).ToList();
             // This is deferred, and each enumeration creates new samples with a new UtcNow.
-            var joined2 = joined.Select(j => new DependencySample(DateTimeOffset.UtcNow, j.rtn.Item2));
+            var inspectedSamples = inspectedMatches.Select(j => new DependencySample(DateTimeOffset.UtcNow, j.validated.Item2));
 
             //<remark>no alerts found</remark>
-            if ((receivedAlerts is null || !receivedAlerts.Any()) && !joined2.Any())
+            if ((receivedAlerts is null || !receivedAlerts.Any()) && !inspectedSamples.Any())
                 return (ResponseStatus.Success, []);
 
 
             //<remarks>match server alert metadata to metadata we want to inspect</remarks>
-            var joined3 = receivedAlerts!.Join(filteredWithAppIds, o => o!.AlertParameters, f => f.Item2.Value.Parameters, (rcv, tform) => new { rcv, tform }).ToList();
+            var receivedMatches = receivedAlerts!.Join(filteredWithAppIds, o => o!.AlertParameters, f => f.Item2.Value.Parameters, (received, validated) => new { received, validated }).ToList();
             // Received metadata is matched to validated items by parameters, unlike the
             // inspected-items join above.
-            var joined4 = joined3.Select(j => new DependencySample(DateTimeOffset.UtcNow, j.tform.Item2));
+            var receivedSamples = receivedMatches.Select(j => new DependencySample(DateTimeOffset.UtcNow, j.validated.Item2));
 
             //<remarks>If we got alerts from clients, we'll add them to our results.</remarks>
-            if (joined2.Any())
-                _results.AddRange(joined2);
-            if (joined4.Any())
-                _results.AddRange(joined4);
+            if (inspectedSamples.Any())
+                _results.AddRange(inspectedSamples);
+            if (receivedSamples.Any())
+                _results.AddRange(receivedSamples);
 
             // <remarks>No further analysis to perform on alert metadata.</remarks>
             return (ResponseStatus.Success, _results.Select(r => new ItemAndAppIds<IAlertDatatypeMetadata>(r.Metadata as IAlertDatatypeMetadata ?? default, clientAppIds)).ToList());
@@ -447,26 +447,26 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                     request.ClientAppId = alerters.First().RegisteredAppId.ToString();
 
                     // An empty mapping makes First() throw.
-                    IAlert test = (IAlert)MapAlertRequest(request).First();
+                    IAlert sampleAlert = (IAlert)MapAlertRequest(request).First();
                     // "gpu" monitors, matched case-insensitively, skip this branch and land in the
                     // WMI branch. Branch order decides this.
-                    if ((test.DatatypeId == DataTypes.AlertLogEvent || test.DatatypeId == DataTypes.AlertWin) && !alert.Monitor.Equals("gpu", StringComparison.CurrentCultureIgnoreCase))
+                    if ((sampleAlert.DatatypeId == DataTypes.AlertLogEvent || sampleAlert.DatatypeId == DataTypes.AlertWin) && !alert.Monitor.Equals("gpu", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        var item = new LogEventAlert(test.Parameters.ToArray())
+                        var item = new LogEventAlert(sampleAlert.Parameters.ToArray())
                         {
                             AppId = new AnalyticsAppId(Guid.NewGuid())
                         };
-                        _sampleAlertData.Add((test, item));
+                        _sampleAlertData.Add((sampleAlert, item));
                     }
-                    else if (test.DatatypeId == DataTypes.AlertWmi || alert.Monitor.Equals("gpu", StringComparison.CurrentCultureIgnoreCase))
+                    else if (sampleAlert.DatatypeId == DataTypes.AlertWmi || alert.Monitor.Equals("gpu", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        var item = new WmiAlert(test.Parameters.ToArray())
+                        var item = new WmiAlert(sampleAlert.Parameters.ToArray())
                         {
                             AppId = new AnalyticsAppId(Guid.NewGuid())
                         };
-                        _sampleAlertData.Add((test, item));
+                        _sampleAlertData.Add((sampleAlert, item));
                     }
-                    else if (test.DatatypeId == DataTypes.AlertReg)
+                    else if (sampleAlert.DatatypeId == DataTypes.AlertReg)
                     {
                         RegistryConfigurationSet? regCon = dynamicCollector.Registry as RegistryConfigurationSet;
                         if (regCon is not null)
@@ -479,7 +479,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                                 string data = cond.Data;
                                 string valueName = cond.ValueName;
                                 RegistryValueKind kind = cond.DataType;
-                                var item = new RegistryStringAlert(test.Parameters.ToArray())
+                                var item = new RegistryStringAlert(sampleAlert.Parameters.ToArray())
                                 {
                                     AppId = new AnalyticsAppId(Guid.NewGuid()),
                                     Data = data,
@@ -487,22 +487,22 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                                     DataType = kind,
                                     DisplayName = cond.DisplayName
                                 };
-                                _sampleAlertData.Add((test, item));
+                                _sampleAlertData.Add((sampleAlert, item));
                             }
                         }
                     }
-                    else if (test.DatatypeId == DataTypes.AlertDev)
+                    else if (sampleAlert.DatatypeId == DataTypes.AlertDev)
                     {
                         // The machine name fills the serial number, and the local time fills the
                         // display name.
-                        var item = new DevicesAlert(test.Parameters.ToArray())
+                        var item = new DevicesAlert(sampleAlert.Parameters.ToArray())
                         {
                             AppId = new AnalyticsAppId(Guid.NewGuid()),
                             SerialNumber = Environment.MachineName,
                             IsExpected = true,
                             DisplayName = DateTimeOffset.Now.ToString()
                         };
-                        _sampleAlertData.Add((test, item));
+                        _sampleAlertData.Add((sampleAlert, item));
                     }
                 }
             }
@@ -597,7 +597,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
 
         using (timedActivitySource.StartActivity($"{nameof(AlertManager)}::{nameof(MapAlertRequest)}"))
         {
-            var outg = new List<IDatatypeItem>();
+            var mappedItems = new List<IDatatypeItem>();
             // A non-ISeverity value, or an unmatched category/threshold pair, returns an empty
             // list.
             switch (request.Severity)
@@ -626,7 +626,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                                         InfoLink = request.InfoLink ?? string.Empty,
                                         AppId = analyticsAppId
                                     };
-                                    outg.Add(alert);
+                                    mappedItems.Add(alert);
                                     break;
                                 }
                             case (ICategory category, IThreshold<int> threshold):
@@ -646,7 +646,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                                         InfoLink = request.InfoLink ?? string.Empty,
                                         AppId = analyticsAppId
                                     };
-                                    outg.Add(alert);
+                                    mappedItems.Add(alert);
                                     break;
                                 }
                             case (ICategory category, IThreshold<int[]> threshold):
@@ -664,7 +664,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                                         InfoLink = request.InfoLink ?? string.Empty,
                                         AppId = analyticsAppId
                                     };
-                                    outg.Add(alert);
+                                    mappedItems.Add(alert);
                                     break;
                                 }
                         }
@@ -673,7 +673,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                     }
             }
 
-            return outg;
+            return mappedItems;
         }
 
     }

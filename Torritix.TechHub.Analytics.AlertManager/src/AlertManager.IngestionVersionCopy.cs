@@ -225,27 +225,27 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
 
             //<remarks>correlate the metadata items with the original items - alert output, custom agent comland, etc..</remarks>
             //<remarks>match server alerts to metadata that we want to inspect</remarks>
-            var joined = itemsToInspect.Join(filteredWithAppIds, o => o.Parameters, f => f.Item1, (item, rtn) => new { item, rtn }).ToList();
-            // joined2 is deferred, so each enumeration builds new DependencySample objects with a
+            var inspectedMatches = itemsToInspect.Join(filteredWithAppIds, o => o.Parameters, f => f.Item1, (item, validated) => new { item, validated }).ToList();
+            // inspectedSamples is deferred, so each enumeration builds new DependencySample objects with a
             // fresh UtcNow timestamp.
-            var joined2 = joined.Select(j => new DependencySample(DateTimeOffset.UtcNow, j.rtn.Item2));
+            var inspectedSamples = inspectedMatches.Select(j => new DependencySample(DateTimeOffset.UtcNow, j.validated.Item2));
 
             //<remark>no alerts found</remark>
-            if ((receivedAlerts is null || !receivedAlerts.Any()) && !joined2.Any())
+            if ((receivedAlerts is null || !receivedAlerts.Any()) && !inspectedSamples.Any())
                 return (ResponseStatus.Success, []);
 
 
             //<remarks>match server alert metadata to metadata we want to inspect</remarks>
-            var joined3 = receivedAlerts!.Join(filteredWithAppIds, o => o!.AlertParameters, f => f.Item2.Value.Parameters, (rcv, tform) => new { rcv, tform }).ToList();
+            var receivedMatches = receivedAlerts!.Join(filteredWithAppIds, o => o!.AlertParameters, f => f.Item2.Value.Parameters, (received, validated) => new { received, validated }).ToList();
             // This join matches received alert metadata to validated items by parameters, where
             // the earlier join matched the items under inspection.
-            var joined4 = joined3.Select(j => new DependencySample(DateTimeOffset.UtcNow, j.tform.Item2));
+            var receivedSamples = receivedMatches.Select(j => new DependencySample(DateTimeOffset.UtcNow, j.validated.Item2));
 
             //<remarks>If we got alerts from clients, we'll add them to our results.</remarks>
-            if (joined2.Any())
-                _results.AddRange(joined2);
-            if (joined4.Any())
-                _results.AddRange(joined4);
+            if (inspectedSamples.Any())
+                _results.AddRange(inspectedSamples);
+            if (receivedSamples.Any())
+                _results.AddRange(receivedSamples);
 
             // <remarks>No further analysis to perform on alert metadata.</remarks>
             return (ResponseStatus.Success, _results.Select(r => new ItemAndAppIds<IAlertDatatypeMetadata>(r.Metadata as IAlertDatatypeMetadata ?? default, clientAppIds)).ToList());
@@ -461,27 +461,27 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                     request.ClientAppId = alerters.First().RegisteredAppId.ToString();
 
                     // First() throws if the mapping is empty.
-                    IAlert test = (IAlert)MapAlertRequest(request).First();
+                    IAlert sampleAlert = (IAlert)MapAlertRequest(request).First();
                     // A "gpu" monitor, matched case-insensitively, is kept out of this branch and
                     // sent to the WMI branch below whatever its datatype. Reordering the branches
                     // changes that routing.
-                    if ((test.DatatypeId == DataTypes.AlertLogEvent || test.DatatypeId == DataTypes.AlertWin) && !alert.Monitor.Equals("gpu", StringComparison.CurrentCultureIgnoreCase))
+                    if ((sampleAlert.DatatypeId == DataTypes.AlertLogEvent || sampleAlert.DatatypeId == DataTypes.AlertWin) && !alert.Monitor.Equals("gpu", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        var item = new LogEventAlert(test.Parameters.ToArray())
+                        var item = new LogEventAlert(sampleAlert.Parameters.ToArray())
                         {
                             AppId = new AnalyticsAppId(Guid.NewGuid())
                         };
-                        _sampleAlertData.Add((test, item));
+                        _sampleAlertData.Add((sampleAlert, item));
                     }
-                    else if (test.DatatypeId == DataTypes.AlertWmi || alert.Monitor.Equals("gpu", StringComparison.CurrentCultureIgnoreCase))
+                    else if (sampleAlert.DatatypeId == DataTypes.AlertWmi || alert.Monitor.Equals("gpu", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        var item = new WmiAlert(test.Parameters.ToArray())
+                        var item = new WmiAlert(sampleAlert.Parameters.ToArray())
                         {
                             AppId = new AnalyticsAppId(Guid.NewGuid())
                         };
-                        _sampleAlertData.Add((test, item));
+                        _sampleAlertData.Add((sampleAlert, item));
                     }
-                    else if (test.DatatypeId == DataTypes.AlertReg)
+                    else if (sampleAlert.DatatypeId == DataTypes.AlertReg)
                     {
                         RegistryConfigurationSet? regCon = dynamicCollector.Registry as RegistryConfigurationSet;
                         if (regCon is not null)
@@ -494,7 +494,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                                 string data = cond.Data;
                                 string valueName = cond.ValueName;
                                 RegistryValueKind kind = cond.DataType;
-                                var item = new RegistryStringAlert(test.Parameters.ToArray())
+                                var item = new RegistryStringAlert(sampleAlert.Parameters.ToArray())
                                 {
                                     AppId = new AnalyticsAppId(Guid.NewGuid()),
                                     Data = data,
@@ -502,22 +502,22 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                                     DataType = kind,
                                     DisplayName = cond.DisplayName
                                 };
-                                _sampleAlertData.Add((test, item));
+                                _sampleAlertData.Add((sampleAlert, item));
                             }
                         }
                     }
-                    else if (test.DatatypeId == DataTypes.AlertDev)
+                    else if (sampleAlert.DatatypeId == DataTypes.AlertDev)
                     {
                         // The machine name stands as the serial number, and the current local time
                         // as the display name.
-                        var item = new DevicesAlert(test.Parameters.ToArray())
+                        var item = new DevicesAlert(sampleAlert.Parameters.ToArray())
                         {
                             AppId = new AnalyticsAppId(Guid.NewGuid()),
                             SerialNumber = Environment.MachineName,
                             IsExpected = true,
                             DisplayName = DateTimeOffset.Now.ToString()
                         };
-                        _sampleAlertData.Add((test, item));
+                        _sampleAlertData.Add((sampleAlert, item));
                     }
                 }
             }
@@ -615,7 +615,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
 
         using (timedActivitySource.StartActivity($"{nameof(AlertManager)}::{nameof(MapAlertRequest)}"))
         {
-            var outg = new List<IDatatypeItem>();
+            var mappedItems = new List<IDatatypeItem>();
             // Only an ISeverity goes on. Any other severity, or a category/threshold pair that
             // matches no case, yields an empty list.
             switch (request.Severity)
@@ -644,7 +644,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                                         InfoLink = request.InfoLink ?? string.Empty,
                                         AppId = analyticsAppId
                                     };
-                                    outg.Add(alert);
+                                    mappedItems.Add(alert);
                                     break;
                                 }
                             case (ICategory category, IThreshold<int> threshold):
@@ -664,7 +664,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                                         InfoLink = request.InfoLink ?? string.Empty,
                                         AppId = analyticsAppId
                                     };
-                                    outg.Add(alert);
+                                    mappedItems.Add(alert);
                                     break;
                                 }
                             case (ICategory category, IThreshold<int[]> threshold):
@@ -682,7 +682,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                                         InfoLink = request.InfoLink ?? string.Empty,
                                         AppId = analyticsAppId
                                     };
-                                    outg.Add(alert);
+                                    mappedItems.Add(alert);
                                     break;
                                 }
                         }
@@ -691,7 +691,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                     }
             }
 
-            return outg;
+            return mappedItems;
         }
 
     }
