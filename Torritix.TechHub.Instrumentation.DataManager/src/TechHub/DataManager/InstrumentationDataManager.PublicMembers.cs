@@ -158,9 +158,9 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
             }
             else
             {
-                var f = await _instrumentationResults.GetRecordCountAsync(ct);
+                var recordCount = await _instrumentationResults.GetRecordCountAsync(ct);
                 // idList is filled but never read after the loop.
-                idList.Add(f - 1);
+                idList.Add(recordCount - 1);
             }
         }
 
