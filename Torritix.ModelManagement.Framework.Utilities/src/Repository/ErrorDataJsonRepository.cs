@@ -87,7 +87,7 @@ namespace Torritix.ModelManagement.Framework.Utilities.Repository
 
         public bool PushErrorData(string pluginKey, ErrorData errorData)
         {
-            var bRet = true;
+            var succeeded = true;
             lock (_Lock)
             {
                 try
@@ -121,10 +121,10 @@ namespace Torritix.ModelManagement.Framework.Utilities.Repository
                 catch (Exception ex)
                 {
                     logger.Error("PushErrorData failed", ex);
-                    bRet = false;
+                    succeeded = false;
                 }
             }
-            return bRet;
+            return succeeded;
         }
 
         /// <summary>
@@ -133,7 +133,7 @@ namespace Torritix.ModelManagement.Framework.Utilities.Repository
         /// </summary>
         private bool RemoveErrorDataInternal(string pluginKey = null)
         {
-            var bRet = true;
+            var succeeded = true;
             try
             {
                 if (string.IsNullOrEmpty(pluginKey))
@@ -150,9 +150,9 @@ namespace Torritix.ModelManagement.Framework.Utilities.Repository
             catch (Exception ex)
             {
                 logger.Error("RemoveErrorData_Internal failed", ex);
-                bRet = false;
+                succeeded = false;
             }
-            return bRet;
+            return succeeded;
         }
 
         private IEnumerable<ErrorData> GetErrorDataInternal(string pluginKey, int mostRecent = 0)
