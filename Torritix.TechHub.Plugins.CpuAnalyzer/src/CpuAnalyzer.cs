@@ -81,13 +81,13 @@ public class CpuAnalyzer : BaseAnalyzerPlugin
         // overall "Cpu_total" entry.
         if (itemId.IsAll)
         {
-            foreach (var _itemId in cpuStaticInfoGroupedByItemId.Keys)
+            foreach (var cpuItemId in cpuStaticInfoGroupedByItemId.Keys)
             {
                 // Every item that has static info must also have dynamic samples inside the
                 // window; otherwise the dictionary indexer throws KeyNotFoundException.
-                var cpuAnalysis = AnalyzeCpuByItemId(_itemId, cpuStaticInfoGroupedByItemId[_itemId],
-                    cpuDynamicInfoGroupedByItemId[_itemId]);
-                cpuAnalysisList.Add(new(cpuAnalysis, _itemId, DateTimeOffset.UtcNow));
+                var cpuAnalysis = AnalyzeCpuByItemId(cpuItemId, cpuStaticInfoGroupedByItemId[cpuItemId],
+                    cpuDynamicInfoGroupedByItemId[cpuItemId]);
+                cpuAnalysisList.Add(new(cpuAnalysis, cpuItemId, DateTimeOffset.UtcNow));
             }
 
             // The indexer throws KeyNotFoundException when no sample in the window carries the
@@ -251,13 +251,13 @@ public class CpuAnalyzer : BaseAnalyzerPlugin
         return cpuAnalysis;
     }
 
-    private static TotalPhysicalProcessor GenerateTotalPhysicalProcessorAnalysis(IEnumerable<ProcessorPerformance> p)
+    private static TotalPhysicalProcessor GenerateTotalPhysicalProcessorAnalysis(IEnumerable<ProcessorPerformance> performanceSamples)
     {
         // Averages one C-state percentage across all processor samples. DefaultIfEmpty supplies a
         // single 0 when no sample has the value, so Average is then 0 rather than null and the
         // null-forgiving cast stays valid.
-        var gettingAvgStatistics = (Func<ProcessorPerformance, ulong?> getPercentTime) => (float)(NumericalMeasureHelper.ComputeStatistics(
-            p.Select(pp => getPercentTime(pp))
+        var averagePercentTime = (Func<ProcessorPerformance, ulong?> getPercentTime) => (float)(NumericalMeasureHelper.ComputeStatistics(
+            performanceSamples.Select(pp => getPercentTime(pp))
                 .Where(pt => pt.HasValue)
                 .Select(pt => pt!.Value).DefaultIfEmpty(),
             false, false, true, false, false, false)
@@ -265,9 +265,9 @@ public class CpuAnalyzer : BaseAnalyzerPlugin
 
         var result = new TotalPhysicalProcessor
         {
-            C1StatePercentageAverage = gettingAvgStatistics(pp => pp.PercentC1Time),
-            C2StatePercentageAverage = gettingAvgStatistics(pp => pp.PercentC2Time),
-            C3StatePercentageAverage = gettingAvgStatistics(pp => pp.PercentC3Time),
+            C1StatePercentageAverage = averagePercentTime(pp => pp.PercentC1Time),
+            C2StatePercentageAverage = averagePercentTime(pp => pp.PercentC2Time),
+            C3StatePercentageAverage = averagePercentTime(pp => pp.PercentC3Time),
         };
 
         var overallPercentage = 100f;
@@ -278,7 +278,7 @@ public class CpuAnalyzer : BaseAnalyzerPlugin
 
         // Cpu usage Statistics
 
-        var percentProcessorTimeList = p
+        var percentProcessorTimeList = performanceSamples
                             .Where(proc => proc.PercentProcessorTime.HasValue)
                             .Select(proc => proc.PercentProcessorTime!.Value)
                             .ToList();
@@ -312,7 +312,7 @@ public class CpuAnalyzer : BaseAnalyzerPlugin
 
         // Find the mode or modes for this sample. This is the value or values that appear most often.
         // For example: Sample = {1, 1, 2, 3, 3}; Modes = {1, 3}
-        var modeDictionary = p
+        var modeDictionary = performanceSamples
             .Where(proc => proc.PercentProcessorTime.HasValue)
             .GroupBy(x => x.PercentProcessorTime!.Value)
             .ToDictionary(r => r.Key, r => r.Count())
@@ -325,7 +325,7 @@ public class CpuAnalyzer : BaseAnalyzerPlugin
         return result;
     }
 
-    private static LogicalProcessor GenerateLogicalProcessorAnalysis(string name, IEnumerable<ProcessorPerformance> p)
+    private static LogicalProcessor GenerateLogicalProcessorAnalysis(string name, IEnumerable<ProcessorPerformance> performanceSamples)
     {
         var logicalCpuAnalysis = new LogicalProcessor
         {
@@ -333,7 +333,7 @@ public class CpuAnalyzer : BaseAnalyzerPlugin
         };
 
         // Get a list of PercentProcessorTime values that are not null.
-        var percentProcessorTimeList = p
+        var percentProcessorTimeList = performanceSamples
                             .Where(proc => proc.PercentProcessorTime.HasValue)
                             .Select(proc => proc.PercentProcessorTime!.Value)
                             .ToList();
@@ -356,15 +356,15 @@ public class CpuAnalyzer : BaseAnalyzerPlugin
         };
 
         // Calculate how many samples that value zero accounts for. 
-        var countX = statisticsResult.Distribution?.GetValueOrDefault(0ul) * 100 / totalSamples ?? 0;
-        // A percentage of samples, not a mean. If 25 of 100 samples read 0, countX is 25 and
-        // AverageCpuUsed is 75. With no samples the nullable division gives null, countX becomes 0
+        var zeroUsagePercentage = statisticsResult.Distribution?.GetValueOrDefault(0ul) * 100 / totalSamples ?? 0;
+        // A percentage of samples, not a mean. If 25 of 100 samples read 0, zeroUsagePercentage is 25 and
+        // AverageCpuUsed is 75. With no samples the nullable division gives null, zeroUsagePercentage becomes 0
         // and the result is 100.
-        logicalCpuAnalysis.AverageCpuUsed = 100 - (uint)countX;
+        logicalCpuAnalysis.AverageCpuUsed = 100 - (uint)zeroUsagePercentage;
 
         // Find the mode or modes for this sample. This is the value or values that appear most often.
         // For example: Sample = {1, 1, 2, 3, 3}; Modes = {1, 3}
-        var modeDictionary = p
+        var modeDictionary = performanceSamples
             .Where(proc => proc.PercentProcessorTime.HasValue)
             .GroupBy(x => x.PercentProcessorTime!.Value)
             .ToDictionary(r => r.Key, r => r.Count())
