@@ -54,22 +54,22 @@ namespace Torritix.TechHub.Plugins
                 // DriverName stays null.
                 string driverName = string.IsNullOrEmpty(di.Service) ? null : WmiQueryHelper.QuerySystemDriverProperty(di.Service);
 
-                string tempName = di.FriendlyName ?? string.Empty;
+                string friendlyName = di.FriendlyName ?? string.Empty;
                 // The number is taken from the last parenthesised part of the friendly name,
                 // skipping three letters after the bracket. For "Communications Port (COM3)" this
                 // gives "3", so PortNumber is 3. A friendly name without that pattern leaves
                 // PortNumber unset.
-                var startIndex = tempName.LastIndexOf("(") + 4;//skip 'COM'
-                var endIndex = tempName.LastIndexOf(")");
+                var startIndex = friendlyName.LastIndexOf("(") + 4;//skip 'COM'
+                var endIndex = friendlyName.LastIndexOf(")");
                 int? portNumber = null;
-                if (startIndex > 3 && endIndex >= startIndex && int.TryParse(tempName[startIndex..endIndex], out var parsedPortNumber))
+                if (startIndex > 3 && endIndex >= startIndex && int.TryParse(friendlyName[startIndex..endIndex], out var parsedPortNumber))
                 {
                     portNumber = parsedPortNumber;
                 }
 
                 string name = di.Name ?? di.FriendlyName;
 
-                var tempPortData = new PortDataEx
+                var portItem = new PortDataEx
                 {
                     ItemId = new ItemId("Port_" + deviceInstanceId),
                     CollectionTime = DateTimeOffset.UtcNow,
@@ -90,14 +90,14 @@ namespace Torritix.TechHub.Plugins
                 // labelled as a parallel port.
                 if (name.Contains("COM"))
                 {
-                    tempPortData.Data.Capability.Add("Serial Port");
+                    portItem.Data.Capability.Add("Serial Port");
                 }
                 else
                 {
-                    tempPortData.Data.Capability.Add("LPT Port");
+                    portItem.Data.Capability.Add("LPT Port");
                 }
 
-                portData.Add(tempPortData);
+                portData.Add(portItem);
             }
 
             return portData;
