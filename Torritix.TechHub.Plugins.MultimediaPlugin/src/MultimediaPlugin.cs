@@ -69,8 +69,8 @@ namespace Torritix.TechHub.Plugins
         {
             // The interface allows a null result, so it is checked before filtering; the concrete
             // retriever always returns a list.
-            List<MultimediaDataEx> multimediacodecs = _retriever.GetAllCodecData();
-            if (multimediacodecs == null)
+            List<MultimediaDataEx> multimediaCodecs = _retriever.GetAllCodecData();
+            if (multimediaCodecs == null)
             {
                 // A null result is reported as no items rather than as an error, even for a single
                 // requested item.
@@ -79,13 +79,13 @@ namespace Torritix.TechHub.Plugins
 
             if (itemId.IsAll)
             {
-                return multimediacodecs.Select(codec => new CollectionDatatypeItem<MultimediaData>(codec.Data, codec.ItemId, codec.CollectionTime)).ToList();
+                return multimediaCodecs.Select(codec => new CollectionDatatypeItem<MultimediaData>(codec.Data, codec.ItemId, codec.CollectionTime)).ToList();
             }
             else
             {
                 // Codecs whose names are the same in the audio and video lists share an ItemId, so
                 // a single-item request can return more than one entry.
-                var filteredCodecs = multimediacodecs.Where(codec => codec.ItemId == itemId).Select(codec => new CollectionDatatypeItem<MultimediaData>(codec.Data, codec.ItemId, codec.CollectionTime)).ToList();
+                var filteredCodecs = multimediaCodecs.Where(codec => codec.ItemId == itemId).Select(codec => new CollectionDatatypeItem<MultimediaData>(codec.Data, codec.ItemId, codec.CollectionTime)).ToList();
                 if (!filteredCodecs.Any())
                 {
                     // An unknown identifier throws here, while an empty "All" collection returns

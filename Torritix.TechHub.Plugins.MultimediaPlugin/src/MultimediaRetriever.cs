@@ -175,26 +175,26 @@ namespace Torritix.TechHub.Plugins
             var audioCodecs = CodecInfo.GetCodecs(MediaTypes.AudioGuid);
             foreach (var codec in audioCodecs)
             {
-                var mmdata = new MultimediaData();
+                var codecData = new MultimediaData();
                 // Name is read once per property, so this and the ItemId below each query the
                 // codec interface again.
-                mmdata.Name = codec.Name;
-                mmdata.Capability.Add("AudioPlayback");
+                codecData.Name = codec.Name;
+                codecData.Capability.Add("AudioPlayback");
                 // The ItemId is "Multimedia_" followed by the codec name, so two codecs with the
                 // same name get the same ItemId.
-                multimediaData.Add(new MultimediaDataEx() { CollectionTime = DateTimeOffset.UtcNow, ItemId = new ItemId("Multimedia_" + codec.Name), Data = mmdata });
+                multimediaData.Add(new MultimediaDataEx() { CollectionTime = DateTimeOffset.UtcNow, ItemId = new ItemId("Multimedia_" + codec.Name), Data = codecData });
             }
 
             // Video codecs come after audio codecs, so the returned list keeps that order.
             var videoCodecs = CodecInfo.GetCodecs(MediaTypes.VideoGuid);
             foreach (var codec in videoCodecs)
             {
-                var mmdata = new MultimediaData();
-                mmdata.Name = codec.Name;
-                mmdata.Capability.Add("VideoPlayback");
+                var codecData = new MultimediaData();
+                codecData.Name = codec.Name;
+                codecData.Capability.Add("VideoPlayback");
                 // Video entries use the same ItemId prefix as audio entries, so the media type is
                 // carried only by the Capability value.
-                multimediaData.Add(new MultimediaDataEx() { CollectionTime = DateTimeOffset.UtcNow, ItemId = new ItemId("Multimedia_" + codec.Name), Data = mmdata });
+                multimediaData.Add(new MultimediaDataEx() { CollectionTime = DateTimeOffset.UtcNow, ItemId = new ItemId("Multimedia_" + codec.Name), Data = codecData });
             }
 
             return multimediaData;
