@@ -70,7 +70,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CollectionMethod]
-        private List<CollectionDatatypeItem<DockInfo>> CollectDockInfo(ItemId itemId, CancellationToken c)
+        private List<CollectionDatatypeItem<DockInfo>> CollectDockInfo(ItemId itemId, CancellationToken cancellationToken)
         {
             using var _ = DebugEx.TraceEntryAndExit();
             return _dockRetriever.CollectDockInfoEvents()
@@ -84,7 +84,7 @@ namespace Torritix.TechHub.Plugins
         /// delivered once.
         /// </summary>
         [CollectionMethod]
-        private List<CollectionDatatypeItem<DockStateEvent>> CollectDockStateEvent(ItemId itemId, CancellationToken c)
+        private List<CollectionDatatypeItem<DockStateEvent>> CollectDockStateEvent(ItemId itemId, CancellationToken cancellationToken)
         {
             using var _ = DebugEx.TraceEntryAndExit();
             lock (_dockStateEvents)

@@ -555,16 +555,16 @@ namespace Torritix.TechHub.Plugins
                         string? marketingName;
                         if (string.IsNullOrWhiteSpace(splitStrings[0]))
                         {
-                            var getMarketingName = diagWrapper.GetMarketingName(serviceTag);
-                            marketingName = getMarketingName != null && !string.IsNullOrWhiteSpace(getMarketingName) ? getMarketingName : null;
+                            var wrapperMarketingName = diagWrapper.GetMarketingName(serviceTag);
+                            marketingName = wrapperMarketingName != null && !string.IsNullOrWhiteSpace(wrapperMarketingName) ? wrapperMarketingName : null;
                         }
                         else
                         {
                             marketingName = splitStrings[0];
                         }
 
-                        var getFirmwareVersion = diagWrapper.GetFirmwareVersion(serviceTag);
-                        var firmwareVersion = getFirmwareVersion != null && !string.IsNullOrWhiteSpace(getFirmwareVersion) ? getFirmwareVersion : null;
+                        var wrapperFirmwareVersion = diagWrapper.GetFirmwareVersion(serviceTag);
+                        var firmwareVersion = wrapperFirmwareVersion != null && !string.IsNullOrWhiteSpace(wrapperFirmwareVersion) ? wrapperFirmwareVersion : null;
 
                         var devicePath = GetDockDeviceInterfacePath().ToUpper(CultureInfo.InvariantCulture);
 
