@@ -89,7 +89,7 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
 			_subagentRegistrations = new SubAgentRegistrations(registryWrapper: _RegistryWrapper, registryKeyPath: _Agent.RegPathAppProduct, log: _Agent.CreateLogger("SARegs", typeof(SubAgentRegistrations)));
 			_subagentRegistrations.NewRegistrationReceived += OnNewRegistrationReceived;
 			_subagentRegistrations.RegistrationDeleted += OnRegistrationDeleted;
-			_subagentRegistrations.ExternalCommandReveived += OnExternalCommandReceived;
+			_subagentRegistrations.ExternalCommandReceived += OnExternalCommandReceived;
 		}
 
 		public int CurrentActiveUserSessionId
@@ -352,13 +352,13 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
 			if (_pluginStarted == false)
 				return;
 
-			var sessionchangeArgs = args as SessionChangeEventArgs;
-			if (sessionchangeArgs is not null)
+			var sessionChangeArgs = args as SessionChangeEventArgs;
+			if (sessionChangeArgs is not null)
 			{
 				// The handler returns at once and the work runs on the thread pool; the work takes
 				// _StartStopLock and checks _pluginStarted again, since Stop may run between this
 				// check and the task starting.
-				Task.Run(() => HandleSessionChangeEvent(sessionchangeArgs.Description, cancellationTokenSource.Token), cancellationTokenSource.Token);
+				Task.Run(() => HandleSessionChangeEvent(sessionChangeArgs.Description, cancellationTokenSource.Token), cancellationTokenSource.Token);
 			}
 		}
 
@@ -428,19 +428,19 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
 								}
 
 								_Logger?.Info($"Creating {nameof(SubAgentLifecycleManagement)} for {registrationInfo.RegistrationId} in session:" + $" {info.SessionId}.");
-								SubAgentLifecycleManagement? obj =null;
+								SubAgentLifecycleManagement? newSalm =null;
 								// An already running process in this session is adopted rather
 								// than a second one launched.
 								if (saps.Any(o=>o.SessionId == info.SessionId))
 								{
 									var sap = saps.FirstOrDefault(o => o.SessionId == info.SessionId);
-									obj = CreateSALM(registrationInfo, false, sap);
+									newSalm = CreateSALM(registrationInfo, false, sap);
 								}
 								else
 								{
-									obj = CreateSALM(registrationInfo,false, null);
+									newSalm = CreateSALM(registrationInfo,false, null);
 								}
-								obj.Start(alreadyStarted);
+								newSalm.Start(alreadyStarted);
 							}
 							else
 							{
@@ -683,7 +683,7 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
 
 		protected virtual void OnManagementStateChangeEvent(object? sender, StateMachine.State args)
 		{
-			if (sender is SubAgentLifecycleManagement managee)
+			if (sender is SubAgentLifecycleManagement management)
 			{
 				try
 				{
@@ -719,12 +719,12 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
 					// disposed below.
 					if (args != StateMachine.State.Unregistered)
 					{
-						SetStatusForRegistration(managee.RegistrationInfo, status, managee.SessionId);
+						SetStatusForRegistration(management.RegistrationInfo, status, management.SessionId);
 					}
 				}
 				catch (Exception ex)
 				{
-					_Logger?.Warning(ex, $"{nameof(SubAgentLifecycleManagement)}: {managee.RegistrationInfo.RegistrationId} - Exception while updating status in registry.");
+					_Logger?.Warning(ex, $"{nameof(SubAgentLifecycleManagement)}: {management.RegistrationInfo.RegistrationId} - Exception while updating status in registry.");
 				}
 
 				// HasFlag is used, so any state value carrying the Unregistered bits triggers
@@ -733,9 +733,9 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
 				{
 					lock (_subAgentsManagedLock)
 					{
-						_subAgentsManaged = _subAgentsManaged.Remove(managee);
-						managee.StateChangedEvent -= OnManagementStateChangeEvent;
-						managee.Dispose();
+						_subAgentsManaged = _subAgentsManaged.Remove(management);
+						management.StateChangedEvent -= OnManagementStateChangeEvent;
+						management.Dispose();
 					}
 				}
 			}
@@ -993,7 +993,7 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
 					// cleanup the subagent registrations
                     _subagentRegistrations.NewRegistrationReceived -= OnNewRegistrationReceived;
                     _subagentRegistrations.RegistrationDeleted -= OnRegistrationDeleted;
-                    _subagentRegistrations.ExternalCommandReveived -= OnExternalCommandReceived;
+                    _subagentRegistrations.ExternalCommandReceived -= OnExternalCommandReceived;
                     _subagentRegistrations.Dispose();
 
 					// cleanup the subscription for on-the fly registration management of subagents.

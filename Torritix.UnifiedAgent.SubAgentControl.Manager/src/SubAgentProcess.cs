@@ -85,14 +85,14 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
 
             // The value -1 matches no real session. It stays -1 only if reading the current
             // session throws, which is caught below.
-            int SaCM_Session_Id = -1;
+            int sacmSessionId = -1;
             IProcessWrapper result = default;
 
             try
             {
-                SaCM_Session_Id = Process.GetCurrentProcess().SessionId;
+                sacmSessionId = Process.GetCurrentProcess().SessionId;
 
-                log.Trace($"ManageExistingProcess - SaCM - Session Id - {SaCM_Session_Id}");
+                log.Trace($"ManageExistingProcess - SaCM - Session Id - {sacmSessionId}");
 
                 // Gets all processes by search for the executable path.
                 IList<IProcessWrapper> allProcesses = GetProcessesByPath(executablePath, log);
@@ -116,16 +116,16 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
                     // session-zero copy, and sessions {0, 0, 1} pick the copy in session 1 if this
                     // process runs in session 1.
                     int sessionZeroCount = allProcesses.Count(p => p.SessionId == Session_0);
-                    int sa_cmSessionCount = allProcesses.Count(p => p.SessionId == SaCM_Session_Id);
+                    int sacmSessionCount = allProcesses.Count(p => p.SessionId == sacmSessionId);
 
                     if (sessionZeroCount == 1)
                     {
                         result = allProcesses.Single(p => p.SessionId == Session_0);
                         log.Info($"ManageExistingProcess - Found executable \"{executablePath}\" already running in session zero as process Id: {result.Id}");
                     }
-                    else if (sa_cmSessionCount == 1)
+                    else if (sacmSessionCount == 1)
                     {
-                        result = allProcesses.Single(p => p.SessionId == SaCM_Session_Id);
+                        result = allProcesses.Single(p => p.SessionId == sacmSessionId);
                         log.Info($"ManageExistingProcess - Found executable \"{executablePath}\" already running in the Unified Agent's session Id as process Id: {result.Id}");
                     }
                     else

@@ -365,14 +365,14 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
             }
 
             // Execution Context
-            if (values.TryGetValue(_ExecutionContextValueName, out object rawValue1))
+            if (values.TryGetValue(_ExecutionContextValueName, out object rawValueExecutionContext))
             {
                 // Enum.IsDefined throws if the stored value's type is neither the enum's
                 // underlying type nor a string. A name stored as a string passes the check, but
                 // the cast below then fails.
-                if (Enum.IsDefined(typeof(ExecutionContext), rawValue1))
+                if (Enum.IsDefined(typeof(ExecutionContext), rawValueExecutionContext))
                 {
-                    registrationInfo.ExecutionContext = (ExecutionContext)rawValue1;
+                    registrationInfo.ExecutionContext = (ExecutionContext)rawValueExecutionContext;
                 }
                 else
                 {
@@ -385,11 +385,11 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
             }
 
             // Startup Type
-            if (values.TryGetValue(_StartupTypeValueName, out object rawValue2))
+            if (values.TryGetValue(_StartupTypeValueName, out object rawValueStartupType))
             {
-                if (Enum.IsDefined(typeof(StartupType), rawValue2))
+                if (Enum.IsDefined(typeof(StartupType), rawValueStartupType))
                 {
-                    registrationInfo.StartupType = (StartupType)rawValue2;
+                    registrationInfo.StartupType = (StartupType)rawValueStartupType;
                 }
                 else
                 {
@@ -404,9 +404,9 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
             // Delay Start Time
             if (registrationInfo.StartupType is StartupType.Delayed)
             {
-                if (values.TryGetValue(_DelayStartTimeInSeconds, out object rawValue5))
+                if (values.TryGetValue(_DelayStartTimeInSeconds, out object rawValueDelayStartTime))
                 {
-                    if (rawValue5 is int intValue)
+                    if (rawValueDelayStartTime is int intValue)
                     {
                         // Zero and negative delays fall back to 90 seconds, so a delayed start
                         // always waits at least 1 second.
@@ -431,11 +431,11 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
             }
 
             // Startup Group
-            if (values.TryGetValue(_StartupGroupValueName, out object rawValue3))
+            if (values.TryGetValue(_StartupGroupValueName, out object rawValueStartupGroup))
             {
-                if (Enum.IsDefined(typeof(StartupGroup), rawValue3))
+                if (Enum.IsDefined(typeof(StartupGroup), rawValueStartupGroup))
                 {
-                    registrationInfo.StartupGroup = (StartupGroup)rawValue3;
+                    registrationInfo.StartupGroup = (StartupGroup)rawValueStartupGroup;
                 }
                 else
                 {
@@ -448,11 +448,11 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
             }
 
             // Recovery Action
-            if (values.TryGetValue(_RecoveryActionValueName, out object rawValue))
+            if (values.TryGetValue(_RecoveryActionValueName, out object rawValueRecoveryAction))
             {
-                if (Enum.IsDefined(typeof(RecoveryAction), rawValue))
+                if (Enum.IsDefined(typeof(RecoveryAction), rawValueRecoveryAction))
                 {
-                    registrationInfo.RecoveryAction = (RecoveryAction)rawValue;
+                    registrationInfo.RecoveryAction = (RecoveryAction)rawValueRecoveryAction;
                 }
                 else
                 {
@@ -465,9 +465,9 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
             }
 
             // Max Recovery
-            if (values.TryGetValue(_MaxRecoveryValueName, out object rawValue4))
+            if (values.TryGetValue(_MaxRecoveryValueName, out object rawValueMaxRecovery))
             {
-                if (rawValue4 is int intValue)
+                if (rawValueMaxRecovery is int intValue)
                 {
                     // With NoAction, the stored count is ignored and the default of 3 stays.
                     if (registrationInfo.RecoveryAction == RecoveryAction.NoAction)
@@ -504,14 +504,14 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
             }
 
             // Allowed Uagent APIs
-            if (values.TryGetValue(_AllowedApiCommands, out object rawValue0))
+            if (values.TryGetValue(_AllowedApiCommands, out object rawValueAllowedApiCommands))
             {
                 // Any value whose bits all lie within AllowedAll is accepted, including 0. The
                 // direct cast throws if the stored value is not boxed as the enum's underlying
                 // type.
-                if (AllowedApiCommands.AllowedAll.HasFlag((AllowedApiCommands)rawValue0))
+                if (AllowedApiCommands.AllowedAll.HasFlag((AllowedApiCommands)rawValueAllowedApiCommands))
                 {
-                    registrationInfo.AllowedApiCommands = (AllowedApiCommands)rawValue0;
+                    registrationInfo.AllowedApiCommands = (AllowedApiCommands)rawValueAllowedApiCommands;
                 }
                 else
                 {

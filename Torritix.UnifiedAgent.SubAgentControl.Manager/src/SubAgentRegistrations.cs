@@ -58,7 +58,7 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
 
         public event EventHandler? RegistrationDeleted;
 
-        public event EventHandler<ExternalCommand>? ExternalCommandReveived;
+        public event EventHandler<ExternalCommand>? ExternalCommandReceived;
 
         /// <summary>
         /// Throws InvalidOperationException if the AgentRegistration key is missing and cannot be
@@ -351,25 +351,25 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
                         else
                         {
                             // Checking for a new registration in the registry deeper for each agent.
-                            foreach (var sRegKeyName in regKeyNames)
+                            foreach (var regKeyName in regKeyNames)
                             {
                                 try
                                 {
                                     // Let's see if this RegistrationId is already loaded.
-                                    System.Guid regId = RegistrationExtensions.RegKeyToGuidId(sRegKeyName);
+                                    System.Guid regId = RegistrationExtensions.RegKeyToGuidId(regKeyName);
                                     // Already-known ids are skipped, so repeated change events
                                     // never add duplicates.
                                     if (!_subAgentRegistrationInfos
                                             .FindAll(regInfo => regInfo.RegistrationId == regId).Any())
                                     {
                                         SubAgentRegistrationInfo? subAgentRegistrationInfo = SubAgentRegistrationInfo.LoadRegistrationInfo(_RegistryWrapper,
-                                            System.IO.Path.Combine(_RegistrationKeyPath, sRegKeyName), _Log);
+                                            System.IO.Path.Combine(_RegistrationKeyPath, regKeyName), _Log);
                                         if (subAgentRegistrationInfo == null)
                                         {
-                                            _Log?.Warning("Unable to read registration info from Registry. KeyName: " + sRegKeyName + ".");
+                                            _Log?.Warning("Unable to read registration info from Registry. KeyName: " + regKeyName + ".");
                                             continue;
                                         }
-                                        ExternalCommandWatcher externalCommandWatcher = new ExternalCommandWatcher(subAgentRegistrationInfo.RegistrationId, _RegistryWrapper, Path.Combine(_RegistrationKeyPath, sRegKeyName), _Log);
+                                        ExternalCommandWatcher externalCommandWatcher = new ExternalCommandWatcher(subAgentRegistrationInfo.RegistrationId, _RegistryWrapper, Path.Combine(_RegistrationKeyPath, regKeyName), _Log);
                                         externalCommandWatcher.ExternalCommandReceived += this.OnExternalCommandReceived;
                                         externalCommandWatcher.RegistrationDeleted += this.OnRegistrationDeleted;
                                         _ExternalCommandsWatcherDict.Add(subAgentRegistrationInfo.RegistrationId,externalCommandWatcher);
@@ -396,7 +396,7 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
                                 {
                                     // This catch covers every failure for the key, not only Guid
                                     // conversion.
-                                    _Log?.Warning(ex, "SubAgent keyname could not be converted to a Guid. KeyName: " + sRegKeyName + ".");
+                                    _Log?.Warning(ex, "SubAgent keyname could not be converted to a Guid. KeyName: " + regKeyName + ".");
                                 }
                             }
                         }
@@ -468,7 +468,7 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
                 ISubAgentRegistrationInfo? subAgentRegistrationInfo = this._subAgentRegistrationInfos.Find((registration) => registration.RegistrationId == registrationId);
                 if (subAgentRegistrationInfo != null)
                 {
-                    this.ExternalCommandReveived?.AsyncFireAndForget(subAgentRegistrationInfo, args, CancellationToken.None, this._Log);
+                    this.ExternalCommandReceived?.AsyncFireAndForget(subAgentRegistrationInfo, args, CancellationToken.None, this._Log);
                     return;
                 }
 

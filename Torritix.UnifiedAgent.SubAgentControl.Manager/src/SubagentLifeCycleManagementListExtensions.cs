@@ -70,13 +70,13 @@ namespace Torritix.UnifiedAgent.SubAgentControl.Manager
             var userRegistrationWithLifecycleManagementList = agentSubAgentLifeCycleManagements
                 .Where(salm => salm.RegistrationInfo.ExecutionContext == ExecutionContext.CurrentUser);
 
-            // True when every session holds exactly one instance, despite the name.
-            var containsMultipleRegistrationsRegistartionPerSession = userRegistrationWithLifecycleManagementList
+            // True when every session holds exactly one instance.
+            var hasOneRegistrationPerSession = userRegistrationWithLifecycleManagementList
                 .GroupBy(s => s.SessionId)
                 .All(g => g.Count() == 1); ;
 
 
-            if (containsMultipleRegistrationsRegistartionPerSession)
+            if (hasOneRegistrationPerSession)
             {
                 return userRegistrationWithLifecycleManagementList
                     .Where(salm => salm.RegistrationInfo.ExecutionContext == ExecutionContext.CurrentUser).ToList();
