@@ -24,7 +24,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [ItemEnumerator(typeof(IAudioCommodity), AllowConcurrentCalls = true)]
-        public Task<IEnumerable<ItemId>> ItemEnumeratorAsync(CancellationToken e)
+        public Task<IEnumerable<ItemId>> ItemEnumeratorAsync(CancellationToken ct)
         {
             // Hands out the stored sequence itself, the same three items every time.
             return Task.FromResult(this.SupportedItemId);
@@ -35,13 +35,13 @@ namespace Torritix.TechHub.Plugins
         /// supported for a known item, including ones whose methods do no item check.
         /// </summary>
         [OperationSupportChecker(typeof(IAudioCommodity), AllowConcurrentCalls = true)]
-        public ValueTask<bool> SupportCheckerAsync(ItemId item, string memberName, CommodityOperation operation, CancellationToken e)
+        public ValueTask<bool> SupportCheckerAsync(ItemId item, string memberName, CommodityOperation operation, CancellationToken ct)
         {
             return new ValueTask<bool>(result: this.SupportedItemId.Contains(item));
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Get, nameof(IAudioCommodity.Volume), AllowConcurrentCalls = true)]
-        public Task<int> GetVolumeAsync(ItemId item, CancellationToken e)
+        public Task<int> GetVolumeAsync(ItemId item, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -52,7 +52,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Set, nameof(IAudioCommodity.Volume))]
-        public async Task SetVolumeAsync(ItemId item, int newValue, CancellationToken e)
+        public async Task SetVolumeAsync(ItemId item, int newValue, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -80,7 +80,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.AddEvent, nameof(IAudioCommodity.VolumeChanged))]
-        public Task<CommodityEventSubscriptionId> AddVolumeChangedEventAsync(ItemId item, IObserver<EventArgs> observer, CancellationToken e)
+        public Task<CommodityEventSubscriptionId> AddVolumeChangedEventAsync(ItemId item, IObserver<EventArgs> observer, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -95,7 +95,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.RemoveEvent, nameof(IAudioCommodity.VolumeChanged))]
-        public Task RemoveVolumeChangedEventAsync(CommodityEventSubscriptionId subscription, CancellationToken e)
+        public Task RemoveVolumeChangedEventAsync(CommodityEventSubscriptionId subscription, CancellationToken ct)
         {
             // The removal works on any stored subscription, mute or volume, since both share one
             // dictionary.

@@ -13,7 +13,7 @@ namespace Torritix.TechHub.Plugins
     public partial class AudioCommodity
     {
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Get, nameof(IAudioCommodity.TestTimeSpan), AllowConcurrentCalls = true)]
-        public Task<TimeSpan> GetTestTimeSpanAsync(ItemId item, CancellationToken e)
+        public Task<TimeSpan> GetTestTimeSpanAsync(ItemId item, CancellationToken ct)
         {
             // No item check here, so any item id gets the stored value; the setter below does
             // check.
@@ -21,7 +21,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Set, nameof(IAudioCommodity.TestTimeSpan))]
-        public async Task SetTestTimeSpanAsync(ItemId item, TimeSpan newValue, CancellationToken e)
+        public async Task SetTestTimeSpanAsync(ItemId item, TimeSpan newValue, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -33,7 +33,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Get, nameof(IAudioCommodity.TestTimeSpanNull), AllowConcurrentCalls = true)]
-        public Task<TimeSpan?> GetTestTimeSpanNullAsync(ItemId item, CancellationToken e)
+        public Task<TimeSpan?> GetTestTimeSpanNullAsync(ItemId item, CancellationToken ct)
         {
             // Null is a valid stored value and is returned as is.
             return Task.FromResult(this.MyTimeSpanNull);
@@ -41,7 +41,7 @@ namespace Torritix.TechHub.Plugins
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Set, nameof(IAudioCommodity.TestTimeSpanNull))]
 
-        public async Task SetTestTimeSpanNullAsync(ItemId item, TimeSpan? newValue, CancellationToken e)
+        public async Task SetTestTimeSpanNullAsync(ItemId item, TimeSpan? newValue, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -53,14 +53,14 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Get, nameof(IAudioCommodity.AudioName), AllowConcurrentCalls = true)]
-        public Task<string> GetAudioNameAsync(ItemId item, CancellationToken e)
+        public Task<string> GetAudioNameAsync(ItemId item, CancellationToken ct)
         {
             // Returns the shared name for any item id, since this getter does not check it.
             return Task.FromResult(this.AudioName);
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Set, nameof(IAudioCommodity.AudioName))]
-        public async Task SetAudioNameAsync(ItemId item, string newValue, CancellationToken e)
+        public async Task SetAudioNameAsync(ItemId item, string newValue, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -72,7 +72,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Get, nameof(IAudioCommodity.TestStrings), AllowConcurrentCalls = true)]
-        public Task<string[]> GetTestStringsAsync(ItemId item, CancellationToken e)
+        public Task<string[]> GetTestStringsAsync(ItemId item, CancellationToken ct)
         {
             // The stored array itself is returned, so a caller changing its elements changes what
             // later reads see.
@@ -80,7 +80,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Set, nameof(IAudioCommodity.TestStrings))]
-        public async Task SetTestStringsAsync(ItemId item, string[] newValue, CancellationToken e)
+        public async Task SetTestStringsAsync(ItemId item, string[] newValue, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -92,14 +92,14 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Get, nameof(IAudioCommodity.TestBytes), AllowConcurrentCalls = true)]
-        public Task<byte[]> GetTestBytesAsync(ItemId item, CancellationToken e)
+        public Task<byte[]> GetTestBytesAsync(ItemId item, CancellationToken ct)
         {
             // Returns the stored byte array directly with no item check.
             return Task.FromResult(this.TestBytes);
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Set, nameof(IAudioCommodity.TestBytes))]
-        public async Task SetTestBytesAsync(ItemId item, byte[] newValue, CancellationToken e)
+        public async Task SetTestBytesAsync(ItemId item, byte[] newValue, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -111,7 +111,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Get, nameof(IAudioCommodity.TestListEnum), AllowConcurrentCalls = true)]
-        public Task<IEnumerable<OnOff>> GetTestListEnumAsync(ItemId item, CancellationToken e)
+        public Task<IEnumerable<OnOff>> GetTestListEnumAsync(ItemId item, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -124,7 +124,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Set, nameof(IAudioCommodity.TestListEnum))]
-        public async Task SetTestListEnumAsync(ItemId item, IEnumerable<OnOff> newValue, CancellationToken e)
+        public async Task SetTestListEnumAsync(ItemId item, IEnumerable<OnOff> newValue, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -137,7 +137,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Get, nameof(IAudioCommodity.TestListInt), AllowConcurrentCalls = true)]
-        public Task<List<int>> GetTestListIntAsync(ItemId item, CancellationToken e)
+        public Task<List<int>> GetTestListIntAsync(ItemId item, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -150,7 +150,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Set, nameof(IAudioCommodity.TestListInt))]
-        public async Task SetTestListIntAsync(ItemId item, List<int> newValue, CancellationToken e)
+        public async Task SetTestListIntAsync(ItemId item, List<int> newValue, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -163,7 +163,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Get, nameof(IAudioCommodity.TestDictionary), AllowConcurrentCalls = true)]
-        public Task<Dictionary<string, string>> GetTestDictionaryAsync(ItemId item, CancellationToken e)
+        public Task<Dictionary<string, string>> GetTestDictionaryAsync(ItemId item, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -175,7 +175,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Set, nameof(IAudioCommodity.TestDictionary))]
-        public async Task SetTestDictionaryAsync(ItemId item, Dictionary<string, string> newValue, CancellationToken e)
+        public async Task SetTestDictionaryAsync(ItemId item, Dictionary<string, string> newValue, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -188,7 +188,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Get, nameof(IAudioCommodity.TestAudioInfo), AllowConcurrentCalls = true)]
-        public Task<AudioInfo> GetTestAudioInfoAsync(ItemId item, CancellationToken e)
+        public Task<AudioInfo> GetTestAudioInfoAsync(ItemId item, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -200,7 +200,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Set, nameof(IAudioCommodity.TestAudioInfo))]
-        public async Task SetTestAudioInfoAsync(ItemId item, AudioInfo newValue, CancellationToken e)
+        public async Task SetTestAudioInfoAsync(ItemId item, AudioInfo newValue, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -214,7 +214,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Get, nameof(IAudioCommodity.TestJArray), AllowConcurrentCalls = true)]
-        public Task<JArray> GetTestJArrayAsync(ItemId item, CancellationToken e)
+        public Task<JArray> GetTestJArrayAsync(ItemId item, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -226,7 +226,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Set, nameof(IAudioCommodity.TestJArray))]
-        public async Task SetTestJArrayAsync(ItemId item, JArray newValue, CancellationToken e)
+        public async Task SetTestJArrayAsync(ItemId item, JArray newValue, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {

@@ -17,7 +17,7 @@ namespace Torritix.TechHub.Plugins
         /// whichever supported item is asked for.
         /// </summary>
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Get, nameof(IAudioCommodity.Muted))]
-        public Task<bool> GetMutedAsync(ItemId item, CancellationToken e)
+        public Task<bool> GetMutedAsync(ItemId item, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -29,7 +29,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Set, nameof(IAudioCommodity.Muted))]
-        public async Task SetMutedAsync(ItemId item, bool newValue, CancellationToken e)
+        public async Task SetMutedAsync(ItemId item, bool newValue, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -57,7 +57,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.AddEvent, nameof(IAudioCommodity.MutedChanged))]
-        public Task<CommodityEventSubscriptionId> AddMutedChangedEventAsync(ItemId item, IObserver<EventArgs> observer, CancellationToken e)
+        public Task<CommodityEventSubscriptionId> AddMutedChangedEventAsync(ItemId item, IObserver<EventArgs> observer, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -72,7 +72,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.RemoveEvent, nameof(IAudioCommodity.MutedChanged))]
-        public Task RemoveMutedChangedEventAsync(CommodityEventSubscriptionId subscription, CancellationToken e)
+        public Task RemoveMutedChangedEventAsync(CommodityEventSubscriptionId subscription, CancellationToken ct)
         {
             // An unknown or already removed id fails the returned task instead of being ignored,
             // so removing twice is an error.
@@ -84,7 +84,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Get, nameof(IAudioCommodity.NoiseSuppressionTransmitEnabled), AllowConcurrentCalls = true)]
-        public Task<OnOff> GetNoiseSuppressionTransmitEnabledAsync(ItemId item, CancellationToken e)
+        public Task<OnOff> GetNoiseSuppressionTransmitEnabledAsync(ItemId item, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
@@ -95,7 +95,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CommoditySupport(typeof(IAudioCommodity), CommodityOperation.Set, nameof(IAudioCommodity.NoiseSuppressionTransmitEnabled))]
-        public async Task SetNoiseSuppressionTransmitEnabledAsync(ItemId item, OnOff newValue, CancellationToken e)
+        public async Task SetNoiseSuppressionTransmitEnabledAsync(ItemId item, OnOff newValue, CancellationToken ct)
         {
             if (!this.IsItemIdMatched(item))
             {
