@@ -47,25 +47,25 @@ public static class WinBio
         
         try
         {
-            nint pinA = pointer;
-            T[] wwA = new T[count];
-            Type typeofT = typeof(T);
+            nint elementPointer = pointer;
+            T[] elements = new T[count];
+            Type elementType = typeof(T);
 
             // PtrToStructure cannot build an enum directly, so enums are read as their underlying
             // integer type and cast back.
-            if (typeofT.IsEnum)
+            if (elementType.IsEnum)
             {
-                typeofT = typeofT.GetEnumUnderlyingType();
+                elementType = elementType.GetEnumUnderlyingType();
             }
             for (int i = 0; i < count; i++)
             {
-                wwA[i] = (T)Marshal.PtrToStructure(pinA, typeofT)!;
+                elements[i] = (T)Marshal.PtrToStructure(elementPointer, elementType)!;
                 // Elements are packed back to back, so the stride is the marshalled size, not the
                 // managed size.
-                pinA += Marshal.SizeOf(typeofT);
+                elementPointer += Marshal.SizeOf(elementType);
             }
 
-            return wwA;
+            return elements;
         }
         finally
         {

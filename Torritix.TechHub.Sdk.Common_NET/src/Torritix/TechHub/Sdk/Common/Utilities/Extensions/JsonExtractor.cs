@@ -12,9 +12,7 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.Extensions
         {
             try
             {
-                var json_Doc = JsonConvert.DeserializeObject<T>(value);
-
-                return json_Doc;
+                return JsonConvert.DeserializeObject<T>(value);
             }
             catch (Exception ex)
             {

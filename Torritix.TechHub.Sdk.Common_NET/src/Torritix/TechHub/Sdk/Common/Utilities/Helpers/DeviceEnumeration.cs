@@ -161,11 +161,11 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.Helpers
         /// Returns default(T) when the call fails, when the property is missing or larger than the
         /// buffer, or when its type is not one of the cases below.
         /// </summary>
-        public static T GetDeviceProperty<T>(nint devInfo, SpDevInfoData deviceInforData, DevicePropertyKey devPropKey)
+        public static T GetDeviceProperty<T>(nint devInfo, SpDevInfoData deviceInfoData, DevicePropertyKey devPropKey)
         {
             byte[] buf = new byte[DeviceInterfaceBufferSize];
             // required_size is the byte count of the value, including the terminating UTF-16 null.
-            bool result = SetupDiGetDeviceProperty(devInfo, ref deviceInforData, ref devPropKey, out ulong prop_type, buf, DeviceInterfaceBufferSize, out var required_size, 0);
+            bool result = SetupDiGetDeviceProperty(devInfo, ref deviceInfoData, ref devPropKey, out ulong prop_type, buf, DeviceInterfaceBufferSize, out var required_size, 0);
             
             if (result)
             {
@@ -234,11 +234,11 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.Helpers
 
                 if (SetupDiEnumDeviceInfo(devInfo, 0, ref infoData))
                 {
-                    var test = GetDeviceProperty<T>(devInfo, infoData, devPropKey);
+                    var propertyValue = GetDeviceProperty<T>(devInfo, infoData, devPropKey);
                     // The list is freed before returning, because the value has already been
                     // copied out of the native buffer.
                     SetupDiDestroyDeviceInfoList(devInfo);
-                    return test;
+                    return propertyValue;
                 }
             }
 
@@ -303,26 +303,26 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.Helpers
                     if (!string.IsNullOrEmpty(device.DeviceId))
                     {
 
-                        string test = GetDeviceProperty<string>(devInfo, deviceInfoData, DevPropKeyDeviceChildren);
+                        string propertyValue = GetDeviceProperty<string>(devInfo, deviceInfoData, DevPropKeyDeviceChildren);
                         
-                        if (!string.IsNullOrEmpty(test))
+                        if (!string.IsNullOrEmpty(propertyValue))
                         {
                             // Splits the list on nulls; RemoveEmptyEntries drops the empty entries
                             // left by trailing nulls.
-                            device.Children = test.Split('\0', StringSplitOptions.RemoveEmptyEntries);
+                            device.Children = propertyValue.Split('\0', StringSplitOptions.RemoveEmptyEntries);
                         }
-                        test = GetDeviceProperty<string>(devInfo, deviceInfoData, DevPropKeyDeviceHardwareIds);
+                        propertyValue = GetDeviceProperty<string>(devInfo, deviceInfoData, DevPropKeyDeviceHardwareIds);
                        
-                        if (!string.IsNullOrEmpty(test))
+                        if (!string.IsNullOrEmpty(propertyValue))
                         {
-                            device.HardwareIds = test.Split('\0', StringSplitOptions.RemoveEmptyEntries);
+                            device.HardwareIds = propertyValue.Split('\0', StringSplitOptions.RemoveEmptyEntries);
                         }
 
-                        test = GetDeviceProperty<string>(devInfo, deviceInfoData, DevPropKeyDeviceCompatibleIds);
+                        propertyValue = GetDeviceProperty<string>(devInfo, deviceInfoData, DevPropKeyDeviceCompatibleIds);
 
-                        if (!string.IsNullOrEmpty(test))
+                        if (!string.IsNullOrEmpty(propertyValue))
                         {
-                            device.CompatibleIds = test.Split('\0', StringSplitOptions.RemoveEmptyEntries);
+                            device.CompatibleIds = propertyValue.Split('\0', StringSplitOptions.RemoveEmptyEntries);
                         }
                       
                         // The comparison is ordinal and case-sensitive, so "pci" skips the PCI
@@ -357,14 +357,14 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.Helpers
         {
             Guid guid = new Guid(classGuid);
 
-            var guid2 = Guid.Empty;
+            var emptyGuid = Guid.Empty;
 
             var invalid = -1;
 
             ulong flags = AllClassesFlag | DevicePresentFlag;
             // Passes an empty GUID together with the all-classes flag, so filtering happens in the
             // loop below rather than in SetupAPI.
-            nint devInfo = SetupDiGetClassDevs(ref guid2, null, IntPtr.Zero,  (uint)flags);
+            nint devInfo = SetupDiGetClassDevs(ref emptyGuid, null, IntPtr.Zero,  (uint)flags);
 
             
             if (devInfo.ToInt64() != invalid || devInfo.ToInt32() != invalid)

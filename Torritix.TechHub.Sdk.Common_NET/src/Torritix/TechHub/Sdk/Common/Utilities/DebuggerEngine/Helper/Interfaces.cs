@@ -23,7 +23,7 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.DebuggerEngine.Helper
 
         int DebuggerEngine03();
 
-        int DebuggerEngineD04();
+        int DebuggerEngine04();
 
         int DebuggerEngine05();
 
@@ -234,7 +234,7 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.DebuggerEngine.Helper
         /// The HRESULT comes back unchanged and the command crosses as an ANSI string.
         /// </summary>
         [MethodImpl(MethodImplOptions.PreserveSig)]
-        int Execute([In] int outputControl, [In][MarshalAs(UnmanagedType.LPStr)] string command, [In] int flake);
+        int Execute([In] int outputControl, [In][MarshalAs(UnmanagedType.LPStr)] string command, [In] int flags);
 
         int DebuggerEngine65();
 
