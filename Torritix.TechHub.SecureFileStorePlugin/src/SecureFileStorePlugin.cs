@@ -30,7 +30,7 @@ public sealed class SecureFileStorePlugin : IAgentPlugin, ISecureFileStorePlugin
     private const string Description = "This lives in the Data Manager sub-agent and exposes the Secure File Store functionality.";
 
     private readonly IDtpLog _log;
-    private readonly DebugEx DebugEx;
+    private readonly DebugEx _debugEx;
     private readonly InitializationNotificationSupport _notificationSupport;
     private readonly SemaphoreSlim _storeLock = new(1, 1);
     private readonly string _storePath = KnownFolders.SecureStore;
@@ -43,7 +43,7 @@ public sealed class SecureFileStorePlugin : IAgentPlugin, ISecureFileStorePlugin
     public SecureFileStorePlugin(IAgent agent)
     {
         _log = DtpLog.Create(LogId);
-        DebugEx = new DebugEx(_log);
+        _debugEx = new DebugEx(_log);
 
         _notificationSupport = new InitializationNotificationSupport(this, _log, new[] { new InitializationNotificationCondition("SecureStore created", () => _storeCreated) }, Timeout.InfiniteTimeSpan);
         _notificationSupport.InitializationStateNotification += (s, e) => InitializationStateNotification.SafeInvoke(s, e);
@@ -152,7 +152,7 @@ public sealed class SecureFileStorePlugin : IAgentPlugin, ISecureFileStorePlugin
     /// </summary>
     public void OnStartPlugin()
     {
-        using var entryExit = DebugEx.TraceEntryAndExit();
+        using var entryExit = _debugEx.TraceEntryAndExit();
         try
         {
             Directory.CreateDirectory(_storePath);
@@ -177,7 +177,7 @@ public sealed class SecureFileStorePlugin : IAgentPlugin, ISecureFileStorePlugin
     /// </summary>
     public void OnStopPlugin()
     {
-        using var entryExit = DebugEx.TraceEntryAndExit();
+        using var entryExit = _debugEx.TraceEntryAndExit();
     }
 
     /// <summary>
