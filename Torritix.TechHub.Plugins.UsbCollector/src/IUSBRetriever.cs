@@ -119,15 +119,15 @@ public class UsbRetriever(IDtpLog log) : DebugExProperty(log), IUsbRetriever
                 }
 
                 var usbHubInstId = usbHub.InstanceID.Substring(0, usbHub.InstanceID.LastIndexOf("\\")).ToUpper();
-                var usbHubData2 = CreateUSBData(usbDevices, systemDriverList, usbHubInstId) ?? new UsbData { DeviceInstanceId = usbHubInstId };
-                SetUsbIdentificationData(usbHubData2);
+                var nestedHubData = CreateUSBData(usbDevices, systemDriverList, usbHubInstId) ?? new UsbData { DeviceInstanceId = usbHubInstId };
+                SetUsbIdentificationData(nestedHubData);
 
-                usbHubData2.PortCount = usbHub.PortCount;
-                usbHubData2.DeviceType = UsbData.Types.UsbDeviceType.UsbHub;
-                usbHubData2.Capability.Add("UsbHub");
+                nestedHubData.PortCount = usbHub.PortCount;
+                nestedHubData.DeviceType = UsbData.Types.UsbDeviceType.UsbHub;
+                nestedHubData.Capability.Add("UsbHub");
 
-                AddUsbDevices(usbDevices, systemDriverList, usbHub, usbHubData2);
-                usbHubData.UsbPorts.Add(usbHubData2);
+                AddUsbDevices(usbDevices, systemDriverList, usbHub, nestedHubData);
+                usbHubData.UsbPorts.Add(nestedHubData);
             }
             else
             {
@@ -248,23 +248,23 @@ public class UsbRetriever(IDtpLog log) : DebugExProperty(log), IUsbRetriever
         }
     }
 
-    private void SetAdditionalUsbDeviceData(UsbData usbData, USBEnumerationHelper.USBDevice usbdevice)
+    private void SetAdditionalUsbDeviceData(UsbData usbData, USBEnumerationHelper.USBDevice usbDevice)
     {
         usbData.DeviceType = UsbData.Types.UsbDeviceType.UsbPort;
-        usbData.PortNumber = usbdevice.PortNumber;
-        usbData.DeviceName = string.IsNullOrEmpty(usbdevice.Product) ? usbData.DeviceName : usbdevice.Product;
-        usbData.Manufacturer = string.IsNullOrEmpty(usbdevice.Manufacturer) ? usbData.Manufacturer : usbdevice.Manufacturer;
-        usbData.SerialNumber = usbdevice.SerialNumber;
+        usbData.PortNumber = usbDevice.PortNumber;
+        usbData.DeviceName = string.IsNullOrEmpty(usbDevice.Product) ? usbData.DeviceName : usbDevice.Product;
+        usbData.Manufacturer = string.IsNullOrEmpty(usbDevice.Manufacturer) ? usbData.Manufacturer : usbDevice.Manufacturer;
+        usbData.SerialNumber = usbDevice.SerialNumber;
         // Formatted as four upper-case hex digits, so 1133 becomes "046D".
-        usbData.VendorId = usbdevice.VendorId.ToString("X4");
-        usbData.ProductId = usbdevice.ProductId.ToString("X4");
-        usbData.DeviceVersion = FormatDeviceVersion(usbdevice.DevVersion);
+        usbData.VendorId = usbDevice.VendorId.ToString("X4");
+        usbData.ProductId = usbDevice.ProductId.ToString("X4");
+        usbData.DeviceVersion = FormatDeviceVersion(usbDevice.DevVersion);
         // A dot is inserted after the first character, and that character also names the
         // capability. For example, "210" gives "2.10" and "USB2".
-        usbData.UsbSpecVersion = string.IsNullOrEmpty(usbdevice.UsbSpecVersion) ? null : usbdevice.UsbSpecVersion.Insert(1, ".");
-        if (!string.IsNullOrEmpty(usbdevice.UsbSpecVersion))
+        usbData.UsbSpecVersion = string.IsNullOrEmpty(usbDevice.UsbSpecVersion) ? null : usbDevice.UsbSpecVersion.Insert(1, ".");
+        if (!string.IsNullOrEmpty(usbDevice.UsbSpecVersion))
         {
-            usbData.Capability.Add($"USB{usbdevice.UsbSpecVersion[0]}");
+            usbData.Capability.Add($"USB{usbDevice.UsbSpecVersion[0]}");
         }
         // Budget by speed: Low gives 100 mA, High or Super gives 900 mA, and Full or Unknown gives
         // 500 mA.
@@ -286,12 +286,9 @@ public class UsbRetriever(IDtpLog log) : DebugExProperty(log), IUsbRetriever
         var hardwareId = usbData.HardwareIds.First();
         // "VID_" is tried before "VID" so that the underscore is not taken as part of the value.
         // Fields that are not found stay null.
-        var vid = Extract(hardwareId, "VID_") ?? Extract(hardwareId, "VID") ?? Extract(hardwareId, "VEN_");
-        usbData.VendorId = vid;
-        var pid = Extract(hardwareId, "PID_") ?? Extract(hardwareId, "PID");
-        usbData.ProductId = pid;
-        var rev = Extract(hardwareId, "REV_") ?? Extract(hardwareId, "REV");
-        usbData.DeviceVersion = FormatDeviceVersion(rev);
+        usbData.VendorId = Extract(hardwareId, "VID_") ?? Extract(hardwareId, "VID") ?? Extract(hardwareId, "VEN_");
+        usbData.ProductId = Extract(hardwareId, "PID_") ?? Extract(hardwareId, "PID");
+        usbData.DeviceVersion = FormatDeviceVersion(Extract(hardwareId, "REV_") ?? Extract(hardwareId, "REV"));
     }
 
     /// <summary>
@@ -305,12 +302,12 @@ public class UsbRetriever(IDtpLog log) : DebugExProperty(log), IUsbRetriever
             return null;
         }
 
-        var magorVersion = int.Parse(deviceRevision.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
-        var versionBuilder = new System.Text.StringBuilder($"{magorVersion}.");
-        magorVersion = int.Parse(deviceRevision.Substring(2, 1), System.Globalization.NumberStyles.HexNumber);
-        versionBuilder.Append($"{magorVersion}.");
-        magorVersion = int.Parse(deviceRevision.Substring(3, 1), System.Globalization.NumberStyles.HexNumber);
-        versionBuilder.Append(magorVersion);
+        var versionPart = int.Parse(deviceRevision.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
+        var versionBuilder = new System.Text.StringBuilder($"{versionPart}.");
+        versionPart = int.Parse(deviceRevision.Substring(2, 1), System.Globalization.NumberStyles.HexNumber);
+        versionBuilder.Append($"{versionPart}.");
+        versionPart = int.Parse(deviceRevision.Substring(3, 1), System.Globalization.NumberStyles.HexNumber);
+        versionBuilder.Append(versionPart);
         return versionBuilder.ToString();
     }
 
