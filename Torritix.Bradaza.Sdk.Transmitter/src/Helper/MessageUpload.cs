@@ -80,7 +80,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Helper
                     correlationId);
                 // Limits are checked after the request is logged but before the file is opened. A
                 // rejected file is never read.
-                ValidateRequestlimits(message, appProfile, eventProfile, correlationId, PayloadType.File);
+                ValidateRequestLimits(message, appProfile, eventProfile, correlationId, PayloadType.File);
                 uploadResult = await UploadFileStreamBlobIntakeAsync(payloadType, configuration, message.FilePath, message, appProfile, eventProfile, uploadResult, message.OriginalByteSize, correlationId, token);
             }
             catch (Exception ex)
@@ -119,7 +119,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Helper
                     throw new PreconditionException("Payload can not be empty.");
                 }
 
-                ValidateRequestlimits(message, appProfile, eventProfile, correlationId, PayloadType.Telemetry);
+                ValidateRequestLimits(message, appProfile, eventProfile, correlationId, PayloadType.Telemetry);
 
                 // This must run before the metadata is built, so the SAAppId it sets is included
                 // in the serialized metadata.
@@ -185,10 +185,10 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Helper
                 {
                     //Dynamic based on app id  api-service-policy validation
                     // max event Hub message size validation
-                    var maxTelmSize = TransmissionConfigurationFactory.Instance.GetMaxEventSizeInBytes(message.SchemaId, appProfile.ApplicationId);
+                    var maxEventSize = TransmissionConfigurationFactory.Instance.GetMaxEventSizeInBytes(message.SchemaId, appProfile.ApplicationId);
 
                     // As with the blob policy, a max event size of 0 rejects every event.
-                    if (maxTelmSize==0 || payloadBytes.Length > maxTelmSize)
+                    if (maxEventSize==0 || payloadBytes.Length > maxEventSize)
                     {
                         throw new PreconditionException($"Small payload size {payloadBytes.Length} bytes exceeded the max allowed limit.");
                     }
@@ -262,7 +262,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Helper
                 firstMessageInGroup = validMessages.First();
 
                 // Validate retry attempts and upload limits
-                ValidateRequestlimits(firstMessageInGroup.Message, firstMessageInGroup.AppProfile,
+                ValidateRequestLimits(firstMessageInGroup.Message, firstMessageInGroup.AppProfile,
                     firstMessageInGroup.EventProfile, correlationId, PayloadType.Batch);
 
                 // Build TIDs list string
@@ -500,15 +500,15 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Helper
         /// Upload telemetry payload to event intake proxy
         /// </summary>
         /// <param name="payloadRequest">payload request with telemetry message content  </param>
-        /// <param name="CanToken">Specify cancellation token</param>
+        /// <param name="token">Specify cancellation token</param>
         /// <returns></returns>
-        private async Task<UploadResult> EventIntakeUploadAsync(PayloadRequest payloadRequest, CancellationToken CanToken)
+        private async Task<UploadResult> EventIntakeUploadAsync(PayloadRequest payloadRequest, CancellationToken token)
         {
             UploadResult uploadResult = new UploadResult();
             var watch = System.Diagnostics.Stopwatch.StartNew();
             // A failed send comes back as IsSuccess false and is marked RetryNeeded. Exceptions
             // thrown by the proxy are mapped in HandleException instead.
-            var result = await _eventInTake?.SendEventAsync(payloadRequest, CanToken);
+            var result = await _eventInTake?.SendEventAsync(payloadRequest, token);
             uploadResult.Success = result.IsSuccess;
             uploadResult.ForceConfigRefresh = result.ForceConfigRefresh;
             watch.Stop();
@@ -548,9 +548,9 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Helper
         /// <param name="data"></param>
         /// <param name="origenPayloadSize"></param>
         /// <param name="uploadResult"></param>
-        /// <param name="CancelToken"></param>
+        /// <param name="token"></param>
         /// <returns></returns>
-        private async Task<UploadResult> UploadLargePayloadToBlobIntakeAsync(UploadBlobRequest uploadBlobRequest, UploadResult uploadResult, CancellationToken CancelToken)
+        private async Task<UploadResult> UploadLargePayloadToBlobIntakeAsync(UploadBlobRequest uploadBlobRequest, UploadResult uploadResult, CancellationToken token)
         {
             // A request without a file name gets a generated unique JSON name.
             if (String.IsNullOrEmpty(uploadBlobRequest.FileName))
@@ -562,7 +562,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Helper
 
             var watch = System.Diagnostics.Stopwatch.StartNew();
 
-            var result = await _blobIntake?.UploadLargePayloadToBlobIntakeAsync(uploadBlobRequest, CancelToken);
+            var result = await _blobIntake?.UploadLargePayloadToBlobIntakeAsync(uploadBlobRequest, token);
 
             watch.Stop();
 
@@ -958,7 +958,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Helper
         /// </summary>
         /// <param name="configuration"></param>
         /// <exception cref="PreconditionException"></exception>
-        private static void ValidateRequestlimits(MessageBase message, ApplicationProfile appProfile, EventProfile eventProfile, string correlationId, PayloadType payloadType)
+        private static void ValidateRequestLimits(MessageBase message, ApplicationProfile appProfile, EventProfile eventProfile, string correlationId, PayloadType payloadType)
         {
             //if Disable the validation ,then  no retry/TotalRequestlimits validation
 
