@@ -94,7 +94,7 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
     /// Joins WMI Win32_NetworkAdapterConfiguration rows to the interface by its SettingID, then
     /// reads lease lifetime from the interface's own unicast entries.
     /// </summary>
-    private static void ParseDHCPData(NetworkDynamicInfo dynamicinfo, System.Net.NetworkInformation.NetworkInterface currentInterface)
+    private static void ParseDHCPData(NetworkDynamicInfo dynamicInfo, System.Net.NetworkInformation.NetworkInterface currentInterface)
     {
         var helper = new SmarterWmiHelper("Win32_NetworkAdapterConfiguration");
 
@@ -110,27 +110,27 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
             // The row whose SettingID equals the interface id belongs to this interface.
             if (string.Equals(data.GetValueOrDefault<string>("SettingID"), currentInterface.Id, StringComparison.OrdinalIgnoreCase))
             {
-                dynamicinfo.DHCPEnabled = data.GetValueOrDefault<bool>("DHCPEnabled");
+                dynamicInfo.DHCPEnabled = data.GetValueOrDefault<bool>("DHCPEnabled");
 
-                dynamicinfo.IPEnabled = data.GetValueOrDefault<bool>("IPEnabled");
+                dynamicInfo.IPEnabled = data.GetValueOrDefault<bool>("IPEnabled");
 
-                string valuestring = data.GetValueOrDefault<string>("DHCPLeaseExpires");
+                string leaseExpires = data.GetValueOrDefault<string>("DHCPLeaseExpires");
 
                 // An empty WMI datetime string leaves the lease timestamps null instead of failing
                 // conversion.
-                Timestamp? dt = string.IsNullOrEmpty(valuestring) ? null : valuestring.ConvertToUtcDateTime().ToTimestamp();
+                Timestamp? leaseExpiryTime = string.IsNullOrEmpty(leaseExpires) ? null : leaseExpires.ConvertToUtcDateTime().ToTimestamp();
 
-                dynamicinfo.DHCPLeaseExpiryDataTime = dt;
+                dynamicInfo.DHCPLeaseExpiryDataTime = leaseExpiryTime;
 
-                string valuestring1 = data.GetValueOrDefault<string>("DHCPLeaseObtained");
+                string leaseObtained = data.GetValueOrDefault<string>("DHCPLeaseObtained");
 
-                Timestamp? dt1 = string.IsNullOrEmpty(valuestring1) ? null : valuestring1.ConvertToUtcDateTime().ToTimestamp();
+                Timestamp? leaseObtainedTime = string.IsNullOrEmpty(leaseObtained) ? null : leaseObtained.ConvertToUtcDateTime().ToTimestamp();
 
-                dynamicinfo.DHCPLeaseObtainedDateTime = dt1;
+                dynamicInfo.DHCPLeaseObtainedDateTime = leaseObtainedTime;
 
-                dynamicinfo.DHCPServer = data.GetValueOrDefault<string>("DHCPServer") ?? string.Empty;
+                dynamicInfo.DHCPServer = data.GetValueOrDefault<string>("DHCPServer") ?? string.Empty;
 
-                dynamicinfo.HasDHCPServer = string.IsNullOrEmpty(dynamicinfo.DHCPServer) ? false : true;
+                dynamicInfo.HasDHCPServer = string.IsNullOrEmpty(dynamicInfo.DHCPServer) ? false : true;
 
                 // default gateway list in a array
                 var gateway = data.Properties["DefaultIPGateway"].Value;
@@ -141,7 +141,7 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
                     // any other shape and the exception reaches the caller.
                     foreach (string s in (string[])gateway)
                     {
-                        dynamicinfo.Gateway.Add(s);
+                        dynamicInfo.Gateway.Add(s);
                     }
                 }
             }
@@ -154,13 +154,13 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
             // obtained flag remain; zero means no lease.
             if (uniInfo.DhcpLeaseLifetime != 0)
             {
-                dynamicinfo.DHCPLeasedTimeInSeconds = uniInfo.DhcpLeaseLifetime;
-                dynamicinfo.DHCPLeaseObtained = true;
+                dynamicInfo.DHCPLeasedTimeInSeconds = uniInfo.DhcpLeaseLifetime;
+                dynamicInfo.DHCPLeaseObtained = true;
             }
             else
             {
-                dynamicinfo.DHCPLeasedTimeInSeconds = uniInfo.DhcpLeaseLifetime;
-                dynamicinfo.DHCPLeaseObtained = false;
+                dynamicInfo.DHCPLeasedTimeInSeconds = uniInfo.DhcpLeaseLifetime;
+                dynamicInfo.DHCPLeaseObtained = false;
             }
         }
 
@@ -168,7 +168,7 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
         return;
     }
 
-    private void ParseInterface(NetworkDynamicInfo dynamicinfo, System.Net.NetworkInformation.NetworkInterface currentInterface)
+    private void ParseInterface(NetworkDynamicInfo dynamicInfo, System.Net.NetworkInformation.NetworkInterface currentInterface)
     {
         try
         {
@@ -182,17 +182,17 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
             if (winsEnabled)
             {
                 _log.Debug("WindowsInternetNameService: AVAILABLE");
-                dynamicinfo.WindowsInternetNameServiceAvailability = true;
+                dynamicInfo.WindowsInternetNameServiceAvailability = true;
 
 
                 IPAddressCollection winsServers = properties.WinsServersAddresses;
 
                 // Null addresses map to null and are skipped without advancing i, so primary and
                 // secondary are the first two non-null entries.
-                var winsServers2 = winsServers?.Select(x => x is not null ? x.ToString() : null);
+                var winsServerAddresses = winsServers?.Select(x => x is not null ? x.ToString() : null);
 
                 int i = 0;
-                foreach (var serverAddr in winsServers2)
+                foreach (var serverAddr in winsServerAddresses)
                 {
                     if (string.IsNullOrEmpty(serverAddr))
                     {
@@ -202,25 +202,25 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
                     if (i == 0)
                     {
                         _log.Debug("Primary WindowsInternetNameService: AVAILABLE");
-                        dynamicinfo.PrimaryWindowsInternetNameServiceAvailablity = true;
+                        dynamicInfo.PrimaryWindowsInternetNameServiceAvailablity = true;
 
                         _log.Debug("Primary WindowsInternetNameService Address: " + serverAddr);
-                        dynamicinfo.PrimaryWindowsInternetNameServiceAddress = serverAddr;
+                        dynamicInfo.PrimaryWindowsInternetNameServiceAddress = serverAddr;
                     }
                     else if (i == 1)
                     {
                         _log.Debug("Secondary WindowsInternetNameService: AVAILABLE");
-                        dynamicinfo.SecondaryWindowsInternetNameServiceAvailablity = true;
+                        dynamicInfo.SecondaryWindowsInternetNameServiceAvailablity = true;
 
                         _log.Debug("Secondary WindowsInternetNameService Address: " + serverAddr);
-                        dynamicinfo.SecondaryWindowsInternetNameServiceAddress = serverAddr;
+                        dynamicInfo.SecondaryWindowsInternetNameServiceAddress = serverAddr;
                     }
                     else
                     {
                         _log.Debug($"Other > [{i}] WindowsInternetNameService Address: {serverAddr}");
                         // Only the last server past the second is kept; earlier ones are
                         // overwritten.
-                        dynamicinfo.OtherWindowsInternetNameServiceAddress = serverAddr;
+                        dynamicInfo.OtherWindowsInternetNameServiceAddress = serverAddr;
                     }
                     i++;
                 }
@@ -228,12 +228,12 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
             else
             {
                 _log.Debug("WindowsInternetNameService: UNAVAILABLE");
-                dynamicinfo.WindowsInternetNameServiceAvailability = false;
-                dynamicinfo.PrimaryWindowsInternetNameServiceAvailablity = false;
-                dynamicinfo.SecondaryWindowsInternetNameServiceAvailablity = false;
-                dynamicinfo.OtherWindowsInternetNameServiceAddress = string.Empty;
-                dynamicinfo.PrimaryWindowsInternetNameServiceAddress = string.Empty;
-                dynamicinfo.SecondaryWindowsInternetNameServiceAddress = string.Empty;
+                dynamicInfo.WindowsInternetNameServiceAvailability = false;
+                dynamicInfo.PrimaryWindowsInternetNameServiceAvailablity = false;
+                dynamicInfo.SecondaryWindowsInternetNameServiceAvailablity = false;
+                dynamicInfo.OtherWindowsInternetNameServiceAddress = string.Empty;
+                dynamicInfo.PrimaryWindowsInternetNameServiceAddress = string.Empty;
+                dynamicInfo.SecondaryWindowsInternetNameServiceAddress = string.Empty;
             }
         }
         catch (Exception e)
@@ -310,12 +310,12 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
     {
         try
         {
-            NetworkDynamicInfo dynamicinfo = new NetworkDynamicInfo();
+            NetworkDynamicInfo dynamicInfo = new NetworkDynamicInfo();
             bool connected = false;
             string adapterID = adapterObj.GetValueOrDefault<string>("PnPDeviceID");
             int mediaConnectState = adapterObj.GetValueOrDefault<int>("MediaConnectState");
             string macAddress = adapterObj.GetValueOrDefault<string>("PermanentAddress");
-            string Nameibut = adapterObj.GetValueOrDefault<string>("Name");
+            string adapterName = adapterObj.GetValueOrDefault<string>("Name");
             string deviceName = string.Empty;
 
             // MediaConnectState 1 is treated as connected; every other value counts as
@@ -325,38 +325,38 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
             // This is speed Via MS WMI APIs
             try
             {
-                dynamicinfo.CurrentSpeedInBps = adapterObj.GetValueOrDefault<ulong>("Speed"); // in bps
+                dynamicInfo.CurrentSpeedInBps = adapterObj.GetValueOrDefault<ulong>("Speed"); // in bps
 
                 // Integer division truncates, e.g. 866700000 bps gives 866 Mbps.
-                dynamicinfo.SpeedInMbps = (adapterObj.GetValueOrDefault<long>("Speed")) / 1000000;
+                dynamicInfo.SpeedInMbps = (adapterObj.GetValueOrDefault<long>("Speed")) / 1000000;
 
-                dynamicinfo.PowerStatus = PowerStatusHelper.GetCurrentPowerStatus();
+                dynamicInfo.PowerStatus = PowerStatusHelper.GetCurrentPowerStatus();
 
                 deviceName = adapterObj.GetValueOrDefault<string>("InterfaceDescription");
 
-                bool hasNetNTTAdapter = false;
+                bool hasMatchingInterface = false;
 
                 foreach (NetworkInterface netInterface in NetworkInterface.GetAllNetworkInterfaces())
                 {
                     // Matching is by equality with the WMI Name, so the first .NET interface whose
                     // name equals it is used and the loop stops.
-                    if (string.Equals(Nameibut, netInterface.Name.ToString(), StringComparison.OrdinalIgnoreCase))
+                    if (string.Equals(adapterName, netInterface.Name.ToString(), StringComparison.OrdinalIgnoreCase))
                     {
-                        hasNetNTTAdapter = true;
-                        ParseNetworkInterface(dynamicinfo, netInterface);
-                        ParseInterface(dynamicinfo, netInterface);
-                        ParseDHCPData(dynamicinfo, netInterface);
+                        hasMatchingInterface = true;
+                        ParseNetworkInterface(dynamicInfo, netInterface);
+                        ParseInterface(dynamicInfo, netInterface);
+                        ParseDHCPData(dynamicInfo, netInterface);
                         break;
                     }
                 }
 
                 // Without a matching .NET interface the IP, WINS and DHCP details cannot be read,
                 // so these are set to explicit empty or false values.
-                if (!hasNetNTTAdapter)
+                if (!hasMatchingInterface)
                 {
-                    dynamicinfo.IPv4Address = string.Empty;
-                    dynamicinfo.WindowsInternetNameServiceAvailability = false;
-                    dynamicinfo.DHCPEnabled = false;
+                    dynamicInfo.IPv4Address = string.Empty;
+                    dynamicInfo.WindowsInternetNameServiceAvailability = false;
+                    dynamicInfo.DHCPEnabled = false;
                 }
 
                 using WlanClient client = new WlanClient(_log);
@@ -369,7 +369,7 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
                 {
                     // Only the first PHY's software radio state is read, checked by its enum name
                     // containing "On".
-                    dynamicinfo.RadioOn = wlanInterface.RadioState.PhyRadioState[0].Dot11SoftwareRadioState.ToString().Contains("On");
+                    dynamicInfo.RadioOn = wlanInterface.RadioState.PhyRadioState[0].Dot11SoftwareRadioState.ToString().Contains("On");
                 }
             }
             catch (Exception exception)
@@ -381,7 +381,7 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
             {
                 ItemId = new ItemId($"NetworkAdapter_{adapterID}"),
                 CollectionTime = DateTimeOffset.UtcNow,
-                AdapterName = Nameibut,
+                AdapterName = adapterName,
                 MacAddress = macAddress,
             };
 
@@ -390,41 +390,41 @@ public class NetworkDynamicInfoRetriever : INetworkDynamicInfoRetriever
             networkDynamicDataToReturn.Data = new NetworkDynamicInfo
             {
                 ConnectionStatus = connected,
-                DHCPEnabled = dynamicinfo.DHCPEnabled,
-                IPv4Address = dynamicinfo.IPv4Address,
-                NumberOfPacketsSent = dynamicinfo.NumberOfPacketsSent,
-                NumberOfPacketsReceived = dynamicinfo.NumberOfPacketsReceived,
-                BytesReceived = dynamicinfo.BytesReceived,
-                BytesSent = dynamicinfo.BytesSent,
-                NumberOfOutPacketsDiscarded = dynamicinfo.NumberOfOutPacketsDiscarded,
-                NumberOfOutPacketsError = dynamicinfo.NumberOfOutPacketsError,
-                NumberOfInPacketsDiscarded = dynamicinfo.NumberOfInPacketsDiscarded,
-                NumberOfInPacketsError = dynamicinfo.NumberOfInPacketsError,
-                DHCPLeasedTimeInSeconds = dynamicinfo.DHCPLeasedTimeInSeconds,
-                WindowsInternetNameServiceAvailability = dynamicinfo.WindowsInternetNameServiceAvailability,
-                PrimaryWindowsInternetNameServiceAvailablity = dynamicinfo.PrimaryWindowsInternetNameServiceAvailablity,
-                PrimaryWindowsInternetNameServiceAddress = dynamicinfo.PrimaryWindowsInternetNameServiceAddress,
-                SecondaryWindowsInternetNameServiceAvailablity = dynamicinfo.SecondaryWindowsInternetNameServiceAvailablity,
-                SecondaryWindowsInternetNameServiceAddress = dynamicinfo.SecondaryWindowsInternetNameServiceAddress,
-                OtherWindowsInternetNameServiceAddress = dynamicinfo.OtherWindowsInternetNameServiceAddress,
-                IPv4Mask = dynamicinfo.IPv4Mask,
-                DHCPLeaseObtained = dynamicinfo.DHCPLeaseObtained,
-                CurrentSpeedInBps = dynamicinfo.CurrentSpeedInBps,
-                DHCPLeaseExpiryDataTime = dynamicinfo.DHCPLeaseExpiryDataTime,
-                DHCPLeaseObtainedDateTime = dynamicinfo.DHCPLeaseObtainedDateTime,
-                HasDHCPServer = dynamicinfo.HasDHCPServer,
-                DHCPServer = dynamicinfo.DHCPServer,
-                IPEnabled = dynamicinfo.IPEnabled,
-                SpeedInMbps = dynamicinfo.SpeedInMbps,
-                PowerStatus = dynamicinfo.PowerStatus,
-                BytesTotal = dynamicinfo.BytesTotal,
-                RadioOn = dynamicinfo.RadioOn
+                DHCPEnabled = dynamicInfo.DHCPEnabled,
+                IPv4Address = dynamicInfo.IPv4Address,
+                NumberOfPacketsSent = dynamicInfo.NumberOfPacketsSent,
+                NumberOfPacketsReceived = dynamicInfo.NumberOfPacketsReceived,
+                BytesReceived = dynamicInfo.BytesReceived,
+                BytesSent = dynamicInfo.BytesSent,
+                NumberOfOutPacketsDiscarded = dynamicInfo.NumberOfOutPacketsDiscarded,
+                NumberOfOutPacketsError = dynamicInfo.NumberOfOutPacketsError,
+                NumberOfInPacketsDiscarded = dynamicInfo.NumberOfInPacketsDiscarded,
+                NumberOfInPacketsError = dynamicInfo.NumberOfInPacketsError,
+                DHCPLeasedTimeInSeconds = dynamicInfo.DHCPLeasedTimeInSeconds,
+                WindowsInternetNameServiceAvailability = dynamicInfo.WindowsInternetNameServiceAvailability,
+                PrimaryWindowsInternetNameServiceAvailablity = dynamicInfo.PrimaryWindowsInternetNameServiceAvailablity,
+                PrimaryWindowsInternetNameServiceAddress = dynamicInfo.PrimaryWindowsInternetNameServiceAddress,
+                SecondaryWindowsInternetNameServiceAvailablity = dynamicInfo.SecondaryWindowsInternetNameServiceAvailablity,
+                SecondaryWindowsInternetNameServiceAddress = dynamicInfo.SecondaryWindowsInternetNameServiceAddress,
+                OtherWindowsInternetNameServiceAddress = dynamicInfo.OtherWindowsInternetNameServiceAddress,
+                IPv4Mask = dynamicInfo.IPv4Mask,
+                DHCPLeaseObtained = dynamicInfo.DHCPLeaseObtained,
+                CurrentSpeedInBps = dynamicInfo.CurrentSpeedInBps,
+                DHCPLeaseExpiryDataTime = dynamicInfo.DHCPLeaseExpiryDataTime,
+                DHCPLeaseObtainedDateTime = dynamicInfo.DHCPLeaseObtainedDateTime,
+                HasDHCPServer = dynamicInfo.HasDHCPServer,
+                DHCPServer = dynamicInfo.DHCPServer,
+                IPEnabled = dynamicInfo.IPEnabled,
+                SpeedInMbps = dynamicInfo.SpeedInMbps,
+                PowerStatus = dynamicInfo.PowerStatus,
+                BytesTotal = dynamicInfo.BytesTotal,
+                RadioOn = dynamicInfo.RadioOn
             };
 
             // Repeated fields cannot be set in an initializer, so the IPv6 and gateway lists are
             // appended after construction.
-            networkDynamicDataToReturn.Data.IPv6Address.Add(dynamicinfo.IPv6Address);
-            networkDynamicDataToReturn.Data.Gateway.Add(dynamicinfo.Gateway);
+            networkDynamicDataToReturn.Data.IPv6Address.Add(dynamicInfo.IPv6Address);
+            networkDynamicDataToReturn.Data.Gateway.Add(dynamicInfo.Gateway);
 
             return networkDynamicDataToReturn;
         }
