@@ -346,7 +346,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
 
         if (itemId.IsSpecific)
         {
-            var params1 = new[]
+            var itemParameters = new[]
             {
                 (await CreateParameterAsync(ClientAppIdFieldName, clientAppId, ct), "="),
                 (await CreateParameterAsync(DatatypeIdFieldName, datatypeId, ct), "="),
@@ -355,11 +355,11 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
 
             // The client, datatype and item equality filters come first, followed by the caller's
             // time-range conditions, all joined with AND by the query.
-            IEnumerable<(IDbDataParameter Value, string Comparator)> params2 = [.. params1, ..additionalQueryParameters,];
-            await using var enumerator2 = RetrieveSavedAlertDataForClientWithSubscribedAppIdAsync(RetrieveAlertResultsForClientWithSubscribedAppId,
-                params2, ct);
+            IEnumerable<(IDbDataParameter Value, string Comparator)> itemQueryParameters = [.. itemParameters, ..additionalQueryParameters,];
+            await using var itemEnumerator = RetrieveSavedAlertDataForClientWithSubscribedAppIdAsync(RetrieveAlertResultsForClientWithSubscribedAppId,
+                itemQueryParameters, ct);
             // The item is rebuilt from the stored JSON using the requested datatype and item id.
-            await foreach (AlertAndJsonParams item in enumerator2)
+            await foreach (AlertAndJsonParams item in itemEnumerator)
             {
                 ct.ThrowIfCancellationRequested();
                 yield return (new DeserializedAlertDatatypeItem(item.Json, datatypeId, itemId), item.AlertParameters);
@@ -376,10 +376,10 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
             (await CreateParameterAsync(DatatypeIdFieldName, datatypeId, ct), "=")
         };
 
-        IEnumerable<(IDbDataParameter Value, string Comparator)> parameters2 = [
+        IEnumerable<(IDbDataParameter Value, string Comparator)> queryParameters = [
             ..parameters, ..additionalQueryParameters];
         await using var enumerator = RetrieveSavedAlertDataForClientWithSubscribedAppIdAsync(RetrieveAlertResultsForClientWithSubscribedAppId,
-            parameters2, ct);
+            queryParameters, ct);
         // For a non-specific item, every row is rebuilt with the requested, non-specific item id
         // rather than one read from the row.
         await foreach (AlertAndJsonParams item in enumerator)
@@ -451,7 +451,7 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
             IEnumerable<(IDbDataParameter Value, string Comparator)> additionalQueryParameters,
             [EnumeratorCancellation] CancellationToken ct)
     {
-        IEnumerable<(IDbDataParameter Value, string Comparator)> parameters1 =
+        IEnumerable<(IDbDataParameter Value, string Comparator)> queryParameters =
         [
             (await CreateParameterAsync(DatatypeIdFieldName, datatypeId, ct), "="), ..additionalQueryParameters
         ];
@@ -460,15 +460,15 @@ public sealed partial class AnalyticsDataManager : BaseDataManager
         {
             // The item filter is put in front of the datatype and time conditions, so it only
             // narrows the result set.
-            parameters1 =
+            queryParameters =
             [
                 (await CreateParameterAsync(ItemIdFieldName, itemId, ct), "="),
-                ..parameters1
+                ..queryParameters
             ];
         }
 
         await using var enumerator = RetrieveSavedAlertDataForClientWithSubscribedAppIdAsync(RetrieveAlertResultsForClientWithSubscribedAppId,
-            parameters1, ct);
+            queryParameters, ct);
         // Each yielded tuple carries the store row id together with the item rebuilt from its JSON
         // and the raw parameters string.
         await foreach (AlertAndJsonParams item in enumerator)

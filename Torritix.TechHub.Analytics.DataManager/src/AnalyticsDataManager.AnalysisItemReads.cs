@@ -102,15 +102,15 @@ public sealed partial class AnalyticsDataManager :
         {
             // Rows with no foreign datatype id are skipped silently, while a row with an id but no
             // record throws below.
-            var algorithId = await this.GetForeignDatatypeIdAsync(rowId, table.Name);
-            if(algorithId == null)
+            var datatypeId = await this.GetForeignDatatypeIdAsync(rowId, table.Name);
+            if(datatypeId == null)
             {
                 continue;
             }
             var record = await _dataStore.ReadRecordByIdAsync(rowId, cancellationToken: ct);
             if (record != null)
             {
-                yield return (algorithId.Value, await createItemAsync(record, ct));
+                yield return (datatypeId.Value, await createItemAsync(record, ct));
             }
             else
             {

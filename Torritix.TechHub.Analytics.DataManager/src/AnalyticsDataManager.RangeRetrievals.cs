@@ -466,8 +466,8 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
             // first row's Name of the tag record is used.
             if (!await row.IsNullAsync(4, ct))
             {
-                var temp = (await _dataStore!.ReadRecordByIdAsync(AlertTags(), (long)row[4]!, ct).ConfigureAwait(false))?.Tables?[0]?.Rows[0]?.Field<string>("Name");
-                if (temp is not null) tagNames.Add(temp);
+                var tagName = (await _dataStore!.ReadRecordByIdAsync(AlertTags(), (long)row[4]!, ct).ConfigureAwait(false))?.Tables?[0]?.Rows[0]?.Field<string>("Name");
+                if (tagName is not null) tagNames.Add(tagName);
             }
 
 
@@ -505,8 +505,8 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
             // must fit whichever read the row reaches.
             if (!await row.IsNullAsync(3, ct))
             {
-                var temp = (await _dataStore!.ReadRecordByIdAsync(AnalysisTags(), (long)row[3]!, ct).ConfigureAwait(false))?.Tables?[0]?.Rows[0]?.Field<string>("Name");
-                if (temp is not null) tagNames.Add(temp);
+                var tagName = (await _dataStore!.ReadRecordByIdAsync(AnalysisTags(), (long)row[3]!, ct).ConfigureAwait(false))?.Tables?[0]?.Rows[0]?.Field<string>("Name");
+                if (tagName is not null) tagNames.Add(tagName);
             }
 
             //Retrieve and Convert Configuration Profiles.

@@ -116,9 +116,7 @@ namespace Torritix.TechHub.Analytics.DataManager
                                        dateNowParameter
                                    }.OrderBy(p => p.ParameterName).ToArray(), datatypesToken.Token))
                 {
-                    var rv = IAnalysisDatatypeStorage.RestoreSavedAnalysisDatatypeItem(dataString);
-
-                    yield return rv;
+                    yield return IAnalysisDatatypeStorage.RestoreSavedAnalysisDatatypeItem(dataString);
                 }
             }
         }

@@ -240,8 +240,7 @@ namespace Torritix.TechHub.Analytics.DataManager
         {
           ct.ThrowIfCancellationRequested();
           // Conversion is awaited per row, so a slow conversion delays only the current item.
-          var analysisDatatypeItem = await CreateAnalysisDatatypeItemAsync(row, ct).ConfigureAwait(false);
-          yield return analysisDatatypeItem;
+          yield return await CreateAnalysisDatatypeItemAsync(row, ct).ConfigureAwait(false);
         }
       }
 
@@ -290,8 +289,7 @@ namespace Torritix.TechHub.Analytics.DataManager
         foreach (var row in dataset.Tables[0]!.AsEnumerable())
         {
           ct.ThrowIfCancellationRequested();
-          var analysisDatatypeItem = await CreateAnalysisDatatypeItemAsync(row, ct).ConfigureAwait(false);
-          yield return analysisDatatypeItem;
+          yield return await CreateAnalysisDatatypeItemAsync(row, ct).ConfigureAwait(false);
         }
       }
 
@@ -312,8 +310,7 @@ namespace Torritix.TechHub.Analytics.DataManager
         foreach (var row in dataset.Tables[0]!.AsEnumerable())
         {
           ct.ThrowIfCancellationRequested();
-          var analysisDatatypeItem = await CreateAnalysisDatatypeItemAsync(row, ct).ConfigureAwait(false);
-          yield return analysisDatatypeItem;
+          yield return await CreateAnalysisDatatypeItemAsync(row, ct).ConfigureAwait(false);
         }
       }
 

@@ -372,19 +372,19 @@ namespace Torritix.TechHub.Analytics.DataManager
             [EnumeratorCancellation] CancellationToken cancellationToken)
         {
             // This will in effect return the IEnumerable<IDatatypeItem> per day
-            var idto = fromTime.UtcDateTime.Date;
+            var day = fromTime.UtcDateTime.Date;
             var toDate = toTime.UtcDateTime.Date;
 
             // A do-while always queries at least one day, even when the end falls before the
             // start.
             do
             {
-                var ddto = new DateTimeOffset(idto, TimeSpan.Zero);
+                var dayStart = new DateTimeOffset(day, TimeSpan.Zero);
                 // Each day is queried from midnight UTC to 23:00 of that day, so rows stamped
                 // after 23:00 fall outside every daily window. For example, from 2:00 on day one
                 // to 5:00 on day three gives three calls: day one 00:00–23:00, day two 00:00–23:00
                 // and day three 00:00–23:00.
-                var collectionResult = await RetrieveSavedAnalysisDataForClientAsync(null, datatypeId, null, ddto, ddto.AddHours(23),
+                var collectionResult = await RetrieveSavedAnalysisDataForClientAsync(null, datatypeId, null, dayStart, dayStart.AddHours(23),
                     cancellationToken).ToListAsync();
 
                 // The first day with no rows ends the whole enumeration, so later days in the
@@ -394,15 +394,13 @@ namespace Torritix.TechHub.Analytics.DataManager
                     yield break;
                 }
 
-                var items = collectionResult;
-
-                foreach (var item in items)
+                foreach (var item in collectionResult)
                 {
                     yield return item;
                 }
 
-                idto = idto.AddDays(1);
-            } while (idto <= toDate);
+                day = day.AddDays(1);
+            } while (day <= toDate);
         }
 
         #endregion
@@ -594,7 +592,7 @@ namespace Torritix.TechHub.Analytics.DataManager
             var timestamp = DateTimeOffset.UtcNow;
             // Days are walked from today's UTC date. The loop body runs for today only, since the
             // next midnight is later than the captured now.
-            var idto = DateTime.UtcNow.Date;
+            var day = DateTime.UtcNow.Date;
 
             // If a null collection is requested, assume that only the specific datatype is required.
             var getAll = items == null;
@@ -604,11 +602,11 @@ namespace Torritix.TechHub.Analytics.DataManager
             var paramCurrent = DbParameterDescriptor.Create(SharedResults.CurrentFieldName, true);
             IEnumerable<AnalysisDatatypeItemContract>? collection;
 
-            while (idto <= timestamp)
+            while (day <= timestamp)
             {
                 ct.ThrowIfCancellationRequested();
 
-                collection = await AnyIfNotEmpty(from r in Filter(paramCurrent, idto, idto)
+                collection = await AnyIfNotEmpty(from r in Filter(paramCurrent, day, day)
                     select r.analysisItem.SharedItemContract);
 
                 if (collection != null)
@@ -664,7 +662,7 @@ namespace Torritix.TechHub.Analytics.DataManager
                 if (getAll)
                     break;
                 else
-                    idto = idto.AddDays(1).Date;
+                    day = day.AddDays(1).Date;
             }
         }
 #endif
