@@ -87,16 +87,16 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
     }
 
     // find the right plugin that can respond
-    var r = new CollectionRequest(collector: null!, collectionRequest: new() {
+    var request = new CollectionRequest(collector: null!, collectionRequest: new() {
       DatatypeId = datatypeId,
       ItemId = itemId
     });
 
-    var found = await BeginLockAsync(r, ct);
+    var found = await BeginLockAsync(request, ct);
 
     // Unsupported means no collector can answer, so the method returns null without collecting.
     if (found != DatatypeState.Unsupported) {
-      await TryActivateOnDemandDatatypeAsync(found, r);
+      await TryActivateOnDemandDatatypeAsync(found, request);
 
       // Deactivation sits in finally so a failed or cancelled collection still releases its
       // reference; otherwise the count would stay above 0 and the collector would never be
@@ -104,9 +104,9 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
       try {
         // Data is not stored by the collection itself; it is read back below through
         // InternalGetCacheAsync, which also takes the client app ID.
-        await TimeBoundedDataCollectionHelperAsync(r.Collector, datatypeId, itemId, DatabaseBehavior.DoNotStore, null, ct);
+        await TimeBoundedDataCollectionHelperAsync(request.Collector, datatypeId, itemId, DatabaseBehavior.DoNotStore, null, ct);
       } finally {
-        await TryDeactivateOnDemandDatatypeAsync(found, r);
+        await TryDeactivateOnDemandDatatypeAsync(found, request);
       }
 
       var data = await InternalGetCacheAsync(datatypeId: datatypeId, itemId: itemId, clientAppId: clientAppId, ct: ct);

@@ -214,10 +214,10 @@ namespace Torritix.TechHub.Instrumentation.CollectionManager
                     {
                         // A null datatype means "any", and its requests are kept under the
                         // AnyDatatype key.
-                        var sk = new RequestKey(datatypeId: datatypeId ?? AnyDatatype, itemId: itemId);
+                        var requestKey = new RequestKey(datatypeId: datatypeId ?? AnyDatatype, itemId: itemId);
                         // Requests still held under this key after removal need their evaluation
                         // times recomputed.
-                        if (_collectionRequests.TryGetValue(sk, out Dictionary<ClientAppId, CollectionRequest> crs)
+                        if (_collectionRequests.TryGetValue(requestKey, out Dictionary<ClientAppId, CollectionRequest> crs)
                             && crs != null)
                         {
                             foreach (CollectionRequest cr in crs.Values)

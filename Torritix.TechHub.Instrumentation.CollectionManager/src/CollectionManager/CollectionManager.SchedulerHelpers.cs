@@ -57,7 +57,7 @@ namespace Torritix.TechHub.Instrumentation.CollectionManager
 				// Access is serialized per datatype id, so concurrent evaluations of the same
 				// datatype cannot both promote; the release in finally runs even when the lookup
 				// or update throws.
-				var ad = await _activeCollectionRequestsAccess.AcquireAsync(activeRequestCandidate.DatatypeId, _tokenSource.Token);
+				var activeRequestsLock = await _activeCollectionRequestsAccess.AcquireAsync(activeRequestCandidate.DatatypeId, _tokenSource.Token);
 				try
 				{
 					// The active request is replaced when no entry exists for this datatype/item
@@ -84,7 +84,7 @@ namespace Torritix.TechHub.Instrumentation.CollectionManager
 				}
 				finally
 				{
-					ad?.Dispose();
+					activeRequestsLock?.Dispose();
 				}
 			}
 
