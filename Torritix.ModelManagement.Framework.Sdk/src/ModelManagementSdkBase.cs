@@ -91,9 +91,9 @@ public abstract class ModelManagementSdkBase : IModelManagementSdk, IFrameworkPl
     public void OnStopPlugin()
     {
         _pluginManager.PluginsStarted -= PluginManager_PluginsStarted;
-        if (_modelManager is IFrameworkPluginConditionNotification ns)
+        if (_modelManager is IFrameworkPluginConditionNotification conditionNotification)
         {
-            ns.PluginConditionChangeHandler -= OnPluginConditionChangeHandler;
+            conditionNotification.PluginConditionChangeHandler -= OnPluginConditionChangeHandler;
         }
     }
     #endregion
@@ -179,9 +179,9 @@ public abstract class ModelManagementSdkBase : IModelManagementSdk, IFrameworkPl
             {
                 return;
             }
-            if (_modelManager is IFrameworkPluginConditionNotification span)
+            if (_modelManager is IFrameworkPluginConditionNotification conditionNotification)
             {
-                span.PluginConditionChangeHandler += OnPluginConditionChangeHandler;
+                conditionNotification.PluginConditionChangeHandler += OnPluginConditionChangeHandler;
             }
         }
         _log.Trace($"InitializeMMFManagerPlugin - Initializing MMF Plugin.");
@@ -214,9 +214,9 @@ public abstract class ModelManagementSdkBase : IModelManagementSdk, IFrameworkPl
             {
                 return;
             }
-            if (_modelManager is IFrameworkPluginConditionNotification fs)
+            if (_modelManager is IFrameworkPluginConditionNotification conditionNotification)
             {
-                PluginCondition pluginCondition = await fs.CurrentConditionAsync().ConfigureAwait(continueOnCapturedContext: false);
+                PluginCondition pluginCondition = await conditionNotification.CurrentConditionAsync().ConfigureAwait(continueOnCapturedContext: false);
                 if (pluginCondition is PluginRunningCondition)
                 {
                     if (_sdk == null)
