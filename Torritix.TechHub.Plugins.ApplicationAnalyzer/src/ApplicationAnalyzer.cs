@@ -25,7 +25,7 @@ public class ApplicationAnalyzer : BaseAnalyzerPlugin
     private const string LogId = "AppAnlzr";
     private const string Description = "Analyze the data related to applications";
 
-    public ApplicationAnalyzer(IAgent a)
+    public ApplicationAnalyzer(IAgent agent)
         : base(logId: LogId)
     {
     }
@@ -113,7 +113,7 @@ public class ApplicationAnalyzer : BaseAnalyzerPlugin
                             // Both operands are in seconds: the gap between the two snapshot
                             // timestamps, compared against the growth of the process's reported
                             // elapsed time.
-                            var timeElapsedInMilliseconds = (now - previous.Value.Item1).TotalSeconds;
+                            var timeElapsedInSeconds = (now - previous.Value.Item1).TotalSeconds;
                             var probTimeElapsedInLaunchingPhase = elapsedTime - previous.Value.Item2;
                             // If elapsed time grew by no more than the gap minus 60 seconds, the
                             // process did not run the whole gap. Half of that growth is credited
@@ -121,7 +121,7 @@ public class ApplicationAnalyzer : BaseAnalyzerPlugin
                             // Example: a 600 s gap with elapsed time up 100 s yields [prev,
                             // prev+50s] and [now-50s, now] instead of the full 600 s.
                             if (probTimeElapsedInLaunchingPhase >= 0 &&
-                                probTimeElapsedInLaunchingPhase <= timeElapsedInMilliseconds - 60)
+                                probTimeElapsedInLaunchingPhase <= timeElapsedInSeconds - 60)
                             {
                                 // Launch duration is that smaller data only distributed in the first half of the time elapsed between two snapshots
                                 var durationSeconds = TimeSpan.FromSeconds(probTimeElapsedInLaunchingPhase / 2);
