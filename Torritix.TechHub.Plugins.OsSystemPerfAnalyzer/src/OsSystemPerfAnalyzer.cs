@@ -57,20 +57,20 @@ public class OsSystemPerfAnalyzer : BaseAnalyzerPlugin
 		// Both lists are filled in the same loop, so they always hold one entry per sample, in the
 		// same order.
 		var pql = new List<ulong>();
-		var ThreadCount = new List<ulong>();
+		var threadCounts = new List<ulong>();
 
 		foreach (var sample in samples)
 		{
 			// A missing reading counts as 0, which pulls the minimum and average down and raises
 			// the share of length 0.
 			pql.Add(sample.Data.ProcessorQueueLength ?? 0);
-			ThreadCount.Add(sample.Data.Threads ?? 0);
+			threadCounts.Add(sample.Data.Threads ?? 0);
 		}
 
 		var analysis = new OsSystemPerfAnalysis
 		               {
 			               PQL = GenerateProcessQueueLengthAnalysis(pql),
-			               ThreadCount = GenerateThreadCountAnalysis(ThreadCount)
+			               ThreadCount = GenerateThreadCountAnalysis(threadCounts)
 		               };
 
 
