@@ -61,14 +61,14 @@ namespace Torritix.TechHub.Plugins
                 return default;
             }
 
-            var displayHandle = new Dictionary<NvPhysicalGpuHandle, NvDisplayHandle>();
+            var displayHandles = new Dictionary<NvPhysicalGpuHandle, NvDisplayHandle>();
 
             // Display handles are probed by index until NVAPI reports EndEnumeration; 128 only
             // caps the loop if that status never arrives.
             for (var i = 0; i < 128; i++)
             {
-                var d = default(NvDisplayHandle);
-                status = _nvapi.NvAPI_EnumNvidiaDisplayHandle.Invoke(i, ref d);
+                var displayHandle = default(NvDisplayHandle);
+                status = _nvapi.NvAPI_EnumNvidiaDisplayHandle.Invoke(i, ref displayHandle);
                 if (status == NvStatus.EndEnumeration)
                 {
                     _log.Debug($"{nameof(EnumerateHandles)} - End enumeration with index: {i}");
@@ -76,7 +76,7 @@ namespace Torritix.TechHub.Plugins
                 }
              
                 var gpusFromDisplay = new NvPhysicalGpuHandle[64]; 
-                status = _nvapi.NvAPI_GetPhysicalGPUsFromDisplay.Invoke(d, gpusFromDisplay, out var physicalGpuCount);
+                status = _nvapi.NvAPI_GetPhysicalGPUsFromDisplay.Invoke(displayHandle, gpusFromDisplay, out var physicalGpuCount);
 
                 if (status != NvStatus.Ok)
                 {
@@ -90,16 +90,16 @@ namespace Torritix.TechHub.Plugins
                 {
                     // A GPU driving several displays keeps the first display handle found, so the
                     // map has one entry per GPU.
-                    if (!displayHandle.ContainsKey(gpusFromDisplay[g]))
+                    if (!displayHandles.ContainsKey(gpusFromDisplay[g]))
                     {
-                        displayHandle.Add(gpusFromDisplay[g], d);
+                        displayHandles.Add(gpusFromDisplay[g], displayHandle);
                     }
                 }
             }
 
-            _log.Debug($"{nameof(EnumerateHandles)} - total result of displayHandles: {displayHandle.Count}, physicalGpuCount: {gpuCount}");
+            _log.Debug($"{nameof(EnumerateHandles)} - total result of displayHandles: {displayHandles.Count}, physicalGpuCount: {gpuCount}");
             
-            return (displayHandle, gpuHandles, gpuCount);
+            return (displayHandles, gpuHandles, gpuCount);
         }
 
         public List<NvidiaGraphicDynamicInfoEx> GetGraphicDynamicInfo()
