@@ -68,8 +68,7 @@ namespace Torritix.TechHub.Plugins
             {
                 // Keeps the text after the first underscore, so "DockAnalysis_ABC" gives "ABC".
                 // With no underscore, IndexOf returns -1 and the whole id is kept.
-                var split = itemId.ToString().Substring(itemId.ToString().IndexOf('_')+1).ToUpper(CultureInfo.InvariantCulture);
-                focus = split;                
+                focus = itemId.ToString().Substring(itemId.ToString().IndexOf('_')+1).ToUpper(CultureInfo.InvariantCulture);
             }
 
             Dictionary < string, List <(DateTimeOffset, StateTimeEstimationHelper.Event, TimeSpan?) > > data = new();
@@ -78,16 +77,16 @@ namespace Torritix.TechHub.Plugins
                 // Upper-casing with the invariant culture keeps matching against the focus string
                 // case-insensitive and independent of the machine locale.
                 string name = dock.Data.MarketingName.ToUpper(CultureInfo.InvariantCulture);
-                string clazz = dock.Data.DevicePath.ToUpper(CultureInfo.InvariantCulture);
+                string devicePath = dock.Data.DevicePath.ToUpper(CultureInfo.InvariantCulture);
                 // A DockInfo passes the filter on either its marketing name or its device path,
                 // but results are always keyed by device path.
-                if (focus == null || focus == name || focus == clazz)
+                if (focus == null || focus == name || focus == devicePath)
                 {
                     if (dock.Timestamp >= fromTime && dock.Timestamp <= toTime)
                     {
-                        if (!data.TryGetValue(clazz, out List<(DateTimeOffset, StateTimeEstimationHelper.Event, TimeSpan?)>? values))
+                        if (!data.TryGetValue(devicePath, out List<(DateTimeOffset, StateTimeEstimationHelper.Event, TimeSpan?)>? values))
                         {
-                            data[clazz] = values = new();
+                            data[devicePath] = values = new();
                         }
                         // DockInfo only marks that the dock was seen, so it adds a LandMark and
                         // never forces a state change.
@@ -97,19 +96,19 @@ namespace Torritix.TechHub.Plugins
             }
             foreach (CollectionSample<DockStateEvent> evt in deps.DockEvents)
             {
-                string clazz = evt.Data.DevicePath.ToUpper(CultureInfo.InvariantCulture);
+                string devicePath = evt.Data.DevicePath.ToUpper(CultureInfo.InvariantCulture);
                 // State events have only a device path, so a focus given as a marketing name
                 // matches DockInfo samples but none of that dock's connect or disconnect events.
-                if (focus == null || focus == clazz)
+                if (focus == null || focus == devicePath)
                 {
                     // An event with no timestamp gives null here and is dropped by the check
                     // below.
                     DateTimeOffset? ts = evt.Data.Timestamp?.ToDateTimeOffset();
                     if (ts is not null && ts >= fromTime && ts <= toTime)
                     {
-                        if (!data.TryGetValue(clazz, out List<(DateTimeOffset, StateTimeEstimationHelper.Event, TimeSpan?)>? values))
+                        if (!data.TryGetValue(devicePath, out List<(DateTimeOffset, StateTimeEstimationHelper.Event, TimeSpan?)>? values))
                         {
-                            data[clazz] = values = new();
+                            data[devicePath] = values = new();
                         }
                         // Removal maps to the change to undocked (State1ToState2) and Connected to the change
                         // to docked (State2ToState1), and any other state type is kept only as a presence LandMark.
@@ -121,7 +120,7 @@ namespace Torritix.TechHub.Plugins
             // Boot, shutdown and service samples carry no device path, so the same machine-wide
             // events are copied into every dock's list. They are added after the dock loops so
             // that only docks already present in the dictionary receive them.
-            foreach ((string clazz, var values ) in data)
+            foreach ((string devicePath, var values ) in data)
             {
                 // A null LastStartTime compares false against both bounds, so the Where filter
                 // drops it before the null-forgiving Value access.
@@ -212,7 +211,7 @@ namespace Torritix.TechHub.Plugins
             // and a filter matching no dock yields no results.
             return data.Select(kvp =>
             {
-                var clazz = kvp.Key;
+                var devicePath = kvp.Key;
                 var values = kvp.Value;
 
                 (StateTimeEstimationHelper.StateContext, StateTimeEstimationHelper.StateContext, StateTimeEstimationHelper.StateContext) states =
@@ -223,7 +222,7 @@ namespace Torritix.TechHub.Plugins
                 // Item2.
                 DockAnalysis analysis = new()
                 {
-                    DevicePath = clazz,
+                    DevicePath = devicePath,
                     InsertionCount = (uint)states.Item1.TransitionCount,
                     RemovalCount = (uint)states.Item2.TransitionCount,
                     DockingHours = (float)states.Item1.Sessions.Sum(s => s.EstimatedLength.TotalHours)
@@ -240,7 +239,7 @@ namespace Torritix.TechHub.Plugins
 
                 // The item id uses the upper-cased device path after "DockAnalysis_", which is the
                 // form that PrepareSamples splits back apart when an id is given as the focus.
-                return new AnalysisDatatypeItem<DockAnalysis>(analysis, new Sdk.Common.Identifiers.ItemId($"DockAnalysis_{clazz}"), DateTimeOffset.UtcNow);
+                return new AnalysisDatatypeItem<DockAnalysis>(analysis, new Sdk.Common.Identifiers.ItemId($"DockAnalysis_{devicePath}"), DateTimeOffset.UtcNow);
             }).ToList();
         }
     }
