@@ -97,7 +97,7 @@ public class ConnectedBluetoothRetriever : DebugExProperty, IConnectedBluetoothR
         try
         {
             string macAddress = string.Empty;
-            ulong peerMask = 0;
+            ulong radioAddress = 0;
 
             // The find handle and the radio handle are both disposed on exit, so every return path
             // below releases them.
@@ -118,9 +118,9 @@ public class ConnectedBluetoothRetriever : DebugExProperty, IConnectedBluetoothR
                 return new BluetoothRadioData(string.Empty, 0, false, false, 0);
             }
 
-            peerMask = radioInfo.Address;
+            radioAddress = radioInfo.Address;
             // The address is padded to 12 hex digits, e.g. 0x1A2B3C4D5E6F gives "1A2B3C4D5E6F".
-            macAddress = peerMask.ToString($"X{12}");
+            macAddress = radioAddress.ToString($"X{12}");
             // Each insert lengthens the string by one, so stepping by 3 puts a colon after every
             // pair: "1A:2B:3C:4D:5E:6F".
             for (int i = 2; i < macAddress.Length; i += 3)
@@ -150,7 +150,7 @@ public class ConnectedBluetoothRetriever : DebugExProperty, IConnectedBluetoothR
                 _ = BluetoothDynamicRetriever.BluetoothFindDeviceClose(searchHandler);
 
             return new BluetoothRadioData(macAddress, radioInfo.Manufacturer, true, searchHandler != nint.Zero,
-                                          peerMask);
+                                          radioAddress);
         }
         catch (Exception ex)
         {
