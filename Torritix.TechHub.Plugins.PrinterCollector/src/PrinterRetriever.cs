@@ -175,12 +175,12 @@ public class PrinterRetriever:DebugExProperty, IPrinterRetriever
     private void GetAllPrinterDriverVersion()
     {
 		Guid guid = Guid.Empty;
-		int hr = -1;
+		int invalidHandle = -1;
 		// An all-zero class GUID with DIGCF_ALLCLASSES lists devices of every class, and the loop
 		// keeps only printers and print queues.
 		IntPtr info_set = SetupDiGetClassDevs(ref guid, null, IntPtr.Zero, SetupDiGetClassDevsFlags.DIGCF_ALLCLASSES);
 		// Check if the information set handle is valid
-		if ((info_set.ToInt64() != hr) || (info_set.ToInt32() != hr))
+		if ((info_set.ToInt64() != invalidHandle) || (info_set.ToInt32() != invalidHandle))
 		{
 			SpDevInfoData device_info_data = new SpDevInfoData();
             // SetupAPI requires Size to be set to the struct's own size before enumeration, or the
