@@ -35,7 +35,7 @@ public class BiosLogAlerter : BaseAlerterPlugin
     private const string Description = "BIOS Log Alerter";
 
     [AlertMethod]
-    private List<AlertDatatypeItem<BiosLedBiosLogAlert>> CheckLedBiosLogAlert(ItemId b,
+    private List<AlertDatatypeItem<BiosLedBiosLogAlert>> CheckLedBiosLogAlert(ItemId itemId,
         BiosLedBiosLogAlertParameters parameters, BiosLedBiosLogAlertDependencies dependencies, CancellationToken ct)
     {
         // A null or empty dependency throws rather than returning no alerts, so the framework sees
