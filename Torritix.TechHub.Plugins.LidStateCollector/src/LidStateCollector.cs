@@ -63,7 +63,7 @@ public class LidStateCollector : BaseCollectorPlugin {
             bool isOpen = lidState != 0;
             _lidState = isOpen ? LidState.Types.StateType.Opened : LidState.Types.StateType.Closed;
 
-            var ev = new LidStateChangeEvent() {
+            var changeEvent = new LidStateChangeEvent() {
                                                    StateChange = isOpen
                                                        ? LidStateChangeEvent.Types.ChangeType.ChangeToOpen
                                                        : LidStateChangeEvent.Types.ChangeType.ChangeToClose,
@@ -73,7 +73,7 @@ public class LidStateCollector : BaseCollectorPlugin {
             lock (_cachedLidEvents) {
                 // The second value is the time of queuing, kept apart from the event's own
                 // occurrence timestamp inside the event.
-                _cachedLidEvents.Add((ev, DateTimeOffset.UtcNow));
+                _cachedLidEvents.Add((changeEvent, DateTimeOffset.UtcNow));
             }
             // The signal is raised after the event is queued, so a collection triggered by it
             // already sees the new entry.
@@ -87,8 +87,7 @@ public class LidStateCollector : BaseCollectorPlugin {
     public override void OnStart() {
         using var _ = DebugEx.TraceEntryAndExit();
         try {
-            var pluginManager = _agent.PluginManager;
-            var pluginInstance = pluginManager.FindPlugin<ISystemNotificationSupport>();
+            var pluginInstance = _agent.PluginManager.FindPlugin<ISystemNotificationSupport>();
             // Without the notification plugin no listener is registered, and the collector still
             // answers requests with the last known state and an empty queue.
             if(pluginInstance is null) {
