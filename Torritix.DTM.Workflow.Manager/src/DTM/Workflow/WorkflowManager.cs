@@ -330,9 +330,9 @@ public partial class WorkflowManager : IAgentPlugin, IWorkflowManager, IInitiali
                     ct)
                 .ConfigureAwait(false);
         }
-        catch (WorkflowInstanceAlreadyExistsException wfias)
+        catch (WorkflowInstanceAlreadyExistsException alreadyExists)
         {
-            return wfias.WorkflowInstanceId;
+            return alreadyExists.WorkflowInstanceId;
         }
     }
 
