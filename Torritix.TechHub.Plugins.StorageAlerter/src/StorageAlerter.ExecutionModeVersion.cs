@@ -51,8 +51,8 @@ public partial class StorageAlerter : BaseAlerterPlugin
             {
                 // Only the first sample per disk is examined, and First() throws on an empty
                 // sample list.
-                var kvp2 = kvp.Value.First();
-                SmartDynamicInfo di = kvp2.Data;
+                var firstSample = kvp.Value.First();
+                SmartDynamicInfo di = firstSample.Data;
                 bool isSSD = IsSSD(di);
 
                 // Both Normal and Threshold must be positive. A zero or missing reading never

@@ -33,8 +33,8 @@ namespace Torritix.TechHub.Plugins
                 {
                     // A drive with no static entry gets a null Eppid and ModelName; it is still
                     // turned into an alert after the warning.
-                    var Eppid = dependencies.SmartStaticInfo.FirstOrDefault(ss => ss.ItemId == kvp.Key)?.Data.Eppid;
-                    if (String.IsNullOrWhiteSpace(Eppid))
+                    var eppid = dependencies.SmartStaticInfo.FirstOrDefault(ss => ss.ItemId == kvp.Key)?.Data.Eppid;
+                    if (String.IsNullOrWhiteSpace(eppid))
                     {
                         _log.Warning($"No eppid found for this storage {kvp.Key}");
                     }
@@ -43,7 +43,7 @@ namespace Torritix.TechHub.Plugins
                     (
                         new StorageHighReservedBlockCountsAlert
                         {
-                            Eppid = Eppid,
+                            Eppid = eppid,
                             ModelName = dependencies.SmartStaticInfo.FirstOrDefault(ss => ss.ItemId == kvp.Key)?.Data.ModelName,
                             UsedReservedBlockCount = kvp.Value.First().Data.UsedReservedBlockCountTotal.RawValue,
                             UnusedReservedBlockCount = kvp.Value.First().Data.UnusedReservedBlockCount.RawValue,
@@ -72,9 +72,9 @@ namespace Torritix.TechHub.Plugins
                 // Eppid are skipped here rather than alerted with a null identifier.
                 foreach (var kvp in dependencies.SmartDynamicInfo.ByItemIds)
                 {
-                    var Eppid = dependencies.SmartStaticInfo.FirstOrDefault(ss => ss.ItemId == kvp.Key)?.Data.Eppid;
+                    var eppid = dependencies.SmartStaticInfo.FirstOrDefault(ss => ss.ItemId == kvp.Key)?.Data.Eppid;
 
-                    if (!String.IsNullOrWhiteSpace(Eppid) && ExceedsReservedBlockRatio(
+                    if (!String.IsNullOrWhiteSpace(eppid) && ExceedsReservedBlockRatio(
                         Convert.ToDouble(kvp.Value.First().Data.UsedReservedBlockCountTotal.RawValue),
                         Convert.ToDouble(kvp.Value.First().Data.UnusedReservedBlockCount.RawValue),
                         Convert.ToDouble(parameters.UsedReservedBlockCountRatioThreshold)))
@@ -83,13 +83,13 @@ namespace Torritix.TechHub.Plugins
                         // so one bad Eppid does not stop the remaining events.
                         try
                         {
-                            OmEvent omEvent = OmEventUtility.CreateStorageHighReservedBlockCountsEvent(Eppid, kvp.Value.First().Data.UsedReservedBlockCountTotal.RawValue);
+                            OmEvent omEvent = OmEventUtility.CreateStorageHighReservedBlockCountsEvent(eppid, kvp.Value.First().Data.UsedReservedBlockCountTotal.RawValue);
 
                             await SendToOpenManage(omEvent);
                         }
                         catch (SdkClientException scEx)
                         {
-                            _log.Error("Invalid EPPID value not found in inventory, skipping EPPID {Eppid} with exception {Exception}", Eppid, scEx);
+                            _log.Error("Invalid EPPID value not found in inventory, skipping EPPID {Eppid} with exception {Exception}", eppid, scEx);
                         }
                         catch (OmSdkException omEx)
                         {
@@ -97,7 +97,7 @@ namespace Torritix.TechHub.Plugins
                         }
                         catch (Exception ex)
                         {
-                            _log.Error("An error occurred while processing High Reserved Block Count for EPPID: {Eppid}, {Error}", Eppid, ex.Message);
+                            _log.Error("An error occurred while processing High Reserved Block Count for EPPID: {Eppid}, {Error}", eppid, ex.Message);
                         }
                     }
                 }
