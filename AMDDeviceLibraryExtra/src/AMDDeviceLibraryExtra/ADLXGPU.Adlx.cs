@@ -45,7 +45,7 @@ namespace AMDDeviceLibraryExtra
         }
 
         // Releases the native GPU once and drops this wrapper's reference on the Library.
-        private void je()
+        private void ReleaseNative()
         {
             lock (_locker)
             {

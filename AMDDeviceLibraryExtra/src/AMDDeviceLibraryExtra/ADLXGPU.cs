@@ -23,7 +23,7 @@ namespace AMDDeviceLibraryExtra
 
         private void OnDispose()
         {
-            je();
+            ReleaseNative();
         }
 
         /// <summary>
@@ -34,22 +34,22 @@ namespace AMDDeviceLibraryExtra
             return _gpu;
         }
 
-        protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            // Both branches call je, whether disposing or finalizing.
-            if (A_0)
+            // Both branches call ReleaseNative, whether disposing or finalizing.
+            if (disposing)
             {
-                je();
+                ReleaseNative();
             }
             else
             {
-                je();
+                ReleaseNative();
             }
         }
 
         public void Dispose()
         {
-            Dispose(A_0: true);
+            Dispose(disposing: true);
             GC.SuppressFinalize(this);
             GC.KeepAlive(this);
         }

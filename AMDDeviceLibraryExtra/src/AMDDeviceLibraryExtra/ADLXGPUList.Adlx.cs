@@ -17,7 +17,7 @@ namespace AMDDeviceLibraryExtra
         }
 
         // Releases the native list once and drops this wrapper's reference on the Library.
-        private void jg()
+        private void ReleaseNative()
         {
             lock (_locker)
             {

@@ -23,7 +23,7 @@ namespace AMDDeviceLibraryExtra
 
         private void OnDispose()
         {
-            jg();
+            ReleaseNative();
         }
 
         /// <summary>
@@ -34,22 +34,22 @@ namespace AMDDeviceLibraryExtra
             return _gpus;
         }
 
-        protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            // Both branches call jg, so explicit and finalizer disposal behave the same.
-            if (A_0)
+            // Both branches call ReleaseNative, so explicit and finalizer disposal behave the same.
+            if (disposing)
             {
-                jg();
+                ReleaseNative();
             }
             else
             {
-                jg();
+                ReleaseNative();
             }
         }
 
         public void Dispose()
         {
-            Dispose(A_0: true);
+            Dispose(disposing: true);
             GC.SuppressFinalize(this);
             GC.KeepAlive(this);
         }

@@ -17,7 +17,7 @@ namespace AMDDeviceLibraryExtra
         public ADLXResults GPUVoltage(out int value) { int v = 0; var r = (ADLXResults)_metrics->GPUVoltage(&v); value = v; return r; }
 
         // Releases the native metrics once and drops this wrapper's reference on the Library.
-        private void ji()
+        private void ReleaseNative()
         {
             lock (_locker)
             {

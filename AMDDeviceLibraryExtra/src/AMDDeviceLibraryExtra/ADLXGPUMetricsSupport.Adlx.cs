@@ -36,7 +36,7 @@ namespace AMDDeviceLibraryExtra
         public ADLXResults GetGPUFanSpeedRange(out int min, out int max) { int a = 0, b = 0; return Range(_metricsSupport->GetGPUFanSpeedRange(&a, &b), a, b, out min, out max); }
 
         // Releases the native support object once and drops this wrapper's reference on the Library.
-        private void jk()
+        private void ReleaseNative()
         {
             lock (_locker)
             {

@@ -23,7 +23,7 @@ namespace AMDDeviceLibraryExtra
         }
 
         // Releases the native services once and drops this wrapper's reference on the Library.
-        private void jm()
+        private void ReleaseNative()
         {
             lock (_locker)
             {

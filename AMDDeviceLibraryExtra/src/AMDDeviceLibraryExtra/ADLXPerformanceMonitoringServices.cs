@@ -23,7 +23,7 @@ namespace AMDDeviceLibraryExtra
 
         private void OnDispose()
         {
-            jm();
+            ReleaseNative();
         }
 
         /// <summary>
@@ -34,22 +34,22 @@ namespace AMDDeviceLibraryExtra
             return _monitoring;
         }
 
-        protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            // Both branches call jm, so explicit and finalizer disposal behave the same.
-            if (A_0)
+            // Both branches call ReleaseNative, so explicit and finalizer disposal behave the same.
+            if (disposing)
             {
-                jm();
+                ReleaseNative();
             }
             else
             {
-                jm();
+                ReleaseNative();
             }
         }
 
         public void Dispose()
         {
-            Dispose(A_0: true);
+            Dispose(disposing: true);
             GC.SuppressFinalize(this);
             GC.KeepAlive(this);
         }

@@ -30,10 +30,10 @@ namespace AMDDisplayLibrary
             context = IntPtr.Zero.ToPointer();
         }
 
-        protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
             // Both branches call Uninitialize, so disposal and finalization take the same path.
-            if (A_0)
+            if (disposing)
             {
                 Uninitialize();
             }
@@ -45,7 +45,7 @@ namespace AMDDisplayLibrary
 
         public void Dispose()
         {
-            Dispose(A_0: true);
+            Dispose(disposing: true);
             // Suppressing finalization stops Uninitialize from running again. KeepAlive keeps this
             // reachable until Dispose returns.
             GC.SuppressFinalize(this);
