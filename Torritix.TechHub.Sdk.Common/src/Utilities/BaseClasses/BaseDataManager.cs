@@ -954,20 +954,20 @@ public abstract class BaseDataManager : IStreamingSupport, IRegistrationSupport,
                 lock (_dataStorePluginAccess)
                 {
                     // Attempt to unsubscribe if we have subscribed on a previous DataStore
-                    if (_dataStorePlugin is IFrameworkPluginConditionNotification fpc)
+                    if (_dataStorePlugin is IFrameworkPluginConditionNotification previousConditionNotifier)
                     {
-                        fpc.PluginConditionChangeHandler -= OnDataManagerPluginConditionChange;
+                        previousConditionNotifier.PluginConditionChangeHandler -= OnDataManagerPluginConditionChange;
                     }
 
                     _dataStorePlugin = value;
                     
                     // Attempt to subscribe
-                    if (_dataStorePlugin is IFrameworkPluginConditionNotification fpc2)
+                    if (_dataStorePlugin is IFrameworkPluginConditionNotification dataStoreConditionNotifier)
                     {
                         // Populate the plugin's first condition
                         ProcessDataStorePluginConditionAsync().GetAwaiter().GetResult();
                         
-                        fpc2.PluginConditionChangeHandler += OnDataManagerPluginConditionChange;
+                        dataStoreConditionNotifier.PluginConditionChangeHandler += OnDataManagerPluginConditionChange;
                     }
                 }
             }

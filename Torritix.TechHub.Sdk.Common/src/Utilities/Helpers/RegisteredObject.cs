@@ -50,10 +50,8 @@ public class RegisteredObject : IEquatable<RegisteredObject>, IDisposable
     /// <param name="disposableAction">callback</param>
     internal RegisteredObject(Guid id, Action disposableAction)
     {
-        var id1 = id;
-        var disposableAction1 = disposableAction;
-        _id = id1;
-        _disposeAction = disposableAction1;
+        _id = id;
+        _disposeAction = disposableAction;
     }
 
     /// <summary>

@@ -116,8 +116,8 @@ public class RegisteredObjectTable
     {
         using var _ = await _sem.DisposableWaitAsync(ct).ConfigureAwait(false);
 
-        if (_rot.TryGetValue(registeredObject, out var tmp))
-            return tmp;
+        if (_rot.TryGetValue(registeredObject, out var targetObject))
+            return targetObject;
 
         throw new ArgumentException(ObjectNotRegistered);
     }
@@ -127,8 +127,8 @@ public class RegisteredObjectTable
     {
         using var _ = _sem.DisposableWait(ct);
 
-        if (_rot.TryGetValue(registeredObject, out var tmp))
-            return tmp;
+        if (_rot.TryGetValue(registeredObject, out var targetObject))
+            return targetObject;
 
         throw new ArgumentException(ObjectNotRegistered);
     }
