@@ -107,10 +107,10 @@ namespace Torritix.TechHub.Plugins.SystemNotification
         /// initialize an event of the given type with a new occurrence id and the current UTC time
         /// </summary>
         /// <param name="typeId"></param>
-        protected BaseEvent(string name, string desp, Guid typeId)
+        protected BaseEvent(string name, string description, Guid typeId)
         {
             Name = name;
-            Description = desp;
+            Description = description;
 
             EventId = typeId;
 

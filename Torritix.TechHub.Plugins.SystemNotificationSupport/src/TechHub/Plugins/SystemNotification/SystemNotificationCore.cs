@@ -213,10 +213,10 @@ internal class SystemNotificationCore : DebugExProperty
             clients = data.Clients.Values.ToList();
         }
         bool isMultiple = clients.Count > 1;
-        bool f = userId == Guid.Empty;
+        bool isForAllUsers = userId == Guid.Empty;
         foreach (BaseClient client in clients)
         {
-            if (client.IsActivated && (f || userId == client.UserId))
+            if (client.IsActivated && (isForAllUsers || userId == client.UserId))
             {
                 client.TakeEvent!(isMultiple ? @event?.Copy() : @event);
             }

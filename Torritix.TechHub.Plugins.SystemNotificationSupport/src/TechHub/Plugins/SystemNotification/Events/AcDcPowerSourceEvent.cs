@@ -19,8 +19,8 @@ public class AcDcPowerSourceEvent : PowerSettingEvent
     public SystemPowerCondition Condition { get; }
 
     internal AcDcPowerSourceEvent(SystemPowerCondition cond,
-                                  Win32MessageArgument msgArgs, byte[] powerSettingdata) :
-        base("AcDcPowerSourceEvent", null, EventDefinitions.AcDcPowerSourceEventId, msgArgs, powerSettingdata)
+                                  Win32MessageArgument msgArgs, byte[] powerSettingData) :
+        base("AcDcPowerSourceEvent", null, EventDefinitions.AcDcPowerSourceEventId, msgArgs, powerSettingData)
     {
         Condition = cond;
     }

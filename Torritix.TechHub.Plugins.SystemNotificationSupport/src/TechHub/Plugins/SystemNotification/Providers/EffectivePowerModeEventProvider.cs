@@ -27,15 +27,15 @@ internal class EffectivePowerModeEventProvider : InitialEventProvider<EffectiveP
     {
         // Native code can send mode values the enum does not define, so each one is checked before
         // it is wrapped in an event.
-        var val = (EFFECTIVE_POWER_MODE)mode;
+        var powerMode = (EFFECTIVE_POWER_MODE)mode;
 
-        if (!Enum.IsDefined(typeof(EFFECTIVE_POWER_MODE), val))
+        if (!Enum.IsDefined(typeof(EFFECTIVE_POWER_MODE), powerMode))
         {
             _log.Error($"received value of effective power mode is invalid: {mode}");
             return;
         }
 
-        OnEventDelivery(new EffectivePowerModeEvent(val));
+        OnEventDelivery(new EffectivePowerModeEvent(powerMode));
     }
 
 

@@ -14,7 +14,7 @@ namespace Torritix.TechHub.Plugins.SystemNotification.Providers;
 [DefaultProvider]
 internal class EventLogChangedProvider : BaseEventNotificationProvider<EventLogChangedEvent>
 {
-    private readonly  DebugEx                                        DebugEx;
+    private readonly  DebugEx                                        _debugEx;
     private readonly  IDtpLog                                        _log         = Shared.Log;
     private          HashSet<long>                                  _eventIds    = new();
     private          Dictionary<EventLogChangedEvent.EventListenType, EventLog> _eventLogs  = new();
@@ -23,7 +23,7 @@ internal class EventLogChangedProvider : BaseEventNotificationProvider<EventLogC
 
     public EventLogChangedProvider()
     {
-        DebugEx = new DebugEx(_log);
+        _debugEx = new DebugEx(_log);
         // Only the Application log is watched; listening is started and stopped for every log
         // added here.
         _eventLogs.Add(EventLogChangedEvent.EventListenType.Application, new("Application"));
@@ -57,7 +57,7 @@ internal class EventLogChangedProvider : BaseEventNotificationProvider<EventLogC
         if (!_eventIds.Contains(instanceId))
             return;
 
-        using var _ = DebugEx.TraceEntryAndExit("OnEntryWrittenInternal");
+        using var _ = _debugEx.TraceEntryAndExit("OnEntryWrittenInternal");
 
         foreach (var entry in _userMap)
         {
@@ -85,7 +85,7 @@ internal class EventLogChangedProvider : BaseEventNotificationProvider<EventLogC
     /// </summary>
     public override void Activate()
     {
-        using var _ = DebugEx.TraceEntryAndExit("Activate");
+        using var _ = _debugEx.TraceEntryAndExit("Activate");
 
         EnableListening();
     }
@@ -95,14 +95,14 @@ internal class EventLogChangedProvider : BaseEventNotificationProvider<EventLogC
     /// </summary>
     public override void Deactivate()
     {
-        using var _ = DebugEx.TraceEntryAndExit("Deactivate");
+        using var _ = _debugEx.TraceEntryAndExit("Deactivate");
 
         DisableListening();
     }
 
     public override void OnUserHandlerRegistration(Guid userId, object?[]? args)
     {
-        using var _ = DebugEx.TraceEntryAndExit("OnUserHandlerRegistration");
+        using var _ = _debugEx.TraceEntryAndExit("OnUserHandlerRegistration");
 
         _log.Debug($"User {userId} registered for EventLogChangedProvider");
         if (args!.Length == 1 && args[0] is EventLogChangedEvent.UserArgument ua)
@@ -124,7 +124,7 @@ internal class EventLogChangedProvider : BaseEventNotificationProvider<EventLogC
 
     public override void OnUserHandlerDeregistration(Guid userId, object?[]? args)
     {
-        using var _ = DebugEx.TraceEntryAndExit("OnUserHandlerDeregistration");
+        using var _ = _debugEx.TraceEntryAndExit("OnUserHandlerDeregistration");
 
         _log.Debug($"User {userId} deregistered for EventLogChangedProvider");
 
@@ -140,7 +140,7 @@ internal class EventLogChangedProvider : BaseEventNotificationProvider<EventLogC
 
     public override void OnStop()
     {
-        using var _ = DebugEx.TraceEntryAndExit("OnStop");
+        using var _ = _debugEx.TraceEntryAndExit("OnStop");
 
         DisableListening();
         base.OnStop();

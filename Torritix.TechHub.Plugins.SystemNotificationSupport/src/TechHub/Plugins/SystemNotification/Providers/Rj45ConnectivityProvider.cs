@@ -47,7 +47,7 @@ namespace Torritix.TechHub.Plugins.SystemNotification.Providers
         }
 
         private readonly IDtpLog _log = Shared.Log;
-        private readonly DebugEx DebugEx;
+        private readonly DebugEx _debugEx;
         private Dictionary<string, INetworkHelper.Rj45ConnectedType> _previousStatuses = null;
         private Dictionary<string, INetworkHelper.Rj45ConnectedType> _currentStatuses = null;
         private bool _queryCalled = false;
@@ -60,16 +60,16 @@ namespace Torritix.TechHub.Plugins.SystemNotification.Providers
 
         public Rj45ConnectivityProvider()
         {
-            DebugEx = new DebugEx(_log);
+            _debugEx = new DebugEx(_log);
         }
 
         /// <summary>
-        /// The key is the two MAC parts joined with no separator, so "AB"+"C" and "A"+"BC" give the
-        /// same key; a duplicate key makes ToDictionary throw.
+        /// The key is the MAC and the IPv4 address joined with no separator, so "AB"+"C" and "A"+"BC"
+        /// give the same key; a duplicate key makes ToDictionary throw.
         /// </summary>
-        private Dictionary<string, INetworkHelper.Rj45ConnectedType> ToMacAddress2Connectivity(List<(INetworkHelper.Rj45ConnectedType type, string mac1, string mac2)> list)
+        private Dictionary<string, INetworkHelper.Rj45ConnectedType> ToMacAddress2Connectivity(List<(INetworkHelper.Rj45ConnectedType type, string mac, string ipv4)> list)
         {
-            return list.ToDictionary(item => item.mac1 + item.mac2, item => item.type);
+            return list.ToDictionary(item => item.mac + item.ipv4, item => item.type);
         }
 
         /// <summary>
@@ -161,7 +161,7 @@ namespace Torritix.TechHub.Plugins.SystemNotification.Providers
         /// </summary>
         public override void Activate()
         {
-            using (DebugEx.TraceEntryAndExit())
+            using (_debugEx.TraceEntryAndExit())
             {
                 lock (_lock)
                 {
@@ -215,7 +215,7 @@ namespace Torritix.TechHub.Plugins.SystemNotification.Providers
                 }
             }
 
-            using (DebugEx.TraceEntryAndExit())
+            using (_debugEx.TraceEntryAndExit())
             {
                 lock (_lock)
                 {
@@ -246,7 +246,7 @@ namespace Torritix.TechHub.Plugins.SystemNotification.Providers
 
         public override void Deactivate()
         {
-            using (DebugEx.TraceEntryAndExit())
+            using (_debugEx.TraceEntryAndExit())
             {
                 lock (_lock)
                 {

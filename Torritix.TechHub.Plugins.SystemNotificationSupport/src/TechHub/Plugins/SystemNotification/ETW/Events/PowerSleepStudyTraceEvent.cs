@@ -19,11 +19,11 @@ namespace Torritix.TechHub.Plugins.SystemNotification.ETW.Events
             public long SegmentDurationInUs;
             public long CsSessionId;
 
-            public TopOffender(string name, DateTime evetnTime, int type, long activeTimeInHundredNs,
+            public TopOffender(string name, DateTime eventTime, int type, long activeTimeInHundredNs,
                 long segmentDurationInUs, long csSessionId)
             {
                 Name = name;
-                EventTime = evetnTime;
+                EventTime = eventTime;
                 Type = type;
                 ActiveTimeInHundredNs = activeTimeInHundredNs;
                 SegmentDurationInUs = segmentDurationInUs;

@@ -117,7 +117,7 @@ namespace Torritix.TechHub.Plugins.SystemNotification.ETW.Providers
         {
             // Reason ids that do not parse, or are not in the table, both fall back to "Unknown";
             // for example "7" gives "PoSetSystemState", while "abc" and "99" give "Unknown".
-            return CsEnterExitReason.TryGetValue(int.TryParse(reasonId, out var value) ? value : -1, out var value2) ? value2 : CsDefaultReason;
+            return CsEnterExitReason.TryGetValue(int.TryParse(reasonId, out var reasonNumber) ? reasonNumber : -1, out var reasonName) ? reasonName : CsDefaultReason;
         }
 
         /// <summary>
@@ -182,12 +182,12 @@ namespace Torritix.TechHub.Plugins.SystemNotification.ETW.Providers
             this._screenOffDuration = UsToTimeSpan(data.GetPayloadOrDefaultByName<long>("ScreenOffDurationInUs", null));
             this._dripsResidencyTime = UsToTimeSpan(data.GetPayloadOrDefaultByName<long>("DripsResidencyInUs", null));
             this._hwDripsResidencyTime = UsToTimeSpan(data.GetPayloadOrDefaultByName<long>("HwDripsResidencyInUs", null));
-            int payloadOrDefaultByName = data.GetPayloadOrDefaultByName<int>("SleepEnergyCapacityAtStart", null);
-            int payloadOrDefaultByName2 = data.GetPayloadOrDefaultByName<int>("SleepEnergyCapacityAtEnd", null);
+            int capacityAtStart = data.GetPayloadOrDefaultByName<int>("SleepEnergyCapacityAtStart", null);
+            int capacityAtEnd = data.GetPayloadOrDefaultByName<int>("SleepEnergyCapacityAtEnd", null);
             // The energy change is only kept when capacity dropped; a rise or no change gives 0,
             // so a charging device never reports negative drain. For example, 5000 at start and
             // 4800 at end gives 200.
-            this._energyChange = (uint)((payloadOrDefaultByName > payloadOrDefaultByName2) ? (payloadOrDefaultByName - payloadOrDefaultByName2) : 0);
+            this._energyChange = (uint)((capacityAtStart > capacityAtEnd) ? (capacityAtStart - capacityAtEnd) : 0);
             this._scenarioInstanceIdV2 = data.GetPayloadOrDefaultByName<long>("ScenarioInstanceIdV2", null);
             static TimeSpan UsToTimeSpan(long us)
             {

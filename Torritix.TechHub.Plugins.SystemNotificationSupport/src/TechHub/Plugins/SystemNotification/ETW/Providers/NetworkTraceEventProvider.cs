@@ -143,10 +143,10 @@ namespace Torritix.TechHub.Plugins.SystemNotification.ETW.Providers
         /// </summary>
         public override void Deactivate()
         {
-            StopSesssion();
+            StopSession();
         }
 
-        private void StopSesssion()
+        private void StopSession()
         {
             using var scopeLock = GetScopeLock();
 
@@ -178,7 +178,7 @@ namespace Torritix.TechHub.Plugins.SystemNotification.ETW.Providers
 
         public override void OnStop()
         {
-            StopSesssion();
+            StopSession();
         }
     }
 }

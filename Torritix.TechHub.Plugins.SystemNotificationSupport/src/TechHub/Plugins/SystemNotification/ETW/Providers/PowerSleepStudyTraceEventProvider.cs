@@ -40,7 +40,7 @@ namespace Torritix.TechHub.Plugins.SystemNotification.ETW.Providers
 
             // Missing or mistyped payloads turn into null or 0 rather than dropping the record.
             var @event = new PowerSleepStudyTraceEvent(new PowerSleepStudyTraceEvent.TopOffender(name: eventData.GetPayloadOrDefaultByName<string>("name"),
-                                                                                                           evetnTime: eventData.TimeStamp,
+                                                                                                           eventTime: eventData.TimeStamp,
                                                                                                            type: eventData.GetPayloadOrDefaultByName<int>("type"),
                                                                                                            activeTimeInHundredNs: eventData.GetPayloadOrDefaultByName<long>("activeTimeInHundredNs"),
                                                                                                            segmentDurationInUs: eventData.GetPayloadOrDefaultByName<long>("segmentDurationInUs"),
