@@ -136,17 +136,17 @@ public class AnalyticsExecutor : IAnalyticsExecutor
             }
         }
 
-        foreach (var idIdPairs in datatypeIdWithItemId)
+        foreach (var typeIdWithItemId in datatypeIdWithItemId)
         {
             // Ids that are not alert datatypes are logged and skipped instead of failing the whole
             // request.
-            if (!GetAlertDatatypeByDatatypeId(idIdPairs.DatatypeId, out var type))
+            if (!GetAlertDatatypeByDatatypeId(typeIdWithItemId.DatatypeId, out var type))
             {
-                _log?.Error($"{nameof(RunCustomAlertAsync)}: {idIdPairs.DatatypeId} not found in the alert datatype.");
+                _log?.Error($"{nameof(RunCustomAlertAsync)}: {typeIdWithItemId.DatatypeId} not found in the alert datatype.");
                 continue;
             }
 
-            var runResults = await RunCustomAlertAsync(idIdPairs.DatatypeId, idIdPairs.ItemId).ConfigureAwait(false);
+            var runResults = await RunCustomAlertAsync(typeIdWithItemId.DatatypeId, typeIdWithItemId.ItemId).ConfigureAwait(false);
             if (runResults == null || !runResults.Any())
             {
                 continue;
@@ -195,16 +195,16 @@ public class AnalyticsExecutor : IAnalyticsExecutor
         // in the request shares that timestamp.
         DateTimeOffset localtime = date.ToLocalMidnight(DateTimeOffset.Now.GetLocalUtcOffset());
 
-        foreach (var idIdPairs in datatypeIdWithItemId)
+        foreach (var typeIdWithItemId in datatypeIdWithItemId)
         {
-            if (!GetAlertDatatypeByDatatypeId(idIdPairs.DatatypeId, out var type))
+            if (!GetAlertDatatypeByDatatypeId(typeIdWithItemId.DatatypeId, out var type))
             {
                 _log?.Error(
-                    $"{nameof(RunDefaultDailyAlertAsync)}: {idIdPairs.DatatypeId} is not a known alert datatype.");
+                    $"{nameof(RunDefaultDailyAlertAsync)}: {typeIdWithItemId.DatatypeId} is not a known alert datatype.");
                 continue;
             }
 
-            var runResults = await RunDefaultDailyAlertAsyncInternal(idIdPairs.DatatypeId, idIdPairs.ItemId, localtime)
+            var runResults = await RunDefaultDailyAlertAsyncInternal(typeIdWithItemId.DatatypeId, typeIdWithItemId.ItemId, localtime)
                 .ConfigureAwait(false);
             if (runResults == null || !runResults.Any())
             {
@@ -231,19 +231,19 @@ public class AnalyticsExecutor : IAnalyticsExecutor
 
         List<AlertDatatypeWithItem> result = new List<AlertDatatypeWithItem>();
 
-        foreach (var idIdPairs in datatypeIdWithItemId)
+        foreach (var typeIdWithItemId in datatypeIdWithItemId)
         {
-            if (!GetAlertDatatypeByDatatypeId(idIdPairs.DatatypeId, out var type))
+            if (!GetAlertDatatypeByDatatypeId(typeIdWithItemId.DatatypeId, out var type))
             {
                 _log?.Error(
-                    $"{nameof(RetrieveHistoricalAlertDataAsync)}: {idIdPairs.DatatypeId} not found in the alert datatype.");
+                    $"{nameof(RetrieveHistoricalAlertDataAsync)}: {typeIdWithItemId.DatatypeId} not found in the alert datatype.");
 
                 continue;
             }
 
             // A null result means retrieval failed and was already logged; it is treated the same
             // as no data.
-            var retrieveResults = await RetrieveAlertDataAsync(clientAppId, idIdPairs.DatatypeId, idIdPairs.ItemId,
+            var retrieveResults = await RetrieveAlertDataAsync(clientAppId, typeIdWithItemId.DatatypeId, typeIdWithItemId.ItemId,
                 fromTime, toTime, ct,
                 nameof(RetrieveHistoricalAlertDataAsync)).ConfigureAwait(false);
             if (retrieveResults == null || !retrieveResults.Any())
@@ -284,10 +284,10 @@ public class AnalyticsExecutor : IAnalyticsExecutor
                     callerMemberName).ConfigureAwait(false);
             }
 
-            var results2 = RequestHandler.RetrieveSavedAlertDataForClientAsync(clientAppId, datatypeId, itemId,
+            var clientResults = RequestHandler.RetrieveSavedAlertDataForClientAsync(clientAppId, datatypeId, itemId,
                 new TimeRange(fromTime, toTime), ct);
 
-            return await FilterOutEmptyAlertAsync(results2, item => item.Item1, item => item, ct,
+            return await FilterOutEmptyAlertAsync(clientResults, item => item.Item1, item => item, ct,
                 callerMemberName).ConfigureAwait(false);
         }
         catch (Exception ex)
@@ -441,17 +441,17 @@ public class AnalyticsExecutor : IAnalyticsExecutor
 
         DateTimeOffset localtime = date.ToLocalMidnight(DateTimeOffset.Now.GetLocalUtcOffset());
 
-        foreach (var idIdPairs in datatypeIdWithItemId)
+        foreach (var typeIdWithItemId in datatypeIdWithItemId)
         {
-            if (!GetAnalysisDatatypeByDatatypeId(idIdPairs.DatatypeId, out var type))
+            if (!GetAnalysisDatatypeByDatatypeId(typeIdWithItemId.DatatypeId, out var type))
             {
                 _log?.Error(
-                    $"{nameof(RunDailyAnalysisAsync)}: {idIdPairs.DatatypeId} not found in the analysis datatype.");
+                    $"{nameof(RunDailyAnalysisAsync)}: {typeIdWithItemId.DatatypeId} not found in the analysis datatype.");
 
                 continue;
             }
 
-            var runResults = await RunDailyAnalysisAsyncInternal(idIdPairs.DatatypeId, idIdPairs.ItemId, localtime)
+            var runResults = await RunDailyAnalysisAsyncInternal(typeIdWithItemId.DatatypeId, typeIdWithItemId.ItemId, localtime)
                 .ConfigureAwait(false);
             if (runResults == null || !runResults.Any())
             {
@@ -479,17 +479,17 @@ public class AnalyticsExecutor : IAnalyticsExecutor
 
         List<AnalysisDatatypeWithItem> result = new List<AnalysisDatatypeWithItem>();
 
-        foreach (var idIdPairs in datatypeIdWithItemId)
+        foreach (var typeIdWithItemId in datatypeIdWithItemId)
         {
-            if (!GetAnalysisDatatypeByDatatypeId(idIdPairs.DatatypeId, out var type))
+            if (!GetAnalysisDatatypeByDatatypeId(typeIdWithItemId.DatatypeId, out var type))
             {
                 _log?.Error(
-                    $"{nameof(RetrieveHistoricalAnalysisDataAsync)}: {idIdPairs.DatatypeId} not found in the analysis datatype.");
+                    $"{nameof(RetrieveHistoricalAnalysisDataAsync)}: {typeIdWithItemId.DatatypeId} not found in the analysis datatype.");
 
                 continue;
             }
 
-            var retrieveResults = await RetrieveAnalysisDataAsync(clientAppId, idIdPairs.DatatypeId, idIdPairs.ItemId,
+            var retrieveResults = await RetrieveAnalysisDataAsync(clientAppId, typeIdWithItemId.DatatypeId, typeIdWithItemId.ItemId,
                 fromTime, toTime, ct,
                 nameof(RetrieveHistoricalAnalysisDataAsync)).ConfigureAwait(false);
             if (retrieveResults == null || !retrieveResults.Any())
@@ -529,10 +529,10 @@ public class AnalyticsExecutor : IAnalyticsExecutor
                     item => item.Item2, ct, callerMemberName).ConfigureAwait(false);
             }
 
-            var results2 = RequestHandler.RetrieveSavedAnalysisDataForClientAsync(clientAppId, datatypeId,
+            var clientResults = RequestHandler.RetrieveSavedAnalysisDataForClientAsync(clientAppId, datatypeId,
                 itemId, new TimeRange(fromTime, toTime), ct);
 
-            return await FilterOutEmptyAnalysisAsync(results2, item => item, item => item, ct,
+            return await FilterOutEmptyAnalysisAsync(clientResults, item => item, item => item, ct,
                 callerMemberName).ConfigureAwait(false);
         }
         catch (Exception ex)

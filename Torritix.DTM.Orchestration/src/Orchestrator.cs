@@ -80,7 +80,7 @@ namespace Torritix.DTM.Orchestration
         private readonly IAgent _agent;
 
         private readonly IDtpLog _log;
-        private readonly DebugEx DebugEx;
+        private readonly DebugEx _debugEx;
         private readonly InitializationNotificationSupport _notificationSupport;
         private readonly Executor _executor;
 
@@ -142,7 +142,7 @@ namespace Torritix.DTM.Orchestration
 
             _log = DtpLog.Create(LogId);
 
-            DebugEx = new DebugEx(_log);
+            _debugEx = new DebugEx(_log);
 
             _notificationSupport = new InitializationNotificationSupport(this, _log);
             // Forwarding comes before Set, so outside listeners hear the state change before job
@@ -177,9 +177,9 @@ namespace Torritix.DTM.Orchestration
             if (e.ChangedPlugins.FirstOrDefault(o => o is IScheduler) is IScheduler scheduler)
             {
                 _scheduler = scheduler;
-                if (_scheduler is IFrameworkPluginConditionNotification scheduler1)
+                if (_scheduler is IFrameworkPluginConditionNotification schedulerCondition)
                 {
-                    CheckForConditionAsync(scheduler1, _tokenSource.Token).ConfigureAwait(false);
+                    CheckForConditionAsync(schedulerCondition, _tokenSource.Token).ConfigureAwait(false);
                 }
             }
             if (e.ChangedPlugins.FirstOrDefault(o => o is ISupportAssistTransmissionFlagsProvider) is ISupportAssistTransmissionFlagsProvider flagsProvider)
@@ -281,7 +281,7 @@ namespace Torritix.DTM.Orchestration
 
         public void OnStartPlugin()
         {
-            using (DebugEx.TraceEntryAndExit())
+            using (_debugEx.TraceEntryAndExit())
             {
                 // Runs on the thread pool because ScheduleJobsAsync blocks on the initialization
                 // event. Plugin start therefore does not wait for that.
@@ -298,7 +298,7 @@ namespace Torritix.DTM.Orchestration
 
         public void OnStopPlugin()
         {
-            using (DebugEx.TraceEntryAndExit())
+            using (_debugEx.TraceEntryAndExit())
             {
                 Dispose();
             }
@@ -352,8 +352,8 @@ namespace Torritix.DTM.Orchestration
                     _log?.Trace("Configuration CRH found. Injecting dependency.");
                     // The configuration handler is subscribed only when it supports initialization
                     // notifications. Dispose makes the same check before unsubscribing.
-                    if (_configurationCRH is IInitializationNotificationSupport initifacationNotigicationSupport)
-                        initifacationNotigicationSupport.InitializationStateNotification += InitializationStateNotificationRaised;
+                    if (_configurationCRH is IInitializationNotificationSupport pluginInstanceWithInitState)
+                        pluginInstanceWithInitState.InitializationStateNotification += InitializationStateNotificationRaised;
 
                     _executor.InjectDependency(_configurationCRH);
                 }
@@ -795,12 +795,12 @@ namespace Torritix.DTM.Orchestration
 
 
             //group by date
-            var recordsGroupedByDateandBundleId = records
+            var recordsGroupedByDate = records
                 .GroupBy(x => x.BundleDate.ToLocalTime().Date);
 
 
             //get transmission statuses for each bundle in each date group
-            foreach (var dateGroup in recordsGroupedByDateandBundleId)
+            foreach (var dateGroup in recordsGroupedByDate)
             {
                 _log?.Info($"Processing date group: {dateGroup.Key}, records: {dateGroup.Count()}");
 
@@ -829,7 +829,7 @@ namespace Torritix.DTM.Orchestration
             // Starts at local midnight lookbackDays before today and ends at today's local
             // midnight. With today the 10th and lookbackDays 3, that is the 7th 00:00 to the 10th
             // 00:00.
-            var dailyBundleTrasnmission = await RetrieveBundleTransmissionStatusItemsAsync(new TimeRange(DateTime.Today.AddDays(-lookbackDays), DateTime.Today), ct).ConfigureAwait(false);
+            var dailyBundleTransmissions = await RetrieveBundleTransmissionStatusItemsAsync(new TimeRange(DateTime.Today.AddDays(-lookbackDays), DateTime.Today), ct).ConfigureAwait(false);
 
             //then create the emergency data retrieval object
             EmergencyDataRetrieval invokeEmergencyRetrieval = await EmergencyDataRetrieval.CreateAsync(
@@ -846,7 +846,7 @@ namespace Torritix.DTM.Orchestration
             using (invokeEmergencyRetrieval)
             {
                 //then run the emergency data retrieval
-                return await invokeEmergencyRetrieval.RunEmergencyDataRetrievalAsync(dailyBundleTrasnmission, lookbackDays, ct).ConfigureAwait(false);
+                return await invokeEmergencyRetrieval.RunEmergencyDataRetrievalAsync(dailyBundleTransmissions, lookbackDays, ct).ConfigureAwait(false);
             }
         }
 
