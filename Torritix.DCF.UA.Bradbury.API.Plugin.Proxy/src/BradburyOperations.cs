@@ -92,13 +92,13 @@ namespace Torritix.DCF.UA.Bradbury.API.Plugin.Proxy
         /// <summary>
         /// Gets ExtendedApplicableUpdatesData from Obviria
         /// </summary>
-        private static Obviria.Update.ExtendedApplicableUpdatesData ApplicableUpdatesExtendendScanData { get; set; }
+        private static Obviria.Update.ExtendedApplicableUpdatesData ApplicableUpdatesExtendedScanData { get; set; }
 
         /// <summary>
         /// Gets ExtendedApplicableUpdatesData for Bradbury.
         /// </summary>
         /// <value>The applicable updates extended scan data.</value>
-        private static ExtendedApplicableUpdatesData ApplicableUpdatesExtendendScanDataModel { get; set; }
+        private static ExtendedApplicableUpdatesData ApplicableUpdatesExtendedScanDataModel { get; set; }
 
         /// <summary>
         /// Gets ExtendedUpdatesApplyResult for Obviria
@@ -246,7 +246,7 @@ namespace Torritix.DCF.UA.Bradbury.API.Plugin.Proxy
             LogParameters(clientRequestID, proxyCredentials: proxyCredentials, catalogLocation: catalogLocation, extendedParameters: extendedParameters);
             #endregion
             // Clears any result left by a previous call, so a failure cannot return stale data.
-            ApplicableUpdatesExtendendScanDataModel = null;
+            ApplicableUpdatesExtendedScanDataModel = null;
             // One args object is shared by every progress update and by the final response of this
             // call. Each update overwrites its fields before raising it.
             OperationProgressChangedEventArgs operationProgressChangedEventArgs = new OperationProgressChangedEventArgs();
@@ -277,23 +277,23 @@ namespace Torritix.DCF.UA.Bradbury.API.Plugin.Proxy
                         // The update client call is awaited with .Result on a pool thread, so the
                         // caller's context is not blocked. A failure arrives in the catch as an
                         // AggregateException, not as the inner exception.
-                        await Task.Run(() => ApplicableUpdatesExtendendScanData =
+                        await Task.Run(() => ApplicableUpdatesExtendedScanData =
                                         updateClient.GetApplicableUpdatesDataAsync(tokenSource.Token, progress, null,
                                                                                     CastAndEncryptProxyInfo(proxyCredentials),
                                                                                     catalogLocation,
                                                                                     extendedParameters,
                                                                                     false).Result).ConfigureAwait(false);
                         //overwriting base properties for bradbury
-                        ApplicableUpdatesExtendendScanDataModel = Extensions<Obviria.Update.ExtendedApplicableUpdatesData, ExtendedApplicableUpdatesData>.Cast(ApplicableUpdatesExtendendScanData);
+                        ApplicableUpdatesExtendedScanDataModel = Extensions<Obviria.Update.ExtendedApplicableUpdatesData, ExtendedApplicableUpdatesData>.Cast(ApplicableUpdatesExtendedScanData);
                         // PdkUpdates is cast on its own after the whole object, replacing what the
                         // object-level cast produced for that list.
-                        ApplicableUpdatesExtendendScanDataModel.PdkUpdates = Extensions<List<Obviria.Update.TorritixUpdatePackageInfo>, List<TorritixUpdatePackageInfo>>.Cast(ApplicableUpdatesExtendendScanData.PdkUpdates);
+                        ApplicableUpdatesExtendedScanDataModel.PdkUpdates = Extensions<List<Obviria.Update.TorritixUpdatePackageInfo>, List<TorritixUpdatePackageInfo>>.Cast(ApplicableUpdatesExtendedScanData.PdkUpdates);
 
                         // Must run after the model is created, because it writes into the model's
                         // ExtendedResults.
-                        SetScanResultValues(ApplicableUpdatesExtendendScanData);
+                        SetScanResultValues(ApplicableUpdatesExtendedScanData);
 
-                        operationProgressChangedEventArgs.ExtendedApplicableUpdatesData = ApplicableUpdatesExtendendScanDataModel;
+                        operationProgressChangedEventArgs.ExtendedApplicableUpdatesData = ApplicableUpdatesExtendedScanDataModel;
                         // Set only when the scan succeeds. On failure HandleException fills the
                         // args instead.
                         operationProgressChangedEventArgs.IsFinalResponse = true;
@@ -325,7 +325,7 @@ namespace Torritix.DCF.UA.Bradbury.API.Plugin.Proxy
                 // token source, which is disposed by then.
                 CancellationTokenSource = null;
             }
-            return ApplicableUpdatesExtendendScanDataModel;
+            return ApplicableUpdatesExtendedScanDataModel;
         }
 
         /// <summary>
@@ -919,20 +919,20 @@ namespace Torritix.DCF.UA.Bradbury.API.Plugin.Proxy
             try
             {
                 var notificationType = ServiceStateMonitor.SSMNotificationTypes.None;
-                var val = ServiceStateMonitor.SSMNotificationTypes.None;
+                var parsedType = ServiceStateMonitor.SSMNotificationTypes.None;
                 // With a ';' the type is the first part; without one the whole text is parsed as
                 // the type.
                 if (!string.IsNullOrWhiteSpace(e.Content) && e.Content.Contains(";"))
                 {
                     // A name that does not parse leaves None, which falls to the default branch
                     // and is only logged.
-                    Enum.TryParse(e.Content.Split(';')[0], out val);
-                    notificationType = val;
+                    Enum.TryParse(e.Content.Split(';')[0], out parsedType);
+                    notificationType = parsedType;
                 }
                 else if (!string.IsNullOrWhiteSpace(e.Content))
                 {
-                    Enum.TryParse(e.Content, out val);
-                    notificationType = val;
+                    Enum.TryParse(e.Content, out parsedType);
+                    notificationType = parsedType;
                 }
 
                 switch (notificationType)
@@ -1020,32 +1020,32 @@ namespace Torritix.DCF.UA.Bradbury.API.Plugin.Proxy
         /// The parameter is not used. The lists are read from the static raw result, which
         /// GetApplicableUpdatesDataAsync has just assigned, so both refer to the same object there.
         /// </summary>
-        private static void SetScanResultValues(Obviria.Update.ExtendedApplicableUpdatesData applicableUpdatesExtendendScanData)
+        private static void SetScanResultValues(Obviria.Update.ExtendedApplicableUpdatesData applicableUpdatesExtendedScanData)
         {
             // Each key is replaced only when its list is non-empty. With an empty or null list,
             // whatever the cast copied for that key stays.
-            List<string> diagnosticMessages = ApplicableUpdatesExtendendScanData.GetUpToDateTorritixUpdatePackageInfoList();
+            List<string> diagnosticMessages = ApplicableUpdatesExtendedScanData.GetUpToDateTorritixUpdatePackageInfoList();
             if (diagnosticMessages != null && diagnosticMessages.Count > 0)
             {
                 // Remove then set has the same effect as the indexer alone; the key spelling must
                 // match what consumers read.
-                ApplicableUpdatesExtendendScanDataModel.ExtendedResults.Remove("SCAN_UPTO_DATE_DELLUPDATEPACKAGEINFO");
-                ApplicableUpdatesExtendendScanDataModel.ExtendedResults["SCAN_UPTO_DATE_DELLUPDATEPACKAGEINFO"] = diagnosticMessages;
+                ApplicableUpdatesExtendedScanDataModel.ExtendedResults.Remove("SCAN_UPTO_DATE_DELLUPDATEPACKAGEINFO");
+                ApplicableUpdatesExtendedScanDataModel.ExtendedResults["SCAN_UPTO_DATE_DELLUPDATEPACKAGEINFO"] = diagnosticMessages;
             }
 
 
-            List<string> scanErrorMessageList = ApplicableUpdatesExtendendScanData.GetDiagnosticMessageList();
+            List<string> scanErrorMessageList = ApplicableUpdatesExtendedScanData.GetDiagnosticMessageList();
             if (scanErrorMessageList != null && scanErrorMessageList.Count > 0)
             {
-                ApplicableUpdatesExtendendScanDataModel.ExtendedResults.Remove("SCAN_ERROR_MESSAGES");
-                ApplicableUpdatesExtendendScanDataModel.ExtendedResults["SCAN_ERROR_MESSAGES"] = scanErrorMessageList;
+                ApplicableUpdatesExtendedScanDataModel.ExtendedResults.Remove("SCAN_ERROR_MESSAGES");
+                ApplicableUpdatesExtendedScanDataModel.ExtendedResults["SCAN_ERROR_MESSAGES"] = scanErrorMessageList;
             }
 
-            List<string> invalidCatalogUri = ApplicableUpdatesExtendendScanData.GetFailedCatalogList();
+            List<string> invalidCatalogUri = ApplicableUpdatesExtendedScanData.GetFailedCatalogList();
             if (invalidCatalogUri != null && invalidCatalogUri.Count > 0)
             {
-                ApplicableUpdatesExtendendScanDataModel.ExtendedResults.Remove("SCAN_INVALID_CATALOG_LIST");
-                ApplicableUpdatesExtendendScanDataModel.ExtendedResults["SCAN_INVALID_CATALOG_LIST"] = invalidCatalogUri;
+                ApplicableUpdatesExtendedScanDataModel.ExtendedResults.Remove("SCAN_INVALID_CATALOG_LIST");
+                ApplicableUpdatesExtendedScanDataModel.ExtendedResults["SCAN_INVALID_CATALOG_LIST"] = invalidCatalogUri;
             }
 
         }
@@ -1257,9 +1257,9 @@ namespace Torritix.DCF.UA.Bradbury.API.Plugin.Proxy
         /// Writes into the static model, so it must run after UpdatesApplyResultsModel has been
         /// cast from the raw result.
         /// </summary>
-        private static void SetApplyResultValues(Obviria.Update.ExtendedUpdatesApplyResult applyUpdatesExtendendData)
+        private static void SetApplyResultValues(Obviria.Update.ExtendedUpdatesApplyResult applyUpdatesExtendedData)
         {
-            string notApplicableInfo = applyUpdatesExtendendData.GetNotApplicableInfoList();
+            string notApplicableInfo = applyUpdatesExtendedData.GetNotApplicableInfoList();
             // A null text leaves the key as the cast copied it; an empty string still replaces it.
             if (notApplicableInfo != null)
             {
