@@ -40,7 +40,7 @@ public class TelemetryPlugin: ITelemetryPlugin
 
     private readonly ILog _log;
     private readonly IAgent _agent;
-    private readonly DebugEx DebugEx;
+    private readonly DebugEx _debugEx;
     /// <summary>
     /// Specifies the readiness state of the DTM on the client system.
     /// </summary>
@@ -69,7 +69,7 @@ public class TelemetryPlugin: ITelemetryPlugin
     {
         _agent = agent;
         _log = _agent.CreateLogger("Telemetry", typeof(TelemetryPlugin));
-        DebugEx = new DebugEx(_log);
+        _debugEx = new DebugEx(_log);
         _telemetryUtility = new TelemetryUtility(_log);
         errorDataRepository = new ErrorDataJsonRepository(_log);
 
@@ -116,7 +116,7 @@ public class TelemetryPlugin: ITelemetryPlugin
         if (!_telemetryUtility.GetFirstServiceStartTime().HasValue)
             _telemetryUtility.SetFirstServiceStartTime();
 
-        using (DebugEx.TraceEntryAndExit($"{nameof(TelemetryPlugin)}.{nameof(OnStartPlugin)}"))
+        using (_debugEx.TraceEntryAndExit($"{nameof(TelemetryPlugin)}.{nameof(OnStartPlugin)}"))
         {
             // Start monitoring installed models
             _registryWatcher = new RegistryWatcher(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall");
@@ -172,7 +172,7 @@ public class TelemetryPlugin: ITelemetryPlugin
 
     public void OnStopPlugin()
     {
-        using (DebugEx.TraceEntryAndExit())
+        using (_debugEx.TraceEntryAndExit())
         {
             // Stop and dispose registry watcher
             _registryWatcher?.Stop();
@@ -197,7 +197,7 @@ public class TelemetryPlugin: ITelemetryPlugin
 
     private void InstrumentationClientSdk_AvailabilityChanged(object? sender, DtpAvailabilityEventArgs e)
     {
-        DebugEx.TraceEntryAndExit($"{nameof(TelemetryPlugin)}.{nameof(InstrumentationClientSdk_AvailabilityChanged)}(... {e.Status})");
+        _debugEx.TraceEntryAndExit($"{nameof(TelemetryPlugin)}.{nameof(InstrumentationClientSdk_AvailabilityChanged)}(... {e.Status})");
         // Cache the status for future queries
         _dtmStatus = e.Status;
 
@@ -218,7 +218,7 @@ public class TelemetryPlugin: ITelemetryPlugin
 
     private async Task<bool> EnsureSdkInitializationAsync(CancellationToken ct)
     {
-        using var _ = DebugEx.TraceEntryAndExit($"{nameof(TelemetryPlugin)}.{nameof(EnsureSdkInitializationAsync)}");
+        using var _ = _debugEx.TraceEntryAndExit($"{nameof(TelemetryPlugin)}.{nameof(EnsureSdkInitializationAsync)}");
 
         // Lazy initialize InstrumentationClientSdk if not available
         if (InstrumentationClientSdk == null)
@@ -539,7 +539,7 @@ public class TelemetryPlugin: ITelemetryPlugin
 
     public async Task OnModelInferenceAsync(string modelName, Version modelVersion, CancellationToken cancellationToken)
     {
-        using var _ = DebugEx.TraceEntryAndExit($"{nameof(TelemetryPlugin)}.{nameof(OnModelInferenceAsync)}");
+        using var _ = _debugEx.TraceEntryAndExit($"{nameof(TelemetryPlugin)}.{nameof(OnModelInferenceAsync)}");
 
         ArgumentException.ThrowIfNullOrWhiteSpace(modelName);
         // Rejects versions that compare below 0.0.0.0. This does not guard against a null
@@ -558,7 +558,7 @@ public class TelemetryPlugin: ITelemetryPlugin
     #region MyRegion
     private async Task OnTelemetryEventAsync(string eventType, string eventId, Dictionary<string, string>? eventMetadata, CancellationToken cancellationToken)
     {
-        using var _ = DebugEx.TraceEntryAndExit($"{nameof(TelemetryPlugin)}.{nameof(OnTelemetryEventAsync)}");
+        using var _ = _debugEx.TraceEntryAndExit($"{nameof(TelemetryPlugin)}.{nameof(OnTelemetryEventAsync)}");
 
         using var cts = CancellationTokenSource.CreateLinkedTokenSource(_cts.Token, cancellationToken);
         var ct = cts.Token;
