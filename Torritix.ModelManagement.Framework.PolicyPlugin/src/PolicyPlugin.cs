@@ -98,9 +98,9 @@ namespace Torritix.ModelManagement.Framework.PolicyPlugin
         /// </summary>
         public void OnStopPlugin()
         {
-            if (_policyManager is IFrameworkPluginConditionNotification pluginManager)
+            if (_policyManager is IFrameworkPluginConditionNotification policyManager)
             {
-                pluginManager.PluginConditionChangeHandler -= OnPluginConditionChangeHandler;
+                policyManager.PluginConditionChangeHandler -= OnPluginConditionChangeHandler;
             }
 
             _agent.PluginManager.PluginsStarted -= PluginManager_PluginsStarted;
@@ -307,9 +307,9 @@ namespace Torritix.ModelManagement.Framework.PolicyPlugin
                 {
                     return;
                 }
-                if (_policyManager is IFrameworkPluginConditionNotification pluginManager)
+                if (_policyManager is IFrameworkPluginConditionNotification policyManager)
                 {
-                    pluginManager.PluginConditionChangeHandler += OnPluginConditionChangeHandler;
+                    policyManager.PluginConditionChangeHandler += OnPluginConditionChangeHandler;
                 }
             }
             _log.Trace($"{nameof(InitializePolicyPlugin)} - Initializing Policy Plugin.");
@@ -363,12 +363,12 @@ namespace Torritix.ModelManagement.Framework.PolicyPlugin
                     return;
                 }
 
-                if (_policyManager is IFrameworkPluginConditionNotification pluginManager)
+                if (_policyManager is IFrameworkPluginConditionNotification policyManager)
                 {
                     // The manager's condition is copied onto this plugin, so readers are refused
                     // until the manager itself reports Running.
-                    var is_ready = await pluginManager.CurrentConditionAsync().ConfigureAwait(false);
-                    if (is_ready is PluginRunningCondition)
+                    var currentCondition = await policyManager.CurrentConditionAsync().ConfigureAwait(false);
+                    if (currentCondition is PluginRunningCondition)
                     {
                         // Finalizing runs before the condition is published as Running, so by the
                         // time ThrowIfNotReady lets a reader through, the first policy read has
@@ -376,7 +376,7 @@ namespace Torritix.ModelManagement.Framework.PolicyPlugin
                         FinalizePolicyManagerInitialization();
                     }
 
-                    _pluginCondition = is_ready;
+                    _pluginCondition = currentCondition;
                 }
             }
             catch (Exception ex)
