@@ -28,7 +28,7 @@ namespace Torritix.Obviria.UpdateTelemetry.Platinum
         /// </summary>
         public Boolean TriggerDTPTelemetryEvent()
         {
-            bool flag = false;
+            bool isSent = false;
             try
             {
                 // The request is the notification type name, a semicolon, then this object as
@@ -39,14 +39,14 @@ namespace Torritix.Obviria.UpdateTelemetry.Platinum
                 // at least that much per event.
                 System.Threading.Thread.Sleep(300);
                 _Logger.Info("DTP_TELEMETRY_EVENT has been send to Bradbury Subagent with Content = " + request);
-                flag = true;
+                isSent = true;
             }
             catch (Exception ex)
             {
-                flag = false;
+                isSent = false;
                 _Logger.Error(ex.Message, ex);
             }
-            return flag;
+            return isSent;
         }
     }
 }
