@@ -238,21 +238,21 @@ namespace Torritix.TechHub.Plugins
 
                 _log.Trace($"{nameof(CreateBatteryStaticDataEx)}: Battery serial number is {sn}");
 
-                Func<DateTime?> getMDate = () =>
+                Func<DateTime?> getSmBiosManufactureDate = () =>
                 {
                     return _cps.SmBiosInstance?.GetBatteryManufactureDate(sn);
                 };
 
-                Func<DateTime?> getBMDate = () =>
+                Func<DateTime?> getBatteryManufactureDate = () =>
                 {
                     return battery.GetManufactureDate();
                 };
 
                 // SMBIOS is tried first. If it has no instance, the null-conditional makes the
                 // primary return null, and the battery's own date is used instead.
-                var mDate = Invoke(getMDate, getBMDate);
+                var manufactureDate = Invoke(getSmBiosManufactureDate, getBatteryManufactureDate);
 
-                if (mDate == null)
+                if (manufactureDate == null)
                 {
                     _log.Debug($"{nameof(CreateBatteryStaticDataEx)}: We can not get valid manufacture date neither from smbios nor IBattery. Leave it null and continue");
                 }
@@ -261,18 +261,18 @@ namespace Torritix.TechHub.Plugins
                     // Timestamp.FromDateTime accepts only DateTimeKind.Utc. The round trip through
                     // local time always produces a Utc-kind value, whatever Kind the source
                     // DateTime had.
-                    info.ManufactureDate = Timestamp.FromDateTime(mDate.Value.ToLocalTime().ToUniversalTime());
+                    info.ManufactureDate = Timestamp.FromDateTime(manufactureDate.Value.ToLocalTime().ToUniversalTime());
                 }
 
-                Func<string?> gmName = () => _cps.SmBiosInstance?.GetBatteryManufacturer(sn);
-                Func<string?> gbmName = () => battery.GetManufacturerName();
-                info.Manufacturer = Invoke(gmName, gbmName);
+                Func<string?> getSmBiosManufacturer = () => _cps.SmBiosInstance?.GetBatteryManufacturer(sn);
+                Func<string?> getBatteryManufacturer = () => battery.GetManufacturerName();
+                info.Manufacturer = Invoke(getSmBiosManufacturer, getBatteryManufacturer);
 
-                Func<string?> gmBName = () => _cps.SmBiosInstance?.GetBatteryDeviceName(sn);
-                Func<string> gbmBName = () => battery.GetDeviceName();
-                info.Name = Invoke(gmBName, gbmBName);
+                Func<string?> getSmBiosDeviceName = () => _cps.SmBiosInstance?.GetBatteryDeviceName(sn);
+                Func<string> getBatteryDeviceName = () => battery.GetDeviceName();
+                info.Name = Invoke(getSmBiosDeviceName, getBatteryDeviceName);
 
-                Func<string?> gmCh = () =>
+                Func<string?> getSmBiosChemistry = () =>
                 {
                     var result = _cps.SmBiosInstance?.GetBatteryChemistry(sn);
                     if (string.IsNullOrWhiteSpace(result) || string.Equals(result, "Unknown", StringComparison.OrdinalIgnoreCase))
@@ -283,26 +283,26 @@ namespace Torritix.TechHub.Plugins
                     return result;
                 };
 
-                Func<string?> gbmCh = () => battery.GetDeviceChemistry();
+                Func<string?> getBatteryChemistry = () => battery.GetDeviceChemistry();
                 // If both sources give nothing, the field holds the text "Unknown" rather than
                 // null.
-                info.Chemistry = Invoke(gmCh, gbmCh) ?? "Unknown";
+                info.Chemistry = Invoke(getSmBiosChemistry, getBatteryChemistry) ?? "Unknown";
 
-                Func<string?> gmEppid = () => _cps.SmBiosInstance?.GetBatteryEppid(sn);
-                Func<string?> gbmEppid = () => battery.GetEppid();
-                info.Eppid = Invoke(gmEppid, gbmEppid);
+                Func<string?> getSmBiosEppid = () => _cps.SmBiosInstance?.GetBatteryEppid(sn);
+                Func<string?> getBatteryEppid = () => battery.GetEppid();
+                info.Eppid = Invoke(getSmBiosEppid, getBatteryEppid);
 
-                Func<uint?> gmErr = () => _cps.SmBiosInstance?.GetBatteryMaximumErrorPercentInBatteryData(sn);
-                Func<uint?> gbmErr = () => battery.GetMaximumErrorPercentageInBatteryData();
-                info.MaximumErrorPercentageInBatteryData = Invoke(gmErr, gbmErr);
+                Func<uint?> getSmBiosMaximumErrorPercent = () => _cps.SmBiosInstance?.GetBatteryMaximumErrorPercentInBatteryData(sn);
+                Func<uint?> getBatteryMaximumErrorPercent = () => battery.GetMaximumErrorPercentageInBatteryData();
+                info.MaximumErrorPercentageInBatteryData = Invoke(getSmBiosMaximumErrorPercent, getBatteryMaximumErrorPercent);
 
-                Func<uint?> gmMut = () => _cps.SmBiosInstance?.GetBatteryDesignCapacityMultiplier(sn);
-                Func<uint?> gbmMut = () => battery.GetDesignCapacityMultiplier();
-                info.DesignCapacityMultiplier = Invoke(gmMut, gbmMut);
+                Func<uint?> getSmBiosCapacityMultiplier = () => _cps.SmBiosInstance?.GetBatteryDesignCapacityMultiplier(sn);
+                Func<uint?> getBatteryCapacityMultiplier = () => battery.GetDesignCapacityMultiplier();
+                info.DesignCapacityMultiplier = Invoke(getSmBiosCapacityMultiplier, getBatteryCapacityMultiplier);
 
-                Func<bool?> gmBat = () => _cps.SmBiosInstance?.IsPortableBatteryActive(sn);
-                Func<bool?> gbmBat = () => battery.IsPortableBatteryActive();
-                info.IsPortableBatteryActive = Invoke(gmBat, gbmBat);
+                Func<bool?> getSmBiosIsPortableBatteryActive = () => _cps.SmBiosInstance?.IsPortableBatteryActive(sn);
+                Func<bool?> getBatteryIsPortableBatteryActive = () => battery.IsPortableBatteryActive();
+                info.IsPortableBatteryActive = Invoke(getSmBiosIsPortableBatteryActive, getBatteryIsPortableBatteryActive);
 
                 return new BatteryStaticDataEx
                 {
