@@ -67,7 +67,7 @@ public class BiosIqAnalyzer : BaseAnalyzerPlugin
         }
 
         // Filter and distinct the expected sample.
-        var bioseIqGenericEvents = dependencies
+        var biosIqGenericEvents = dependencies
             .BiosIqGenericEvent.Where(sample =>
                 (
                     itemId.IsAll || sample.ItemId == itemId
@@ -87,7 +87,7 @@ public class BiosIqAnalyzer : BaseAnalyzerPlugin
         // The dependency check above only proves the input was non-empty; every sample can still
         // be dropped by the item, null-data or time filter, so this second check reports an empty
         // result separately.
-        if (bioseIqGenericEvents?.Any() != true)
+        if (biosIqGenericEvents?.Any() != true)
         {
             // This is a DtpException rather than the missing-dependency exception, so callers can
             // tell no input from no matching input.
@@ -99,7 +99,7 @@ public class BiosIqAnalyzer : BaseAnalyzerPlugin
         var biosIqGenericAnalysis = new BiosIqGenericAnalysis();
         // The query is lazy, so the filter and DistinctBy run again here after the Any call above;
         // the input sequence must give the same samples when enumerated twice.
-        biosIqGenericAnalysis.HistoricalData.AddRange(bioseIqGenericEvents);
+        biosIqGenericAnalysis.HistoricalData.AddRange(biosIqGenericEvents);
 
         // In case we have no errors.
         return
