@@ -59,7 +59,7 @@ public class EventLogAnalyzer(IAgent agent) : BaseAnalyzer(LogId)
         // and Timestamp lies in the closed range fromTime to toTime, so both ends are inclusive.
         // The query is deferred and runs again on each enumeration: once for Any and once for
         // AddRange.
-        var d1 = dependencies.OperatingSystemUptimeInfo
+        var uptimeInfos = dependencies.OperatingSystemUptimeInfo
             .Where(sample => (itemId.IsAll || sample.ItemId == itemId) &&
                             sample.Data != null &&
                             sample.Timestamp >= fromTime &&
@@ -69,14 +69,14 @@ public class EventLogAnalyzer(IAgent agent) : BaseAnalyzer(LogId)
         // Any returns false for an empty sequence, so no matching sample, for example every sample
         // before fromTime or tagged with another item, aborts the analysis instead of returning an
         // empty history.
-        if (d1?.Any() != true)
+        if (uptimeInfos?.Any() != true)
             throw new DtpException($"No OperatingSystemUptimeInfo is found, abort the analysis.");
 
         // Simply combining all data is enough. No complicated analysis work here.
         var data = new OperatingSystemUptimeAnalysis();
         // Every matching record goes into one history in source order. Nothing is sorted or
         // de-duplicated, so repeated samples appear repeatedly.
-        data.HistoricalData.AddRange(d1);
+        data.HistoricalData.AddRange(uptimeInfos);
         // There is always exactly one result item with a fixed id ending in _0, stamped with the
         // current UTC time rather than a sample time. A second call yields the same id.
         return new List<AnalysisDatatypeItem<OperatingSystemUptimeAnalysis>>
@@ -99,19 +99,19 @@ public class EventLogAnalyzer(IAgent agent) : BaseAnalyzer(LogId)
             throw new InsufficientAnalyticsDependenciesException(
                 $"Lack of WiFiConnectEvent data.");
 
-        var d1 = dependencies.WiFiConnectEvent
+        var wiFiConnectEvents = dependencies.WiFiConnectEvent
             .Where(sample => (itemId.IsAll || sample.ItemId == itemId) &&
                             sample.Data != null &&
                             sample.Timestamp >= fromTime &&
                             sample.Timestamp <= toTime)
             ?.Select(x => x.Data);
 
-        if (d1?.Any() != true)
+        if (wiFiConnectEvents?.Any() != true)
             throw new DtpException($"No WiFiConnectEvent is found, abort the analysis.");
 
         // Simply combining all data is enough. No complicated analysis work here.
         var data = new WiFiConnectAnalysis();
-        data.HistoricalData.AddRange(d1);
+        data.HistoricalData.AddRange(wiFiConnectEvents);
         return new List<AnalysisDatatypeItem<WiFiConnectAnalysis>>
         {
             new(data, new ItemId($"WiFiConnectAnalysis_0"),DateTimeOffset.UtcNow),
@@ -133,19 +133,19 @@ public class EventLogAnalyzer(IAgent agent) : BaseAnalyzer(LogId)
             throw new InsufficientAnalyticsDependenciesException(
                 $"Lack of WirelessSecurityEvent data.");
 
-        var d1 = dependencies.WirelessSecurityEvent
+        var wirelessSecurityEvents = dependencies.WirelessSecurityEvent
             .Where(sample => (itemId.IsAll || sample.ItemId == itemId) &&
                             sample.Data != null &&
                             sample.Timestamp >= fromTime &&
                             sample.Timestamp <= toTime)
             ?.Select(x => x.Data);
 
-        if (d1?.Any() != true)
+        if (wirelessSecurityEvents?.Any() != true)
             throw new DtpException($"No WirelessSecurityEvent is found, abort the analysis.");
 
         // Simply combining all data is enough. No complicated analysis work here.
         var data = new WirelessSecurityAnalysis();
-        data.HistoricalData.AddRange(d1);
+        data.HistoricalData.AddRange(wirelessSecurityEvents);
         return new List<AnalysisDatatypeItem<WirelessSecurityAnalysis>>
         {
             new(data, new ItemId($"WirelessSecurityAnalysis_0"),DateTimeOffset.UtcNow),
