@@ -73,10 +73,10 @@ namespace Torritix.TechHub.Plugins
         public ProcessResult Process()
         {
             // Blocks on the async export; the caller is synchronous.
-            string E3CsvFilePath = RunProcessGenerateE3FileAsync().GetAwaiter().GetResult();
-            if (!string.IsNullOrWhiteSpace(E3CsvFilePath))
+            string e3CsvFilePath = RunProcessGenerateE3FileAsync().GetAwaiter().GetResult();
+            if (!string.IsNullOrWhiteSpace(e3CsvFilePath))
             {
-                return DataProcessor(E3CsvFilePath);
+                return DataProcessor(e3CsvFilePath);
             }
             return null;
         }
