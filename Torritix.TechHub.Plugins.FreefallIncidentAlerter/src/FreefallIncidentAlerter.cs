@@ -207,17 +207,17 @@ namespace Torritix.TechHub.Plugins
 			}
 
 			// Throw when no sensor info is available
-			var lastestUpToDateSensorInfo = firstSensorInfoOfEachHost.LastOrDefault()?.Data;
+			var latestUpToDateSensorInfo = firstSensorInfoOfEachHost.LastOrDefault()?.Data;
 			// Reached when every sensor info entry has a zero or missing configured duration,
 			// threshold or data rate.
-			if (lastestUpToDateSensorInfo is null)
+			if (latestUpToDateSensorInfo is null)
 			{
 				throw new InsufficientAnalyticsDependenciesException("Invalid FreefallSensorInfo data.");
 			}
 
 			// This must run before any alert is created, because the alert start time and height
 			// both use the detection delay set here.
-			UpdateConstantFields(lastestUpToDateSensorInfo);
+			UpdateConstantFields(latestUpToDateSensorInfo);
 
 			// We send alert(s) for each reading event as soon as possible, as such we can have multiple alerts from one subscriptions event.
 			// We also want to publish the alerts in the correct order, so we don't want them concurrently
