@@ -487,7 +487,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
 
             // State is written as DbType.UInt32 here, but the table column is declared int and
             // "CurrentState" in PersistCurrentNotificationStateAsync uses Int32.
-            List<IDbDataParameter> notifiedStatusparameters =
+            List<IDbDataParameter> notifiedStatusParameters =
             [
                 await CreateParameterAsync("TransmissionId", transmissionStatus.Id, ct).ConfigureAwait(false),
                 await CreateParameterAsync(nameof(ClientAppId), clientAppId, ct).ConfigureAwait(false),
@@ -501,7 +501,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
             if (existingNotificationRow is null)
             {
                 //Add the notification details to the table
-                await _dataStore.CreateRecordByReferenceAsync(SubscriberNotifications(), notifiedStatusparameters, ct)
+                await _dataStore.CreateRecordByReferenceAsync(SubscriberNotifications(), notifiedStatusParameters, ct)
                     .ConfigureAwait(false);
             }
             else
@@ -515,7 +515,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
 
                 var records = await _dataStore
                     .UpdateRecordByReferenceAsync(SubscriberNotifications(), updateWhereParameters,
-                        notifiedStatusparameters, cancellationToken).ConfigureAwait(false);
+                        notifiedStatusParameters, cancellationToken).ConfigureAwait(false);
 
                 if (records != 1)
                 {
@@ -571,7 +571,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
             var existingNotificationRow =
                 await GetSubscriberNotificationEntryAsync(transmissionId, clientAppId, ct).ConfigureAwait(false);
 
-            List<IDbDataParameter> notifiedStatusparameters =
+            List<IDbDataParameter> notifiedStatusParameters =
             [
                 await CreateParameterAsync("TransmissionId", transmissionId, ct).ConfigureAwait(false),
                 await CreateParameterAsync(nameof(ClientAppId), clientAppId, ct).ConfigureAwait(false),
@@ -582,7 +582,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
             if (existingNotificationRow is null)
             {
                 //Add the notification details to the table
-                await _dataStore.CreateRecordByReferenceAsync(SubscriberNotifications(), notifiedStatusparameters, ct)
+                await _dataStore.CreateRecordByReferenceAsync(SubscriberNotifications(), notifiedStatusParameters, ct)
                     .ConfigureAwait(false);
             }
             else
@@ -596,7 +596,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
 
                 var records = await _dataStore
                     .UpdateRecordByReferenceAsync(SubscriberNotifications(), updateWhereParameters,
-                        notifiedStatusparameters, cancellationToken).ConfigureAwait(false);
+                        notifiedStatusParameters, cancellationToken).ConfigureAwait(false);
 
                 if (records != 1)
                 {
@@ -685,7 +685,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
             var existingNotificationRow =
                 await GetSubscriberNotificationEntryAsync(transmissionId, clientAppId, ct).ConfigureAwait(false);
 
-            List<IDbDataParameter> notifiedStatusparameters =
+            List<IDbDataParameter> notifiedStatusParameters =
             [
                 await CreateParameterAsync("TransmissionId", transmissionId, ct).ConfigureAwait(false),
                 await CreateParameterAsync(nameof(ClientAppId), clientAppId, ct).ConfigureAwait(false),
@@ -698,7 +698,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
             if (existingNotificationRow is null)
             {
                 //Add the notification details to the table
-                await _dataStore.CreateRecordByReferenceAsync(SubscriberNotifications(), notifiedStatusparameters, ct)
+                await _dataStore.CreateRecordByReferenceAsync(SubscriberNotifications(), notifiedStatusParameters, ct)
                     .ConfigureAwait(false);
             }
 
@@ -711,7 +711,7 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
 
             var records = await _dataStore
                 .UpdateRecordByReferenceAsync(SubscriberNotifications(), updateWhereParameters,
-                    notifiedStatusparameters, cancellationToken).ConfigureAwait(false);
+                    notifiedStatusParameters, cancellationToken).ConfigureAwait(false);
 
             if (records != 1)
             {
@@ -1308,20 +1308,20 @@ public class TransmissionDataManager : BaseDataManager, IDataManager,
         IDbDataParameter transmissionStatusParameter =
             await CreateParameterAsync("UpdatedTime", expiryDateTime, ct).ConfigureAwait(false);
 
-        var deletedTStatusRows = await _dataStore.DeleteRecordByReferenceAsync(TransmissionsStatus(),
+        var deletedTransmissionStatusRows = await _dataStore.DeleteRecordByReferenceAsync(TransmissionsStatus(),
             transmissionStatusParameter, "<=", null, null, null, ct).ConfigureAwait(false);
 
         _log.Trace(
-            $"Removed {deletedTStatusRows} {nameof(TransmissionsStatus)} entries(s) created before or on {expiryDateTime}");
+            $"Removed {deletedTransmissionStatusRows} {nameof(TransmissionsStatus)} entries(s) created before or on {expiryDateTime}");
 
         IDbDataParameter notificationStatusParameter =
             await CreateParameterAsync("NotifiedTime", expiryDateTime, ct).ConfigureAwait(false);
 
-        var deletedNStatusRows = await _dataStore.DeleteRecordByReferenceAsync(SubscriberNotifications(),
+        var deletedSubscriberNotificationRows = await _dataStore.DeleteRecordByReferenceAsync(SubscriberNotifications(),
             notificationStatusParameter, "<=", null, null, null, ct).ConfigureAwait(false);
 
         _log.Trace(
-            $"Removed {deletedNStatusRows} {nameof(SubscriberNotifications)} entries(s) created before or on {expiryDateTime}");
+            $"Removed {deletedSubscriberNotificationRows} {nameof(SubscriberNotifications)} entries(s) created before or on {expiryDateTime}");
     }
 
     /// <inheritdoc/>
