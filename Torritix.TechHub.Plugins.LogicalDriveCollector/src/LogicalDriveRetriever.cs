@@ -139,9 +139,9 @@ public class LogicalDriveDynamicRetriever : DebugExProperty, ILogicalDriveDynami
                         Thread.Sleep(TimeSpan.FromSeconds(1));
                         // Reads the enclosing counter, not pc; pc only names the counter in
                         // warnings.
-                        var re = counter.NextValue();
+                        var result = counter.NextValue();
 
-                        switch (re)
+                        switch (result)
                         {
                             // With retryCount 0 a zero is returned at once; otherwise a zero is
                             // logged and sampled again.
@@ -149,7 +149,7 @@ public class LogicalDriveDynamicRetriever : DebugExProperty, ILogicalDriveDynami
                                 _log.Warning($"{nameof(UpdatePerformanceData)}: the result of NextValue is zero on {pc.CounterName}!");
                                 break;
                             default:
-                                return re;
+                                return result;
                         }
                     }
                     while (--retryCount >= 0);
@@ -171,9 +171,9 @@ public class LogicalDriveDynamicRetriever : DebugExProperty, ILogicalDriveDynami
     /// <summary>
     /// Returns null when the drive has no name or anything throws, so the caller can skip it.
     /// </summary>
-    private LogicalDriveDynamicEx CreateLogicalDriveDynamicEx(ManagementObject m, Dictionary<string, List<ManagementObject>> mengObjDict)
+    private LogicalDriveDynamicEx CreateLogicalDriveDynamicEx(ManagementObject m, Dictionary<string, List<ManagementObject>> managementObjectDict)
     {
-        LogicalDriveDynamicEx? re = null;
+        LogicalDriveDynamicEx? result = null;
 
         try
         {
@@ -185,7 +185,7 @@ public class LogicalDriveDynamicRetriever : DebugExProperty, ILogicalDriveDynami
                 return null;
             }
 
-            re = new LogicalDriveDynamicEx()
+            result = new LogicalDriveDynamicEx()
                  {
                    InstanceId     = "LogicalDrive_" + driveName[..^1],
                    CollectionTime = DateTimeOffset.UtcNow,
@@ -196,15 +196,15 @@ public class LogicalDriveDynamicRetriever : DebugExProperty, ILogicalDriveDynami
                                     },
                  };
 
-            UpdatePerformanceData(re.Drive);
+            UpdatePerformanceData(result.Drive);
         }
         catch (Exception e)
         {
             _log.Error("Failure during the collection of Logical Drives.").Debug($"{nameof(CreateLogicalDriveDynamicEx)}: An exception occurred while creating {nameof(LogicalDriveDynamicEx)} : {e}");
-            re = null;
+            result = null;
         }
 
-        return re;
+        return result;
     }
 
     /// <summary>
@@ -213,24 +213,24 @@ public class LogicalDriveDynamicRetriever : DebugExProperty, ILogicalDriveDynami
     /// </summary>
     public List<LogicalDriveDynamicEx> GetAllDrives()
     {
-        var wmies = new Dictionary<string, WmiHelper?>();
-        var meos  = new Dictionary<string, List<ManagementObject>?>();
+        var wmiHelperDict = new Dictionary<string, WmiHelper?>();
+        var managementObjectDict = new Dictionary<string, List<ManagementObject>?>();
 
         // The helpers are disposed when the method returns, after all drives have been built.
-        using var w0 = wmies[LogicalDiskName] = new WmiHelper(@"Root\CIMv2", LogicalDiskName);
+        using var logicalDiskHelper = wmiHelperDict[LogicalDiskName] = new WmiHelper(@"Root\CIMv2", LogicalDiskName);
 
-        using var w1 = wmies[DiskDriveName] = new WmiHelper(@"Root\CIMv2", DiskDriveName);
+        using var diskDriveHelper = wmiHelperDict[DiskDriveName] = new WmiHelper(@"Root\CIMv2", DiskDriveName);
 
         var all_drives = new List<LogicalDriveDynamicEx>();
 
-        foreach (var w in wmies)
+        foreach (var w in wmiHelperDict)
         {
-            meos[w.Key] = wmies[w.Key]
+            managementObjectDict[w.Key] = wmiHelperDict[w.Key]
                          ?.Collection
                          ?.OfType<ManagementObject>()
                           .ToList();
 
-            if (meos[w.Key] is null)
+            if (managementObjectDict[w.Key] is null)
             {
                 var message = $"Unknown error during WMI query from {w.Key}";
                 _log.Error("Failure during the collection of Logical Drives.").Debug(message);
@@ -240,9 +240,9 @@ public class LogicalDriveDynamicRetriever : DebugExProperty, ILogicalDriveDynami
         }
 
         // Drives are handled one after another, each taking several seconds of sampling.
-        foreach (var mo in meos[LogicalDiskName]!)
+        foreach (var mo in managementObjectDict[LogicalDiskName]!)
         {
-            var ldi = CreateLogicalDriveDynamicEx(mo, meos!);
+            var ldi = CreateLogicalDriveDynamicEx(mo, managementObjectDict!);
 
             if (ldi is null)
             {

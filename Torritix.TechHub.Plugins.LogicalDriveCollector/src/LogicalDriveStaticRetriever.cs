@@ -91,11 +91,11 @@ namespace Torritix.TechHub.Plugins
             _log = log;
         }
 
-        private void UpdateEncryptableVolume(LogicalDriveStaticInfo drive, Dictionary<string, List<ManagementObject>> mengObjDict)
+        private void UpdateEncryptableVolume(LogicalDriveStaticInfo drive, Dictionary<string, List<ManagementObject>> managementObjectDict)
         {
             try
             {
-                if (!mengObjDict.ContainsKey(EncryptableVolumeName))
+                if (!managementObjectDict.ContainsKey(EncryptableVolumeName))
                 {
                     _log.Error("Failure during the collection of Logical Drives.").Debug($"{nameof(UpdateEncryptableVolume)}: the {EncryptableVolumeName} query data is empty");
                     return;
@@ -103,7 +103,7 @@ namespace Torritix.TechHub.Plugins
 
                 // Drives are matched to encryptable volumes by the volume's DriveLetter, and only
                 // the first match is used.
-                var m = mengObjDict[EncryptableVolumeName].Where((obj) => drive.Name == obj.GetValueOrDefault("DriveLetter", null as string)).FirstOrDefault();
+                var m = managementObjectDict[EncryptableVolumeName].Where((obj) => drive.Name == obj.GetValueOrDefault("DriveLetter", null as string)).FirstOrDefault();
                 if (m == null)
                 {
                     _log.Error("Failure during the collection of Logical Drives.").Debug($"{nameof(UpdateEncryptableVolume)}: unable to obtain {drive.Name} encryption type");
@@ -123,12 +123,12 @@ namespace Torritix.TechHub.Plugins
             }
         }
 
-        private void CheckRemovableStatus(LogicalDriveStaticInfo drive, Dictionary<string, List<ManagementObject>> mengObjDict)
+        private void CheckRemovableStatus(LogicalDriveStaticInfo drive, Dictionary<string, List<ManagementObject>> managementObjectDict)
         {
             try
             {
                 var dependence = new List<string>() { LogicalDiskToPartitionName, DiskDriveToDiskPartitionName, DiskDriveName };
-                var emptyDependence = dependence.Where((obj) => !mengObjDict.ContainsKey(obj)).FirstOrDefault();
+                var emptyDependence = dependence.Where((obj) => !managementObjectDict.ContainsKey(obj)).FirstOrDefault();
                 if (!string.IsNullOrEmpty(emptyDependence))
                 {
                     _log.Error("Failure during the collection of Logical Drives.").Debug($"{nameof(CheckRemovableStatus)}: the {emptyDependence} query data is empty");
@@ -136,7 +136,7 @@ namespace Torritix.TechHub.Plugins
                 }
 
                 // get Antecedent for LogicalDiskToPartition based on Dependent informations
-                var antecedentOfLogicalDiskToPartition = mengObjDict[LogicalDiskToPartitionName].Where((obj) => obj.GetValueOrDefault("Dependent", null as string)?.LastIndexOf($"\"{drive.Name}\"") >= 0)
+                var antecedentOfLogicalDiskToPartition = managementObjectDict[LogicalDiskToPartitionName].Where((obj) => obj.GetValueOrDefault("Dependent", null as string)?.LastIndexOf($"\"{drive.Name}\"") >= 0)
                     .Select((obj) => obj.GetValueOrDefault("Antecedent", null as string)).FirstOrDefault();
                 if (string.IsNullOrEmpty(antecedentOfLogicalDiskToPartition))
                 {
@@ -145,7 +145,7 @@ namespace Torritix.TechHub.Plugins
                 }
 
                 // get Antecedent for DiskDriveToDiskPartition based on Dependent informations
-                var antecedentOfDiskDriveToDiskPartition = mengObjDict[DiskDriveToDiskPartitionName].Where((obj) => obj.GetValueOrDefault("Dependent", null as string) == antecedentOfLogicalDiskToPartition)
+                var antecedentOfDiskDriveToDiskPartition = managementObjectDict[DiskDriveToDiskPartitionName].Where((obj) => obj.GetValueOrDefault("Dependent", null as string) == antecedentOfLogicalDiskToPartition)
                     .Select((obj) => obj.GetValueOrDefault("Antecedent", null as string)?.Replace("\\\\", "\\")).FirstOrDefault();
                 if (string.IsNullOrEmpty(antecedentOfDiskDriveToDiskPartition))
                 {
@@ -153,7 +153,7 @@ namespace Torritix.TechHub.Plugins
                     return;
                 }
 
-                foreach (var m in mengObjDict[DiskDriveName])
+                foreach (var m in managementObjectDict[DiskDriveName])
                 {
                     // There is no break, so every disk drive whose quoted DeviceID appears in the
                     // path is applied in turn.
@@ -186,7 +186,7 @@ namespace Torritix.TechHub.Plugins
             }
         }
 
-        private LogicalDriveStaticEx CreateLogicalDriveStaticEx(ManagementObject m, Dictionary<string, List<ManagementObject>> mengObjDict)
+        private LogicalDriveStaticEx CreateLogicalDriveStaticEx(ManagementObject m, Dictionary<string, List<ManagementObject>> managementObjectDict)
         {
             LogicalDriveStaticEx ret;
             try
@@ -228,8 +228,8 @@ namespace Torritix.TechHub.Plugins
                 // MediaType overrides win over the values set from the logical disk. Both helpers
                 // log failures and swallow them, so the drive is still returned with its base
                 // values.
-                UpdateEncryptableVolume(ret.Drive, mengObjDict);
-                CheckRemovableStatus(ret.Drive, mengObjDict);
+                UpdateEncryptableVolume(ret.Drive, managementObjectDict);
+                CheckRemovableStatus(ret.Drive, managementObjectDict);
             }
             catch (Exception exception)
             {
@@ -242,7 +242,7 @@ namespace Torritix.TechHub.Plugins
         public List<LogicalDriveStaticEx> GetAllDrives()
         {
             var wmiHelperDict = new Dictionary<string, WmiHelper>();
-            var mengObjDict = new Dictionary<string, List<ManagementObject>>();
+            var managementObjectDict = new Dictionary<string, List<ManagementObject>>();
 
             // All five queries share one using chain, so every helper is disposed whether the
             // method returns or throws. The encryption class comes from its own namespace.
@@ -258,8 +258,8 @@ namespace Torritix.TechHub.Plugins
                     // A null collection from any query, including the encryption query, aborts the
                     // whole call with NotSupportedException rather than skipping only that part.
                     // An empty collection still passes.
-                    mengObjDict[item.Key] = wmiHelperDict[item.Key]?.Collection?.OfType<ManagementObject>().ToList();
-                    if (mengObjDict[item.Key] == null)
+                    managementObjectDict[item.Key] = wmiHelperDict[item.Key]?.Collection?.OfType<ManagementObject>().ToList();
+                    if (managementObjectDict[item.Key] == null)
                     {
                         _log.Error("Failure during the collection of Logical Drives.").Debug($"Unknown error during WMI query from {item.Key}");
                         throw new NotSupportedException($"Unknown error during WMI query from {item.Key}");
@@ -268,9 +268,9 @@ namespace Torritix.TechHub.Plugins
 
                 // One entry is made per logical disk. A drive that fails is logged and skipped, so
                 // the list holds only drives that built successfully and can be empty.
-                foreach (var mengObj in mengObjDict[LogicalDiskName])
+                foreach (var logicalDisk in managementObjectDict[LogicalDiskName])
                 {
-                    var drive = CreateLogicalDriveStaticEx(mengObj, mengObjDict);
+                    var drive = CreateLogicalDriveStaticEx(logicalDisk, managementObjectDict);
                     if (drive == null)
                     {
                         _log.Error("Failure during the collection of Logical Drives.").Trace($"{nameof(GetAllDrives)}: Fail to get this drive info, skip to next.");
