@@ -216,12 +216,12 @@ internal static class CpuId
                     qtyCpuIdReturns > 26)       // CPUID[26][0] supported
                 {
                     // Core type is the top byte of leaf 26 eax.
-                    uint ecx26 = cpuIdReturns[26].eax >> 24;
+                    uint eax26 = cpuIdReturns[26].eax >> 24;
 
                     coreType =
-                        ecx26 == 0x40
+                        eax26 == 0x40
                             ? "P-Core"
-                            : ecx26 == 0x20
+                            : eax26 == 0x20
                                 ? "E-Core"
                                 : "Core";
                 }

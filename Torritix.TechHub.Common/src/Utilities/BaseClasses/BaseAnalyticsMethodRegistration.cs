@@ -160,7 +160,7 @@ where TMetadata : IDatatypeMetadata, IDependencyRules
             // Distinct keeps the first appearance of each type, so the dependencies type needs a
             // constructor whose parameters follow that order, one IEnumerable of samples per
             // distinct type. Repeated rules for the same type map to a single parameter.
-            IEnumerable<Type> dependencyTypes = metadata.DependencyRules.Select((@by) => @by.DatatypeType).Distinct();
+            IEnumerable<Type> dependencyTypes = metadata.DependencyRules.Select((rule) => rule.DatatypeType).Distinct();
             foreach (var dependentType in dependencyTypes)
             {
                 if (IsCollectionDatatypeItem<TMethodAttribute>(dependentType))

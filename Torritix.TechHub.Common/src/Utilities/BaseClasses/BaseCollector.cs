@@ -365,8 +365,8 @@ public abstract class BaseCollector : ICollector, IMetadataProducer<ICollectionD
                Metadata = metadata,
                CollectDataMethod = method,
                UserSession = method.GetCustomAttributes().GetFirstOrNull<UserSessionAttribute>() ?? _classUserSessionAttr,
-               Activate = ii(activateMethod.FirstOrDefault()),
-               Deactivate = ii(deactivateMethod.FirstOrDefault())
+               Activate = CreateActivationDelegate(activateMethod.FirstOrDefault()),
+               Deactivate = CreateActivationDelegate(deactivateMethod.FirstOrDefault())
             };
          }
          catch (Exception ex) when (ex is DtpException or NotImplementedException) {
@@ -454,7 +454,7 @@ public abstract class BaseCollector : ICollector, IMetadataProducer<ICollectionD
    }
    
 
-   private ActivationDelegate ii(MethodInfo method) {
+   private ActivationDelegate CreateActivationDelegate(MethodInfo method) {
       if (null == method)
          return null;
 

@@ -14,7 +14,7 @@ namespace Torritix.TechHub.Common.Utilities.Helpers
     /// The lock is static, so access is serialized across every instance, even those backed by
     /// different stores.
     /// </summary>
-    private static readonly object _dataPeristentStoreLock = new object();
+    private static readonly object _dataPersistentStoreLock = new object();
 
     private const           string     DateTimePersistentStoreErrorMsg = "Exception occurs in DateTimePersistentStore";
 
@@ -32,7 +32,7 @@ namespace Torritix.TechHub.Common.Utilities.Helpers
     {
       try
       {
-        lock (_dataPeristentStoreLock)
+        lock (_dataPersistentStoreLock)
         {
           if (_persistentStore.ContainsKey(key))
           {
@@ -60,7 +60,7 @@ namespace Torritix.TechHub.Common.Utilities.Helpers
     {
       try
       {
-        lock (_dataPeristentStoreLock)
+        lock (_dataPersistentStoreLock)
         {
           // Any existing entry is removed before the write, so the new value replaces it instead
           // of depending on how SetValue handles existing keys.

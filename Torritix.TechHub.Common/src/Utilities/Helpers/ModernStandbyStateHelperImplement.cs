@@ -38,10 +38,10 @@ namespace Torritix.TechHub.Common.Utilities.Helpers
           return false;
         }
 
-        var myACPI = (AcpiTableFADT)Marshal.PtrToStructure(aTableBuffer, typeof(AcpiTableFADT));
+        var fadt = (AcpiTableFADT)Marshal.PtrToStructure(aTableBuffer, typeof(AcpiTableFADT));
         // Modern standby is reported as supported only when the low-power S0 idle flag is set in
         // the FADT Flags field.
-        return (myACPI.Flags & LowPowerS0IdleSupportedFlagMask) != 0;
+        return (fadt.Flags & LowPowerS0IdleSupportedFlagMask) != 0;
       }
       catch (Exception ex)
       {

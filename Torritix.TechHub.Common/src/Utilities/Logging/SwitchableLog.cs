@@ -16,7 +16,7 @@ namespace Torritix.TechHub.Common.Utilities.Logging
         private readonly object _syncObj = new();
 
         /// <summary>
-        /// A predicator callback, if the context is not system, it will use the second logger
+        /// A predicate callback, if the context is not system, it will use the second logger
         /// </summary>
         public static bool SwitchWhenNotSystemContext()
         {
@@ -41,7 +41,7 @@ namespace Torritix.TechHub.Common.Utilities.Logging
         }
 
 
-        private void SetLoggerByPredicator()
+        private void SetLoggerByPredicate()
         {
             // The lock covers only the assignment, not the write that follows, so two threads can
             // each pick a logger and then both write through whichever was stored last.
@@ -61,7 +61,7 @@ namespace Torritix.TechHub.Common.Utilities.Logging
 
         public IDtpLog Debug(string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Debug(msg, line, file, member);
             // Each method returns the wrapper, not the chosen logger, so chained calls re-evaluate
             // the predicate each time.
@@ -70,14 +70,14 @@ namespace Torritix.TechHub.Common.Utilities.Logging
 
         public IDtpLog Debug(Exception ex, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Debug(ex, msg, line, file, member);
             return this;
         }
 
         public IDtpLog Debug(Exception ex, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             // Overloads that take only an exception pass an empty message, so both targets see the
             // same call shape as the exception-with-message form.
             _currentLogger.Debug(ex, string.Empty, line, file, member);
@@ -86,126 +86,126 @@ namespace Torritix.TechHub.Common.Utilities.Logging
 
         public IDtpLog Error(string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Error(msg, line, file, member);
             return this;
         }
 
         public IDtpLog Error(Exception ex, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Error(ex, msg, line, file, member);
             return this;
         }
 
         public IDtpLog Error(Exception ex, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Error(ex, string.Empty, line, file, member);
             return this;
         }
 
         public IDtpLog Fatal(string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Fatal(msg, line, file, member);
             return this;
         }
 
         public IDtpLog Fatal(Exception ex, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Fatal(ex, msg, line, file, member);
             return this;
         }
 
         public IDtpLog Fatal(Exception ex, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Fatal(ex, string.Empty, line, file, member);
             return this;
         }
 
         public IDtpLog Info(string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Info(msg, line, file, member);
             return this;
         }
 
         public IDtpLog Info(Exception ex, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Info(ex, msg, line, file, member);
             return this;
         }
 
         public IDtpLog Info(Exception ex, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Info(ex, string.Empty, line, file, member);
             return this;
         }
 
         public IDtpLog Trace(string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Trace(msg, line, file, member);
             return this;
         }
 
         public IDtpLog Trace(Exception ex, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Trace(ex, msg, line, file, member);
             return this;
         }
 
         public IDtpLog Trace(Exception ex, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Trace(ex, string.Empty, line, file, member);
             return this;
         }
 
         public IDtpLog Verbose(string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Verbose(msg, line, file, member);
             return this;
         }
 
         public IDtpLog Verbose(Exception ex, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Verbose(ex, msg, line, file, member);
             return this;
         }
 
         public IDtpLog Verbose(Exception ex, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Verbose(ex, string.Empty, line, file, member);
             return this;
         }
 
         public IDtpLog Warning(string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Warning(msg, line, file, member);
             return this;
         }
 
         public IDtpLog Warning(Exception ex, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Warning(ex, msg, line, file, member);
             return this;
         }
 
         public IDtpLog Warning(Exception ex, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Warning(ex, string.Empty, line, file, member);
             return this;
         }
@@ -216,7 +216,7 @@ namespace Torritix.TechHub.Common.Utilities.Logging
         /// </summary>
         IDtpLog IDtpLog.Write(LogLevel logLevel, string msg, int line, string file, string member)
         {
-            SetLoggerByPredicator();
+            SetLoggerByPredicate();
             _currentLogger.Write(logLevel, msg, line, file, member);
             return this;
         }

@@ -61,10 +61,10 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.Helpers
                 {
                     if (version.Revision != versionInfo.ProductPrivatePart)
                     {
-                        var sss = productVersion.Split('.');
-                        if (sss.Count() >= ProductVersionPart)
+                        var versionParts = productVersion.Split('.');
+                        if (versionParts.Count() >= ProductVersionPart)
                         {
-                            productVersion = $"{sss[0]}.{sss[1]}.{sss[2]}.{versionInfo.ProductPrivatePart}";
+                            productVersion = $"{versionParts[0]}.{versionParts[1]}.{versionParts[2]}.{versionInfo.ProductPrivatePart}";
                         }
                     }
                 }
