@@ -203,20 +203,20 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
             try
             {
                 var bytes = Encoding.UTF8.GetBytes(str);
-                using (var msi = new MemoryStream())
+                using (var outputStream = new MemoryStream())
                 {
                     // leaveOpen is true so the gzip stream can be disposed first, flushing the
-                    // gzip footer, while msi stays readable for ToArray.
-                    using (var gs = new GZipStream(msi, CompressionMode.Compress, true))
+                    // gzip footer, while outputStream stays readable for ToArray.
+                    using (var gzipStream = new GZipStream(outputStream, CompressionMode.Compress, true))
                     {
-                        using (var msi2 = new MemoryStream(bytes))
+                        using (var inputStream = new MemoryStream(bytes))
                         {
-                            msi2.CopyTo(gs);
+                            inputStream.CopyTo(gzipStream);
                         }
                     }
                     // Runs only after the GZipStream using block ends; reading earlier would
                     // return a truncated archive.
-                    return msi.ToArray();
+                    return outputStream.ToArray();
                 }
             }
             catch (Exception e)
@@ -226,7 +226,7 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
             }
         }
 
-        [Obsolete("Use the ExecutePostWithDefaultErrorData{TResponseData, TRequestData}(RestRequest, TRequestData, string, bool, bool) or ExecutePost{TResponseData, TRequestData, TServerErrorResoponse}(RestRequest, TRequestData, string, bool, bool) ")]
+        [Obsolete("Use the ExecutePostWithDefaultErrorData{TResponseData, TRequestData}(RestRequest, TRequestData, string, bool, bool) or ExecutePost{TResponseData, TRequestData, TServerErrorResponse}(RestRequest, TRequestData, string, bool, bool) ")]
         public TResponseData ExecutePost<TResponseData, TRequestData>(RestRequest request, TRequestData bodyObject, string authorizationToken = null, bool serializeToJson = true, bool zipPayload = false) where TResponseData : class, new()
         {
             return ExtractResult(ExecutePost<TResponseData, TRequestData, Dictionary<string, object>>(
@@ -239,11 +239,11 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
         }
 
         /// <summary>
-        /// Sends a POST and returns a typed result. A 400 is decoded into TServerErrorResoponse,
+        /// Sends a POST and returns a typed result. A 400 is decoded into TServerErrorResponse,
         /// any other non-2xx status throws WebException, and ResponseError is overwritten on every
         /// call.
         /// </summary>
-        public ExecuteResult<TResponseData, TServerErrorResoponse> ExecutePost<TResponseData, TRequestData, TServerErrorResoponse>(RestRequest request, TRequestData bodyObject, string authorizationToken = null, bool serializeToJson = true, bool zipPayload = false) where TResponseData : class, new()
+        public ExecuteResult<TResponseData, TServerErrorResponse> ExecutePost<TResponseData, TRequestData, TServerErrorResponse>(RestRequest request, TRequestData bodyObject, string authorizationToken = null, bool serializeToJson = true, bool zipPayload = false) where TResponseData : class, new()
         {
             ValidationUtils.ThrowIfArgumentNull(request, nameof(request));
 
@@ -266,12 +266,12 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
 
                     // Type information is never emitted, so the JSON carries no __type members,
                     // and dates follow DefaultDateTimeFormat, for example "2024-01-31 13:05:00".
-                    var js1 = new DataContractJsonSerializer(typeof(TRequestData), new DataContractJsonSerializerSettings { DateTimeFormat = DefaultDateTimeFormat, EmitTypeInformation = EmitTypeInformation.Never });
+                    var serializer = new DataContractJsonSerializer(typeof(TRequestData), new DataContractJsonSerializerSettings { DateTimeFormat = DefaultDateTimeFormat, EmitTypeInformation = EmitTypeInformation.Never });
 
-                    using (var ms1 = new MemoryStream())
+                    using (var stream = new MemoryStream())
                     {
-                        js1.WriteObject(ms1, bodyObject);
-                        bytes = ms1.ToArray();
+                        serializer.WriteObject(stream, bodyObject);
+                        bytes = stream.ToArray();
                     }
                     content = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
                 }
@@ -305,14 +305,14 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
 
             var response = Execute<TResponseData>(request);
             ResponseError = new ServerResponseError(response.StatusCode, response.StatusDescription);
-            return Result<TResponseData, TServerErrorResoponse>(response);
+            return Result<TResponseData, TServerErrorResponse>(response);
         }
 
         /// <summary>
         /// Sends a GET with the same error mapping as ExecutePost. addAcceptHeader false leaves the
         /// accept header to the caller.
         /// </summary>
-        public ExecuteResult<TResponseData, TServerErrorResoponse> ExecuteGet<TResponseData, TServerErrorResoponse>(RestRequest request, string authorizationToken = null, bool addAcceptHeader = true) where TResponseData : class, new()
+        public ExecuteResult<TResponseData, TServerErrorResponse> ExecuteGet<TResponseData, TServerErrorResponse>(RestRequest request, string authorizationToken = null, bool addAcceptHeader = true) where TResponseData : class, new()
         {
             ValidationUtils.ThrowIfArgumentNull(request, nameof(request));
 
@@ -330,7 +330,7 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
 
             var response = this.Execute<TResponseData>(request);
             ResponseError = new ServerResponseError(response.StatusCode, response.StatusDescription);
-            return Result<TResponseData, TServerErrorResoponse>(response);
+            return Result<TResponseData, TServerErrorResponse>(response);
         }
 
         /// <summary>
@@ -338,7 +338,7 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
         /// the transport exception as inner. 400 is decoded as an error body. Any other failure
         /// throws.
         /// </summary>
-        private ExecuteResult<TResponseData, TServerErrorResoponse> Result<TResponseData, TServerErrorResoponse>(IRestResponse<TResponseData> response) where TResponseData : class, new()
+        private ExecuteResult<TResponseData, TServerErrorResponse> Result<TResponseData, TServerErrorResponse>(IRestResponse<TResponseData> response) where TResponseData : class, new()
         {
             if (!response.IsSuccessful())
             {
@@ -349,14 +349,14 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
                 }
                 else if (response.StatusCode == HttpStatusCode.BadRequest)
                 {
-                    return BadRequestHandler<TResponseData, TServerErrorResoponse>(response);
+                    return BadRequestHandler<TResponseData, TServerErrorResponse>(response);
                 }
                 else
                 {
                     throw new WebException(response.StatusDescription);
                 }
             }
-            var result = ExecuteResult<TResponseData, TServerErrorResoponse>(response);
+            var result = ExecuteResult<TResponseData, TServerErrorResponse>(response);
 
             return result;
         }
@@ -365,16 +365,16 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
         /// Wraps a successful response. Error stays unset here, which ExtractResult relies on to
         /// pick the success branch.
         /// </summary>
-        private static ExecuteResult<TResponseData, TServerErrorResoponse> ExecuteResult<TResponseData, TServerErrorResoponse>(IRestResponse<TResponseData> response) where TResponseData : class, new()
+        private static ExecuteResult<TResponseData, TServerErrorResponse> ExecuteResult<TResponseData, TServerErrorResponse>(IRestResponse<TResponseData> response) where TResponseData : class, new()
         {
-            return new ExecuteResult<TResponseData, TServerErrorResoponse>
+            return new ExecuteResult<TResponseData, TServerErrorResponse>
             {
                 StatusCode = response.StatusCode,
                 Response = response.Data
             };
         }
 
-        [Obsolete("Use the ExecuteGetWithDefaultErrorData{TResponseData}(RestRequest, string, bool) or ExecuteGet{TResponseData, TServerErrorResoponse}(RestRequest, string, bool)")]
+        [Obsolete("Use the ExecuteGetWithDefaultErrorData{TResponseData}(RestRequest, string, bool) or ExecuteGet{TResponseData, TServerErrorResponse}(RestRequest, string, bool)")]
         public TResponseData ExecuteGet<TResponseData>(RestRequest request, string authorizationToken = null, bool addAcceptHeader = true) where TResponseData : class, new()
         {
             return ExtractResult(ExecuteGet<TResponseData, Dictionary<string, object>>(
@@ -428,17 +428,17 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
         }
 
         /// <summary>
-        /// Decodes a 400 body as JSON into TServerErrorResoponse. Simple dictionary format lets a
+        /// Decodes a 400 body as JSON into TServerErrorResponse. Simple dictionary format lets a
         /// plain JSON object such as {"message":"x"} map onto Dictionary&lt;string, object&gt;.
         /// </summary>
-        private ExecuteResult<TResponseData, TServerErrorResoponse> BadRequestHandler<TResponseData, TServerErrorResoponse>(IRestResponse<TResponseData> response) where TResponseData : class, new()
+        private ExecuteResult<TResponseData, TServerErrorResponse> BadRequestHandler<TResponseData, TServerErrorResponse>(IRestResponse<TResponseData> response) where TResponseData : class, new()
         {
             if (response == null)
             {
                 throw new ArgumentNullException(nameof(response), "Cannot process null response");
             }
 
-            TServerErrorResoponse errorResponse = default(TServerErrorResoponse);
+            TServerErrorResponse errorResponse = default(TServerErrorResponse);
             try
             {
                 using (var ms = new MemoryStream(Encoding.UTF8.GetBytes(response.Content)))
@@ -446,7 +446,7 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
                     // ResponseError must already be set by the caller, since this assigns into it;
                     // both Execute methods set it before calling Result.
                     ResponseError.RawErrorData = ms;
-                    errorResponse = (TServerErrorResoponse)(new DataContractJsonSerializer(typeof(TServerErrorResoponse),
+                    errorResponse = (TServerErrorResponse)(new DataContractJsonSerializer(typeof(TServerErrorResponse),
                         new DataContractJsonSerializerSettings{
                             UseSimpleDictionaryFormat = true
                         })).ReadObject(ms);
@@ -462,8 +462,8 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
 
             if (errorResponse != null)
             {
-                Logger?.Error($"Bad request reported by server. it is of type {typeof(TServerErrorResoponse)}");
-                return new ExecuteResult<TResponseData, TServerErrorResoponse>
+                Logger?.Error($"Bad request reported by server. it is of type {typeof(TServerErrorResponse)}");
+                return new ExecuteResult<TResponseData, TServerErrorResponse>
                 {
                     StatusCode = response.StatusCode,
                     Error = errorResponse
@@ -471,7 +471,7 @@ namespace Torritix.Client.Framework.Plugin.Communication.Rest
             }
 
             // A body that decodes to null gives an empty result with neither status nor error set.
-            return new ExecuteResult<TResponseData, TServerErrorResoponse>();
+            return new ExecuteResult<TResponseData, TServerErrorResponse>();
         }
 
         /// <summary>
