@@ -546,9 +546,9 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
                             if (DeviceValidations.HasFlag(DeviceValidations.EcTpmEndorsementKeyCertChain) &&
                                 !DeviceValidations.HasFlag(DeviceValidations.TpmEndorsementKeyCertChain) && string.IsNullOrWhiteSpace(cachedEccCert))
                             {
-                                using (X509Certificate2 ccc = GetEkEccCert())
+                                using (X509Certificate2 ekEccCert = GetEkEccCert())
                                 {
-                                    if (ccc != null)
+                                    if (ekEccCert != null)
                                     {
                                         Log.Info("Reregistering the device - A valid TPM Endorsement Key (EK) ECC certificate is now available");
                                         forceRegistration = true;
