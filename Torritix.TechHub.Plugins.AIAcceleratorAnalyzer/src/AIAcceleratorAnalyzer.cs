@@ -62,16 +62,16 @@ namespace Torritix.TechHub.Plugins
 
                 foreach ((var timestamp, var physicalId, var elapsedTime, var interval) in ordered)
                 {
-                    if (!previousElapsedTimeMap.TryGetValue(physicalId, out var values1))
+                    if (!previousElapsedTimeMap.TryGetValue(physicalId, out var physicalIdState))
                     {
-                        values1 = previousElapsedTimeMap[physicalId] = (0, 0);
+                        physicalIdState = previousElapsedTimeMap[physicalId] = (0, 0);
                     }
 
                     // A percentage for the previous timestamp is emitted only once the timestamp
                     // changes, so every physical engine sharing that timestamp has added its delta
                     // first. The physicalId must also have at least two earlier readings, so the
                     // first reading of a counter yields no usage.
-                    if (values1.count > 1 && previousTimestamp != timestamp && previousElapsedTime >= 0 && previousInterval > 0)
+                    if (physicalIdState.count > 1 && previousTimestamp != timestamp && previousElapsedTime >= 0 && previousInterval > 0)
                     {
                         // A sum greater than the interval is not recorded, but the accumulator is
                         // still reset, so that timestamp has no value.
@@ -89,18 +89,18 @@ namespace Torritix.TechHub.Plugins
 
                     // The first reading of a physicalId only sets its baseline. The accumulator
                     // gains deltas from the second reading onward.
-                    if (values1.count != 0)
+                    if (physicalIdState.count != 0)
                     {
-                        var delta = elapsedTime - values1.previousElapsedTime;
+                        var delta = elapsedTime - physicalIdState.previousElapsedTime;
                         // Deltas are clamped at zero, so a cumulative counter that drops back
                         // (e.g. 5.0 then 1.2) adds nothing instead of a negative amount.
                         previousElapsedTime += Math.Max(delta, 0);
                     }
 
-                    values1.previousElapsedTime = elapsedTime;
-                    values1.count++;
+                    physicalIdState.previousElapsedTime = elapsedTime;
+                    physicalIdState.count++;
 
-                    previousElapsedTimeMap[physicalId] = values1;
+                    previousElapsedTimeMap[physicalId] = physicalIdState;
                 }
 
                 // This flushes the last timestamp, which the loop never emits because no later
@@ -116,7 +116,7 @@ namespace Torritix.TechHub.Plugins
                     // points to the device's combined set.
                     if (acceleratorUtilizations.Sum(x => x.Value) != 0)
                     {
-                        Dictionary<DateTimeOffset, float> acceleratorCombinedUtilizations = combinedAccelerators.TryGetValue((deviceInstanceId, engineId), out var values2) ? values2 : [];
+                        Dictionary<DateTimeOffset, float> acceleratorCombinedUtilizations = combinedAccelerators.TryGetValue((deviceInstanceId, engineId), out var existingUtilizations) ? existingUtilizations : [];
                         foreach (var entry in acceleratorUtilizations)
                         {
                             // Utilization from several processes at the same timestamp is summed
