@@ -71,9 +71,9 @@ namespace Torritix.TechHub.Plugins
                     _rj45ConnectivityEventListener = _sns.GetEventListener(new ISystemNotificationSupport.EventReceiveCallback<Rj45ConnectivityEvent>(OnConnectivityEvent));
                     _rj45ConnectivityEventListener.RunAsync();
                 }
-                catch (Exception d)
+                catch (Exception e)
                 {
-                    _log.Error($"{nameof(Rj45ConnectivityCollector)}: failed to register {typeof(Rj45ConnectivityEvent)}").Debug(d);
+                    _log.Error($"{nameof(Rj45ConnectivityCollector)}: failed to register {typeof(Rj45ConnectivityEvent)}").Debug(e);
                 }
 
                 // base.OnStart runs even if registration failed, so the plugin still starts but
@@ -90,9 +90,9 @@ namespace Torritix.TechHub.Plugins
                 {
                     _rj45ConnectivityEventListener!.Dispose();
                 }
-                catch (Exception d)
+                catch (Exception e)
                 {
-                    _log.Error($"{nameof(Rj45ConnectivityCollector)}: failed to deregister {nameof(Rj45ConnectivityEvent)}").Debug(d);
+                    _log.Error($"{nameof(Rj45ConnectivityCollector)}: failed to deregister {nameof(Rj45ConnectivityEvent)}").Debug(e);
                 }
 
                 base.OnStop();
@@ -225,13 +225,13 @@ namespace Torritix.TechHub.Plugins
                 {
                     // The records are copied before Clear so that each one is reported exactly
                     // once. An empty queue returns an empty list.
-                    var reps = _cachedEvents.Select(i =>
+                    var collectedEvents = _cachedEvents.Select(i =>
                     {
                         return new CollectionDatatypeItem<Rj45ConnectivityChangeEvent>(i.Item1, _itemId, i.Item2);
                     }).ToList();
                     _cachedEvents.Clear();
 
-                    return reps;
+                    return collectedEvents;
                 }
             }
         }
