@@ -50,7 +50,7 @@ public class SmiAnalyzer : BaseAnalyzerPlugin
 
 	[AnalysisMethod]
 	private List<AnalysisDatatypeItem<SmiDurationAnalysis>> AnalyzeSmiOccurrences(ItemId itemId, DateTimeOffset fromTime,
-		DateTimeOffset toTime, SmiOccurrencDependencies dependencies, CancellationToken ct)
+		DateTimeOffset toTime, SmiOccurrenceDependencies dependencies, CancellationToken ct)
 	{
 		// An empty input is an error rather than an empty result, so the caller can tell missing
 		// data apart from a device with no occurrences.
@@ -100,8 +100,7 @@ public class SmiAnalyzer : BaseAnalyzerPlugin
 		// of 1.5 ms.
 		Duration MillisecondsToDuration(double milliseconds)
 		{
-			var ts = TimeSpan.FromMilliseconds(milliseconds);
-			return Duration.FromTimeSpan(ts);
+			return Duration.FromTimeSpan(TimeSpan.FromMilliseconds(milliseconds));
 		}
 
 		if (itemId.IsSpecific)
@@ -110,14 +109,14 @@ public class SmiAnalyzer : BaseAnalyzerPlugin
 			{
 				// Groups are keyed by device, interrupt key and trigger, so this picks every group
 				// belonging to the requested device and reports statistics for each of them.
-				var relevantPair = groups.Where(x => x.FirstOrDefault() is { } first && Equals(first.ItemId, itemId)).ToList();
-				if (relevantPair is not { } || !relevantPair.Any())
+				var relevantGroups = groups.Where(x => x.FirstOrDefault() is { } first && Equals(first.ItemId, itemId)).ToList();
+				if (relevantGroups is not { } || !relevantGroups.Any())
 				{
 					/* No value to this device */
 					return Enumerable.Empty<AnalysisDatatypeItem<SmiDurationAnalysis>>().ToList();
 				}
 
-				return relevantPair.Select(g => new AnalysisDatatypeItem<SmiDurationAnalysis>(GetStatistics(g), g.First().ItemId, DateTimeOffset.UtcNow)).ToList();
+				return relevantGroups.Select(g => new AnalysisDatatypeItem<SmiDurationAnalysis>(GetStatistics(g), g.First().ItemId, DateTimeOffset.UtcNow)).ToList();
 			}
 			catch (Exception e)
 			{
@@ -157,7 +156,7 @@ public class SmiAnalyzer : BaseAnalyzerPlugin
 	/// The analysis framework supplies the occurrence samples through this record.
 	/// </summary>
 	[AnalysisDependencies]
-	private record SmiOccurrencDependencies(IEnumerable<CollectionSample<SmiOccurrence>> Occurrences);
+	private record SmiOccurrenceDependencies(IEnumerable<CollectionSample<SmiOccurrence>> Occurrences);
 
 	// ReSharper disable InconsistentNaming
 	private record SmiGrouping(int Key, SmiTrigger Trigger);
