@@ -77,19 +77,19 @@ namespace Torritix.TechHub.Plugins
 
         #region Private Methods
         ///
-        /// Using plnvoke and the Netapi32 to get the network shares
+        /// Using P/Invoke and the Netapi32 to get the network shares
         /// 
         private static List<ShareInfo2> FetchNetworkSharesInfo(string serverName)
         {
-            List<ShareInfo2> shareInfo_2_s = new List<ShareInfo2>();
+            List<ShareInfo2> shares = new List<ShareInfo2>();
             int read, total;
-            var res = 0;
+            var resumeHandle = 0;
 
             var ptr = IntPtr.Zero;
 
             // The return code is ignored; only the read count decides whether entries are copied.
             // The max length of -1 asks for all entries in one buffer.
-            NetShareEnum(serverName, 2, out ptr, -1, out read, out total, ref res);
+            NetShareEnum(serverName, 2, out ptr, -1, out read, out total, ref resumeHandle);
 
             if (read > 0)
             {
@@ -100,7 +100,7 @@ namespace Torritix.TechHub.Plugins
                 for (var i = 0; i < read; i++)
                 {
                     var newIntPtr = new IntPtr(ptrOffset);
-                    shareInfo_2_s.Add((ShareInfo2)Marshal.PtrToStructure(newIntPtr, typeof(ShareInfo2))!);
+                    shares.Add((ShareInfo2)Marshal.PtrToStructure(newIntPtr, typeof(ShareInfo2))!);
                     ptrOffset = ptrOffset + structSize;
                 }
             }
@@ -108,7 +108,7 @@ namespace Torritix.TechHub.Plugins
             // The buffer is released after every entry has been copied into managed structures, so
             // the list no longer depends on it.
             NetApiBufferFree(ptr);
-            return shareInfo_2_s;
+            return shares;
         }
         #endregion
     }

@@ -418,9 +418,9 @@ public class OperatingSystemInfoRetriever : DebugExProperty, IOperatingSystemInf
     /// </summary>
     private static bool? IsWindowsFirewallEnabled()
     {
-        var typeDataType = Type.GetTypeFromProgID(NetworkFirewallManagerProgID, false);
-        var typeInstance = (INetFwMgr?)Activator.CreateInstance(typeDataType);
-        return typeInstance?.LocalPolicy?.CurrentProfile?.FirewallEnabled;
+        var firewallManagerType = Type.GetTypeFromProgID(NetworkFirewallManagerProgID, false);
+        var firewallManager = (INetFwMgr?)Activator.CreateInstance(firewallManagerType);
+        return firewallManager?.LocalPolicy?.CurrentProfile?.FirewallEnabled;
     }
 
     private static string GetOperatingSystemEdition()

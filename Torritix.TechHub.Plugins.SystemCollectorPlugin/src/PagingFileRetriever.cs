@@ -50,7 +50,7 @@ namespace Torritix.TechHub.Plugins
                 }
 
                 uint currentUsageOverall = 0;
-                uint allocatedBaseSizeOveraLL = 0;
+                uint allocatedBaseSizeOverall = 0;
                 // Room for one entry per paging file plus the total entry that is always appended
                 // last.
                 var dataList = new List<PagingFileInfoEx>(results.Count + 1);
@@ -86,7 +86,7 @@ namespace Torritix.TechHub.Plugins
                     dataList.Add(pagingFileInfoEntry);
 
                     currentUsageOverall += currentUsage;
-                    allocatedBaseSizeOveraLL += allocatedBaseSize;
+                    allocatedBaseSizeOverall += allocatedBaseSize;
                 }
 
                 // The total is added even when the query returns no paging files; then both sums
@@ -98,8 +98,8 @@ namespace Torritix.TechHub.Plugins
 
                     Data = new PagingFileInfo
                     {
-                        UsagePercentage = 100.0f * currentUsageOverall / allocatedBaseSizeOveraLL,
-                        AllocatedBaseSizeInMegabytes = allocatedBaseSizeOveraLL,
+                        UsagePercentage = 100.0f * currentUsageOverall / allocatedBaseSizeOverall,
+                        AllocatedBaseSizeInMegabytes = allocatedBaseSizeOverall,
                         Description = "PageFile_Total",
                         Capability = { "Software" },
                     }

@@ -261,7 +261,7 @@ namespace Torritix.TechHub.Plugins
 
             // Equality on ItemId selects the match; duplicates with the same id are all returned.
             List<CollectionDatatypeItem<NetworkShareInfo>> specificList = networkShareInfoExList
-                .Where(networShare => itemId == networShare.ItemId)
+                .Where(networkShare => itemId == networkShare.ItemId)
                 .Select(networkShare =>
                     new CollectionDatatypeItem<NetworkShareInfo>(
                         networkShare.Data,

@@ -15,7 +15,7 @@ namespace Torritix.TechHub.Plugins
         /// Prefixes are matched by StartsWith in list order, ignoring case, so the first matching
         /// entry wins.
         /// </summary>
-        private static readonly List<(string InitialName, string Prefix)> _manufacturerIntialNameToPrefix = new List<(string, string)>
+        private static readonly List<(string InitialName, string Prefix)> _manufacturerInitialNameToPrefix = new List<(string, string)>
         {
             ("Acer", "ACE"),
             ("ASUS", "ASU"),
@@ -83,7 +83,7 @@ namespace Torritix.TechHub.Plugins
         {
             // For an unlisted manufacturer the default tuple has a null Prefix, which falls back
             // to "MSC". A null manufacturer would throw here.
-            return _manufacturerIntialNameToPrefix.FirstOrDefault(item => manufacturer.StartsWith(item.InitialName, StringComparison.OrdinalIgnoreCase)).Prefix ?? "MSC";
+            return _manufacturerInitialNameToPrefix.FirstOrDefault(item => manufacturer.StartsWith(item.InitialName, StringComparison.OrdinalIgnoreCase)).Prefix ?? "MSC";
         }
 
         /// <summary>

@@ -53,12 +53,12 @@ namespace Torritix.TechHub.Plugins
 		/// Initializes a new instance of the SystemInformationRetriever class. Supporting method
 		/// </summary>
 		/// <param name="log"> The log.</param>
-		/// <param name="retr"> BIOS Data</param>
+		/// <param name="biosDataRetriever"> BIOS Data</param>
 		/// <param name="timerResolutionRetriever"> For getting timer resolution</param>
-		public SystemInformationRetriever(IDtpLog log, ISystemInformationBiosDataRetriever retr, ITimerResolutionRetriever timerResolutionRetriever)
+		public SystemInformationRetriever(IDtpLog log, ISystemInformationBiosDataRetriever biosDataRetriever, ITimerResolutionRetriever timerResolutionRetriever)
 		{
 			_log = log;
-			_smBiosData = retr;
+			_smBiosData = biosDataRetriever;
 			_timerResolutionRetriever = timerResolutionRetriever;
 		}
 

@@ -53,7 +53,7 @@ namespace Torritix.TechHub.Plugins
             return $"{ppId.Substring(0, 2)}{productName}{ppId.Substring(2, 5)}{ppId.Substring(7, 3)}{ppId.Substring(10, 4)}{version}";
         }
 
-        private void PopulateSystembordInfo(SystemboardInfo info)
+        private void PopulateSystemboardInfo(SystemboardInfo info)
         {
             bool IsUEFISecureBootEnabled = false;
             string BootMode = "Legacy";
@@ -139,7 +139,7 @@ namespace Torritix.TechHub.Plugins
             catch (Exception e)
             {
                 _log.Error("Failure during the collection of Operating System information.")
-                    .Debug($"{nameof(PopulateSystembordInfo)}: An exception occurred : {e}");
+                    .Debug($"{nameof(PopulateSystemboardInfo)}: An exception occurred : {e}");
             }
         }
 
@@ -155,7 +155,7 @@ namespace Torritix.TechHub.Plugins
                 InstanceId = "SystemBoard",
                 Data = new SystemboardInfo()
             };
-            PopulateSystembordInfo(systemboardData.Data);
+            PopulateSystemboardInfo(systemboardData.Data);
             return systemboardData;
         }
 

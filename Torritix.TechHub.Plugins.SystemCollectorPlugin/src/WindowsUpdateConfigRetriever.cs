@@ -55,14 +55,14 @@ namespace Torritix.TechHub.Plugins
                 var asc = (AutomaticUpdates)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("BFE18E9C-6D87-4450-B37C-E02F0B373803")));
                 // LastSearchSuccessDate comes back as an object; a non-DateTime value leaves the
                 // date null.
-                var t = asc.Results.LastSearchSuccessDate;
+                var lastSearchSuccessDate = asc.Results.LastSearchSuccessDate;
                 
-                if (t is DateTime)
+                if (lastSearchSuccessDate is DateTime)
                 {
-                    var t1 = (DateTime)t;
+                    var searchDate = (DateTime)lastSearchSuccessDate;
                     // The ticks are re-tagged as UTC without shifting them, so ToUniversalTime
                     // later leaves the value unchanged.
-                    windowsUpdateMostRecentCheckDateTime = new DateTime(t1.Ticks, DateTimeKind.Utc);
+                    windowsUpdateMostRecentCheckDateTime = new DateTime(searchDate.Ticks, DateTimeKind.Utc);
                     // A date whose file time is 0 (1601-01-01 UTC) is treated as "never searched"
                     // and becomes null.
                     windowsUpdateMostRecentCheckDateTime =
