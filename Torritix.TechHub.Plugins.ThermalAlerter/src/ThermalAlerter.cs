@@ -48,14 +48,14 @@ namespace Torritix.TechHub.Plugins
 
             // Newest battery session that carries data; older sessions are ignored even if they
             // would exceed the threshold.
-            var CurentBatterySession =
+            var currentBatterySession =
                 dependencies
                     .BatterySessionAnalysis
                     .OrderByDescending(x => x.Timestamp)
                     .FirstOrDefault(x => x.Data != null);
             // Picks the newest sample measured at the SOC location. A sample with null Data is
             // skipped.
-            var ThermalData =
+            var thermalData =
                 dependencies
                     .ThermalAnalysis
                     .OrderByDescending(x => x.Timestamp)
@@ -63,30 +63,30 @@ namespace Torritix.TechHub.Plugins
 
             // With no usable session or SOC reading there is nothing to compare, so an empty list
             // is returned rather than an exception.
-            if (CurentBatterySession == null || ThermalData == null)
+            if (currentBatterySession == null || thermalData == null)
                 return new List<AlertDatatypeItem<Alert.CpuHighTemperatureAlert>>();
             // The share above 90 °C is the 90–100 band plus the above-100 band, e.g. 12.5 + 3.0 =
             // 15.5. A missing band counts as 0.
-            var SensorSum = (ThermalData.Data?.TemperatureInCelsius90To100Percentage ?? 0f)
-                     + (ThermalData.Data?.TemperatureInCelsiusGt100Percentage ?? 0f);
+            var temperatureAbove90Percentage = (thermalData.Data?.TemperatureInCelsius90To100Percentage ?? 0f)
+                     + (thermalData.Data?.TemperatureInCelsiusGt100Percentage ?? 0f);
 
             // Non-short-circuit & evaluates both comparisons; both are plain reads, so the result
             // equals &&. Both thresholds are strict: a device exactly at either threshold raises
             // no alert.
-            if (CurentBatterySession.Data.HoursOn > parameters.HoursOnThreshold &
-                SensorSum > parameters.TemperatureAbove90CelsiusDegreesPctThreshold)
+            if (currentBatterySession.Data.HoursOn > parameters.HoursOnThreshold &
+                temperatureAbove90Percentage > parameters.TemperatureAbove90CelsiusDegreesPctThreshold)
                 return new List<AlertDatatypeItem<Alert.CpuHighTemperatureAlert>>
 {
                     new(
                         new Alert.CpuHighTemperatureAlert
                         {
-                            HoursOn = CurentBatterySession.Data.HoursOn,
+                            HoursOn = currentBatterySession.Data.HoursOn,
                             AlertThresholdHoursOn = parameters.HoursOnThreshold,
-                            TemperatureInCelsiusGreaterThan90Percentage = SensorSum,
+                            TemperatureInCelsiusGreaterThan90Percentage = temperatureAbove90Percentage,
                             AlertThresholdTemperatureInCelsiusGreaterThan90Percentage =
                                 parameters.TemperatureAbove90CelsiusDegreesPctThreshold,
                         },
-                        ThermalData.ItemId,
+                        thermalData.ItemId,
                         DateTimeOffset.UtcNow)
                 };
 
