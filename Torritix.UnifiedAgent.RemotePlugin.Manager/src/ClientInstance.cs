@@ -177,7 +177,7 @@ namespace Torritix.UnifiedAgent.RemotePlugin.Manager
             long retryCount = 0;
             // Up to 20 attempts, 100 ms apart, so about 2 s of waiting before the registration is
             // denied. Cancellation also ends the loop and leads to the same denial.
-            while (retryCount < _MaxRretryRegistrationCount)
+            while (retryCount < _MaxRetryRegistrationCount)
             {
                 if (token.IsCancellationRequested) break;
 
@@ -292,7 +292,7 @@ namespace Torritix.UnifiedAgent.RemotePlugin.Manager
         }
 
         private readonly TimeSpan _RetryRegistrationDelay = TimeSpan.FromMilliseconds(100);
-        private readonly int _MaxRretryRegistrationCount = 20;
+        private readonly int _MaxRetryRegistrationCount = 20;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private readonly object _DisposeDisconnectLock = new();
         public bool IsDisposed { get; private set; }

@@ -38,7 +38,7 @@ namespace Torritix.UnifiedAgent.RemotePlugin.Manager
         private readonly RPC.Transport.Interfaces.IServerTransportStreamController _UnelevatedStreamProvider;
         private readonly CertificateStoreSettings _CertificateStoreSettings;
         private readonly IRPMRegistrations _RPMRegistrations;
-        private readonly IPeerConnectionManager _PeerConnectionMngr;
+        private readonly IPeerConnectionManager _PeerConnectionManager;
         private readonly AgentDeets _AgentDeets;
 
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -68,7 +68,7 @@ namespace Torritix.UnifiedAgent.RemotePlugin.Manager
             _UnelevatedStreamProvider = transportFactories.CreateRPMMServerStreamProvider(false);
             _UnelevatedStreamProvider.NewConnectionEvent += OnClientConnected;
             _Logger = logger;
-            _PeerConnectionMngr = peerConnectionManager;
+            _PeerConnectionManager = peerConnectionManager;
             _CertificateStoreSettings = new CertificateStoreSettings(certificateStoreName, StoreType.WindowsCertificateStore, OpenFlags.ReadOnly);
             _RPMRegistrations = rpmRegistrations;
             // If agentDeets is null, _AgentDeets stays null. Version checks and own-agent lookups
@@ -77,9 +77,9 @@ namespace Torritix.UnifiedAgent.RemotePlugin.Manager
             {
                 _AgentDeets = agentDeets;
             }
-            _PeerConnectionMngr.PeerConnectedEvent += OnPeerConnected;
-            _PeerConnectionMngr.PeerDisconnectedEvent += OnPeerDisconnected;
-            _PeerConnectionMngr.PeerConnectFailedEvent += OnPeerConnectFailed;
+            _PeerConnectionManager.PeerConnectedEvent += OnPeerConnected;
+            _PeerConnectionManager.PeerDisconnectedEvent += OnPeerDisconnected;
+            _PeerConnectionManager.PeerConnectFailedEvent += OnPeerConnectFailed;
         }
 
         /// <summary>
@@ -116,7 +116,7 @@ namespace Torritix.UnifiedAgent.RemotePlugin.Manager
 
                             // This continuation is not awaited. Failures while closing are only
                             // logged.
-                            Task.Delay(2500).ContinueWith(antescedent =>
+                            Task.Delay(2500).ContinueWith(antecedent =>
                             {
                                 _Logger.Info("Start : Closing named events ... ");
                                 try
@@ -421,14 +421,13 @@ namespace Torritix.UnifiedAgent.RemotePlugin.Manager
         /// </summary>
         private Task PublishPluginsToClientAsync(ClientInstance client)
         {
-            var localClient = client;
             return Task.Run(() =>
             {
                 if (_publishedPlugins.Count > 0)
                 {
                     foreach (PublishedPluginInfo pi in _publishedPlugins)
                     {
-                        localClient.OnPluginPublished(pi);
+                        client.OnPluginPublished(pi);
                     }
                 }
             });
@@ -440,8 +439,6 @@ namespace Torritix.UnifiedAgent.RemotePlugin.Manager
         /// </summary>
         private Task RaisePluginPublishedEventsAsync(ClientInstance sourceInstance, PublishedPluginInfo pluginInfo)
         {
-            var localSourceInstance = sourceInstance;
-            var localPluginInfo = pluginInfo;
             return Task.Run(() =>
             {
                 // Firstly -- raise the event for local subscribers.
@@ -453,7 +450,7 @@ namespace Torritix.UnifiedAgent.RemotePlugin.Manager
                     {
                         try
                         {
-                            handler(this, localPluginInfo);
+                            handler(this, pluginInfo);
                         }
                         catch (Exception ex)
                         {
@@ -465,9 +462,9 @@ namespace Torritix.UnifiedAgent.RemotePlugin.Manager
                 // Raising events among other remote hosted clients
                 foreach (ClientInstance c in _clients)
                 {
-                    if (c != localSourceInstance && c.IsRegistered)
+                    if (c != sourceInstance && c.IsRegistered)
                     {
-                        c.OnPluginPublished(localPluginInfo);
+                        c.OnPluginPublished(pluginInfo);
                     }
                 }
             });
@@ -766,7 +763,7 @@ namespace Torritix.UnifiedAgent.RemotePlugin.Manager
 
                 _publishedPlugins = _publishedPlugins.Add(pluginInfo);
             }
-            _PeerConnectionMngr.PublishPlugin(pluginInfo, plugin); // Let peers know we published this plugin.
+            _PeerConnectionManager.PublishPlugin(pluginInfo, plugin); // Let peers know we published this plugin.
 
             // Publish the plugin to all the other registered peers.
             var task = Task.Run(() =>
@@ -809,17 +806,17 @@ namespace Torritix.UnifiedAgent.RemotePlugin.Manager
 
             // The peer manager's result is cast to Task<object>. If it returns another task type,
             // the cast throws InvalidCastException.
-            return await (Task<object>)_PeerConnectionMngr.RetrieveInterfaceAsync(interfaceType, pluginInfo);
+            return await (Task<object>)_PeerConnectionManager.RetrieveInterfaceAsync(interfaceType, pluginInfo);
         }
 
         public bool IsPeerConnected(AgentDeets peerDeets)
         {
-            return _PeerConnectionMngr.IsPeerConnected(peerDeets);
+            return _PeerConnectionManager.IsPeerConnected(peerDeets);
         }
 
         public void RequestConnectToPeer(AgentDeets peerDeets, CancellationToken cancellationToken)
         {
-            _PeerConnectionMngr.RequestConnectToPeer(peerDeets, cancellationToken);
+            _PeerConnectionManager.RequestConnectToPeer(peerDeets, cancellationToken);
         }
 
         private void OnPeerConnected(object sender, AgentDeets peerDeets)
@@ -1040,12 +1037,12 @@ namespace Torritix.UnifiedAgent.RemotePlugin.Manager
                                 _UnelevatedStreamProvider.Dispose();
                             }
 
-                            _PeerConnectionMngr.PeerConnectedEvent -= OnPeerConnected;
-                            _PeerConnectionMngr.PeerDisconnectedEvent -= OnPeerDisconnected;
-                            _PeerConnectionMngr.PeerConnectFailedEvent -= OnPeerConnectFailed;
-                            if (!(_PeerConnectionMngr.IsDisposed))
+                            _PeerConnectionManager.PeerConnectedEvent -= OnPeerConnected;
+                            _PeerConnectionManager.PeerDisconnectedEvent -= OnPeerDisconnected;
+                            _PeerConnectionManager.PeerConnectFailedEvent -= OnPeerConnectFailed;
+                            if (!(_PeerConnectionManager.IsDisposed))
                             {
-                                _PeerConnectionMngr.Dispose();
+                                _PeerConnectionManager.Dispose();
                             }
 
                             // Clients are taken out under the lock but disposed after it is
