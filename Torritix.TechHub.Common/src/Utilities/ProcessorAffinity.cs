@@ -78,7 +78,7 @@ public class ProcessorAffinity : IProcessorAffinity
     {
         lock (_staticSync)
         {
-            return _allProcessorAffinities ??= _GetAllProcessorAffinities(log);
+            return _allProcessorAffinities ??= ReadAllProcessorAffinities(log);
         }
     }
 
@@ -86,7 +86,7 @@ public class ProcessorAffinity : IProcessorAffinity
     /// Visits each processor group and each of its 64 mask bits, pins a worker thread to that
     /// processor and reads CPUID there, since CPUID reports data for whichever processor runs it.
     /// </summary>
-    private static List<IProcessorAffinity> _GetAllProcessorAffinities(IDtpLog log)
+    private static List<IProcessorAffinity> ReadAllProcessorAffinities(IDtpLog log)
     {
         List<IProcessorAffinity> result = null;
         ushort processorGroupNum = GetActiveProcessorGroupCount();

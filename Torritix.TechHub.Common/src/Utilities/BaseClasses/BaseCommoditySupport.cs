@@ -655,8 +655,8 @@ public abstract class BaseCommoditySupport : ICommoditySupport
             }
             catch (Exception e)
             {
-                var t = _actualType.Name + ": Error building metadata and routing information: " + e.Message;
-                _log?.Error(t);
+                var errorMessage = _actualType.Name + ": Error building metadata and routing information: " + e.Message;
+                _log?.Error(errorMessage);
             }
         }
 
@@ -716,8 +716,8 @@ public abstract class BaseCommoditySupport : ICommoditySupport
             }
             catch (Exception e)
             {
-                var t = _actualType.Name + ": Error building metadata and routing information: " + e.Message;
-                _log?.Error(t);
+                var errorMessage = _actualType.Name + ": Error building metadata and routing information: " + e.Message;
+                _log?.Error(errorMessage);
             }
         }
     }
@@ -767,8 +767,8 @@ public abstract class BaseCommoditySupport : ICommoditySupport
             }
             catch (Exception e)
             {
-                var t = _actualType.Name + ": Error building metadata and routing information: " + e.Message;
-                _log?.Error(t);
+                var errorMessage = _actualType.Name + ": Error building metadata and routing information: " + e.Message;
+                _log?.Error(errorMessage);
             }
         }
     }
