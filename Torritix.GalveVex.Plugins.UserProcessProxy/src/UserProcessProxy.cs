@@ -251,14 +251,14 @@ namespace Torritix.TechHub.Plugins.UserProcessProxy
             // Name, version and description come from the attribute, so a missing attribute fails
             // construction.
             var attr = (GetType().GetCustomAttributes(false)?.FirstOrDefault(attr => (attr as PluginAttribute) != null));
-            PluginAttribute? aPluginAttribute = attr as PluginAttribute ?? throw new DtpException("PluginAttribute is not applied to class");
+            PluginAttribute? pluginAttribute = attr as PluginAttribute ?? throw new DtpException("PluginAttribute is not applied to class");
 
             _pluginInfo = new AgentPluginInfo()
             {
-                PluginName        = aPluginAttribute.Name,
+                PluginName        = pluginAttribute.Name,
                 PluginGuid        = PluginInformation.Instrumentation.UserProcessProxy.Guid,
-                PluginVersion     = aPluginAttribute.Version,
-                PluginDescription = aPluginAttribute.Description,
+                PluginVersion     = pluginAttribute.Version,
+                PluginDescription = pluginAttribute.Description,
                 PluginEnabled     = true,
                 PluginApiVersion  = "3.5.13.8973"
             };
