@@ -326,7 +326,7 @@ public sealed class CpuStaticInfoRetriever:DebugExProperty, ICpuStaticInfoRetrie
 
         // "i#-" where # is the core-class number is listed in the patterns.
         var matchedPattern = new List<string>() { "i3-", "i5-", "i7-", "i9-" }
-            .FirstOrDefault(bm => modelName.Contains(bm, strCmpType));
+            .FirstOrDefault(pattern => modelName.Contains(pattern, strCmpType));
         if (matchedPattern == null)
         {
             _log.Debug($"core generation decoding is invalid for non-core processors: {modelName}");
@@ -337,7 +337,7 @@ public sealed class CpuStaticInfoRetriever:DebugExProperty, ICpuStaticInfoRetrie
         {
             "i3-N", // i.e. Intel N Series processors like N150, N200, N250, N300, N305, N355
         };
-        if (invalidCorePatterns.Any(ex => modelName.Contains(ex, strCmpType)))
+        if (invalidCorePatterns.Any(pattern => modelName.Contains(pattern, strCmpType)))
         {
             _log.Debug($"core generation decoding is invalid for special core processoers: {modelName}");
             return default;
@@ -452,9 +452,9 @@ public sealed class CpuStaticInfoRetriever:DebugExProperty, ICpuStaticInfoRetrie
         public TResult? GetValue<TResult>(string strKey, string name)
         {
             using RegistryKey? objKey = RegistryHelper.OpenRegistryKeyFromFullName(strKey);
-            object? str = objKey!.GetValue(name);
+            object? value = objKey!.GetValue(name);
             // A value of another type or a missing value returns default instead of throwing.
-            return ((str is TResult result)) ? result : default;
+            return ((value is TResult result)) ? result : default;
         }
     }
 }
