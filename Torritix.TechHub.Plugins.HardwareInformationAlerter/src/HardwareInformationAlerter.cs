@@ -42,7 +42,7 @@ namespace Torritix.TechHub.Plugins
         /// alert time is when the check runs, not the sample's timestamp.
         /// </summary>
         [AlertMethod]
-        private List<AlertDatatypeItem<BluetoothMacChangeAlert>> BluetoothMacChangeAlerter(ItemId i, BluetoothMacChangeAlertParameters parameters, BluetoothMacChangeDependencies dependencies, CancellationToken ct)
+        private List<AlertDatatypeItem<BluetoothMacChangeAlert>> BluetoothMacChangeAlerter(ItemId itemId, BluetoothMacChangeAlertParameters parameters, BluetoothMacChangeDependencies dependencies, CancellationToken ct)
         {
             // An empty set throws instead of returning no alerts. This keeps "no data" apart from
             // "no change".
@@ -54,7 +54,7 @@ namespace Torritix.TechHub.Plugins
             // Samples are grouped per item, so each device's address history is compared only with
             // its own earlier readings and never with another device's.
             return GroupSamplesByItemId(dependencies.BluetoothStaticInfo.ToList())
-                                                .SelectMany(sample =>
+                                                .SelectMany(itemSamples =>
                                                 {
                                                     // Samples are sorted by timestamp so that each pair
                                                     // compares a reading with the one taken just before
@@ -62,7 +62,7 @@ namespace Torritix.TechHub.Plugins
                                                     // indexes 2 (A to B) and 3 (B to A). Every change
                                                     // raises its own alert, including a change back to
                                                     // an earlier value.
-                                                    var orderedSample = sample.Value.OrderBy(x => x.Timestamp).Select(x => x.Data.MacAddress).ToArray();
+                                                    var orderedSample = itemSamples.Value.OrderBy(x => x.Timestamp).Select(x => x.Data.MacAddress).ToArray();
 
                                                     // Enumerable.Range throws on a negative count, so
                                                     // this relies on each group holding at least one
@@ -77,7 +77,7 @@ namespace Torritix.TechHub.Plugins
                                                                             PreviousMacAddress = orderedSample[index - 1],
                                                                             CurrentMacAddress = orderedSample[index],
                                                                         },
-                                                                        sample.Key,
+                                                                        itemSamples.Key,
                                                                         DateTimeOffset.UtcNow
                                                                      ));
                                                 })
