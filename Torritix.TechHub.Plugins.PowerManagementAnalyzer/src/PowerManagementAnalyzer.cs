@@ -35,7 +35,7 @@ namespace Torritix.TechHub.Plugins
         /// <summary>
         /// Analyzes battery session data.
         /// </summary>
-        /// <param name="s">The item id for the analysis data</param>
+        /// <param name="itemId">The item id for the analysis data</param>
         /// <param name="fromTime">The start time for the analysis range</param>
         /// <param name="toTime">The end time for the analysis range</param>
         /// <param name="dependencies">The analysis dependencies containing OS boot, OS restart/shutdown, service status, power source and power event data</param>
@@ -44,7 +44,7 @@ namespace Torritix.TechHub.Plugins
         /// <exception cref="InsufficientAnalyticsDependenciesException">Thrown when no service status data is available</exception>
         /// <exception cref="ArgumentNullException">Thrown when required dependencies are null</exception>
         [AnalysisMethod]
-        private List<AnalysisDatatypeItem<BatterySessionAnalysis>> RunBatterySessionAnalysis(ItemId s, DateTimeOffset fromTime, DateTimeOffset toTime, BatterySessionAnalyzerDependencies dependencies, CancellationToken ct)
+        private List<AnalysisDatatypeItem<BatterySessionAnalysis>> RunBatterySessionAnalysis(ItemId itemId, DateTimeOffset fromTime, DateTimeOffset toTime, BatterySessionAnalyzerDependencies dependencies, CancellationToken ct)
         {
             // Every dependency stream is enumerated later, so a missing one is rejected up front
             // rather than failing partway through sample conversion.
@@ -150,7 +150,7 @@ namespace Torritix.TechHub.Plugins
         /// <summary>
         /// Analyzes lid state change data.
         /// </summary>
-        /// <param name="s">The item id for the analysis data</param>
+        /// <param name="itemId">The item id for the analysis data</param>
         /// <param name="fromTime">The start time for the analysis range</param>
         /// <param name="toTime">The end time for the analysis range</param>
         /// <param name="dependencies">The analysis dependencies containing lid data</param>
@@ -159,7 +159,7 @@ namespace Torritix.TechHub.Plugins
         /// <exception cref="InsufficientAnalyticsDependenciesException">Thrown when no lid state data is available</exception>
         /// <exception cref="ArgumentNullException">Thrown when required dependencies are null</exception>
         [AnalysisMethod]
-        private List<AnalysisDatatypeItem<LidStateAnalysis>> RunLidStateAnalysis(ItemId s, DateTimeOffset fromTime, DateTimeOffset toTime, LidStateAnalyzerDependencies dependencies, CancellationToken ct)
+        private List<AnalysisDatatypeItem<LidStateAnalysis>> RunLidStateAnalysis(ItemId itemId, DateTimeOffset fromTime, DateTimeOffset toTime, LidStateAnalyzerDependencies dependencies, CancellationToken ct)
         {
             // Lid analysis needs boot, shutdown and service data as well as lid data, so each of
             // them must be present even if empty.
@@ -192,16 +192,16 @@ namespace Torritix.TechHub.Plugins
                 // The default collection interval of the service status type is the fallback
                 // spacing when a heartbeat carries no interval of its own.
                 var telemetryInterval = new ServiceStatus().Metadata.DefaultCollectionInterval;
-                (StateTimeEstimationHelper.StateContext OpenContext, StateTimeEstimationHelper.StateContext CloseContext, StateTimeEstimationHelper.StateContext? TeleContext) =
+                (StateTimeEstimationHelper.StateContext openContext, StateTimeEstimationHelper.StateContext closeContext, StateTimeEstimationHelper.StateContext? teleContext) =
                     StateTimeEstimationHelper.Estimate(fromTime, toTime, samples, telemetryInterval, x => _log.Trace(x));
 
                 // Transitions from both contexts are added, so every open and every close counts
                 // as one lid transition.
                 var analysis = new LidStateAnalysis()
                 {
-                    LidTransitions = OpenContext.TransitionCount + CloseContext.TransitionCount,
-                    LidHoursOpen = (float)OpenContext.Sessions.Sum(dy => dy.EstimatedLength.TotalHours),
-                    LidHoursClosed = (float)CloseContext.Sessions.Sum(ea => ea.EstimatedLength.TotalHours),
+                    LidTransitions = openContext.TransitionCount + closeContext.TransitionCount,
+                    LidHoursOpen = (float)openContext.Sessions.Sum(s => s.EstimatedLength.TotalHours),
+                    LidHoursClosed = (float)closeContext.Sessions.Sum(s => s.EstimatedLength.TotalHours),
                 };
                 results.Add(new AnalysisDatatypeItem<LidStateAnalysis>(analysis, new ItemId(typeof(LidStateAnalysis).Name), DateTimeOffset.UtcNow));
             }
@@ -262,7 +262,7 @@ namespace Torritix.TechHub.Plugins
         /// <summary>
         /// Analyzes upload data related to Modern Standby and S5.
         /// </summary>
-        /// <param name="s">The item id for the analysis data</param>
+        /// <param name="itemId">The item id for the analysis data</param>
         /// <param name="fromTime">The start time for the analysis range</param>
         /// <param name="toTime">The end time for the analysis range</param>
         /// <param name="dependencies">The analysis dependencies containing modern standby and OS restart data</param>
@@ -273,7 +273,7 @@ namespace Torritix.TechHub.Plugins
         /// avaliable
         /// </exception>
         [AnalysisMethod]
-        private List<AnalysisDatatypeItem<SuspendAndShutdownAnalysis>> RunSuspendAndShutdownAnalysis(ItemId s, DateTimeOffset fromTime, DateTimeOffset toTime, SuspendAndShutdownAnalyzerDependencies dependencies, CancellationToken ct)
+        private List<AnalysisDatatypeItem<SuspendAndShutdownAnalysis>> RunSuspendAndShutdownAnalysis(ItemId itemId, DateTimeOffset fromTime, DateTimeOffset toTime, SuspendAndShutdownAnalyzerDependencies dependencies, CancellationToken ct)
         {
             // Runs as long as any one of the three sources has data; a null dependency object or
             // null stream counts as having no data.
