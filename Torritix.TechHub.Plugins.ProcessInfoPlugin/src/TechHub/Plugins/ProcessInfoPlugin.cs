@@ -29,7 +29,7 @@ namespace Torritix.TechHub.Plugins
 
         private IProcessInformationRetriever? _retriever = null;
 
-        public ProcessInfoPlugin(IAgent d) : base(LogId)
+        public ProcessInfoPlugin(IAgent agent) : base(LogId)
         {
 
         }
@@ -50,13 +50,13 @@ namespace Torritix.TechHub.Plugins
         }
 
         [Activate(typeof(ProcessInformationSet))]
-        public void ActivateProcessInfo(CancellationToken d)
+        public void ActivateProcessInfo(CancellationToken ct)
         {
             _retriever?.Activate();
         }
 
         [Deactivate(typeof(ProcessInformationSet))]
-        public void DeactivateProcessInfo(CancellationToken d)
+        public void DeactivateProcessInfo(CancellationToken ct)
         {
             _retriever?.Deactivate();
         }

@@ -675,7 +675,7 @@ public class ProcessInformationRetriever : DebugExProperty, IProcessInformationR
 
         // The sampling interval is null on the first call or when the clock moved backwards. Then
         // CPU seconds come out null instead of a negative or huge value.
-        var dvs = _lastSampleTimestamp == DateTime.MinValue || _lastSampleTimestamp >= now
+        var samplingIntervalInSeconds = _lastSampleTimestamp == DateTime.MinValue || _lastSampleTimestamp >= now
             ? null
             : (float?)(now - _lastSampleTimestamp).TotalSeconds;
         _deviceInstanceIds = GetLuidToDeviceInstanceIdMap();
@@ -718,14 +718,14 @@ public class ProcessInformationRetriever : DebugExProperty, IProcessInformationR
             var cpu = cpuValue / procCount / 100f;
             // Multiplying that fraction by the interval in seconds gives CPU time: 0.25 over a 2 s
             // interval is 0.5 s.
-            procInfo.ProcessorTimeInSeconds = cpu * dvs;
+            procInfo.ProcessorTimeInSeconds = cpu * samplingIntervalInSeconds;
 
             procInfo.ElapsedTimeInSeconds = ReadFromCounter("Elapsed Time");
             procInfo.DataBytesPerSec = ReadFromCounter("IO Data Bytes/sec");
             procInfo.PagedPoolBytes = (ulong?)ReadFromCounter("Pool Paged Bytes");
             procInfo.PoolNonpagedBytes = (ulong?)ReadFromCounter("Pool Nonpaged Bytes");
             procInfo.WorkingSetPrivateInBytes = (ulong?)ReadFromCounter("Working Set - Private");
-            procInfo.SamplingIntervalInSeconds = dvs;
+            procInfo.SamplingIntervalInSeconds = samplingIntervalInSeconds;
             procInfo.ServiceName = GetServiceNameHostedBySvchost(procInfo);
 
             lock (_processNetworkCounterData)
