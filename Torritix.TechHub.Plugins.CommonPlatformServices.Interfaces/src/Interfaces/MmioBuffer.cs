@@ -46,8 +46,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces
             {
                 // DataLength must be set before hashing because the header bytes are part of the
                 // hash input. PackageLength keeps the value of the header passed in.
-                byte[] temp = [.. Header.GetBytes(), .. Data.GetBytes()];
-                Digest = [.. sha256.ComputeHash(temp)];
+                byte[] hashInput = [.. Header.GetBytes(), .. Data.GetBytes()];
+                Digest = [.. sha256.ComputeHash(hashInput)];
 
                 // This recomputes the digest, so it also enforces the 256-byte limit.
                 ValidateSelf();
@@ -99,8 +99,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces
                     {
                         using (var sha256 = SHA256.Create())
                         {
-                            byte[] temp = [.. Header.GetBytes(), .. Data.GetBytes()];
-                            Digest = [.. sha256.ComputeHash(temp)];
+                            byte[] hashInput = [.. Header.GetBytes(), .. Data.GetBytes()];
+                            Digest = [.. sha256.ComputeHash(hashInput)];
                         }
                     }
 
@@ -125,8 +125,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces
             // Calculate Digest
             using (var sha256 = SHA256.Create())
             {
-                byte[] temp = [.. Header.GetBytes(), .. Data.GetBytes()];
-                Digest = [.. sha256.ComputeHash(temp)];
+                byte[] hashInput = [.. Header.GetBytes(), .. Data.GetBytes()];
+                Digest = [.. sha256.ComputeHash(hashInput)];
                 ValidateSelf();
             }
         }
@@ -210,8 +210,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces
 
             using (var sha256 = SHA256.Create())
             {
-                byte[] temp = [.. Header.GetBytes(), .. Data.GetBytes()];
-                var digest = sha256.ComputeHash(temp);
+                byte[] hashInput = [.. Header.GetBytes(), .. Data.GetBytes()];
+                var digest = sha256.ComputeHash(hashInput);
 
                 if (!digest.SequenceEqual(Digest))
                 {

@@ -555,15 +555,15 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.NativeLibraryInvoker
                     _log.Trace($"calling {setterFuncName}()");
                     fnSetLogger(loggerDelegate!);
                 }
-                catch (EntryPointNotFoundException ex2)
+                catch (EntryPointNotFoundException ex)
                 {
-                    _log.Error(ex2.Message);
+                    _log.Error(ex.Message);
                     _log.Error(_dllName + " should implement and export C function: " + cFuncSignature);
                     continue;
                 }
-                catch (DllNotFoundException ex3)
+                catch (DllNotFoundException ex)
                 {
-                    _log.Fatal(ex3.Message ?? "");
+                    _log.Fatal(ex.Message ?? "");
                     throw;
                 }
                 catch (Exception ex)

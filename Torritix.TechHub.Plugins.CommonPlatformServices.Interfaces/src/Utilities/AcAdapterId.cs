@@ -44,19 +44,19 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
     /// </summary>
     public class AcAdapterId : BaseEcScenario
     {
-        private readonly EcAcAdapterIdData ac;
+        private readonly EcAcAdapterIdData _data;
         public override EcAcAdapterIdData Data
         {
             get
             {
-                return ac;
+                return _data;
             }
         }
 
         public AcAdapterId(MmioData mmioData) : base("BIOSIQ_EMBEDDED_CONTROLLER_EVENT", "Action", "EcAcAdapterId", "3.4", "EC", BiosIqCategory.Info, BiosIqPriority.High)
         {
             // Parsing happens in the constructor, so a bad buffer fails construction.
-            ac = new EcAcAdapterIdData(mmioData.Data);
+            _data = new EcAcAdapterIdData(mmioData.Data);
         }
     }
 }

@@ -48,18 +48,18 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
     /// </summary>
     public class AcpiWakeupSource : BaseEcScenario
     {
-        private readonly EcAcpiWakeupSourceData ad;
+        private readonly EcAcpiWakeupSourceData _data;
         public override EcAcpiWakeupSourceData Data
         {
             get
             {
-                return ad;
+                return _data;
             }
         }
 
         public AcpiWakeupSource(MmioData mmioData) : base("BIOSIQ_EMBEDDED_CONTROLLER_EVENT", "Action", "EcAcpiWakeupSource", "3.4", "EC", BiosIqCategory.Info, BiosIqPriority.High)
         {
-            ad = new EcAcpiWakeupSourceData(mmioData.Data);
+            _data = new EcAcpiWakeupSourceData(mmioData.Data);
         }
     }
 }

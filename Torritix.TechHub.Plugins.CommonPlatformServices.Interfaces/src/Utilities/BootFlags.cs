@@ -59,19 +59,19 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
     /// </summary>
     public class BootFlags : BaseEcScenario
     {
-        private readonly EcBootFlagsData ae;
+        private readonly EcBootFlagsData _data;
 
         public override EcBootFlagsData Data
         {
             get
             {
-                return ae;
+                return _data;
             }
         }
 
         public BootFlags(MmioData mmioData) : base("BIOSIQ_EMBEDDED_CONTROLLER_EVENT", "Action", "EcBootFlags", "3.4", "EC", BiosIqCategory.Info, BiosIqPriority.High)
         {
-            ae = new EcBootFlagsData(mmioData.Data);
+            _data = new EcBootFlagsData(mmioData.Data);
         }
     }
 }

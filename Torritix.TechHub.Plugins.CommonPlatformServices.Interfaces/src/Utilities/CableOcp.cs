@@ -30,15 +30,15 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
                 using MemoryStream ms = new MemoryStream(data);
                 using BinaryReader br = new BinaryReader(ms);
                 // The order of reads defines the layout; reordering them shifts every later field.
-                BitArray response1 = new BitArray(br.ReadBytes(1));
-                Cable1Support = response1[0];
-                Cable2Support = response1[1];
-                BitArray response2 = new BitArray(br.ReadBytes(1));
-                Cable1CurrentlyDetected = response2[0];
-                Cable2CurrentlyDetected = response2[1];
-                BitArray response3 = new BitArray(br.ReadBytes(1));
-                Cable1PreviouslyDetected = response3[0];
-                Cable2PreviouslyDetected = response3[1];
+                BitArray supportBits = new BitArray(br.ReadBytes(1));
+                Cable1Support = supportBits[0];
+                Cable2Support = supportBits[1];
+                BitArray currentlyDetectedBits = new BitArray(br.ReadBytes(1));
+                Cable1CurrentlyDetected = currentlyDetectedBits[0];
+                Cable2CurrentlyDetected = currentlyDetectedBits[1];
+                BitArray previouslyDetectedBits = new BitArray(br.ReadBytes(1));
+                Cable1PreviouslyDetected = previouslyDetectedBits[0];
+                Cable2PreviouslyDetected = previouslyDetectedBits[1];
                 // Bytes 3 and 4: 0x02 0x01 gives 258.
                 TotalCount = br.ReadUInt16();
             }
@@ -55,18 +55,18 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
     /// </summary>
     public class CableOcp : BaseEcScenario
     {
-        private readonly EcCableOcpData af;
+        private readonly EcCableOcpData _data;
         public override EcCableOcpData Data
         {
             get
             {
-                return af;
+                return _data;
             }
         }
 
         public CableOcp(MmioData mmioData) : base("BIOSIQ_EMBEDDED_CONTROLLER_EVENT", "Action", "EcCableOcp", "3.4", "EC", BiosIqCategory.Info, BiosIqPriority.High)
         {
-            af = new EcCableOcpData(mmioData.Data);
+            _data = new EcCableOcpData(mmioData.Data);
         }
     }
 }

@@ -122,8 +122,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
                     if (ipfPropertyJson is not JObject ipfPropertyObj  ||
                         ipfPropertyObj.Properties().Count() != 1       ||
                         ipfPropertyObj.Properties().First() is not JProperty ipfProperty ||
-                        ipfProperty.Value is not JValue  ipfPropretyValue ||
-                        ipfPropretyValue.Value is not string ipfPropertyTypeName)
+                        ipfProperty.Value is not JValue  ipfPropertyValue ||
+                        ipfPropertyValue.Value is not string ipfPropertyTypeName)
                     {
                         throw new Exception($"JSON element at index {i} is invalid");
                     }
@@ -297,9 +297,9 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
                         return ReturnNullAndLogError(log, err) as string;
                     }
                 default:
-                    var err2 = $"{errSubject}: not an JSON value but {json.GetType()}: {json}";
-                    if (!noThrow) { throw new ArgumentException(err2); }
-                    return ReturnNullAndLogError(log, err2) as string;
+                    var notValueErr = $"{errSubject}: not an JSON value but {json.GetType()}: {json}";
+                    if (!noThrow) { throw new ArgumentException(notValueErr); }
+                    return ReturnNullAndLogError(log, notValueErr) as string;
             }
         }
 
@@ -359,9 +359,9 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
                         return (T?) ReturnNullAndLogError(log, err);
                     }
                 default:
-                    var err2 = $"{errSubject}: not an JSON value but {json.GetType()}: {json}";
-                    if (!noThrow) { throw new ArgumentException(err2); }
-                    return (T?) ReturnNullAndLogError(log, err2);
+                    var notValueErr = $"{errSubject}: not an JSON value but {json.GetType()}: {json}";
+                    if (!noThrow) { throw new ArgumentException(notValueErr); }
+                    return (T?) ReturnNullAndLogError(log, notValueErr);
             }
         }
 
@@ -381,9 +381,9 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
             if (json is JArray jsonArray) { return jsonArray.ToArray(); }
 
             errSubject = (errSubject != null ? $"{errSubject}: " : "") + $"failed to get array from JSON";
-            var err2 = $"{errSubject}: not an JSON array but {json.GetType()}: {json}";
-            if (!noThrow) { throw new ArgumentException(err2); }
-            return ReturnNullAndLogError(log, err2) as JToken[];
+            var err = $"{errSubject}: not an JSON array but {json.GetType()}: {json}";
+            if (!noThrow) { throw new ArgumentException(err); }
+            return ReturnNullAndLogError(log, err) as JToken[];
         }
 
         /// <summary>
@@ -400,9 +400,9 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
             // a path.
             if (fieldName.Contains('.'))
             {
-                string errDescription2 = $"{errDescription}: nested field is not supported";
-                if (!noThrow) { throw new NotSupportedException(errDescription2); }
-                return ReturnNullAndLogError(log, errDescription2) as JToken;
+                string nestedErrDescription = $"{errDescription}: nested field is not supported";
+                if (!noThrow) { throw new NotSupportedException(nestedErrDescription); }
+                return ReturnNullAndLogError(log, nestedErrDescription) as JToken;
             }
 
             switch (json)
@@ -411,17 +411,17 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
                     // JObject.TryGetValue(string, out) matches the name exactly, including case.
                     if (!jsonObject.TryGetValue(fieldName, out var fieldValue))
                     {
-                        string errDescription2 = $"{errDescription}: the field does not exist";
-                        if (!noThrow) { throw new ArgumentException(errDescription2); }
-                        return ReturnNullAndLogError(log, errDescription2) as JToken;
+                        string missingErrDescription = $"{errDescription}: the field does not exist";
+                        if (!noThrow) { throw new ArgumentException(missingErrDescription); }
+                        return ReturnNullAndLogError(log, missingErrDescription) as JToken;
                     }
 
                     return fieldValue;
 
                 default:
-                    string errDescription3 = $"{errDescription}: not an JSON object but {json.GetType()}: {json}";
-                    if (!noThrow) { throw new ArgumentException(errDescription3); }
-                    return ReturnNullAndLogError(log, errDescription3) as JToken;
+                    string notObjectErrDescription = $"{errDescription}: not an JSON object but {json.GetType()}: {json}";
+                    if (!noThrow) { throw new ArgumentException(notObjectErrDescription); }
+                    return ReturnNullAndLogError(log, notObjectErrDescription) as JToken;
             }
         }
 

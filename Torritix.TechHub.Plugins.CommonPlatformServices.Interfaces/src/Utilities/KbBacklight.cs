@@ -33,18 +33,18 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
     /// </summary>
     public class KbBacklight : BaseEcScenario
     {
-        private readonly EcKbBacklightData ag;
+        private readonly EcKbBacklightData _data;
         public override EcKbBacklightData Data
         {
             get
             {
-                return ag;
+                return _data;
             }
         }
 
         public KbBacklight(MmioData mmioData) : base("BIOSIQ_EMBEDDED_CONTROLLER_EVENT", "Action", "EcKbBacklight", "3.4", "EC", BiosIqCategory.Info, BiosIqPriority.High)
         {
-            ag = new EcKbBacklightData(mmioData.Data);
+            _data = new EcKbBacklightData(mmioData.Data);
         }
     }
 }

@@ -24,9 +24,9 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
             {
                 using MemoryStream ms = new MemoryStream(data);
                 using BinaryReader br = new BinaryReader(ms);
-                BitArray response1 = new BitArray(br.ReadBytes(1));
-                PrimaryBatterySupported = response1[0];
-                SecondaryBatterySupported = response1[1];
+                BitArray response = new BitArray(br.ReadBytes(1));
+                PrimaryBatterySupported = response[0];
+                SecondaryBatterySupported = response[1];
                 // Bytes 1 to 2 are read first, so they hold the primary count and bytes 3 to 4 the
                 // secondary.
                 PrimaryBatteryDetectionCount = br.ReadUInt16();
@@ -45,19 +45,19 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
     /// </summary>
     public class NonTorritixBattStatus : BaseEcScenario
     {
-        private readonly EcNonTorritixBattStatusData ah;
+        private readonly EcNonTorritixBattStatusData _data;
 
         public override EcNonTorritixBattStatusData Data
         {
             get
             {
-                return ah;
+                return _data;
             }
         }
 
         public NonTorritixBattStatus(MmioData mmioData) : base("BIOSIQ_EMBEDDED_CONTROLLER_EVENT", "Action", "EcNonTorritixBattStatus", "3.4", "EC", BiosIqCategory.Info, BiosIqPriority.High)
         {
-            ah = new EcNonTorritixBattStatusData(mmioData.Data);
+            _data = new EcNonTorritixBattStatusData(mmioData.Data);
         }
     }
 }

@@ -39,13 +39,13 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
                 using BinaryReader br = new BinaryReader(ms);
                 // The value is compared as a whole 16-bit little-endian value, so 0xff matches
                 // only the bytes FF 00, not FF FF.
-                ushort data_read = br.ReadUInt16();
+                ushort rawValue = br.ReadUInt16();
                 // Bits are taken from the re-encoded value; on little-endian hosts that is the
                 // same byte order as the input.
-                BitArray ret_response = new BitArray(BitConverter.GetBytes(data_read));
+                BitArray response = new BitArray(BitConverter.GetBytes(rawValue));
                 PortIndex = mmioData.SubCmds[1];
                 // The two sentinel values set exactly one status flag and clear every mode flag.
-                if (data_read == 0xff)
+                if (rawValue == 0xff)
                 {
                     InvalidIndex = true;
                     Disconnected = false;
@@ -54,7 +54,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
                     ThunderboltMode = false;
                     Usb4Mode = false;
                 }
-                else if (data_read == 0xfe)
+                else if (rawValue == 0xfe)
                 {
                     InvalidIndex = false;
                     Disconnected = true;
@@ -66,10 +66,10 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
                 else
                 {
                     Disconnected = false;
-                    Usb3Mode = ret_response[0];
-                    DisplayPortMode = ret_response[1];
-                    ThunderboltMode = ret_response[2];
-                    Usb4Mode = ret_response[3];
+                    Usb3Mode = response[0];
+                    DisplayPortMode = response[1];
+                    ThunderboltMode = response[2];
+                    Usb4Mode = response[3];
                 }
             }
             catch (Exception e)
@@ -84,18 +84,18 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
     /// </summary>
     public class TypeCPdModeStatus : BaseEcScenario
     {
-        private readonly EcTypeCPdModeStatusData ak;
+        private readonly EcTypeCPdModeStatusData _data;
         public override EcTypeCPdModeStatusData Data
         {
             get
             {
-                return ak;
+                return _data;
             }
         }
 
         public TypeCPdModeStatus(MmioData mmioData) : base("BIOSIQ_EMBEDDED_CONTROLLER_EVENT", "Action", "EcProchot", "3.4", "EC", BiosIqCategory.Info, BiosIqPriority.High)
         {
-            ak = new EcTypeCPdModeStatusData(mmioData);
+            _data = new EcTypeCPdModeStatusData(mmioData);
         }
     }
 }

@@ -60,18 +60,18 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
     /// </summary>
     public class Plx : BaseEcScenario
     {
-        private readonly EcPlxData ai;
+        private readonly EcPlxData _data;
         public override EcPlxData Data
         {
             get
             {
-                return ai;
+                return _data;
             }
         }
 
         public Plx(MmioData mmioData) : base("BIOSIQ_EMBEDDED_CONTROLLER_EVENT", "Action", "EcPlx", "3.4", "EC", BiosIqCategory.Info, BiosIqPriority.High)
         {
-            ai = new EcPlxData(mmioData.Data);
+            _data = new EcPlxData(mmioData.Data);
         }
     }
 }

@@ -40,20 +40,20 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
             {
                 using MemoryStream ms = new MemoryStream(data);
                 using BinaryReader br = new BinaryReader(ms);
-                BitArray response = new BitArray(br.ReadBytes(2));
-                BpccSupported = response[0];
-                IpccSupported = response[1];
-                PowerGuardSupported = response[2];
-                DptcSupported = response[3];
-                ChargerSupported = response[4];
+                BitArray supportedBits = new BitArray(br.ReadBytes(2));
+                BpccSupported = supportedBits[0];
+                IpccSupported = supportedBits[1];
+                PowerGuardSupported = supportedBits[2];
+                DptcSupported = supportedBits[3];
+                ChargerSupported = supportedBits[4];
                 // Triggered bits use the same positions as the supported bits, so index n refers
                 // to the same source in both.
-                BitArray response2 = new BitArray(br.ReadBytes(2));
-                BpccTriggered = response2[0];
-                IpccTriggered = response2[1];
-                PowerGuardTriggered = response2[2];
-                DptcTriggered = response2[3];
-                ChargerTriggered = response2[4];
+                BitArray triggeredBits = new BitArray(br.ReadBytes(2));
+                BpccTriggered = triggeredBits[0];
+                IpccTriggered = triggeredBits[1];
+                PowerGuardTriggered = triggeredBits[2];
+                DptcTriggered = triggeredBits[3];
+                ChargerTriggered = triggeredBits[4];
                 Total_Trigger_Count = br.ReadUInt16();
             }
             catch (Exception e)
@@ -68,18 +68,18 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
     /// </summary>
     public class Prochot : BaseEcScenario
     {
-        private readonly EcProchotData aj;
+        private readonly EcProchotData _data;
         public override EcProchotData Data
         {
             get
             {
-                return aj;
+                return _data;
             }
         }
 
         public Prochot(MmioData mmioData) : base("BIOSIQ_EMBEDDED_CONTROLLER_EVENT", "Action", "EcProchot", "3.4", "EC", BiosIqCategory.Info, BiosIqPriority.High)
         {
-            aj = new EcProchotData(mmioData.Data);
+            _data = new EcProchotData(mmioData.Data);
         }
     }
 }

@@ -98,30 +98,30 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
                     reader.ReadBytes(lengthOffset);
                 }
 
-                StringBuilder stringTemp          = new StringBuilder();
+                StringBuilder currentString          = new StringBuilder();
                 bool isLastCharacterNull = false;
 
-                byte byteTemp;
+                byte currentByte;
                 // The loop stops only at a NUL that follows another NUL; an empty string set,
                 // which is just two NULs, ends with no strings.
-                while ((byteTemp = reader.ReadByte()) != 0 || !isLastCharacterNull)
+                while ((currentByte = reader.ReadByte()) != 0 || !isLastCharacterNull)
                 {
-                    if (byteTemp == 0)
+                    if (currentByte == 0)
                     {
                         isLastCharacterNull = true;
                         // Empty segments are skipped, so two NULs in a row never add an empty
                         // string.
-                        if (stringTemp.Length > 0)
+                        if (currentString.Length > 0)
                         {
-                            strings.Add(stringTemp.ToString());
+                            strings.Add(currentString.ToString());
                         }
-                        stringTemp.Clear();
+                        currentString.Clear();
                     }
                     else
                     {
                         isLastCharacterNull = false;
                         // Each byte is turned into one char as-is, with no text decoding.
-                        stringTemp.Append(Convert.ToChar(byteTemp));
+                        currentString.Append(Convert.ToChar(currentByte));
                     }
                 }
 

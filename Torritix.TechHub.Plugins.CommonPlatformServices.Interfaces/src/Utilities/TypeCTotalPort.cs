@@ -33,18 +33,18 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
     /// </summary>
     public class TypeCTotalPort : BaseEcScenario
     {
-        private readonly EcTypeCTotalPortData al;
+        private readonly EcTypeCTotalPortData _data;
         public override EcTypeCTotalPortData Data
         {
             get
             {
-                return al;
+                return _data;
             }
         }
 
         public TypeCTotalPort(MmioData mmioData) : base("BIOSIQ_EMBEDDED_CONTROLLER_EVENT", "Action", "EcTypeCTotalPort", "3.4", "EC", BiosIqCategory.Info, BiosIqPriority.High)
         {
-            al = new EcTypeCTotalPortData(mmioData.Data);
+            _data = new EcTypeCTotalPortData(mmioData.Data);
         }
     }
 }

@@ -72,13 +72,13 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities.DaciFunction
             var deviceSelected = ((Parameters)parameters).DesiredSupportedDevice;
             // Run level goes in bits 0–7 and the caller in bits 8–15. AdvancedTest (2) with caller
             // 5 gives 0x0502. The caller is cut to a byte before the shift.
-            var LevelSelectedAndCaller = (byte)((Parameters)parameters).TestRunLevelSelected |
+            var levelSelectedAndCaller = (byte)((Parameters)parameters).TestRunLevelSelected |
                                          (uint)((byte)((Parameters)parameters).Caller << 8) ;
-            var RequestReason = (byte)((Parameters)parameters).RequestReason;
+            var requestReason = (byte)((Parameters)parameters).RequestReason;
             SetDaciParameters(
                 17,
                 28,
-                deviceSelected, LevelSelectedAndCaller, RequestReason, 0,
+                deviceSelected, levelSelectedAndCaller, requestReason, 0,
                 0);
         }
 
