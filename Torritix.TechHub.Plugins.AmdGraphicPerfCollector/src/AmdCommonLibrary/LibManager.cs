@@ -114,7 +114,7 @@ internal static class LibManager
                         // and its type query succeeds. The bus number is the key that keeps one
                         // card from being listed twice.
                         if (gpu.PhysicalLocation(out int busNumber, out _, out _) == ADLXResults.ADLX_OK &&
-                            !_gpuTuners.Exists(cuda => cuda.Info.BusNumber == busNumber)&&
+                            !_gpuTuners.Exists(tuner => tuner.Info.BusNumber == busNumber)&&
                             gpu.Type(out _) == ADLXResults.ADLX_OK)
                         {
                             _gpuTuners.Add(new AmdGpuTunerX(libX, gpu, _gpuTuners.Count, _log));
@@ -149,7 +149,7 @@ internal static class LibManager
                     // a discrete ASIC and a readable Overdrive version. The bus check also drops
                     // later ADL entries that share a bus with one just added.
                     if (adapter.exist && adapter.vendorId == 1002 &&
-                        !_gpuTuners.Exists(cuda => cuda.Info.BusNumber == adapter.busNumber) &&
+                        !_gpuTuners.Exists(tuner => tuner.Info.BusNumber == adapter.busNumber) &&
                         lib7.Adapter_ASICFamilyType_Get(adapter.adapterIndex, out ASICType type, out _) == ADLResults.ADL_OK &&
                         type.HasFlag(ASICType.DISCRETE) &&
                         lib7.Overdrive_Caps(adapter.adapterIndex, out _, out _, out int version) == ADLResults.ADL_OK)

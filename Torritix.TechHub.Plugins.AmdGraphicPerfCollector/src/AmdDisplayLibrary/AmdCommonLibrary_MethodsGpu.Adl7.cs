@@ -18,16 +18,16 @@ internal delegate AdlStatus ADL2_Adapter_NumberOfAdapters_Get_Func(IntPtr contex
 internal delegate AdlStatus ADL2_Adapter_Primary_Get_Func(IntPtr context, ref int primaryAdapterIndex);
 internal delegate AdlStatus ADL2_Adapter_RegValueInt_Get_Func(IntPtr context, int adapterIndex, int driverPathOption, IntPtr subKey, IntPtr keyName, ref int keyValue);
 /// <summary>
-/// iSize is the capacity of the kyValue buffer, which the caller supplies.
+/// iSize is the capacity of the keyValue buffer, which the caller supplies.
 /// </summary>
-internal delegate AdlStatus ADL2_Adapter_RegValueString_Get_Func(IntPtr context, int adapterIndex, int driverPathOption, IntPtr subKey, IntPtr keyName, int iSize, IntPtr kyValue);
+internal delegate AdlStatus ADL2_Adapter_RegValueString_Get_Func(IntPtr context, int adapterIndex, int driverPathOption, IntPtr subKey, IntPtr keyName, int iSize, IntPtr keyValue);
 internal delegate AdlStatus ADL2_Chill_Settings_Get_Func(IntPtr context, int adapterIndex, ref int enabled);
 internal delegate AdlStatus ADL2_DFP_GPUScalingEnable_Get_Func(IntPtr context, int adapterIndex, int displayIndex, ref int support, ref int current, ref int defaultValue);
 internal delegate AdlStatus ADL2_DisplayPixelFormatDefault_Get_Func(IntPtr context, int adapterIndex, int displayIndex, ref int pixelFormat);
 internal delegate AdlStatus ADL2_Display_ColorDepth_Get_Func(IntPtr context, int adapterIndex, int displayIndex, ref int colorDepth);
 internal delegate AdlStatus ADL2_Display_ColorTemperatureSource_Get_Func(IntPtr context, int adapterIndex, int displayIndex, ref int source);
 internal delegate AdlStatus ADL2_Display_Color_Get_Func(IntPtr context, int adapterIndex, int displayIndex, int colorType, ref int currentColor, ref int defaultColor, ref int min, ref int max, ref int step);
-internal delegate AdlStatus ADL2_Display_DisplayInfo_Get_Func(IntPtr context, int adapterIndex, ref int numDisplays, out IntPtr diaplayInfoBuffer, int forceDetect);
+internal delegate AdlStatus ADL2_Display_DisplayInfo_Get_Func(IntPtr context, int adapterIndex, ref int numDisplays, out IntPtr displayInfoBuffer, int forceDetect);
 /// <summary>
 /// If the rates are micro-hertz as named, 144 Hz arrives as 144,000,000, and an int holds up to
 /// about 2147 Hz.

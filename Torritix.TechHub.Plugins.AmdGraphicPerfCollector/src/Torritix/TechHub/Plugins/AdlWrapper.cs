@@ -353,20 +353,20 @@ public class AdlWrapper : DebugExProperty, IDisposable
         try
         {
             // Size is set to the marshalled length before the structure is passed by reference.
-            var tmp = new ADLTemperature()
+            var adlTemperature = new ADLTemperature()
             {
                 Size = Marshal.SizeOf(typeof(ADLTemperature)),
             };
 
             _log.Trace($"sizeof({nameof(ADLTemperature)}): {Marshal.SizeOf(typeof(ADLTemperature))}");
 
-            AdlStatus status = AdlDelegator.ADL_Overdrive5_Temperature_Get(adapterIndex: adapterIndex, thermalControllerIndex: 0, temperature: ref tmp);
-            _log.Trace($"{nameof(AdlDelegator.ADL_Overdrive5_Temperature_Get)} returns {status}, temperature: {tmp.Temperature}");
+            AdlStatus status = AdlDelegator.ADL_Overdrive5_Temperature_Get(adapterIndex: adapterIndex, thermalControllerIndex: 0, temperature: ref adlTemperature);
+            _log.Trace($"{nameof(AdlDelegator.ADL_Overdrive5_Temperature_Get)} returns {status}, temperature: {adlTemperature.Temperature}");
 
             if (AdlDelegator.IsSucceeded(status))
             {
                 // The reading is scaled by 0.001. For example, 45000 becomes 45.0 ℃.
-                temperature = tmp.Temperature * 0.001f;
+                temperature = adlTemperature.Temperature * 0.001f;
             }
         }
         catch (Exception ex)
@@ -416,20 +416,20 @@ public class AdlWrapper : DebugExProperty, IDisposable
                 return null;
             }
 
-            var tmp = new ADLFanSpeedValue()
+            var fanSpeedValue = new ADLFanSpeedValue()
             {
                 SpeedType = (info.Flags & FanSpeedSupportsPercentRead) == FanSpeedSupportsPercentRead ? FanSpeedTypePercent : FanSpeedTypeRpm,
             };
 
-            status = AdlDelegator.ADL_Overdrive5_FanSpeed_Get(adapterIndex: adapterIndex, thermalControllerIndex: 0, fanSpeedValue: ref tmp);
-            _log.Trace($"{nameof(AdlDelegator.ADL_Overdrive5_FanSpeed_Get)} returns {status}, {nameof(tmp.SpeedType)}: {tmp.SpeedType}, {tmp.FanSpeed}");
+            status = AdlDelegator.ADL_Overdrive5_FanSpeed_Get(adapterIndex: adapterIndex, thermalControllerIndex: 0, fanSpeedValue: ref fanSpeedValue);
+            _log.Trace($"{nameof(AdlDelegator.ADL_Overdrive5_FanSpeed_Get)} returns {status}, {nameof(fanSpeedValue.SpeedType)}: {fanSpeedValue.SpeedType}, {fanSpeedValue.FanSpeed}");
 
             if (AdlDelegator.IsSucceeded(status))
             {
                 // A percent reading passes through as is. An RPM reading is clamped to 0..MaxRPM
                 // and then scaled to a percentage. With MaxRPM 3000, a reading of 1500 gives 50
                 // and a reading of 3600 is clamped to 3000, giving 100.
-                fanPercentage = (tmp.SpeedType == FanSpeedTypePercent) ? tmp.FanSpeed * 1f : (((tmp.FanSpeed > info.MaxRPM) ? info.MaxRPM : ((tmp.FanSpeed < 0) ? 0 : tmp.FanSpeed)) * 100f / info.MaxRPM);
+                fanPercentage = (fanSpeedValue.SpeedType == FanSpeedTypePercent) ? fanSpeedValue.FanSpeed * 1f : (((fanSpeedValue.FanSpeed > info.MaxRPM) ? info.MaxRPM : ((fanSpeedValue.FanSpeed < 0) ? 0 : fanSpeedValue.FanSpeed)) * 100f / info.MaxRPM);
             }
         }
         catch (Exception ex)
