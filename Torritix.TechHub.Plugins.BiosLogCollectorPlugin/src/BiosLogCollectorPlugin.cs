@@ -187,11 +187,11 @@ namespace Torritix.TechHub.Plugins
                 // sees the time stored by the first, avoiding duplicate entries.
                 var preTime = _dateTimePersistentStore.GetTimeInfo(PowerBiosLogKeyName);
 
-                var tempData = _retriever.Value.GetPowerData(preTime);
+                var biosLogs = _retriever.Value.GetPowerData(preTime);
 
                 // A null result leaves the stored time unchanged, so the same window is tried
                 // again next time; an empty result still advances it.
-                if (tempData == null)
+                if (biosLogs == null)
                 {
                     return new List<CollectionDatatypeItem<PowerBiosLog>>();
                 }
@@ -202,7 +202,7 @@ namespace Torritix.TechHub.Plugins
 
                 // Each entry's Data is cast to the datatype; an entry of another message type
                 // throws InvalidCastException after the time has already been saved.
-                return tempData.Select(a => new
+                return biosLogs.Select(a => new
                     CollectionDatatypeItem<PowerBiosLog>((PowerBiosLog)a.Data, new ItemId(a.InstanceId),
                         a.CollectionTime)).ToList();
             }
@@ -233,17 +233,17 @@ namespace Torritix.TechHub.Plugins
                 // this datatype's time.
                 var preTime = _dateTimePersistentStore.GetTimeInfo(ProgressBiosLogKeyName);
 
-                var tempData = _retriever.Value.GetProgressData(preTime);
+                var biosLogs = _retriever.Value.GetProgressData(preTime);
 
                 // Null keeps the old time so the window is retried; empty still advances it.
-                if (tempData == null)
+                if (biosLogs == null)
                 {
                     return new List<CollectionDatatypeItem<ProgressBiosLog>>();
                 }
 
                 _dateTimePersistentStore.SetTimeInfo(ProgressBiosLogKeyName, DateTime.UtcNow);
 
-                return tempData.Select(a => new
+                return biosLogs.Select(a => new
                     CollectionDatatypeItem<ProgressBiosLog>((ProgressBiosLog)a.Data, new ItemId(a.InstanceId),
                         a.CollectionTime)).ToList();
             }
@@ -274,17 +274,17 @@ namespace Torritix.TechHub.Plugins
                 // this datatype's time.
                 var preTime = _dateTimePersistentStore.GetTimeInfo(ThermalBiosLogKeyName);
 
-                var tempData = _retriever.Value.GetThermalData(preTime);
+                var biosLogs = _retriever.Value.GetThermalData(preTime);
 
                 // Null keeps the old time so the window is retried; empty still advances it.
-                if (tempData == null)
+                if (biosLogs == null)
                 {
                     return new List<CollectionDatatypeItem<ThermalBiosLog>>();
                 }
 
                 _dateTimePersistentStore.SetTimeInfo(ThermalBiosLogKeyName, DateTime.UtcNow);
 
-                return tempData.Select(a => new
+                return biosLogs.Select(a => new
                     CollectionDatatypeItem<ThermalBiosLog>((ThermalBiosLog)a.Data, new ItemId(a.InstanceId),
                         a.CollectionTime)).ToList();
             }
@@ -315,17 +315,17 @@ namespace Torritix.TechHub.Plugins
                 // this datatype's time.
                 var preTime = _dateTimePersistentStore.GetTimeInfo(BiosLedBiosLogKeyName);
 
-                var tempData = _retriever.Value.GetBiosLedData(preTime);
+                var biosLogs = _retriever.Value.GetBiosLedData(preTime);
 
                 // Null keeps the old time so the window is retried; empty still advances it.
-                if (tempData == null)
+                if (biosLogs == null)
                 {
                     return new List<CollectionDatatypeItem<BiosLedBiosLog>>();
                 }
 
                 _dateTimePersistentStore.SetTimeInfo(BiosLedBiosLogKeyName, DateTime.UtcNow);
 
-                return tempData.Select(a => new
+                return biosLogs.Select(a => new
                     CollectionDatatypeItem<BiosLedBiosLog>((BiosLedBiosLog)a.Data, new ItemId(a.InstanceId),
                         a.CollectionTime)).ToList();
             }

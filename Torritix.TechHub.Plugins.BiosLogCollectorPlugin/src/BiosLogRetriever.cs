@@ -350,12 +350,12 @@ namespace Torritix.TechHub.Plugins
                 return 0;
             }
 
-            uint ret = 0;
+            uint eventCode = 0;
 
             switch (type)
             {
                 case BiosLogType.Power:
-                    ret = logEntry.PowerEventCode;
+                    eventCode = logEntry.PowerEventCode;
                     if (!PowerDict.TryGetValue(logEntry.PowerEventCode, out var powerEventDesc))
                     {
                         powerEventDesc = "Unknown";
@@ -364,7 +364,7 @@ namespace Torritix.TechHub.Plugins
                     break;
 
                 case BiosLogType.Progress:
-                    ret = logEntry.ProgressEventCode;
+                    eventCode = logEntry.ProgressEventCode;
                     if (!ProgressDict.TryGetValue(logEntry.ProgressEventCode, out var progressDesc))
                     {
                         progressDesc = "Unknown";
@@ -386,22 +386,22 @@ namespace Torritix.TechHub.Plugins
                     break;
 
                 case BiosLogType.Thermal:
-                    ret = logEntry.ThermalEventCode;
+                    eventCode = logEntry.ThermalEventCode;
                     // Walks bits 1, 2, 4 ... 128 of the thermal byte. For example 0x03 gives "Fan
                     // 1 stopped & Critical temperature shutdown".
                     for (int i = 1; i < 256; i <<= 1)
                     {
-                        int tmp = i & logEntry.ThermalEventCode;
-                        if (tmp == i)
+                        int maskedBit = i & logEntry.ThermalEventCode;
+                        if (maskedBit == i)
                         {
                             if (!string.IsNullOrEmpty(description))
                             {
                                 description += " & ";
                             }
 
-                            if (ThermalDict.TryGetValue((byte)tmp, out var ct))
+                            if (ThermalDict.TryGetValue((byte)maskedBit, out var thermalDesc))
                             {
-                                description += ct;
+                                description += thermalDesc;
                             }
                         }
                     }
@@ -411,7 +411,7 @@ namespace Torritix.TechHub.Plugins
                     break;
 
                 case BiosLogType.BiosLed:
-                    ret = logEntry.LedEventCode;
+                    eventCode = logEntry.LedEventCode;
                     if (!LedDict.TryGetValue(logEntry.LedEventCode, out var ledTypeDesc))
                     {
                         ledTypeDesc = "Unknown";
@@ -425,7 +425,7 @@ namespace Torritix.TechHub.Plugins
                     break;
             }
 
-            return ret;
+            return eventCode;
         }
 
         /// <summary>
