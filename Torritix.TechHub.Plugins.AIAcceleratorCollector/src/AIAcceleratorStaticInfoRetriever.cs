@@ -52,13 +52,13 @@ namespace Torritix.TechHub.Plugins
 					}
 					// A device that fails to convert is logged and skipped, so one bad device
 					// never drops the rest.
-					var AIAcceleratorStaticInfoEx = CreateAIAcceleratorStaticInfoEx(acceleratorType, devInfo);
-					if (AIAcceleratorStaticInfoEx == null)
+					var staticInfo = CreateAIAcceleratorStaticInfoEx(acceleratorType, devInfo);
+					if (staticInfo == null)
 					{
 						_log.Error(AIAcceleratorCollector.ErrorMessage).Debug($"GetAllAIAcceleratorStaticInfo: Fail to get this product {devInfo.DeviceId} info, skip to next.");
 						continue;
 					}
-					ret.Add(AIAcceleratorStaticInfoEx);
+					ret.Add(staticInfo);
 				}
 			}
 			return ret;

@@ -80,15 +80,15 @@ namespace Torritix.TechHub.Plugins
             {
                 // A modem whose identity cannot be read is logged and skipped, and the remaining
                 // modems are still reported.
-                WWANDataEx temp = CreateWWANDataEx(connection);
-                if (temp == null)
+                WWANDataEx dataItem = CreateWWANDataEx(connection);
+                if (dataItem == null)
                 {
                     _log.Error(WWANPlugin.ErrorMessage)
                             .Debug("GetAllWWANData: Fail to get WWAN info, skip " + connection?.InterfaceID + " to next.");
                     continue;
                 }
 
-                dataItems.Add(temp);
+                dataItems.Add(dataItem);
             }
 
             return dataItems;
