@@ -118,15 +118,15 @@ public partial class AnalysisManager : BaseAnalyticsManager<IAnalyzer, IAnalysis
         var samples = new Dictionary<(Type type, DatatypeId datatypeId), List<DependencySample>>();
         // All dependencies are fetched in parallel. The order of entries in samples is not the
         // order of dependencies.
-        await Task.WhenAll(dependencies.Select(async n =>
+        await Task.WhenAll(dependencies.Select(async dependency =>
         {
-            List<DependencySample> dependentData = await GetDependentDataAsync(datatypeId, itemId, n, fromTime, toTime, ct);
+            List<DependencySample> dependentData = await GetDependentDataAsync(datatypeId, itemId, dependency, fromTime, toTime, ct);
             lock (samples)
             {
                 // Lambdas run concurrently, so the lock is what keeps Dictionary writes safe. Add
                 // throws if two dependencies share the same type and DatatypeId, which faults the
                 // WhenAll.
-                samples.Add((n.DatatypeType, n.DatatypeId), dependentData);
+                samples.Add((dependency.DatatypeType, dependency.DatatypeId), dependentData);
             }
         }).ToList());
 

@@ -131,11 +131,11 @@ namespace Torritix.TechHub.Analytics.AnalysisManager
                         // never yields null for the ids that reach it.
                         foreach( DatatypeId datatypeId in from d in p.DatatypeIds where AvailableDatatypeMetadata.FirstOrDefault( m => ( DatatypeId ) m.DatatypeId == d ) is not null select d )
                         {
-                            IAnalysisDatatypeMetadata? m = AvailableDatatypeMetadata.FirstOrDefault( m => ( DatatypeId ) m.DatatypeId == datatypeId );
+                            IAnalysisDatatypeMetadata? metadata = AvailableDatatypeMetadata.FirstOrDefault( m => ( DatatypeId ) m.DatatypeId == datatypeId );
 
                             // Later legacy profiles win: each profile that names the same datatype
                             // replaces the earlier entry and its app id.
-                            datatypeToStateCollection[datatypeId] = new( DatatypeState.On, appId, m );
+                            datatypeToStateCollection[datatypeId] = new( DatatypeState.On, appId, metadata );
                         }
 
                         # endregion
