@@ -33,7 +33,7 @@ namespace Torritix.DTM.PrivacyPlugin
         private readonly AgentPluginInfo _pluginInfo;
         private readonly IAgent _agent;
         private readonly IDtpLog? _log;
-        private readonly DebugEx DebugEx;
+        private readonly DebugEx _debugEx;
         private PIITransformations _piiTransformations;
         /// <summary>
         /// Maps each datatype to the names of the string fields in its protobuf message that are
@@ -64,7 +64,7 @@ namespace Torritix.DTM.PrivacyPlugin
             ArgumentNullException.ThrowIfNull(agent);
             _agent = agent;
             _log = DtpLog.Create("PrivacyPlugin");
-            DebugEx = new DebugEx(_log);
+            _debugEx = new DebugEx(_log);
             // The plugin name, version and description reported by GetAgentPluginInfo come from
             // the PluginAttribute on this class; construction fails if none is found.
             var assemblyPluginAttribute = this.GetType().GetCustomAttributes(false)
@@ -101,23 +101,23 @@ namespace Torritix.DTM.PrivacyPlugin
             }
             List<PayloadUnit> payloadUnits = [];
 
-            foreach (var pl in tdu.Data.PayloadUnits)
+            foreach (var payloadUnit in tdu.Data.PayloadUnits)
             {
                 try
                 {
                     // Only datatypes listed in _piiDictionary are rebuilt; every other payload
                     // unit is added as the same instance.
-                    if (_piiDictionary.ContainsKey(pl.DatatypeId))
+                    if (_piiDictionary.ContainsKey(payloadUnit.DatatypeId))
                     {
-                        IEnumerable<DatatypeItem> items = AnonymizePayloadUnit(pl);
+                        IEnumerable<DatatypeItem> items = AnonymizePayloadUnit(payloadUnit);
                         // The unit is rebuilt from the anonymized items with the original Status
                         // carried over; items that could not be anonymized are absent from the new
                         // unit.
-                        payloadUnits.Add(new PayloadUnit(pl.DatatypeId, items) { Status = pl.Status });
+                        payloadUnits.Add(new PayloadUnit(payloadUnit.DatatypeId, items) { Status = payloadUnit.Status });
                     }
                     else
                     {
-                        payloadUnits.Add(pl);
+                        payloadUnits.Add(payloadUnit);
                     }
                 }
                 catch (Exception ex)
@@ -329,14 +329,14 @@ namespace Torritix.DTM.PrivacyPlugin
 
         public void OnStartPlugin()
         {
-            using (DebugEx.TraceEntryAndExit(nameof(Privacy) + "." + nameof(OnStartPlugin)))
+            using (_debugEx.TraceEntryAndExit(nameof(Privacy) + "." + nameof(OnStartPlugin)))
             {
             }
         }
 
         public void OnStopPlugin()
         {
-            using (DebugEx.TraceEntryAndExit(nameof(Privacy) + "." + nameof(OnStopPlugin)))
+            using (_debugEx.TraceEntryAndExit(nameof(Privacy) + "." + nameof(OnStopPlugin)))
             {
             }
         }
