@@ -133,14 +133,14 @@ namespace Torritix.Obviria.UpdateTelemetry.Proxy
         /// </summary>
         public void ProxyTelemetryChanged()
         {
-            string str = ServiceStateMonitor.SSMNotificationTypes.ProxyChanged.ToString();
+            string notificationType = ServiceStateMonitor.SSMNotificationTypes.ProxyChanged.ToString();
             this.ProxyInfoEventArgs = new ProxyInfoEventArgs();
             if (!this.UseDefaultProxy)
                 this.CreateProxyInfoFromCachedData(this.ProxyInfoEventArgs);
             // If the proxy URI cannot be built, nothing is sent and only an error is logged.
             if (this.ProxyInfoEventArgs.Action != ProxyAction.Error)
             {
-                string message = str + ";" + Json.SerializeJSON<ProxyInfoEventArgs>(this.ProxyInfoEventArgs);
+                string message = notificationType + ";" + Json.SerializeJSON<ProxyInfoEventArgs>(this.ProxyInfoEventArgs);
                 ProxyTelemetryNotification._monitor.SendNotification(message);
             }
             else

@@ -102,8 +102,8 @@ namespace Torritix.Obviria.UpdateTelemetry.Proxy.MessageClient
         /// </summary>
         public QueueMessageClient(object original)
         {
-            // Compiles a delegate of the library's own handler type, shaped as (sender, sourcee)
-            // => this.Original_Exception(sender, new ExceptionReachedEventArgs(sourcee)). This
+            // Compiles a delegate of the library's own handler type, shaped as (sender, source)
+            // => this.Original_Exception(sender, new ExceptionReachedEventArgs(source)). This
             // type is required because reflection can only attach a delegate whose type matches
             // the event exactly.
             var exceptionReachedEventArgsType = MessageClientConfiguration.MessageClientAssembly.GetType("Torritix.Pla.P1.MessageClient.Exceptions.ExceptionReachedEventArgs");
@@ -112,8 +112,8 @@ namespace Torritix.Obviria.UpdateTelemetry.Proxy.MessageClient
             var exceptionReachedEventArgsConstructorInfo = typeof(Exceptions.ExceptionReachedEventArgs).GetConstructor(new[] { typeof(object) });
             var sender = Expression.Parameter(typeof(object), "sender");
             var e = Expression.Parameter(typeof(Exceptions.ExceptionReachedEventArgs), "e");
-            var sourcee = Expression.Parameter(exceptionReachedEventArgsType, "sourcee");
-            _OriginalExceptionDelegate = Expression.Lambda(exceptionEventHandlerType, Expression.Call(Expression.Constant(this), originalExceptionMethodInfo, sender, Expression.New(exceptionReachedEventArgsConstructorInfo, sourcee)), sender, sourcee).Compile();
+            var source = Expression.Parameter(exceptionReachedEventArgsType, "source");
+            _OriginalExceptionDelegate = Expression.Lambda(exceptionEventHandlerType, Expression.Call(Expression.Constant(this), originalExceptionMethodInfo, sender, Expression.New(exceptionReachedEventArgsConstructorInfo, source)), sender, source).Compile();
             _Original = original;
         }
 
