@@ -64,8 +64,8 @@ namespace Torritix.TechHub
                 },
             };
 
-            var DTHService = new DTHService(config);
-            ServiceBase.Run(DTHService);
+            var dthService = new DTHService(config);
+            ServiceBase.Run(dthService);
         }
     }
 }
