@@ -185,9 +185,9 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common
         public static int[] SchemaIdsForHWPayload = { 1000, 1003, 1004, 1010, 1012, 1020 };
         public static int[] SchemaIdsForPlatinum = { 2000, 20000, 21000 };
 
-        public const string SerializationConfiFailedMessage = "Failed to get serialization config.";
+        public const string SerializationConfigFailedMessage = "Failed to get serialization config.";
         public const string OrchestrationConfigFailedMessage = "Failed to get orchestration config.";
-        public const string EndpointConfiFailedMessage = "Failed to get endpoint config.";
+        public const string EndpointConfigFailedMessage = "Failed to get endpoint config.";
         public const string CacheJWTToken = "CJWTToken";
         #endregion
     }

@@ -40,7 +40,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.DTO
         /// Gets or sets the blob intake policy
         /// </summary>
         [JsonProperty("dbip")]
-        public DBlobIntakePolicy DBlobInatkePolicy { get; set; }
+        public DBlobIntakePolicy DBlobIntakePolicy { get; set; }
 
         /// <summary>
         /// Gets or sets the size limit to send payload using event hubs.

@@ -15,17 +15,17 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.Helper
     {
         public static string DomainName { get; private set; }
 
-        private static string _websvcendpoint;
+        private static string _webSvcEndPoint;
         public static string WebSvcEndPoint
         {
-            private set => _websvcendpoint = value;
+            private set => _webSvcEndPoint = value;
             get
             {
                 // Normalizes the stored field on read so callers can append paths directly.
-                if (!string.IsNullOrWhiteSpace(_websvcendpoint) && !_websvcendpoint.EndsWith("/"))
-                    _websvcendpoint += "/";
+                if (!string.IsNullOrWhiteSpace(_webSvcEndPoint) && !_webSvcEndPoint.EndsWith("/"))
+                    _webSvcEndPoint += "/";
 
-                return _websvcendpoint;
+                return _webSvcEndPoint;
             }
         }
 

@@ -36,7 +36,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.Intake
             var configuration = request.Configuration;
             var endPointInfo = await _dataUploader.LoadEndPointAsync(configuration.DeviceProfile, request.Message, configuration,
                 request.AppProfile, request.EventProfile, request.TotalDataLength, request.CorrelationId);
-            var url = endPointInfo?.DBlobInatkePolicy?.URL;
+            var url = endPointInfo?.DBlobIntakePolicy?.URL;
             if (string.IsNullOrWhiteSpace(url))
             {
                 throw new InvalidResponseException($"No blob intake endpoint for payload {request.Message.ToRouteInfo()}.");

@@ -56,7 +56,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.MessageClient
         {
 
             var lclCache = TransmissionConfigCacheHelper.localTransmissionConfigCache;
-            var TransmissionConfigCache = new TransmissionConfigInfo();
+            var transmissionConfigCache = new TransmissionConfigInfo();
             try
             {
 
@@ -92,16 +92,16 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.MessageClient
                             "Trying to get serialization config from the server.", LoggerComponentName.TXSDK);
 
                 //Calling TX API to get required config.
-                TransmissionConfigCache = await GetTransmissionConfigInfoResult(clientConfiguration, token, transmissionConfigRequest, clientProxy);
+                transmissionConfigCache = await GetTransmissionConfigInfoResult(clientConfiguration, token, transmissionConfigRequest, clientProxy);
                 // A null result from the service leaves the stored settings in place, but only if
                 // they hold a serialization part; otherwise null is passed on to the cache helper.
-                if (TransmissionConfigCache == null && lclCache != null && lclCache.SerializationConfig != null)
+                if (transmissionConfigCache == null && lclCache != null && lclCache.SerializationConfig != null)
                 {
-                    TransmissionConfigCache = lclCache;
+                    transmissionConfigCache = lclCache;
                 }
                 // The returned object comes from the cache helper rather than the service result
                 // directly, so callers see what was actually stored.
-                TransmissionConfigInfo transmissionConfigInfo = TransmissionConfigCacheHelper.AddOrUpdateTransmissionConfigCache(TransmissionConfigCache);
+                TransmissionConfigInfo transmissionConfigInfo = TransmissionConfigCacheHelper.AddOrUpdateTransmissionConfigCache(transmissionConfigCache);
                 return transmissionConfigInfo?.SerializationConfig;
             }
             catch (Exception ex)
@@ -115,8 +115,8 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.MessageClient
                 {
                     SDKLogger.Info("Loaded serialization config from the existing local cache for continuity",
                         LoggerComponentName.TXSDK);
-                    TransmissionConfigCache = lclCache;
-                    var transmissionConfigInfo = TransmissionConfigCacheHelper.AddOrUpdateTransmissionConfigCache(TransmissionConfigCache);
+                    transmissionConfigCache = lclCache;
+                    var transmissionConfigInfo = TransmissionConfigCacheHelper.AddOrUpdateTransmissionConfigCache(transmissionConfigCache);
                     return transmissionConfigInfo?.SerializationConfig;
                 }
             }
@@ -143,8 +143,8 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.MessageClient
 
 
             var lclCache = TransmissionConfigCacheHelper.localTransmissionConfigCache;
-            var TransmissionConfigCache = new TransmissionConfigInfo();
-            TransmissionConfigCache.EndpointConfiguration = new EndpointConfiguration();
+            var transmissionConfigCache = new TransmissionConfigInfo();
+            transmissionConfigCache.EndpointConfiguration = new EndpointConfiguration();
             try
             {
                 if (lclCache == null || string.IsNullOrEmpty(lclCache.ConfigurationGroupKey))
@@ -173,14 +173,14 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.MessageClient
                             "Trying to get endpoint config from the server.", LoggerComponentName.TXSDK);
 
                 //Calling TX API to get required config.
-                TransmissionConfigCache = await GetTransmissionConfigInfoResult(clientConfiguration, token, transmissionConfigRequest, clientProxy);
+                transmissionConfigCache = await GetTransmissionConfigInfoResult(clientConfiguration, token, transmissionConfigRequest, clientProxy);
                 // Same fallback as the serialization path, checked against the stored endpoint
                 // part.
-                if (TransmissionConfigCache == null && lclCache != null && lclCache.EndpointConfiguration != null)
+                if (transmissionConfigCache == null && lclCache != null && lclCache.EndpointConfiguration != null)
                 {
-                    TransmissionConfigCache = lclCache;
+                    transmissionConfigCache = lclCache;
                 }
-                TransmissionConfigInfo transmissionConfigInfo = TransmissionConfigCacheHelper.AddOrUpdateTransmissionConfigCache(TransmissionConfigCache);
+                TransmissionConfigInfo transmissionConfigInfo = TransmissionConfigCacheHelper.AddOrUpdateTransmissionConfigCache(transmissionConfigCache);
                 return transmissionConfigInfo?.EndpointConfiguration;
             }
             catch (Exception ex)
@@ -193,9 +193,9 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.MessageClient
                 {
                     SDKLogger.Info("Loaded endpoint config from the existing local cache for continuity",
                         LoggerComponentName.TXSDK);
-                    TransmissionConfigCache = lclCache;
+                    transmissionConfigCache = lclCache;
 
-                    var transmissionConfigInfo = TransmissionConfigCacheHelper.AddOrUpdateTransmissionConfigCache(TransmissionConfigCache);
+                    var transmissionConfigInfo = TransmissionConfigCacheHelper.AddOrUpdateTransmissionConfigCache(transmissionConfigCache);
                     return transmissionConfigInfo?.EndpointConfiguration;
                 }
             }
@@ -221,7 +221,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.MessageClient
 
 
             var lclCache = TransmissionConfigCacheHelper.localTransmissionConfigCache;
-            var TransmissionConfigCache = new TransmissionConfigInfo();
+            var transmissionConfigCache = new TransmissionConfigInfo();
             try
             {
                 if (lclCache == null || string.IsNullOrEmpty(lclCache.ConfigurationGroupKey))
@@ -251,12 +251,12 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.MessageClient
                             "Trying to get orchestration config from the server.", LoggerComponentName.TXSDK);
 
                 //Calling TX API to get required config.
-                TransmissionConfigCache = await GetTransmissionConfigInfoResult(clientConfiguration, token, transmissionConfigRequest, clientProxy);
-                if (TransmissionConfigCache == null && lclCache != null && lclCache.OrchestrationConfig != null)
+                transmissionConfigCache = await GetTransmissionConfigInfoResult(clientConfiguration, token, transmissionConfigRequest, clientProxy);
+                if (transmissionConfigCache == null && lclCache != null && lclCache.OrchestrationConfig != null)
                 {
-                    TransmissionConfigCache = lclCache;
+                    transmissionConfigCache = lclCache;
                 }
-                TransmissionConfigInfo transmissionConfigInfo = TransmissionConfigCacheHelper.AddOrUpdateTransmissionConfigCache(TransmissionConfigCache);
+                TransmissionConfigInfo transmissionConfigInfo = TransmissionConfigCacheHelper.AddOrUpdateTransmissionConfigCache(transmissionConfigCache);
                 return transmissionConfigInfo?.OrchestrationConfig;
             }
             catch (Exception ex)
@@ -269,9 +269,9 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.MessageClient
                 {
                     SDKLogger.Info("Loaded orchestration config from the existing local cache for continuity",
                         LoggerComponentName.TXSDK);
-                    TransmissionConfigCache = lclCache;
+                    transmissionConfigCache = lclCache;
 
-                    var transmissionConfigInfo = TransmissionConfigCacheHelper.AddOrUpdateTransmissionConfigCache(TransmissionConfigCache);
+                    var transmissionConfigInfo = TransmissionConfigCacheHelper.AddOrUpdateTransmissionConfigCache(transmissionConfigCache);
                     return transmissionConfigInfo?.OrchestrationConfig;
                 }
             }
