@@ -762,9 +762,9 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common
                 }
                 else
                 {
-                    var ex = "Unable to store data: " + e.Message;
-                    Log.Error(e,ex);
-                    RaiseRegistrationEvent(new FailureRegistrationResponse(Server, DeviceManagerError.UnderlyingCommunicationError, ex, 0));
+                    var errorStr = "Unable to store data: " + e.Message;
+                    Log.Error(e,errorStr);
+                    RaiseRegistrationEvent(new FailureRegistrationResponse(Server, DeviceManagerError.UnderlyingCommunicationError, errorStr, 0));
                 }
             }
             catch (Exception ex)

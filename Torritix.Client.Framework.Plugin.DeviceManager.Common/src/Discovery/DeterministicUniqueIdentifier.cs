@@ -171,13 +171,13 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Discovery
                     if (isVM || isMobileSystem)
                     {
                         var video = AcquireVideoControllerInfo();
-                        var bootdiskserialness = GetBootableDiskSerialNumber();
+                        var bootDiskSerialNumber = GetBootableDiskSerialNumber();
 
                         if (video != null)
                         {
                             // Added only when the graphics query gives a dictionary; an empty boot
                             // disk serial is later dropped by AddToInfoDictionary.
-                            video.Add("BootDiskSerialNumber", bootdiskserialness);
+                            video.Add("BootDiskSerialNumber", bootDiskSerialNumber);
                             AddToInfoDictionary(@"misc", video);
                         }
                     }
@@ -261,18 +261,18 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Discovery
                 //so need to transform the hex in hex-hex sort of string.
                 try
                 {
-                    StringBuilder sb1 = new StringBuilder();
+                    StringBuilder sb = new StringBuilder();
                     for (int i = 0; i < hash.Length; i++)
                     {
-                        sb1.Append(string.Format(CultureInfo.InvariantCulture, "{0:X2}", hash[i]));
+                        sb.Append(string.Format(CultureInfo.InvariantCulture, "{0:X2}", hash[i]));
                         // A dash goes after every 4 bytes except the last, so 32 bytes give 8
                         // groups of 8 hex digits joined by 7 dashes.
                         if (i % 4 == 3 && i + 1 != hash.Length)
                         {
-                            sb1.Append("-");
+                            sb.Append("-");
                         }
                     }
-                    fingerprint = sb1.ToString();
+                    fingerprint = sb.ToString();
                 }
                 catch (Exception e)
                 {
@@ -506,13 +506,13 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Discovery
                     {
                         foreach (string propertyName in gpuDeviceProp)
                         {
-                            string value1 = string.Empty;
+                            string propertyValue = string.Empty;
                             try
                             {
-                                value1 = objInstance?.Properties?[propertyName]?.Value?.ToString();
-                                if (!string.IsNullOrEmpty(value1))
+                                propertyValue = objInstance?.Properties?[propertyName]?.Value?.ToString();
+                                if (!string.IsNullOrEmpty(propertyValue))
                                 {
-                                    string serialNumber = PNPDeviceIdToSerialNumber(value1);
+                                    string serialNumber = PNPDeviceIdToSerialNumber(propertyValue);
                                     if (!string.IsNullOrEmpty(serialNumber))
                                     {
                                         // Keys GPU-SN0, GPU-SN1 and so on follow the enumeration
@@ -631,7 +631,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Discovery
             return false;
         }
 
-        IDictionary<string, string> AcquireInfoUsingWMI(string mgmtClass, string[] csproductProp)
+        IDictionary<string, string> AcquireInfoUsingWMI(string mgmtClass, string[] propertyNames)
         {
             if (string.IsNullOrWhiteSpace(mgmtClass ?? throw new ArgumentNullException(@"mgmtClass")))
             {
@@ -648,7 +648,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Discovery
                 {
                     foreach (ManagementObject item in objCollection)
                     {
-                        AddPropertiesToInfo(csproductProp, info, item);
+                        AddPropertiesToInfo(propertyNames, info, item);
                     }
                 }
             }
@@ -656,10 +656,10 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Discovery
             return info;
         }
 
-        void AddPropertiesToInfo(string[] csproductProp, IDictionary<string, string> propCollection, ManagementBaseObject item)
+        void AddPropertiesToInfo(string[] propertyNames, IDictionary<string, string> propCollection, ManagementBaseObject item)
         {
             // Every requested name is read in turn and filled when it has a value.
-            foreach (string propertyName in csproductProp ?? new string[0])
+            foreach (string propertyName in propertyNames ?? new string[0])
             if (propertyName != null)
             {
                 try
@@ -729,7 +729,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Discovery
                 // Named firstItem, it is actually true once any section has been written and
                 // controls the leading ",\n".
                 bool firstItem = false;
-                StringBuilder sb1 = new StringBuilder("\n");
+                StringBuilder sb = new StringBuilder("\n");
 
                 foreach (DictionaryEntry specEntry in SpecDictionary)
                 {
@@ -737,7 +737,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Discovery
                     string key = specEntry.Key as string;
                     OrderedDictionary values = specEntry.Value as OrderedDictionary;
 
-                    sb1.AppendFormat(CultureInfo.InvariantCulture, "{0}\"{1}\":{{", firstItem ? ",\n" : "", key);
+                    sb.AppendFormat(CultureInfo.InvariantCulture, "{0}\"{1}\":{{", firstItem ? ",\n" : "", key);
 
                     bool needComma = false;
 
@@ -749,19 +749,19 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Discovery
 
                         if (!string.IsNullOrWhiteSpace(entrykey) && !string.IsNullOrWhiteSpace(value))
                         {
-                            sb1.AppendFormat(CultureInfo.InvariantCulture, "{0}\"{1}\":\"{2}\"", needComma ? "," : "", entrykey, value);
+                            sb.AppendFormat(CultureInfo.InvariantCulture, "{0}\"{1}\":\"{2}\"", needComma ? "," : "", entrykey, value);
                             needComma = true;
                         }
                     }
 
-                    sb1.Append(@"}");
+                    sb.Append(@"}");
                     firstItem = true;
                 }
 
 
                 if(Log != null)
                 {
-                    Log.Dump(sb1.ToString());
+                    Log.Dump(sb.ToString());
                 }
             }
         }

@@ -37,27 +37,27 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Helpers
     [Serializable]
     public class RSAParametersSerializable : ISerializable
     {
-        private RSAParameters _p;
+        private RSAParameters _rsaParameters;
         public RSAParametersSerializable(RSAParameters p)
         {
-            _p = p;
+            _rsaParameters = p;
         }
 
         public RSAParametersSerializable()
         {
-            _p = new RSAParameters();
+            _rsaParameters = new RSAParameters();
         }
 
-        public RSAParameters RSAParameters { get => _p; set => _p = value; }
+        public RSAParameters RSAParameters { get => _rsaParameters; set => _rsaParameters = value; }
 
-        public byte[] D { get => _p.D; set => _p.D = value; }
-        public byte[] P { get => _p.P; set => _p.P = value; }
-        public byte[] Q { get => _p.Q; set => _p.Q = value; }
-        public byte[] DP { get => _p.DP; set => _p.DP = value; }
-        public byte[] DQ { get => _p.DQ; set => _p.DQ = value; }
-        public byte[] Modulus { get => _p.Modulus; set => _p.Modulus = value; }
-        public byte[] Exponent { get => _p.Exponent; set => _p.Exponent = value; }
-        public byte[] InverseQ { get => _p.InverseQ; set => _p.InverseQ = value; }
+        public byte[] D { get => _rsaParameters.D; set => _rsaParameters.D = value; }
+        public byte[] P { get => _rsaParameters.P; set => _rsaParameters.P = value; }
+        public byte[] Q { get => _rsaParameters.Q; set => _rsaParameters.Q = value; }
+        public byte[] DP { get => _rsaParameters.DP; set => _rsaParameters.DP = value; }
+        public byte[] DQ { get => _rsaParameters.DQ; set => _rsaParameters.DQ = value; }
+        public byte[] Modulus { get => _rsaParameters.Modulus; set => _rsaParameters.Modulus = value; }
+        public byte[] Exponent { get => _rsaParameters.Exponent; set => _rsaParameters.Exponent = value; }
+        public byte[] InverseQ { get => _rsaParameters.InverseQ; set => _rsaParameters.InverseQ = value; }
 
         /// <summary>
         /// Only D is checked: a null info or a null D value throws ArgumentNullException. The other
@@ -65,7 +65,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Helpers
         /// </summary>
         protected RSAParametersSerializable(SerializationInfo info, StreamingContext context)
         {
-            _p = new RSAParameters()
+            _rsaParameters = new RSAParameters()
             {
                 D = (byte[])info?.GetValue("D", typeof(byte[])) ?? throw new ArgumentNullException(nameof(info)),
                 P = (byte[])info.GetValue("P", typeof(byte[])),
@@ -88,14 +88,14 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Helpers
                 throw new ArgumentNullException(nameof(info));
             }
 
-            info.AddValue("D", _p.D);
-            info.AddValue("P", _p.P);
-            info.AddValue("Q", _p.Q);
-            info.AddValue("DP", _p.DP);
-            info.AddValue("DQ", _p.DQ);
-            info.AddValue("Modulus", _p.Modulus);
-            info.AddValue("Exponent", _p.Exponent);
-            info.AddValue("InverseQ", _p.InverseQ);
+            info.AddValue("D", _rsaParameters.D);
+            info.AddValue("P", _rsaParameters.P);
+            info.AddValue("Q", _rsaParameters.Q);
+            info.AddValue("DP", _rsaParameters.DP);
+            info.AddValue("DQ", _rsaParameters.DQ);
+            info.AddValue("Modulus", _rsaParameters.Modulus);
+            info.AddValue("Exponent", _rsaParameters.Exponent);
+            info.AddValue("InverseQ", _rsaParameters.InverseQ);
         }
 
         /// <summary>
