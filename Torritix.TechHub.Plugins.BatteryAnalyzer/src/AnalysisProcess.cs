@@ -130,7 +130,7 @@ namespace Torritix.TechHub.Plugins
                 {
                     att.ForEach((TargetAttribute attr) =>
                     {
-                        var name = attr.OverridenName == null ? field.Name : attr.OverridenName;
+                        var name = attr.OverriddenName == null ? field.Name : attr.OverriddenName;
                         _targetList.Add(new (name, attr.Path, field));
                     });
                 }

@@ -280,12 +280,12 @@ namespace Torritix.TechHub.Plugins
                 {
                     // Depth is the start level minus the end level, e.g. start 85 and end 20 give
                     // 65, which falls in the 60 to 80 bucket.
-                    var dischageDepth = StartDischargeRsocLevel.Value - CurrentRsoc.Value;
+                    var dischargeDepth = StartDischargeRsocLevel.Value - CurrentRsoc.Value;
                     // A negative depth, where the level ended higher than it started, is not added
                     // to the depth statistics.
                     When
-                        .GreaterThanOrEqualTo(dischageDepth, 0f)
-                        .Do(() => DischargeDepth.Add(dischageDepth));
+                        .GreaterThanOrEqualTo(dischargeDepth, 0f)
+                        .Do(() => DischargeDepth.Add(dischargeDepth));
                 });
             });
         }

@@ -19,7 +19,7 @@ namespace Torritix.TechHub.Plugins
         private Action<String> _trace;
 
         private
-        object? GeFieldtValue()
+        object? GetFieldValue()
         {
             try
             {
@@ -35,7 +35,7 @@ namespace Torritix.TechHub.Plugins
         public
         void BeforeIteration()
         {
-            var value = GeFieldtValue();
+            var value = GetFieldValue();
 
             if (_isTracerType)
             {
@@ -65,7 +65,7 @@ namespace Torritix.TechHub.Plugins
             }
             else
             {
-                var newValue = GeFieldtValue();
+                var newValue = GetFieldValue();
                 if (Common.Equal(newValue, _value))
                 {
                     _trace($"{_field.Name}: value stayed same: {Common.ToString(newValue)}");

@@ -57,7 +57,7 @@ namespace Torritix.TechHub.Plugins
     public class TargetAttribute : Attribute
     {
         internal
-        String? OverridenName;
+        String? OverriddenName;
 
         internal
         String? Path;
@@ -91,7 +91,7 @@ namespace Torritix.TechHub.Plugins
                 }
             }
 
-            OverridenName = Name;
+            OverriddenName = Name;
             this.Path = Path;
         }
     }
