@@ -79,11 +79,11 @@ namespace Torritix.MMF.BraveLix.Server.Controllers
             }
             try
             {                
-                var s = await _textEmbedding.RunAsync(createEmbeddingRequest, createEmbeddingRequest.Model, traceId, cancellationToken);
+                var response = await _textEmbedding.RunAsync(createEmbeddingRequest, createEmbeddingRequest.Model, traceId, cancellationToken);
                 // The response echoes the requested model name, replacing whatever the converter
                 // set.
-                s.Model = createEmbeddingRequest.Model;
-                return new ObjectResult(s);
+                response.Model = createEmbeddingRequest.Model;
+                return new ObjectResult(response);
             }
             catch (InvalidDataException ex)
             {
@@ -154,17 +154,16 @@ namespace Torritix.MMF.BraveLix.Server.Controllers
                         return new BadRequestObjectResult(result.ErrorMessage);
                     }
 
-                    var bg64var = _fileValidator.ValidateBase64FilesSize(createEmbeddingRequest.Images ?? [], "CreateClipEmbeddingAsync");
-                    if (bg64var is not null)
+                    var resultSize = _fileValidator.ValidateBase64FilesSize(createEmbeddingRequest.Images ?? [], "CreateClipEmbeddingAsync");
+                    if (resultSize is not null)
                     {
-                        _log.LogError($"TraceId: {traceId} - {bg64var.ErrorMessage}");
-                        return new BadRequestObjectResult(bg64var.ErrorMessage);
+                        _log.LogError($"TraceId: {traceId} - {resultSize.ErrorMessage}");
+                        return new BadRequestObjectResult(resultSize.ErrorMessage);
                     }
 
                     // Images are converted only after both checks pass, so the model receives only
                     // validated images through ImagesCC.
-                    var imagesCC = await _imageProcessingHelper.CreateCCImagesListAsync(createEmbeddingRequest.Images, cancellationToken);
-                    createEmbeddingRequest.ImagesCC = imagesCC;
+                    createEmbeddingRequest.ImagesCC = await _imageProcessingHelper.CreateCCImagesListAsync(createEmbeddingRequest.Images, cancellationToken);
                 }
             }
             
@@ -172,9 +171,9 @@ namespace Torritix.MMF.BraveLix.Server.Controllers
             {                
                 // Unlike the text path, there is no InvalidDataException branch here. Every
                 // failure, including bad input, goes to the shared handler.
-                var s = await _multimodalEmbedding.RunAsync(createEmbeddingRequest, createEmbeddingRequest.Model, traceId, cancellationToken);
-                s.Model = createEmbeddingRequest.Model;
-                return new OkObjectResult(s);
+                var response = await _multimodalEmbedding.RunAsync(createEmbeddingRequest, createEmbeddingRequest.Model, traceId, cancellationToken);
+                response.Model = createEmbeddingRequest.Model;
+                return new OkObjectResult(response);
             }
             catch (Exception ex)
             {                

@@ -129,8 +129,8 @@ namespace Torritix.MMF.BraveLix.Server.Controllers
 
                 // The untouched model argument is passed here, which may be null when no model
                 // field was posted.
-                var result2 = await _imageUpscale.RunAsync(req, model, traceId, cancellationToken);
-                return Ok(result2);
+                var response = await _imageUpscale.RunAsync(req, model, traceId, cancellationToken);
+                return Ok(response);
             }
             catch (Exception ex)
             {

@@ -28,12 +28,12 @@ namespace Torritix.MMF.BraveLix.Server.Converters
 
             // The cast narrows the request temperature to float, so a value like 0.2 comes through
             // only as close to 0.2 as a float can hold.
-            var floatInt = (float)request.Temperature;
+            var temperature = (float)request.Temperature;
 
             // The audio language comes from the request's Language field, falling back to
             // "english" when none is given. Null audio data is loaded as an empty byte array and does not
             // throw at this point.
-            return new AudioTranscriptionInput(Audio.Load(request.AudioData ?? Array.Empty<byte>(), string.IsNullOrEmpty(request.Language) ? "english" : request.Language), floatInt);
+            return new AudioTranscriptionInput(Audio.Load(request.AudioData ?? Array.Empty<byte>(), string.IsNullOrEmpty(request.Language) ? "english" : request.Language), temperature);
         }
         /// <summary>
         /// Holds the form fields of a transcription request. Every reference property except the
@@ -129,11 +129,11 @@ namespace Torritix.MMF.BraveLix.Server.Converters
                 throw new ArgumentNullException(nameof(request));
             }
 
-            var floatInt = (float)request.Temperature;
+            var temperature = (float)request.Temperature;
 
             // This passes the request's own Language to Audio.Load, with no "english" fallback.
             // Null audio data becomes an empty byte array.
-            return new AudioTranslationInput(Audio.Load(request.AudioData ?? Array.Empty<byte>(), request.Language), floatInt);
+            return new AudioTranslationInput(Audio.Load(request.AudioData ?? Array.Empty<byte>(), request.Language), temperature);
         }
 
         /// <summary>

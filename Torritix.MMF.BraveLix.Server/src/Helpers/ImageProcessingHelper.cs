@@ -53,24 +53,24 @@ namespace Torritix.MMF.BraveLix.Server.Helpers
                     for (int x = 0; x < width; x++)
                     {
                         // Index for each channel within the float array
-                        int bluePixelIndex = y * stride + x * 3;
+                        int destinationOffset = y * stride + x * 3;
                         // The destination offset uses the stride because bitmap rows can be padded
                         // past width*3 bytes, while the source index counts only whole pixels.
-                        int greenPixelIndex = y * width + x;
+                        int sourceIndex = y * width + x;
 
                         // Float values for red, green, and blue
-                        float blue = floatArray[greenPixelIndex];
+                        float blue = floatArray[sourceIndex];
                         // The second plane starts at elementsPerChannel, and the third at twice
                         // that.
-                        float green = floatArray[elementsPerChannel + greenPixelIndex];
-                        float red = floatArray[2 * elementsPerChannel + greenPixelIndex];
+                        float green = floatArray[elementsPerChannel + sourceIndex];
+                        float red = floatArray[2 * elementsPerChannel + sourceIndex];
 
                         // Convert float values to byte and clamp between 0 and 255
-                        pixelPtr[bluePixelIndex + 2] = (byte)Math.Clamp(blue * 255, 0, 255);    // Red
+                        pixelPtr[destinationOffset + 2] = (byte)Math.Clamp(blue * 255, 0, 255);    // Red
                         // The 24bpp layout stores bytes as blue, green, red, so the first plane
                         // goes to offset +2 and the third plane goes to offset +0.
-                        pixelPtr[bluePixelIndex + 1] = (byte)Math.Clamp(green * 255, 0, 255);  // Green
-                        pixelPtr[bluePixelIndex] = (byte)Math.Clamp(red * 255, 0, 255);        // Blue
+                        pixelPtr[destinationOffset + 1] = (byte)Math.Clamp(green * 255, 0, 255);  // Green
+                        pixelPtr[destinationOffset] = (byte)Math.Clamp(red * 255, 0, 255);        // Blue
                     }
                 });
             }
@@ -164,8 +164,7 @@ namespace Torritix.MMF.BraveLix.Server.Helpers
                 using (var ms = new MemoryStream())
                 {
                     bitmap.Encode(ms, SKEncodedImageFormat.Png, 100);
-                    byte[] base64Image = ms.ToArray();
-                    return Convert.ToBase64String(base64Image);
+                    return Convert.ToBase64String(ms.ToArray());
                 }
             }
             catch (Exception)

@@ -25,7 +25,7 @@ public partial class MultimodalEmbedding : IMultimodalEmbedding
         // Type.ToString gives the full name, so Interface must equal
         // "Torritix.ModelManagement.Framework.CapabilityContracts.TextEmbedding.ITextEmbedding"
         // exactly. A short name such as "ITextEmbedding" does not match.
-        _modelMock = MMFSdkOptions.GetSdkModelssArray(config).FirstOrDefault(x =>
+        _modelMock = MMFSdkOptions.GetSdkModelsArray(config).FirstOrDefault(x =>
         {
             return x.Interface == typeof(ITextEmbedding).ToString();
         })!; ;

@@ -26,7 +26,7 @@ namespace Torritix.MMF.BraveLix.Server.Mocks
 		{
 			// Matches entries whose Interface equals the namespace-qualified name of
 			// ITextEmbedding, as Type.ToString() gives it, and keeps only the first.
-			_modelMock = MMFSdkOptions.GetSdkModelssArray(config).FirstOrDefault(x => x.Interface == typeof(ITextEmbedding).ToString());
+			_modelMock = MMFSdkOptions.GetSdkModelsArray(config).FirstOrDefault(x => x.Interface == typeof(ITextEmbedding).ToString());
 		}
 		#region IRunModel
 

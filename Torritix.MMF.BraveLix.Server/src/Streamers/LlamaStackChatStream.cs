@@ -61,7 +61,7 @@ namespace Torritix.MMF.BraveLix.Server.Streamers
         {
             ChatCompletionResponseStreamChunkLlamaStack? chunk = null;
 
-            await foreach (var s in _connector.ReadAllAsync(cancellationToken))
+            await foreach (var result in _connector.ReadAllAsync(cancellationToken))
             {
                 // On cancellation the stream ends without the final end-of-message chunk.
                 if (cancellationToken.IsCancellationRequested)
@@ -79,15 +79,15 @@ namespace Torritix.MMF.BraveLix.Server.Streamers
 
                 // The held fragment has already been yielded above, so text received before the
                 // error reaches the caller before the exception is rethrown.
-                if (s.Error != null)
+                if (result.Error != null)
                 {
-                    _log.LogWarning(s.Error, "Error streaming model response");
-                    throw s.Error;
+                    _log.LogWarning(result.Error, "Error streaming model response");
+                    throw result.Error;
                 }
 
                 // A completed result carries no text. The fragment held from the previous item
                 // becomes the final one.
-                if (s.Completed)
+                if (result.Completed)
                 {
                     break;
                 }
@@ -100,7 +100,7 @@ namespace Torritix.MMF.BraveLix.Server.Streamers
                         Delta = new ChatCompletionResponseEventDelta()
                         {
                             Type = "text",
-                            Text = s.Output?.CompletionMessage?.Content ?? string.Empty
+                            Text = result.Output?.CompletionMessage?.Content ?? string.Empty
                         }
                     }
                 };

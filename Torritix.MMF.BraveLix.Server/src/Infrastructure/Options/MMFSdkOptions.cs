@@ -35,7 +35,7 @@ namespace Torritix.MMF.BraveLix.Server.Infrastructure.Options
         /// <summary>
         /// Same empty-sequence rule as for methods; each configured entry yields exactly one Model.
         /// </summary>
-        public static IEnumerable<Model> GetSdkModelssArray(IConfiguration configuration)
+        public static IEnumerable<Model> GetSdkModelsArray(IConfiguration configuration)
         {
             var mmfSdk = configuration.GetSection("MMFSdk")?.Get<MMFSdk>();
             return mmfSdk?.Models?.SelectMany(m => new[] { new Model(m.Interface, m.MethodName, m.Returns) }) ?? Array.Empty<Model>();

@@ -20,7 +20,7 @@ namespace Torritix.MMF.BraveLix.Torritix.MMF.BraveLix.Server.Mocks
         public Model _modelMock;
         public MultimodalEmbedding(IConfiguration config)
         {
-            _modelMock = MMFSdkOptions.GetSdkModelssArray(config).FirstOrDefault(x => x.Interface == typeof(global::Torritix.ModelManagement.Framework.CapabilityContracts.TextEmbedding.ITextEmbedding).ToString());
+            _modelMock = MMFSdkOptions.GetSdkModelsArray(config).FirstOrDefault(x => x.Interface == typeof(global::Torritix.ModelManagement.Framework.CapabilityContracts.TextEmbedding.ITextEmbedding).ToString());
         }
 
         public void Dispose()

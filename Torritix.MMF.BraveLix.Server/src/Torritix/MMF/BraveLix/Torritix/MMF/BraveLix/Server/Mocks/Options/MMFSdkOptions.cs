@@ -34,7 +34,7 @@ namespace Torritix.MMF.BraveLix.Torritix.MMF.BraveLix.Server.Mocks.Options
         /// To Get IEnumerable Models Array.
         /// </summary>
         /// <returns>IEnumerable Models Array</returns>
-        public static IEnumerable<Model> GetSdkModelssArray(IConfiguration configuration)
+        public static IEnumerable<Model> GetSdkModelsArray(IConfiguration configuration)
             => configuration.GetSection(nameof(MMFSdk))?.Get<MMFSdk>()?.Models?.SelectMany(m => new[]
             {
                 new Model(m.Interface, m.MethodName, m.Returns),
