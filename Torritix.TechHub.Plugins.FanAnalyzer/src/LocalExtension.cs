@@ -13,9 +13,9 @@ internal static class LocalExtension
     /// Counts values in the half-open range (lb, ub]: a value equal to lb is excluded and a value
     /// equal to ub is included, so adjacent bands sharing a bound never count a value twice.
     /// </summary>
-    public static int CountInRangeLeft<TValue>(this IEnumerable<TValue> enumerator, TValue lb, TValue ub) where TValue : IComparable<TValue>
+    public static int CountInRangeLeft<TValue>(this IEnumerable<TValue> values, TValue lb, TValue ub) where TValue : IComparable<TValue>
     {
-        return enumerator.Where(v => v.CompareTo(lb) > 0 && v.CompareTo(ub) <= 0).Count();
+        return values.Where(v => v.CompareTo(lb) > 0 && v.CompareTo(ub) <= 0).Count();
     }
 
     /// <summary>

@@ -35,7 +35,7 @@ namespace Torritix.TechHub.Plugins
         /// Maps platform fan states to sensor states; a state missing from this table is reported
         /// as FanSensorState.FanStateUnknown.
         /// </summary>
-        private readonly IReadOnlyDictionary<FanState, FanSensorState> _fanGetStates = new Dictionary<FanState, FanSensorState>()
+        private readonly IReadOnlyDictionary<FanState, FanSensorState> _fanStates = new Dictionary<FanState, FanSensorState>()
         {
             { FanState.Normal, FanSensorState.Normal},
             { FanState.Warning, FanSensorState.Warning},
@@ -201,7 +201,7 @@ namespace Torritix.TechHub.Plugins
                     NominalSpeedInRPM = fan.GetNominalSpeed(state).GetValueOrDefault(),
                     SpeedToleranceInPercentage = fan.GetSpeedTolerance(state).GetValueOrDefault(),
                     NumberValidSamples = fan.GetNumberValidSamples().GetValueOrDefault(),
-                    State = _fanGetStates.TryGetValue(state, out FanSensorState mappedState) ? mappedState : FanSensorState.FanStateUnknown,
+                    State = _fanStates.TryGetValue(state, out FanSensorState mappedState) ? mappedState : FanSensorState.FanStateUnknown,
                     TypeInText = type.ToString(),
                     StateInText = state.ToString() ?? string.Empty
                 }
