@@ -125,8 +125,8 @@ namespace Torritix.TechHub.Plugins
                         // "USB\VID_...\..." gives a device type of "USB Reader". A device ID
                         // without a backslash makes IndexOf return -1, Substring throws, and the
                         // catch turns this reader into null.
-                        var indexOfFirstSb = deviceInstanceId.IndexOf(@"\", StringComparison.Ordinal);
-                        deviceType = $"{deviceInstanceId.Substring(0, indexOfFirstSb)} Reader";
+                        var indexOfFirstBackslash = deviceInstanceId.IndexOf(@"\", StringComparison.Ordinal);
+                        deviceType = $"{deviceInstanceId.Substring(0, indexOfFirstBackslash)} Reader";
                         friendlyName = device.Name;
                         break;
                     }
@@ -225,8 +225,8 @@ namespace Torritix.TechHub.Plugins
         /// </summary>
         public bool EstablishContext()
         {
-            uint Locked = (int)PInvoke.WinSCard.SCARD_SCOPE.SCARD_SCOPE_USER;
-            int retval = PInvoke.WinSCard.SCardEstablishContext(Locked, nint.Zero, nint.Zero, out _handleContext);
+            uint scope = (int)PInvoke.WinSCard.SCARD_SCOPE.SCARD_SCOPE_USER;
+            int retval = PInvoke.WinSCard.SCardEstablishContext(scope, nint.Zero, nint.Zero, out _handleContext);
             if (retval == NoError)
             {
                 _log.Debug("SCard.EstablishContext(User) is established");
