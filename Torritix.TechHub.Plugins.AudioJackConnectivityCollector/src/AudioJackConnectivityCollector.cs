@@ -123,22 +123,20 @@ public class AudioJackConnectivityCollector : BaseCollectorPlugin
         // types its Active event set.
         lock (_cachedRawEvents)
         {
-            AudioJackConnectivityEvent copiedEvent = evt;
-        
             // An Active event is never back-filled: it carries the full description and replaces
             // whatever was cached for that DeviceId.
             if (evt.State != AudioJackConnectivityEvent.DeviceState.Active &&
                 _cachedRawEvents.TryGetValue(evt.DeviceId, out var cachedEvent))
             {
-                copiedEvent.FriendlyName = cachedEvent.FriendlyName;
-                copiedEvent.Form = cachedEvent.Form;
-                copiedEvent.Connections = cachedEvent.Connections;
+                evt.FriendlyName = cachedEvent.FriendlyName;
+                evt.Form = cachedEvent.Form;
+                evt.Connections = cachedEvent.Connections;
             }
             // The entry is stored on every event, including removals, so a later non-Active event
             // for the same device still finds its last description.
-            _cachedRawEvents[evt.DeviceId] = copiedEvent;
+            _cachedRawEvents[evt.DeviceId] = evt;
         
-            return copiedEvent;
+            return evt;
         }
     }
 
