@@ -102,11 +102,11 @@ public class BradazaTransmitter : BaseTransmitterPlugin, ITransmitter
             var payloadUnit = dataUnit.Data.PayloadUnits.First();
 
             // temp solution to upload file data using UploadFileAsync method.
-            var wrappedAttachmentPayloadTypes = new Guid("063a2659-6702-4308-811d-87092332a82b");
+            var wrappedAttachmentPayloadType = new Guid("063a2659-6702-4308-811d-87092332a82b");
             // Only the first payload unit's datatype decides the route; a unit whose first payload
             // matches the wrapped attachment type goes through the file upload path, all others
             // through the message path.
-            if (payloadUnit.DatatypeId.Value == wrappedAttachmentPayloadTypes)
+            if (payloadUnit.DatatypeId.Value == wrappedAttachmentPayloadType)
             {
                 uploadResult = await _bradazaTransmitterClient.UploadFileAsync(dataUnit, proxySettings, ct);
             }

@@ -54,7 +54,7 @@ namespace Torritix.TechHub.Plugins.Helper
         /// This is fire-and-forget: the returned task is not awaited, so exceptions other than
         /// GetTelemetryConsentException go unobserved.
         /// </summary>
-        private static void TelemetryConsentChanged(object t, EventArgs e)
+        private static void TelemetryConsentChanged(object sender, EventArgs e)
         {
             CheckTelemetryValueAsync().ConfigureAwait(continueOnCapturedContext: false);
         }
