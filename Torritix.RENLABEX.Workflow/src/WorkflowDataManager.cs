@@ -84,7 +84,7 @@ public sealed class WorkflowDataManager :
                 new InitializationNotificationCondition("_workflowAlertsResults table reference obtained", () => _workflowAlertsResults != null),
                 new InitializationNotificationCondition("_workflowExceptions table reference obtained", () => _workflowExceptions != null),
                 new InitializationNotificationCondition("_workflowTransmission table reference obtained", () => _workflowTransmission != null),
-                new InitializationNotificationCondition("_missedWorkflowNotications table reference obtained", () => _missedWorkflowNotications != null)
+                new InitializationNotificationCondition("_missedWorkflowNotifications table reference obtained", () => _missedWorkflowNotifications != null)
             ]);
 
         // Events from the helper are re-raised as this plugin's own event, so listeners see a
@@ -1087,7 +1087,7 @@ public sealed class WorkflowDataManager :
             ];
             _log.Trace($"Creating missed notifications for workflow row id {workflow.RowId} and clientAppId {clientAppId}");
             using DataSet result = await _dataStore
-                .ReadRecordByReferenceAsync(_missedWorkflowNotications!, parameters, CriteriaMatchOperator.All, cancellationToken).ConfigureAwait(false);
+                .ReadRecordByReferenceAsync(_missedWorkflowNotifications!, parameters, CriteriaMatchOperator.All, cancellationToken).ConfigureAwait(false);
 
             DataTable? table = result.Tables[0];
 
@@ -1098,7 +1098,7 @@ public sealed class WorkflowDataManager :
                 table.Rows.Count == 0 ||
                 table.Rows[0] == null)
             {
-                await _dataStore.CreateRecordByReferenceAsync(_missedWorkflowNotications!,
+                await _dataStore.CreateRecordByReferenceAsync(_missedWorkflowNotifications!,
                     parameters.Select(x => x.columnName), cancellationToken).ConfigureAwait(false);
                 return true;
             }
@@ -1137,7 +1137,7 @@ public sealed class WorkflowDataManager :
         try
         {
             using DataSet result = await _dataStore
-                .ReadRecordByReferenceAsync(_missedWorkflowNotications!, parameters, cancellationTokenSource: cancellationToken).ConfigureAwait(false);
+                .ReadRecordByReferenceAsync(_missedWorkflowNotifications!, parameters, cancellationTokenSource: cancellationToken).ConfigureAwait(false);
 
             DataTable? table = result.Tables[0];
 
@@ -1150,23 +1150,23 @@ public sealed class WorkflowDataManager :
 
             foreach (DataRow row in table.Rows)
             {
-                List<(IDbDataParameter columnName, string condition)> parametersWore =
+                List<(IDbDataParameter columnName, string condition)> workflowParameters =
                 [
                     (await CreateParameterAsync("RowId",
                     row.Field<long>(DataNames.Column.WorkflowRowId), DbType.Int64, cancellationToken).ConfigureAwait(false), ValueComparisonOperator.Equals)
                 ];
 
-                using DataSet wresult = await _dataStore
+                using DataSet workflowSet = await _dataStore
                                               .ReadRecordByReferenceAsync(
                                                   _workflows!,
-                                                  parametersWore, cancellationTokenSource: ct)
+                                                  workflowParameters, cancellationTokenSource: ct)
                                               .ConfigureAwait(false);
 
-                DataTable? wtable = wresult.Tables[0];
+                DataTable? workflowTable = workflowSet.Tables[0];
 
-                if (wtable?.Rows == null ||
-                    wtable.Rows.Count == 0 ||
-                    wtable.Rows[0] == null)
+                if (workflowTable?.Rows == null ||
+                    workflowTable.Rows.Count == 0 ||
+                    workflowTable.Rows[0] == null)
                 {
                     // A dangling reference throws here, which the catch below turns into a log
                     // entry. Notifications collected up to that point are still returned, and the
@@ -1175,8 +1175,8 @@ public sealed class WorkflowDataManager :
                         $"Workflow does not exist for row id {row.Field<long>(DataNames.Column.WorkflowRowId)}");
                 }
 
-                var workflowId = wtable.Rows[0].Field<string>(DataNames.Column.WorkflowId)!;
-                WorkflowStatus? status = RetrieveStatusColumn(wtable.Rows[0]);
+                var workflowId = workflowTable.Rows[0].Field<string>(DataNames.Column.WorkflowId)!;
+                WorkflowStatus? status = RetrieveStatusColumn(workflowTable.Rows[0]);
 
                 missedNotifications.Add(
                     (new WorkflowId(workflowId), status!));
@@ -1227,12 +1227,12 @@ public sealed class WorkflowDataManager :
             clientAppIdColumn
         ];
         _log.Trace($"Creating missed notifications for workflow row id {workflow.RowId} and clientAppId {clientAppId}");
-        IDbDataParameter clientAppIdP = await CreateParameterAsync(
+        IDbDataParameter clientAppIdParameter = await CreateParameterAsync(
             DataNames.Column.ClientAppId, clientAppId, ct).ConfigureAwait(false);
         string criteria = ValueComparisonOperator.Equals;
         // The delete matches the client app id plus both columns in the list, and all criteria
         // must hold. It returns true when at least one row was removed.
-        return await _dataStore.DeleteRecordByReferenceAsync(_missedWorkflowNotications!, clientAppIdP, ValueComparisonOperator.Equals,
+        return await _dataStore.DeleteRecordByReferenceAsync(_missedWorkflowNotifications!, clientAppIdParameter, ValueComparisonOperator.Equals,
             parameters, criteria, CriteriaMatchOperator.All, ct).ConfigureAwait(false) > 0;
     }
 
@@ -1464,7 +1464,7 @@ public sealed class WorkflowDataManager :
 
                 await DeleteFromTable(_workflowTransmission!, idParameter, ct).ConfigureAwait(false);
 
-                await DeleteFromTable(_missedWorkflowNotications!, idParameter, ct).ConfigureAwait(false);
+                await DeleteFromTable(_missedWorkflowNotifications!, idParameter, ct).ConfigureAwait(false);
 
                 await DeleteWorkflowAsync(workflowId, ct).ConfigureAwait(false);
             }
@@ -1592,7 +1592,7 @@ public sealed class WorkflowDataManager :
     private RegisteredObject? _workflowAlertsResults;
     private RegisteredObject? _workflowExceptions;
     private RegisteredObject? _workflowTransmission;
-    private RegisteredObject? _missedWorkflowNotications;
+    private RegisteredObject? _missedWorkflowNotifications;
 
     /// <summary>
     /// List of client apps this plugin makes contract API calls to.
@@ -1948,16 +1948,16 @@ public sealed class WorkflowDataManager :
         RegisteredObject tableReference =
             await CreateMissedWorkflowNotificationsTableAsync(WorkflowMissiedNotificationTableName, cancellationToken).ConfigureAwait(false);
 
-        _missedWorkflowNotications = tableReference;
+        _missedWorkflowNotifications = tableReference;
     }
 
     /// <summary>
     /// Creates the missed workflow notifications table.
     /// </summary>
-    /// <param name="workflowMissiedNotificationTableName">Missed notifications table name.</param>
+    /// <param name="workflowMissedNotificationTableName">Missed notifications table name.</param>
     /// <param name="cancellationToken">Cancellation token.</param>
     /// <returns>Task.</returns>
-    private async Task<RegisteredObject> CreateMissedWorkflowNotificationsTableAsync(string workflowMissiedNotificationTableName, CancellationToken cancellationToken)
+    private async Task<RegisteredObject> CreateMissedWorkflowNotificationsTableAsync(string workflowMissedNotificationTableName, CancellationToken cancellationToken)
     {
         using CancellationTokenSource cts = _tokenSource.LinkToken(cancellationToken);
         var ct = cts.Token;
@@ -1971,7 +1971,7 @@ public sealed class WorkflowDataManager :
 
         RegisteredObject tableReference =
             await _dataStore.CreateTableReferenceAsync(
-                    workflowMissiedNotificationTableName,
+                    workflowMissedNotificationTableName,
                     new VersionInfo(1, 0, 0, 1),
                     columns,
                     CreationDisposition.CreateIfNeeded,
@@ -2150,9 +2150,9 @@ public sealed class WorkflowDataManager :
                 await _dataStore.ReadRecordByReferenceAsync(_workflowExceptions!, query, cancellationTokenSource: ct).ConfigureAwait(false);
 
             // Scan results and return datatype and exception
-            if (exceptionSet.Tables[0]?.Rows is { Count: > 0 } rows2)
+            if (exceptionSet.Tables[0]?.Rows is { Count: > 0 } exceptionRows)
             {
-                foreach (DataRow row in rows2.Cast<DataRow>())
+                foreach (DataRow row in exceptionRows.Cast<DataRow>())
                 {
                     // Get the datatype
                     DatatypeId datatypeId = new DatatypeId(row.Field<string>(DataNames.Column.DatatypeId)!);
@@ -2192,14 +2192,14 @@ public sealed class WorkflowDataManager :
                     ]), CriteriaMatchOperator.All, ct).ConfigureAwait(false);
 
                     // Get the results
-                    if (exceptionSet.Tables[0] is not { Rows.Count: > 0 } rows2)
+                    if (exceptionSet.Tables[0] is not { Rows.Count: > 0 } exceptionTable)
                     {
                         yield return (datatypeId, null, new DtpNoMoreItemsException($"No data found for {datatypeId}"));
                         continue;
                     }
 
                     // Get the single exception
-                    string? serializedException = rows2.Rows.Cast<DataRow>().Single()
+                    string? serializedException = exceptionTable.Rows.Cast<DataRow>().Single()
                                                        .Field<string>(DataNames.Column.Exception);
 
                     // Make sure parameter is valid
