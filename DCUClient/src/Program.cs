@@ -19,11 +19,11 @@ namespace DCUClient
         private static ServiceStateMonitor _monitor;
 
 
-        public static  ExtendedApplicableUpdatesData ApplicableUpdatesExtendendScanData { get; set; }
+        public static  ExtendedApplicableUpdatesData ApplicableUpdatesExtendedScanData { get; set; }
         public static ExtendedUpdatesApplyResult result { get; set; }
         static async Task<int> Main(string[] args)
         {
-            int failedcount = 0;
+            int failedCount = 0;
             try
             {
                 using (CancellationTokenSource tokenSource = new CancellationTokenSource())
@@ -56,11 +56,11 @@ namespace DCUClient
                         }
                         else
                         {
-                            ApplicableUpdatesExtendendScanData = updateClient.GetApplicableUpdatesDataAsync(tokenSource.Token, operationProgress).Result;
+                            ApplicableUpdatesExtendedScanData = updateClient.GetApplicableUpdatesDataAsync(tokenSource.Token, operationProgress).Result;
                         }
 
-                        Console.Out.WriteLine("Total number of applicable packages=" + ApplicableUpdatesExtendendScanData.PdkUpdates.Count);
-                        foreach (var pkg in ApplicableUpdatesExtendendScanData.PdkUpdates)
+                        Console.Out.WriteLine("Total number of applicable packages=" + ApplicableUpdatesExtendedScanData.PdkUpdates.Count);
+                        foreach (var pkg in ApplicableUpdatesExtendedScanData.PdkUpdates)
                         {
                             Console.WriteLine(pkg.Name);
                             // Both sides are upper-cased so the prefix match ignores case, e.g.
@@ -107,7 +107,7 @@ namespace DCUClient
                         {
                             Console.Out.WriteLine("Installation did not complete within the allotted time");
                             tokenSource.Cancel();
-                            failedcount++;
+                            failedCount++;
                         }
 
                         if (result != null)
@@ -119,7 +119,7 @@ namespace DCUClient
                                 if (res.Code == Torritix.Obviria.Update.ExtensibleApplyResultCode.Failure)
                                 {
                                     Console.Out.WriteLine("Failed to install package" + res.UpdateComponent.Name);
-                                    failedcount++;
+                                    failedCount++;
                                 }
                                 else
                                 {
@@ -141,12 +141,12 @@ namespace DCUClient
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
-                failedcount++;
+                failedCount++;
             }
             // Returns -1 if at least one package failed, the installation did not complete in time
             // or an exception occurred, and 0 otherwise, including when nothing was selected or
             // installed.
-            if (failedcount > 0)
+            if (failedCount > 0)
             {
                 return(-1);
             }
