@@ -229,7 +229,7 @@ namespace NGA.InitializePreferencePlugin
 
                 // Runs synchronously. It leaves sid null when no SID is found or the lookup
                 // throws.
-                UpdateSidForSessionIdOrNullAsync(sessionId);
+                UpdateSidForSessionIdOrNull(sessionId);
                 _log.Trace("OnSessionChange sid generated : " + sid);
 
                 if (string.IsNullOrWhiteSpace(sid))
@@ -267,29 +267,29 @@ namespace NGA.InitializePreferencePlugin
         /// InvalidOperationException is logged at trace level only; other exceptions are logged as
         /// errors.
         /// </summary>
-        private void UpdateSidForSessionIdOrNullAsync(uint sessionId)
+        private void UpdateSidForSessionIdOrNull(uint sessionId)
         {
             sid = null;
             try
             {
-                _log.Trace($"{nameof(UpdateSidForSessionIdOrNullAsync)} started");
+                _log.Trace($"{nameof(UpdateSidForSessionIdOrNull)} started");
                 sid = GetSidForSessionIdFunc(sessionId);
 
                 if (string.IsNullOrWhiteSpace(sid))
                 {
-                    _log.Trace($"{nameof(UpdateSidForSessionIdOrNullAsync)} failed with null sid.");
+                    _log.Trace($"{nameof(UpdateSidForSessionIdOrNull)} failed with null sid.");
                     sid = null;
                 }
-                _log.Trace($"{nameof(UpdateSidForSessionIdOrNullAsync)} successfully completed with sid: " + sid);
+                _log.Trace($"{nameof(UpdateSidForSessionIdOrNull)} successfully completed with sid: " + sid);
             }
             catch (InvalidOperationException ex)
             {
-                var errorMsg = $"{nameof(UpdateSidForSessionIdOrNullAsync)} failed: {ex.Message}";
+                var errorMsg = $"{nameof(UpdateSidForSessionIdOrNull)} failed: {ex.Message}";
                 _log.Trace(ex, errorMsg);
             }
             catch (Exception ex)
             {
-                var errorMsg = $"{nameof(UpdateSidForSessionIdOrNullAsync)} failed: {ex.Message}";
+                var errorMsg = $"{nameof(UpdateSidForSessionIdOrNull)} failed: {ex.Message}";
                 _log.Error(ex, errorMsg);
             }
         }
