@@ -317,7 +317,7 @@ namespace Torritix.TechHub.Plugins
 
                         foreach (var item in json["Data"]!)
                         {
-                            var v = new ScenarioDataMap();
+                            var dataMap = new ScenarioDataMap();
                             foreach (JProperty entry in item)
                             {
                                 // Nested objects and arrays are kept as compact JSON text. Scalars
@@ -338,9 +338,9 @@ namespace Torritix.TechHub.Plugins
                                     }
                                 }
 
-                                v.DataMap.Add(entry.Name, strValue);
+                                dataMap.DataMap.Add(entry.Name, strValue);
                             }
-                            genericEvent.Data.Add(v);
+                            genericEvent.Data.Add(dataMap);
                         }
                     }
 
@@ -351,11 +351,11 @@ namespace Torritix.TechHub.Plugins
                         // boot time. This affects later events and the renumbering pass below.
                         foreach (var dataMap in genericEvent.Data)
                         {
-                            if (dataMap.DataMap.TryGetValue("TimeStamp", out string timeStampStr) && FlexibleDateTimeParser.TryParse(timeStampStr, out DateTime acutalLogTime) &&
-                                IsLogTimeValid(lastCollectionTime, acutalLogTime))
+                            if (dataMap.DataMap.TryGetValue("TimeStamp", out string timeStampStr) && FlexibleDateTimeParser.TryParse(timeStampStr, out DateTime actualLogTime) &&
+                                IsLogTimeValid(lastCollectionTime, actualLogTime))
                             {
                                 _log.Error("Using bootTimeStamp as LogTime was not present or empty.");
-                                bootTimeStamp = acutalLogTime;
+                                bootTimeStamp = actualLogTime;
                             }
                         }
                     }

@@ -183,7 +183,7 @@ namespace Torritix.TechHub.Plugins
 
             // Filtering keeps every record whose instance id matches, so duplicate ids return more
             // than one item.
-            var data = prebootBiosIq.Select(a => new {a, instanceItemId = new ItemId(a.InstanceId) }).Where(a => a.instanceItemId == itemId).Select(a => new CollectionDatatypeItem<BiosIqGenericEvent>((BiosIqGenericEvent)a.a.Data, a.instanceItemId, a.a.CollectionTime )).ToList();
+            var data = prebootBiosIq.Select(record => new {record, instanceItemId = new ItemId(record.InstanceId) }).Where(entry => entry.instanceItemId == itemId).Select(entry => new CollectionDatatypeItem<BiosIqGenericEvent>((BiosIqGenericEvent)entry.record.Data, entry.instanceItemId, entry.record.CollectionTime )).ToList();
             if (!data.Any())
             {
                 // An unknown id throws instead of returning an empty list, which is returned only
@@ -308,7 +308,7 @@ namespace Torritix.TechHub.Plugins
                 return ecMmioBiosIq.Select(a => new CollectionDatatypeItem<T>((T)a.Data, new ItemId(a.InstanceId), a.CollectionTime)).ToList();
             }
 
-            var data = ecMmioBiosIq.Select(a => new { a, instanceItemId = new ItemId(a.InstanceId) }).Where(a => a.instanceItemId == itemId).Select(a => new CollectionDatatypeItem<T>((T)a.a.Data, a.instanceItemId, a.a.CollectionTime)).ToList();
+            var data = ecMmioBiosIq.Select(record => new { record, instanceItemId = new ItemId(record.InstanceId) }).Where(entry => entry.instanceItemId == itemId).Select(entry => new CollectionDatatypeItem<T>((T)entry.record.Data, entry.instanceItemId, entry.record.CollectionTime)).ToList();
             if (!data.Any())
             {
                 throw new ArgumentOutOfRangeException(nameof(itemId), $"This itemId {itemId} does not exist");
