@@ -396,7 +396,7 @@ public class ClientRequestHandler : BaseClientRequestHandler<IDataManager>, ICli
 
         // This set lives for one enumeration, so duplicates are removed across all three sources
         // but not between separate calls.
-        HashSet<int> uniqueCollect = new();
+        HashSet<int> uniqueIds = new();
 
         IAsyncEnumerable<ICollectionDatatypeItem> RetrieveForClient(ClientAppId client) =>
             DataManager.RetrieveSavedCollectionDataForClientAsync(client, datatypeId, itemId, fromTime, toTime, ct);
@@ -404,10 +404,10 @@ public class ClientRequestHandler : BaseClientRequestHandler<IDataManager>, ICli
         await foreach (ICollectionDatatypeItem item in RetrieveForClient(clientAppId))
         {
             int uniqueId = GetCollectionItemUniqueId(item);
-            if (!uniqueCollect.Contains(uniqueId))
+            if (!uniqueIds.Contains(uniqueId))
             {
                 yield return item;
-                uniqueCollect.Add(uniqueId);
+                uniqueIds.Add(uniqueId);
             }
         }
 
@@ -427,10 +427,10 @@ public class ClientRequestHandler : BaseClientRequestHandler<IDataManager>, ICli
             await foreach (ICollectionDatatypeItem item in RetrieveForClient(new ClientAppId(profile.ProfileId.ToString())))
             {
                 int uniqueId = GetCollectionItemUniqueId(item);
-                if (!uniqueCollect.Contains(uniqueId))
+                if (!uniqueIds.Contains(uniqueId))
                 {
                     yield return item;
-                    uniqueCollect.Add(uniqueId);
+                    uniqueIds.Add(uniqueId);
                 }
             }
         }
@@ -440,10 +440,10 @@ public class ClientRequestHandler : BaseClientRequestHandler<IDataManager>, ICli
         await foreach (ICollectionDatatypeItem item in RetrieveForClient(new ClientAppId(EventClientAppId)))
         {
             int uniqueId = GetCollectionItemUniqueId(item);
-            if (!uniqueCollect.Contains(uniqueId))
+            if (!uniqueIds.Contains(uniqueId))
             {
                 yield return item;
-                uniqueCollect.Add(uniqueId);
+                uniqueIds.Add(uniqueId);
             }
         }
     }
