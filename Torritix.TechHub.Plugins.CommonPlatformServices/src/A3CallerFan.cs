@@ -92,8 +92,8 @@ public class A3CallerFan : IFan
 
     public void SetCurrentState(FanState fanState)
     {
-        ushort resul = _caller.SendA3CmdRetVal((byte)FanRequest.SetCurrentState, (byte)Index, (byte)fanState);
-        if (resul == 0xFFFF)
+        ushort result = _caller.SendA3CmdRetVal((byte)FanRequest.SetCurrentState, (byte)Index, (byte)fanState);
+        if (result == 0xFFFF)
         {
             throw new DtpException("Function not supported.");
         }

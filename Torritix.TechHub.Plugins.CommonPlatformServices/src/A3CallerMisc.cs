@@ -161,7 +161,7 @@ internal class A3CallerMisc : IMisc
                 regs.H.Al = (byte)A3Request.TorritixDiagCall;
                 regs.H.Ah = (byte)ExtendedOperation.InstalledItemStatus;
                 regs.D.Ecx = 32;
-                byte[] DataTablestring = _caller.SendA3WithRetBuff(ref regs, 32);
+                byte[] dataTableBytes = _caller.SendA3WithRetBuff(ref regs, 32);
 
                 if (regs.W.Ax == 0xFFFF)
                 {
@@ -185,14 +185,14 @@ internal class A3CallerMisc : IMisc
 
                 // The 32-byte buffer is decoded up to its first zero byte, or in full if there is
                 // none.
-                int nullTerminatorIndex = Array.IndexOf<byte>(DataTablestring, 0x00);
+                int nullTerminatorIndex = Array.IndexOf<byte>(dataTableBytes, 0x00);
                 if (nullTerminatorIndex < 0)
                 {
-                    nullTerminatorIndex = DataTablestring.Length;
+                    nullTerminatorIndex = dataTableBytes.Length;
                 }
 
                 // Get the string without the null terminating character
-                string dataString = Encoding.UTF8.GetString(DataTablestring, 0, nullTerminatorIndex);
+                string dataString = Encoding.UTF8.GetString(dataTableBytes, 0, nullTerminatorIndex);
                 // BL, BH and ECX are read from the registers as firmware left them after the call.
                 InstalledItemStatus item = new InstalledItemStatus(regs.H.Bl, regs.H.Bh, regs.D.Ecx, dataString);
                 list.Add(item);
@@ -229,10 +229,10 @@ internal class A3CallerMisc : IMisc
             // Each register's four bytes are decoded in BitConverter order (little-endian on
             // Windows). CX is returned only when both strings match; otherwise the method returns
             // null.
-            string str1 = Encoding.ASCII.GetString(BitConverter.GetBytes(r.D.Edx));
-            string str2 = Encoding.ASCII.GetString(BitConverter.GetBytes(r.D.Eax));
+            string edxText = Encoding.ASCII.GetString(BitConverter.GetBytes(r.D.Edx));
+            string eaxText = Encoding.ASCII.GetString(BitConverter.GetBytes(r.D.Eax));
 
-            if (str1.Equals("LLED") && str2.Equals("GAID"))
+            if (edxText.Equals("LLED") && eaxText.Equals("GAID"))
             {
                 return r.W.Cx;
             }

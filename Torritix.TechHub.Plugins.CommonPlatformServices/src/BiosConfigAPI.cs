@@ -135,18 +135,18 @@ using (var coll = DoManagementQuery($"SELECT * FROM {EnumerationClassPath} WHERE
         return false;
     }
 
-    var an = mObj["AttributeName"].ToString();
-    var dn = mObj["DisplayName"]?.ToString();
-    var mods = mObj["Modifiers"]?.ToString();
-    var vm = mObj["ValueModifiers"] as string[];
-    var valueModifiers = vm?.ToList();
-    var ro = ConvertAttributeToBoolean(mObj["ReadOnly"]);
+    var name = mObj["AttributeName"].ToString();
+    var displayName = mObj["DisplayName"]?.ToString();
+    var attributeModifier = mObj["Modifiers"]?.ToString();
+    var valueModifierArray = mObj["ValueModifiers"] as string[];
+    var valueModifiers = valueModifierArray?.ToList();
+    var readOnly = ConvertAttributeToBoolean(mObj["ReadOnly"]);
     var helpString = GetAttributeHelpString(mObj["AttributeName"].ToString()!);
-    var defVal = mObj["DefaultValue"]?.ToString();
-    var curVal = mObj["CurrentValue"]?.ToString();
-    var pv = mObj["PossibleValue"] as string [];
-    var pvs = pv?.ToList();
-    attribute = new EnumerationAttribute(an!,dn,mods,valueModifiers,ro,helpString,defVal,curVal,pvs,mObj["InstanceName"]?.ToString());
+    var defaultValue = mObj["DefaultValue"]?.ToString();
+    var currentValue = mObj["CurrentValue"]?.ToString();
+    var possibleValueArray = mObj["PossibleValue"] as string [];
+    var possibleValues = possibleValueArray?.ToList();
+    attribute = new EnumerationAttribute(name!,displayName,attributeModifier,valueModifiers,readOnly,helpString,defaultValue,currentValue,possibleValues,mObj["InstanceName"]?.ToString());
     return true;
 }
 }

@@ -175,13 +175,13 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                     // that ends up in the catch below.
                     ManagementObject managementObj = biosIqClass.Get().OfType<ManagementObject>().ToList().First();
 
-                    var policytBuffer = ConstructPolicyBuffer();
-                    HexDumpBuffer(policytBuffer, _policySize, "SetPolicy");
+                    var policyBuffer = ConstructPolicyBuffer();
+                    HexDumpBuffer(policyBuffer, _policySize, "SetPolicy");
 
                     ManagementBaseObject managementBaseObject = managementObj.GetMethodParameters("SetBiosIqPolicy");
 
                     managementBaseObject["PolicySize"] = _policySize;
-                    managementBaseObject["BiosIqPolicy"] = policytBuffer;
+                    managementBaseObject["BiosIqPolicy"] = policyBuffer;
 
                     ManagementBaseObject callMethod;
                     callMethod = managementObj.InvokeMethod("SetBiosIqPolicy", managementBaseObject, null);

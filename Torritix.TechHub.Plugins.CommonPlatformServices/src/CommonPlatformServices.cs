@@ -774,12 +774,12 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                 }
             };
 
-            ushort calssValue = standardInterface.Class;
+            ushort classValue = standardInterface.Class;
             ushort selectValue = standardInterface.Selector;
 
             // Only class 0x11, selector 0x20 is handled through this path; every other class and
             // selector throws, so adding a call here needs its own marshalling branch.
-            if (calssValue == 0x11 && selectValue == 0x20)
+            if (classValue == 0x11 && selectValue == 0x20)
             {
                 // A non-success status from the library is only logged; cbRes1 decides whether the
                 // call failed, because the BIOS can report its own error even after a successful

@@ -166,12 +166,12 @@ public sealed class EcRamAccessBattery : IBattery
         // gives 2025-03-15.
         var manufactureValue = Convert.ToInt32(_ecRamAccess.GetValue<uint>(EcRamMethods.GetManufactureDate, _wmiBatteryArg));
         int year = ((0xFE00 & manufactureValue) >> 9) + 1980;
-        int mouth = (0x01E0 & manufactureValue) >> 5;
+        int month = (0x01E0 & manufactureValue) >> 5;
         int day = 0x001F & manufactureValue;
 
         // A month or day of zero, as from an unprogrammed word, makes this constructor throw
         // ArgumentOutOfRangeException.
-        return new DateTime(year, mouth, day);
+        return new DateTime(year, month, day);
 
     }
 

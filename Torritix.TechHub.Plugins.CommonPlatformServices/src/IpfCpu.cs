@@ -66,7 +66,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                 throw new AllevexException("IPF returned null value for cores info");
             }
 
-            var coreInfoListt =  new List<ICoreInfo>(coresInfoData.Select(core=>
+            var coreInfoList =  new List<ICoreInfo>(coresInfoData.Select(core=>
             {
                 // A missing property or failed conversion leaves that field null instead of
                 // dropping the core, keeping the count aligned with the performance domain.
@@ -79,7 +79,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                 return coreInfo;
             }));
 
-            return coreInfoListt;
+            return coreInfoList;
         }
 
         List<ICorePerformance> GetCoresPerformance()

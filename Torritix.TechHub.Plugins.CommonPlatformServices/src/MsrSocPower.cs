@@ -145,8 +145,8 @@ public partial class MsrSocPower : ISocPower
         // The raw limit is counted in power units. For example, 200 counts at 1/8 W gives 25 W,
         // which is 25000 mW.
         var powerLimit1 = pkgPowerLimit.PackagePowerLimit1 * this._powerUnit.Value;
-        const float watt2mwatt = 1000;
-        return powerLimit1 == null ? null : (uint)(powerLimit1 * watt2mwatt);
+        const float watt2mWatt = 1000;
+        return powerLimit1 == null ? null : (uint)(powerLimit1 * watt2mWatt);
     }
 
     public uint? GetPL2LimitScaleByUnit(float powerUnit)

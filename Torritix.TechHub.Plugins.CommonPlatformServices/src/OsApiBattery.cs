@@ -208,14 +208,14 @@ public partial class OsApiBattery : IBattery
     {
       string battName;
       // Query 1 - Get Battery Device Name from BatteryStaticDataClass WMI Class
-      using var managementObjects1 = _osApiCaller?.MakeOsWmiQuery(RootWmiNamespace, BatteryStaticDataClass);
+      using var batStaticDatas = _osApiCaller?.MakeOsWmiQuery(RootWmiNamespace, BatteryStaticDataClass);
 
-      if (managementObjects1 is null)
+      if (batStaticDatas is null)
         throw new DtpException("No valid data returned by osApiCaller from BatteryStaticDataClass");
 
       // This step turns the instance name into the DeviceName that Win32_Battery is matched on.
       // Without a name the second query has nothing to join on, hence the throw.
-      battName = managementObjects1
+      battName = batStaticDatas
         .Where(bat =>
           bat["InstanceName"] as string is string wmiInstanceName
         && string.Equals(BatteryInstanceId, wmiInstanceName, StringComparison.OrdinalIgnoreCase)
@@ -224,17 +224,17 @@ public partial class OsApiBattery : IBattery
         throw new DtpException("Battery Name returned by osApiCaller from BatteryStaticDataClass is invalid");
 
       // Query 2 - Get the design voltage using Win32_Battery class. This works for both AD and ADD6 designs
-      using var managementObjects2 = _osApiCaller?.MakeOsWmiQuery(RootCimv2Namespace, Win32BatteryClass);
+      using var win32Bats = _osApiCaller?.MakeOsWmiQuery(RootCimv2Namespace, Win32BatteryClass);
 
-      if (managementObjects2 is null)
+      if (win32Bats is null)
         throw new DtpException("No valid data returned by osApiCaller from Win32BatteryClass");
 
-      foreach (ManagementObject batterySDObj in managementObjects1)
+      foreach (ManagementObject batterySDObj in batStaticDatas)
       {
         // Win32_Battery is linked to this battery only through DeviceName, compared
         // case-insensitively with its Name. DesignVoltage arrives boxed as ulong, so it is unboxed
         // to ulong before narrowing to int.
-        designVoltage = managementObjects2
+        designVoltage = win32Bats
               .Where(bat => bat["Name"] as string is string caption
                          && string.Equals(battName, caption, StringComparison.OrdinalIgnoreCase))
                          .Select(bat => (int)(ulong)bat["DesignVoltage"]).DefaultIfEmpty(-1).First();
@@ -419,14 +419,14 @@ public partial class OsApiBattery : IBattery
     {
       string battName;
       // Query 1 - Get Battery Device Name from BatteryStaticDataClass WMI Class
-      using var managementObjects1 = _osApiCaller?.MakeOsWmiQuery(RootWmiNamespace, BatteryStaticDataClass);
+      using var batStaticDatas = _osApiCaller?.MakeOsWmiQuery(RootWmiNamespace, BatteryStaticDataClass);
 
-      if (managementObjects1 is null)
+      if (batStaticDatas is null)
         throw new DtpException("No valid data returned by osApiCaller from BatteryStaticDataClass");
 
       // As in GetDesignVoltage, the DeviceName found here is the only link to the Win32_Battery
       // row.
-      battName = managementObjects1
+      battName = batStaticDatas
         .Where(bat =>
           bat["InstanceName"] as string is string wmiInstanceName
         && string.Equals(BatteryInstanceId, wmiInstanceName, StringComparison.OrdinalIgnoreCase)
@@ -435,14 +435,14 @@ public partial class OsApiBattery : IBattery
         throw new DtpException("Battery Name returned by osApiCaller from BatteryStaticDataClass is invalid");
 
       // Query 2 - Get the BatteryRemainPercentage using Win32_Battery class.
-      using var managementObjects2 = _osApiCaller?.MakeOsWmiQuery(RootCimv2Namespace, Win32BatteryClass);
+      using var win32Bats = _osApiCaller?.MakeOsWmiQuery(RootCimv2Namespace, Win32BatteryClass);
 
-      if (managementObjects2 is null)
+      if (win32Bats is null)
         throw new DtpException("No valid data returned by osApiCaller from Win32BatteryClass");
 
       // EstimatedChargeRemaining is boxed as ushort and must be unboxed as such before it widens
       // to int.
-      chargePercentage = managementObjects2
+      chargePercentage = win32Bats
             .Where(bat => bat["Name"] as string is string caption
                        && string.Equals(battName, caption, StringComparison.OrdinalIgnoreCase))
                        .Select(bat => (int)(ushort)bat["EstimatedChargeRemaining"]).DefaultIfEmpty(-1).First();
@@ -649,25 +649,25 @@ public partial class OsApiBattery : IBattery
     // "Unknown" is kept only when reading Win32_Battery throws. Failures before that point throw
     // DtpException to the caller.
     string batteryStatus = "Unknown";
-    using var managementObjects1 = _osApiCaller?.MakeOsWmiQuery(RootWmiNamespace, BatteryStaticDataClass);
-    if (managementObjects1 is null)
+    using var batStaticDatas = _osApiCaller?.MakeOsWmiQuery(RootWmiNamespace, BatteryStaticDataClass);
+    if (batStaticDatas is null)
       throw new DtpException("No valid data returned by osApiCaller from BatteryStaticDataClass");
 
-    battName = (string)managementObjects1.FirstOrDefault(
+    battName = (string)batStaticDatas.FirstOrDefault(
       bat => bat["InstanceName"] as string is { } wmiInstanceName
              && string.Equals(BatteryInstanceId, wmiInstanceName, StringComparison.OrdinalIgnoreCase))?["DeviceName"];
     if (string.IsNullOrEmpty(battName))
       throw new DtpException("Battery Name returned by osApiCaller from BatteryStaticDataClass is invalid");
 
     // Query 2 - Get the Battery Status using Win32_Battery class.
-    using var managementObjects2 = _osApiCaller?.MakeOsWmiQuery(RootCimv2Namespace, Win32BatteryClass);
-    if (managementObjects2 is null)
+    using var win32Bats = _osApiCaller?.MakeOsWmiQuery(RootCimv2Namespace, Win32BatteryClass);
+    if (win32Bats is null)
       throw new DtpException("No valid data returned by osApiCaller from Win32BatteryClass");
     try
     {
       // The first Win32_Battery whose Name equals the DeviceName, ignoring case, supplies the
       // Status string.
-      batteryStatus = (string)managementObjects2.FirstOrDefault(
+      batteryStatus = (string)win32Bats.FirstOrDefault(
         bat => bat["Name"] as string is { } caption
                && string.Equals(battName, caption, StringComparison.OrdinalIgnoreCase))?["Status"];
     }
@@ -828,10 +828,10 @@ public partial class OsApiBattery : IBattery
   public int GetChargeRateInmW()
   {
     // Get the ChargeRate using BatteryStatus class.
-    using var managementObjects2 = _osApiCaller?.MakeOsWmiQuery(RootWmiNamespace, BatteryStatusClass)
+    using var managementObjects = _osApiCaller?.MakeOsWmiQuery(RootWmiNamespace, BatteryStatusClass)
       ?? throw new DtpException($"Cannot reach the {RootWmiNamespace}\\{BatteryStatusClass}");
     const string chargeRateCaption = "Battery Charge Rate in mW";
-    foreach(var batStatusInstance in managementObjects2)
+    foreach(var batStatusInstance in managementObjects)
     {
       try
       {
@@ -858,10 +858,10 @@ public partial class OsApiBattery : IBattery
   public int GetDischargeRateInmW()
   {
     // Get the DischargeRate using BatteryStatus class.
-    using var managementObjects2 = _osApiCaller?.MakeOsWmiQuery(RootWmiNamespace, BatteryStatusClass)
+    using var managementObjects = _osApiCaller?.MakeOsWmiQuery(RootWmiNamespace, BatteryStatusClass)
       ?? throw new DtpException($"Cannot reach the {RootWmiNamespace}\\{BatteryStatusClass}");
     const string dischargeRateCaption = "Battery Discharge Rate in mW";
-    foreach(var batStatusInstance in managementObjects2)
+    foreach(var batStatusInstance in managementObjects)
     {
       try
       {

@@ -216,7 +216,7 @@ public class WmiSmBios : ISmBios
                         // keyed and cannot be looked up. Two batteries with the same serial make
                         // Add throw ArgumentException, which the outer catch turns into a
                         // DtpException.
-                        var serialNumber = GetBatterSerialNumber(table);
+                        var serialNumber = GetBatterySerialNumber(table);
                         if (serialNumber !=0)
                             _batterySmBiosTable.Add(serialNumber, table);
                     }
@@ -303,23 +303,23 @@ public class WmiSmBios : ISmBios
         var structure = GetStructsByType(SupportedStructureTypes.BiosInformationStructure).FirstOrDefault();
         // Offset 9 is the ROM size byte; 0xFF means the size is given by the extended field at
         // offset 24.
-        var eds = GetValueByOffset<byte[]>(structure, 9, 1);
-        var romSize = GetValueByOffset<byte[]>(structure, 24, 16); // 18h is extension bytes and 9h is size
-        if (eds.First() == 0xFF)
+        var romSize = GetValueByOffset<byte[]>(structure, 9, 1);
+        var extendedRomSize = GetValueByOffset<byte[]>(structure, 24, 16); // 18h is extension bytes and 9h is size
+        if (romSize.First() == 0xFF)
         {
-            return (romSize.First() >> 12) switch
+            return (extendedRomSize.First() >> 12) switch
             {
                 // MB
-                0x0 => (romSize.First() & 0xFFF) * 1024 * 1024,
+                0x0 => (extendedRomSize.First() & 0xFFF) * 1024 * 1024,
                 // GB
-                0x1 => (romSize.First() & 0xFFF) * 1024 * 1024 * 1024,
+                0x1 => (extendedRomSize.First() & 0xFFF) * 1024 * 1024 * 1024,
                 _ => throw new DtpException("Rom Size is empty."),
             };
         }
         else
         {
             // Units are 64 KiB, counted from one: 0x3F gives (63 + 1) * 64 KiB = 4 MiB.
-            return ((eds.First() + 1) * 64 * 1024);
+            return ((romSize.First() + 1) * 64 * 1024);
         }
     }
 
@@ -551,7 +551,7 @@ public class WmiSmBios : ISmBios
         return GetValueByOffset<T>(table, (byte)offset, length);
     }
 
-    private int GetBatterSerialNumber(SmBiosStructure table)
+    private int GetBatterySerialNumber(SmBiosStructure table)
     {
         string smbiosResultString;
         var smbiosResultValue = 0;
@@ -561,19 +561,19 @@ public class WmiSmBios : ISmBios
         smbiosResultString = GetValueByOffset<string>(table, (byte)PortableBatteryTableOffset.SerialNumber, 1);
         if (string.IsNullOrWhiteSpace(smbiosResultString))
         {
-            _log.Debug($"{nameof(GetBatterSerialNumber)}: no string being fetched by SerialNumber request, try SBDSSerialNumber request");
-            var batterSerialNumberArray =
+            _log.Debug($"{nameof(GetBatterySerialNumber)}: no string being fetched by SerialNumber request, try SBDSSerialNumber request");
+            var batterySerialNumberArray =
                 GetValueByOffset<byte[]>(table, (byte)PortableBatteryTableOffset.SBDSSerialNumber, 2);
 
-            if (batterSerialNumberArray is not {Length: 2})
+            if (batterySerialNumberArray is not {Length: 2})
             {
                 _log.Debug(
-                    $"{nameof(GetBatterSerialNumber)}: byte[] for {PortableBatteryTableOffset.SBDSSerialNumber} is not as expected : Length is {batterSerialNumberArray?.Length}");
+                    $"{nameof(GetBatterySerialNumber)}: byte[] for {PortableBatteryTableOffset.SBDSSerialNumber} is not as expected : Length is {batterySerialNumberArray?.Length}");
                 return 0;
             }
 
             // The two bytes are joined little-endian: { 0x34, 0x12 } gives 0x1234 = 4660.
-            smbiosResultValue = batterSerialNumberArray[1] << 8 | batterSerialNumberArray[0];
+            smbiosResultValue = batterySerialNumberArray[1] << 8 | batterySerialNumberArray[0];
         }
         else
         {
@@ -585,7 +585,7 @@ public class WmiSmBios : ISmBios
             }
             catch (Exception e) when (e is FormatException or OverflowException)
             {
-                _log?.Debug($"{nameof(GetBatterSerialNumber)}: Conversion failure with serial number from SMBIOS");
+                _log?.Debug($"{nameof(GetBatterySerialNumber)}: Conversion failure with serial number from SMBIOS");
             }
         }
 

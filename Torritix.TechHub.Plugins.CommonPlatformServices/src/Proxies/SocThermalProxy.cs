@@ -208,8 +208,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Proxies
                 offset = tjMax;
                 // Changes the uint? reading to int?, so the subtraction cannot wrap as an unsigned
                 // value would.
-                var less = (int?)GetPackageTemperatureBelowOffset();
-                result = offset - less;
+                var belowOffset = (int?)GetPackageTemperatureBelowOffset();
+                result = offset - belowOffset;
             }
             catch (Exception e) when (e is NotImplementedException)
             {
@@ -305,8 +305,8 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Proxies
             try
             { 
                 offset = tjMax;
-                var less = (int?)GetGTTemperatureBelowOffset();
-                result = offset - less;
+                var belowOffset = (int?)GetGTTemperatureBelowOffset();
+                result = offset - belowOffset;
             }
             catch (Exception e) when (e is NotImplementedException)
             {

@@ -24,7 +24,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
         protected readonly IDataRetrieverMethodsSet _methodsSet;
         protected readonly IDtpLog _log;
         internal Lazy<bool> _isSupported;
-        protected readonly DebugEx DebugEx;
+        protected readonly DebugEx _debugEx;
 
         internal readonly SupportedDataRetrievalInterface _intf;
 
@@ -36,7 +36,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
         public BaseDataRetrieveRequestHandler(IDataRetrieverMethodsSet methods, object methodInstance, IDtpLog log, SupportedDataRetrievalInterface intf)
         {
             _log = log;
-            DebugEx = new DebugEx(_log);
+            _debugEx = new DebugEx(_log);
             RetrieverInstance = methodInstance;
             _methodsSet = methods;
             _intf = intf;

@@ -172,7 +172,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
 
             _cvTelemetry = new ControlVaultTelemetryBroadcomApi(_log);
 
-            if (!IntializeBroadcomLibrary())
+            if (!InitializeBroadcomLibrary())
             {
                 return;
             }
@@ -208,7 +208,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
             _cvTelemetry.Uninitialize();
         }
 
-        private bool IntializeBroadcomLibrary()
+        private bool InitializeBroadcomLibrary()
         {
             try
             {

@@ -140,9 +140,9 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
         private int _lastDataRetrievalTick;
         private uint _expiryInterval;
 
-        public CacheTimer(uint expiryInternal)
+        public CacheTimer(uint expiryInterval)
         {
-            _expiryInterval = expiryInternal;
+            _expiryInterval = expiryInterval;
             UpdateLastRetrievalTick();
         }
 

@@ -17,7 +17,7 @@ public class MmioCaller : IMmioCaller
   /// <summary>
   ///  The namespace for the MMIO WMI instance
   /// </summary>
-  public const string MmioNamesapce = "root/dcim/sysman/ecinterface";
+  public const string MmioNamespace = "root/dcim/sysman/ecinterface";
 
   /// <summary>
   /// The class used to communicate through MMIO
@@ -55,7 +55,7 @@ public class MmioCaller : IMmioCaller
 
     try
     {
-      _mmioInstance = new SmarterWmiHelper(MmioNamesapce, MmioClass).Get()?.FirstOrDefault() ?? null;
+      _mmioInstance = new SmarterWmiHelper(MmioNamespace, MmioClass).Get()?.FirstOrDefault() ?? null;
 
       if (_mmioInstance == null)
       {

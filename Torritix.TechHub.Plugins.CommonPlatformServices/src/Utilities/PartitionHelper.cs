@@ -25,9 +25,9 @@ public class PartitionHelper(IDtpLog log)
   private readonly IDtpLog _log = log;
   public void MountEsp(string mountpoint)
   {
-    SymlnkBroker ie = new(_log);
+    SymlnkBroker symlinkBroker = new(_log);
 
-    ie.MkEspLnk(mountpoint);
+    symlinkBroker.MkEspLnk(mountpoint);
   }
 
   public void UnmountEsp(string mountpoint)

@@ -185,7 +185,7 @@ internal class SupportedInterfaceHelper
         {
             // Any failure here, including an empty instance list, means unsupported.
             using var mc = new ManagementClass(@"root/dcim/sysman/ecinterface:OpaqueAccess");
-            using var got = mc.GetInstances().OfType<ManagementObject>().First();
+            using var instance = mc.GetInstances().OfType<ManagementObject>().First();
             // MMIO EC is supported
         }
         catch
