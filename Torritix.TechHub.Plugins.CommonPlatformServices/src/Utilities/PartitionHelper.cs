@@ -66,11 +66,9 @@ public class SymlnkBroker(IDtpLog log)
         if (device.GetValueOrDefault<bool>("Bootable", false))
         {
           PartitionPos pos = new();
-          var di = device.GetValueOrDefault<uint>("DiskIndex", 0);
-          pos.DiskInd = (int)di;
-          var pi = device.GetValueOrDefault<uint>("Index", 0);
+          pos.DiskInd = (int)device.GetValueOrDefault<uint>("DiskIndex", 0);
           //The Partition Index from WIN32 WMI Class is 0 Based, converting to a 1 based positioning.
-          pos.PartInd = (int)pi + 1;
+          pos.PartInd = (int)device.GetValueOrDefault<uint>("Index", 0) + 1;
           return pos;
         }
       }
@@ -120,10 +118,8 @@ public class SymlnkBroker(IDtpLog log)
           device.GetValueOrDefault<bool>("IsSystem", false))
         {
           PartitionPos pos = new();
-          var di = device.GetValueOrDefault<uint>("DiskNumber", 0);
-          pos.DiskInd = (int)di;
-          var pi = device.GetValueOrDefault<uint>("PartitionNumber", 0);
-          pos.PartInd = (int)pi;
+          pos.DiskInd = (int)device.GetValueOrDefault<uint>("DiskNumber", 0);
+          pos.PartInd = (int)device.GetValueOrDefault<uint>("PartitionNumber", 0);
           return pos;
         }
 
