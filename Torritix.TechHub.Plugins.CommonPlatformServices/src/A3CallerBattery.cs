@@ -749,7 +749,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
             // not only payload bytes.
             var rawAnalyticsData = new List<byte>();
             int remainingData = 0;
-            byte[] buffList = new byte[32];
+            byte[] buffList = new byte[_buffSize];
 
             // There is no mention of how many blocks exactly we can expect.
             // After reading the first block, we retrieve the size of the useful data. Once this size reaches zero,
