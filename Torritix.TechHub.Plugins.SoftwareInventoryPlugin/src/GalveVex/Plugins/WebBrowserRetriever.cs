@@ -24,7 +24,7 @@ namespace Torritix.TechHub.Plugins
         private const string WowNodeStartMenuInternetRegistryPath = @"HKEY_LOCAL_MACHINE\SOFTWARE\WOW6432Node\Clients\StartMenuInternet";
         private const string StartMenuInternetRegistryPath = @"HKEY_LOCAL_MACHINE\SOFTWARE\Clients\StartMenuInternet";
         private const string DefaultBrowserRegistryPath = @"HKEY_CURRENT_USER\Software\Microsoft\Windows\Shell\Associations\UrlAssociations\http\UserChoice";
-        private const string FirstPartyCookieRegistyKey = "{AEBA21FA-782A-4A90-978D-B72164C80120}";
+        private const string FirstPartyCookieRegistryKey = "{AEBA21FA-782A-4A90-978D-B72164C80120}";
         private const string ThirdPartyCookieRegistryKey = "{A8A88C49-5EB2-4990-A1A2-0876022C854F}";
         private const string CookieAllowedCode = "14-1A-15-2A";
         private const string CookiePromptedCode = "14-1A-15-3B";
@@ -38,7 +38,7 @@ namespace Torritix.TechHub.Plugins
         private const int BlockedId = 3;
         private const int PromptId = 1;
         private const string IESettingsKeyLM = @"HKEY_LOCAL_MACHINE\Software\Microsoft\Windows\CurrentVersion\Internet Settings\Zones\3";
-        private const string BrowserPropertiesRegistyPath = @"\shell\open\command";
+        private const string BrowserPropertiesRegistryPath = @"\shell\open\command";
         private const string OperaBrowserRegistryLocationLM = @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\opera.exe";
         private const string OperaBrowserRegistryLocationCU = @"HKEY_CURRENT_USER\SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\opera.exe";
         private const string FirefoxDefaultReleaseDirectoryName = @"default-release";
@@ -92,7 +92,7 @@ namespace Torritix.TechHub.Plugins
         private const string IEBrowserPathArgumentsName = "IE";
         private const string IESettingsLocation = @"Control Panel\Internet Options";
         private const string DefaultBrowserProgramIdKey = "Progid";
-        private const string MyCerticateStoreName = "MY";
+        private const string MyCertificateStoreName = "MY";
 
         private readonly IDtpLog _log = log;
 
@@ -126,7 +126,7 @@ namespace Torritix.TechHub.Plugins
                             // subkey name, so a key containing "Opera" is used as the path itself;
                             // every other key is resolved through its shell\open\command default
                             // value.
-                            var path = key.Contains(BrowserNameOpera, StringComparison.OrdinalIgnoreCase) ? key : RegistryHelper.GetRegKeyString(browsersKey.OpenSubKey(key + BrowserPropertiesRegistyPath), string.Empty, string.Empty);
+                            var path = key.Contains(BrowserNameOpera, StringComparison.OrdinalIgnoreCase) ? key : RegistryHelper.GetRegKeyString(browsersKey.OpenSubKey(key + BrowserPropertiesRegistryPath), string.Empty, string.Empty);
                             if (string.IsNullOrEmpty(path))
                             {
                                 continue;
@@ -216,7 +216,7 @@ namespace Torritix.TechHub.Plugins
 
         private static int GetMachineCertificatesCount()
         {
-            using (var store = new X509Store(MyCerticateStoreName, StoreLocation.CurrentUser))
+            using (var store = new X509Store(MyCertificateStoreName, StoreLocation.CurrentUser))
             {
                 // OpenExistingOnly makes Open throw if the store is missing. That exception
                 // reaches the outer catch in GetAllWebBrowserInfo, so no browser is reported at
@@ -282,7 +282,7 @@ namespace Torritix.TechHub.Plugins
                     _ => WebBrowserInfo.Types.BrowserSecurityLevelOption.LowSecurity,
                 };
 
-                var data = key.GetValue(FirstPartyCookieRegistyKey, string.Empty);
+                var data = key.GetValue(FirstPartyCookieRegistryKey, string.Empty);
                 if (data != null)
                 {
                     // A binary value is rendered as dash-separated hex pairs, for example bytes
@@ -334,7 +334,7 @@ namespace Torritix.TechHub.Plugins
                     }
                 }
 
-                browser.PathArguments = this.GetBrowerPathArguments(IEBrowserPathArgumentsName);
+                browser.PathArguments = this.GetBrowserPathArguments(IEBrowserPathArgumentsName);
             }
         }
 
@@ -377,24 +377,24 @@ namespace Torritix.TechHub.Plugins
 
             if (System.IO.File.Exists(browser.Settings))
             {
-                    var settingsdata = System.IO.File.ReadAllText(browser.Settings);
-                    if (settingsdata != string.Empty)
+                    var settingsData = System.IO.File.ReadAllText(browser.Settings);
+                    if (settingsData != string.Empty)
                     {
-                        browser.JavaScripts = settingsdata.Contains(FirefoxJavascriptDisabledSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
+                        browser.JavaScripts = settingsData.Contains(FirefoxJavascriptDisabledSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
                         // The cookieBehavior values are tested in a fixed order, 0, 5, 4, 2, 1.
                         // When none of them appears in the file, block cross-site cookies is
                         // assumed.
-                        WebBrowserInfo.Types.CookiesSettingOption cookieSetting1 = settingsdata.Contains(FirefoxCookiesAllowedKey, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.Allowed : settingsdata.Contains(FirefoxCookiesDisabledSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.LetFirefoxDecides : settingsdata.Contains(FirefoxUnvisitedSiteCookieKey, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.AllowCookiesFromSitesUserWontVisit : settingsdata.Contains(FirefoxBlockedCookiesKey, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.Blocked : settingsdata.Contains(FirefoxThirdPartyCookiesKey, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.ThirdPartyCookiesAllowed : WebBrowserInfo.Types.CookiesSettingOption.CrossSiteCookiesBlocked;
-                        browser.Cookies.Add(cookieSetting1);
-                        browser.MetaRefresh = settingsdata.Contains(FirefoxMetaRefreshDisabledSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
-                        browser.ViewMixedContent = settingsdata.Contains(FirefoxViewMixedContentDisabledSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
-                        browser.IsPopupBlockerTurnedOn = !settingsdata.Contains(FirefoxPopupBlockerDisabledSetting, StringComparison.OrdinalIgnoreCase);
-                        var index = settingsdata.IndexOf(FirefoxBrowserContentBlockingCategory);
+                        WebBrowserInfo.Types.CookiesSettingOption cookieSetting = settingsData.Contains(FirefoxCookiesAllowedKey, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.Allowed : settingsData.Contains(FirefoxCookiesDisabledSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.LetFirefoxDecides : settingsData.Contains(FirefoxUnvisitedSiteCookieKey, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.AllowCookiesFromSitesUserWontVisit : settingsData.Contains(FirefoxBlockedCookiesKey, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.Blocked : settingsData.Contains(FirefoxThirdPartyCookiesKey, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.CookiesSettingOption.ThirdPartyCookiesAllowed : WebBrowserInfo.Types.CookiesSettingOption.CrossSiteCookiesBlocked;
+                        browser.Cookies.Add(cookieSetting);
+                        browser.MetaRefresh = settingsData.Contains(FirefoxMetaRefreshDisabledSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
+                        browser.ViewMixedContent = settingsData.Contains(FirefoxViewMixedContentDisabledSetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSettingOption.Blocked : WebBrowserInfo.Types.BrowserSettingOption.Allowed;
+                        browser.IsPopupBlockerTurnedOn = !settingsData.Contains(FirefoxPopupBlockerDisabledSetting, StringComparison.OrdinalIgnoreCase);
+                        var index = settingsData.IndexOf(FirefoxBrowserContentBlockingCategory);
                         if (index > -1)
                         {
                             // The +1 skips the closing quote after the pref name. The text up to
                             // ");" then holds the value, for example "strict".
-                            var settingResult = ExtractSettingSection(settingsdata, index + FirefoxBrowserContentBlockingCategory.Length + 1, ");");
+                            var settingResult = ExtractSettingSection(settingsData, index + FirefoxBrowserContentBlockingCategory.Length + 1, ");");
                             // A category other than strict or standard is reported as custom.
                             browser.BrowserSecurityLevel = settingResult.Contains(FirefoxStrictSecuritySetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSecurityLevelOption.EnhancedProtection : settingResult.Contains(FirefoxStandardSecuritySetting, StringComparison.OrdinalIgnoreCase) ? WebBrowserInfo.Types.BrowserSecurityLevelOption.StandardProtection : WebBrowserInfo.Types.BrowserSecurityLevelOption.CustomProtection;
                         }
@@ -417,7 +417,7 @@ namespace Torritix.TechHub.Plugins
                 browser.ClientCertificates = certificateInfo.GetFiles().Length;
             }
 
-            browser.PathArguments = this.GetBrowerPathArguments(BrowserNameFirefox);
+            browser.PathArguments = this.GetBrowserPathArguments(BrowserNameFirefox);
         }
 
         private void UpdateChromiumBrowserSettings(WebBrowserInfo browser)
@@ -437,7 +437,7 @@ namespace Torritix.TechHub.Plugins
                     // The per-user DownloadRestrictions policy wins over the machine policy
                     // whenever it is non-empty.
                     downloadSettings = !string.IsNullOrEmpty(downloadSettingForCurrentUser) ? downloadSettingForCurrentUser : downloadSettingForLocalMachine;
-                    browser.PathArguments = this.GetBrowerPathArguments(browser.Path[(browser.Path.LastIndexOf("\\") + 1)..].Replace(".exe", string.Empty));
+                    browser.PathArguments = this.GetBrowserPathArguments(browser.Path[(browser.Path.LastIndexOf("\\") + 1)..].Replace(".exe", string.Empty));
                 }
                 else if (browser.Name.Contains(BrowserNameEdge, StringComparison.OrdinalIgnoreCase))
                 {
@@ -446,13 +446,13 @@ namespace Torritix.TechHub.Plugins
                     var downloadSettingForLocalMachine = ReadStringRegistryValue(Registry.LocalMachine.Name + @"\SOFTWARE\Policies\Microsoft\Edge", ChromiumDownloadRestrictions);
                     var downloadSettingForCurrentUser = ReadStringRegistryValue(Registry.CurrentUser.Name + @"\SOFTWARE\Policies\Microsoft\Edge", ChromiumDownloadRestrictions);
                     downloadSettings = !string.IsNullOrEmpty(downloadSettingForCurrentUser) ? downloadSettingForCurrentUser : downloadSettingForLocalMachine;
-                    browser.PathArguments = this.GetBrowerPathArguments(browser.Path[(browser.Path.LastIndexOf("\\") + 1)..].Replace(".exe", string.Empty));
+                    browser.PathArguments = this.GetBrowserPathArguments(browser.Path[(browser.Path.LastIndexOf("\\") + 1)..].Replace(".exe", string.Empty));
                 }
                 else if (browser.Name.Contains(BrowserNameOpera, StringComparison.OrdinalIgnoreCase))
                 {
                     browser.Name = BrowserNameOpera;
                     browser.Settings = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + OperaSettingsFolderKey;
-                    browser.PathArguments = this.GetBrowerPathArguments(BrowserNameOpera);
+                    browser.PathArguments = this.GetBrowserPathArguments(BrowserNameOpera);
                 }
             }
 
@@ -544,14 +544,14 @@ namespace Torritix.TechHub.Plugins
             }
         }
 
-        private string GetBrowerPathArguments(string browerName)
+        private string GetBrowserPathArguments(string browserName)
         {
             // The first HKEY_CLASSES_ROOT subkey whose name starts with the browser name is used,
             // so the result depends on registry enumeration order.
-            string registryPath = Registry.ClassesRoot.GetSubKeyNames().ToList().FirstOrDefault(x => x.StartsWith(browerName, StringComparison.OrdinalIgnoreCase));
+            string registryPath = Registry.ClassesRoot.GetSubKeyNames().ToList().FirstOrDefault(x => x.StartsWith(browserName, StringComparison.OrdinalIgnoreCase));
             if (!string.IsNullOrEmpty(registryPath))
             {
-                var results = ReadStringRegistryValue(@"HKEY_CLASSES_ROOT\" + registryPath + BrowserPropertiesRegistyPath, null);
+                var results = ReadStringRegistryValue(@"HKEY_CLASSES_ROOT\" + registryPath + BrowserPropertiesRegistryPath, null);
                 if (!string.IsNullOrEmpty(results) && results.Contains(".exe"))
                 {
                     // The +5 skips ".exe" and the closing quote that follows it. For example, from

@@ -33,7 +33,7 @@ public class WindowsServiceRetriever : DebugExProperty, IWindowsServiceRetriever
     {
         try
         {
-            List<WindowsServiceInfoEx> watList = new();
+            List<WindowsServiceInfoEx> serviceInfoList = new();
 
             // The using block disposes the WMI results even when an early return or exception
             // leaves the loop.
@@ -41,7 +41,7 @@ public class WindowsServiceRetriever : DebugExProperty, IWindowsServiceRetriever
             {
                 if (wmiRes is null)
                 {
-                    return watList;
+                    return serviceInfoList;
                 }
 
                 foreach (System.Management.ManagementObject wmiObj in wmiRes)
@@ -58,7 +58,7 @@ public class WindowsServiceRetriever : DebugExProperty, IWindowsServiceRetriever
 
                     // Status and start mode fall back to their Unknown members when the WMI text
                     // matches no enum name.
-                    watList.Add(new WindowsServiceInfoEx
+                    serviceInfoList.Add(new WindowsServiceInfoEx
                     {
                         ItemId = new ItemId($"WindowsService_{name}"),
                         CollectionTime = DateTime.UtcNow,
@@ -80,7 +80,7 @@ public class WindowsServiceRetriever : DebugExProperty, IWindowsServiceRetriever
                     });
                 }
 
-                return watList;
+                return serviceInfoList;
             }
         }
         catch (Exception e)

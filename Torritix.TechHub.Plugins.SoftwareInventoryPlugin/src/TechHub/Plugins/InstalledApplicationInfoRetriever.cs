@@ -42,7 +42,7 @@ public class InstalledApplicationInfoRetriever(IDtpLog log) : IInstalledApplicat
     /// <returns>A list of all the installed application information.</returns>
     public List<InstalledApplicationInfoEx> GetAllInstalledApplicationInfo()
     {
-        List<InstalledApplicationInfo> deviceIInfo = [];
+        List<InstalledApplicationInfo> installedApplications = [];
 
         // sometimes the 32/64 bit things flop... so just check everything
         using var localMachine = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
@@ -65,7 +65,7 @@ public class InstalledApplicationInfoRetriever(IDtpLog log) : IInstalledApplicat
                     var software = CreateInstalledApplicationInfo(registryKey, productName);
                     if (software != null)
                     {
-                        deviceIInfo.Add(software);
+                        installedApplications.Add(software);
                     }
                 }
             }
@@ -74,24 +74,24 @@ public class InstalledApplicationInfoRetriever(IDtpLog log) : IInstalledApplicat
         var collectionTime = DateTimeOffset.UtcNow;
         // Entries are grouped by display name ignoring case, then split by system-component flag,
         // so a system and a non-system app with the same name both survive.
-        return deviceIInfo.GroupBy(msg => msg.Name, StringComparer.InvariantCultureIgnoreCase)
+        return installedApplications.GroupBy(msg => msg.Name, StringComparer.InvariantCultureIgnoreCase)
                 .SelectMany(group => group.GroupBy(msg => msg.SystemComponent)
-                .Select(f =>
+                .Select(sameNameApps =>
                 {
                     // Deal with the items that have the same display names
-                    string appName = f.First().Name;
-                    bool isSystemComponent = f.First().SystemComponent;
+                    string appName = sameNameApps.First().Name;
+                    bool isSystemComponent = sameNameApps.First().SystemComponent;
 
                     // For the system components, we keep the first one.
                     // For the others (not system component), we keep the last one.
-                    if (isSystemComponent && f.Count() > 1)
+                    if (isSystemComponent && sameNameApps.Count() > 1)
                     {
                         _log.Trace($"The name of this application '{appName}' is a system component whose DisplayName is duplicated, skip the later items.");
                     }
 
                     // Order follows registry enumeration, machine before user and native before
                     // the 32-bit node, so "last" favours the later of those.
-                    return isSystemComponent ? f.First() : f.Last();
+                    return isSystemComponent ? sameNameApps.First() : sameNameApps.Last();
                 }))
                 .Select((msg, i) => new InstalledApplicationInfoEx
                 {
