@@ -42,11 +42,11 @@ namespace Torritix.TechHub.Plugins
 
                 if (fileHandle.IsInvalid)
                 {
-                    // The variable holds the CreateFile error code, not an IOCTL code; it must be
-                    // read right after the failed call, before logging can overwrite it.
-                    int ioControlCode = Marshal.GetLastPInvokeError();
+                    // The CreateFile error code must be read right after the failed call, before
+                    // logging can overwrite it.
+                    int createFileErrorCode = Marshal.GetLastPInvokeError();
 
-                    _log.Error(MonitorCollector.ErrorMessage).Debug($"{nameof(GetPanelBrightness)}: CreateFile fails with system error code {ioControlCode}");
+                    _log.Error(MonitorCollector.ErrorMessage).Debug($"{nameof(GetPanelBrightness)}: CreateFile fails with system error code {createFileErrorCode}");
                     return null;
                 }
 
@@ -73,9 +73,9 @@ namespace Torritix.TechHub.Plugins
 
                 // Reached only when DeviceIoControl fails; the error code is taken before logging
                 // for the same reason as above.
-                int ioControlCode2 = Marshal.GetLastPInvokeError();
+                int deviceIoControlErrorCode = Marshal.GetLastPInvokeError();
 
-                _log.Error(MonitorCollector.ErrorMessage).Debug($"{nameof(GetPanelBrightness)}: DeviceIoControl fails with system error code {ioControlCode2}");
+                _log.Error(MonitorCollector.ErrorMessage).Debug($"{nameof(GetPanelBrightness)}: DeviceIoControl fails with system error code {deviceIoControlErrorCode}");
             }
             catch (Exception e)
             {
@@ -99,8 +99,8 @@ namespace Torritix.TechHub.Plugins
                 {
                     // When the call succeeded but the status was Unknown, this code may not belong
                     // to the call.
-                    int ioControlCode2 = Marshal.GetLastPInvokeError();
-                    _log.Error(MonitorCollector.ErrorMessage).Debug($"{nameof(GetCurrentPowerStatus)}: GetSystemPowerStatus fails with system error code {ioControlCode2}");
+                    int errorCode = Marshal.GetLastPInvokeError();
+                    _log.Error(MonitorCollector.ErrorMessage).Debug($"{nameof(GetCurrentPowerStatus)}: GetSystemPowerStatus fails with system error code {errorCode}");
                     return PowerStatus.UnknownPowerStatus;
                 }
 

@@ -287,12 +287,12 @@ namespace Torritix.TechHub.Plugins
             {
                 uint lower_byte = _edid[56];
 
-                uint higer_bit = (uint)(ParseIntegerValue(58, 4, 4));
+                uint higher_bits = (uint)(ParseIntegerValue(58, 4, 4));
 
                 // Joins the 4 high bits from byte 58 with the 8 low bits from byte 56, for example
                 // high 0x7 and low 0x80 give 0x780 = 1920. The low part is padded to 8 digits so
                 // that its leading zeros are kept.
-                return Convert.ToUInt32(Convert.ToString(higer_bit, 2) + Convert.ToString(lower_byte, 2).PadLeft(8, '0'), 2);
+                return Convert.ToUInt32(Convert.ToString(higher_bits, 2) + Convert.ToString(lower_byte, 2).PadLeft(8, '0'), 2);
             }
         }
 
@@ -306,11 +306,11 @@ namespace Torritix.TechHub.Plugins
             {
                 uint lower_byte = _edid[59];
 
-                uint higer_bit = (uint)(ParseIntegerValue(61, 4, 4));
+                uint higher_bits = (uint)(ParseIntegerValue(61, 4, 4));
 
                 // Same join for the vertical size: the high nibble of byte 61 plus byte 59, for
                 // example 0x4 and 0x38 give 0x438 = 1080.
-                return Convert.ToUInt32(Convert.ToString(higer_bit, 2) + Convert.ToString(lower_byte, 2).PadLeft(8, '0'), 2);
+                return Convert.ToUInt32(Convert.ToString(higher_bits, 2) + Convert.ToString(lower_byte, 2).PadLeft(8, '0'), 2);
             }
         }
 
@@ -331,17 +331,17 @@ namespace Torritix.TechHub.Plugins
         {
             get
             {
-                var TempGammaValue = _edid[23];
+                var rawGammaValue = _edid[23];
                 var GammaDefaultValue = (byte)255;
 
-                if (TempGammaValue == GammaDefaultValue)
+                if (rawGammaValue == GammaDefaultValue)
                 {
                     return null;
                 }
 
                 // The stored byte is (gamma x 100) - 100, for example 120 gives 2.2. A value of
                 // 255 means gamma is defined elsewhere, so null is returned.
-                return (TempGammaValue + 100f) / 100f;
+                return (rawGammaValue + 100f) / 100f;
             }
         }
 
