@@ -72,11 +72,11 @@ public class MemoryCollector : BaseCollectorPlugin
         }
 
         // Item1 is the payload and Item2 the timestamp passed to the item.
-        var memorydynamicInfos = _dynamicRetriever.GetMemoryDynamicInfo();
+        var memoryDynamicInfo = _dynamicRetriever.GetMemoryDynamicInfo();
 
         return new List<CollectionDatatypeItem<MemoryDynamicInfo>>()
         {
-            new CollectionDatatypeItem<MemoryDynamicInfo>(memorydynamicInfos.Item1, new ItemId($"Memory_0"), memorydynamicInfos.Item2)
+            new CollectionDatatypeItem<MemoryDynamicInfo>(memoryDynamicInfo.Item1, new ItemId($"Memory_0"), memoryDynamicInfo.Item2)
         };
     }
 
@@ -88,15 +88,15 @@ public class MemoryCollector : BaseCollectorPlugin
             throw new ArgumentException("itemId is not supported in this CollectStaticData", nameof(itemId));
         }
 
-        var memorystaticInfos = _staticRetriever.GetMemoryStaticInfo();
+        var memoryStaticInfo = _staticRetriever.GetMemoryStaticInfo();
         // A null result means no data, so the method returns an empty list rather than throwing.
-        if (memorystaticInfos == null)
+        if (memoryStaticInfo == null)
         {
             return new List<CollectionDatatypeItem<MemoryStaticInfo>>();
         }
         return new List<CollectionDatatypeItem<MemoryStaticInfo>>()
         {
-            new CollectionDatatypeItem<MemoryStaticInfo>(memorystaticInfos.Info, new ItemId($"Memory_0"), memorystaticInfos.CollectionTime)
+            new CollectionDatatypeItem<MemoryStaticInfo>(memoryStaticInfo.Info, new ItemId($"Memory_0"), memoryStaticInfo.CollectionTime)
         };
     }
 

@@ -199,10 +199,10 @@ namespace Torritix.TechHub.Plugins
                 // null, not as 1995.
                 if (!string.IsNullOrEmpty(Tag)
                     && Tag.Length > 3
-                    && uint.TryParse(Tag.AsSpan(2, 2), out uint Val)
-                    && (uint)DateTime.Now.Year % 100 >= Val)
+                    && uint.TryParse(Tag.AsSpan(2, 2), out uint year)
+                    && (uint)DateTime.Now.Year % 100 >= year)
                 {
-                    return Val;
+                    return year;
                 }
                 return null;
             }
@@ -218,10 +218,10 @@ namespace Torritix.TechHub.Plugins
                 // Digits 4-5 are the week; anything above 53 is rejected.
                 if (!string.IsNullOrEmpty(Tag)
                     && Tag.Length > 5
-                    && uint.TryParse(Tag.AsSpan(4, 2), out uint Val)
-                    && Val <= 53)
+                    && uint.TryParse(Tag.AsSpan(4, 2), out uint week)
+                    && week <= 53)
                 {
-                    return Val;
+                    return week;
                 }
                 return null;
             }
@@ -236,9 +236,9 @@ namespace Torritix.TechHub.Plugins
             {
                 if (!string.IsNullOrEmpty(Tag)
                     && Tag.Length > 7
-                    && uint.TryParse(Tag.AsSpan(6, 2), out uint Val))
+                    && uint.TryParse(Tag.AsSpan(6, 2), out uint revisionCode))
                 {
-                    return Val;
+                    return revisionCode;
                 }
                 return null;
             }

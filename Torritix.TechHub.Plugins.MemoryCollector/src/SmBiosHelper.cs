@@ -48,8 +48,8 @@ namespace Torritix.TechHub.Plugins
         /// <param name="offset"></param>
         public static byte? GetByteByOffset(this ISmBios smbios, SmBiosStructure entry, byte offset)
         {
-            byte[]? tmp = smbios.GetValueByOffsetEx<byte[]>(entry, offset, 1);
-            return tmp == null ? null : tmp[0];
+            byte[]? bytes = smbios.GetValueByOffsetEx<byte[]>(entry, offset, 1);
+            return bytes == null ? null : bytes[0];
         }
 
         /// <summary>
@@ -60,10 +60,10 @@ namespace Torritix.TechHub.Plugins
         /// <param name="offset"></param>
         public static ushort? GetU16ByOffset(this ISmBios smbios, SmBiosStructure entry, byte offset)
         {
-            byte[]? tmp = smbios.GetValueByOffsetEx<byte[]>(entry, offset, sizeof(ushort));
+            byte[]? bytes = smbios.GetValueByOffsetEx<byte[]>(entry, offset, sizeof(ushort));
             // BitConverter uses machine byte order, and the table is little-endian, so this
             // matches on little-endian hosts.
-            return tmp == null ? null : BitConverter.ToUInt16(tmp);
+            return bytes == null ? null : BitConverter.ToUInt16(bytes);
         }
         /// <summary>
         /// Gets SmBios UInt32
@@ -73,8 +73,8 @@ namespace Torritix.TechHub.Plugins
         /// <param name="offset"></param>
         public static uint? GetU32ByOffset(this ISmBios smbios, SmBiosStructure entry, byte offset)
         {
-            byte[]? tmp = smbios.GetValueByOffsetEx<byte[]>(entry, offset, sizeof(uint));
-            return tmp == null ? null : BitConverter.ToUInt32(tmp);
+            byte[]? bytes = smbios.GetValueByOffsetEx<byte[]>(entry, offset, sizeof(uint));
+            return bytes == null ? null : BitConverter.ToUInt32(bytes);
         }
 
         /// <summary>
