@@ -20,12 +20,12 @@ namespace Torritix.TechHub.Instrumentation.UserProcess
     {
         private ILog _log;
         public EventHandler<DatatypeValueChangedArg>? ValueChangedEvent;
-        WindowsIdentity? _logonUserId;
+        WindowsIdentity? _logonUserIdentity;
         /// <summary>
         /// The identity is cached after the first success; a failure returns null and is retried on
         /// the next call.
         /// </summary>
-        private WindowsIdentity? GetLogonUserIndentity()
+        private WindowsIdentity? GetLogonUserIdentity()
         {
             // NOTE:
             // Assuming that the user token of each session won't be changed.
@@ -33,9 +33,9 @@ namespace Torritix.TechHub.Instrumentation.UserProcess
             // session is destructed or disconnected. User process will be re-launched
             // when the session is connected or created again.
 
-            if (_logonUserId != null)
+            if (_logonUserIdentity != null)
             {
-                return _logonUserId;
+                return _logonUserIdentity;
             }
 
             uint sessionId = Program.SessionId;
@@ -53,9 +53,9 @@ namespace Torritix.TechHub.Instrumentation.UserProcess
 
                 // WindowsIdentity duplicates the token, which is why the original handle can be
                 // closed in the finally block.
-                _logonUserId = new WindowsIdentity(userToken);
-                _log.Info($"found logon user of session {sessionId}: '{_logonUserId.Name}'");
-                return _logonUserId;
+                _logonUserIdentity = new WindowsIdentity(userToken);
+                _log.Info($"found logon user of session {sessionId}: '{_logonUserIdentity.Name}'");
+                return _logonUserIdentity;
             }
             catch (Exception ex) 
             {
@@ -131,7 +131,7 @@ namespace Torritix.TechHub.Instrumentation.UserProcess
 
         private (List<ICollectionDatatypeItem>, string) ImpersonatedCollectData(DatatypeId datatypeId, ItemId itemId)
         {
-            WindowsIdentity identity = GetLogonUserIndentity() ?? throw new DtpException("unable to impersonate for collecting data");
+            WindowsIdentity identity = GetLogonUserIdentity() ?? throw new DtpException("unable to impersonate for collecting data");
             var result = WindowsIdentity.RunImpersonated(
                 identity.AccessToken, () =>
                 {

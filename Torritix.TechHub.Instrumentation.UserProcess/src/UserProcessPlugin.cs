@@ -33,14 +33,14 @@ namespace Torritix.TechHub.Instrumentation.UserProcess
         /// Static so the nested command handlers, which take no constructor arguments, can reach
         /// this instance.
         /// </summary>
-        private static UserProcessPlugin? _this;
+        private static UserProcessPlugin? _instance;
 
         private IUserProcessHost? _host;
 
         public UserProcessPlugin(IAgent agent)
                : base(agent, LogId)
         {
-            _this = this;
+            _instance = this;
             agent.PluginManager.PluginsStarted += OnPluginsStarted;
             _collectorManager = new CollectorManager(this.Log);
             agent.RegisterForEvent("{B1F1608F-D309-4190-BDC0-80EBF85FD4BD}", (sender, e) =>
@@ -134,13 +134,13 @@ namespace Torritix.TechHub.Instrumentation.UserProcess
             {
                 // Only the Admin identity runs in this process's context; every other value
                 // impersonates the logged-on user.
-                return _this!._collectorManager.CollectData(cmd.DatatypeId, cmd.ItemId,
+                return _instance!._collectorManager.CollectData(cmd.DatatypeId, cmd.ItemId,
                     cmd.ExecutionIdentity == UserSessionAttribute.UserIdentity.Admin);
             }
 
             public void PushResponse(System.Guid requestId, object? result)
             {
-                _this!._host?.PushCollectionItemsAsync(
+                _instance!._host?.PushCollectionItemsAsync(
                     requestId,
                     (System.Collections.Generic.List<ICollectionDatatypeItem>)result!);
             }
@@ -152,8 +152,8 @@ namespace Torritix.TechHub.Instrumentation.UserProcess
 
             public object? ProcessCommand(StopProcessCommand cmd)
             {
-                _this!.Log.Info("received the command from SubAgent which requests stopping user process");
-                _this.StopProcess();
+                _instance!.Log.Info("received the command from SubAgent which requests stopping user process");
+                _instance.StopProcess();
                 return null;
             }
             public void PushResponse(System.Guid requestId, object? result)
