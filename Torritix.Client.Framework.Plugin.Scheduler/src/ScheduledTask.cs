@@ -297,7 +297,7 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
             ScheduleNextExecution();
         }
 
-        private void ExecuteTask(SchedulerInvocationDetails schedulerInvocationDeets)
+        private void ExecuteTask(SchedulerInvocationDetails schedulerInvocationDetails)
         {
             try
             {
@@ -308,14 +308,14 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
                 {
                     try
                     {
-                        TaskAction(schedulerInvocationDeets);
+                        TaskAction(schedulerInvocationDetails);
                     }
                     catch (Exception ex)
                     {
                         _log?.Error(ex, $"Exception received when invoking the task action for task \"{_taskName}\"");
                     }
                 }, CancellationTokenSource.Token);
-                _log?.Trace($"Task \"{_taskName}\" Id {_currentTask.Id} is intended to run at {schedulerInvocationDeets.IntendedExecutionTimeUTC}");
+                _log?.Trace($"Task \"{_taskName}\" Id {_currentTask.Id} is intended to run at {schedulerInvocationDetails.IntendedExecutionTimeUTC}");
 
                 _currentTask.Start();
                 // Runs synchronously on the calling thread. During catch-up that is the caller of
