@@ -39,7 +39,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
         /// <returns>
         /// Instance of the <see cref="MmioBuffer"/> with the request response
         /// </returns>
-        public static MmioBuffer SendThermalNumberofInstallRequest(this IMmioCaller ecMmioCaller)
+        public static MmioBuffer SendThermalNumberOfInstallRequest(this IMmioCaller ecMmioCaller)
         {
             // Only the subcommand byte is sent; the count of installed sensors comes back in the
             // response data.

@@ -31,7 +31,7 @@ public class ECMmioThermalRequestHandler : BaseDataRetrieveRequestHandler
         try
         {
             //1. Get total installed thermals
-            var numberOfInstalledBuffer = EcMmioThermalRequest.SendThermalNumberofInstallRequest(mmioCaller!);
+            var numberOfInstalledBuffer = EcMmioThermalRequest.SendThermalNumberOfInstallRequest(mmioCaller!);
             int thermalsNumber = EcMmioThermalHelper.GetNumbersOfInstalledThermistors(numberOfInstalledBuffer.Data.Data);
 
             // A byte index is enough here because the count and the request argument are both
