@@ -40,7 +40,7 @@ namespace Torritix.Client.Framework.Plugin.Scheduler.Interfaces
     /// <summary>
     /// A delegate that TaskScheduler will call repeatedly when the scheduled task is due.
     /// </summary>
-    public delegate void TaskAction(SchedulerInvocationDetails schedulerInvocationDeets);
+    public delegate void TaskAction(SchedulerInvocationDetails schedulerInvocationDetails);
 
     /// <summary>
     /// A task scheduled with the supplied repetition interval and unit.
