@@ -99,7 +99,7 @@ namespace Torritix.TechHub.Plugins
 
         [CollectionMethod]
         [UserSession(UserSessionAttribute.UserIdentity.SessionAccount, true)]
-        private List<CollectionDatatypeItem<MonitorInfo>> CollectMonitorInfo(ItemId itemId, CancellationToken c)
+        private List<CollectionDatatypeItem<MonitorInfo>> CollectMonitorInfo(ItemId itemId, CancellationToken cancellationToken)
         {
             using var _ = DebugEx.TraceEntryAndExit();
             // A missing retriever or a null result gives an empty list, not an exception.
@@ -114,7 +114,7 @@ namespace Torritix.TechHub.Plugins
         }
 
         [CollectionMethod]
-        private List<CollectionDatatypeItem<BuiltInDisplayInfo>> CollectBuiltInDisplayInfo(ItemId itemId, CancellationToken c)
+        private List<CollectionDatatypeItem<BuiltInDisplayInfo>> CollectBuiltInDisplayInfo(ItemId itemId, CancellationToken cancellationToken)
         {
             // Throws on desktops before any device query is made.
             CheckFormFactorApplicability();
