@@ -143,7 +143,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common
         {
             // Unlike the other accessors, a null context is not checked here, so
             // Dictionary.TryGetValue throws ArgumentNullException.
-            var instance = FindDeviceMangerContext(deviceManagerContext);
+            var instance = FindDeviceManagerContext(deviceManagerContext);
             instance.DeviceProperties = deviceProperties;
         }
 
@@ -155,7 +155,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common
         {
             if (deviceManagerContext == null)
                 throw new ArgumentNullException(nameof(deviceManagerContext));
-            var instance = FindDeviceMangerContext(deviceManagerContext);
+            var instance = FindDeviceManagerContext(deviceManagerContext);
             return instance.DeviceProperties;
         }
 
@@ -167,7 +167,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common
         {
             if (deviceManagerContext == null)
                 throw new ArgumentNullException(nameof(deviceManagerContext));
-            var instance = FindDeviceMangerContext(deviceManagerContext);
+            var instance = FindDeviceManagerContext(deviceManagerContext);
             instance.DeviceRegistration = deviceRegistration;
         }
 
@@ -175,7 +175,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common
         {
             if (deviceManagerContext == null)
                 throw new ArgumentNullException(nameof(deviceManagerContext));
-            var instance = FindDeviceMangerContext(deviceManagerContext);
+            var instance = FindDeviceManagerContext(deviceManagerContext);
             return instance.DeviceRegistration;
         }
 
@@ -183,7 +183,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common
         {
             if (deviceManagerContext == null)
                 throw new ArgumentNullException(nameof(deviceManagerContext));
-            var instance = FindDeviceMangerContext(deviceManagerContext);
+            var instance = FindDeviceManagerContext(deviceManagerContext);
             return instance.IsRegistered;
         }
 
@@ -191,7 +191,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common
         {
             if (deviceManagerContext == null)
                 throw new ArgumentNullException(nameof(deviceManagerContext));
-            var instance = FindDeviceMangerContext(deviceManagerContext);
+            var instance = FindDeviceManagerContext(deviceManagerContext);
             return instance.ServerPublicKey;
         }
 
@@ -199,7 +199,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common
         {
             if (deviceManagerContext == null)
                 throw new ArgumentNullException(nameof(deviceManagerContext));
-            var instance = FindDeviceMangerContext(deviceManagerContext);
+            var instance = FindDeviceManagerContext(deviceManagerContext);
             return instance.AgentId;
         }
 
@@ -208,7 +208,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common
         {
             if (deviceManagerContext == null)
                 throw new ArgumentNullException(nameof(deviceManagerContext));
-            var instance = FindDeviceMangerContext(deviceManagerContext);
+            var instance = FindDeviceManagerContext(deviceManagerContext);
             instance.PiiObfuscationSeed = piiObfuscationSeed;
         }
 
@@ -216,7 +216,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common
         /// Throws InvalidContextException for any context not present in DeviceManagers; contexts
         /// are never added on demand.
         /// </summary>
-        internal IDeviceContextManager FindDeviceMangerContext(IDeviceManagerContext deviceManagerContext)
+        internal IDeviceContextManager FindDeviceManagerContext(IDeviceManagerContext deviceManagerContext)
         {
             IDeviceContextManager manager = null;
             lock (_PluginSyncObject)

@@ -493,7 +493,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
         /// </summary>
         private Task<string> GetJwt(IDeviceManagerContext context, string server, IWebProxy webProxy = null, TimeSpan? utcOffset = null, IDictionary<string, string> extraClaims = null)
         {
-            IDeviceContextManager contextManager = FindDeviceMangerContext(context);
+            IDeviceContextManager contextManager = FindDeviceManagerContext(context);
 
             // first check for validity of device context
             if (!CheckPluginCondition(server))
@@ -507,7 +507,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
 
         private Task<byte[]> GetJwtSourceInfo(IDeviceManagerContext context, string server)
         {
-            IDeviceContextManager contextManager = FindDeviceMangerContext(context);
+            IDeviceContextManager contextManager = FindDeviceManagerContext(context);
 
             // first check for validity of device context
             if (!CheckPluginCondition(server))
@@ -527,7 +527,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
 
             // The cast assumes every registration built by the factory implements
             // IEnhancedDeviceRegistration; any other type throws InvalidCastException.
-            return Task.FromResult(((IEnhancedDeviceRegistration)(FindDeviceMangerContext(context).DeviceRegistration)).RegisterEndpoint(tenant, true, webProxy));
+            return Task.FromResult(((IEnhancedDeviceRegistration)(FindDeviceManagerContext(context).DeviceRegistration)).RegisterEndpoint(tenant, true, webProxy));
         }
 
         private Task<(byte[], byte[])> Sign(byte[] data, IDeviceManagerContext context, string server, IWebProxy webProxy = null)
@@ -540,7 +540,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
                 return Task.FromResult<(byte[], byte[])>((null, null));
             }
 
-            ((IEnhancedDeviceRegistration)FindDeviceMangerContext(context).DeviceRegistration).Sign(data, out byte[] signature, out byte[] certificate, webProxy);
+            ((IEnhancedDeviceRegistration)FindDeviceManagerContext(context).DeviceRegistration).Sign(data, out byte[] signature, out byte[] certificate, webProxy);
             return Task.FromResult((signature, certificate));
         }
 
@@ -552,7 +552,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
                 return Task.FromResult((byte[])null);
             }
 
-            ((IEnhancedDeviceRegistration)FindDeviceMangerContext(context).DeviceRegistration).Decrypt(ciphertext, out byte[] plaintext, webProxy);
+            ((IEnhancedDeviceRegistration)FindDeviceManagerContext(context).DeviceRegistration).Decrypt(ciphertext, out byte[] plaintext, webProxy);
             return Task.FromResult(plaintext);
         }
         #endregion
@@ -686,7 +686,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
             {
                 return Task.FromResult(string.Empty).Result; //  IDeviceManager API still requires this to be Task<string>> 
             }
-            return await Task.FromResult(FindDeviceMangerContext(context).DeviceRegistration.TenantID).ConfigureAwait(true);
+            return await Task.FromResult(FindDeviceManagerContext(context).DeviceRegistration.TenantID).ConfigureAwait(true);
         }
         #endregion
 
@@ -842,7 +842,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
             {
                 return Task.FromResult(string.Empty);
             }
-            return Task.FromResult(FindDeviceMangerContext(context).DeviceRegistration.AgentID.ToString());
+            return Task.FromResult(FindDeviceManagerContext(context).DeviceRegistration.AgentID.ToString());
         }
 
         /// <inheritdoc/>
@@ -853,7 +853,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
             {
                 return Task.FromResult(string.Empty).Result; //  IDeviceManager API still requires this to be Task<string>> 
             }
-            return await Task.FromResult(FindDeviceMangerContext(context).DeviceRegistration.TenantID).ConfigureAwait(true);
+            return await Task.FromResult(FindDeviceManagerContext(context).DeviceRegistration.TenantID).ConfigureAwait(true);
         }
 
         /// <inheritdoc/>
@@ -864,7 +864,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
             {
                 return Task.FromResult(Enumerable.Empty<string>());
             }
-            return Task.FromResult(FindDeviceMangerContext(context).DeviceRegistration.GetTenantCertificate());
+            return Task.FromResult(FindDeviceManagerContext(context).DeviceRegistration.GetTenantCertificate());
         }
 
         /// <inheritdoc/>
@@ -875,7 +875,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
             {
                 return Task.FromResult<DeviceValidations>(default);
             }
-            return Task.FromResult(FindDeviceMangerContext(context).DeviceRegistration.DeviceValidations);
+            return Task.FromResult(FindDeviceManagerContext(context).DeviceRegistration.DeviceValidations);
         }
         #endregion
         #endregion
@@ -894,7 +894,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager
             {
                 return Task.FromResult<System.Security.Cryptography.X509Certificates.X509Certificate2>(null);
             }
-            return Task.FromResult(((IEnhancedDeviceRegistration)FindDeviceMangerContext(context).DeviceRegistration).GetEkRsaCert());
+            return Task.FromResult(((IEnhancedDeviceRegistration)FindDeviceManagerContext(context).DeviceRegistration).GetEkRsaCert());
         }
         #endregion
 
