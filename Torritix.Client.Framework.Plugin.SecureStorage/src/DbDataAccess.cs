@@ -746,7 +746,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
         /// <returns>true if the data exists in the store</returns>
         public bool DataExist(string storeName, string dataName)
         {
-            bool b = false;
+            bool dataExists = false;
 
             try
             {
@@ -761,7 +761,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
                     // present.
                     if (Convert.ToInt32(dBContext.Command.ExecuteScalar(), System.Globalization.CultureInfo.CurrentCulture) == 1)
                     {
-                        b = true;
+                        dataExists = true;
                     }
                 }
             }
@@ -771,7 +771,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
                 throw;
             }
 
-            return b;
+            return dataExists;
         }
 
         /// <summary>
@@ -918,7 +918,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
         /// <returns>true if the store exists</returns>
         public bool Exists(string storeName)
         {
-            bool b = false;
+            bool storeExists = false;
 
             try
             {
@@ -932,7 +932,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
                     // Any table with that name counts, including StoreDetails itself.
                     if (dBContext.Command.ExecuteScalar() != null)
                     {
-                        b = true;
+                        storeExists = true;
                     }
                 }
             }
@@ -942,7 +942,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
                 throw;
             }
 
-            return b;
+            return storeExists;
         }
 
 

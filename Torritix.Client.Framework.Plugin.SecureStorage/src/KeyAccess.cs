@@ -248,13 +248,13 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
             // the whole definition, including the table name and other column names.
             context.Command.CommandText = "SELECT sql FROM sqlite_master where tbl_name= @tableName";
             context.Command.Parameters.AddOrUpdateWithValue("@tableName", tableName);
-            object? reponseObject = context.Command.ExecuteScalar();
-            if (reponseObject == null)
+            object? responseObject = context.Command.ExecuteScalar();
+            if (responseObject == null)
             {
                 return false;
             }
 
-            string? columnDefinition = reponseObject.ToString();
+            string? columnDefinition = responseObject.ToString();
             if (string.IsNullOrEmpty(columnDefinition))
             {
                 return false;
@@ -419,12 +419,12 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
                 {
                     string command = $"Delete from {_MetadataStoreName} where KeyId= @keyId";
 
-                    var keyId_dbCommand = context.Command;
-                    keyId_dbCommand.CommandText = command;
-                    keyId_dbCommand.Parameters.AddOrUpdateWithValue("@keyId", keyId);
+                    var dbCommand = context.Command;
+                    dbCommand.CommandText = command;
+                    dbCommand.Parameters.AddOrUpdateWithValue("@keyId", keyId);
                     // Deleting a missing key affects zero rows and is reported as an I/O error, so
                     // callers cannot tell "absent" from a failed write.
-                    if (keyId_dbCommand.ExecuteNonQuery() != 1)
+                    if (dbCommand.ExecuteNonQuery() != 1)
                     {
                         throw new SqliteException(null, SQLitePCL.raw.SQLITE_IOERR);
                     }
@@ -450,10 +450,10 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
                 {
                     string command = $"Select KeyData from {_MetadataStoreName} where KeyId= @keyId";
 
-                    var keyId_dbCommand = context.Command;
-                    keyId_dbCommand.CommandText = command;
-                    keyId_dbCommand.Parameters.AddOrUpdateWithValue("@keyId", keyId);
-                    object? responseObject = keyId_dbCommand.ExecuteScalar();
+                    var dbCommand = context.Command;
+                    dbCommand.CommandText = command;
+                    dbCommand.Parameters.AddOrUpdateWithValue("@keyId", keyId);
+                    object? responseObject = dbCommand.ExecuteScalar();
                     if (responseObject != null)
                     {
                         serializedKey = responseObject.ToString();
@@ -481,11 +481,11 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
                 {
                     string command = $"Insert into {_MetadataStoreName} (KeyId, KeyData) values (@keyId,@keyData)";
 
-                    var keyId_dbCommand = context.Command;
-                    keyId_dbCommand.CommandText = command;
-                    keyId_dbCommand.Parameters.AddOrUpdateWithValue("@keyId", keyId);
-                    keyId_dbCommand.Parameters.AddOrUpdateWithValue("@keyData", serializedKey);
-                    if (keyId_dbCommand.ExecuteNonQuery() == 1)
+                    var dbCommand = context.Command;
+                    dbCommand.CommandText = command;
+                    dbCommand.Parameters.AddOrUpdateWithValue("@keyId", keyId);
+                    dbCommand.Parameters.AddOrUpdateWithValue("@keyData", serializedKey);
+                    if (dbCommand.ExecuteNonQuery() == 1)
                     {
                         return true;
                     }
@@ -508,12 +508,12 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
                 using (var context = GetDbContext())
                 {
                     var command = $"Select count(keyId) from {_MetadataStoreName} where KeyId=@keyId";
-                    var keyId_dbCommand = context.Command;
-                    keyId_dbCommand.CommandText = command;
-                    keyId_dbCommand.Parameters.AddOrUpdateWithValue("@keyId", keyId);
+                    var dbCommand = context.Command;
+                    dbCommand.CommandText = command;
+                    dbCommand.Parameters.AddOrUpdateWithValue("@keyId", keyId);
 
                     // KeyId is the primary key, so the count is only ever 0 or 1.
-                    serializedKeyCount = Convert.ToInt32(keyId_dbCommand.ExecuteScalar(), CultureInfo.CurrentCulture);
+                    serializedKeyCount = Convert.ToInt32(dbCommand.ExecuteScalar(), CultureInfo.CurrentCulture);
                 }
 
                 if (serializedKeyCount == 1)

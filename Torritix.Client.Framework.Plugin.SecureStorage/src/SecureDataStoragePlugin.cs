@@ -557,11 +557,11 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage
          productId = Guid.Parse(productId.ToString());
 
          // replace "-" with "$", as it is a valid key character and only [a-zA-Z_0-9$] are allowed.
-         string enCodedProductId = productId.ToString().Replace("-", "$"); 
+         string encodedProductId = productId.ToString().Replace("-", "$"); 
          // Example: "Keys" with product id 00000000-0000-0000-0000-000000000001 becomes
          // "Keys$00000000$0000$0000$0000$000000000001". The Guid.Parse and ToString round trip
          // makes the id lower case, so the same id always yields the same name.
-         storeName = storeName + "$" + enCodedProductId;
+         storeName = storeName + "$" + encodedProductId;
          return storeName;
       }
 

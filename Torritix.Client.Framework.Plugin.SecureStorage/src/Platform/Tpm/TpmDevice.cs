@@ -269,7 +269,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                              out byte[] privateBlob)
 
         {
-            TpmHandle persisentHandle = null;
+            TpmHandle persistentHandle = null;
             bool bResult = false;
             bool newPrimaryCreated = false;
             bool persisted = false;
@@ -313,9 +313,9 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                 {
                     // First try the storage key already persisted at handle index 1000, which
                     // avoids the slow primary key creation.
-                    persisentHandle = TpmHandle.Persistent(_PersistentHandleIndex);
+                    persistentHandle = TpmHandle.Persistent(_PersistentHandleIndex);
                     tpmPrivate = Tpm.Create(
-                        persisentHandle,
+                        persistentHandle,
                         sensitiveData,
                         sealedDataTemplate,
                         null,
@@ -340,10 +340,10 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                     {
                         // MakeStoragePrimary uses authValue and entropy, so the same inputs give
                         // back the same storage key that the earlier blobs were created under.
-                        persisentHandle = MakeStoragePrimary(authValue, entropy);
+                        persistentHandle = MakeStoragePrimary(authValue, entropy);
 
                         tpmPrivate = Tpm.Create(
-                            persisentHandle,
+                            persistentHandle,
                             sensitiveData,
                             sealedDataTemplate,
                             null,
@@ -385,7 +385,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                     {
                         // Persist the key under a know (re-usable) handle to speed up the process in subsequent calls, by not having to re-create it,
                         // which can take several seconds.
-                        persisted = PersistPrimaryHandle(persisentHandle);
+                        persisted = PersistPrimaryHandle(persistentHandle);
                     }
                 }
             }
@@ -397,9 +397,9 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
             {
                 // A new primary stays a transient object whether or not a persistent copy was made,
                 // and must be flushed, or it would take up TPM object slots.
-                if (persisentHandle != null && newPrimaryCreated)
+                if (persistentHandle != null && newPrimaryCreated)
                 {
-                    Tpm.FlushContext(persisentHandle);
+                    Tpm.FlushContext(persistentHandle);
                 }
             }
 
@@ -413,7 +413,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                                byte[] privateBlob,
                                out byte[] unsealedData)
         {
-            TpmHandle persisentHandle = null;
+            TpmHandle persistentHandle = null;
             TpmHandle keyHandle = null;
             AuthSession tpmSession = null;
             bool bResult = false;
@@ -450,8 +450,8 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                 // First attempt to load the object using an existing handle in the Tpm
                 try
                 {
-                    persisentHandle = TpmHandle.Persistent(_PersistentHandleIndex);
-                    keyHandle = Tpm.Load(persisentHandle, newTpmPrivate, newTpmPublic);
+                    persistentHandle = TpmHandle.Persistent(_PersistentHandleIndex);
+                    keyHandle = Tpm.Load(persistentHandle, newTpmPrivate, newTpmPublic);
                 }
                 catch (Exception ex)
                 {
@@ -465,8 +465,8 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                 {
                     try
                     {
-                        persisentHandle = MakeStoragePrimary(authValue, entropy);
-                        keyHandle = Tpm.Load(persisentHandle, newTpmPrivate, newTpmPublic);
+                        persistentHandle = MakeStoragePrimary(authValue, entropy);
+                        keyHandle = Tpm.Load(persistentHandle, newTpmPrivate, newTpmPublic);
                         loadedNewPrimary = true;
                     }
                     catch (Exception ex)
@@ -500,7 +500,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
 
                     if (loadedNewPrimary)
                     {
-                        persisted = PersistPrimaryHandle(persisentHandle);
+                        persisted = PersistPrimaryHandle(persistentHandle);
                     }
                 }
             }
@@ -524,9 +524,9 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                     Tpm.FlushContext(keyHandle);
                 }
 
-                if ((persisentHandle != null) && loadedNewPrimary)
+                if ((persistentHandle != null) && loadedNewPrimary)
                 {
-                    Tpm.FlushContext(persisentHandle);
+                    Tpm.FlushContext(persistentHandle);
                 }
             }
 
@@ -541,7 +541,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                                    out byte[] keyPrivate,
                                    out byte[] encryptedData)
         {
-            TpmHandle persisentHandle = null;
+            TpmHandle persistentHandle = null;
             TpmHandle key = null;
             bool bResult = false;
             bool newPrimaryCreated = false;
@@ -584,9 +584,9 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                 // First attempt to create the key using an existing handle in the tpm.
                 try
                 {
-                    persisentHandle = TpmHandle.Persistent(_PersistentHandleIndex);
+                    persistentHandle = TpmHandle.Persistent(_PersistentHandleIndex);
                     tpmPrivate = Tpm.Create(
-                        persisentHandle,
+                        persistentHandle,
                         sensitiveKeyData,
                         rsaKeyTemplate,
                         null,
@@ -609,10 +609,10 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                 {
                     try
                     {
-                        persisentHandle = MakeStoragePrimary(authValue, entropy);
+                        persistentHandle = MakeStoragePrimary(authValue, entropy);
 
                         tpmPrivate = Tpm.Create(
-                            persisentHandle,
+                            persistentHandle,
                             sensitiveKeyData,
                             rsaKeyTemplate,
                             null,
@@ -634,21 +634,21 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                 if (tpmPrivate != null && tpmPublic != null)
                 {
                     keyPrivate = tpmPrivate.buffer;
-                    Tpm2bPublicKeyRsa newrsPublicKey = tpmPublic.unique as Tpm2bPublicKeyRsa;
+                    Tpm2bPublicKeyRsa rsaPublicKey = tpmPublic.unique as Tpm2bPublicKeyRsa;
 
-                    if (newrsPublicKey == null)
+                    if (rsaPublicKey == null)
                     {
                         throw new InvalidCipherTextException("Error while getting part of RSA key");
                     }
 
-                    keyPublic = newrsPublicKey.buffer;
+                    keyPublic = rsaPublicKey.buffer;
 
                     // Load key
                     TpmPrivate loadTpmPrivate = new TpmPrivate(keyPrivate);
 
                     // The new key has to be loaded under its parent before the TPM can use it for
                     // encryption.
-                    key = Tpm.Load(persisentHandle, loadTpmPrivate, tpmPublic);
+                    key = Tpm.Load(persistentHandle, loadTpmPrivate, tpmPublic);
 
                     key.SetAuth(authValue);
 
@@ -661,7 +661,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                     {
                         // Persist the key under a know (re-usable) handle to speed up the process in subsequent calls, by not having to re-create it,
                         // which can take several seconds.
-                        persisted = PersistPrimaryHandle(persisentHandle);
+                        persisted = PersistPrimaryHandle(persistentHandle);
                     }
 
                     bResult = true;
@@ -679,9 +679,9 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                     Tpm.FlushContext(key);
                 }
 
-                if (persisentHandle != null && newPrimaryCreated)
+                if (persistentHandle != null && newPrimaryCreated)
                 {
-                    Tpm.FlushContext(persisentHandle);
+                    Tpm.FlushContext(persistentHandle);
                 }
             }
 
@@ -696,7 +696,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                                    byte[] encryptedData,
                                    out byte[] decryptedData)
         {
-            TpmHandle persisentHandle = null;
+            TpmHandle persistentHandle = null;
             TpmHandle key = null;
             bool bResult = false;
 
@@ -706,7 +706,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
 
             try
             {
-                Tpm2bPublicKeyRsa rsPublicKey = new Tpm2bPublicKeyRsa(keyPublic);
+                Tpm2bPublicKeyRsa rsaPublicKey = new Tpm2bPublicKeyRsa(keyPublic);
 
                 // Load key
                 TpmPublic newTpmPublic = new TpmPublic(
@@ -722,18 +722,18 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                                  new NullAsymScheme(),
                                  2048,
                                  0),
-                    rsPublicKey);
+                    rsaPublicKey);
 
                 TpmPrivate loadTpmPrivate = new TpmPrivate(keyPrivate);
 
                 // First attempt to load the object using an existing handle in the Tpm
                 try
                 {
-                    persisentHandle = TpmHandle.Persistent(_PersistentHandleIndex);
+                    persistentHandle = TpmHandle.Persistent(_PersistentHandleIndex);
                     // The parent's auth is set because loading under a primary created with a
                     // non-empty auth value requires it.
-                    persisentHandle.SetAuth(authValue);
-                    key = Tpm.Load(persisentHandle, loadTpmPrivate, newTpmPublic);
+                    persistentHandle.SetAuth(authValue);
+                    key = Tpm.Load(persistentHandle, loadTpmPrivate, newTpmPublic);
                 }
                 catch (Exception ex)
                 {
@@ -747,9 +747,9 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                 {
                     try
                     {
-                        persisentHandle = MakeStoragePrimary(authValue, entropy);
-                        persisentHandle.SetAuth(authValue);
-                        key = Tpm.Load(persisentHandle, loadTpmPrivate, newTpmPublic);
+                        persistentHandle = MakeStoragePrimary(authValue, entropy);
+                        persistentHandle.SetAuth(authValue);
+                        key = Tpm.Load(persistentHandle, loadTpmPrivate, newTpmPublic);
                         loadedNewPrimary = true;
                     }
                     catch (Exception ex)
@@ -775,7 +775,7 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                     {
                         // Persist the key under a know (re-usable) handle to speed up the process in subsequent calls, by not having to re-create it,
                         // which can take several seconds.
-                        persisted = PersistPrimaryHandle(persisentHandle);
+                        persisted = PersistPrimaryHandle(persistentHandle);
                     }
 
                     bResult = true;
@@ -792,9 +792,9 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.Platform.Tpm
                     Tpm.FlushContext(key);
                 }
 
-                if (persisentHandle != null && loadedNewPrimary)
+                if (persistentHandle != null && loadedNewPrimary)
                 {
-                    Tpm.FlushContext(persisentHandle);
+                    Tpm.FlushContext(persistentHandle);
                 }
             }
 
