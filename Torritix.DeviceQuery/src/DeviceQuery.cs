@@ -257,11 +257,11 @@ namespace Torritix.DeviceQuery
 
         public static long ToNanoTime(this DateTime t0)
         {
-            var window_base_epoch_time = new DateTime(year: 1970, month: 1, day: 1, hour: 0, minute: 0, second: 0, kind: DateTimeKind.Utc);
+            var unixEpoch = new DateTime(year: 1970, month: 1, day: 1, hour: 0, minute: 0, second: 0, kind: DateTimeKind.Utc);
             // 100 ns per tick, so whole ticks since the Unix epoch become nanoseconds. t0.Kind is
             // not checked, so a local time is measured as if it were UTC. Ticks count from year 1,
             // and near DateTime.MaxValue the product passes long.MaxValue and wraps unchecked.
-            return (t0.Ticks - window_base_epoch_time.Ticks) * 100L;
+            return (t0.Ticks - unixEpoch.Ticks) * 100L;
         }
     }
 }
