@@ -18,7 +18,7 @@ namespace Torritix.Policy.Manager.Common
         /// see whether a reset happened in the meantime.
         /// </summary>
         private bool _expired = true;
-        private readonly int _AutoReleaseTimespamInMilliseconds = 100;
+        private readonly int _AutoReleaseTimespanInMilliseconds = 100;
 
         public AutoReleaseLock(object syncLock, ILog log) : base(log)
         {
@@ -80,8 +80,8 @@ namespace Torritix.Policy.Manager.Common
         private void ResetTimer()
         {
             _Log?.Debug($"{nameof(AutoReleaseLock)}.{nameof(ResetTimer)} - Resetting timer.");
-            //causes timer to wait until _AutoReleaseTimespamInMilliseconds has elapsed to run the timer callback
-            _expired = !(_autoReleaseTimer?.Change(_AutoReleaseTimespamInMilliseconds, Timeout.Infinite) ?? false);
+            //causes timer to wait until _AutoReleaseTimespanInMilliseconds has elapsed to run the timer callback
+            _expired = !(_autoReleaseTimer?.Change(_AutoReleaseTimespanInMilliseconds, Timeout.Infinite) ?? false);
             _Log?.Debug($"{nameof(AutoReleaseLock)}.{nameof(ResetTimer)} - Reset timer Expired: {_expired}.");
         }
 
