@@ -98,10 +98,10 @@ namespace Torritix.TechHub.Analytics
         /// Saves List of <see cref="IAlertDatatypeItem"/> into Database.
         /// </summary>
         /// <param name="datatypeId">DatatypeId.</param>
-        /// <param name="itemsitems">List of <see cref="IAlertDatatypeItem"/> and corresponding <see cref="IAlertParameters"/>.</param>
+        /// <param name="items">List of <see cref="IAlertDatatypeItem"/> and corresponding <see cref="IAlertParameters"/>.</param>
         /// <param name="ct">CancellationToken.</param>
         /// <returns><see cref="Task"/>.</returns>
-        Task SaveAlertDatatypeAsync(DatatypeId datatypeId, IEnumerable<(ItemAndAppIds<IAlertDatatypeItem> item, IAlertParameters parameters)> itemsitems, CancellationToken ct);
+        Task SaveAlertDatatypeAsync(DatatypeId datatypeId, IEnumerable<(ItemAndAppIds<IAlertDatatypeItem> item, IAlertParameters parameters)> items, CancellationToken ct);
 
         /// <summary>
         /// Adds relationship from alertId to the provided Analysis and Collection Ids.
