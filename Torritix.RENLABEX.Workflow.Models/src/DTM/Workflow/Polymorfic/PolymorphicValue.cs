@@ -168,10 +168,10 @@ namespace Torritix.DTM.Workflow.Polymorfic
 
 		public TEnum? AsEnumOrNull() => IsEnum && _enumStored != null ? _enumStored : default(TEnum?);
 
-		public TValue AsValue(bool validatePropertyAssignement = true)
+		public TValue AsValue(bool validatePropertyAssignment = true)
 		{
-			var value = AsValueOrDefault(validatePropertyAssignement);
-			// Throws for an option with no mapping or with validatePropertyAssignement false, and for a stored
+			var value = AsValueOrDefault(validatePropertyAssignment);
+			// Throws for an option with no mapping or with validatePropertyAssignment false, and for a stored
 			// null.
 			if (value == null)
 			{
@@ -181,11 +181,11 @@ namespace Torritix.DTM.Workflow.Polymorfic
 			return value;
 		}
 
-		public TValue? AsValueOrDefault(bool validatePropertyAssignement = true)
+		public TValue? AsValueOrDefault(bool validatePropertyAssignment = true)
 			=> (IsValue) switch
 			{
 				true => _valueStored,
-				false when validatePropertyAssignement && IsEnum && _enumStored != null && _enumMappings.TryGetValue(_enumStored.Value, out var mapped) => mapped,
+				false when validatePropertyAssignment && IsEnum && _enumStored != null && _enumMappings.TryGetValue(_enumStored.Value, out var mapped) => mapped,
 				_ => default(TValue?)
 			};
 

@@ -164,7 +164,7 @@ internal class WorkflowSectionValidator : IWorkflowSectionValidator
                 {
                     // A defined Duration that yields no TimeSpan is reported as missing. Zero
                     // passes; only negative values are rejected.
-                    var duration = sourceCollectAction.Duration.AsValueOrDefault(validatePropertyAssignement: true)
+                    var duration = sourceCollectAction.Duration.AsValueOrDefault(validatePropertyAssignment: true)
                         ?? throw new ArgumentNullException(durationPropertyPath, $"Missing required property: \"{durationPropertyPath}\".");
                     if (duration < TimeSpan.Zero)
                     {
@@ -176,7 +176,7 @@ internal class WorkflowSectionValidator : IWorkflowSectionValidator
                     // h, intervals of 15 min and 1 h pass, while 2 h and zero fail.
                     if (PropertyValidator.IsDefined(sourceCollectAction.CustomCollectionInterval))
                     {
-                        var customCollectionIntervalAsDateOnly = sourceCollectAction.Duration.AsValue(validatePropertyAssignement: true)!.Value;
+                        var customCollectionIntervalAsDateOnly = sourceCollectAction.Duration.AsValue(validatePropertyAssignment: true)!.Value;
                         var customCollectionInterval = sourceCollectAction.CustomCollectionInterval!.Value;
                         if (customCollectionInterval <= TimeSpan.Zero)
                         {
@@ -334,7 +334,7 @@ internal class WorkflowSectionValidator : IWorkflowSectionValidator
 
             // A null Duration and one yielding no TimeSpan both end in the missing-property error.
             // Zero passes.
-            var duration = sourceAnalyzeAction.Duration?.AsValueOrDefault(validatePropertyAssignement: true)
+            var duration = sourceAnalyzeAction.Duration?.AsValueOrDefault(validatePropertyAssignment: true)
                 ?? throw new ArgumentNullException(durationPropertyPath, $"Missing required property: \"{durationPropertyPath}\".");
             if (duration < TimeSpan.Zero)
             {
@@ -428,7 +428,7 @@ internal class WorkflowSectionValidator : IWorkflowSectionValidator
             var durationPropertyPath =
                 PropertyPath.Of(rootPropertyPath, sourceComputeAction, x => x.Duration, nameof(sourceComputeAction));
 
-            var duration = sourceComputeAction.Duration?.AsValueOrDefault(validatePropertyAssignement: true)
+            var duration = sourceComputeAction.Duration?.AsValueOrDefault(validatePropertyAssignment: true)
                 ?? throw new ArgumentNullException(durationPropertyPath, $"Missing required property: \"{durationPropertyPath}\".");
             if (duration < TimeSpan.Zero)
             {
@@ -470,7 +470,7 @@ internal class WorkflowSectionValidator : IWorkflowSectionValidator
         // An undefined Duration is treated like one that yields no TimeSpan; both throw the
         // missing-property error below.
         var duration = PropertyValidator.IsDefined(sourceMonitorAction.Duration)
-            ? sourceMonitorAction.Duration?.AsValueOrDefault(validatePropertyAssignement: true)
+            ? sourceMonitorAction.Duration?.AsValueOrDefault(validatePropertyAssignment: true)
             : null;
         
         if (duration == null)
@@ -597,7 +597,7 @@ internal class WorkflowSectionValidator : IWorkflowSectionValidator
             // comparison false, so it passes as well.
             if (loopbackCommon.LookbackFrom?.AsValue() > timestamp)
             {
-                var lookbackFrompropertyPath =
+                var lookbackFromPropertyPath =
                     PropertyPath.Of(
                         rootPropertyPath,
                         loopbackCommon,
@@ -605,8 +605,8 @@ internal class WorkflowSectionValidator : IWorkflowSectionValidator
                         nameof(loopbackCommon));
 
                 throw new ArgumentOutOfRangeException(
-                    paramName: lookbackFrompropertyPath,
-                    message: $"Value of \"{lookbackFrompropertyPath}\" should be a past {nameof(DateTimeOffset)}.");
+                    paramName: lookbackFromPropertyPath,
+                    message: $"Value of \"{lookbackFromPropertyPath}\" should be a past {nameof(DateTimeOffset)}.");
             }
         }
 

@@ -236,12 +236,12 @@ internal class WorkflowNormalizer : IWorkflowNormalizer
     {
         // The instrumentation section accepts only datatypes known to the collection metadata.
         var datatypeMetadata             = GetCollectionDatatypeMetadata(datatypeName, rootPropertyPath);
-        var telemetryDataTypeFlavor      = GetTelemetryDatatypeFlavor(datatypeName);
+        var telemetryDatatypeFlavor      = GetTelemetryDatatypeFlavor(datatypeName);
 
-        var telemetryInstrumentationDatatypeActions = new TelemetryInstrumentationDatatypeActions(datatypeMetadata, telemetryDataTypeFlavor)
+        var telemetryInstrumentationDatatypeActions = new TelemetryInstrumentationDatatypeActions(datatypeMetadata, telemetryDatatypeFlavor)
         {
-            Collect  = MapTelemetryInstrumentationCollectDatatypeAction(sourceInstrumentation, datatypeMetadata, telemetryDataTypeFlavor, sourceActions.Collect, timestamp, PropertyPath.Of(rootPropertyPath, sourceActions, x => x.Collect, nameof(sourceActions))),
-            Retrieve = MapTelemetryInstrumentationRetrieveDatatypeAction(sourceInstrumentation, datatypeMetadata, telemetryDataTypeFlavor, sourceActions.Retrieve, timestamp, PropertyPath.Of(rootPropertyPath, sourceActions, x => x.Retrieve, nameof(sourceActions)))
+            Collect  = MapTelemetryInstrumentationCollectDatatypeAction(sourceInstrumentation, datatypeMetadata, telemetryDatatypeFlavor, sourceActions.Collect, timestamp, PropertyPath.Of(rootPropertyPath, sourceActions, x => x.Collect, nameof(sourceActions))),
+            Retrieve = MapTelemetryInstrumentationRetrieveDatatypeAction(sourceInstrumentation, datatypeMetadata, telemetryDatatypeFlavor, sourceActions.Retrieve, timestamp, PropertyPath.Of(rootPropertyPath, sourceActions, x => x.Retrieve, nameof(sourceActions)))
         };
 
         return (datatypeMetadata, telemetryInstrumentationDatatypeActions);
