@@ -66,7 +66,7 @@ public class PciDeviceRetriever : DebugExProperty, IPciDeviceRetriever
     };
     /// <summary>
     /// Keys are two-digit uppercase hex base class codes, matching ToString("X2") in
-    /// SetPciDevicInfo, so "0A" is found but "0a" would not be.
+    /// SetPciDeviceInfo, so "0A" is found but "0a" would not be.
     /// </summary>
     private readonly Dictionary<string, string> _pciBaseClassType = new()
     {
@@ -301,14 +301,14 @@ public class PciDeviceRetriever : DebugExProperty, IPciDeviceRetriever
     public PciSubsystemInfoEx GetPciSubSystemInfo()
     {
         // Contains PCI and PCIe device information
-        var pciDevice = new Dictionary<string, DeviceInformation>(StringComparer.OrdinalIgnoreCase);
+        var pciDevices = new Dictionary<string, DeviceInformation>(StringComparer.OrdinalIgnoreCase);
         // Contains all system devices: i.e USB, PCI, ACPI etc
         var allDevices = new Dictionary<string, NonPciDeviceInformation>(StringComparer.OrdinalIgnoreCase);
         // Contains all system drivers
         var allDrivers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
         // Get all the pci devices in system
-        DeviceEnumeration.GetAllDevInfoForEnumerator("PCI", pciDevice);
+        DeviceEnumeration.GetAllDevInfoForEnumerator("PCI", pciDevices);
         // Get all the system devices in system
         GetAllDevicesInfo(allDevices);
         // Get all the system drivers in system
@@ -322,20 +322,20 @@ public class PciDeviceRetriever : DebugExProperty, IPciDeviceRetriever
             {
                 Name = "PCI SubSystem",
                 Description = "PCI Bus",
-                TotalPciDevices = pciDevice.Count,
+                TotalPciDevices = pciDevices.Count,
             }
         };
 
-        // Devices reached as children are removed from pciDevice during the walk; a removed device
-        // is not visited later, and an emptied map makes pciDevice[device.Key] throw
+        // Devices reached as children are removed from pciDevices during the walk; a removed device
+        // is not visited later, and an emptied map makes pciDevices[device.Key] throw
         // KeyNotFoundException.
-        foreach (var device in pciDevice)
+        foreach (var device in pciDevices)
         {
             // If the deviceId does not have parents, means that the deviceId is root device
             // Need to collect information from a root device recursively for its children
-            if (pciDevice[device.Key].Parent.StartsWith("PCI") == false)
+            if (pciDevices[device.Key].Parent.StartsWith("PCI") == false)
             {
-                var pciDeviceInfo = CreatePciDeviceInfo(pciDevice, allDrivers, allDevices, device.Key);
+                var pciDeviceInfo = CreatePciDeviceInfo(pciDevices, allDrivers, allDevices, device.Key);
                 // A null result means the subtree root threw; its logged failure does not stop the
                 // other roots.
                 if (pciDeviceInfo != null)
@@ -357,7 +357,7 @@ public class PciDeviceRetriever : DebugExProperty, IPciDeviceRetriever
     /// Builds one node and its whole subtree, then removes deviceId from pciDevices whether it
     /// succeeds or throws, so each PCI device appears at most once in the tree.
     /// </summary>
-    private PciDeviceInfo? CreatePciDeviceInfo(Dictionary<string, DeviceInformation> pciDevices, Dictionary<string, string> systemDriver, Dictionary<string, NonPciDeviceInformation> allDevices, string deviceId)
+    private PciDeviceInfo? CreatePciDeviceInfo(Dictionary<string, DeviceInformation> pciDevices, Dictionary<string, string> systemDrivers, Dictionary<string, NonPciDeviceInformation> allDevices, string deviceId)
     {
         try
         {
@@ -374,10 +374,10 @@ public class PciDeviceRetriever : DebugExProperty, IPciDeviceRetriever
                 DriverVersion = device.DriverVersion,
                 DriverDateTimeStamp = Timestamp.FromDateTime(DateTime.SpecifyKind(device.DriverDate, DateTimeKind.Utc)),
                 DriverProvider = device.DriverProvider,
-                DriverName = string.IsNullOrEmpty(device.Service) || !systemDriver.TryGetValue(device.Service, out var driverName) ? null : driverName,
+                DriverName = string.IsNullOrEmpty(device.Service) || !systemDrivers.TryGetValue(device.Service, out var driverName) ? null : driverName,
             };
             pciDevInfo.HardwareId.AddRange(device.HardwareIds);
-            SetPciDevicInfo(pciDevInfo, device);
+            SetPciDeviceInfo(pciDevInfo, device);
 
             // If the device has children, we need to collect the information recursively from the children
             if (device.Children != null && device.Children.Any())
@@ -389,7 +389,7 @@ public class PciDeviceRetriever : DebugExProperty, IPciDeviceRetriever
                     // from the full device map instead of recursing.
                     if (pciDevices.ContainsKey(childId))
                     {
-                        var child = CreatePciDeviceInfo(pciDevices, systemDriver, allDevices, childId);
+                        var child = CreatePciDeviceInfo(pciDevices, systemDrivers, allDevices, childId);
                         if (child != null)
                         {
                             pciDevInfo.ChildDevice.Add(child);
@@ -477,7 +477,7 @@ public class PciDeviceRetriever : DebugExProperty, IPciDeviceRetriever
         }
         return false;
     }
-    private void SetPciDevicInfo(PciDeviceInfo pciDevInfo, DeviceInformation device)
+    private void SetPciDeviceInfo(PciDeviceInfo pciDevInfo, DeviceInformation device)
     {
         pciDevInfo.TypeDescription = _pciDeviceType.ContainsKey(device.PciType) ? _pciDeviceType[device.PciType] : null;
 
@@ -485,12 +485,12 @@ public class PciDeviceRetriever : DebugExProperty, IPciDeviceRetriever
         // "03:00:00".
         pciDevInfo.Classification = $"{device.PciBaseClass:X2}:{device.PciSubClass:X2}:{device.PciProgIf:X2}";
         // USB-style IDs use VID_ instead of VEN_, so that is tried when VEN_ is not found.
-        pciDevInfo.PciVendorId = ExtractInfoTillDelimeter(device.DeviceId, "VEN_", "&") ?? ExtractInfoTillDelimeter(device.DeviceId, "VID_", "&");
-        pciDevInfo.PciDeviceId = ExtractInfoTillDelimeter(device.DeviceId, "DEV_", "&");
+        pciDevInfo.PciVendorId = ExtractInfoTillDelimiter(device.DeviceId, "VEN_", "&") ?? ExtractInfoTillDelimiter(device.DeviceId, "VID_", "&");
+        pciDevInfo.PciDeviceId = ExtractInfoTillDelimiter(device.DeviceId, "DEV_", "&");
         // The revision is the last field before the instance suffix, so it ends at the backslash
         // rather than at an ampersand.
-        pciDevInfo.PciRevision = ExtractInfoTillDelimeter(device.DeviceId, "REV_", @"\");
-        pciDevInfo.PciSubsystemId = ExtractInfoTillDelimeter(device.DeviceId, "SUBSYS_", "&");
+        pciDevInfo.PciRevision = ExtractInfoTillDelimiter(device.DeviceId, "REV_", @"\");
+        pciDevInfo.PciSubsystemId = ExtractInfoTillDelimiter(device.DeviceId, "SUBSYS_", "&");
         // SUBSYS_ holds eight hex digits, subsystem ID first and subsystem vendor ID last;
         // "SUBSYS_12345678" gives ID "1234" and vendor "5678". The vendor must be read before
         // PciSubsystemId is cut to four characters, and a value shorter than eight characters
@@ -564,7 +564,7 @@ public class PciDeviceRetriever : DebugExProperty, IPciDeviceRetriever
         pciDevInfo.DeviceType = pciDevInfo.Capability.Any() ? pciDevInfo.Capability.Last() : null;
     }
 
-    private static string? ExtractInfoTillDelimeter(string inputId, string infoName, string delimiter)
+    private static string? ExtractInfoTillDelimiter(string inputId, string infoName, string delimiter)
     {
         var start = inputId.IndexOf(infoName);
         var begin = start + infoName.Length;
