@@ -1342,7 +1342,7 @@ namespace Torritix.TechHub.Transmission
             }
 
             // first, execute real-time priority data
-            foreach (var unused in Enumerable.Range(0, removeCount))
+            foreach (var iteration in Enumerable.Range(0, removeCount))
             {
                 try
                 {
@@ -1373,13 +1373,13 @@ namespace Torritix.TechHub.Transmission
                 }
                 catch (Exception e)
                 {
-                    _log.Warning($"Failed while offloading data at iteration {unused}: {e}");
+                    _log.Warning($"Failed while offloading data at iteration {iteration}: {e}");
                 }
             }
 
             // And next, drop the remaining data, starting with low priority data
             removeCount = _dataQueue.Count() - _transmissionSettings.LowWatermark;
-            foreach (var unused in Enumerable.Range(0, removeCount))
+            foreach (var iteration in Enumerable.Range(0, removeCount))
             {
                 try
                 {
@@ -1408,7 +1408,7 @@ namespace Torritix.TechHub.Transmission
                 }
                 catch (Exception e)
                 {
-                    _log.Warning($"Failed while offloading data at iteration {unused}: {e}");
+                    _log.Warning($"Failed while offloading data at iteration {iteration}: {e}");
                 }
             }
 
