@@ -1106,7 +1106,7 @@ namespace Torritix.TechHub.Transmission
                 if (enforceRequeueCount)
                 {
                     // Check for the requeue count
-                    var requeueCount = int.Parse(tdu.Data.CustomPayloadMetadata?.GetValueOrDefault("requeue_count", "0") ?? "0");
+                    var requeueCount = int.Parse(tdu.Data.CustomPayloadMetadata?.GetValueOrDefault(CustomPayloadMetadataKeys.RequeueCountKey, "0") ?? "0");
                     // Once an item has been requeued MaxRetryCount times, it is dropped from
                     // storage and reported as Failed. With no metadata dictionary, the count never
                     // rises past 0.
@@ -1130,7 +1130,7 @@ namespace Torritix.TechHub.Transmission
 
                     if (tdu.Data.CustomPayloadMetadata != null)
                     {
-                        tdu.Data.CustomPayloadMetadata["requeue_count"] = (++requeueCount).ToString();
+                        tdu.Data.CustomPayloadMetadata[CustomPayloadMetadataKeys.RequeueCountKey] = (++requeueCount).ToString();
                     }
                 }
 
