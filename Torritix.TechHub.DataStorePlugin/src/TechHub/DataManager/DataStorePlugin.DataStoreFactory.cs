@@ -69,26 +69,26 @@ public sealed partial class DataStorePlugin
 
         internal static void DeleteFileSystemItem(string path, FileCheckBehavior behavior, IDtpLog log)
         {
-            void DeleteFileSystemItemImpl(string p, FileCheckBehavior s, bool takeOwnership)
+            void DeleteFileSystemItemImpl(string itemPath, FileCheckBehavior checkBehavior, bool takeOwnership)
             {
-                if (s != FileCheckBehavior.Delete)
+                if (checkBehavior != FileCheckBehavior.Delete)
                 {
-                    log.Warning($"Access rule check failed but behavior is {s}");
+                    log.Warning($"Access rule check failed but behavior is {checkBehavior}");
                     return;
                 }
 
-                FileAttributes attributes = File.GetAttributes(p);
+                FileAttributes attributes = File.GetAttributes(itemPath);
 
                 if (attributes.HasFlag(FileAttributes.Directory))
                 {
-                    if (takeOwnership) TakeOwnership(new(p));
-                    Directory.Delete(p, true);
+                    if (takeOwnership) TakeOwnership(new(itemPath));
+                    Directory.Delete(itemPath, true);
                     log.Info("Deleted untrusted directory");
                     return;
                 }
 
-                if (takeOwnership) AclHelper.SetAccessRules(new FileInfo(p));
-                File.Delete(p);
+                if (takeOwnership) AclHelper.SetAccessRules(new FileInfo(itemPath));
+                File.Delete(itemPath);
                 log.Info("Deleted untrusted file");
             }
 
@@ -447,9 +447,9 @@ public sealed partial class DataStorePlugin
                 {
                     if (File.Exists(DataSource)) CheckAccessRules(DataSource, CurrentFileCheckBehavior);
 
-                    bool create = await CheckIntegrity(ct);
-                    if (create) create = await CheckContent(ct);
-                    if (create) return;
+                    bool isValid = await CheckIntegrity(ct);
+                    if (isValid) isValid = await CheckContent(ct);
+                    if (isValid) return;
 
                     BackupDatabase();
 
@@ -520,13 +520,13 @@ public sealed partial class DataStorePlugin
                 IEnumerable<string>? GetReferenceTableCatalog(SQLiteConnection connection) => GetCatalog(connection, "select TableName from [5600d978-2148-4700-a8a3-a6493afb72e7]"); // hardcoded
                 IEnumerable<string>? GetDatabaseCatalog(SQLiteConnection connection) => GetCatalog(connection, "SELECT name FROM sqlite_master WHERE type='table'"); // hardcoded
 
-                IEnumerable<string>? GetCatalog(SQLiteConnection connection, string command)
+                IEnumerable<string>? GetCatalog(SQLiteConnection connection, string commandText)
                 {
                     try
                     {
-                        using SQLiteCommand command1 = new(command, connection);
+                        using SQLiteCommand command = new(commandText, connection);
                         using DataSet dataset = new();
-                        using SQLiteDataAdapter adapter = new(command1);
+                        using SQLiteDataAdapter adapter = new(command);
                         int read = adapter.Fill(dataset);
                         if (read < 1) throw new DtpException("Empty query result");
                         return dataset.Tables[0].Rows.Cast<DataRow>().Select(row => row.Field<string>(0)!);
