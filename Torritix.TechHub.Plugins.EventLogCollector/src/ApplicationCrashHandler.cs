@@ -103,7 +103,7 @@ namespace Torritix.TechHub.Plugins
                 long.TryParse(ToHex(eventRecord.Properties[9]?.Value), NumberStyles.HexNumber, null, out long startFileTime) ? startFileTime : 0L);
             appCrashEvent.AppStartTimeStamp = Timestamp.FromDateTime(appStartTime.ToUniversalTime());
 
-            if (eventRecord.Level.HasValue && ServerityLUT.TryGetValue(eventRecord.Level.Value, out var severity))
+            if (eventRecord.Level.HasValue && SeverityLUT.TryGetValue(eventRecord.Level.Value, out var severity))
             {
                 appCrashEvent.Severity = severity;
             }

@@ -102,7 +102,7 @@ namespace Torritix.TechHub.Plugins
             hangEvent.FaultingProcessProductName = faultingAppFileVersionInfo?.ProductName;
             hangEvent.FaultingProcessProductVersion = productVersion;
 
-            if (eventRecord.Level.HasValue && ServerityLUT.TryGetValue(eventRecord.Level.Value, out var severity))
+            if (eventRecord.Level.HasValue && SeverityLUT.TryGetValue(eventRecord.Level.Value, out var severity))
             {
                 hangEvent.Severity = severity;
             }

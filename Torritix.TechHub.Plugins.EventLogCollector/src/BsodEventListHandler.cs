@@ -110,7 +110,7 @@ namespace Torritix.TechHub.Plugins
                 }
             }
 
-            var returnval = new BsodEventList()
+            var bsodEventList = new BsodEventList()
             {
                 EventTime = Timestamp.FromDateTime(eventRecord.TimeCreated.GetValueOrDefault().ToUniversalTime()),
                 BugCheckCode = bugCheckCode,
@@ -125,12 +125,12 @@ namespace Torritix.TechHub.Plugins
                 DumpFilePath = eventRecord.Properties[1] != null ? eventRecord.Properties[1].Value.ToString() : null,
             };
 
-            if (eventRecord.Level.HasValue && ServerityLUT.TryGetValue(eventRecord.Level.Value, out var severity))
+            if (eventRecord.Level.HasValue && SeverityLUT.TryGetValue(eventRecord.Level.Value, out var severity))
             {
-                returnval.Severity = severity;
+                bsodEventList.Severity = severity;
             }
 
-            return returnval;
+            return bsodEventList;
         }
     }
 }

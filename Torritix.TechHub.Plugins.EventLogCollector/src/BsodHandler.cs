@@ -127,7 +127,7 @@ namespace Torritix.TechHub.Plugins {
             // Levels absent from the lookup leave Severity at its default.
             if (eventRecord.Level != null)
             {
-                if (ServerityLUT.TryGetValue(eventRecord.Level.Value,out var severity))
+                if (SeverityLUT.TryGetValue(eventRecord.Level.Value,out var severity))
                   bsodEvent.Severity = severity;
             }
             return bsodEvent;

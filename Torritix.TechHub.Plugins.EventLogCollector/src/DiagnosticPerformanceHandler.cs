@@ -143,7 +143,7 @@ namespace Torritix.TechHub.Plugins
                     EventDescription = _message
                 };
                 // Get the enum by hashmap
-                if (eventRecord.Level.HasValue && ServerityLUT.TryGetValue(eventRecord.Level.Value, out var level))
+                if (eventRecord.Level.HasValue && SeverityLUT.TryGetValue(eventRecord.Level.Value, out var level))
                 {
                     // Severity stays at the message default when Level is absent or outside 0..5.
                     diagnosticPerformanceEvent.Severity = level;

@@ -220,7 +220,7 @@ namespace Torritix.TechHub.Plugins
                 EventTime = sample.System.TimeCreated.SystemTime
             };
 
-            if (EventLogHandler<ApplicationCrashEvent>.ServerityLUT.TryGetValue(
+            if (EventLogHandler<ApplicationCrashEvent>.SeverityLUT.TryGetValue(
                     (byte)sample.System.Level,
                     out var severity))
             {
@@ -375,7 +375,7 @@ namespace Torritix.TechHub.Plugins
                 EventTime = sample.System.TimeCreated.SystemTime
             };
 
-            if (EventLogHandler<ApplicationHangEvent>.ServerityLUT.TryGetValue(
+            if (EventLogHandler<ApplicationHangEvent>.SeverityLUT.TryGetValue(
                 (byte)sample.System.Level,
                     out var severity))
             {

@@ -125,7 +125,7 @@ namespace Torritix.TechHub.Plugins
         /// Maps the event Level byte to severity; levels outside 0..5 have no entry and leave
         /// severity unset.
         /// </summary>
-        public static readonly IReadOnlyDictionary<byte, Datatypes.EventSeverityLevel> ServerityLUT =
+        public static readonly IReadOnlyDictionary<byte, Datatypes.EventSeverityLevel> SeverityLUT =
             new Dictionary<byte, Datatypes.EventSeverityLevel>
             {
                 {0,Datatypes.EventSeverityLevel.LogAlways },

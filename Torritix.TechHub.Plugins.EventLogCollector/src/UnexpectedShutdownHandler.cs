@@ -154,7 +154,7 @@ internal class UnexpectedShutdownHandler : EventLogHandler<UnexpectedShutdownEve
         if (eventRecord.Level.HasValue)
         {
             // Levels missing from the table leave Severity unset rather than forcing a default.
-            if (ServerityLUT.TryGetValue(eventRecord.Level.Value, out var severity))
+            if (SeverityLUT.TryGetValue(eventRecord.Level.Value, out var severity))
             {
                 unexpectedShutdownEvent.Severity = severity;
             }

@@ -81,7 +81,7 @@ internal class WERBsodEventHandler : EventLogHandler<WERBsodEvent>
 
         // Unlike the other handlers, an unmapped or missing level is set explicitly to LogAlways, the
         // enum's zero value, as the severity enum has no unknown member.
-        bsodEvent.Severity = eventRecord.Level is not null && ServerityLUT.TryGetValue(eventRecord.Level.Value, out var severity)
+        bsodEvent.Severity = eventRecord.Level is not null && SeverityLUT.TryGetValue(eventRecord.Level.Value, out var severity)
             ? severity
             : EventSeverityLevel.LogAlways;
 

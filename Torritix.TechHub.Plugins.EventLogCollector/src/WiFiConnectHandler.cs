@@ -85,7 +85,7 @@ internal class WiFiConnectHandler : EventLogHandler<WiFiConnectEvent>
         // Severity is left unset when the level is missing or not in the table.
         if (eventRecord.Level.HasValue)
         {
-            if (ServerityLUT.TryGetValue(eventRecord.Level.Value, out var severity))
+            if (SeverityLUT.TryGetValue(eventRecord.Level.Value, out var severity))
             {
                 wiFiConnectEvent.Severity = severity;
             }

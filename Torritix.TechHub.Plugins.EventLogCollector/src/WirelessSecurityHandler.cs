@@ -87,7 +87,7 @@ internal class WirelessSecurityHandler : EventLogHandler<WirelessSecurityEvent>
 
         if (eventRecord.Level.HasValue)
         {
-            if (ServerityLUT.TryGetValue(eventRecord.Level.Value, out var severity))
+            if (SeverityLUT.TryGetValue(eventRecord.Level.Value, out var severity))
             {
                 wirelessSecurityEvent.Severity = severity;
             }

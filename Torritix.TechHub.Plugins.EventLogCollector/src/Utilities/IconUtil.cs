@@ -16,16 +16,16 @@ public static class IconUtil
     {
         try
         {
-            var tmpIcon = Icon.ExtractAssociatedIcon(filename);
+            var icon = Icon.ExtractAssociatedIcon(filename);
 
-            if (tmpIcon == null)
+            if (icon == null)
             {
                 log.Warning("Icon.ExtractAssociatedIcon returns null result for extracting " + filename, nameof(IconUtil), nameof(GetIcon));
                 return null;
             }
 
             using MemoryStream memoryStream = new();
-            tmpIcon.Save(memoryStream);
+            icon.Save(memoryStream);
             var byteArray = memoryStream.ToArray();
 
             if (byteArray.Length == 0)
