@@ -366,13 +366,13 @@ namespace Torritix.DTM.ConfigurationManager.AppProfiles.Stores
                     return;
                 }
 
-                var indexes_json = _persistentStore.GetValue<string>(IndexStorageKey);
+                var indexesJson = _persistentStore.GetValue<string>(IndexStorageKey);
 
                 var indexes = new Dictionary<string, ConfigProfileType>();
                 try
                 {
                     // Reload the indexes to account for changes
-                    indexes = (JsonConvert.DeserializeObject<Dictionary<string, ConfigProfileType>>(indexes_json));
+                    indexes = (JsonConvert.DeserializeObject<Dictionary<string, ConfigProfileType>>(indexesJson));
 
                     // A JSON "null" deserializes to null and is treated as an empty index.
                     if (indexes == null)

@@ -60,7 +60,7 @@ public class ConfigurationManager : IAgentPlugin, IInitializationNotificationSup
     private readonly IAgent _agent;
 
     private readonly IDtpLog _log;
-    private readonly DebugEx DebugEx;
+    private readonly DebugEx _debugEx;
     private readonly ITelemetryConsent _telemetryConsent;
 
     /// <summary>
@@ -131,7 +131,7 @@ public class ConfigurationManager : IAgentPlugin, IInitializationNotificationSup
 
         _log = log ?? DtpLog.Create(LogId);
 
-        DebugEx = new(_log);
+        _debugEx = new(_log);
 
         // Initialization is signalled only once consent has been read (given or refused) and a
         // transmission manager is present; the lambdas read the fields at check time, so later
@@ -205,7 +205,7 @@ public class ConfigurationManager : IAgentPlugin, IInitializationNotificationSup
 
     public void OnStartPlugin()
     {
-        using var trace = DebugEx.TraceEntryAndExit();
+        using var trace = _debugEx.TraceEntryAndExit();
         // Initialization runs in the background so plugin start is not held up by the consent
         // query.
         _ = Task.Run(InitializeAsync);
@@ -213,7 +213,7 @@ public class ConfigurationManager : IAgentPlugin, IInitializationNotificationSup
 
     public void OnStopPlugin()
     {
-        using var trace = DebugEx.TraceEntryAndExit();
+        using var trace = _debugEx.TraceEntryAndExit();
         Dispose();
     }
 
