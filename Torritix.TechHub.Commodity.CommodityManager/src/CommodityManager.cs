@@ -30,7 +30,7 @@ namespace Torritix.TechHub.Commodity
         private const string LogId = nameof(CommodityManager);
         private const string Description = "Manages Commodities";
         private readonly IDtpLog _log = DtpLog.Create(LogId);
-        private readonly DebugEx DebugEx;
+        private readonly DebugEx _debugEx;
         private readonly InitializationNotificationSupport _notificationSupport;
 
         private CancellationTokenSource _tokenSource = new CancellationTokenSource();
@@ -44,7 +44,7 @@ namespace Torritix.TechHub.Commodity
         /// </summary>
         public CommodityManager(IAgent agent)
         {
-            DebugEx = new DebugEx(_log);
+            _debugEx = new DebugEx(_log);
             _notificationSupport = new InitializationNotificationSupport(this, _log);
 
             _notificationSupport.InitializationStateNotification += (s, e) => InitializationStateNotification.SafeInvoke(s, e);
@@ -72,7 +72,7 @@ namespace Torritix.TechHub.Commodity
         /// <inheritdoc/>>
         public void OnStartPlugin()
         {
-            using (DebugEx.TraceEntryAndExit())
+            using (_debugEx.TraceEntryAndExit())
             {
             }
         }
@@ -80,7 +80,7 @@ namespace Torritix.TechHub.Commodity
         /// <inheritdoc/>>
         public void OnStopPlugin()
         {
-            using (DebugEx.TraceEntryAndExit())
+            using (_debugEx.TraceEntryAndExit())
             {
                 // Cancelling stops the background initialization and every in-flight call that
                 // linked this token. After Dispose, calls that link the token again can throw
@@ -118,7 +118,7 @@ namespace Torritix.TechHub.Commodity
             await RegisterOperationsHandledByExtensionPluginsAsync(plugins, ct);
         }
 
-        async ValueTask<IEnumerable<CommodityInterfaceId>> ICommodityManager.GetCommodityInterfacesAsync(ClientAppId clientApp, CancellationToken e)
+        async ValueTask<IEnumerable<CommodityInterfaceId>> ICommodityManager.GetCommodityInterfacesAsync(ClientAppId clientApp, CancellationToken cancellationToken)
         {
             // This returns the live key collection of a plain Dictionary that the background
             // registration may still be modifying.
@@ -298,11 +298,11 @@ namespace Torritix.TechHub.Commodity
         /// </summary>
         private string GetPluginName(ICommoditySupport p) => (p as IAgentPlugin)!.GetAgentPluginInfo().PluginName;
 
-        private void DebugPluginNames(string s, IEnumerable<IFrameworkPlugin> e)
+        private void DebugPluginNames(string label, IEnumerable<IFrameworkPlugin> plugins)
         {
-            foreach (IAgentPlugin plugin in e.Cast<IAgentPlugin>())
+            foreach (IAgentPlugin plugin in plugins.Cast<IAgentPlugin>())
             {
-                _log.Debug($"{s}: {plugin.GetAgentPluginInfo().PluginName}");
+                _log.Debug($"{label}: {plugin.GetAgentPluginInfo().PluginName}");
             }
         }
 
@@ -331,7 +331,7 @@ namespace Torritix.TechHub.Commodity
                 // cancelled ct alone does not stop the registration loop.
                 foreach (var interfaceId in await GetCommodityInterfacesAsync(plugin, _tokenSource.Token))
                 {
-                    if (!_commodities.TryGetValue(interfaceId, out var p))
+                    if (!_commodities.TryGetValue(interfaceId, out var supportingPlugins))
                     {
                         // An interface first seen here gets the null basic support as its basic
                         // plugin, so the reporting plugin is only ever stored as an extension
@@ -340,7 +340,7 @@ namespace Torritix.TechHub.Commodity
                         // claim the same operation.
                         _commodities[interfaceId] = new SupportingPlugins(_nullBasicCommoditySupport, new(1) { plugin });
                     }
-                    else p.ExtensionPlugins.Add(plugin);
+                    else supportingPlugins.ExtensionPlugins.Add(plugin);
                 }
             }
         }
