@@ -110,7 +110,7 @@ public class BatteryAlerter : BaseAlerterPlugin
     /// </summary>
     [AlertMethod]
     private List<AlertDatatypeItem<BatteryLargeDropCapacityAlert>> BatteryLargeDropCapacityAlerter(
-        ItemId d,
+        ItemId itemId,
         BatteryLargeDropCapacityAlertParameters parameters,
         BatteryLargeDropCapacityDependencies dependencies,
         CancellationToken ct)
@@ -136,14 +136,14 @@ public class BatteryAlerter : BaseAlerterPlugin
         foreach (var sample in dynamicDataPerItemId)
         {
             // Only samples with data and a positive full charge capacity reach here, so both ends
-            // are non-null and each group has at least one sample. With a single sample d1 and d2
-            // are the same and the drop is zero.
-            var d1 = sample.Value.OrderBy(x => x.Timestamp).FirstOrDefault();
-            var d2 = sample.Value.OrderBy(x => x.Timestamp).LastOrDefault();
+            // are non-null and each group has at least one sample. With a single sample earliest
+            // and latest are the same and the drop is zero.
+            var earliest = sample.Value.OrderBy(x => x.Timestamp).FirstOrDefault();
+            var latest = sample.Value.OrderBy(x => x.Timestamp).LastOrDefault();
 
             // Samples span at most two days; a wider window is logged and skipped for that item
             // rather than compared, so no alert is raised for it.
-            if ((d2.Timestamp - d1.Timestamp) > TimeSpan.FromDays(2))
+            if ((latest.Timestamp - earliest.Timestamp) > TimeSpan.FromDays(2))
             {
                 _log.Error("BatteryLargeDropCapacityAlerter: analysis duration should not exceed 2 days.");
                 continue;
@@ -152,18 +152,18 @@ public class BatteryAlerter : BaseAlerterPlugin
             // Positive when capacity fell from the earliest to the latest sample. Example: 5000
             // then 4200 gives 800, which alerts when LargeDropInmAh is 800 or less. A rise gives a
             // negative value and never alerts.
-            var diff = (d1.Data.FullChargeCapacityInmAh - d2.Data.FullChargeCapacityInmAh);
+            var diff = (earliest.Data.FullChargeCapacityInmAh - latest.Data.FullChargeCapacityInmAh);
 
             if (diff >= parameters.LargeDropInmAh)
             {
                 // Serial number and EPPID come from the first static sample for the item and stay
                 // null when there is none.
-                var s = dependencies.BatteryStaticData.FirstOrDefault(s => s.ItemId == sample.Key)?.Data;
+                var staticData = dependencies.BatteryStaticData.FirstOrDefault(s => s.ItemId == sample.Key)?.Data;
 
                 ret.Add(new AlertDatatypeItem<BatteryLargeDropCapacityAlert>
-                    (new BatteryLargeDropCapacityAlert() { FirstFullChargeCapacityInmAh = d1.Data.FullChargeCapacityInmAh,
-                    LastFullChargeCapacityInmAh = d2.Data.FullChargeCapacityInmAh, SerialNumber = s?.SerialNumber,
-                    EPPID = s?.Eppid },
+                    (new BatteryLargeDropCapacityAlert() { FirstFullChargeCapacityInmAh = earliest.Data.FullChargeCapacityInmAh,
+                    LastFullChargeCapacityInmAh = latest.Data.FullChargeCapacityInmAh, SerialNumber = staticData?.SerialNumber,
+                    EPPID = staticData?.Eppid },
                         sample.Key, DateTimeOffset.UtcNow));
             }
         }
@@ -176,7 +176,7 @@ public class BatteryAlerter : BaseAlerterPlugin
     /// </summary>
     [AlertMethod]
     private List<AlertDatatypeItem<BatteryLowRemainingCapacityAlert>> BatteryLowRemainingCapacityAlerter(
-    ItemId d,
+    ItemId itemId,
     BatteryLowRemainingCapacityAlertParameters parameters,
     BatteryLowRemainingCapacityDependencies dependencies,
     CancellationToken ct)
@@ -262,7 +262,7 @@ public class BatteryAlerter : BaseAlerterPlugin
     /// </summary>
     [AlertMethod]
     private List<AlertDatatypeItem<BatteryModuleChangeAlert>> BatteryModuleChangeAlerter(
-        ItemId d,
+        ItemId itemId,
         BatteryModuleChangeAlertParameters parameters,
         BatteryModuleChangeDependencies dependencies,
         CancellationToken ct)
@@ -358,7 +358,7 @@ public class BatteryAlerter : BaseAlerterPlugin
     /// </summary>
     [AlertMethod]
     private List<AlertDatatypeItem<BatterySerialNumberChangeAlert>> BatterySerialNumberChangeAlerter(
-        ItemId d,
+        ItemId itemId,
         BatterySerialNumberChangeAlertParameters parameters,
         BatterySerialNumberChangeDependencies dependencies,
         CancellationToken ct)
