@@ -31,7 +31,7 @@ public class NetworkAlerter : BaseAlerterPlugin
     }
 
     [AlertMethod]
-    private List<AlertDatatypeItem<LanMacChangeAlert>> LanMacChangeAlerter(ItemId i, LanMacChangeAlertParameters parameters, LanMacChangeDependencies dependencies, CancellationToken ct)
+    private List<AlertDatatypeItem<LanMacChangeAlert>> LanMacChangeAlerter(ItemId itemId, LanMacChangeAlertParameters parameters, LanMacChangeDependencies dependencies, CancellationToken ct)
     {
         // An empty input is treated as missing data and fails the run rather than returning an
         // empty alert list.
@@ -53,7 +53,7 @@ public class NetworkAlerter : BaseAlerterPlugin
     }
 
     [AlertMethod]
-    private List<AlertDatatypeItem<WlanMacChangeAlert>> WlanMacChangeAlerter(ItemId i, WlanMacChangeAlertParameters parameters, WlanMacChangeDependencies dependencies, CancellationToken ct)
+    private List<AlertDatatypeItem<WlanMacChangeAlert>> WlanMacChangeAlerter(ItemId itemId, WlanMacChangeAlertParameters parameters, WlanMacChangeDependencies dependencies, CancellationToken ct)
     {
         if (!dependencies.WLANStaticData.Any())
         {
