@@ -61,7 +61,7 @@ namespace Torritix.TechHub.Plugins
 
             // Sorting by name makes the string independent of sample order, e.g.
             // "Name:A,CurrentState:X;Name:B,CurrentState:Y", so an unchanged set compares equal.
-            var currentStore = string.Join(";",
+            var currentCableInfoString = string.Join(";",
                 currentCableInfo.OrderBy(x => x.Data.Name).Select(x => $"{nameof(CableInfo.Name)}:{x.Data.Name},{nameof(CableInfo.CurrentState)}:{x.Data.CurrentState}"));
 
             // An empty cached string means this instance has not yet loaded the stored state, so
@@ -74,15 +74,15 @@ namespace Torritix.TechHub.Plugins
                 // baseline and no alert is raised.
                 if (string.IsNullOrEmpty(_lastCableInfoString))
                 {
-                    _cableInfoPersistentStore.SetCableInfo(currentStore);
-                    _lastCableInfoString = currentStore;
+                    _cableInfoPersistentStore.SetCableInfo(currentCableInfoString);
+                    _lastCableInfoString = currentCableInfoString;
                     return new List<AlertDatatypeItem<CableStatusChangeAlert>>();
                 }
             }
 
             // Equal strings mean no cable changed, appeared or disappeared, so parsing and joining
             // are skipped.
-            if (string.Equals(_lastCableInfoString, currentStore, StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(_lastCableInfoString, currentCableInfoString, StringComparison.OrdinalIgnoreCase))
             {
                 return new List<AlertDatatypeItem<CableStatusChangeAlert>>();
             }
@@ -144,8 +144,8 @@ namespace Torritix.TechHub.Plugins
 
             // The new baseline is saved only after all alerts are built, so the next call compares
             // against this run.
-            _cableInfoPersistentStore.SetCableInfo(currentStore);
-            _lastCableInfoString = currentStore;
+            _cableInfoPersistentStore.SetCableInfo(currentCableInfoString);
+            _lastCableInfoString = currentCableInfoString;
 
             return (stateChangedCollections?.ToList() ?? new List<AlertDatatypeItem<CableStatusChangeAlert>>()).Concat(
                 newCollections?.ToList() ?? new List<AlertDatatypeItem<CableStatusChangeAlert>>()).Concat(alerts)?.ToList();
