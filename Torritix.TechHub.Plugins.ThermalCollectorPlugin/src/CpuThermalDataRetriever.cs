@@ -23,22 +23,22 @@ internal class CpuThermalDataRetriever : ICpuThermalDataRetriever
         // Argument order is fixed: platform services first, then the log. Fewer than two arguments
         // or other types throw here.
         _log = (IDtpLog)args[1];
-        var _daciResponse = (ICommonPlatformServices)args[0];
-        _socThermal = _daciResponse.EnumerateSocThermals(SupportedDataRetrievalInterface.DACI);
+        var cps = (ICommonPlatformServices)args[0];
+        _socThermal = cps.EnumerateSocThermals(SupportedDataRetrievalInterface.DACI);
     }
 
     public IEnumerable<(ItemId Cpu_Socket, CpuThermalData ThermalData)> GetCpuThermalData(ItemId itemId)
     {
         // Each socket gets the item id "Cpu_" plus its Id, so socket 0 is reported as "Cpu_0".
         var socketMap = from socket in _socThermal
-                                let itemIdstring = new ItemId($"Cpu_{socket.Id}")
-                                select (itemIdstring, socket);
+                                let socketItemId = new ItemId($"Cpu_{socket.Id}")
+                                select (socketItemId, socket);
 
         // An unmatched item id yields an empty list rather than an error. ToList reads every
         // register now, not when the caller enumerates.
         return (from socket in socketMap
-                where (itemId.IsAll || itemId == socket.itemIdstring)
-                select (socket.itemIdstring, CreateCpuThermalData(socket.socket))
+                where (itemId.IsAll || itemId == socket.socketItemId)
+                select (socket.socketItemId, CreateCpuThermalData(socket.socket))
                 ).ToList();
     }
 
