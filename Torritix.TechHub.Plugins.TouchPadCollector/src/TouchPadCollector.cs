@@ -68,9 +68,9 @@ public class TouchPadCollector: BaseCollectorPlugin
 
         // Item ids are compared with ==, so a match depends on how ItemId defines equality for the
         // same "TouchPad_<instance id>" text.
-        var device = touchPadInfos.Where(touchPad => touchPad.ItemId == itemId);
+        var matchingTouchPads = touchPadInfos.Where(touchPad => touchPad.ItemId == itemId);
 
-        var result = device.Select(touchPad => new CollectionDatatypeItem<TouchPadInfo>(touchPad.Data, touchPad.ItemId, touchPad.CollectionTime)).ToList();
+        var result = matchingTouchPads.Select(touchPad => new CollectionDatatypeItem<TouchPadInfo>(touchPad.Data, touchPad.ItemId, touchPad.CollectionTime)).ToList();
 
         // A specific id that matches no touchpad is treated as a caller error rather than an empty
         // result.
