@@ -354,9 +354,9 @@ public class MessageBusService(ILog logger, IMessageBusDataManager dataManager, 
             cachedSubs = _subscriptions.Where(cached => messageTypes.Any(messageType => messageType == cached.MessageType)).ToList();
         }
 
-        var unknownSubs = messageTypes.Except(cachedSubs.Select(x => x.MessageType));
+        var uncachedMessageTypes = messageTypes.Except(cachedSubs.Select(x => x.MessageType));
 
-        var loadedSubs = await _dataManager.GetSubscriptionsByTypesAsync(unknownSubs, cancellationToken).ConfigureAwait(false);
+        var loadedSubs = await _dataManager.GetSubscriptionsByTypesAsync(uncachedMessageTypes, cancellationToken).ConfigureAwait(false);
 
         lock (_subscriptionsLock)
         {
