@@ -165,7 +165,7 @@ public class OrchestratorDataManager : BaseDataManager, IDataManager, IRegistrat
     /// </summary>
     private async Task CreateOrchestratorBundleTransmissionHistoryTableAsync(CancellationToken ct)
     {
-        using IDisposable @_ = DebugEx.TraceEntryAndExit();
+        using IDisposable _ = DebugEx.TraceEntryAndExit();
 
         ct.ThrowIfCancellationRequested();
 
@@ -283,7 +283,7 @@ public class OrchestratorDataManager : BaseDataManager, IDataManager, IRegistrat
     /// </param>
     protected override async Task PeriodicCleanupAsync(CancellationToken ct)
     {
-        using IDisposable @_ = DebugEx.TraceEntryAndExit();
+        using IDisposable _ = DebugEx.TraceEntryAndExit();
 
         ct.ThrowIfCancellationRequested();
 
@@ -293,19 +293,19 @@ public class OrchestratorDataManager : BaseDataManager, IDataManager, IRegistrat
 
         // For example, a run at 12:00 UTC deletes records dated 12:00 UTC thirty days earlier or
         // before. The DateTime has Kind Utc, so the cast to DateTimeOffset gives a zero offset.
-        DateTime retentionDuration = currentTime.Subtract(await GetRetentionDurationAsync().ConfigureAwait(false));
-        IDbDataParameter parameter = await base.CreateParameterAsync("BundleDate", (DateTimeOffset)retentionDuration, ct).ConfigureAwait(false);
+        DateTime retentionCutoff = currentTime.Subtract(await GetRetentionDurationAsync().ConfigureAwait(false));
+        IDbDataParameter parameter = await base.CreateParameterAsync("BundleDate", (DateTimeOffset)retentionCutoff, ct).ConfigureAwait(false);
         // "<=" makes the cutoff inclusive. The three nulls leave the delete conditioned on
         // BundleDate alone.
         int deletedRecordsCount = await _dataStore.DeleteRecordByReferenceAsync(OrchestratorBundleTransmissionHistory(), parameter, "<=", null, null, null, ct).ConfigureAwait(false);
 
         if (deletedRecordsCount > 0)
-            _log.Info($"Successfully removed {deletedRecordsCount} record(s) created on or before {retentionDuration}.");
+            _log.Info($"Successfully removed {deletedRecordsCount} record(s) created on or before {retentionCutoff}.");
 
         // Waits until the data manager has started before cleaning up.
         async Task DownstreamPluginHelper(CancellationToken token)
         {
-            using var @_ = DebugEx.TraceEntryAndExit();
+            using var _ = DebugEx.TraceEntryAndExit();
             // This retries until the start wait succeeds or the token is cancelled. Only
             // DtpException is swallowed and logged; any other exception ends the cleanup.
             while (true)
