@@ -923,11 +923,11 @@ namespace Torritix.TechHub.Plugins
         {
             try
             {
-                await Task.Delay(_initialRetrievingDelay, _cancallation.Token);
+                await Task.Delay(_initialRetrievingDelay, _cancellation.Token);
 
                 var start = DateTime.Now;
 
-                while (!_cancallation.Token.IsCancellationRequested)
+                while (!_cancellation.Token.IsCancellationRequested)
                 {
                     _signal.Set();
 
@@ -938,7 +938,7 @@ namespace Torritix.TechHub.Plugins
                         _retrievingInterval = _phaseTwoRetrievingInterval;
                     }
 
-                    await Task.Delay(_retrievingInterval, _cancallation.Token);
+                    await Task.Delay(_retrievingInterval, _cancellation.Token);
                 }
             }
             catch (TaskCanceledException)
@@ -972,7 +972,7 @@ namespace Torritix.TechHub.Plugins
             {
                 // Order matters. Cancel first, then Set so a thread blocked in WaitOne wakes, sees
                 // cancellation and exits. Join would hang without the Set.
-                _cancallation.Cancel();
+                _cancellation.Cancel();
 
                 _signal.Set();
 
@@ -1012,7 +1012,7 @@ namespace Torritix.TechHub.Plugins
                     args: "/get /subcategory:\"Process Creation\"",
                     processOutputHandler: (e, outLine) => output.Append(outLine.Data),
                     processExitedHandler: null,
-                    cancellationToken: _cancallation.Token);
+                    cancellationToken: _cancellation.Token);
 
             if (p is null)
             {
@@ -1021,7 +1021,7 @@ namespace Torritix.TechHub.Plugins
             }
 
             // Cancellation kills auditpol.exe so WaitForExitAsync can return during stop.
-            var registration = _cancallation.Token.Register(() =>
+            var registration = _cancellation.Token.Register(() =>
             {
                 _log.Debug("Stopping auditpol.exe");
                 p.Kill().GetAwaiter().GetResult();
@@ -1103,7 +1103,7 @@ namespace Torritix.TechHub.Plugins
         private readonly AutoResetEvent _signal = new(false);
 
         private readonly Queue<List<CollectionDatatypeItem<OperatingSystemUptimeInfo>>> _queuedCollectionData = new();
-        private readonly CancellationTokenSource _cancallation = new();
+        private readonly CancellationTokenSource _cancellation = new();
 
         /// <summary>
         /// Background loop that collects uptime data on each signal. It queues the results and
@@ -1111,9 +1111,9 @@ namespace Torritix.TechHub.Plugins
         /// </summary>
         private void RetrieveOsUptimeInfoInBackground()
         {
-            OSUptimeInfoHandler handler = new OSUptimeInfoHandler(_log, _dateTimePersistentStore, _signal, _cancallation.Token);
+            OSUptimeInfoHandler handler = new OSUptimeInfoHandler(_log, _dateTimePersistentStore, _signal, _cancellation.Token);
 
-            var token = _cancallation.Token;
+            var token = _cancellation.Token;
 
             while (!token.IsCancellationRequested)
             {
