@@ -730,18 +730,18 @@ WHERE NOT EXISTS (
                await _secureFileStorePlugin.RemoveFileAsync(secureFileId, ct).ConfigureAwait(false);
             }
 
-            using DbCommand deletecommand = connection.CreateCommand();
-            deletecommand.CommandText = "DELETE FROM BusMessages WHERE MessageId = @MessageId";
+            using DbCommand deleteCommand = connection.CreateCommand();
+            deleteCommand.CommandText = "DELETE FROM BusMessages WHERE MessageId = @MessageId";
 
-            DbParameter messageIdParameter = deletecommand.CreateParameter();
+            DbParameter messageIdParameter = deleteCommand.CreateParameter();
             messageIdParameter.ParameterName = "@MessageId";
             // The message id is sent as a string (DbType.String), which matches how the other
             // commands bind MessageId.
             messageIdParameter.Value = messageId;
             messageIdParameter.DbType = DbType.String;
-            deletecommand.Parameters.Add(messageIdParameter);
+            deleteCommand.Parameters.Add(messageIdParameter);
 
-            await deletecommand.ExecuteNonQueryAsync(ct).ConfigureAwait(false);
+            await deleteCommand.ExecuteNonQueryAsync(ct).ConfigureAwait(false);
          }
          catch
          {
