@@ -88,7 +88,7 @@ namespace Torritix.TechHub.Plugins
         }
 
             [CollectionMethod]
-            private List<CollectionDatatypeItem<EnergyEstimationEngineData>> CollectE3Info(ItemId p, System.Threading.CancellationToken cancellationToken)
+            private List<CollectionDatatypeItem<EnergyEstimationEngineData>> CollectE3Info(ItemId itemId, System.Threading.CancellationToken cancellationToken)
             {
                 System.DateTime GetStartTime(System.DateTime endTime)
                 {
