@@ -35,31 +35,34 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
 
         _log.Info($"Client {clientAppId} subscribing for {datatypeId}{(itemId.IsSpecific ? $" on itemId {itemId}" : "")} with parameters {parameters}");
 
-        // The returned dictionary is the live entry held in _observers, so later changes to it
-        // happen outside the _observersAccess lock.
+        // The returned dictionary is the live entry held in _observers, so it is checked and
+        // changed below under the _observersAccess lock.
         var observers = await RetrieveOrCreateObserversAsync(datatypeId, itemId, ct).ConfigureAwait(false);
 
-        // Do we have any observers for this alert?
-        if (observers.TryGetValue(clientAppId, out var existingObserverAndParameters))
+        using (await _observersAccess.DisposableWaitAsync(ct).ConfigureAwait(false))
         {
-            // Do we have an incoming parameters and different parameters from the existing record?
-            if (parameters != null && existingObserverAndParameters.Params != null && !Equals(parameters, existingObserverAndParameters.Params))
+            // Do we have any observers for this alert?
+            if (observers.TryGetValue(clientAppId, out var existingObserverAndParameters))
             {
-                // A mismatch is rejected only when both the incoming and existing parameters are
-                // non-null; if either side is null, the call falls through and the stored
-                // parameters are overwritten.
-                _log.Error($"Client {clientAppId} is already subscribed to alert Datatype {datatypeId} and ItemId {itemId} with the different parameters");
-                throw new InvalidOperationException($"Client {clientAppId} is already subscribed for alert Datatype {datatypeId} and ItemId {itemId} with different parameters");
+                // Do we have an incoming parameters and different parameters from the existing record?
+                if (parameters != null && existingObserverAndParameters.Params != null && !Equals(parameters, existingObserverAndParameters.Params))
+                {
+                    // A mismatch is rejected only when both the incoming and existing parameters are
+                    // non-null; if either side is null, the call falls through and the stored
+                    // parameters are overwritten.
+                    _log.Error($"Client {clientAppId} is already subscribed to alert Datatype {datatypeId} and ItemId {itemId} with the different parameters");
+                    throw new InvalidOperationException($"Client {clientAppId} is already subscribed for alert Datatype {datatypeId} and ItemId {itemId} with different parameters");
+                }
+
+                // Add/Update the key with a new observer and save the alert request along with all the observers
+                AddOrUpdateObserver(observers, clientAppId, datatypeId, parameters, observer);
+                _log.Info($"Client {clientAppId} is already subscribed to alert Datatype {datatypeId} and ItemId {itemId} with the same parameters");
+                return;
             }
 
-            // Add/Update the key with a new observer and save the alert request along with all the observers
+            // This is the first time we have seen this subscription, the client has not been added to the observers
             AddOrUpdateObserver(observers, clientAppId, datatypeId, parameters, observer);
-            _log.Info($"Client {clientAppId} is already subscribed to alert Datatype {datatypeId} and ItemId {itemId} with the same parameters");
-            return;
         }
-
-        // This is the first time we have seen this subscription, the client has not been added to the observers
-        AddOrUpdateObserver(observers, clientAppId, datatypeId, parameters, observer);
 
         // Update the Analytics.NDS
         // Serialize parameters

@@ -1,18 +1,24 @@
+using System.Reflection;
 using System.Threading.Channels;
 using Torritix.TechHub.Analytics.AlertManager;
 using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.PluginInterfaces;
+using Torritix.TechHub.Common.PluginInterfaces.Analytics;
+using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Torritix.TechHub.Sdk.Metadata;
 using Torritix.Tests.TechHubCommon;
+using AlertManagerPlugin = Torritix.TechHub.Analytics.AlertManager.AlertManager;
+using AnalyticsDataManager = Torritix.TechHub.Analytics.IDataManager;
 
 namespace Torritix.Tests.AlertManager;
 
 /// <summary>
-/// 020: a client's custom alert request, which the Alert Manager removes when its duration has passed, and a client's
-/// request to enable a real-time alert datatype for a while.
+/// 020: a client's custom alert request, which the Alert Manager removes when its duration has passed, a client's
+/// request to enable a real-time alert datatype for a while, and a client's subscription for alerts.
 /// </summary>
 [Collection(ProcessAgentCollection.Name)]
 public class CustomAlertRequestTests
@@ -86,5 +92,90 @@ public class CustomAlertRequestTests
 
         await manager.CancelAsync(client, requestId, default);
         Assert.Equal(DatatypeState.Dormant, await states.Changes.Reader.ReadAsync().AsTask().WaitAsync(TimeSpan.FromSeconds(10)));
+    }
+
+    [Fact]
+    public async Task AClientSubscribingTwiceAtOnceForAnAlertIsSavedOnce()
+    {
+        using var process = new ProcessAgent();
+        var manager = new AlertManagerPlugin(process.Agent);
+        var metadata = DispatchProxy.Create<IAlertDatatypeMetadata, PausingMetadata>();
+        var pausing = (PausingMetadata)(object)metadata;
+        pausing.Inner = new SystemModelChangeAlert().Metadata;
+        var store = DispatchProxy.Create<AnalyticsDataManager, SubscriptionStore>();
+        var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+        ((List<IAlertDatatypeMetadata>)typeof(BaseMetadataAggregator<IAlerter, IAlertDatatypeMetadata>).GetField("_availableDatatypeMetadata", flags)!.GetValue(manager)!).Add(metadata);
+        typeof(BaseAnalyticsManager<IAlerter, IAlertDatatypeMetadata>).GetField("_analyticsDm", flags)!.SetValue(manager, store);
+        ((Dictionary<DatatypeId, DatatypeState>)typeof(AlertManagerPlugin).GetField("_datatypeStates", flags)!.GetValue(manager)!)[pausing.Inner.DatatypeId] = DatatypeState.Enabled;
+        var subscribe = typeof(AlertManagerPlugin).GetMethod("SubscribeForAlertsInternalAsync", flags)!;
+        var client = ClientAppId.New();
+        var parameters = new SystemModelChangeAlertParameters();
+        Task Subscribe() => (Task)subscribe.Invoke(manager, [client, pausing.Inner.DatatypeId, ItemId.All, parameters, new Observer(), TimeSpan.FromMinutes(1), CancellationToken.None])!;
+
+        // The first call stops while it adds the client's observer; the second comes meanwhile.
+        var first = Task.Run(Subscribe);
+        Assert.True(pausing.Entered.Wait(TimeSpan.FromSeconds(10)));
+        var second = Task.Run(Subscribe);
+        await Task.WhenAny(second, Task.Delay(500));
+        pausing.Go.Set();
+        await Task.WhenAll(first, second).WaitAsync(TimeSpan.FromSeconds(10));
+
+        Assert.Equal(1, ((SubscriptionStore)(object)store).Saves);
+        manager.OnStopPlugin();
+    }
+
+    /// <summary>
+    /// Alert metadata whose parameters type, when first asked for, is given only once the test lets it go.
+    /// </summary>
+    public class PausingMetadata : DispatchProxy
+    {
+        private int _reads;
+
+        public IAlertDatatypeMetadata Inner { get; set; }
+
+        public ManualResetEventSlim Entered { get; } = new();
+
+        public ManualResetEventSlim Go { get; } = new();
+
+        protected override object Invoke(MethodInfo targetMethod, object[] args)
+        {
+            if (targetMethod.Name == "get_AlertParametersType" && Interlocked.Increment(ref _reads) == 1)
+            {
+                Entered.Set();
+                Go.Wait();
+            }
+
+            return targetMethod.Invoke(Inner, args);
+        }
+    }
+
+    /// <summary>
+    /// The analytics data manager's alert subscription table, counting the subscriptions saved.
+    /// </summary>
+    public class SubscriptionStore : DispatchProxy
+    {
+        private int _saves;
+
+        public int Saves => _saves;
+
+        protected override object Invoke(MethodInfo targetMethod, object[] args)
+        {
+            if (targetMethod.Name != "SaveAlertSubscriptionRequestAsync")
+            {
+                throw new NotSupportedException(targetMethod.Name);
+            }
+
+            Interlocked.Increment(ref _saves);
+            return Task.CompletedTask;
+        }
+    }
+
+    private sealed class Observer : IObserver<IAlertDatatypeItem>
+    {
+        public void OnCompleted() { }
+
+        public void OnError(Exception error) { }
+
+        public void OnNext(IAlertDatatypeItem value) { }
     }
 }
