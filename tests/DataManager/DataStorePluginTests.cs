@@ -34,4 +34,15 @@ public class DataStorePluginTests
         var manager = subAgent.Plugin<CommodityDataManager>();
         Assert.NotEqual(InitializationState.Initialized, await manager.GetCurrentInitializationStateAsync());
     }
+
+    [Fact]
+    public async Task ATransactionBegunBeforeTheStoreStartsWaitsForIt()
+    {
+        using var subAgent = new DataManagerAgent(DataManagerAgent.SubAgentWildcards);
+
+        // The store never starts here, so a transaction waits like every other call of the store.
+        var store = subAgent.Plugin<IDataStorePlugin>();
+        using var wait = new CancellationTokenSource(TimeSpan.FromMilliseconds(300));
+        await Assert.ThrowsAnyAsync<OperationCanceledException>(() => store.BeginTransactionAsync(wait.Token));
+    }
 }

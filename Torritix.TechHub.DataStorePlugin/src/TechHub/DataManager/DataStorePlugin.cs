@@ -393,6 +393,8 @@ public sealed partial class DataStorePlugin :
     /// </summary>
     public async Task<Transaction> BeginTransactionAsync(CancellationToken ct)
     {
+        await _notificationSupport.WaitForStartAsync(ct).ConfigureAwait(false);
+
         ITransactionalConnection? transaction = null;
         try
         {
