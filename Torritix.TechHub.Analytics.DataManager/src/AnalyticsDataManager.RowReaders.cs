@@ -92,9 +92,9 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
 
             var item = await this.CreateAlertDatatypeItemAsync(row, ct);
 
-            // The alert id returned with each item is read from the "Parameters" column of the
+            // The alert id returned with each item is read from the "AlertId" column of the
             // same row.
-            yield return (item, row.Field<string>("Parameters")!);
+            yield return (item, row.Field<string>("AlertId")!);
         }
     }
 
