@@ -119,6 +119,17 @@ public class EcMmioTests
         Assert.Throws<RetrievalMethodNullResultException>(() => without.GetInstances(new LinkedList<BaseDataRetrieveRequestHandler>([without]).First!));
     }
 
+    /// <summary>
+    /// A Type-C PD mode status reply is filed under its own scenario, named after it as the other EC scenarios are.
+    /// </summary>
+    [Fact]
+    public void EcTypeCPdModeStatusReplyIsFiledUnderItsOwnScenario()
+    {
+        var reply = new Ec(_ => [0x01, 0x00]).SendRequestBuffer(new MmioBuffer((byte)MmioData.MmioCmdClass.MmioEcTorritixDiag, [0x02, 0x01]));
+        using var json = System.Text.Json.JsonDocument.Parse(reply.GetTelemetryJson());
+        Assert.Equal("EcTypeCPdModeStatus", json.RootElement.GetProperty("ScenarioName").GetString());
+    }
+
     private static void Put(byte[] bytes, int offset, int value) => BitConverter.GetBytes((short)value).CopyTo(bytes, offset);
 
     private static byte[] Text(string text) => [(byte)text.Length, .. System.Text.Encoding.ASCII.GetBytes(text)];

@@ -93,7 +93,7 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
             }
         }
 
-        public TypeCPdModeStatus(MmioData mmioData) : base("BIOSIQ_EMBEDDED_CONTROLLER_EVENT", "Action", "EcProchot", "3.4", "EC", BiosIqCategory.Info, BiosIqPriority.High)
+        public TypeCPdModeStatus(MmioData mmioData) : base("BIOSIQ_EMBEDDED_CONTROLLER_EVENT", "Action", "EcTypeCPdModeStatus", "3.4", "EC", BiosIqCategory.Info, BiosIqPriority.High)
         {
             _data = new EcTypeCPdModeStatusData(mmioData);
         }
