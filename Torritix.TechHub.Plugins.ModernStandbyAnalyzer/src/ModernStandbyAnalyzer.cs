@@ -141,9 +141,9 @@ namespace Torritix.TechHub.Plugins
                     IEnumerable<TopOffender> topOffenders = dependencies.SleepStudyData.Select(ss => ss.Data.TopOffender).Where(to => to.CurrentSegmentSessionId == msb.ScenarioInstanceId);
                     if (topOffenders.Any())
                     {
-                        // Offenders are listed in ascending active time, so the shortest-active
+                        // Offenders are listed in descending active time, so the most active
                         // process comes first.
-                        analysis.TopOffenderList.AddRange(topOffenders.OrderBy(x => x.ActiveTimeInHundredNs));
+                        analysis.TopOffenderList.AddRange(topOffenders.OrderByDescending(x => x.ActiveTimeInHundredNs));
                     }
                 }
 

@@ -16,7 +16,8 @@ namespace Torritix.Tests.Plugins;
 /// <summary>
 /// 105: the modern standby analyzer, loaded beside the TechHub service's analysis manager. Each standby session of
 /// 15 minutes or more with both residencies at 90 percent or more is healthy while it drains no more per hour than
-/// the battery's design capacity over a week (168 hours), else a power design issue listing its sleep study offenders.
+/// the battery's design capacity over a week (168 hours), else a power design issue listing its sleep study offenders,
+/// the most active first.
 /// </summary>
 [Collection(ProcessAgentCollection.Name)]
 public class ModernStandbyAnalyzerTests
@@ -72,7 +73,7 @@ public class ModernStandbyAnalyzerTests
             Assert.Equal([new ItemId("MsbAnlz-7"), new ItemId("MsbAnlz-9")], results.Select(r => r.Item1));
             Assert.Equal(MsbAlertType.PowerDesign, results[0].Item2.AlertType);
             Assert.Equal(301u, results[0].Item2.MsbData.EnergyChangeRate);
-            Assert.Equal([200L, 500L], results[0].Item2.TopOffenderList.Select(o => o.ActiveTimeInHundredNs!.Value));
+            Assert.Equal([500L, 200L], results[0].Item2.TopOffenderList.Select(o => o.ActiveTimeInHundredNs!.Value));
             Assert.Equal(MsbAlertType.Health, results[1].Item2.AlertType);
             Assert.Empty(results[1].Item2.TopOffenderList);
         }
