@@ -206,9 +206,10 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices
                 buffer.H.Al = 0xA3;
                 buffer.H.Ah = 0x53;
                 buffer.H.Bl = 0x00;
-                buffer.W.Cx = setCode;
                 buffer.H.Bh = (byte)index;
                 buffer.D.Ecx = 16;
+                // CX is the low word of ECX, so the code is set after ECX or it would be lost.
+                buffer.W.Cx = setCode;
 
                 _caller.SendA3WithRetBuff(ref buffer, 16);
 
