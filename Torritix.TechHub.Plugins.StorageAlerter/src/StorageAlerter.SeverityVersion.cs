@@ -74,15 +74,16 @@ public partial class StorageAlerter : BaseAlerterPlugin
             throw new InsufficientAnalyticsDependenciesException(nameof(dependencies.SmartDynamicInfo));
         }
 
-        // Each disk needs at least two SMART samples to alert. Count() is taken on the ordered
-        // sequence, so with three samples for one disk and one for another, only the first disk
-        // gets an alert, stamped with its newest sample's time. Sample values are never compared
-        // here.
+        // Each disk needs at least two SMART samples to alert, and its free-fall count must have
+        // risen from the oldest sample (Last) to the newest (First) by at least the threshold. The
+        // alert is stamped with its newest sample's time.
         return
             dependencies.SmartDynamicInfo
                 .GroupBy(sample=>sample.ItemId)
                 .ToDictionary(group => group.Key, group => group.ToList().OrderByDescending( sample => sample.Timestamp))
-                .Where(kvp => kvp.Value.Count() >= 2)
+                .Where(kvp => kvp.Value.Count() >= 2
+                    && kvp.Value.First().Data.FreeFallCount?.RawValue > kvp.Value.Last().Data.FreeFallCount?.RawValue
+                    && kvp.Value.First().Data.FreeFallCount?.RawValue - kvp.Value.Last().Data.FreeFallCount?.RawValue >= parameters.FreeFallCountIncreasedThreshold)
                 .Select(kvp => new AlertDatatypeItem<StorageIncreasedFreeFallAlert>
                 {
                     ItemId = kvp.Key,
