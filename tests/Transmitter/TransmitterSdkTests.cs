@@ -217,4 +217,18 @@ public class TransmitterSdkTests : IClassFixture<TransmitterSdkFixture>
         Assert.Equal("stand-in", (string)request["cnfGrpKey"]);
         Assert.Equal("rou", (string)request["cnfRuleKey"]);
     }
+
+    [Fact]
+    public void An_error_with_an_exception_writes_the_exception_into_the_sdk_log()
+    {
+        var folder = Path.Combine(Path.GetTempPath(), $"p09a-sdklog-{Guid.NewGuid()}");
+        SDKLogger.ConfigureLogger(new ClientConfiguration { FolderPath = folder, SDKLogConfig = new SDKLogConfiguration { LogLevel = SDKLogLevel.All } });
+
+        SDKLogger.Error("upload failed", new InvalidOperationException("intake refused the batch"));
+
+        using var log = new StreamReader(new FileStream(Path.Combine(folder, SDKLogger.BRADAZA_TRANSMISSION_LOG_FOLDER, "TransmitterSDK.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+        var text = log.ReadToEnd();
+        Assert.Contains("upload failed", text);
+        Assert.Contains("intake refused the batch", text);
+    }
 }

@@ -80,8 +80,8 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.Logging
                         configuration.SdkLogFileName + ".log"
                     );
 
-                // The minimum level is Information, so Debug calls, including exception details
-                // from Error(message, ex), are never written.
+                // The minimum level is Information, so Debug calls are never written; Error(message,
+                // ex) writes its exception details with the error entry.
                 var levelSwitch = new LoggingLevelSwitch(LogEventLevel.Information);
 
                 // setting the logging levels
@@ -176,7 +176,7 @@ namespace Torritix.Bradaza.Sdk.Transmitter.Common.Logging
             {
                 if(_canLogError)
                     _sdkLogger?.ForContext("SourceContext", loggerComponentName.ToString())
-                                    .Error(message);
+                                    .Error(ex, message);
 
                 // Log the exception detail as debug message
                 _sdkLogger?.ForContext("SourceContext", loggerComponentName.ToString())
