@@ -2,6 +2,11 @@ using System.Net.Sockets;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.PluginConditions;
 using Torritix.MMF.BraveLix;
+using Torritix.MMF.BraveLix.Server.Interfaces;
+using Torritix.MMF.BraveLix.Server.ModelCaller;
+using Torritix.MMF.BraveLix.Server.Models;
+using Torritix.MMF.BraveLix.Server.Streamers;
+using Microsoft.Extensions.Logging.Abstractions;
 using Torritix.ModelManagement.Framework.PolicyPlugin.Interfaces;
 using Torritix.Tests.Framework;
 
@@ -95,5 +100,40 @@ public class BraveLixPluginTests
         {
             agent.StopThread();
         }
+    }
+
+    [Fact]
+    public async Task TheLlamaStackChatStreamSendsEachFragmentOnceAndMarksTheLastAsTheEndOfTheMessage()
+    {
+        var stream = new LlamaStackChatStream(new FragmentCaller("Hel", "lo"), NullLogger.Instance, new ChannelTaskConnectorLlamaStack());
+        var request = new ChatCompletionRequest { ModelId = "llama", Messages = [new ChatCompletionRequestMessagesInner()] };
+
+        var chunks = new List<ChatCompletionResponseStreamChunkLlamaStack>();
+        await foreach (var chunk in stream.StreamChatCompletionAsync(request, CancellationToken.None))
+        {
+            chunks.Add(chunk);
+        }
+
+        Assert.Equal(["Hel", "lo"], chunks.Select(c => c.Event.Delta.Text));
+        Assert.Equal([default, StopReason.EndOfMessage], chunks.Select(c => c.Event.StopReason));
+    }
+
+    private sealed class FragmentCaller(params string[] fragments) : IModelCaller<ChatCompletionRequest, LlamastackInferenceChatCompletionPost200Response>
+    {
+        public Task<LlamastackInferenceChatCompletionPost200Response> RunAsync(ChatCompletionRequest input, string? modelName = default, string? traceId = default, CancellationToken ct = default) =>
+            throw new NotSupportedException();
+
+        public Task StreamAsync(ChatCompletionRequest input, Action<ModelStreamResult<LlamastackInferenceChatCompletionPost200Response>> func, string? modelName = default, string? traceId = default, CancellationToken cancellationToken = default)
+        {
+            foreach (var fragment in fragments)
+            {
+                func(new(new LlamastackInferenceChatCompletionPost200Response { CompletionMessage = new CompletionMessage { Content = fragment } }, null, false));
+            }
+
+            func(new(null, null, true));
+            return Task.CompletedTask;
+        }
+
+        public Task<bool> IsModelNameSupportedAsync(string modelName, CancellationToken ct) => Task.FromResult(true);
     }
 }

@@ -71,8 +71,8 @@ namespace Torritix.MMF.BraveLix.Server.Streamers
 
                 // Each fragment is held back until the next item arrives, so the last text
                 // fragment is still unsent when completion is seen and can carry the
-                // end-of-message stop reason.
-                if (chunk != null)
+                // end-of-message stop reason; it is sent once, as the final chunk below.
+                if (chunk != null && !result.Completed)
                 {
                     yield return chunk;
                 }
