@@ -1,5 +1,7 @@
+using System.Data;
 using System.Security.Cryptography;
 using System.Text;
+using Microsoft.Data.Sqlite;
 using Newtonsoft.Json;
 using Torritix.TechHub.Sdk.Common;
 using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
@@ -92,6 +94,22 @@ public class SdkCommonNetTests
             AsyncSpinWait.SpinWaitAsync(() => new TaskCompletionSource<bool>().Task, poll, TimeSpan.FromMilliseconds(100), CancellationToken.None));
         await Assert.ThrowsAnyAsync<OperationCanceledException>(() =>
             AsyncSpinWait.SpinWaitAsync(() => Task.FromResult(false), new CancellationToken(true)));
+    }
+
+    [Fact]
+    public void AByteArrayConditionFindsTheRowThatHoldsTheSameBlob()
+    {
+        using var db = new SqliteConnection("Data Source=:memory:");
+        db.Open();
+        using var create = db.CreateCommand();
+        create.CommandText = "CREATE TABLE Items (Data BLOB); INSERT INTO Items VALUES (X'00FF27');";
+        create.ExecuteNonQuery();
+
+        var condition = SQLiteHelper.FormatParametersAndValues(new IDbDataParameter[] { new SqliteParameter("Data", new byte[] { 0x00, 0xFF, 0x27 }) }, "AND");
+        using var select = db.CreateCommand();
+        select.CommandText = $"SELECT COUNT(*) FROM Items WHERE {condition}";
+
+        Assert.Equal(1L, select.ExecuteScalar());
     }
 
     private sealed class Item(int number, bool throws) : IDisposable

@@ -136,8 +136,8 @@ namespace Torritix.TechHub.Sdk.Common
 
             // Aggregate without a seed throws InvalidOperationException on an empty sequence.
             // Every value, including numbers, is written as a quoted text literal, and a null
-            // value becomes ''.
-            return parametersNames.Zip(parametersValues, (name, value) => $"{name} = '{EscapeLiteral(value)}'").Aggregate(iterator);
+            // value becomes ''. A byte array is written as a blob literal, X'hex'.
+            return parametersNames.Zip(parametersValues, (name, value) => $"{name} = {EscapeLiteral(value)}").Aggregate(iterator);
         }
 
         /// <summary>
@@ -178,7 +178,7 @@ namespace Torritix.TechHub.Sdk.Common
             // InvalidOperationException.
             return parametersNames
                 .Zip(parametersOperators, (name, oper) => $"{name} {oper}")
-                .Zip(parametersValues, (cond, value) => $"{cond} '{EscapeLiteral(value)}'")
+                .Zip(parametersValues, (cond, value) => $"{cond} {EscapeLiteral(value)}")
                 .Aggregate(iterator);
         }
 
@@ -379,10 +379,11 @@ namespace Torritix.TechHub.Sdk.Common
         }
 
         /// <summary>
-        /// Escapes single quotes so the value can be placed inside a quoted SQL literal.
+        /// Writes the value as a SQL literal: a byte array as a blob literal (X'hex'), anything else
+        /// quoted, with its single quotes escaped.
         /// </summary>
         /// <param name="value">Value to escape.</param>
-        /// <returns>Returns the escaped string representation of the value.</returns>
-        private static string EscapeLiteral(object value) => value?.ToString()?.Replace("'", "''");
+        /// <returns>Returns the SQL literal of the value.</returns>
+        private static string EscapeLiteral(object value) => value is byte[] bytes ? $"X'{Convert.ToHexString(bytes)}'" : $"'{value?.ToString()?.Replace("'", "''")}'";
     }
 }
