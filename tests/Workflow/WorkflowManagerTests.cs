@@ -3,6 +3,7 @@ using Torritix.DTM.Workflow;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.Tests.Framework;
+using Torritix.Tests.Instrumentation;
 using Torritix.Tests.TechHubCommon;
 
 namespace Torritix.Tests.Workflow;
@@ -37,5 +38,27 @@ public class WorkflowManagerTests
 
         await Assert.ThrowsAnyAsync<OperationCanceledException>(() => manager.CreateWorkflowAsync(ClientAppId.New(),
             new ClientInformation(ClientAppId.New(), "Tests", "1.0"), "{}", wait.Token));
+    }
+
+    [Fact]
+    public async Task TheTransmissionHelperTellsItsSubscribersOfAStatusUpdate()
+    {
+        IObserver<Torritix.TechHub.Common.PluginInterfaces.Transmission.TransmissionStatus> observer = null;
+        var handler = Fake<Torritix.TechHub.Transmission.IClientRequestHandler>.Create((name, args) => name switch
+        {
+            nameof(Torritix.TechHub.Transmission.IClientRequestHandler.RegisterAsync) => Task.FromResult(true),
+            nameof(Torritix.TechHub.Transmission.IClientRequestHandler.RegisterObserverAsync) => Task.FromResult(observer = (IObserver<Torritix.TechHub.Common.PluginInterfaces.Transmission.TransmissionStatus>)args[1]),
+            _ => null,
+        });
+        var helper = new TransmissionHelper(handler, null, null);
+        TransmissionNotificationEventArgs seen = null;
+        helper.TransmissionStateChanged += (_, e) => seen = e;
+        await helper.RegisterAsync(ClientAppId.New(), default);
+
+        var id = TransmissionId.New();
+        observer.OnNext(new(id, Torritix.TechHub.Common.Transmitter.Audit, TransmissionState.Completed));
+
+        Assert.NotNull(seen);
+        Assert.Equal((id, Torritix.TechHub.Common.Transmitter.Audit, TransmissionState.Completed), (seen.Id, seen.Transmitter, seen.State));
     }
 }

@@ -358,7 +358,7 @@ namespace Torritix.DTM.Workflow
                 try
                 {
                     // Invoke each subscriber's event handler method for 'TransmissionStateChanged' event
-                    @delegate.DynamicInvoke([id, transmitter, state]);
+                    @delegate.DynamicInvoke([this, new TransmissionNotificationEventArgs { Id = id, Transmitter = transmitter, State = state }]);
                 }
                 catch (Exception ex)
                 {
