@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Runtime.InteropServices;
 
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
@@ -30,9 +31,13 @@ public class WlanClient : IDisposable
                 IntPtr opCode = IntPtr.Zero;
                 uint dataSize;
 
-                // The returned status is not checked; the buffer is then read as a radio-state
-                // struct and freed with WlanFreeMemory.
-                PInvoke.WlanApi.WlanQueryInterface(_wlanclient._clientHandle, ref InterfaceInfo.InterfaceGuid, PInvoke.WlanApi.WlanIntfOpcode.WlanIntfOpcodeRadioState, IntPtr.Zero, out dataSize, ref data, opCode);
+                // A failed query throws with its status; otherwise the buffer is read as a
+                // radio-state struct and freed with WlanFreeMemory.
+                var result = PInvoke.WlanApi.WlanQueryInterface(_wlanclient._clientHandle, ref InterfaceInfo.InterfaceGuid, PInvoke.WlanApi.WlanIntfOpcode.WlanIntfOpcodeRadioState, IntPtr.Zero, out dataSize, ref data, opCode);
+                if (result != 0)
+                {
+                    throw new Win32Exception((int)result);
+                }
                 var radioState = (PInvoke.WlanApi.WlanRadioState)Marshal.PtrToStructure(data, typeof(PInvoke.WlanApi.WlanRadioState));
                 PInvoke.WlanApi.WlanFreeMemory(data);
 
