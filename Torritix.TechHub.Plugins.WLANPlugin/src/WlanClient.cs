@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Runtime.InteropServices;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 
@@ -92,9 +93,11 @@ public class WlanClient : IDisposable {
                 uint dataSize = 0;
                 IntPtr result = IntPtr.Zero;
                 IntPtr ptr = IntPtr.Zero;
-                // The result code is not checked, so on failure ptr stays zero and marshalling it
-                // below fails.
-                PInvoke.WlanApi.WlanQueryInterface(_wlanclient._clientHandle, ref InterfaceInfo.InterfaceGuid, PInvoke.WlanApi.WlanIntfOpcode.WlanIntfOpcodeRadioState, IntPtr.Zero, out dataSize, ref ptr, result);
+                // A failed query throws with its status, before the zero ptr would be marshalled.
+                uint status = PInvoke.WlanApi.WlanQueryInterface(_wlanclient._clientHandle, ref InterfaceInfo.InterfaceGuid, PInvoke.WlanApi.WlanIntfOpcode.WlanIntfOpcodeRadioState, IntPtr.Zero, out dataSize, ref ptr, result);
+                if (status != 0) {
+                    throw new Win32Exception((int)status);
+                }
                 PInvoke.WlanApi.WlanRadioState state = (PInvoke.WlanApi.WlanRadioState)Marshal.PtrToStructure(ptr, typeof(PInvoke.WlanApi.WlanRadioState));
                 PInvoke.WlanApi.WlanFreeMemory(ptr);
                 return state;
