@@ -120,6 +120,31 @@ public class CollectionManagerTests
         await manager.SubmitCollectionRequestAsync(new CollectionRequestData(App, datatype, ItemId.All, TimeSpan.FromSeconds(30), TimeSpan.FromMinutes(1)), timeout.Token);
     }
 
+    [Fact]
+    public async Task AnExpiredRequestGivesWayToAStillValidOneWithALongerInterval()
+    {
+        using var agent = new DataManagerAgent(Wildcards);
+        var manager = agent.Plugin<ICollectionManager>();
+        using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(60));
+        var datatype = CustomSoftwareTelemetryEvent.DatatypeId;
+
+        // The shorter interval is active until its request expires; then the other client's request takes over.
+        var expiring = await manager.SubmitCollectionRequestAsync(
+            new CollectionRequestData(App, datatype, ItemId.All, TimeSpan.FromSeconds(15), TimeSpan.FromSeconds(2)), timeout.Token);
+        var lasting = await manager.SubmitCollectionRequestAsync(
+            new CollectionRequestData(new ClientAppId(Guid.NewGuid()), datatype, ItemId.All, TimeSpan.FromSeconds(30), TimeSpan.FromMinutes(1)), timeout.Token);
+        var scheduler = agent.Plugin<TechHub.Instrumentation.CollectionManager.CollectionManager>();
+        var deadline = DateTimeOffset.UtcNow.AddSeconds(10);
+        while (!(await scheduler.GetActiveCollectionRequestIdsAsync(datatype, timeout.Token)).Contains(lasting) && DateTimeOffset.UtcNow < deadline)
+        {
+            await Task.Delay(100, timeout.Token);
+        }
+
+        var active = await scheduler.GetActiveCollectionRequestIdsAsync(datatype, timeout.Token);
+        Assert.Contains(lasting, active);
+        Assert.DoesNotContain(expiring, active);
+    }
+
     private sealed class Collectors(params ICollector[] collectors) : IStartedPluginsHolder<ICollector>
     {
         public IEnumerable<ICollector> StartedPlugins => collectors;

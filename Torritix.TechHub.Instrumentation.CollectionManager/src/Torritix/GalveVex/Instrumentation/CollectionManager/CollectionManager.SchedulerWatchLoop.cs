@@ -340,8 +340,8 @@ public sealed partial class CollectionManager
                _collectionRequests[requestKey] = requests.Where(kvp => kvp.Value.Expires > DateTimeOffset.UtcNow)
                                                          .ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
 
-               // Select the most eager request candidate
-               activeRequestCandidate = requests.OrderBy(kvp => kvp.Value.Interval)
+               // Select the most eager request candidate, still-valid requests first
+               activeRequestCandidate = requests.OrderBy(kvp => kvp.Value.Expires <= DateTimeOffset.UtcNow).ThenBy(kvp => kvp.Value.Interval)
                                                 .Select(kvp => kvp.Value)
                                                 .FirstOrDefault();
             }
