@@ -13,7 +13,7 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
 {
     internal class ScheduledTask : IScheduledTask, IDisposable
     {
-        private readonly CancellationTokenSource CancellationTokenSource = new CancellationTokenSource();
+        private CancellationTokenSource CancellationTokenSource = new CancellationTokenSource();
         private readonly string _taskName;
         private readonly IAgent _agent;
         private readonly object _executionLock = new object();
@@ -47,6 +47,13 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
             ThrowIfDisposed();
             lock (_executionLock)
             {
+                // A Stop during a run leaves the token cancelled, and a cancelled token lets no run
+                // start, so Start takes a fresh one.
+                if (CancellationTokenSource.IsCancellationRequested)
+                {
+                    CancellationTokenSource = new CancellationTokenSource();
+                }
+
                 // A completed run since the last Stop makes Start a no-op. Stop clears this so
                 // Start works again.
                 if (_lastExecutedTimeUtc.HasValue)

@@ -27,6 +27,46 @@ public class SchedulerTests
     }
 
     [Fact]
+    public void TaskStoppedDuringARunRunsItsActionAgainOnceStarted()
+    {
+        var running = new ManualResetEventSlim();
+        var release = new ManualResetEventSlim();
+        var runs = 0;
+        var task = new ScheduleTaskBuilder("test")
+            .RepeatEvery(1, RepeatUnit.Second)
+            .RunNow()
+            .PerformTask(_ =>
+            {
+                if (Interlocked.Increment(ref runs) == 1)
+                {
+                    running.Set();
+                    release.Wait();
+                }
+            })
+            .Build(null);
+        task.Start();
+        Assert.True(running.Wait(TimeSpan.FromSeconds(10)));
+
+        // Stop waits for the running action, so it is called on its own thread until the action is let go.
+        var stopping = Task.Run(task.Stop);
+        Thread.Sleep(200);
+        release.Set();
+        Assert.True(Task.WhenAny(stopping).Wait(TimeSpan.FromSeconds(10)));
+        Thread.Sleep(200);
+
+        task.Start();
+
+        var until = DateTime.UtcNow.AddSeconds(10);
+        while (Volatile.Read(ref runs) < 2 && DateTime.UtcNow < until)
+        {
+            Thread.Sleep(50);
+        }
+
+        Assert.True(Volatile.Read(ref runs) >= 2);
+        task.Stop();
+    }
+
+    [Fact]
     public void BuilderRefusesATaskWithoutAnAction()
     {
         Assert.Throws<InvalidOperationException>(() => new ScheduleTaskBuilder("test").RunNow().Build(null));
