@@ -185,19 +185,19 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
                         tasks.Add(task);
                     }
                 }
+            }
 
-                if (tasks.Count > 0)
-                {
-                    this.Log.Info("Waiting for all the ScheduleTask to complete");
-                    // The lock stays held for the whole wait, so adds, recalculation and
-                    // time-change handling block until every collected task finishes.
-                    Task.WaitAll(tasks.ToArray());
-                    this.Log.Info("All ScheduleTask completed");
-                }
-                else
-                {
-                    this.Log.Info("No ScheduleTask is currently running");
-                }
+            if (tasks.Count > 0)
+            {
+                this.Log.Info("Waiting for all the ScheduleTask to complete");
+                // The lock is released before the wait, so a running action may add tasks or
+                // recalculate run times, and time-change handling goes on, while it waits.
+                Task.WaitAll(tasks.ToArray());
+                this.Log.Info("All ScheduleTask completed");
+            }
+            else
+            {
+                this.Log.Info("No ScheduleTask is currently running");
             }
         }
 

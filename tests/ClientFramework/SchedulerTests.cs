@@ -67,6 +67,38 @@ public class SchedulerTests
     }
 
     [Fact]
+    public void ActionCanRecalculateRunTimesWhileAnotherThreadWaitsForAllTasks()
+    {
+        var (agent, _) = AgentRunner.Run(["Torritix.Client.Framework.Plugin.Scheduler.dll"]);
+        var scheduler = agent.FindPluginByType<IScheduler>();
+        var running = new ManualResetEventSlim();
+        var release = new ManualResetEventSlim();
+        var task = new ScheduleTaskBuilder("waited")
+            .RepeatEvery(1, RepeatUnit.Second)
+            .RunNow()
+            .PerformTask(_ =>
+            {
+                running.Set();
+                release.Wait();
+                scheduler.RecalculateNextRunTime();
+            })
+            .Build(agent);
+        scheduler.AddTask(task);
+        Assert.True(running.Wait(TimeSpan.FromSeconds(10)));
+
+        var waiting = Task.Run(scheduler.WaitForAllTasks);
+        var until = DateTime.UtcNow.AddSeconds(10);
+        while (!AgentRunner.ReadLog(agent).Contains("Waiting for all the ScheduleTask to complete") && DateTime.UtcNow < until)
+        {
+            Thread.Sleep(50);
+        }
+
+        release.Set();
+        Assert.True(waiting.Wait(TimeSpan.FromSeconds(10)));
+        agent.StopThread();
+    }
+
+    [Fact]
     public void BuilderRefusesATaskWithoutAnAction()
     {
         Assert.Throws<InvalidOperationException>(() => new ScheduleTaskBuilder("test").RunNow().Build(null));
