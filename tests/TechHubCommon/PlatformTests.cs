@@ -1,6 +1,8 @@
 using Torritix.Client.Framework.Agent;
+using Torritix.Client.Framework.Common;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.Utilities.Helpers;
+using Torritix.TechHub.Common.Utilities.Logging;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Torritix.Tests.Framework;
@@ -8,7 +10,8 @@ using Torritix.Tests.Framework;
 namespace Torritix.Tests.TechHubCommon;
 
 /// <summary>
-/// 031: the helpers by which the collection manager finds its plugin assemblies and collectors read the power state.
+/// 031: the helpers by which the collection manager finds its plugin assemblies and collectors read the power state
+/// and switch their log by the caller's context.
 /// </summary>
 public class PlatformTests
 {
@@ -44,6 +47,48 @@ public class PlatformTests
     {
         Assert.Equal(PowerStatus.UnknownPowerStatus, PowerStatusHelper.GetCurrentPowerStatus());
         Assert.Equal(PowerStatusHelper.UnknownErrorOrACConnected, PowerStatusHelper.GetBatteryLifeTime());
+    }
+
+    [Fact]
+    public void SwitchableLogWritesEachThreadsMessagesThroughTheLoggerItsOwnContextPicks()
+    {
+        var (agent, _) = AgentRunner.Run(["none.dll"]);
+        try
+        {
+            var dcfLog = agent.CreateLogger("switchable", null);
+            dcfLog.Verbosity = LogMsgType.Fatal;
+            var sink = DtpLog.Create(dcfLog, null);
+            var asUser = new ThreadLocal<bool>();
+            var misrouted = 0;
+            // Each logger that the switch picks is a switch too, whose predicate runs as a message
+            // reaches it, on the thread that wrote the message.
+            IDtpLog Target(bool forUser) => new SwitchableLog(sink, sink, () =>
+            {
+                if (asUser.Value != forUser)
+                {
+                    Interlocked.Increment(ref misrouted);
+                }
+
+                return false;
+            });
+            var log = new SwitchableLog(Target(false), Target(true), () => asUser.Value);
+            var threads = new[] { false, true }.Select(user => new Thread(() =>
+            {
+                asUser.Value = user;
+                for (var i = 0; i < 200000; i++)
+                {
+                    log.Info("message");
+                }
+            })).ToList();
+            threads.ForEach(t => t.Start());
+            threads.ForEach(t => t.Join());
+
+            Assert.Equal(0, misrouted);
+        }
+        finally
+        {
+            agent.StopThread();
+        }
     }
 
     private sealed class Source(IDtpLog log, string wildcard) : AgentPluginSourceHelper(log, wildcard)

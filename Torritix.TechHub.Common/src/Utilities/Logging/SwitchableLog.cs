@@ -41,15 +41,16 @@ namespace Torritix.TechHub.Common.Utilities.Logging
         }
 
 
-        private void SetLoggerByPredicate()
+        private IDtpLog SetLoggerByPredicate()
         {
-            // The lock covers only the assignment, not the write that follows, so two threads can
-            // each pick a logger and then both write through whichever was stored last.
+            // The logger picked is returned, and each call writes through it rather than through
+            // the shared field, which another thread may have set again by then.
             lock (_syncObj)
             {
                 // The choice is redone on every call, so one instance follows the current context
                 // per message; with a true result the message goes to logger2, otherwise logger1.
                 _currentLogger = _predicate.Invoke() ? _logger2 : _logger1;
+                return _currentLogger;
             }
         }
 
@@ -61,8 +62,7 @@ namespace Torritix.TechHub.Common.Utilities.Logging
 
         public IDtpLog Debug(string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Debug(msg, line, file, member);
+            SetLoggerByPredicate().Debug(msg, line, file, member);
             // Each method returns the wrapper, not the chosen logger, so chained calls re-evaluate
             // the predicate each time.
             return this;
@@ -70,143 +70,123 @@ namespace Torritix.TechHub.Common.Utilities.Logging
 
         public IDtpLog Debug(Exception ex, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Debug(ex, msg, line, file, member);
+            SetLoggerByPredicate().Debug(ex, msg, line, file, member);
             return this;
         }
 
         public IDtpLog Debug(Exception ex, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
             // Overloads that take only an exception pass an empty message, so both targets see the
             // same call shape as the exception-with-message form.
-            _currentLogger.Debug(ex, string.Empty, line, file, member);
+            SetLoggerByPredicate().Debug(ex, string.Empty, line, file, member);
             return this;
         }
 
         public IDtpLog Error(string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Error(msg, line, file, member);
+            SetLoggerByPredicate().Error(msg, line, file, member);
             return this;
         }
 
         public IDtpLog Error(Exception ex, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Error(ex, msg, line, file, member);
+            SetLoggerByPredicate().Error(ex, msg, line, file, member);
             return this;
         }
 
         public IDtpLog Error(Exception ex, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Error(ex, string.Empty, line, file, member);
+            SetLoggerByPredicate().Error(ex, string.Empty, line, file, member);
             return this;
         }
 
         public IDtpLog Fatal(string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Fatal(msg, line, file, member);
+            SetLoggerByPredicate().Fatal(msg, line, file, member);
             return this;
         }
 
         public IDtpLog Fatal(Exception ex, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Fatal(ex, msg, line, file, member);
+            SetLoggerByPredicate().Fatal(ex, msg, line, file, member);
             return this;
         }
 
         public IDtpLog Fatal(Exception ex, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Fatal(ex, string.Empty, line, file, member);
+            SetLoggerByPredicate().Fatal(ex, string.Empty, line, file, member);
             return this;
         }
 
         public IDtpLog Info(string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Info(msg, line, file, member);
+            SetLoggerByPredicate().Info(msg, line, file, member);
             return this;
         }
 
         public IDtpLog Info(Exception ex, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Info(ex, msg, line, file, member);
+            SetLoggerByPredicate().Info(ex, msg, line, file, member);
             return this;
         }
 
         public IDtpLog Info(Exception ex, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Info(ex, string.Empty, line, file, member);
+            SetLoggerByPredicate().Info(ex, string.Empty, line, file, member);
             return this;
         }
 
         public IDtpLog Trace(string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Trace(msg, line, file, member);
+            SetLoggerByPredicate().Trace(msg, line, file, member);
             return this;
         }
 
         public IDtpLog Trace(Exception ex, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Trace(ex, msg, line, file, member);
+            SetLoggerByPredicate().Trace(ex, msg, line, file, member);
             return this;
         }
 
         public IDtpLog Trace(Exception ex, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Trace(ex, string.Empty, line, file, member);
+            SetLoggerByPredicate().Trace(ex, string.Empty, line, file, member);
             return this;
         }
 
         public IDtpLog Verbose(string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Verbose(msg, line, file, member);
+            SetLoggerByPredicate().Verbose(msg, line, file, member);
             return this;
         }
 
         public IDtpLog Verbose(Exception ex, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Verbose(ex, msg, line, file, member);
+            SetLoggerByPredicate().Verbose(ex, msg, line, file, member);
             return this;
         }
 
         public IDtpLog Verbose(Exception ex, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Verbose(ex, string.Empty, line, file, member);
+            SetLoggerByPredicate().Verbose(ex, string.Empty, line, file, member);
             return this;
         }
 
         public IDtpLog Warning(string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Warning(msg, line, file, member);
+            SetLoggerByPredicate().Warning(msg, line, file, member);
             return this;
         }
 
         public IDtpLog Warning(Exception ex, string msg, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Warning(ex, msg, line, file, member);
+            SetLoggerByPredicate().Warning(ex, msg, line, file, member);
             return this;
         }
 
         public IDtpLog Warning(Exception ex, [CallerLineNumber] int line = 0, [CallerFilePath] string file = "", [CallerMemberName] string member = "")
         {
-            SetLoggerByPredicate();
-            _currentLogger.Warning(ex, string.Empty, line, file, member);
+            SetLoggerByPredicate().Warning(ex, string.Empty, line, file, member);
             return this;
         }
 
@@ -216,8 +196,7 @@ namespace Torritix.TechHub.Common.Utilities.Logging
         /// </summary>
         IDtpLog IDtpLog.Write(LogLevel logLevel, string msg, int line, string file, string member)
         {
-            SetLoggerByPredicate();
-            _currentLogger.Write(logLevel, msg, line, file, member);
+            SetLoggerByPredicate().Write(logLevel, msg, line, file, member);
             return this;
         }
     }
