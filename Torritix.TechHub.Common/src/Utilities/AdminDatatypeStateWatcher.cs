@@ -61,6 +61,16 @@ namespace Torritix.TechHub.Common.Utilities
 
             _expectedKeyPath = expectedKeyPath;
             _expectedValueName = expectedValueName;
+
+            try
+            {
+                _watch = _configuration.Watch(_expectedKeyPath, _expectedValueName, OnRegistryStateSettingChanged);
+            }
+            catch (Exception exc)
+            {
+                // Without the watch no admin state change is applied, but the owner still works.
+                _log.Warning(exc, "Cannot watch the registry for admin state changes");
+            }
         }
 
         /// <summary>
