@@ -21,7 +21,6 @@ public class SchedulerTests
 
         Assert.True(ran.Task.Wait(TimeSpan.FromSeconds(10)));
         Assert.Equal(ExecutionType.Normal, ran.Task.Result.ExecutionType);
-        // The plugin needs Windows' system events to start, so here it refuses tasks.
         Assert.Contains("Plugin Scheduler (Torritix.Client.Framework.Plugin.Scheduler.SchedulerPlugin) constructed", log);
         agent.StopThread();
     }
