@@ -135,8 +135,8 @@ namespace Torritix.TechHub.Sdk.Common
             Func<string, string, string> iterator = (i, j) => $" {i} {conjunction} {j}";
 
             // Aggregate without a seed throws InvalidOperationException on an empty sequence.
-            // Every value, including numbers, is written as a quoted text literal, and a null
-            // value becomes ''. A byte array is written as a blob literal, X'hex'.
+            // A byte array is written as a blob literal, X'hex'. Every other value, numbers
+            // included, is written as a quoted text literal, and a null value becomes ''.
             return parametersNames.Zip(parametersValues, (name, value) => $"{name} = {EscapeLiteral(value)}").Aggregate(iterator);
         }
 
