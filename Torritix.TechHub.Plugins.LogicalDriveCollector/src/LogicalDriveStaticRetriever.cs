@@ -42,12 +42,12 @@ namespace Torritix.TechHub.Plugins
 
         private readonly IReadOnlyDictionary<uint, ConversionState> ConversionStateDict = new Dictionary<uint, ConversionState>()
         {
-            {0, ConversionState.UnknownConversion},
-            {1, ConversionState.FullyDecrypted},
-            {2, ConversionState.FullyEncrypted},
-            {3, ConversionState.EncryptionInProgress},
-            {4, ConversionState.DecryptionPaused},
-            {5, ConversionState.EncryptionPaused},
+            {0, ConversionState.FullyDecrypted},
+            {1, ConversionState.FullyEncrypted},
+            {2, ConversionState.EncryptionInProgress},
+            {3, ConversionState.DecryptionInProgress},
+            {4, ConversionState.EncryptionPaused},
+            {5, ConversionState.DecryptionPaused},
             {6, ConversionState.ConversionReservedId}
         };
 
@@ -110,8 +110,8 @@ namespace Torritix.TechHub.Plugins
                     return;
                 }
 
-                // A missing ConversionStatus reads as 0 and maps to UnknownConversion, while
-                // a value outside 0 to 6 becomes ConversionReservedId.
+                // A missing ConversionStatus reads as 0 and so reports FullyDecrypted, while
+                // a value outside 0 to 5 becomes ConversionReservedId.
                 drive.ConversionStatus = ConversionStateDict.TryGetValue(m.GetValueOrDefault("ConversionStatus", (uint)0), out var conversionState) ? conversionState : ConversionState.ConversionReservedId;
                 // A missing ProtectionStatus reads as 0 and so reports Unprotected. Only a value
                 // outside 0 and 1 gives UnknownProtection.

@@ -26,7 +26,7 @@ public class LogicalDriveCollectorTests
             "Win32_LogicalDiskToPartition": [ { "Antecedent": "Win32_DiskPartition.DeviceID=\"Disk #1, Partition #0\"", "Dependent": "Win32_LogicalDisk.DeviceID=\"E:\"" } ],
             "Win32_DiskDriveToDiskPartition": [ { "Antecedent": "Win32_DiskDrive.DeviceID=\"\\\\\\\\.\\\\PHYSICALDRIVE1\"", "Dependent": "Win32_DiskPartition.DeviceID=\"Disk #1, Partition #0\"" } ] },
           "root\\cimv2\\security\\microsoftvolumeencryption": {
-            "Win32_EncryptableVolume": [ { "DriveLetter": "C:", "ConversionStatus:uint32": 2, "ProtectionStatus:uint32": 1 } ] } }
+            "Win32_EncryptableVolume": [ { "DriveLetter": "C:", "ConversionStatus:uint32": 1, "ProtectionStatus:uint32": 1 } ] } }
         """;
 
     [Fact]
@@ -52,7 +52,7 @@ public class LogicalDriveCollectorTests
             Assert.Equal(["LogicalDrive_C", "LogicalDrive_E"], drives.Keys.Order());
             var c = drives["LogicalDrive_C"];
             Assert.Equal((DriveType.LocalDisk, 512000UL, MediaTypeState.FixedHardDiskMedia, "NTFS"), (c.Type, c.TotalSizeInMB, c.MediaType, c.FileSystem));
-            // The collector's table reads WMI's conversion status 2 as fully encrypted.
+            // WMI's conversion status 1 is fully encrypted.
             Assert.Equal((ConversionState.FullyEncrypted, ProtectionState.Protected), (c.ConversionStatus, c.ProtectionStatus));
             // E: has no encryptable volume; its USB disk drive makes it removable and keeps the external media type.
             var e = drives["LogicalDrive_E"];
