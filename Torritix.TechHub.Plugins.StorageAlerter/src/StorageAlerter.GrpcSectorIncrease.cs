@@ -31,7 +31,7 @@ namespace Torritix.TechHub.Plugins
                 return Enumerable.Empty<AlertDatatypeItem<StorageReallocatedSectorCountIncreasedAlert>>();
             }
 
-                IEnumerable<KeyValuePair<Sdk.Common.Identifiers.ItemId, IOrderedEnumerable<CollectionSample<SmartDynamicInfo>>>> dynamicSampleCollection = dependencies.SmartDynamicInfoCollection.SelectMany(collection => collection.Items).Distinct().GroupBy(sample => sample.ItemId).Where(group => group.Count() > 1).ToDictionary(group => group.Key, group => group.OrderByDescending(sample => sample.Eppid)).Where(kvp => kvp.Key != null && !IsSSD(kvp.Value.First().Data));
+                IEnumerable<KeyValuePair<Sdk.Common.Identifiers.ItemId, IOrderedEnumerable<CollectionSample<SmartDynamicInfo>>>> dynamicSampleCollection = dependencies.SmartDynamicInfoCollection.SelectMany(collection => collection.Items).Distinct().GroupBy(sample => sample.ItemId).Where(group => group.Count() > 1).ToDictionary(group => group.Key, group => group.OrderByDescending(sample => sample.Timestamp)).Where(kvp => kvp.Key != null && !IsSSD(kvp.Value.First().Data));
 
            
                 // The projection is lazy, so the warning below is logged each time the caller
@@ -45,7 +45,7 @@ namespace Torritix.TechHub.Plugins
                         _log.Warning($"No eppid found for this storage {kvp.Key}", memberName: "EvaluateReallocatedSectorCountIncreasedAlert");
                     }
 
-                    // Samples are ordered by descending Eppid, so First is taken as the current
+                    // Samples are ordered newest first, so First is taken as the current
                     // reading and Last as the previous one for the comparison.
                     return new AlertDatatypeItem<StorageReallocatedSectorCountIncreasedAlert>(
                         new()
