@@ -28,7 +28,7 @@ public partial class StorageAlerter
 
                 // Unlike the sector alerts, this keeps single-sample drives and does not exclude
                 // SSDs, so every drive with data is checked.
-                IEnumerable<KeyValuePair<Sdk.Common.Identifiers.ItemId, IOrderedEnumerable<CollectionSample<SmartDynamicInfo>>>> dynamicSampleCollection = dependencies.SmartDynamicInfoCollection.SelectMany(collection => collection.Items).GroupBy(sample => sample.ItemId).Where(group => group.Count() > 0).ToDictionary(group => group.Key, group => group.Reverse().OrderByDescending(sample => sample.Eppid));
+                IEnumerable<KeyValuePair<Sdk.Common.Identifiers.ItemId, IOrderedEnumerable<CollectionSample<SmartDynamicInfo>>>> dynamicSampleCollection = dependencies.SmartDynamicInfoCollection.SelectMany(collection => collection.Items).GroupBy(sample => sample.ItemId).Where(group => group.Count() > 0).ToDictionary(group => group.Key, group => group.Reverse().OrderByDescending(sample => sample.Timestamp));
             
 
                         // The projection is lazy, so the warning is logged again on each
@@ -42,8 +42,8 @@ public partial class StorageAlerter
                                 _log.Warning($"No eppid found for this storage {kvp.Key}", memberName: "EvaluateSpinUpTimeCrossThresholdAler");
                             }
 
-                            // Samples are ordered by descending Eppid, so First supplies both
-                            // SpinUpTime.Normal and SpinUpTime.Threshold from the same reading.
+                            // Samples are ordered newest first, so First supplies both
+                            // SpinUpTime.Normal and SpinUpTime.Threshold from the latest reading.
                             return new AlertDatatypeItem<StorageSpinUpTimeCrossThresholdAlert>(
                                 new()
                                 {
