@@ -82,15 +82,15 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
                 _timer?.Dispose();
                 _timer = null;
             }
-            // ExecuteTask waits and clears _currentTask itself, so a task is only seen here while
-            // another thread is running it.
-            if (_currentTask != null && _currentTask.Status == TaskStatus.Running)
+            // ExecuteTask waits, disposes and clears _currentTask itself on its own thread, so the
+            // task is read once here, and the field is left for ExecuteTask to clear.
+            var currentTask = _currentTask;
+            if (currentTask != null && currentTask.Status == TaskStatus.Running)
             {
                 CancellationTokenSource.Cancel();
                 // Blocks until the action returns, since cancellation does not interrupt it.
-                _currentTask.Wait();
-                _currentTask.Dispose();
-                _currentTask = null;
+                currentTask.Wait();
+                currentTask.Dispose();
             }
             _lastExecutedTimeUtc = null;
         }
@@ -397,12 +397,12 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
                     _timer?.Dispose();
                 }
 
-                if (_currentTask != null && _currentTask.Status == TaskStatus.Running)
+                var currentTask = _currentTask;
+                if (currentTask != null && currentTask.Status == TaskStatus.Running)
                 {
                     CancellationTokenSource.Cancel();
-                    _currentTask.Wait();
-                    _currentTask.Dispose();
-                    _currentTask = null;
+                    currentTask.Wait();
+                    currentTask.Dispose();
                 }
 
                 _timer = null;

@@ -66,6 +66,35 @@ public class SchedulerTests
     }
 
     [Fact]
+    public void StopDuringARunReturnsOnceTheActionEndsAndTheRunStillCompletes()
+    {
+        var running = new ManualResetEventSlim();
+        var release = new ManualResetEventSlim();
+        var completed = 0;
+        var task = new ScheduleTaskBuilder("test")
+            .RepeatEvery(1, RepeatUnit.Second)
+            .RunNow()
+            .PerformTask(_ =>
+            {
+                running.Set();
+                release.Wait();
+            })
+            .Build(null);
+        task.TaskCompleted += (_, _) => Interlocked.Increment(ref completed);
+        task.Start();
+        Assert.True(running.Wait(TimeSpan.FromSeconds(10)));
+
+        // Stop waits for the running action on its own thread, while the timer thread ends the run.
+        var stopping = Task.Run(task.Stop);
+        Thread.Sleep(200);
+        release.Set();
+
+        Assert.True(stopping.Wait(TimeSpan.FromSeconds(10)));
+        Thread.Sleep(200);
+        Assert.Equal(1, Volatile.Read(ref completed));
+    }
+
+    [Fact]
     public void ActionCanRecalculateRunTimesWhileAnotherThreadWaitsForAllTasks()
     {
         var (agent, _) = AgentRunner.Run(["Torritix.Client.Framework.Plugin.Scheduler.dll"]);
