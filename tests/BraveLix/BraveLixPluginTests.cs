@@ -118,6 +118,22 @@ public class BraveLixPluginTests
         Assert.Equal([default, StopReason.EndOfMessage], chunks.Select(c => c.Event.StopReason));
     }
 
+    [Fact]
+    public async Task TheLlamaStackChatStreamSendsEarlierFragmentsAsProgressAndOnlyTheLastAsComplete()
+    {
+        var stream = new LlamaStackChatStream(new FragmentCaller("Hel", "lo", "!"), NullLogger.Instance, new ChannelTaskConnectorLlamaStack());
+        var request = new ChatCompletionRequest { ModelId = "llama", Messages = [new ChatCompletionRequestMessagesInner()] };
+
+        var chunks = new List<ChatCompletionResponseStreamChunkLlamaStack>();
+        await foreach (var chunk in stream.StreamChatCompletionAsync(request, CancellationToken.None))
+        {
+            chunks.Add(chunk);
+        }
+
+        Assert.Equal([ChatCompletionResponseEventType.Progress, ChatCompletionResponseEventType.Progress, ChatCompletionResponseEventType.Complete],
+            chunks.Select(c => c.Event.EventType));
+    }
+
     private sealed class FragmentCaller(params string[] fragments) : IModelCaller<ChatCompletionRequest, LlamastackInferenceChatCompletionPost200Response>
     {
         public Task<LlamastackInferenceChatCompletionPost200Response> RunAsync(ChatCompletionRequest input, string? modelName = default, string? traceId = default, CancellationToken ct = default) =>

@@ -70,8 +70,9 @@ namespace Torritix.MMF.BraveLix.Server.Streamers
                 }
 
                 // Each fragment is held back until the next item arrives, so the last text
-                // fragment is still unsent when completion is seen and can carry the
-                // end-of-message stop reason; it is sent once, as the final chunk below.
+                // fragment is still unsent when completion is seen and can carry the complete
+                // event type and end-of-message stop reason; it is sent once, as the final chunk
+                // below. The fragments before it go out as progress events.
                 if (chunk != null && !result.Completed)
                 {
                     yield return chunk;
@@ -96,7 +97,7 @@ namespace Torritix.MMF.BraveLix.Server.Streamers
                 {
                     Event = new ChatCompletionResponseEvent()
                     {
-                        EventType = ChatCompletionResponseEventType.Complete,
+                        EventType = ChatCompletionResponseEventType.Progress,
                         Delta = new ChatCompletionResponseEventDelta()
                         {
                             Type = "text",
@@ -125,6 +126,7 @@ namespace Torritix.MMF.BraveLix.Server.Streamers
 
             if (chunk.Event != null)
             {
+                chunk.Event.EventType = ChatCompletionResponseEventType.Complete;
                 chunk.Event.StopReason = StopReason.EndOfMessage; // use eom as there's the potential for multi-turn chat
             }
 
