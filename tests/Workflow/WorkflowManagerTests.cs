@@ -61,4 +61,23 @@ public class WorkflowManagerTests
         Assert.NotNull(seen);
         Assert.Equal((id, Torritix.TechHub.Common.Transmitter.Audit, TransmissionState.Completed), (seen.Id, seen.Transmitter, seen.State));
     }
+
+    [Fact]
+    public async Task TheTransmissionHelperHoldsNoRegistrationTheServiceRefused()
+    {
+        var accept = false;
+        var handler = Fake<Torritix.TechHub.Transmission.IClientRequestHandler>.Create((name, args) => name switch
+        {
+            nameof(Torritix.TechHub.Transmission.IClientRequestHandler.RegisterAsync) => Task.FromResult(accept),
+            nameof(Torritix.TechHub.Transmission.IClientRequestHandler.RegisterObserverAsync) => Task.FromResult((IObserver<Torritix.TechHub.Common.PluginInterfaces.Transmission.TransmissionStatus>)args[1]),
+            _ => null,
+        });
+        var helper = new TransmissionHelper(handler, null, null);
+        var app = ClientAppId.New();
+
+        Assert.False(await helper.RegisterAsync(app, default));
+        Assert.False(helper.IsRegistered(app));
+        accept = true;
+        Assert.True(await helper.RegisterAsync(app, default));
+    }
 }

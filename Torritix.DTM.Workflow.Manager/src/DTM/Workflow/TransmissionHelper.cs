@@ -68,12 +68,22 @@ namespace Torritix.DTM.Workflow
                 return false;
             }
 
-            // The id is stored before the request, so it stays set even when registration returns
-            // false or throws. Later calls then return false until UnregisterAsync clears it.
+            // The id is stored before the request and cleared again when registration returns
+            // false or throws, so a later call can register.
             _registeredAppId = clientAppId;
-            var result = await _requestHandler.RegisterAsync(clientAppId, ct).ConfigureAwait(false);
+            bool result;
+            try
+            {
+                result = await _requestHandler.RegisterAsync(clientAppId, ct).ConfigureAwait(false);
+            }
+            catch
+            {
+                _registeredAppId = null;
+                throw;
+            }
             if (result == false)
             {
+                _registeredAppId = null;
                 return false;
             }
 
