@@ -610,19 +610,19 @@ public class TelemetryPlugin: ITelemetryPlugin
             // Create the heartbeat event with all telemetry data
             TelemetryJSONEvent heartBeatEvent = HeartBeat.CreateHeartBeatEvent(_telemetryUtility);
 
-            // Queued errors are read and flushed before the readiness check. If the SDK is not
-            // ready, the method returns and those errors are not sent with any heartbeat.
+            // Queued errors are read and flushed only once the SDK is ready, so a heartbeat that
+            // cannot be sent leaves them queued for the next one.
+            if (!await IsReadyHelperAsync(ct).ConfigureAwait(false) || InstrumentationClientSdk == null)
+            {
+                return;
+            }
+
             List<ErrorData> errorDataList = new List<ErrorData>(this.errorDataRepository.GetErrorDataAndFlushAll(null, 10));
             _log.Info($"SendScheduledHeartbeatAsync padding error count: {errorDataList.Count}.");
 
             foreach (ErrorData error in errorDataList)
             {
                 heartBeatEvent.Data?.Errors.Add(error);
-            }
-
-            if (!await IsReadyHelperAsync(ct).ConfigureAwait(false) || InstrumentationClientSdk == null)
-            {
-                return;
             }
 
             var telemetryEvent = new CustomSoftwareTelemetryEvent<TelemetryJSONEvent>(
@@ -634,7 +634,16 @@ public class TelemetryPlugin: ITelemetryPlugin
                 eventMetadata: null,
                 componentName: "Antares");
 
-            await CustomSoftwareTelemetrySdk!.EmitCustomSoftwareTelemetryEventAsync(telemetryEvent, ct).ConfigureAwait(false);
+            try
+            {
+                await CustomSoftwareTelemetrySdk!.EmitCustomSoftwareTelemetryEventAsync(telemetryEvent, ct).ConfigureAwait(false);
+            }
+            catch
+            {
+                // The flushed errors are queued again, so the next heartbeat sends them.
+                errorDataList.ForEach(error => errorDataRepository.PushErrorData("TelemetryPlugin", error));
+                throw;
+            }
             _log.Trace(String.Format("Successful emission of the \"{0}\" Custom Software Telemetry Event", "Heart Beat"));
 
             // Only the first heartbeat persists the flag, sets up the weekly schedule and queues

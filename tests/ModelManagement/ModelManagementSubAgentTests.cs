@@ -1,7 +1,11 @@
+using System.Reflection;
+using Torritix.Client.Framework.Common;
 using Torritix.ModelManagement.Framework.Interfaces;
 using Torritix.ModelManagement.Framework.Interfaces.Constraints;
 using Torritix.ModelManagement.Framework.Interfaces.StrongTypes;
 using Torritix.ModelManagement.Framework.Middleware;
+using Torritix.ModelManagement.Framework.Utilities.Repository;
+using Torritix.ModelManagement.Framework.Utilities.Telemetry;
 using Torritix.Tests.Framework;
 using Torritix.Tests.Programs;
 
@@ -97,6 +101,30 @@ public class ModelManagementSubAgentTests
             Assert.Equal([new Resolved<Choice>(small, 0.5f), new Resolved<Choice>(medium, 1f), new Resolved<Choice>(large, 0.5f)],
                 optional.OrderBy(r => r.Value.MemoryGb));
             Assert.Equal(3, none.Count);
+        }
+        finally
+        {
+            agent.StopThread();
+        }
+    }
+
+    [Fact]
+    public async Task AHeartbeatThatCannotBeSentLeavesTheQueuedErrorsForTheNextOne()
+    {
+        var (agent, _) = AgentRunner.Run(SubAgentWildcards);
+        try
+        {
+            var telemetry = agent.PluginManager.FindPluginByType<Torritix.ModelManagement.Framework.TelemetryPlugin.TelemetryPlugin>();
+            var directory = Path.Combine(Path.GetTempPath(), "mmf-errors-" + Guid.NewGuid());
+            var errors = new ErrorDataJsonRepository(new Log(new LogFile(directory, "tests", LogFile.RolloverScheme.UniqueFile), "Errors"));
+            errors.GetErrorDataAndFlushAll(null);
+            errors.PushErrorData("a", new ErrorData { Code = "E1", LastTime = DateTime.UtcNow });
+
+            // No service has reported itself available, so the heartbeat is not sent.
+            await (Task)telemetry.GetType().GetMethod("SendScheduledHeartbeatAsync", BindingFlags.Instance | BindingFlags.NonPublic)!
+                .Invoke(telemetry, [CancellationToken.None, false])!;
+
+            Assert.Equal(["E1"], errors.GetErrorDataAndFlushAll(null).Select(e => e.Code));
         }
         finally
         {
