@@ -793,16 +793,16 @@ public abstract class BaseClientSdk<TRequestHandler>
 
             if (await RequestHandler.UnregisterAsync(ClientAppId, cancellationToken).ConfigureAwait(false))
             {
+                // Trigger ClientRegistrationCallback to provide a callback when registration change.
+                if (ClientRegistrationChange != null)
+                {
+                    await ClientRegistrationChange.SafeInvoke<Task>(ClientRegistrationState.Unregistered).ConfigureAwait(false);
+                }
+
                 return true;
             }
 
             Log.Warning($"UnregisterAsync failed un-registering {_clientAppName} with DTP");
-
-            // Trigger ClientRegistrationCallback to provide a callback when registration change.
-            if (ClientRegistrationChange != null)
-            {
-                await ClientRegistrationChange.SafeInvoke<Task>(ClientRegistrationState.Unregistered).ConfigureAwait(false);
-            }
 
             return false;
         }

@@ -55,6 +55,23 @@ public class BaseClientSdkTests
     }
 
     [Fact]
+    public async Task UnregisterThatTheRequestHandlerAcceptsIsAnnounced()
+    {
+        var (agent, sdk, _) = Run();
+        try
+        {
+            await sdk.InitializeAsync(ClientAppId.New(), Patience, None);
+
+            Assert.True(await sdk.UnregisterAsync(None));
+            Assert.Equal(["Registered", "Unregistered"], sdk.RegistrationChanges);
+        }
+        finally
+        {
+            agent.StopThread();
+        }
+    }
+
+    [Fact]
     public async Task DtpStatusFollowsTheRequestHandlersConditionAndIsAnnouncedWhenItChanges()
     {
         var (agent, sdk, handler) = Run();
