@@ -8,6 +8,7 @@ using Torritix.TechHub.Sdk.Common.Utilities.Extensions;
 using Torritix.TechHub.Sdk.Common.Utilities.Helpers;
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -120,29 +121,33 @@ public class MessageBusServicePlugin : IMessageBusService, IAgentPlugin, IFramew
     /// <param name="isLive"></param>
     /// <param name="cancellationToken"></param>
     /// <returns></returns>
-    public IAsyncEnumerable<IReadOnlyList<MessageContext>> ConsumeAsync(ClientAppId clientId,
-                                                                        Type messageType,
-                                                                        string filterExpressionJson,
-                                                                        string requestId,
-                                                                        string userState,
-                                                                        bool isLive,
-                                                                        CancellationToken cancellationToken = default)
+    public async IAsyncEnumerable<IReadOnlyList<MessageContext>> ConsumeAsync(ClientAppId clientId,
+                                                                              Type messageType,
+                                                                              string filterExpressionJson,
+                                                                              string requestId,
+                                                                              string userState,
+                                                                              bool isLive,
+                                                                              [EnumeratorCancellation] CancellationToken cancellationToken = default)
     {
         // Linking makes the call stop when either the caller's token or this plug-in's own source
         // is cancelled, so stopping or disposing the plug-in ends work that is still pending. The
         // check right after fails fast when either side was already cancelled, before anything
-        // reaches the underlying bus.
-        cancellationToken = _cancellationTokenSource.LinkToken(cancellationToken).Token;
+        // reaches the underlying bus. The link is released when the enumeration ends.
+        using var linkedSource = _cancellationTokenSource.LinkToken(cancellationToken);
+        cancellationToken = linkedSource.Token;
         cancellationToken.ThrowIfCancellationRequested();
 
-        return _messageBus.ConsumeAsync(
+        await foreach (var batch in _messageBus.ConsumeAsync(
                                     clientId,
                                     messageType,
                                     filterExpressionJson,
                                     requestId,
                                     userState,
                                     isLive,
-                                    cancellationToken);
+                                    cancellationToken).ConfigureAwait(false))
+        {
+            yield return batch;
+        }
     }
 
     /// <summary>
@@ -151,14 +156,15 @@ public class MessageBusServicePlugin : IMessageBusService, IAgentPlugin, IFramew
     /// <param name="clientId"></param>
     /// <param name="cancellationToken"></param>
     /// <returns></returns>
-    public Task<IReadOnlyList<MessageSubscription>> GetSubscriptionsAsync(ClientAppId clientId, CancellationToken cancellationToken = default)
+    public async Task<IReadOnlyList<MessageSubscription>> GetSubscriptionsAsync(ClientAppId clientId, CancellationToken cancellationToken = default)
     {
         // Same pattern as ConsumeAsync: the linked token ties this call to the plug-in's lifetime,
         // and an already cancelled token throws here instead of starting the call.
-        cancellationToken = _cancellationTokenSource.LinkToken(cancellationToken).Token;
+        using var linkedSource = _cancellationTokenSource.LinkToken(cancellationToken);
+        cancellationToken = linkedSource.Token;
         cancellationToken.ThrowIfCancellationRequested();
 
-        return _messageBus.GetSubscriptionsAsync(clientId, cancellationToken);
+        return await _messageBus.GetSubscriptionsAsync(clientId, cancellationToken).ConfigureAwait(false);
     }
 
     /// <summary>
@@ -167,14 +173,15 @@ public class MessageBusServicePlugin : IMessageBusService, IAgentPlugin, IFramew
     /// <param name="message"></param>
     /// <param name="cancellationToken"></param>
     /// <returns></returns>
-    public Task PublishAsync(object message, CancellationToken cancellationToken = default)
+    public async Task PublishAsync(object message, CancellationToken cancellationToken = default)
     {
         // Linked and checked like the other calls, so a publish after stop or dispose fails at
         // once.
-        cancellationToken = _cancellationTokenSource.LinkToken(cancellationToken).Token;
+        using var linkedSource = _cancellationTokenSource.LinkToken(cancellationToken);
+        cancellationToken = linkedSource.Token;
         cancellationToken.ThrowIfCancellationRequested();
 
-        return _messageBus.PublishAsync(message, cancellationToken);
+        await _messageBus.PublishAsync(message, cancellationToken).ConfigureAwait(false);
     }
 
     /// <summary>
@@ -183,14 +190,15 @@ public class MessageBusServicePlugin : IMessageBusService, IAgentPlugin, IFramew
     /// <param name="subscriptionIds"></param>
     /// <param name="cancellationToken"></param>
     /// <returns></returns>
-    public Task UnsubscribeAsync(IEnumerable<Guid> subscriptionIds, CancellationToken cancellationToken = default)
+    public async Task UnsubscribeAsync(IEnumerable<Guid> subscriptionIds, CancellationToken cancellationToken = default)
     {
         // Linked and checked like the other calls, so an unsubscribe after stop or dispose fails
         // at once.
-        cancellationToken = _cancellationTokenSource.LinkToken(cancellationToken).Token;
+        using var linkedSource = _cancellationTokenSource.LinkToken(cancellationToken);
+        cancellationToken = linkedSource.Token;
         cancellationToken.ThrowIfCancellationRequested();
 
-        return _messageBus.UnsubscribeAsync(subscriptionIds, cancellationToken);
+        await _messageBus.UnsubscribeAsync(subscriptionIds, cancellationToken).ConfigureAwait(false);
     }
 
     /// <summary>
@@ -203,24 +211,25 @@ public class MessageBusServicePlugin : IMessageBusService, IAgentPlugin, IFramew
     /// <param name="userState"></param>
     /// <param name="cancellationToken"></param>
     /// <returns></returns>
-    public Task<MessageSubscription> SubscribeAsync(ClientAppId clientId,
-                                                    Type messageType,
-                                                    string filterExpressionJson,
-                                                    string requestId,
-                                                    string userState,
-                                                    CancellationToken cancellationToken = default)
+    public async Task<MessageSubscription> SubscribeAsync(ClientAppId clientId,
+                                                          Type messageType,
+                                                          string filterExpressionJson,
+                                                          string requestId,
+                                                          string userState,
+                                                          CancellationToken cancellationToken = default)
     {
         // Linked and checked like the other calls, so no new subscription is created after stop or
         // dispose.
-        cancellationToken = _cancellationTokenSource.LinkToken(cancellationToken).Token;
+        using var linkedSource = _cancellationTokenSource.LinkToken(cancellationToken);
+        cancellationToken = linkedSource.Token;
         cancellationToken.ThrowIfCancellationRequested();
 
-        return _messageBus.SubscribeAsync(clientId,
-                                          messageType,
-                                          filterExpressionJson,
-                                          requestId,
-                                          userState,
-                                          cancellationToken);
+        return await _messageBus.SubscribeAsync(clientId,
+                                                messageType,
+                                                filterExpressionJson,
+                                                requestId,
+                                                userState,
+                                                cancellationToken).ConfigureAwait(false);
     }
 
     /// <summary>
@@ -230,16 +239,17 @@ public class MessageBusServicePlugin : IMessageBusService, IAgentPlugin, IFramew
     /// <param name="message"></param>
     /// <param name="cancellationToken"></param>
     /// <returns></returns>
-    public Task RequeueMessageAsync(Guid subscriptionId,
-                                    MessageContext message,
-                                    CancellationToken cancellationToken = default)
+    public async Task RequeueMessageAsync(Guid subscriptionId,
+                                          MessageContext message,
+                                          CancellationToken cancellationToken = default)
     {
         // Linked and checked like the other calls, so a requeue after stop or dispose fails at
         // once.
-        cancellationToken = _cancellationTokenSource.LinkToken(cancellationToken).Token;
+        using var linkedSource = _cancellationTokenSource.LinkToken(cancellationToken);
+        cancellationToken = linkedSource.Token;
         cancellationToken.ThrowIfCancellationRequested();
 
-        return _messageBus.RequeueMessageAsync(subscriptionId, message, cancellationToken);
+        await _messageBus.RequeueMessageAsync(subscriptionId, message, cancellationToken).ConfigureAwait(false);
     }
 
     /// <summary>

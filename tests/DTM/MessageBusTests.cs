@@ -58,6 +58,18 @@ public class MessageBusTests
         Assert.Equal([2], await LevelsAsync(bus.ConsumeAsync<Reading>(Client, null, null, null, false)));
     }
 
+    [Fact]
+    public async Task ThePluginReleasesTheTokenSourceItLinksForACallWhenTheCallEnds()
+    {
+        var bus = new TokenBus();
+        using var plugin = new MessageBusServicePlugin(bus);
+
+        await plugin.PublishAsync(new Reading(1));
+
+        // A linked source left undisposed stays registered on the plugin's own source, one more for every call.
+        Assert.Throws<ObjectDisposedException>(() => bus.Token.WaitHandle);
+    }
+
     private static async Task<List<int>> LevelsAsync<T>(IAsyncEnumerable<IReadOnlyList<MessageContext<T>>> batches)
     {
         var levels = new List<int>();
@@ -70,6 +82,30 @@ public class MessageBusTests
     }
 
     public record Reading(int Level);
+
+    /// <summary>
+    /// A bus that keeps the token of the last publish.
+    /// </summary>
+    private sealed class TokenBus : IMessageBusService
+    {
+        public CancellationToken Token { get; private set; }
+
+        public Task PublishAsync(object message, CancellationToken cancellationToken = default)
+        {
+            Token = cancellationToken;
+            return Task.CompletedTask;
+        }
+
+        public Task<MessageSubscription> SubscribeAsync(ClientAppId clientId, Type messageType, string filterExpressionJson, string requestId, string userState, CancellationToken cancellationToken = default) => throw new NotSupportedException();
+
+        public IAsyncEnumerable<IReadOnlyList<MessageContext>> ConsumeAsync(ClientAppId clientId, Type messageType, string filterExpressionJson, string requestId, string userState, bool isLive, CancellationToken cancellationToken = default) => throw new NotSupportedException();
+
+        public Task<IReadOnlyList<MessageSubscription>> GetSubscriptionsAsync(ClientAppId clientId, CancellationToken cancellationToken = default) => throw new NotSupportedException();
+
+        public Task UnsubscribeAsync(IEnumerable<Guid> subscriptionIds, CancellationToken cancellationToken = default) => throw new NotSupportedException();
+
+        public Task RequeueMessageAsync(Guid subscriptionId, MessageContext message, CancellationToken cancellationToken = default) => throw new NotSupportedException();
+    }
 
     /// <summary>
     /// The bus's persistence, in memory: the subscriptions and the messages waiting in each.
