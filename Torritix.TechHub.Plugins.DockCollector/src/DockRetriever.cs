@@ -28,6 +28,7 @@ public class DockRetriever : DebugExProperty, IDockRetriever
   private readonly CancellationToken _cancellationToken;
   private readonly IDockInfoRetriever _dockInfoRetriever;
   private HashSet<string> _connectedDockDevicePaths;
+  private readonly object _connectedDockDevicePathsLock = new();
   private readonly Dictionary<Guid, string> _dockDevInterfaceClassDictionary;
   private readonly List<ValueTuple<Guid, string>> _supportedDeviceList;
   private IEventListener? _dockEventListener;
@@ -106,7 +107,7 @@ public class DockRetriever : DebugExProperty, IDockRetriever
 
     // The field is replaced with a new set rather than filled in place. Holders of an earlier copy
     // keep their old contents.
-    lock (_connectedDockDevicePaths)
+    lock (_connectedDockDevicePathsLock)
     {
       _connectedDockDevicePaths = new HashSet<string>(dockInfoViewItems.Select(d => d.Data.DevicePath).ToList(), StringComparer.OrdinalIgnoreCase);
     }
@@ -312,7 +313,7 @@ public class DockRetriever : DebugExProperty, IDockRetriever
 
     // Removal updates the set immediately, without recollecting. The next resume diff and hourly
     // report then no longer see this path.
-    lock (_connectedDockDevicePaths)
+    lock (_connectedDockDevicePathsLock)
     {
       _connectedDockDevicePaths.Remove(e?.DeviceName);
     }
@@ -359,7 +360,7 @@ public class DockRetriever : DebugExProperty, IDockRetriever
     // The set is copied before collection starts. CollectDockInfoEvents replaces the field with a
     // new set, so this copy is the only record of the pre-resume state.
     HashSet<string> oldConnectedDockDevicePaths;
-    lock (_connectedDockDevicePaths)
+    lock (_connectedDockDevicePathsLock)
     {
       oldConnectedDockDevicePaths = _connectedDockDevicePaths.ToHashSet(StringComparer.OrdinalIgnoreCase);
     }
@@ -435,7 +436,7 @@ public class DockRetriever : DebugExProperty, IDockRetriever
       // The diff reads the set filled by the collection task above, so it must run only after the
       // resume-completed signal. It runs under the lock so removal handling cannot change the set
       // mid-diff.
-      lock (_connectedDockDevicePaths)
+      lock (_connectedDockDevicePathsLock)
       {
         // Paths present now but not before the resume are reported as Attached. Paths present
         // before but gone now are reported as Removed. For example, old {A, B} and new {B, C}
@@ -566,7 +567,7 @@ public class DockRetriever : DebugExProperty, IDockRetriever
       // The first report comes one full interval after startup, not immediately.
       await Task.Delay(_reportInterval);
 
-      lock (_connectedDockDevicePaths)
+      lock (_connectedDockDevicePathsLock)
       {
         var now = DateTimeOffset.UtcNow;
         foreach (var dockDevicePath in _connectedDockDevicePaths)
