@@ -114,9 +114,9 @@ namespace Torritix.TechHub.Plugins.SystemNotification.ETW.Providers
             {
                 // The signal is raised before Process() starts blocking, so Activate only waits
                 // for the thread to begin, not for any event.
-                threadStarted.Set();
                 try
                 {
+                    threadStarted.Set();
                     this._session.Source.Process();
                 }
                 catch (Exception ex)
