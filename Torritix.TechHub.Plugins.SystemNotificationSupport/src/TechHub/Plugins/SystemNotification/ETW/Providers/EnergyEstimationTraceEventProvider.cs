@@ -84,10 +84,10 @@ namespace Torritix.TechHub.Plugins.SystemNotification.ETW.Providers
                 {
                     Thread th = new Thread(() =>
                     {
-                        threadStartedEvent.Set();
-
                         try
                         {
+                            threadStartedEvent.Set();
+
                             // Blocks until the source is disposed; that is also why an exception
                             // here is expected during shutdown.
                             session.Source.Process();
