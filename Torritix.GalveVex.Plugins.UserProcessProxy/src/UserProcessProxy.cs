@@ -162,6 +162,8 @@ namespace Torritix.TechHub.Plugins.UserProcessProxy
             
             _log.Info($"user process is created. Process id = {pInfo.ProcessId}");
 
+            PInvoke.Kernel32.CloseHandle(pInfo.Thread);
+            PInvoke.Kernel32.CloseHandle(pInfo.Process);
             return true;
         }
 
