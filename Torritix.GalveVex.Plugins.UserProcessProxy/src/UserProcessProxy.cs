@@ -129,7 +129,9 @@ namespace Torritix.TechHub.Plugins.UserProcessProxy
                 return false;
             }
 
-            var (userToken, securityAttributes) = UserImpersonator.DuplicateToken(UserImpersonator.GetTokenFromSession(_activeSessionId.Value, true));
+            var sessionToken = UserImpersonator.GetTokenFromSession(_activeSessionId.Value, true);
+            var (userToken, securityAttributes) = UserImpersonator.DuplicateToken(sessionToken);
+            PInvoke.Kernel32.CloseHandle(sessionToken);
 
             // The path is quoted so that spaces in the install directory do not split the command
             // line.
@@ -156,6 +158,7 @@ namespace Torritix.TechHub.Plugins.UserProcessProxy
                 // The error code is read immediately, before any other call can overwrite the last
                 // Win32 error.
                 _log.Error($"failed to create user process, err = {Marshal.GetLastWin32Error()}");
+                PInvoke.Kernel32.CloseHandle(userToken);
                 retryInterval = StartProcessRetryInterval;
                 return false;
             }
@@ -164,6 +167,7 @@ namespace Torritix.TechHub.Plugins.UserProcessProxy
 
             PInvoke.Kernel32.CloseHandle(pInfo.Thread);
             PInvoke.Kernel32.CloseHandle(pInfo.Process);
+            PInvoke.Kernel32.CloseHandle(userToken);
             return true;
         }
 
