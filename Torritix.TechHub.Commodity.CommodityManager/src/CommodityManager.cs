@@ -35,7 +35,7 @@ namespace Torritix.TechHub.Commodity
 
         private CancellationTokenSource _tokenSource = new CancellationTokenSource();
 
-        private readonly Dictionary<CommodityInterfaceId, SupportingPlugins> _commodities = new();
+        private readonly ConcurrentDictionary<CommodityInterfaceId, SupportingPlugins> _commodities = new();
         private readonly NullBasicCommoditySupport _nullBasicCommoditySupport = new NullBasicCommoditySupport();
         private readonly ConcurrentDictionary<CommodityEventSubscriptionId, ICommoditySupport> _subscriptionToPlugin = new();
 
@@ -120,8 +120,8 @@ namespace Torritix.TechHub.Commodity
 
         async ValueTask<IEnumerable<CommodityInterfaceId>> ICommodityManager.GetCommodityInterfacesAsync(ClientAppId clientApp, CancellationToken cancellationToken)
         {
-            // This returns the live key collection of a plain Dictionary that the background
-            // registration may still be modifying.
+            // This returns a copy of the interfaces registered so far; the background registration
+            // may still add more.
             var interfaceIds = _commodities.Keys;
             return await ValueTask.FromResult(interfaceIds);
         }
@@ -335,12 +335,13 @@ namespace Torritix.TechHub.Commodity
                     {
                         // An interface first seen here gets the null basic support as its basic
                         // plugin, so the reporting plugin is only ever stored as an extension
-                        // plugin. Later plugins for the same interface are appended, and that
-                        // append order decides which one GetCommoditySupportAsync picks when two
-                        // claim the same operation.
+                        // plugin. Later plugins for the same interface are appended to a new copy
+                        // of the list, so a request already going through the old one is not
+                        // disturbed, and that append order decides which one
+                        // GetCommoditySupportAsync picks when two claim the same operation.
                         _commodities[interfaceId] = new SupportingPlugins(_nullBasicCommoditySupport, new(1) { plugin });
                     }
-                    else supportingPlugins.ExtensionPlugins.Add(plugin);
+                    else _commodities[interfaceId] = supportingPlugins with { ExtensionPlugins = [.. supportingPlugins.ExtensionPlugins, plugin] };
                 }
             }
         }

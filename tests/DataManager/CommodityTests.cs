@@ -1,5 +1,7 @@
+using System.Reflection;
 using Torritix.Client.Framework.Common;
 using Torritix.Client.Framework.Common.Annotations;
+using Torritix.TechHub.Commodity;
 using Torritix.TechHub.Common.PluginInterfaces.Commodity;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Exceptions;
@@ -41,6 +43,47 @@ public class CommodityTests
         // An interface that no plugin reports is refused.
         var other = new CommodityInterfaceId(Guid.NewGuid().ToString("B"));
         await Assert.ThrowsAsync<DtpException>(() => manager.GetItemsAsync(ClientApp, other, Ct));
+    }
+
+    [Fact]
+    public async Task ARequestMadeWhileTheRegistrationStillAddsPluginsIsNotDisturbedByIt()
+    {
+        using var process = new ProcessAgent();
+        ICommodityManager manager = new CommodityManager(process.Agent);
+        var listed = new TaskCompletionSource();
+        var answered = new TaskCompletionSource();
+        var other = new CommodityInterfaceId(Guid.NewGuid().ToString("B"));
+        var registration = (Task)typeof(CommodityManager).GetMethod("RegisterOperationsHandledByExtensionPluginsAsync", BindingFlags.NonPublic | BindingFlags.Instance)!
+            .Invoke(manager, [new ICommoditySupport[] { new GatedFanSupport([FanSupportPlugin.Fan], Task.CompletedTask, answered.Task), new GatedFanSupport([FanSupportPlugin.Fan, other], listed.Task, Task.CompletedTask) }, Ct])!;
+
+        // The first plugin is registered; the client goes through the interfaces and that plugin while the second is added.
+        var interfaces = (await manager.GetCommodityInterfacesAsync(ClientApp, Ct)).GetEnumerator();
+        Assert.True(interfaces.MoveNext());
+        var speed = manager.GetPropertyAsync(ClientApp, FanSupportPlugin.Fan, FanSupportPlugin.Item, "Speed", Ct);
+        listed.SetResult();
+        await registration;
+        answered.SetResult();
+
+        Assert.False(interfaces.MoveNext());
+        Assert.Equal(2400, await speed);
+    }
+
+    /// <summary>
+    /// The fan support, not itself a plugin of the tests, that lists its interfaces and claims an operation only once the given tasks complete.
+    /// </summary>
+    private sealed class GatedFanSupport(CommodityInterfaceId[] interfaces, Task listed, Task answered) : FanSupportPlugin, ICommoditySupport
+    {
+        public new async ValueTask<IEnumerable<CommodityInterfaceId>> GetCommodityInterfacesAsync(CancellationToken ct)
+        {
+            await listed;
+            return interfaces;
+        }
+
+        public new async ValueTask<bool> IsOperationSupportedAsync(CommodityInterfaceId interfaceId, ItemId item, string member, CommodityOperation operation, CancellationToken ct)
+        {
+            await answered;
+            return true;
+        }
     }
 }
 
