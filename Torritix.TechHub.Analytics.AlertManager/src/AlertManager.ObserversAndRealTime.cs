@@ -129,17 +129,21 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
     {
         var removals = await GetObserversToRemoveAsync(clientAppId, datatypeId, itemId, ct);
 
-        // These maps are mutated after GetObserversToRemoveAsync has released the lock.
-        foreach (var observers in removals)
+        // These maps are mutated under the _observersAccess lock, taken again after
+        // GetObserversToRemoveAsync has released it.
+        using (await _observersAccess.DisposableWaitAsync(ct).ConfigureAwait(false))
         {
-            // Unregister this observer
-            if (!observers.Remove(clientAppId))
+            foreach (var observers in removals)
             {
-                _log.Warning($"Client {clientAppId} is not currently subscribed for {new SubscriptionKey(datatypeId, itemId)}");
-            }
-            else
-            {
-                _log.Info($"Client {clientAppId} unsubscribed from {new SubscriptionKey(datatypeId, itemId)}");
+                // Unregister this observer
+                if (!observers.Remove(clientAppId))
+                {
+                    _log.Warning($"Client {clientAppId} is not currently subscribed for {new SubscriptionKey(datatypeId, itemId)}");
+                }
+                else
+                {
+                    _log.Info($"Client {clientAppId} unsubscribed from {new SubscriptionKey(datatypeId, itemId)}");
+                }
             }
         }
 
@@ -151,7 +155,7 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
 
     /// <summary>
     /// The All branch returns a deferred LINQ query over _observers, so it is actually evaluated by
-    /// the caller's foreach, after the lock has been released.
+    /// the caller's foreach, after this method has released the lock.
     /// </summary>
     private async Task<IEnumerable<Dictionary<ClientAppId, ObserverAndParameters>>> GetObserversToRemoveAsync(ClientAppId clientAppId, DatatypeId datatypeId, ItemId itemId, CancellationToken ct)
     {

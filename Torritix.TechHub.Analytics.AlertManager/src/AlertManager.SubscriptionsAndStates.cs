@@ -202,15 +202,20 @@ public partial class AlertManager
 
         await _notificationSupport.WaitForStartAsync(ct).ConfigureAwait(false);
 
-        foreach (var (_, observers) in await GetObserversToRemoveAsync(clientAppId, ct))
+        var removals = await GetObserversToRemoveAsync(clientAppId, ct);
+
+        using (await _observersAccess.DisposableWaitAsync(ct).ConfigureAwait(false))
         {
-            // A false return means the observer list and the subscription record disagree. It is
-            // logged, and the remaining observers are still processed.
-            if (!observers.Remove(clientAppId))
+            foreach (var (_, observers) in removals)
             {
-                _log.Error(
-                        "INVALID CONFIGURATION: Client is not subscribed to the datatypeId even though " +
-                        "an observer was found");
+                // A false return means the observer list and the subscription record disagree. It is
+                // logged, and the remaining observers are still processed.
+                if (!observers.Remove(clientAppId))
+                {
+                    _log.Error(
+                            "INVALID CONFIGURATION: Client is not subscribed to the datatypeId even though " +
+                            "an observer was found");
+                }
             }
         }
     }

@@ -124,6 +124,60 @@ public class CustomAlertRequestTests
         manager.OnStopPlugin();
     }
 
+    [Fact]
+    public async Task AClientUnsubscribingFromAllItemsWhileAnotherSubscribesToAnItemCompletes()
+    {
+        using var process = new ProcessAgent();
+        var manager = new AlertManagerPlugin(process.Agent);
+        var metadata = new SystemModelChangeAlert().Metadata;
+        var store = DispatchProxy.Create<AnalyticsDataManager, SubscriptionStore>();
+        var log = DispatchProxy.Create<IDtpLog, PausingLog>();
+        var pausing = (PausingLog)(object)log;
+        var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+        ((List<IAlertDatatypeMetadata>)typeof(BaseMetadataAggregator<IAlerter, IAlertDatatypeMetadata>).GetField("_availableDatatypeMetadata", flags)!.GetValue(manager)!).Add(metadata);
+        typeof(BaseAnalyticsManager<IAlerter, IAlertDatatypeMetadata>).GetField("_analyticsDm", flags)!.SetValue(manager, store);
+        ((Dictionary<DatatypeId, DatatypeState>)typeof(AlertManagerPlugin).GetField("_datatypeStates", flags)!.GetValue(manager)!)[metadata.DatatypeId] = DatatypeState.Enabled;
+        var subscribe = typeof(AlertManagerPlugin).GetMethod("SubscribeForAlertsInternalAsync", flags)!;
+        var unsubscribe = typeof(AlertManagerPlugin).GetMethod("UnsubscribeFromAlertsInternalAsync", flags)!;
+        var first = ClientAppId.New();
+        Task Subscribe(ClientAppId client, ItemId itemId) => (Task)subscribe.Invoke(manager, [client, metadata.DatatypeId, itemId, new SystemModelChangeAlertParameters(), new Observer(), TimeSpan.FromMinutes(1), CancellationToken.None])!;
+        await Subscribe(first, ItemId.All);
+        typeof(BaseMetadataAggregator<IAlerter, IAlertDatatypeMetadata>).GetField("_log", flags)!.SetValue(manager, log);
+        pausing.Pause = $"Client {first} unsubscribed";
+
+        // The unsubscribe stops while it goes through the datatype's keys; a subscribe to a new item comes meanwhile.
+        var removal = Task.Run(() => (Task)unsubscribe.Invoke(manager, [first, metadata.DatatypeId, ItemId.All, null, CancellationToken.None])!);
+        Assert.True(pausing.Entered.Wait(TimeSpan.FromSeconds(10)));
+        var other = Task.Run(() => Subscribe(ClientAppId.New(), new ItemId("Item_1")));
+        await Task.WhenAny(other, Task.Delay(500));
+        pausing.Go.Set();
+        await Task.WhenAll(removal, other).WaitAsync(TimeSpan.FromSeconds(10));
+        manager.OnStopPlugin();
+    }
+
+    /// <summary>
+    /// A log that, when it is first given a message starting with the given text, writes nothing until the test lets it go.
+    /// </summary>
+    public class PausingLog : DispatchProxy
+    {
+        public string Pause { get; set; }
+
+        public ManualResetEventSlim Entered { get; } = new();
+
+        public ManualResetEventSlim Go { get; } = new();
+
+        protected override object Invoke(MethodInfo targetMethod, object[] args)
+        {
+            if (args.FirstOrDefault() is string msg && Pause != null && msg.StartsWith(Pause) && !Entered.IsSet)
+            {
+                Entered.Set();
+                Go.Wait();
+            }
+
+            return targetMethod.ReturnType == typeof(IDtpLog) ? this : null;
+        }
+    }
+
     /// <summary>
     /// Alert metadata whose parameters type, when first asked for, is given only once the test lets it go.
     /// </summary>
@@ -150,7 +204,7 @@ public class CustomAlertRequestTests
     }
 
     /// <summary>
-    /// The analytics data manager's alert subscription table, counting the subscriptions saved.
+    /// The analytics data manager's alert subscription table, counting the subscriptions saved; removals are taken and not counted.
     /// </summary>
     public class SubscriptionStore : DispatchProxy
     {
@@ -160,6 +214,11 @@ public class CustomAlertRequestTests
 
         protected override object Invoke(MethodInfo targetMethod, object[] args)
         {
+            if (targetMethod.Name == "RemoveAlertSubscriptionRequestAsync")
+            {
+                return Task.CompletedTask;
+            }
+
             if (targetMethod.Name != "SaveAlertSubscriptionRequestAsync")
             {
                 throw new NotSupportedException(targetMethod.Name);
