@@ -44,14 +44,14 @@ namespace Torritix.TechHub.Analytics.AlertManager
                          // UtcNow is read again for each request, so the cut-off moves slightly
                          // during the scan.
                          if (r.Expires > DateTimeOffset.UtcNow)
-                             return false;
+                             return true;
 
                          _log.Trace(r.DatatypeId,
                              $"Already expired request - the historical request with id {r.RequestId} will be removed from the database and not resubmitted");
                          // This list is filled as a side effect of the filter, so it is only
                          // complete once the first loop has run through every request.
                          requestsToRemove.Add(r);
-                         return true;
+                         return false;
                      }))
             {
                 CustomAlertRequest.Create(r);
