@@ -65,8 +65,10 @@ public partial class AlertManager
                     .EnumerateDatatypesStateAsync(
                         AvailableDatatypeMetadata,
                         "Alert",
-                        (_, state, _) =>
+                        (metadata, state, _) =>
                         {
+                            datatypeToStateCollection[metadata.DatatypeId] = new(state, _defaultAppId, (IAlertDatatypeMetadata)metadata);
+
                             //
                             // Determine which processing mode.  (In the early code this is fixed.)
                             //
@@ -83,8 +85,7 @@ public partial class AlertManager
                         _tokenSource.Token)
                     .ConfigureAwait(false);
 
-            // As written, the enumeration callback never adds entries, so the returned map is
-            // always empty.
+            // The enumeration callback records each alert datatype's state under the default app id.
             return datatypeToStateCollection;
         }
         catch(Exception e)
