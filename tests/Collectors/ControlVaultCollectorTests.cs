@@ -1,8 +1,11 @@
+using System.Reflection;
+using System.Runtime.InteropServices;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Configuration;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Plugins;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
+using Torritix.TechHub.Plugins.CommonPlatformServices.Utilities;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.Tests.Framework;
 using Torritix.Tests.TechHubCommon;
@@ -84,5 +87,48 @@ public class ControlVaultCollectorTests
         Assert.Equal(at, data[2].Timestamp.ToDateTimeOffset());
 
         Assert.Equal(Torritix.TechHub.Datatypes.ControlVaultVendorName.Broadcom, retriever.GetControlVaultStaticData().ControlVaultVendor);
+    }
+
+    private sealed class BroadcomApi(byte[] log) : IControlVaultTelemetryBroadcomApi
+    {
+        public bool Initialize() => true;
+
+        public void Uninitialize() { }
+
+        public bool GetControlVaultFirmwareVersion(int bufferSize, IntPtr buffer) => false;
+
+        public bool ReadTelemetryData(IntPtr buffer, ref uint dataSize, ref byte bufferOverflow)
+        {
+            Marshal.Copy(log, 0, buffer, log.Length);
+            dataSize = (uint)log.Length;
+            return true;
+        }
+
+        public bool StartTelemetryLogs() => true;
+
+        public bool StopTelemetryLogs() => true;
+    }
+
+    [Fact]
+    public void TheBroadcomReadSkipsARecordDatedMonthZeroAndKeepsTheRecordsBeforeIt()
+    {
+        using var process = new ProcessAgent();
+        // Two 16-byte authentication results (type 4), 2024-06-15 10:30 and then the same date with month 0.
+        var log = new byte[32];
+        foreach (var (offset, month) in new[] { (0, 6u), (16, 0u) })
+        {
+            log[offset] = 4;
+            BitConverter.GetBytes(15u | month << 5 | 24u << 9 | 10u << 15 | 30u << 20).CopyTo(log, offset + 1);
+        }
+
+        var type = typeof(Torritix.TechHub.Plugins.CommonPlatformServices.CommonPlatformServices).Assembly.GetType("Torritix.TechHub.Plugins.CommonPlatformServices.Utilities.ControlVaultTelemetryBroadcom")!;
+        var telemetry = (IControlVaultTelemetry)Activator.CreateInstance(type, Torritix.TechHub.Sdk.Common.Utilities.Logging.DtpLog.Create("CvTest"))!;
+        type.GetField("_cvTelemetry", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(telemetry, new BroadcomApi(log));
+        type.GetField("_isSupported", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(telemetry, true);
+
+        var (records, _) = telemetry.ReadTelemetryData();
+
+        var record = Assert.Single(records);
+        Assert.Equal(new DateTimeOffset(2024, 6, 15, 10, 30, 0, TimeSpan.Zero), record.GetData<Cps.FingerprintAuthenticationResult>().Timestamp);
     }
 }

@@ -370,8 +370,17 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.Utilities
                         }
 
                         // Seconds are dropped. A day, month or hour out of range, such as month 0,
-                        // makes this constructor throw and ends the whole read.
-                        var timestamp = new DateTimeOffset(record.Year, record.Month, record.Day, record.Hour, record.Minute, 0, TimeSpan.Zero);
+                        // makes this constructor throw, and the record is skipped like one of invalid type.
+                        DateTimeOffset timestamp;
+                        try
+                        {
+                            timestamp = new DateTimeOffset(record.Year, record.Month, record.Day, record.Hour, record.Minute, 0, TimeSpan.Zero);
+                        }
+                        catch (ArgumentOutOfRangeException)
+                        {
+                            _log.Error($"Record# {recIndex}: ***** INVALID LOG ***** ! date value = {record.DateAndTime}\n");
+                            continue;
+                        }
 
                         switch (tpmRecordType)
                         {
