@@ -173,9 +173,9 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Token
                 {AgentIdClaim, AgentId}
             };
 
-            // Enhanced tokens add these claims, put kid in the header and hash with SHA384. The
-            // version is the file version of the assembly defining IEnhancedDeviceManagerCustom,
-            // or empty when the file has none.
+            // Enhanced tokens add these claims and put kid in the header. The version is the file
+            // version of the assembly defining IEnhancedDeviceManagerCustom, or empty when the file
+            // has none.
             if (useEnhanced)
             {
                 payload.Add(IssuerClaim, Issuer);
@@ -276,11 +276,11 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Token
 
             _token = $"{Base64UrlEncoder.Encode(Encoding.UTF8.GetBytes(header))}.{Base64UrlEncoder.Encode(Encoding.UTF8.GetBytes(payloadBuilder.ToString()))}";
 
-            // The hash follows useEnhanced (SHA384 or SHA256), not the algorithm name. The padding
-            // follows the RS or PS prefix.
+            // The hash follows the algorithm name (SHA384 for PS384, else SHA256), as the header's
+            // alg states. The padding follows the RS or PS prefix.
             var signature = signer
                 .SignData(Encoding.UTF8.GetBytes(_token),
-                    useEnhanced ? HashAlgorithmName.SHA384 : HashAlgorithmName.SHA256,
+                    SignatureAlgorithm.EndsWith("384", StringComparison.InvariantCulture) ? HashAlgorithmName.SHA384 : HashAlgorithmName.SHA256,
                     SignatureAlgorithm.SignaturePadding());
 
             _token = $"{_token}.{Base64UrlEncoder.Encode(signature)}";
@@ -355,7 +355,7 @@ namespace Torritix.Client.Framework.Plugin.DeviceManager.Common.Token
                 return verifier
                     .VerifyData(Encoding.UTF8.GetBytes(s[0] + "." + s[1]),
                         Base64UrlEncoder.DecodeBytes(s[2]),
-                        useEnhanced ? HashAlgorithmName.SHA384 : HashAlgorithmName.SHA256,
+                        SignatureAlgorithm.EndsWith("384", StringComparison.InvariantCulture) ? HashAlgorithmName.SHA384 : HashAlgorithmName.SHA256,
                         SignatureAlgorithm.SignaturePadding());
             }
             else
