@@ -1007,7 +1007,7 @@ public sealed partial class DataStorePlugin
                         _log.Verbose($"{tableName} schema is correct.");
                         return true;
                     }
-                    catch (Exception e)
+                    catch (Exception e) when (e is not DbException)
                     {
                         _log.Error(e);
                         return false;
