@@ -504,7 +504,7 @@ internal delegate AdlStatus ADL_Adapter_VideoBiosInfo_Get_Func(int adapterIndex,
 /// entries must be read and the memory released by hand.
 /// </summary>
 internal delegate AdlStatus ADL_Display_DisplayInfo_Get_Func(int adapterIndex, ref int numDisplays, out IntPtr displayInfoArray, int forceDetect);
-internal delegate AdlStatus ADL_Display_DisplayMapConfig_Get_Func(int adapterIndex, ref int numDisplayMaps, out IntPtr displayMapArray, ref int numDisplayTargets, out IntPtr displayTargetArray);
+internal delegate AdlStatus ADL_Display_DisplayMapConfig_Get_Func(int adapterIndex, ref int numDisplayMaps, out IntPtr displayMapArray, ref int numDisplayTargets, out IntPtr displayTargetArray, int options);
 internal delegate AdlStatus ADL_Graphics_Versions_Get_Func(out ADLVersionsInfo versionsInfoArray);
 internal delegate AdlStatus ADL_Main_Control_Create_Func(USER_Main_Memory_Alloc_Func callback, int enumConnectedAdapters);
 internal delegate AdlStatus ADL_Main_Control_Destroy_Func();
