@@ -222,8 +222,8 @@ namespace AmdCommonLibrary
                     return null;
                 }
                 
-                // Uses the same 10000 divisor as the ADL classes.
-                return value / 10000m;
+                // ADLX reports the voltage in mV, e.g. 1150 gives 1.15.
+                return value / 1000m;
             }
         }
 
