@@ -1,4 +1,5 @@
 using System.Reflection;
+using System.Runtime.InteropServices;
 using Torritix.TechHub.Plugins.CommonPlatformServices;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Exceptions;
 using Torritix.TechHub.Plugins.CommonPlatformServices.Interfaces;
@@ -129,6 +130,23 @@ public class EcMmioTests
         using var json = System.Text.Json.JsonDocument.Parse(reply.GetTelemetryJson());
         Assert.Equal("EcTypeCPdModeStatus", json.RootElement.GetProperty("ScenarioName").GetString());
     }
+
+    /// <summary>
+    /// The native library invoker's P/Invoke wrapper keeps the error a call leaves when its method asks for
+    /// SetLastError, as a DllImport does: libc's close of no descriptor fails with EBADF (9).
+    /// </summary>
+    [Fact]
+    public void NativeMethodAskingForSetLastErrorKeepsTheErrorTheCallLeft()
+    {
+        Torritix.TechHub.Plugins.CommonPlatformServices.NativeLibraryInvoker.DelegateHelper.CreateDelegate(
+            new DllImportAttribute("libc") { EntryPoint = "close", CallingConvention = CallingConvention.Cdecl, PreserveSig = true, SetLastError = true },
+            out Close close);
+        Marshal.SetLastPInvokeError(0);
+        int result = close(-1);
+        Assert.Equal((-1, 9), (result, Marshal.GetLastPInvokeError()));
+    }
+
+    private delegate int Close(int fd);
 
     private static void Put(byte[] bytes, int offset, int value) => BitConverter.GetBytes((short)value).CopyTo(bytes, offset);
 

@@ -292,14 +292,20 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.NativeLibraryInvoker
             ParameterInfo[] parameters = methodInfo.GetParameters();
             Type[] parameterTypes = parameters.Select(pInfo => pInfo.ParameterType).ToArray();
 
-            // Value holds the library file name; the charset and calling convention passed here
-            // become the P/Invoke metadata the runtime uses when it marshals the call.
-            MethodBuilder wrapperMethodBuilder = tb.DefinePInvokeMethod(
-                dllImportAttribute.EntryPoint, dllImportAttribute.Value,
+            // The DllImportAttribute is copied with every field onto the method; its Value (the
+            // library file name), charset, calling convention and flags such as SetLastError become
+            // the P/Invoke metadata the runtime uses when it marshals the call.
+            MethodBuilder wrapperMethodBuilder = tb.DefineMethod(
+                dllImportAttribute.EntryPoint,
                 MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.Static | MethodAttributes.PinvokeImpl,
-                CallingConventions.Standard, methodInfo.ReturnType, parameterTypes, dllImportAttribute.CallingConvention,
-                dllImportAttribute.CharSet
+                CallingConventions.Standard, methodInfo.ReturnType, parameterTypes
             );
+            // BestFitMapping is copied only when set, so an unset one keeps the runtime's default.
+            FieldInfo[] dllImportFields = typeof(DllImportAttribute).GetFields()
+                .Where(f => f.Name != nameof(DllImportAttribute.BestFitMapping) || dllImportAttribute.BestFitMapping).ToArray();
+            wrapperMethodBuilder.SetCustomAttribute(new CustomAttributeBuilder(
+                typeof(DllImportAttribute).GetConstructor(new Type[] { typeof(string) }), new object[] { dllImportAttribute.Value },
+                dllImportFields, dllImportFields.Select(f => f.GetValue(dllImportAttribute)).ToArray()));
 
             // Without this attribute the runtime would use its default library search, so
             // dllImportSearchPath decides where the library is looked for.
@@ -337,8 +343,9 @@ namespace Torritix.TechHub.Plugins.CommonPlatformServices.NativeLibraryInvoker
                     parameterBuilder.SetCustomAttribute(builder);
                 }
             });
-            // PreserveSig is off by default for DllImport, so it must be set here to keep the
-            // native return value instead of turning HRESULTs into exceptions.
+            // PreserveSig is off by default for DllImport and keeps the native return value instead
+            // of turning HRESULTs into exceptions; the copied attribute already sets it, and this
+            // sets the flag once more.
             if (dllImportAttribute.PreserveSig)
             {
                 wrapperMethodBuilder.SetImplementationFlags(MethodImplAttributes.PreserveSig);
