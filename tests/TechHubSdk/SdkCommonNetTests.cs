@@ -1,4 +1,5 @@
 using System.Data;
+using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
 using Microsoft.Data.Sqlite;
@@ -111,6 +112,21 @@ public class SdkCommonNetTests
 
         Assert.Equal(1L, select.ExecuteScalar());
     }
+
+    [Fact]
+    public void ADelegateToANativeMethodAskingForSetLastErrorKeepsTheErrorTheCallLeft()
+    {
+        // libc's close of no descriptor fails with EBADF (9), as a DllImport with SetLastError reports it.
+        DelegateHelper.CreateDelegate(
+            new DllImportAttribute("libc") { EntryPoint = "close", CallingConvention = CallingConvention.Cdecl, PreserveSig = true, SetLastError = true },
+            out Close close);
+        Marshal.SetLastPInvokeError(0);
+        int result = close(-1);
+
+        Assert.Equal((-1, 9), (result, Marshal.GetLastPInvokeError()));
+    }
+
+    private delegate int Close(int fd);
 
     private sealed class Item(int number, bool throws) : IDisposable
     {

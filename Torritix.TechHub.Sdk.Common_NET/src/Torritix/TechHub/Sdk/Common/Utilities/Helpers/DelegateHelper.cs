@@ -36,16 +36,22 @@ namespace Torritix.TechHub.Sdk.Common.Utilities.Helpers
             ParameterInfo[] delegateParameters = delegateMI.GetParameters();
             Type[] parameterTypes = delegateParameters.Select(pInfo => pInfo.ParameterType).ToArray();
             // Return and parameter types are copied from T's Invoke so that the stub signature
-            // matches the delegate exactly.
-            MethodBuilder methodBuilder = typeBuilder.DefinePInvokeMethod(
+            // matches the delegate exactly; the DllImportAttribute is copied with every field, so
+            // the library, charset, calling convention and flags such as SetLastError all apply.
+            MethodBuilder methodBuilder = typeBuilder.DefineMethod(
                 dllImportAttribute.EntryPoint,
-                dllImportAttribute.Value,
                 MethodAttributes.PrivateScope | MethodAttributes.Public | MethodAttributes.Static | MethodAttributes.PinvokeImpl,
                 CallingConventions.Standard,
                 delegateMI.ReturnType,
-                parameterTypes,
-                dllImportAttribute.CallingConvention,
-                dllImportAttribute.CharSet);
+                parameterTypes);
+            // BestFitMapping is copied only when set, so an unset one keeps the runtime's default.
+            FieldInfo[] dllImportFields = typeof(DllImportAttribute).GetFields()
+                .Where(f => f.Name != nameof(DllImportAttribute.BestFitMapping) || dllImportAttribute.BestFitMapping).ToArray();
+            methodBuilder.SetCustomAttribute(new CustomAttributeBuilder(
+                typeof(DllImportAttribute).GetConstructor(new Type[] { typeof(string) }),
+                new object[] { dllImportAttribute.Value },
+                dllImportFields,
+                dllImportFields.Select(f => f.GetValue(dllImportAttribute)).ToArray()));
             // Restricts where the library may be loaded from (System32 unless the caller chooses
             // otherwise).
             methodBuilder.SetCustomAttribute(new CustomAttributeBuilder(
