@@ -76,4 +76,14 @@ public class BiosIqCollectorPluginTests
         Assert.True(((BiosIqGenericEvent)Assert.Single(events).Data).IsLogTimeGenerated);
         Assert.Equal(1, source.Deletes);
     }
+
+    [Fact]
+    public void TheBatteryStatusRecordReadsItsTwoDetectionCountsFromBytesOneToTwoAndThreeToFour()
+    {
+        var cps = CableCollectorTests.Fake<ICommonPlatformServices>.Create(m => m.Name == nameof(ICommonPlatformServices.GetMmioBiosIqEvents) ? new byte[] { 0x03, 0x02, 0x00, 0x05, 0x00 } : null);
+
+        var status = (BiosIqMmioEcNonTorritixBattStatus)Assert.Single(new BiosIqRetriever(Log.Silent, cps).GetEcMmioBiosIq(typeof(BiosIqMmioEcNonTorritixBattStatus))!).Data;
+
+        Assert.Equal<(bool?, bool?, int?, int?)>((true, true, 2, 5), (status.PrimaryBatterySupported, status.SecondaryBatterySupported, status.PrimaryBatteryDetectionCount, status.SecondaryBatteryDetectionCount));
+    }
 }

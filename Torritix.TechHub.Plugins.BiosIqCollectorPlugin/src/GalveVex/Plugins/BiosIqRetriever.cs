@@ -84,7 +84,7 @@ namespace Torritix.TechHub.Plugins
             { (typeof(BiosIqMmioEcNonTorritixBattStatus), 1), (0, 1) },
             { (typeof(BiosIqMmioEcNonTorritixBattStatus), 2), (1, 1) },
             { (typeof(BiosIqMmioEcNonTorritixBattStatus), 3), (8, 16) },
-            { (typeof(BiosIqMmioEcNonTorritixBattStatus), 4), (16, 16) },
+            { (typeof(BiosIqMmioEcNonTorritixBattStatus), 4), (24, 16) },
             { (typeof(BiosIqMmioEcBootflags), 1),       (0, 1) },
             { (typeof(BiosIqMmioEcBootflags), 2),       (1, 1) },
             { (typeof(BiosIqMmioEcBootflags), 3),       (2, 1) },
