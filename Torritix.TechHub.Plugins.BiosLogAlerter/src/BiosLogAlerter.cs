@@ -57,10 +57,10 @@ public class BiosLogAlerter : BaseAlerterPlugin
             }, x.ItemId, DateTimeOffset.UtcNow))
             .ToList();
         
-        // The check time is saved after the list is built and even when it is empty, so the next
-        // run reports only entries stamped after this call. An entry stamped between its
-        // collection and this moment is never reported.
-        _dateTimePersistentStore.SetTimeInfo(_regKeyName, DateTime.UtcNow);
+        // The check time is saved after the list is built and even when it is empty. It is the
+        // newest sample's collection time, so an entry stamped after that collection is reported
+        // by the next run, which holds the sample that collects it.
+        _dateTimePersistentStore.SetTimeInfo(_regKeyName, dependencies.BiosLedBiosLog.Max(x => x.Timestamp).UtcDateTime);
         
         return list;
     }

@@ -69,4 +69,36 @@ public class BiosLogAlerterTests
             AgentInstance.Current = previous;
         }
     }
+
+    [Fact]
+    public void AnLedEntryLoggedAfterItsSampleWasCollectedButBeforeTheAlertRunIsAlertedByTheNextRun()
+    {
+        using var process = new ProcessAgent();
+        var previous = AgentInstance.Current;
+        var (agent, _) = AgentRunner.Run(["Torritix.TechHub.Plugins.BiosLogAlerter.dll"], current: true);
+        try
+        {
+            var alerter = (IAlerter)agent.PluginManager.FindPluginByType<BiosLogAlerter>();
+            var client = ClientAppId.New();
+            SampleData Led(string name, DateTimeOffset logged, DateTimeOffset collected) =>
+                new(new CollectionDatatypeItem<BiosLedBiosLog>(new BiosLedBiosLog
+                {
+                    Attributes = new BiosLogAttributes { Name = name, Timestamp = Timestamp.FromDateTimeOffset(logged) },
+                }, new ItemId(name), collected), RetrievalOptions.Updated);
+            List<string> Run(SampleData sample) =>
+                alerter.RunAlert(new BiosLedBiosLogAlert().Metadata.DatatypeId, ItemId.All, new() { [client] = new BiosLedBiosLogAlertParameters() },
+                        new() { [typeof(BiosLedBiosLog)] = [sample] }, CancellationToken.None)[client]
+                    .Select(a => BiosLedBiosLogAlert.Parser.ParseFrom(a.Item2.SerializedBlob).BiosLedBiosLogPeriodicData.Attributes.Name).ToList();
+
+            var now = DateTimeOffset.UtcNow;
+            Assert.Equal(["First"], Run(Led("First", now.AddMinutes(-20), now.AddMinutes(-10))));
+            // Logged after the first sample was collected and before its alert run, so only the next sample holds it.
+            Assert.Equal(["Second"], Run(Led("Second", now.AddMinutes(-5), now)));
+        }
+        finally
+        {
+            agent.StopThread();
+            AgentInstance.Current = previous;
+        }
+    }
 }
