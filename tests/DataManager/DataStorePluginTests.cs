@@ -1,3 +1,7 @@
+using System.Data.SQLite;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Torritix.TechHub.DataManager;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces;
 using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
 using Torritix.Tests.TechHubCommon;
@@ -44,5 +48,26 @@ public class DataStorePluginTests
         var store = subAgent.Plugin<IDataStorePlugin>();
         using var wait = new CancellationTokenSource(TimeSpan.FromMilliseconds(300));
         await Assert.ThrowsAnyAsync<OperationCanceledException>(() => store.BeginTransactionAsync(wait.Token));
+    }
+
+    [Fact]
+    public async Task ATableWithAUniqueAndANotNullUniqueColumnMatchesTheSchemaItWasMadeWith()
+    {
+        // The store never starts here, so its schema check runs on an unstarted store over a table made as the store makes it.
+        var file = Path.Combine(Directory.CreateTempSubdirectory("data-store-").FullName, "store.db");
+        var connectionString = new SQLiteConnectionStringBuilder { DataSource = file }.ConnectionString;
+        using (var connection = new SQLiteConnection(connectionString).OpenAndReturn())
+        using (var command = new SQLiteCommand("CREATE TABLE \"Table\" (\"Id\" INTEGER Primary Key Not Null,\"Name\" TEXT Unique,\"Code\" TEXT Not Null Unique) STRICT", connection))
+        {
+            command.ExecuteNonQuery();
+        }
+
+        var type = typeof(DataStorePlugin).GetNestedType("DataStoreFactory", BindingFlags.NonPublic)!.GetNestedType("SQLiteDataStore", BindingFlags.NonPublic)!;
+        var store = RuntimeHelpers.GetUninitializedObject(type);
+        type.GetField("_connectionString", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(store, connectionString);
+        type.GetField("_log", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(store, PlatformServices.Log.Silent);
+        ColumnInfo[] schema = [new("Id", typeof(long), ColumnConstraint.PrimaryKeyNotNull), new("Name", typeof(string), ColumnConstraint.Unique), new("Code", typeof(string), ColumnConstraint.NotNullUnique)];
+        var identical = (Task<bool>)type.GetMethod("IsSchemaIdenticalAsync", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(store, ["Table", schema, CancellationToken.None])!;
+        Assert.True(await identical);
     }
 }

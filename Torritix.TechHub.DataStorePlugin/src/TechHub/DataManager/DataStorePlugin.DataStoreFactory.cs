@@ -989,7 +989,7 @@ public sealed partial class DataStorePlugin
                         }
 
                         // now we know the columns in db match the type and constraint, let's check unique indexes (2 operations -- 3rd if found)
-                        IEnumerable<string> uniqueColumns = tableSchema.Where(c => c.Constraint == ColumnConstraint.Unique).Select(c => c.Name);
+                        IEnumerable<string> uniqueColumns = tableSchema.Where(c => c.Constraint is ColumnConstraint.Unique or ColumnConstraint.NotNullUnique).Select(c => c.Name);
                         if (uniqueColumns.Any())
                         {
                             // check really unique columns in DB match this list
