@@ -96,12 +96,12 @@ public sealed partial class CollectionManager : BaseMetadataAggregator<ICollecto
 
     // Unsupported means no collector can answer, so the method returns null without collecting.
     if (found != DatatypeState.Unsupported) {
-      await TryActivateOnDemandDatatypeAsync(found, request);
-
-      // Deactivation sits in finally so a failed or cancelled collection still releases its
-      // reference; otherwise the count would stay above 0 and the collector would never be
-      // deactivated.
+      // Activation sits in the try and deactivation in finally so a failed activation or a failed
+      // or cancelled collection still releases its reference; otherwise the count would stay
+      // above 0 and the collector would never be activated or deactivated again.
       try {
+        await TryActivateOnDemandDatatypeAsync(found, request);
+
         // Data is not stored by the collection itself; it is read back below through
         // InternalGetCacheAsync, which also takes the client app ID.
         await TimeBoundedDataCollectionHelperAsync(request.Collector, datatypeId, itemId, DatabaseBehavior.DoNotStore, null, ct);
