@@ -634,11 +634,15 @@ public sealed partial class InstrumentationDataManager : BaseDataManager, IDataM
         }
 
         // Both bounds are exclusive. A result stamped exactly at from or at to is not returned.
-        // The filter text uses the names "from" and "to".
-        var timeStampFilter = $"{nameof(from)} < Timestamp AND Timestamp < {nameof(to)} ";
+        // The bounds are bound as Timestamp parameters, and all the conditions are joined with AND.
+        (IDbDataParameter, string)[] timeStampFilter =
+        [
+            (await CreateParameterAsync("Timestamp", from, ct), ">"),
+            (await CreateParameterAsync("Timestamp", to, ct), "<"),
+        ];
         var record = await _instrumentationResults!.ReadRecordAsync(
-            conditionParameters.Select(p => (p, DataTableManager.EqualityOperator)),
-            timeStampFilter,
+            conditionParameters.Select(p => (p, DataTableManager.EqualityOperator)).Concat(timeStampFilter),
+            "AND",
             ct);
 
         var table = record.Tables[0];
