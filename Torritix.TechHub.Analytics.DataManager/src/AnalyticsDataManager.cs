@@ -380,11 +380,11 @@ namespace Torritix.TechHub.Analytics.DataManager
             do
             {
                 var dayStart = new DateTimeOffset(day, TimeSpan.Zero);
-                // Each day is queried from midnight UTC to 23:00 of that day, so rows stamped
-                // after 23:00 fall outside every daily window. For example, from 2:00 on day one
-                // to 5:00 on day three gives three calls: day one 00:00–23:00, day two 00:00–23:00
-                // and day three 00:00–23:00.
-                var collectionResult = await RetrieveSavedAnalysisDataForClientAsync(null, datatypeId, null, dayStart, dayStart.AddHours(23),
+                // Each day is queried from midnight UTC to the last instant before the next
+                // midnight, so a row stamped at midnight falls in one day only. For example, from
+                // 2:00 on day one to 5:00 on day three gives three calls: day one, day two and day
+                // three, each 00:00–23:59:59.9999999.
+                var collectionResult = await RetrieveSavedAnalysisDataForClientAsync(null, datatypeId, null, dayStart, dayStart.AddDays(1).AddTicks(-1),
                     cancellationToken).ToListAsync();
 
                 // The first day with no rows ends the whole enumeration, so later days in the
