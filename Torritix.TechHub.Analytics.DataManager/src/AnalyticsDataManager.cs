@@ -387,11 +387,11 @@ namespace Torritix.TechHub.Analytics.DataManager
                 var collectionResult = await RetrieveSavedAnalysisDataForClientAsync(null, datatypeId, null, dayStart, dayStart.AddDays(1).AddTicks(-1),
                     cancellationToken).ToListAsync();
 
-                // The first day with no rows ends the whole enumeration, so later days in the
-                // range are never read even if they hold data.
+                // A day with no rows is skipped; the later days in the range are still read.
                 if (collectionResult.Count == 0)
                 {
-                    yield break;
+                    day = day.AddDays(1);
+                    continue;
                 }
 
                 foreach (var item in collectionResult)
