@@ -620,15 +620,15 @@ namespace Torritix.TechHub.Analytics.DataManager
                         {
                             var find = index;
                             // Each further match of this item in the day's rows removes the wanted
-                            // items it matches. Once nothing is left to match, the enumeration
-                            // ends before any more row IDs are returned.
+                            // items it matches. Once nothing is left to match, this item's row ID
+                            // is the last one returned.
                             while ((find = collection.FindNext(find, item)) >= 0)
                             {
                                 itemCollection = itemCollection.Where(x => item.SharedItemContract.MatchTo(x)==false);
 
                                 // The order of the returned datatypes does not matter and we created a new list, so we're OK.
                                 if (itemCollection.Count() == 0)
-                                    yield break;
+                                    break;
 
                                 find++;
                                 // Reassigning collection while it is being enumerated does not
@@ -656,6 +656,9 @@ namespace Torritix.TechHub.Analytics.DataManager
                             long recordId = CommonResults.ExtractRowId(records.FirstOrDefault());
                             yield return recordId;
                         }
+
+                        if (!getAll && itemCollection.Count() == 0)
+                            yield break;
                     }
                 }
 
