@@ -303,9 +303,8 @@ public sealed partial class AnalyticsDataManager : BaseDataManager, IDataManager
             //Retrieve date from the Analysis Datatype 
             await foreach ((_, IAnalysisDatatypeItem analysisDatatypeItem) in RetrieveSavedDataAsync(rowIds, CreateAnalysisDatatypeItemAsync, table, ct).ConfigureAwait(false))
             {
-                // The first tuple value is the item's update time in UTC ticks, not the data store
-                // row id.
-                yield return (analysisDatatypeItem.Timestamp.UtcDateTime.Ticks, analysisDatatypeItem);
+                // LastSample leaves at most one row id, the one that the item was read from.
+                yield return (rowIds[0], analysisDatatypeItem);
             }
         }
 
