@@ -543,20 +543,17 @@ namespace Torritix.TechHub.Analytics.DataManager
             RetrieveSavedAnalysisDataForClientAsync(ClientAppId clientAppId, DatatypeId datatypeId, ItemId itemId, DateTimeOffset fromTime,
                 DateTimeOffset toTime, [EnumeratorCancellation] CancellationToken cancellationToken)
         {
-            // The app-ID rows are read once, before the loop. Each analysis item overwrites the
-            // same rows, so after enumeration they hold the last item's row ID.
+            // The app-ID rows are read once, before the loop. An analysis item is returned only
+            // when one of the client's rows names its row ID; a null client gets every item.
             var feedData = FilterByAppId(clientAppId, fromTime, toTime);
 
             await foreach (var (rowId, analysisDatatypeItem) in RetrieveSavedAnalysisDataWithIdsAsync(datatypeId, itemId, fromTime, toTime,
                 cancellationToken))
             {
-                foreach (var clientId in feedData)
+                if (clientAppId is null || feedData.Any(clientId => clientId.ResultsRowId == rowId))
                 {
-                    clientId.ResultsTableName = AnalysisResults();
-                    clientId.ResultsRowId = rowId;
+                    yield return analysisDatatypeItem;
                 }
-
-                yield return analysisDatatypeItem;
             }
         }
 

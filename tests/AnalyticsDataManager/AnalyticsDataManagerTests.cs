@@ -80,6 +80,25 @@ public class AnalyticsDataManagerTests
         Assert.All(read, r => Assert.Equal(7, r.Item1));
     }
 
+    [Fact]
+    public async Task ReadsForAClientOnlyTheAnalysisThatItRequested()
+    {
+        using var process = new ProcessAgent();
+        var (manager, store) = StartedManager();
+        var datatypeId = DatatypeMetadataVault.Analysis.DatatypeIdToMetadata.Keys.First();
+        var item = new ItemId("item-1");
+        var (client, other) = (ClientAppId.New(), ClientAppId.New());
+        store.AddResult(1, datatypeId, item, "2024-05-01 10:00:00");
+        store.AddResult(2, datatypeId, item, "2024-05-01 11:00:00");
+        store.AppIdRows.Rows.Add(client.ToString(), 1L);
+        store.AppIdRows.Rows.Add(other.ToString(), 2L);
+
+        var read = await manager.RetrieveSavedAnalysisDataForClientAsync(client, datatypeId, item,
+            new DateTimeOffset(2024, 5, 1, 0, 0, 0, TimeSpan.Zero), new DateTimeOffset(2024, 5, 2, 0, 0, 0, TimeSpan.Zero), CancellationToken.None).ToListAsync();
+
+        Assert.Equal(10, Assert.Single(read).Timestamp.Hour);
+    }
+
     /// <summary>
     /// The manager as the service holds it once started, made without its constructor (which reads the registry off
     /// Windows) over a store that holds the rows of its analysis results and requesting app tables.
