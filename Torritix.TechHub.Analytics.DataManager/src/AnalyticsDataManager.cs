@@ -460,10 +460,10 @@ namespace Torritix.TechHub.Analytics.DataManager
             {
                 _log.Error($"{nameof(SaveAnalysisDatatypeAsync)}: failed to create records for analysis datatype {datatypeId}")
                     .Debug(ex);
+                throw new DtpException(ex);
             }
 
-            // A failed insert leaves rowIds empty, so this branch also covers the exception case,
-            // and no requesting-app rows are written then.
+            // When the store returns fewer row IDs than items, no requesting-app rows are written.
             if (rowIds!.Count() != items.Count)
             {
                 _log.Warning($"{nameof(SaveAnalysisDatatypeAsync)}: only added {rowIds!.Count()}/{items.Count} to the database!");
@@ -491,7 +491,8 @@ namespace Torritix.TechHub.Analytics.DataManager
                 }
             }
 
-            // The added-data handler runs as fire-and-forget even after a partial or failed save.
+            // The added-data handler runs as fire-and-forget even after a partial save or a failed
+            // write of the requesting apps.
             // Its exceptions are not observed here.
             _ = Task.Run(() => OnAnalysisDataAdded(datatypeId, itemAndAppIdCollection, ct), ct);
         }
