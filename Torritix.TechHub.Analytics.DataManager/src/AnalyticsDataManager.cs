@@ -488,11 +488,11 @@ namespace Torritix.TechHub.Analytics.DataManager
                 catch (Exception ex)
                 {
                     _log.Error($"{nameof(SaveAnalysisDatatypeAsync)}: failed to store client App Id and row Id!").Debug(ex);
+                    throw new DtpException(ex);
                 }
             }
 
-            // The added-data handler runs as fire-and-forget even after a partial save or a failed
-            // write of the requesting apps.
+            // The added-data handler runs as fire-and-forget even after a partial save.
             // Its exceptions are not observed here.
             _ = Task.Run(() => OnAnalysisDataAdded(datatypeId, itemAndAppIdCollection, ct), ct);
         }

@@ -111,6 +111,19 @@ public class AnalyticsDataManagerTests
             [new ItemAndAppIds<IAnalysisDatatypeItem>(item, [ClientAppId.New()])], CancellationToken.None));
     }
 
+    [Fact]
+    public async Task ASaveWhoseRequestingAppsTheStoreFailsToWriteThrows()
+    {
+        using var process = new ProcessAgent();
+        var (manager, store) = StartedManager();
+        store.Creates.Enqueue(Task.FromResult<IEnumerable<long>>([1L]));
+        store.Creates.Enqueue(Task.FromException<IEnumerable<long>>(new InvalidOperationException("database is locked")));
+        var item = new AnalysisDatatypeItem { ItemId = new ItemId("item-1"), AnalysisType = AnalysisType.Daily };
+
+        await Assert.ThrowsAsync<DtpException>(() => manager.SaveAnalysisDatatypeAsync(DatatypeMetadataVault.Analysis.DatatypeIdToMetadata.Keys.First(),
+            [new ItemAndAppIds<IAnalysisDatatypeItem>(item, [ClientAppId.New()])], CancellationToken.None));
+    }
+
     /// <summary>
     /// The manager as the service holds it once started, made without its constructor (which reads the registry off
     /// Windows) over a store that holds the rows of its analysis results and requesting app tables.
