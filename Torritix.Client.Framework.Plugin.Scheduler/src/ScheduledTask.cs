@@ -223,6 +223,13 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
         {
             lock (_executionLock)
             {
+                // A Stop or Dispose during a run cancels the token, so the run that ends after it
+                // schedules nothing. Start takes a fresh token and schedules again.
+                if (CancellationTokenSource.IsCancellationRequested)
+                {
+                    return;
+                }
+
                 _nextExecutionTimeUtc = CalculateNextExecutionTimeUtc();
                 if (_nextExecutionTimeUtc.HasValue)
                 {
@@ -347,8 +354,12 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
                     finally
                     {
                         // Marks that a run completed, which makes later Start calls no-ops until
-                        // Stop.
-                        _lastExecutedTimeUtc = DateTime.UtcNow;
+                        // Stop. A run that Stop cancelled is not marked, as Stop may already have
+                        // cleared the mark.
+                        if (!CancellationTokenSource.IsCancellationRequested)
+                        {
+                            _lastExecutedTimeUtc = DateTime.UtcNow;
+                        }
                         
                     }
                 }

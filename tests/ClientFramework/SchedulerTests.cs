@@ -1,5 +1,7 @@
+using Torritix.Client.Framework.Interfaces;
 using Torritix.Client.Framework.Plugin.Scheduler;
 using Torritix.Client.Framework.Plugin.Scheduler.Interfaces;
+using Torritix.Tests.Collectors;
 using Torritix.Tests.Framework;
 
 namespace Torritix.Tests.ClientFramework;
@@ -92,6 +94,46 @@ public class SchedulerTests
         Assert.True(stopping.Wait(TimeSpan.FromSeconds(10)));
         Thread.Sleep(200);
         Assert.Equal(1, Volatile.Read(ref completed));
+    }
+
+    [Fact]
+    public void TaskStoppedDuringARunIsNotScheduledAgain()
+    {
+        var running = new ManualResetEventSlim();
+        var release = new ManualResetEventSlim();
+        var saves = 0;
+        var agent = CableCollectorTests.Fake<IAgent>.Create(method =>
+        {
+            if (method.Name == nameof(IAgent.SecureDataSave))
+            {
+                Interlocked.Increment(ref saves);
+            }
+            return null;
+        });
+        var task = new ScheduleTaskBuilder("test")
+            .RepeatEvery(1, RepeatUnit.Second)
+            .RunNow()
+            .PerformTask(_ =>
+            {
+                running.Set();
+                release.Wait();
+            })
+            .Build(agent);
+        task.Start();
+        Assert.True(running.Wait(TimeSpan.FromSeconds(10)));
+
+        // Stop waits for the running action on its own thread, while the timer thread ends the run.
+        var stopping = Task.Run(task.Stop);
+        Thread.Sleep(200);
+        release.Set();
+        Assert.True(stopping.Wait(TimeSpan.FromSeconds(10)));
+        Thread.Sleep(200);
+
+        // Each scheduling saves the next run time, so a stopped task saves no more.
+        var savesAfterStop = Volatile.Read(ref saves);
+        Thread.Sleep(3000);
+        Assert.Equal(savesAfterStop, Volatile.Read(ref saves));
+        task.Dispose();
     }
 
     [Fact]
