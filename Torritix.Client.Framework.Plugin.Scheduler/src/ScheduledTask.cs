@@ -185,7 +185,8 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
                     ExecuteTask(new SchedulerInvocationDetails { ExecutionType = ExecutionType.Missed, IntendedExecutionTimeUTC = _nextExecutionTimeUtc.Value });
 
                     // Each extra run is one slot after the stored time, stepping by RepeatInterval
-                    // from the local date at LocalTimeOfDay. Slots must fall strictly before now.
+                    // from the local date at LocalTimeOfDay. Slots must fall strictly after the
+                    // stored time and strictly before now.
                     // Example: stored day 1 09:00, LocalTimeOfDay 09:00, interval one day, now day
                     // 3 10:00. The extra slots are day 2 09:00 and day 3 09:00, so three runs in
                     // all.
@@ -208,6 +209,11 @@ namespace Torritix.Client.Framework.Plugin.Scheduler
             var timePeriods = new List<Tuple<DateTime, DateTime>>();
             var dateTimeToEvaluate = TimeZoneInfo.ConvertTimeFromUtc(fromTime, TimeZoneInfo.Local);
             var tomorrowAtSpecificTime = dateTimeToEvaluate.Date.Add(LocalTimeOfDay.Add(RepeatInterval));
+            // With an interval shorter than a day, slots at or before the stored time have run.
+            while (tomorrowAtSpecificTime <= dateTimeToEvaluate)
+            {
+                tomorrowAtSpecificTime = tomorrowAtSpecificTime.Add(RepeatInterval);
+            }
             var localToTime = TimeZoneInfo.ConvertTimeFromUtc(toTime, TimeZoneInfo.Local);
             while (tomorrowAtSpecificTime < localToTime)
             {

@@ -137,6 +137,27 @@ public class SchedulerTests
     }
 
     [Fact]
+    public void CatchUpRunsOnlyTheSlotsAfterTheStoredTime()
+    {
+        // Hourly from midnight, with the start of the last hour but one stored, so the slots missed
+        // are the stored one and the start of this hour.
+        var now = DateTime.Now;
+        var stored = new DateTime(now.Year, now.Month, now.Day, now.Hour, 0, 0, DateTimeKind.Local).AddHours(-1);
+        var agent = CableCollectorTests.Fake<IAgent>.Create(method =>
+            method.Name == nameof(IAgent.SecureDataLoad) ? new DateTimeOffset(stored).ToUnixTimeSeconds().ToString() : null);
+        var runs = new List<DateTime>();
+        using var task = new ScheduleTaskBuilder("test")
+            .At(TimeSpan.Zero)
+            .RepeatEvery(1, RepeatUnit.Hour)
+            .PerformTask(details => runs.Add(details.IntendedExecutionTimeUTC))
+            .Build(agent);
+
+        task.Start();
+
+        Assert.Equal([stored.ToUniversalTime(), stored.AddHours(1).ToUniversalTime()], runs);
+    }
+
+    [Fact]
     public void ActionCanRecalculateRunTimesWhileAnotherThreadWaitsForAllTasks()
     {
         var (agent, _) = AgentRunner.Run(["Torritix.Client.Framework.Plugin.Scheduler.dll"]);
