@@ -45,6 +45,11 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.DataEncryption.DataStor
 			_isLocked = true;
 		}
 		#endregion ILockContext member
+
+		/// <summary>
+		/// The object locked on, so that another context can take its own hold on it.
+		/// </summary>
+		public object DbLock => _DbLock;
 			
 		#region IDisposable members
 		public void Dispose()

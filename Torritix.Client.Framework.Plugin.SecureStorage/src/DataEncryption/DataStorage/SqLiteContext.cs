@@ -146,9 +146,9 @@ namespace Torritix.Client.Framework.Plugin.SecureStorage.DataEncryption.DataStor
 		/// <returns>A new context</returns>
 		public ISqLiteContext GetSafeConnectionSharingContext(string connectionString, Action<SqliteConnection> onOpenAction)
 		{
-			// The new context gets its own connection built from the string and owns it. It shares
-			// this context's lock object.
-			return new SqLiteContext(connectionString, ContextLock, _Log, onOpenAction);
+			// The new context gets its own connection built from the string and owns it. It takes
+			// its own hold on this context's lock object, so each Dispose releases only its own hold.
+			return new SqLiteContext(connectionString, new LockContext((ContextLock as LockContext)?.DbLock), _Log, onOpenAction);
 		}
 		#endregion ISqLiteContext members
 
