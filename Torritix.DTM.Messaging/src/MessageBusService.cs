@@ -336,9 +336,12 @@ public class MessageBusService(ILog logger, IMessageBusDataManager dataManager, 
             })!;
             return true;
         }
-        catch
+        catch (Exception ex) when (ex is FileNotFoundException or JsonException)
         {
-            // fall through to return false below.
+            // The file is gone or its content can't be read, so the message can never be loaded:
+            // fall through to return false below. Any other failure, cancellation included,
+            // passes to the caller and the message stays in the subscription.
+            _logger.Warning(ex, $"{nameof(LoadDataAsync)}: Failed to load message {message.Id}.");
         }
 
         return false;

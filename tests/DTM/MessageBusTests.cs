@@ -2,6 +2,8 @@ using System.Runtime.CompilerServices;
 using Torritix.DTM.Messaging;
 using Torritix.DTM.Messaging.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
+using Torritix.TechHub.Sdk.Common.PluginInterfaces;
+using Torritix.TechHub.Sdk.Common.PluginInterfaces.DataManager;
 using Torritix.Tests.DataManager;
 using Torritix.Tests.TechHubCommon;
 
@@ -70,6 +72,29 @@ public class MessageBusTests
         Assert.Throws<ObjectDisposedException>(() => bus.Token.WaitHandle);
     }
 
+    [Fact]
+    public async Task AStoredMessageThatTheFileStoreCannotHandOverForNowStaysInItsSubscription()
+    {
+        using var process = new ProcessAgent();
+        var dataManager = new MemoryDataManager();
+        var bus = new MessageBus(new MessageBusService(process.Agent.CreateLogger("MessageBus", typeof(MessageBusService)), dataManager, new BusyFileStore()));
+        var subscription = await bus.SubscribeAsync<Reading>(Client, null, null, null);
+        await bus.PublishAsync(new Reading(1));
+        // A message kept from an earlier run: its body waits in the secure file store, under the message's id.
+        var stored = Guid.NewGuid();
+        await dataManager.AddMessageAsync([subscription], new MessageContext(stored, null, DateTimeOffset.Now, stored.ToString()));
+
+        await Assert.ThrowsAsync<IOException>(() => LevelsAsync(bus.ConsumeAsync<Reading>(Client, null, null, null, false)));
+
+        var kept = new List<Guid>();
+        await foreach (var message in dataManager.GetSubscriptionMessagesAsync(subscription))
+        {
+            kept.Add(message.Id);
+        }
+
+        Assert.Contains(stored, kept);
+    }
+
     private static async Task<List<int>> LevelsAsync<T>(IAsyncEnumerable<IReadOnlyList<MessageContext<T>>> batches)
     {
         var levels = new List<int>();
@@ -105,6 +130,25 @@ public class MessageBusTests
         public Task UnsubscribeAsync(IEnumerable<Guid> subscriptionIds, CancellationToken cancellationToken = default) => throw new NotSupportedException();
 
         public Task RequeueMessageAsync(Guid subscriptionId, MessageContext message, CancellationToken cancellationToken = default) => throw new NotSupportedException();
+    }
+
+    /// <summary>
+    /// A secure file store whose files are in use elsewhere, so it can't hand one over for now.
+    /// </summary>
+    private sealed class BusyFileStore : ISecureFileStorePlugin
+    {
+        public event EventHandler<InitializationStateEventArgs> InitializationStateNotification { add { } remove { } }
+
+        public ValueTask<InitializationState> GetCurrentInitializationStateAsync() => ValueTask.FromResult(InitializationState.Initialized);
+
+        public Task<(string fileName, string content)> RetrieveFileAsync(SecureFileId fileId, ClientAppId appId, CancellationToken ct) =>
+            throw new IOException("The process cannot access the file because it is being used by another process.");
+
+        public Task StoreFileAsync(SecureFileId fileId, string path, TimeSpan retention, CancellationToken ct) => throw new NotSupportedException();
+
+        public Task RemoveFileAsync(SecureFileId fileId, CancellationToken ct) => throw new NotSupportedException();
+
+        public Task<bool> FileExistsAsync(SecureFileId fileId, CancellationToken ct) => throw new NotSupportedException();
     }
 
     /// <summary>
