@@ -36,7 +36,6 @@ public class DockRetriever : DebugExProperty, IDockRetriever
   private readonly TimeSpan _reportInterval;
   private readonly TimeSpan _timeout30Seconds;
   private readonly ManualResetEventSlim _collectDockInfoOnStartupCompleted;
-  private readonly AutoResetEvent _collectDockInfoOnInsertionCompleted;
   private readonly AutoResetEvent _collectDockInfoOnResumeCompleted;
 
   private const string DockCollectionBehaviorConfigKey = "SOFTWARE\\TORRITIX\\DTP.Instrumentation.SubAgent";
@@ -78,7 +77,6 @@ public class DockRetriever : DebugExProperty, IDockRetriever
     _reportInterval = TimeSpan.FromHours(1);
     _timeout30Seconds = TimeSpan.FromSeconds(30);
     _collectDockInfoOnStartupCompleted = new(false);
-    _collectDockInfoOnInsertionCompleted = new(false);
     _collectDockInfoOnResumeCompleted = new(false);
   }
 
@@ -196,6 +194,10 @@ public class DockRetriever : DebugExProperty, IDockRetriever
   {
     using var k = DebugEx.DebugEntryAndExit($"{nameof(DockRetriever)}.{nameof(OnDockInsertion)}");
 
+    // Each insertion has its own completion event, so insertions that overlap neither merge their
+    // signals nor release each other's state-event task.
+    var collectDockInfoOnInsertionCompleted = new ManualResetEventSlim(false);
+
     // DockInfoRaised event
     _ = Task.Run(() =>
     {
@@ -228,7 +230,7 @@ public class DockRetriever : DebugExProperty, IDockRetriever
 
       // Set before raising DockInfo, so the state-event task is released as soon as collection
       // finishes rather than after delivery.
-      _collectDockInfoOnInsertionCompleted.Set();
+      collectDockInfoOnInsertionCompleted.Set();
 
       foreach (var dockInfo in dockInfoItems)
       {
@@ -275,12 +277,12 @@ public class DockRetriever : DebugExProperty, IDockRetriever
         _log.Error($"{nameof(DockRetriever)}.{nameof(OnDockInsertion)}.Task.Run(): {nameof(DockStateEvent)}: {nameof(_collectDockInfoOnStartupCompleted)} unexpected error: {ex.Message}");
       }
 
-      // The insertion AutoResetEvent is set by the DockInfo task of the same insertion. The
+      // The insertion's completion event is set by the DockInfo task of the same insertion. The
       // Attached state event is therefore built only after the dock set was recollected. On
       // timeout the state event is dropped.
       try
       {
-        if (!_collectDockInfoOnInsertionCompleted.WaitOne(_timeout30Seconds))
+        if (!collectDockInfoOnInsertionCompleted.Wait(_timeout30Seconds))
         {
           _log.Error($"{nameof(DockRetriever)}.{nameof(OnDockInsertion)}.Task.Run(): {nameof(DockStateEvent)}: failed to collect {nameof(DockInfo)} items after waiting {_timeout30Seconds} seconds on dock insertion");
           return;
@@ -288,7 +290,7 @@ public class DockRetriever : DebugExProperty, IDockRetriever
       }
       catch (Exception ex)
       {
-        _log.Error($"{nameof(DockRetriever)}.{nameof(OnDockInsertion)}.Task.Run(): {nameof(DockStateEvent)}: {nameof(_collectDockInfoOnInsertionCompleted)} unexpected error: {ex.Message}");
+        _log.Error($"{nameof(DockRetriever)}.{nameof(OnDockInsertion)}.Task.Run(): {nameof(DockStateEvent)}: {nameof(collectDockInfoOnInsertionCompleted)} unexpected error: {ex.Message}");
       }
 
       var itemId = DockRetriever.ToDockStateEventItemId(e?.DeviceName);

@@ -2,6 +2,7 @@ using System.Reflection;
 using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Datatypes;
 using Torritix.TechHub.Plugins;
+using Torritix.TechHub.Plugins.SystemNotification.Events;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.Logging;
 using Torritix.Tests.Framework;
@@ -41,6 +42,62 @@ public class DockCollectorTests
         finally
         {
             agent.StopThread();
+        }
+    }
+
+    [Fact]
+    public void TwoDockInterfacesReportedTogetherEachReleaseTheirOwnStateEvent()
+    {
+        using var process = new ProcessAgent();
+        var log = DispatchProxy.Create<IDtpLog, HoldingLog>();
+        var holding = (HoldingLog)(object)log;
+        var retriever = new DockRetriever(null!, log);
+        var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+        var hid = new Guid("4D1E55B2-F16F-11CF-88CB-001111000030");
+        string[] paths = [$@"\\?\HID#VID_413C&PID_B06E&MI_00#1#{{{hid}}}", $@"\\?\HID#VID_413C&PID_B06E&MI_01#2#{{{hid}}}"];
+        typeof(DockRetriever).GetField("_dockInfoRetriever", flags)!.SetValue(retriever, CableCollectorTests.Fake<IDockInfoRetriever>.Create(_ =>
+            paths.Select(p => new IDockRetriever.DockInfoRaisedEventArgs(new ItemId("Dock_WD22TB4"), new DockInfo { DevicePath = p }, DateTimeOffset.UtcNow)).ToList()));
+        ((ManualResetEventSlim)typeof(DockRetriever).GetField("_collectDockInfoOnStartupCompleted", flags)!.GetValue(retriever)!).Set();
+        using var collected = new CountdownEvent(paths.Length);
+        retriever.DockInfoRaised += (_, _) => collected.Signal();
+
+        // Both insertions finish their collection before either state-event task comes to wait for it.
+        foreach (var path in paths)
+        {
+            typeof(DockRetriever).GetMethod("OnDockInsertion", flags)!.Invoke(retriever,
+                [Activator.CreateInstance(typeof(DeviceChangeEvent), flags, null, [DeviceChangeEvent.EventType.Insertion, hid, path, DateTime.UtcNow], null)]);
+        }
+
+        Assert.True(collected.Wait(TimeSpan.FromSeconds(10)));
+        holding.Go.Set();
+
+        // Each state-event task goes on at once (to the registry, which isn't here); none waits out its 30 seconds.
+        Assert.True(holding.StateEventTasksEnded.Wait(TimeSpan.FromSeconds(10)));
+    }
+
+    /// <summary>
+    /// A log that holds each insertion's state-event task as it starts, until the test lets it go, and counts those tasks' ends.
+    /// </summary>
+    public class HoldingLog : DispatchProxy
+    {
+        private const string StateEventTask = "DockRetriever.OnDockInsertion.Task.Run(): DockStateEvent.";
+
+        public ManualResetEventSlim Go { get; } = new();
+
+        public CountdownEvent StateEventTasksEnded { get; } = new(2);
+
+        protected override object Invoke(MethodInfo targetMethod, object[] args)
+        {
+            if (args.FirstOrDefault() is string msg && msg == $"Entering {StateEventTask}")
+            {
+                Go.Wait();
+            }
+            else if (args.FirstOrDefault() is string end && end == $"Exiting {StateEventTask}")
+            {
+                StateEventTasksEnded.Signal();
+            }
+
+            return this;
         }
     }
 
