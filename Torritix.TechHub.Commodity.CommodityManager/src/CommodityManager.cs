@@ -221,8 +221,9 @@ namespace Torritix.TechHub.Commodity
         {
             using var cts = _tokenSource.LinkToken(cancellationToken);
             // GetCommoditySupportAsync either throws for an unknown interface or returns a plugin,
-            // so an unknown interface gives an exception here and never false.
-            return await GetCommoditySupportAsync(interfaceId, item, member, operation, cts.Token) is not null; 
+            // so an unknown interface gives an exception here and never false. The null basic
+            // support that it falls back to supports nothing, so that answer is false.
+            return await GetCommoditySupportAsync(interfaceId, item, member, operation, cts.Token) is not (null or NullBasicCommoditySupport); 
         }
 
         async Task<object?> ICommodityManager.GetPropertyAsync(ClientAppId clientApp, CommodityInterfaceId interfaceId, ItemId item, string property, CancellationToken cancellationToken)

@@ -68,6 +68,18 @@ public class CommodityTests
         Assert.Equal(2400, await speed);
     }
 
+    [Fact]
+    public async Task AnOperationThatNoSupportPluginClaimsOnAKnownInterfaceIsNotSupported()
+    {
+        using var process = new ProcessAgent();
+        ICommodityManager manager = new CommodityManager(process.Agent);
+        await (Task)typeof(CommodityManager).GetMethod("RegisterOperationsHandledByExtensionPluginsAsync", BindingFlags.NonPublic | BindingFlags.Instance)!
+            .Invoke(manager, [new ICommoditySupport[] { new FanSupportPlugin() }, Ct])!;
+
+        Assert.True(await manager.IsOperationSupportedAsync(ClientApp, FanSupportPlugin.Fan, FanSupportPlugin.Item, "Speed", CommodityOperation.GetProperty, Ct));
+        Assert.False(await manager.IsOperationSupportedAsync(ClientApp, FanSupportPlugin.Fan, FanSupportPlugin.Item, "Mode", CommodityOperation.GetProperty, Ct));
+    }
+
     /// <summary>
     /// The fan support, not itself a plugin of the tests, that lists its interfaces and claims an operation only once the given tasks complete.
     /// </summary>
