@@ -99,12 +99,10 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
         IObserver<IAlertDatatypeItem> observer)
     {
         // Check incoming parameters match the expected value for the specified datatype
-        if (parameters?.GetType().FullName != AvailableDatatypeMetadata.FirstOrDefault(m => m.DatatypeId == datatypeId)!.AlertParametersType.FullName)
+        if (parameters != null && parameters.GetType().FullName != AvailableDatatypeMetadata.FirstOrDefault(m => m.DatatypeId == datatypeId)!.AlertParametersType.FullName)
         {
-            // Null parameters also end up here whenever the metadata declares a parameters type,
-            // because a null FullName never equals a non-null one. The metadata lookup uses a
-            // null-forgiving operator, so an unknown datatypeId throws NullReferenceException
-            // rather than this exception.
+            // The metadata lookup uses a null-forgiving operator, so an unknown datatypeId throws
+            // NullReferenceException rather than this exception.
             throw new ArgumentException($"Incorrect Alert parameter type for Datatype {datatypeId}", nameof(parameters));
         }
 

@@ -155,6 +155,26 @@ public class CustomAlertRequestTests
         manager.OnStopPlugin();
     }
 
+    [Fact]
+    public async Task AClientSubscribesForTheDefaultAlertsOfADatatypeWithoutDefaultParameters()
+    {
+        using var process = new ProcessAgent();
+        var manager = new AlertManagerPlugin(process.Agent);
+        var metadata = new CpuHighActivityAlert().Metadata;
+        var store = DispatchProxy.Create<AnalyticsDataManager, SubscriptionStore>();
+        var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+        ((List<IAlertDatatypeMetadata>)typeof(BaseMetadataAggregator<IAlerter, IAlertDatatypeMetadata>).GetField("_availableDatatypeMetadata", flags)!.GetValue(manager)!).Add(metadata);
+        typeof(BaseAnalyticsManager<IAlerter, IAlertDatatypeMetadata>).GetField("_analyticsDm", flags)!.SetValue(manager, store);
+        ((Dictionary<DatatypeId, DatatypeState>)typeof(AlertManagerPlugin).GetField("_datatypeStates", flags)!.GetValue(manager)!)[metadata.DatatypeId] = DatatypeState.Enabled;
+        var subscribe = typeof(AlertManagerPlugin).GetMethod("SubscribeForAlertsInternalAsync", flags)!;
+
+        // The default alerts of this datatype have no parameters, so the subscription carries none.
+        await (Task)subscribe.Invoke(manager, [ClientAppId.New(), metadata.DatatypeId, ItemId.All, metadata.DefaultAlertParameters, new Observer(), TimeSpan.FromMinutes(1), CancellationToken.None])!;
+
+        Assert.Equal(1, ((SubscriptionStore)(object)store).Saves);
+        manager.OnStopPlugin();
+    }
+
     /// <summary>
     /// A log that, when it is first given a message starting with the given text, writes nothing until the test lets it go.
     /// </summary>
