@@ -60,7 +60,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
                         var specific = new SubscriptionKey(datatypeId, d.ItemId);
 
                         // Check for all versions of this matching datatype
-                        if (_observers.TryGetValue(all, out var subscriptions) && subscriptions.TryGetValue(clientAppId, out var subscription) && subscription.Params.Equals(p))
+                        if (_observers.TryGetValue(all, out var subscriptions) && subscriptions.TryGetValue(clientAppId, out var subscription) && Equals(subscription.Params, p))
                         {
                             try
                             {
@@ -73,7 +73,7 @@ namespace Torritix.TechHub.Analytics.AlertManager
                         }
 
                         // Check for specific version of this datatype if it exists
-                        if (_observers.TryGetValue(specific, out var specificSubscriptions) && specificSubscriptions.TryGetValue(clientAppId, out var specificSubscription) && specificSubscription.Params.Equals(p))
+                        if (_observers.TryGetValue(specific, out var specificSubscriptions) && specificSubscriptions.TryGetValue(clientAppId, out var specificSubscription) && Equals(specificSubscription.Params, p))
                         {
                             try
                             {

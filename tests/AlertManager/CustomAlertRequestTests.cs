@@ -156,7 +156,7 @@ public class CustomAlertRequestTests
     }
 
     [Fact]
-    public async Task AClientSubscribesForTheDefaultAlertsOfADatatypeWithoutDefaultParameters()
+    public async Task AnAlertReachesAClientSubscribedWithoutParameters()
     {
         using var process = new ProcessAgent();
         var manager = new AlertManagerPlugin(process.Agent);
@@ -167,11 +167,18 @@ public class CustomAlertRequestTests
         typeof(BaseAnalyticsManager<IAlerter, IAlertDatatypeMetadata>).GetField("_analyticsDm", flags)!.SetValue(manager, store);
         ((Dictionary<DatatypeId, DatatypeState>)typeof(AlertManagerPlugin).GetField("_datatypeStates", flags)!.GetValue(manager)!)[metadata.DatatypeId] = DatatypeState.Enabled;
         var subscribe = typeof(AlertManagerPlugin).GetMethod("SubscribeForAlertsInternalAsync", flags)!;
+        var callback = typeof(AlertManagerPlugin).GetMethod("CallbackClientAlertsAsync", flags)!;
+        var client = ClientAppId.New();
+        var observer = new Observer();
+        await (Task)subscribe.Invoke(manager, [client, metadata.DatatypeId, ItemId.All, metadata.DefaultAlertParameters, observer, TimeSpan.FromMinutes(1), CancellationToken.None])!;
 
-        // The default alerts of this datatype have no parameters, so the subscription carries none.
-        await (Task)subscribe.Invoke(manager, [ClientAppId.New(), metadata.DatatypeId, ItemId.All, metadata.DefaultAlertParameters, new Observer(), TimeSpan.FromMinutes(1), CancellationToken.None])!;
+        // The alert is raised for the client without parameters, as its subscription has none. The cancelled token only
+        // cuts short the expired subscriptions' cleanup, which would wait for a start that does not come here.
+        var alert = new AlertDatatypeItem<CpuHighActivityAlert>(new CpuHighActivityAlert(), new ItemId("Item_1"), DateTimeOffset.Now);
+        var alertSet = new Dictionary<ClientAppId, IEnumerable<(IAlertParameters, IAlertDatatypeItem)>> { [client] = [(null, alert)] };
+        await (Task)callback.Invoke(manager, [metadata.DatatypeId, alertSet, new CancellationToken(true)])!;
 
-        Assert.Equal(1, ((SubscriptionStore)(object)store).Saves);
+        Assert.Same(alert, Assert.Single(observer.Received));
         manager.OnStopPlugin();
     }
 
@@ -251,10 +258,12 @@ public class CustomAlertRequestTests
 
     private sealed class Observer : IObserver<IAlertDatatypeItem>
     {
+        public List<IAlertDatatypeItem> Received { get; } = [];
+
         public void OnCompleted() { }
 
         public void OnError(Exception error) { }
 
-        public void OnNext(IAlertDatatypeItem value) { }
+        public void OnNext(IAlertDatatypeItem value) => Received.Add(value);
     }
 }
