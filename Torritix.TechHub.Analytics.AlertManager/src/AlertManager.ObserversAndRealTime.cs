@@ -244,12 +244,11 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
                     // To be able to pass to the alerters, we want to create a Dictionary of parameters and ItemIds
                     // Note that alerts which use multiple parameters cannot be supported in this way as the alert cannot run if there is more than one parameter.
                     var parameters = new Dictionary<ClientAppId, IAlertParameters?>();
-                    // Dictionary.Add throws on a duplicate key, so two data items from the same
-                    // client make the task fail. This means only a single parameter set per client
-                    // is supported.
+                    // Only a single parameter set per client is supported, so a client with requests
+                    // for several items of the datatype keeps the first one's parameters.
                     foreach (var parameterAndItemId in parametersAndItemIds)
                     {
-                        parameters.Add(parameterAndItemId.ParameterKey, parameterAndItemId.ParameterValue);
+                        parameters.TryAdd(parameterAndItemId.ParameterKey, parameterAndItemId.ParameterValue);
                     }
 
                     // Realtime gets dependencies with a different measurement name.  This is to remove needing to filter out dependency records,

@@ -5,6 +5,7 @@ using Torritix.TechHub.AnalyticsDatatypes;
 using Torritix.TechHub.Common;
 using Torritix.TechHub.Common.PluginInterfaces;
 using Torritix.TechHub.Common.PluginInterfaces.Analytics;
+using Torritix.TechHub.Common.PluginInterfaces.Instrumentation;
 using Torritix.TechHub.Metadata.Interfaces;
 using Torritix.TechHub.Sdk.Common.Identifiers;
 using Torritix.TechHub.Sdk.Common.Utilities.BaseClasses;
@@ -180,6 +181,40 @@ public class CustomAlertRequestTests
 
         Assert.Same(alert, Assert.Single(observer.Received));
         manager.OnStopPlugin();
+    }
+
+    [Fact]
+    public async Task ARealtimeAlertRunsForAClientWithRequestsForTwoItems()
+    {
+        using var process = new ProcessAgent();
+        var manager = new AlertManagerPlugin(process.Agent);
+        var metadata = DispatchProxy.Create<IAlertDatatypeMetadata, WithoutDependencies>();
+        ((WithoutDependencies)(object)metadata).Inner = new FreefallEventAlert().Metadata;
+        var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+        ((List<IAlertDatatypeMetadata>)typeof(BaseMetadataAggregator<IAlerter, IAlertDatatypeMetadata>).GetField("_availableDatatypeMetadata", flags)!.GetValue(manager)!).Add(metadata);
+        ((Dictionary<DatatypeId, DatatypeState>)typeof(AlertManagerPlugin).GetField("_datatypeStates", flags)!.GetValue(manager)!)[metadata.DatatypeId] = DatatypeState.Enabled;
+        var register = typeof(AlertManagerPlugin).GetMethod("RegisterCustomAlertInMemoryAsync", flags)!;
+        var run = typeof(AlertManagerPlugin).GetMethod("RunRealTimeAlertAsync", flags)!;
+        var client = ClientAppId.New();
+        foreach (var itemId in new[] { new ItemId("Item_1"), new ItemId("Item_2") })
+        {
+            var request = new CustomAlertRequestData(client, metadata.DatatypeId, itemId, new FreefallEventAlertParameters(), TimeSpan.FromMinutes(1));
+            await (Task)register.Invoke(manager, [request, metadata, CancellationToken.None])!;
+        }
+
+        await (Task)run.Invoke(manager, [metadata.DatatypeId, Enumerable.Empty<ICollectionDatatypeItem>(), CancellationToken.None])!;
+        manager.OnStopPlugin();
+    }
+
+    /// <summary>
+    /// Alert metadata that declares no dependencies, so that an alert run reads no data manager.
+    /// </summary>
+    public class WithoutDependencies : DispatchProxy
+    {
+        public IAlertDatatypeMetadata Inner { get; set; }
+
+        protected override object Invoke(MethodInfo targetMethod, object[] args) =>
+            targetMethod.Name == "get_DependencyRules" ? null : targetMethod.Invoke(Inner, args);
     }
 
     /// <summary>
