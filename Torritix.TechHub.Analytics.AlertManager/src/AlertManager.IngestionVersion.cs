@@ -86,55 +86,50 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
             _alertRequests.Add(request);
             return requestState;
         }
-        try
+        await ApplyCustomAlertAsync(request, ct);
+
+        // The watcher starts only once mapping and enqueueing have succeeded; when either throws,
+        // the exception reaches the caller and nothing is left polling for the request.
+        Task? resultProvider = Task.Factory.StartNew(async () =>
         {
-            await ApplyCustomAlertAsync(request, ct);
-        }
-        finally
-        {
-            // Starting the watcher in finally launches it even when mapping or enqueueing throws.
-            // The exception still propagates afterwards.
-            Task? resultProvider = Task.Factory.StartNew(async () =>
+            // A ClientAppId that is not a GUID makes Guid.Parse throw inside the background
+            // task, not in the caller.
+            var guidIdentifier = new GuidIdentifier<ClientAppId>(Guid.Parse(request.ClientAppId));
+            // The loop ends on the first batch found or on cancellation. A cancel during
+            // Task.Delay throws OperationCanceledException.
+            while (ct.IsCancellationRequested is false)
             {
-                // A ClientAppId that is not a GUID makes Guid.Parse throw inside the background
-                // task, not in the caller.
-                var guidIdentifier = new GuidIdentifier<ClientAppId>(Guid.Parse(request.ClientAppId));
-                // The loop ends on the first batch found or on cancellation. A cancel during
-                // Task.Delay throws OperationCanceledException.
-                while (ct.IsCancellationRequested is false)
+                // <remarks>delayed wait and loop is on-purpose - we don't want to just spin for a result, keep checking for a result</remarks>
+                await Task.Delay(TimeSpan.FromMilliseconds(100), ct);
+
+                // The first call only looks. The following call removes the entries, so a
+                // batch is consumed once.
+                if ((await GetDtpClientCompletedAlerts(guidIdentifier, ct)).Any())
                 {
-                    // <remarks>delayed wait and loop is on-purpose - we don't want to just spin for a result, keep checking for a result</remarks>
-                    await Task.Delay(TimeSpan.FromMilliseconds(100), ct);
+                    var alertResults = await GetAndRemoveDtpClientCompletedAlerts(guidIdentifier, ct);
+                    var results = new List<IAlertDatatypeItem>();
+                    results.AddRange([.. alertResults.Select(a => a.Item1)]);
 
-                    // The first call only looks. The following call removes the entries, so a
-                    // batch is consumed once.
-                    if ((await GetDtpClientCompletedAlerts(guidIdentifier, ct)).Any())
+                    //<remarks>store alert's validated datatypes (which includes the above alerts) so that metadata inspection works properly</remarks>
+                    await CompleteOperation(
+                        results,
+                        requestState.Id,
+                        null,
+                        ct);
+
+                    // The result is recorded as Completed only after CompleteOperation has
+                    // stored the alerts.
+                    IngestRequestResult result = new(requestState.Id, requestState.AppId!, requestState.AppId!, ct)
                     {
-                        var alertResults = await GetAndRemoveDtpClientCompletedAlerts(guidIdentifier, ct);
-                        var results = new List<IAlertDatatypeItem>();
-                        results.AddRange([.. alertResults.Select(a => a.Item1)]);
-
-                        //<remarks>store alert's validated datatypes (which includes the above alerts) so that metadata inspection works properly</remarks>
-                        await CompleteOperation(
-                            results,
-                            requestState.Id,
-                            null,
-                            ct);
-
-                        // The result is recorded as Completed only after CompleteOperation has
-                        // stored the alerts.
-                        IngestRequestResult result = new(requestState.Id, requestState.AppId!, requestState.AppId!, ct)
-                        {
-                            RequestStatus = RequestStatus.Completed
-                        };
-                        _requestResults.Add(result);
-                        break;
-                    }
-
+                        RequestStatus = RequestStatus.Completed
+                    };
+                    _requestResults.Add(result);
+                    break;
                 }
 
-            }, TaskCreationOptions.LongRunning);
-        }
+            }
+
+        }, TaskCreationOptions.LongRunning);
 
         return requestState;
     }
