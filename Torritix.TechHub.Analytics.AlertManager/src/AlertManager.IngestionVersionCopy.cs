@@ -87,58 +87,53 @@ public partial class AlertManager : BaseAnalyticsManager<IAlerter, IAlertDatatyp
             _alertRequests.Add(request);
             return requestState;
         }
-        try
+        await ApplyCustomAlertAsync(request, ct);
+
+        // The watcher starts only once mapping and enqueueing have succeeded; when either throws,
+        // the exception reaches the caller and nothing is left polling for the request.
+        Task? resultProvider = Task.Factory.StartNew(async () =>
         {
-            await ApplyCustomAlertAsync(request, ct);
-        }
-        finally
-        {
-            // The watcher is started in finally, so it is launched even when mapping or enqueueing
-            // throws. That exception still reaches the caller after the watcher starts.
-            Task? resultProvider = Task.Factory.StartNew(async () =>
+            // Guid.Parse throws when ClientAppId is not a GUID. The throw happens inside the
+            // background task, not in the caller.
+            var guidIdentifier = new GuidIdentifier<ClientAppId>(Guid.Parse(request.ClientAppId));
+            // The loop ends on the first batch of completed alerts or on cancellation.
+            // Task.Delay throws OperationCanceledException when ct is cancelled during the 100
+            // ms wait.
+            while (ct.IsCancellationRequested is false)
             {
-                // Guid.Parse throws when ClientAppId is not a GUID. The throw happens inside the
-                // background task, not in the caller.
-                var guidIdentifier = new GuidIdentifier<ClientAppId>(Guid.Parse(request.ClientAppId));
-                // The loop ends on the first batch of completed alerts or on cancellation.
-                // Task.Delay throws OperationCanceledException when ct is cancelled during the 100
-                // ms wait.
-                while (ct.IsCancellationRequested is false)
+                // <remarks>delayed wait and loop is on-purpose - we don't want to just spin for a result, keep checking for a result</remarks>
+                await Task.Delay(TimeSpan.FromMilliseconds(100), ct);
+
+                // This first call only checks for completed alerts. The entries are taken out
+                // by the next call, so a batch is consumed only once something is known to be
+                // there.
+                if ((await GetDtpClientCompletedAlerts(guidIdentifier, ct)).Any())
                 {
-                    // <remarks>delayed wait and loop is on-purpose - we don't want to just spin for a result, keep checking for a result</remarks>
-                    await Task.Delay(TimeSpan.FromMilliseconds(100), ct);
+                    var alertResults = await GetAndRemoveDtpClientCompletedAlerts(guidIdentifier, ct);
+                    var results = new List<IAlertDatatypeItem>();
+                    results.AddRange([.. alertResults.Select(a => a.Item1)]);
 
-                    // This first call only checks for completed alerts. The entries are taken out
-                    // by the next call, so a batch is consumed only once something is known to be
-                    // there.
-                    if ((await GetDtpClientCompletedAlerts(guidIdentifier, ct)).Any())
+                    //<remarks>store alert's validated datatypes (which includes the above alerts) so that metadata inspection works properly</remarks>
+                    await CompleteOperation(
+                        results,
+                        requestState.Id,
+                        null,
+                        ct);
+
+                    // The request state's AppId is passed for both id arguments. The result is
+                    // recorded as Completed only after CompleteOperation has stored the
+                    // alerts.
+                    IngestRequestResult result = new(requestState.Id, requestState.AppId!, requestState.AppId!, ct)
                     {
-                        var alertResults = await GetAndRemoveDtpClientCompletedAlerts(guidIdentifier, ct);
-                        var results = new List<IAlertDatatypeItem>();
-                        results.AddRange([.. alertResults.Select(a => a.Item1)]);
-
-                        //<remarks>store alert's validated datatypes (which includes the above alerts) so that metadata inspection works properly</remarks>
-                        await CompleteOperation(
-                            results,
-                            requestState.Id,
-                            null,
-                            ct);
-
-                        // The request state's AppId is passed for both id arguments. The result is
-                        // recorded as Completed only after CompleteOperation has stored the
-                        // alerts.
-                        IngestRequestResult result = new(requestState.Id, requestState.AppId!, requestState.AppId!, ct)
-                        {
-                            RequestStatus = RequestStatus.Completed
-                        };
-                        _requestResults.Add(result);
-                        break;
-                    }
-
+                        RequestStatus = RequestStatus.Completed
+                    };
+                    _requestResults.Add(result);
+                    break;
                 }
 
-            }, TaskCreationOptions.LongRunning);
-        }
+            }
+
+        }, TaskCreationOptions.LongRunning);
 
         return requestState;
     }
